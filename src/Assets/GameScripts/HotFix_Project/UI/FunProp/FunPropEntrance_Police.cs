@@ -1,0 +1,43 @@
+using System;
+using UnityEngine;
+
+public class FunPropEntrance_Police : FunPropEntrance
+{
+    protected override void OnAwake()
+    {
+        base.OnAwake();
+        Type = FunPropType.Police;
+    }
+
+    protected override void SetStatus_NotInUse()
+    {
+        base.SetStatus_NotInUse();
+    }
+    protected override void SetStatus_Using()
+    {
+        base.SetStatus_Using();
+    }
+    protected override void SetStatus_BeUsed()
+    {
+        base.SetStatus_BeUsed();
+    }
+    protected override void SetStatus_Unavailable()
+    {
+        base.SetStatus_Unavailable();
+    }
+
+    protected override void OnClick_NotInUse()
+    {
+        UIFunPropDetail.Show(MonoSingleton<FunPropMgr>.Instance.GetFunPropData(Type));
+    }
+    protected override void OnClick_Using()
+    {
+        UIFunPropDetail.Show(MonoSingleton<FunPropMgr>.Instance.GetFunPropData(Type));
+    }
+    protected override void OnClick_BeUsed()
+    {
+    }
+    protected override void OnClick_Unavailable()
+    {
+    }
+}

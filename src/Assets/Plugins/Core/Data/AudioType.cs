@@ -1,0 +1,4 @@
+public enum AudioType {
+    Sound, //音效
+    Music, //音乐
+}

@@ -1,0 +1,3 @@
+public static class CameraAnimationNames {
+    public const string BrokeProtect = "BrokeProtect";
+}

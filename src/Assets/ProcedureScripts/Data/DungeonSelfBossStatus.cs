@@ -1,0 +1,5 @@
+public enum DungeonSelfBossStatus {
+    None,
+    Summoned, //已召唤
+    NoSummoned, //未召唤
+}

@@ -1,0 +1,7 @@
+public enum ExtraChatType {
+    None,
+    UnionGroup,
+    DungeonHelp,
+    BombHelp,
+    UnionRecruit,
+}

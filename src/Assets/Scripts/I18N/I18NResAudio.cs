@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class I18NResAudio : I18NResWWW
+{
+    public override object DoParseWWWContent(WWW www)
+    {
+        return www.GetAudioClip(false, false, AudioType.UNKNOWN);
+    }
+}

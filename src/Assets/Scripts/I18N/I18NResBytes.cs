@@ -1,0 +1,3 @@
+public class I18NResBytes : I18NResBase
+{
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class StealIslandLoading : MonoBehaviour
+{
+	public IslandLoading[] loadings = new IslandLoading[3];
+}

@@ -1,0 +1,4 @@
+public class UIMapAerialViewInnerEvent
+{
+    public const string IslandClick = "IslandClick";
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class MapConstDefine
+{
+    /// <summary>
+    /// 鸟瞰界面UI
+    /// </summary>
+    public const string MapAerialViewUiPath = "Map/UIMapAerialView";
+}

@@ -1,0 +1,10 @@
+using LitJson;
+
+class ActDataPic : ActivityData
+{
+    public ActDataPic(JsonData json)
+        : base(json)
+    {
+        UIPuzzle.Data = new PuzzleData();
+    }
+}

@@ -1,0 +1,7 @@
+public class PlatformSocialUtils
+{
+    public static bool IsQQorWXInstalled()
+    {
+        return false;
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PetAssets : MonoBehaviour
+{
+	public Sprite[] icon;
+}

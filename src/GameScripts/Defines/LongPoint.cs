@@ -1,0 +1,5 @@
+public struct LongPoint
+{
+    public long x;
+    public long y;
+}

@@ -1,0 +1,24 @@
+public class LocalizationSprite : VariantSprite
+{
+	protected override string GetSpritePath()
+	{
+		return GameAssets.LocalizationPath;
+	}
+
+	protected override string GetSubCategory()
+	{
+		return "Localized";
+	}
+
+	public override void SetSprite (string spriteName, bool setNativeSize = true)
+	{
+		UnloadSprite ();
+		_sprite = LoadI18NSprite(spriteName);
+		if (_sprite != null) {
+			_loadFromI18N = true;
+			image.sprite = _sprite;
+			if (setNativeSize) 
+				image.SetNativeSize ();
+		} 
+	}
+}

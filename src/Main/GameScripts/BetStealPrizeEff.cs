@@ -1,0 +1,39 @@
+using System.Collections;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class BetStealPrizeEff : MonoBehaviour
+{
+    
+    static BetStealPrizeEff instance;
+
+    [SerializeField]
+    Text _text;
+
+    /// <param name="multiple">目标倍数</param>
+    public static IEnumerator Show(int multiple) {
+        GameAssetRequest request = null;
+        if (instance == null)
+        {
+            request = GameAssets.LoadAsync<GameObject>("BetEff/BetStealPrizeEff");
+            yield return request;
+            instance = (Instantiate(request.asset as GameObject) as GameObject).GetComponent<BetStealPrizeEff>();
+        }
+        instance.gameObject.SetActive(false);
+        instance.gameObject.SetActive(true);
+        if (multiple > 1)
+        {
+            instance._text.text = "*" + multiple.ToString();
+        }
+        yield return Yielders.GetWaitForSeconds(5f);
+        Destroy(instance.gameObject);
+        if (request != null)
+        {
+            request.Unload();
+        }
+    }
+    
+    void Awake() {
+        GetComponent<Canvas>().worldCamera = Global.uiEffectCamera;
+    }
+}

@@ -1,0 +1,151 @@
+using System.Collections.Generic;
+
+public class WinConfig {
+	private static XLua.__Gen_Hotfix_Delegate2 _c__Hitfix0_ctor = null;
+
+	public WinConfig() {
+		if (_c__Hitfix0_ctor != null) {
+			_c__Hitfix0_ctor(this);
+		}
+	}
+
+	static WinConfig() {
+		Dictionary<WinID, string> map = new Dictionary<WinID, string>();
+
+		map.Add(WinID.UILogin, "Login/Login");
+		map.Add(WinID.UIUpgrade, "Update/UIUpgrade");
+		map.Add(WinID.UIMessageCenter, "Message/UIMessageCenter");
+		map.Add(WinID.UIProtectFriendList, "FunProp/UIProtectFriendList");
+		map.Add(WinID.UIHandbook, "Handbook/UI_Handbook");
+		map.Add(WinID.UIHandbookScroll, "Handbook/UI_HandbookScroll");
+		map.Add(WinID.UIProtectPropRules, "FunProp/UI_ProtectPropRule");
+		map.Add(WinID.UIFunPropBuy, "FunProp/UI_FunPropBuy");
+		map.Add(WinID.UIFunPropUse, "FunProp/UI_FunPropUse");
+		map.Add(WinID.UIFunPropUsing, "FunProp/UI_FunPropUsing");
+		map.Add(WinID.UIMercyConfirm, "FunProp/UI_MercyConfirm");
+		map.Add(WinID.UIDisplayReward, "GainReward/UIDisplayReward");
+		map.Add(WinID.UIActivityReward, "GainReward/UI_ActivityReward");
+		map.Add(WinID.UIMyNewFriends, "MyFriends/UI_MyNewFriends");
+		map.Add(WinID.UIPuzzleRule, "Puzzle/UI_PuzzleRule");
+		map.Add(WinID.UIDungeonRule, "DungeonUI/UI_DungeonRule");
+		map.Add(WinID.AngryBirdHelpPanel, "AngryBird/AngryBirdHelpPanel");
+		map.Add(WinID.UITaskCenter, "TaskCenter/UITaskCenter");
+		map.Add(WinID.UIIsland, "Island/UI_Island");
+		map.Add(WinID.UIConfirmOption, "Common/UIConfirmOption");
+		map.Add(WinID.UIToShare, "NewIsland/UI_ToShare");
+		map.Add(WinID.UIWheelShare, "WheelShare/UI_WheelShare");
+		map.Add(WinID.PrivateChat, "Common/Chat/UI_PrivateChat");
+		map.Add(WinID.ChatCenter, "Common/Chat/UI_ChatCenter");
+		map.Add(WinID.UIFucUnlock, "FucUnlock/UI_FucUnlock");
+		map.Add(WinID.UIFucUnlockAni, "FucUnlock/UIFucUnlockAni");
+		map.Add(WinID.UIRoomChat, "Common/Chat/UIRoomChat");
+		map.Add(WinID.UIRatingFeedback, "Rating/UI_RatingFeedback");
+		map.Add(WinID.UIRatingReward, "Rating/UI_RatingReward");
+		map.Add(WinID.UIRatingPanel, "Rating/UI_RatingPanel");
+		map.Add(WinID.SevenDaysStarPanel, "SevenDaysStar/SevenDaysStarPanel");
+		map.Add(WinID.UICommunity, "Common/ActivityCenter/UICommunity");
+		map.Add(WinID.UIQQBenefitSelector, "Benefit/UIQQBenefitSelector");
+		map.Add(WinID.UIBenefitWC, "Benefit/UI_BenefitWC");
+		map.Add(WinID.UIBenefitQQ, "Benefit/UI_BenefitQQ");
+		map.Add(WinID.UIQuit, "Quit/UI_Quit");
+		map.Add(WinID.UIQuitPreEvent, "Quit/UI_QuitPreEvent");
+		map.Add(WinID.UIIOSGuestLoginConfirm_NoAccount, "iOSGuestFacebook/UIIOSGuestLoginConfirm_NoAccount");
+		map.Add(WinID.UIIOSGuestLoginConfirm_ValidAccount, "iOSGuestFacebook/UIIOSGuestLoginConfirm_ValidAccount");
+		map.Add(WinID.UIIOSGuestAccountBinding, "iOSGuestFacebook/UIIOSGuestAccountBinding");
+		map.Add(WinID.UIIOSGuestAccountDataTransfer, "iOSGuestFacebook/UIIOSGuestAccountDataTransfer");
+		map.Add(WinID.UIBenefitIOSGuestTencent, "Benefit/UI_BenefitIOSGuestTencent");
+		map.Add(WinID.UIPetPatchTip, "Pet/UI_PetChipTip");
+		map.Add(WinID.UIRealNameAuthTips, "Login/UIRealNameAuthTips");
+		map.Add(WinID.UISocialShare, "Common/UI/UISocialShare");
+		map.Add(WinID.UIOnline, "Online/UI_Online");
+		map.Add(WinID.UISubscription, "Subscription/UISubscription");
+		map.Add(WinID.AngryBirdFriendPanel, "AngryBird/AngryBirdFriendPanel");
+		map.Add(WinID.AngryBirdTradePanel, "AngryBird/AngryBirdTradePanel");
+		map.Add(WinID.UIIslandMax, "IslandMax/UI_IslandMax");
+		map.Add(WinID.UICronyConfirm, "Crony/UI_CronyConfirm");
+		map.Add(WinID.UINoticeNews, "NoticeBoard/UINoticeNews");
+		map.Add(WinID.AngryBirdMsgPanel, "AngryBird/AngryBirdMessagePanel");
+		map.Add(WinID.AngryBirdExchangePanel, "AngryBird/AngryBirdExchangePanel");
+		map.Add(WinID.AngryBirdRewardPanel, "AngryBird/AngryBirdRewardPanel");
+		map.Add(WinID.LeaderboardPanel, "Leaderboard/LeaderboardPanel");
+		map.Add(WinID.UIQuietMessage, "Common/UI_QuietMessage");
+		map.Add(WinID.UIGiftBag, "GiftBag/UIGiftBag");
+		map.Add(WinID.UICrony, "Crony/UI_CronyPanel");
+		map.Add(WinID.UIProfile, "Profile/UI_Profile");
+		map.Add(WinID.UIInviteFriend, "InviteFriend/UIInviteFriend");
+		map.Add(WinID.UIAssistant, "SharkAssistantUI/UI_Assistant");
+		map.Add(WinID.BeyondFriendPanel, "BeyondFriend/BeyondFriend");
+		map.Add(WinID.UIChangeName, "Common/UI/UI_ChangeName");
+		map.Add(WinID.UIIslandCurse, "IslandCurse/UIIslandCurse");
+		map.Add(WinID.UIIslandCurseReward, "IslandCurse/UIIslandCurseReward");
+		map.Add(WinID.UIRelationNetReport, "RelationNetReport/UIRelationNetReport");
+		map.Add(WinID.UIPreviewVersion, "PreviewVersion/UI_PreviewVersion");
+		map.Add(WinID.UIAttackTimesLimitTips, "Common/AttackUI/UIAttackTimesLimitTips");
+		map.Add(WinID.UIDungeonRewardList, "DungeonUI/UI_DungeonRewardList");
+		map.Add(WinID.UIUnionCompetitionMiniMapPanel, "UnionCompetition/UIUnionCompetitionMiniMapPanel");
+		map.Add(WinID.UIUnionCompetitionRanking, "UnionCompetition/UIUnionCompetitionRanking");
+		map.Add(WinID.UIUnionCompetitionSettlement, "UnionCompetition/UIUnionCompetitionSettlement");
+		map.Add(WinID.UIDefuseBomb, "Carnival/UIDefuseBomb");
+		map.Add(WinID.BeyondFriendReward, "Common/BeyondFriendReward");
+		map.Add(WinID.UICarnivalBombRule, "Carnival/UICarnivalBombRule");
+		map.Add(WinID.WheelSkinChange, "WheelSkin/UI_WheelSkinChange");
+		map.Add(WinID.UIQuietMessageListPanel, "Common/UI_QuietMessageList");
+		map.Add(WinID.UITradeFriendList, "TradeSystem/UITradeFriendList");
+		map.Add(WinID.UITradePanel, "TradeSystem/UITradePanel");
+		map.Add(WinID.UIPuzzleMsgPanel, "Puzzle/UI_PuzzleMsg");
+		map.Add(WinID.UIBetUnlockMultiple, "FucUnlock/UIBetUnlockMultiple");
+		map.Add(WinID.UIUnionGroupMessagePanel, "Union/UI_UnionGroupMessagePanel");
+		map.Add(WinID.UIUnionCreateGroupPanel, "Union/UI_UnionCreateGroupPanel");
+		map.Add(WinID.UIGuideConsume, "GuideConsume/UI_GuideConsume");
+		map.Add(WinID.UIQuickPay, "Common/Shop/UI_QuickPayment");
+		map.Add(WinID.UIAskForHelp, "Common/UI/UIAskForHelp");
+		map.Add(WinID.UICronyWithBoxPanel, "Crony/UI_CronyWhithBoxPanel");
+		map.Add(WinID.UIUnionRefreshTask, "Union/UI_UnionRefreshTask");
+		map.Add(WinID.UIUnionTaskHelpPanel, "Union/UI_UnionTaskHelpPanel");
+		map.Add(WinID.UIUnionTaskMyRank, "Union/UIUnionTaskMyRank");
+		map.Add(WinID.UIUnionFlagPanel, "Union/UI_UnionFlagPanel");
+		map.Add(WinID.UIUnionCreatePanel, "Union/UI_UnionCreatePanel");
+		map.Add(WinID.UnionInfoPanel, "Union/UI_UnionInfoPanel");
+		map.Add(WinID.UnionMainPanel, "Union/UI_UnionPanel");
+		map.Add(WinID.UnionRankPanel, "Union/UI_UnionRankPanel");
+		map.Add(WinID.UnionMemberHandlePanel, "Union/UI_UnionMemberHandlePanel");
+		map.Add(WinID.UnionMemberInfoPanel, "Union/UI_UnionMemberInfoPanel");
+		map.Add(WinID.UnionMessagePanel, "Union/UI_UnionMessagePanel");
+		map.Add(WinID.UnionRankHelpPanel, "Union/UI_UnionRankHelpPanel");
+		map.Add(WinID.UnionBackReward, "Union/UnionBackRewardPanel");
+		map.Add(WinID.UICollectCoins, "Carnival/UICollectCoins");
+		map.Add(WinID.UIFriendsEnter, "MyFriendsEnter/UI_FriendsEnter");
+		map.Add(WinID.UIVIP, "VIP/UI_VIP");
+		map.Add(WinID.UINewbieLogin, "ActivityCenter/UINewbieLogin");
+		map.Add(WinID.UIActivityPanel, "ActivityCenter/UIActivityPanel");
+		map.Add(WinID.UIDailySign, "ActivityCenter/UIDailySign");
+		map.Add(WinID.UIWeekPaper, "ActivityCenter/UIWeekPaper");
+		map.Add(WinID.UICarnival, "ActivityCenter/UICarnival");
+		map.Add(WinID.UIPayCumulation, "PayCumulation/UI_PayCumulation");
+		map.Add(WinID.UIPayCumulationRule, "PayCumulation/UI_PayCumulationRule");
+		map.Add(WinID.UIGainPushReward, "GainReward/UIGainPushReward");
+		map.Add(WinID.UIUnionCompetitionStrategy, "UnionCompetition/UIUnionCompetitionStrategy");
+		map.Add(WinID.CameraPhotoPanel, "CameraPhoto/CameraPhotoPanel");
+		map.Add(WinID.ConnectFBReward, "InviteFriend/ConnectFBReward");
+		map.Add(WinID.ChangeNickPanel, "Prefabs/NewbieGuide/ChangeNickPanel");
+		map.Add(WinID.UIToIsland, "ToIsland/UI_ToIsland");
+		map.Add(WinID.HelpPanel, "Settings/HelpPanel");
+		map.Add(WinID.AboutPanel, "Settings/AboutPanel");
+		map.Add(WinID.NotificationPanel, "Settings/NotificationPanel");
+		map.Add(WinID.BonusExchangePanel, "Settings/BonusExchangePanel");
+		map.Add(WinID.FeedbackPanel, "Settings/FeedbackPanel");
+		map.Add(WinID.SettingsPanel, "Settings/SettingsPanel");
+		map.Add(WinID.FbRemind, "Login/FbRemind");
+		map.Add(WinID.AnotherSavePanel, "Login/AnotherSavePanel");
+		map.Add(WinID.UI_Wanted_ConnectFB, "Wanted/UI_Wanted_ConnectFB");
+		map.Add(WinID.UIUnionHelpPanel, "Union/UI_UnionHelpPanel");
+		map.Add(WinID.UIActivityConsume, "ActivityConsume/UI_Consume");
+		map.Add(WinID.UIActivityConsumeRule, "ActivityConsume/UI_ConsumeRule");
+		map.Add(WinID.UIActivityConsumeCumulation, "ActivityConsume/UI_ConsumeCumulation");
+		map.Add(WinID.UIPlatformBonus, "Common/UIPlatformBonus");
+
+		WinPrefabPathDict = map;
+	}
+
+    public static Dictionary<WinID, string> WinPrefabPathDict;
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class GuideData : CSharpSingleton<GuideData>
+{
+    public MiniShieldGuideData MiniShieldData;
+
+    public GuideData()
+    {
+        MiniShieldData = new MiniShieldGuideData();
+    }
+}

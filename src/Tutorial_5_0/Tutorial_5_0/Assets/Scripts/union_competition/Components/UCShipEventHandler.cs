@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class UCShipEventHandler : MonoBehaviour {
+    public event System.Action OnWantEmitEvent;
+
+    public void EmitPaiticle() {
+        if (OnWantEmitEvent != null) {
+            OnWantEmitEvent();
+        }
+    }
+}

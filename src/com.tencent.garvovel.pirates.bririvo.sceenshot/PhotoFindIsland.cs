@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class PhotoFindIsland : MonoBehaviour 
+{
+    public HeadImage mHeadImage;
+    
+    public void Show()
+    {
+        mHeadImage.SetHead(Global.userData.head, Global.userData.headUrl);
+    }
+}
