@@ -537,7 +537,7 @@ public class DungeonSceneManager : MonoSingleton<DungeonSceneManager> {
             AudioPlayer.Instance.Stop(_laughAudio);
             _laughAudio = 0;
             _hitReferenceCount++;
-            yield return bossCtrl.PlayAnimation( multiple == 1 ? BossStatus.Hit: (multiple == 2 ? BossStatus.WeakHit : BossStatus.RageHit) ,false);
+            yield return bossCtrl.PlayAnimation( multiple == 1 ? BossStatus.Hit_1: (multiple == 2 ? BossStatus.Hit_2 : BossStatus.Hit_3) ,false);
             yield return Yielders.GetWaitForSeconds(bossCtrl.GetAnimationTime(bossCtrl.CurrentStatus));
             _hitReferenceCount--;
         }

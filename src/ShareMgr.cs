@@ -4,22 +4,6 @@ using LitJson;
 using UnityEngine;
 using XLua;
 
-public enum ShareResultFlag
-{
-    Success,
-    Fail,
-    Cancel,
-    Time
-}
-
-public enum GroupResultFlag
-{
-    Success,
-    Fail,
-    Cancel,
-    Time
-}
-
 [Hotfix]
 public class FriendShareResult
 {

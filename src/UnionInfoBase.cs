@@ -3,13 +3,6 @@ using System.Collections.Generic;
 using LitJson;
 using UnityEngine;
 
-public enum UnionApproveType
-{
-    Free = 0,
-    AdministratorCheck = 1,
-    Forbidden = 2
-}
-
 public class UnionInfoBase
 {
     public int UnionId;

@@ -142,7 +142,7 @@ public class UIWin : MonoBehaviour
 	{
 		switch (_backButtonType)
 		{
-		case BackButtonInteractiveType.None:
+		case BackButtonInteractiveType.Ignore:
 			break;
 		case BackButtonInteractiveType.Response:
 			Close(null);

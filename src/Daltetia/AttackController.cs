@@ -381,7 +381,7 @@ public class AttackController : MonoBehaviour
             switch (Global.platform)
             {
                 case Platform.Tencent:
-                    ShareType type = attackResultData.GetConfirmParms().shareType;
+                    TencentShareType type = attackResultData.GetConfirmParms().shareType;
                     CSharpSingleton<ShareMgr>.Instance.Share(type, TencentCallBack, attackResultData);
                     break;
                 default:

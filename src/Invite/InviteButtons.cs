@@ -95,7 +95,7 @@ public class InviteButtons : MonoBehaviour
 
     void OnClickBindingAccount()
     {
-        LoginMgr.Instance.ReloginWithGuestDataBind(LoginType.BindingAccount);
+        LoginMgr.Instance.ReloginWithGuestDataBind(LoginType.Facebook);
     }
 
     bool HasReward()

@@ -107,6 +107,11 @@ public class Manta : PetModel
         tail.gameObject.SetActive(true);
     }
 
+    public override IEnumerator ShowTime()
+    {
+        yield return TimeLine();
+    }
+
     private IEnumerator TimeLine()
     {
         var startTime = Time.time;

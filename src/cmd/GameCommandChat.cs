@@ -34,7 +34,7 @@ public class GameCommandChat
     {
         for(int i=0; i<count; ++i)
         {
-            ChatMsg recv = new ChatMsg();
+            pb.ChatMsg recv = new pb.ChatMsg();
             recv.SrcUID = UnityEngine.Random.Range(100000000, 1000000000).ToString();
             if(MyChatMgr.Instance.isUnionChating)
             {

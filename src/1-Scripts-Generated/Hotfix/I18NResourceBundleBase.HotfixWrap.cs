@@ -51,6 +51,18 @@ public abstract class I18NResourceBundleBase : IDisposable, II18NResourceBundle
         yield break;
     }
 
+    public virtual IEnumerator ParseMetaConf()
+    {
+        GetRawResource("meta.json", (succ, reason, res) =>
+        {
+            if (succ)
+            {
+                _meteInfo.ParseMetaInfoConfig("json", (byte[])res);
+            }
+        });
+        yield break;
+    }
+
     public virtual I18NResourceBundleMetaInfoItem GetMetaConf(string key)
     {
         if (_meteInfo != null)

@@ -52,7 +52,7 @@ public class BombButton : BuildingBubbleBase
     // Handle the click event.
     private void OnClick()
     {
-        if (!Visible || _currentStatus == BombStatus.Defused || _currentStatus == BombStatus.Booming)
+        if (!Visible || _currentStatus == BombStatus.Defusing || _currentStatus == BombStatus.Booming)
         {
             return;
         }

@@ -122,7 +122,7 @@ public class SocialShareMgr : MonoSingleton<SocialShareMgr>
         if (CanOpenShare())
         {
             PlatformShareReportRecord.Instance.ReportOpenType(GetTencentShareType(),
-                isAuto ? ShareOpenType.Auto : ShareOpenType.Active);
+                isAuto ? ShareOpenType.Auto : ShareOpenType.Initiative);
             StartCoroutine(MonoSingleton<UIManager>.Instance.OpenWin(WinID.UISocialShare, ShareCallBack, _showInfo));
         }
         else

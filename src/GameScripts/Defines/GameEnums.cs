@@ -25,6 +25,44 @@ public enum GameStateChannel
     UIInform = 23,
     Help = 24,
     Dungeon = 25,
+    Lobby,
+    Debug,
+    GiftPopup,
+    CheatCode,
+    SlotRope,
+    IosCheck,
+    GameSetting,
+    UnfinishHelpReceive,
+    UnfinishStealReceive,
+    UnfinishRevengeReceive,
+    UnfinishFireReceive,
+    UnfinishBoomReceive,
+    GuideDialog,
+    IndirectGuide,
+    GuideLock,
+    GameStart,
+    Touch,
+    PlayingBonus,
+    BossBattle,
+    StartingAnimation,
+    ActLadder,
+    ActivityThanksgiving,
+    ActBravelyCourage,
+    PopupGuiding,
+    UpdateRewards,
+    ActivityColorFestWheelReward,
+    ActMagicStoreIsOpen,
+    ActMagicGoddessWheelReward,
+    ActRankOpen,
+    ActMillionEventPaused,
+    LostOrClearTowerBattle,
+    ActGiftGiving,
+    ActFundsProvident,
+    DollInWishingWell,
+    WaitingPackage,
+    ActivityLeftTimeOut,
+    ActMagicValentineWheelReward,
+    ActivityContrast,
 }
 
 public enum GameStatus
@@ -32,6 +70,8 @@ public enum GameStatus
     Login = 0,
     Loading = 1,
     Playing = 2,
+    ShellScene = 3,
+    DestroyGame = 4,
 }
 
 public enum GameTargetPlatform
@@ -62,6 +102,8 @@ public enum GroupResultFlag
     Joined = 7,
     Not_Bind = 8,
     Binded = 9,
+    Success = Succ,
+    Time = 10,
 }
 
 public enum HandleSourceType
@@ -290,6 +332,7 @@ public enum PlatformShareResultStatus
     Session = 0,
     Friend = 1,
     Space = 2,
+    Error = 3,
     Close = 4,
     Cancel = 5,
     ExternalPull = 6,
@@ -509,6 +552,8 @@ public enum ShareResultFlag
     Succ = 1,
     Fail = 2,
     Cancel = 3,
+    Success = Succ,
+    Time = 4,
 }
 
 public enum ShareResultStatus
@@ -516,6 +561,7 @@ public enum ShareResultStatus
     Session = 0,
     Friend = 1,
     Space = 2,
+    Error = 3,
     Close = 4,
     Cancel = 5,
     ExternalPull = 6,
@@ -676,6 +722,9 @@ public enum UnionApproveType
     NeedApprove = 1,
     AnyOne = 2,
     NotAllow = 3,
+    Free = AnyOne,
+    AdministratorCheck = NeedApprove,
+    Forbidden = NotAllow,
 }
 
 public enum UnionHandleType

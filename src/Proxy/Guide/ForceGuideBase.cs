@@ -1,6 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using Config;
+//using Config;
 using UnityEngine;
 
 public class ForceGuideBase : GuideBase

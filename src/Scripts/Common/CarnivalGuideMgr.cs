@@ -46,7 +46,7 @@ public class CarnivalGuideMgr : CSharpSingleton<CarnivalGuideMgr>
     void SetupBombGuideData()
     {
         // 从本地缓存中读取引导数据
-        string cacheData = UserPrefs.GetString(PrefsKey.CarnivalBombDefuseGuide, string.Empty);
+        string cacheData = UserPrefs.GetString(PrefsKeys.CarnivalBombDefuseGuide, string.Empty);
         if (!string.IsNullOrEmpty(cacheData))
         {
             string[] timestampList = cacheData.Split('|');
@@ -86,7 +86,7 @@ public class CarnivalGuideMgr : CSharpSingleton<CarnivalGuideMgr>
     public void RecordTriggerBombDefuseGuide()
     {
         _lastTriggerBombDefuseTimestamp = NewDays.LocalTimeStamp;
-        string cacheData = UserPrefs.GetString(PrefsKey.CarnivalBombDefuseGuide, string.Empty);
+        string cacheData = UserPrefs.GetString(PrefsKeys.CarnivalBombDefuseGuide, string.Empty);
         if (!string.IsNullOrEmpty(cacheData))
         {
             cacheData = string.Format("{0}|{1}", cacheData, _lastTriggerBombDefuseTimestamp);
@@ -95,7 +95,7 @@ public class CarnivalGuideMgr : CSharpSingleton<CarnivalGuideMgr>
         {
             cacheData = _lastTriggerBombDefuseTimestamp.ToString();
         }
-        UserPrefs.SetString(PrefsKey.CarnivalBombDefuseGuide, cacheData);
+        UserPrefs.SetString(PrefsKeys.CarnivalBombDefuseGuide, cacheData);
 
         string[] timestampList = cacheData.Split('|');
         if (timestampList.Length >= MaxBombDefuseGuideCount)
@@ -134,7 +134,7 @@ public class CarnivalGuideMgr : CSharpSingleton<CarnivalGuideMgr>
             GuideMgr.Instance.ReportGuide(GuideID.CarnivalBombAttackGuide);
             int tili = JsonUtils.GetInt(JsonUtils.GetJson(json, JsonField.Data), JsonField.TiLi);
             EventCenter.Invoke(EventName.AddEnergy, Utils.Hash(JsonField.Energy, tili));
-            UserPrefs.SetInt(PrefsKey.BoomAttackGuide, 1);
+            UserPrefs.SetInt(PrefsKeys.CarnivalBombAttackGuide, 1);
         }
         else
         {
@@ -142,7 +142,7 @@ public class CarnivalGuideMgr : CSharpSingleton<CarnivalGuideMgr>
             // 如果出现错误码143112，则不再请求该请求
             if (ret == 143112)       // 143112 = 拆除游戏次数大于教学
             {
-                UserPrefs.SetInt(PrefsKey.BoomAttackGuide, 1);
+                UserPrefs.SetInt(PrefsKeys.CarnivalBombAttackGuide, 1);
             }
         }
     }
@@ -152,7 +152,7 @@ public class CarnivalGuideMgr : CSharpSingleton<CarnivalGuideMgr>
     /// </summary>
     void SetupCollectCoinsGuideData()
     {
-        _hasCollectCoinsTimes = UserPrefs.GetInt(PrefsKey.CarnivalCollectCoinsGuide, 0);
+        _hasCollectCoinsTimes = UserPrefs.GetInt(PrefsKeys.CarnivalCollectCoinsGuide, 0);
     }
 
     /// <summary>
@@ -170,7 +170,7 @@ public class CarnivalGuideMgr : CSharpSingleton<CarnivalGuideMgr>
     public void RecordTriggerCollectCoinsGuide()
     {
         ++_hasCollectCoinsTimes;
-        UserPrefs.SetInt(PrefsKey.CarnivalCollectCoinsGuide, _hasCollectCoinsTimes);
+        UserPrefs.SetInt(PrefsKeys.CarnivalCollectCoinsGuide, _hasCollectCoinsTimes);
         if (_hasCollectCoinsTimes >= MaxCollectCoinsGuideCount)
         {
             GuideMgr.Instance.ReportGuide(GuideID.CarnivalCollectCoins);

@@ -79,7 +79,7 @@ public static class Config
 
     static Config()
     {
-        if (Global.platform == Platform.QZhai)
+        if (Global.platform == Platform.Brarolia)
         {
             iOSAppId = "YOUR_IOS_APP_ID_QZHAI";
             PackedAssetBundles = new string[]

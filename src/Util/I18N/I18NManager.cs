@@ -6,8 +6,8 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using pb;
 using ICSharpCode.SharpZipLib.Zip;
-using Debug = Logger.Debug;
-using DebugFlag = Logger.DebugFlag;
+//using Debug = Logger.Debug;
+//using DebugFlag = Logger.DebugFlag;
 
 public class I18NManager : CSharpSingleton<I18NManager> , IDisposable
 {

@@ -1,27 +1,6 @@
 using FairyGUI;
 using UnityEngine;
 
-/// <summary>
-/// 分享的共有枚举
-/// </summary>
-public enum ShareScenceType
-{
-    /// <summary>
-    /// 聊天会话
-    /// </summary>
-    Session,
-
-    /// <summary>
-    /// 朋友圈
-    /// </summary>
-    Friend,
-
-    /// <summary>
-    /// QQ空间
-    /// </summary>
-    space,
-}
-
 
 
 
@@ -113,7 +92,7 @@ public class ShareBase
     {
         if (Global.platform == Platform.Tencent)
         {
-            if (Global.loginType == LoginType.WeChat)
+            if (Global.loginType == LoginType.WX)
             {
                 this.ShareScence = ShareScenceType.space;
             }

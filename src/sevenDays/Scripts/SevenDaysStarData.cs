@@ -141,7 +141,7 @@ public class SevenDaysStarData : CSharpSingleton<SevenDaysStarData>
             if (starBoxData[i].status == (int)StarUpRewardStatus.Can)
                 _canGetRewardNum++;
 
-            if (starBoxData[i].status == (int)StarUpRewardStatus.Taken)
+            if (starBoxData[i].status == (int)StarUpRewardStatus.Get)
                 taken++;
         }
 
@@ -184,7 +184,7 @@ public class SevenDaysStarData : CSharpSingleton<SevenDaysStarData>
     /// </summary>
     public void UpdateBoxData(int index)
     {
-        starBoxData[index-1].status = (int)StarUpRewardStatus.Taken;
+        starBoxData[index-1].status = (int)StarUpRewardStatus.Get;
         SetGetRewardNum();
         EventCenter.Invoke("StarUpGetBoxReward", index);
     }

@@ -201,7 +201,7 @@ public class UIVIPEarning : MonoBehaviour
 
     private void Update()
     {
-        if (Global.userData.Vip.Status != UserData.VipData.inaction)
+        if (Global.userData.Vip.Status != VIPStatus.vip)
         {
             if (claim.enabled)
             {

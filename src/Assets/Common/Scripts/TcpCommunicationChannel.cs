@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using pb;
+using pb_helper;
 using ProtoBuf;
 using ProtoBuf.Meta;
 using UnityEngine;
@@ -355,7 +356,7 @@ public class TcpCommunicationChannel
     public void SendMsg(IExtensible protoMsg, Action<IExtensible> onResponse = null)
     {
         var cmdId = PbMsgToCmdIdMapper.GetSendMsgCmdId(protoMsg);
-        if (cmdId != CmdId.None)
+        if (cmdId != CmdId.CmdIdNone)
         {
             var ptlPackage = PtlPackageUtil.CreatePtlPackage(protoMsg, cmdId, ++s_seqCurrent, _doSymCrypt, _symCryptKey);
             ptlPackage.AddResponseListener(onResponse);

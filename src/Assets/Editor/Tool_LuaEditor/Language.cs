@@ -4,7 +4,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using I18N;
+//using I18N;
 using XLuaTest;
 
 #endregion
@@ -404,7 +404,7 @@ public class Language : MonoBehaviour
             {
                 if (Global.platform == Platform.Tencent)
                 {
-                    result = result.Replace("[WX/QQ]", (Global.loginType != LoginType.WeChat) ? "QQ" : "微信");
+                    result = result.Replace("[WX/QQ]", (Global.loginType != LoginType.WX) ? "QQ" : "微信");
                 }
 
                 result = result.Replace("[Platform.Abbreviation]",
@@ -427,7 +427,7 @@ public class Language : MonoBehaviour
         {
             if (Global.platform == Platform.Tencent)
             {
-                result = result.Replace("[WX/QQ]", (Global.loginType != LoginType.WeChat) ? "QQ" : "微信");
+                result = result.Replace("[WX/QQ]", (Global.loginType != LoginType.WX) ? "QQ" : "微信");
             }
             result = result.Replace("[Platform.Abbreviation]", LoginPlatformManager.Instance.CurrentLoginPlatform.LoginPlatformType != -1 ? GetText("Common.Platform.Abbreviation." + LoginType.GetAbbreviationKeyInLanguage(LoginPlatformManager.Instance.CurrentLoginPlatform.LoginPlatformType), false) : "");
         }

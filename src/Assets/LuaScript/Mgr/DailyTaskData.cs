@@ -32,7 +32,7 @@ public class DailyTaskData : IComparable<DailyTaskData>
 
 		cur = JsonUtils.GetInt(json, "done");
 
-		if(id.Equals("vip") && Global.userData.Vip.Status == VipMgr.Status.NotActivated)
+		if(id.Equals("vip") && Global.userData.Vip.Status == VIPStatus.notVIP)
             hasReward = true;
         else
 			hasReward = JsonUtils.GetInt(json, "has_reward") == 1;

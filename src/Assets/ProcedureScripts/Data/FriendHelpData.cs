@@ -15,6 +15,7 @@ public enum FriendHelpFailType {
     Nofriend,
     NobuildingFix,
     HelpLimit,
+    NofriendPlay = None,
 }
 
 public enum FriendHelpType {
@@ -23,4 +24,9 @@ public enum FriendHelpType {
     Money, //Coin
     Minishield, //shield
     Repair, //repair
+    UnknownType = None,
+    ZeroCard = Spin,
+    FirstCard = Money,
+    SecondCard = Minishield,
+    ThirdCard = Repair,
 }

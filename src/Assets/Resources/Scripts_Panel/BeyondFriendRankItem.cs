@@ -48,8 +48,8 @@ public class BeyondFriendRankItem : MonoBehaviour
         _itemBg.gameObject.GetComponent<Image>().sprite = _rankData.isSelf ? _itemYellowBgSprite : _itemBlueBgSprite;
         _starBg.sprite = _rankData.isSelf ? _starYellowBgSprite : _starBlueBgSprite;
         _nameText.color = _rankData.isSelf ? new Color32(197, 136, 8, 255) : new Color32(59, 99, 160, 255);
-        _rankText.gameObject.GetComponent<Language>().SetEffectType(_rankData.isSelf ? Language.TextEffectType.HUDTEXT_6XXXXXXX : Language.TextEffectType.HUDTEXT_7XXXXXXX);
-        _starText.gameObject.GetComponent<Language>().SetEffectType(_rankData.isSelf ? Language.TextEffectType.LABEL_6XXXXXXX : Language.TextEffectType.LABEL_7XXXXXXX);
+        _rankText.gameObject.GetComponent<Language>().SetEffectType(_rankData.isSelf ? Language.TextEffectType.OutlineOrange : Language.TextEffectType.OutlineBlue);
+        _starText.gameObject.GetComponent<Language>().SetEffectType(_rankData.isSelf ? Language.TextEffectType.ShadowYellow : Language.TextEffectType.ShadowBlue);
     }
 
     public void SetArrow(bool isUp)

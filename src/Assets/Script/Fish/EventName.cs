@@ -1,4 +1,4 @@
-public class EventNames
+public class EventName
 {
     //request
     public const string RequestSuccess = "RequestSuccess";
@@ -51,13 +51,13 @@ public class EventNames
     public const string WheelButtonAnimation = "WheelButtonAnimation";
     public const string SpinTheWheel = "SpinTheWheel";//点击了转盘页面转动按钮
     public const string RefreshWheelPower = "RefreshWheelPower";//转盘力量发生变化
-    public const string SuperWheelStatusChange = "WheelAniStatusChangeForSuperWheel";
+    public const string WheelAniStatusChangeForSuperWheel = "WheelAniStatusChangeForSuperWheel";
     public const string WheelChangeItem = "WheelChangeItem";
     public const string WheelMultipleChange = "WheelMultipleChange";
     public const string WheelPlayBetRewardEffect = "WheelPlayBetRewardEffect";
     public const string SuperWheelAniStatusChange = "SuperWheelAniStatusChange";
     public const string SuperWheelEnergyChange = "SuperWheelEnergyChange";
-    public const string SetEnergy = "AddEnergy";//暴击等级为0时的动态进度条
+    public const string AddEnergy = "AddEnergy";//暴击等级为0时的动态进度条
     public const string TiliEffect = "TiliEffect";//体力的飘动特效
     public const string AddEnergyEffect = "AddEnergyEffect";//充能的飘动特效
     public const string ClickWheelButton = "ClickWheelButton";
@@ -140,7 +140,7 @@ public class EventNames
     public const string MyFriendDataChange = "MyFriendDataChange";
     public const string RefreshFriendApplyList = "OnRefreshFriendApplyList";
     public const string MyFriendClaimSpinUpdate = "MyFriendClaimSpinUpdate";
-    public const string FriendListChanged = "OnRefreshFriendList";
+    public const string OnRefreshFriendList = "OnRefreshFriendList";
 
     //chat
     public const string ChatNewMsg = "MyFriendNewMsg";
@@ -189,7 +189,7 @@ public class EventNames
     public const string OnHandleMailData = "OnHandleMailData";
 
     //activity
-    public const string OnActivityCenterVisibleChange = "OnActivityCenterVisiableChange";
+    public const string OnActivityCenterVisiableChange = "OnActivityCenterVisiableChange";
     public const string ActivityDataReady = "ActivityDataReady";
     public const string RefreshActivityItem = "RefreshActivityItem";
     public const string MoveToActivityItem = "ToActivityItem";

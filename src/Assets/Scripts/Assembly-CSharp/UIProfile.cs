@@ -114,7 +114,7 @@ public class UIProfile : UIWin {
 		NickAndIconsUtil.NickInfo nickInfo = new NickAndIconsUtil.NickInfo(Global.userData.nick, 6);
 		nickInfo.SetVipStatus(Global.userData.Vip.Status, true, true);
 		nickInfo.SetPrivilege(Global.userData.qqPrivilege, true);
-		if(Global.loginType == (int)LoginType.WE_CHAT && Global.userData.privilegeEnter > 0)
+		if(Global.loginType == (int)LoginType.WX && Global.userData.privilegeEnter > 0)
 		{
 			nickInfo.SetEnterPrivilege(PrivilegeEnter.wc, false);
 		}
@@ -231,10 +231,10 @@ public class UIProfile : UIWin {
 
 		switch (Global.loginType)
         {
-        case (int)LoginType.IOS_GUEST_TENCENT:
+        case (int)LoginType.iOSGuestTencent:
             iOSGuestTencentEnter.SetActive(true);
             break;
-        case (int)LoginType.WE_CHAT:
+        case (int)LoginType.WX:
             wcEnter.SetActive(Global.userData.privilegeEnter <= 0);
             break;
         case (int)LoginType.QQ:

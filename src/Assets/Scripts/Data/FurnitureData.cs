@@ -635,7 +635,7 @@ public class PuzzleData
         }
         else
         {
-            if (tradeinfo.tradeType == TradeType.request)
+            if (tradeinfo.tradeType == TradeType.TradeSend)
                 PuzzleChange(tradeinfo.selfPropId, totalPuzzleList[tradeinfo.selfPropId - 1] + 1);
             TopTip.Show(Language.GetText("UI.Puzzle.trade.refuse"), 2f, null);
         }

@@ -4,6 +4,6 @@ public class I18NResAudio : I18NResWWW
 {
     public override object DoParseWWWContent(WWW www)
     {
-        return www.GetAudioClip(false, false, AudioType.UNKNOWN);
+        return www.GetAudioClip(false, false, UnityEngine.AudioType.UNKNOWN);
     }
 }

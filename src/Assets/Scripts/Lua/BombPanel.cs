@@ -63,7 +63,7 @@ public class BombPanel : MonoBehaviour
         {
             for (int i = 0; i < 5; i++)
             {
-                if (_islandData.GetBombStatus(i) != BombStatus.Null)
+                if (_islandData.GetBombStatus(i) != BombStatus.None)
                 {
                     _buttonList[i].Show();
                 }

@@ -8,6 +8,11 @@ using UnityEngine;
 /// </summary>
 public class PlatformSocialBase
 {
+    public virtual bool CanInviteFriends
+    {
+        get { return false; }
+    }
+
     /// <summary>
     /// 邀请好友。
     /// </summary>

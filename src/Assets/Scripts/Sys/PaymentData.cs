@@ -643,7 +643,7 @@ public class PaymentData
 
 	public static string FormatPrice(ShopListItem item)
 	{
-		if (item.buyType >= ShopType.buyDiamond && Global.platform == Platform.Tencent)
+		if (item.buyType >= ShopType.Diamond && Global.platform == Platform.Tencent)
 		{
 			string text = string.Format(Language.GetText("UI.Shop.diamondPrice", true), item.price);
 			if (item.buyType == ShopType.VIP)

@@ -8,7 +8,7 @@ public class MiniShieldNewGuide : OptionalGuideBase {
   }
 
   protected override IEnumerator MainGuide() {
-    yield return MainGuide();
+    yield return base.MainGuide();
     yield return GuideMiniShield();
   }
 

@@ -70,7 +70,7 @@ public class UIDungeonRewardGet : MonoBehaviour
         vList.OnRequestItem = RequestItem;
         detail.SetActive(false);
         detailRequestFailed.SetActive(false);
-        toggle.Init(MonoSingleton<DungeonMgr>.Instance.IsStage(DungeonStage.InOthersBattle) ? TencentShareType.OthersDungeonReward : TencentShareType.OwnerDungeonReward, true);
+        toggle.Init(MonoSingleton<DungeonMgr>.Instance.IsStage(DungeonStage.InOthersBattle) ? TencentShareType.HelpKillBoss : TencentShareType.KillBoss, true);
     }
 
     void RequestItem(VirtualListItem vItem)

@@ -27,7 +27,7 @@ public class LoginButtonFacebook : LoginButtonBase
         {
             return;
         }
-        LoginMgr.Instance.HandleFbLogin(FbLoginPanel.FBLoginType.loginByClick, showTips: true);
+        LoginMgr.Instance.HandleFbLogin(FbLoginPanel.FBLoginType.loginByClick, true);
     }
 
     void OnGuestLogin()

@@ -80,7 +80,7 @@ public class NickAndIconsUtil : MonoBehaviour
 
         public void SetVipStatus(bool isVip, bool isShowIcon, bool canClick)
         {
-            SetVipStatus(isVip ? VIPStatus.vip : VIPStatus.outVIP, isShowIcon, canClick);
+            SetVipStatus(isVip ? VIPStatus.vip : VIPStatus.notVIP, isShowIcon, canClick);
         }
 
         public void SetVipStatus(VIPStatus vipStatus, bool isShowIcon, bool canClick)
@@ -294,7 +294,7 @@ public class NickAndIconsUtil : MonoBehaviour
     #region 进入特权
     protected void SetEnterPrivilege()
     {
-        if (!_info.IsShowEnterPrivilege || _info.EnterPrivilege == PrivilegeEnter.no)
+        if (!_info.IsShowEnterPrivilege || _info.EnterPrivilege == PrivilegeEnter.none)
         {
             if (_enterPrivilege != null)
             {

@@ -5,6 +5,7 @@ using LitJson;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.Networking;
+using XLua;
 
 /// <summary>
 /// 星球图鉴系统

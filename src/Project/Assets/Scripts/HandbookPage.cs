@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using XLua;
 
 /// <summary>
 /// 图鉴界面

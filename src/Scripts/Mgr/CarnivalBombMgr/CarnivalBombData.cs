@@ -3,26 +3,6 @@ using LitJson;
 using pb;
 using UnityEngine;
 
-public enum BombStatus {
-    None,
-    Safe,
-    Danger,
-    Booming,
-    Defusing,
-}
-
-public enum BombLineStatus {
-    NotCut,
-    Boom,
-    Cut,
-}
-
-public enum BombDefuseStatus {
-    None,
-    CutBoom,
-    CutRight,
-}
-
 public class CarnivalBombData {
     public const int LineNum = 4;
     public const int NoBombTimeFlag = -1;

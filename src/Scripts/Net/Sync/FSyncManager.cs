@@ -8,7 +8,6 @@ using event_sync.client.util;
 using pb_helper;
 using ProtoBuf;
 using UnityEngine;
-using Yielders = event_sync.client.util.Yielders;
 
 public class FSyncManager
 {

@@ -51,7 +51,7 @@ public class UIPetCarryArea : MonoBehaviour
 
 	public void OnCarryClick(UIPetCarry carry)
 	{
-		if (carry._socketType != PetStatus.carryBase && GuideMgr.Instance.IsGuideingById (GuideID.Pet))
+		if (carry._socketType != PetStatus.carryFree && GuideMgr.Instance.IsGuideingById (GuideID.Pet))
 		{
 			return;
 		}

@@ -1085,7 +1085,7 @@ public class LoginMgr : MonoBehaviour
             return;
 
         _status = status;
-        Global.gameStatus = _status == LoginStatus.None ? GameStatus.isNone : GameStatus.isLogin;
+        Global.gameStatus = _status == LoginStatus.None ? GameStatus.ShellScene : GameStatus.Login;
         GameManager.Instance.UpdateLauchStatus(_status);
         
         _loginUI.ChangeLoginDescribe(status);

@@ -20,7 +20,7 @@ public class MyChatSocket
 
     public Action<bool> onChatLogin;
 
-    public Action<ChatMsg> onRecvMsg;
+    public Action<pb.ChatMsg> onRecvMsg;
 
     public Action<String> onJoinRoom;
 
@@ -258,7 +258,7 @@ public class MyChatSocket
         Socket.Send(Encode(SERVER_CMD.LOGIC_CMD_ENTER_ROOM_REQ, ProtocolHelper.Serialize(req)));
     }
 
-    public void SendMsg(ChatMsg msg)
+    public void SendMsg(pb.ChatMsg msg)
     {
         Log("SendMsg ",msg.FType," to ",msg.Target);
         SendMsgReq req = new SendMsgReq();

@@ -102,7 +102,7 @@ public class ProtectFriendItem : FriendsListItem
     {
         if ((int) args == _friendData.uid)
             _friendData.askProtectStatus = _friendData.IsAskingMyProtect
-                ? FriendAskProtectStatus.IsAskingMyProtect
+                ? FriendAskProtectStatus.AskHisProtect
                 : FriendAskProtectStatus.None;
 
         SetupByStatus();

@@ -4,12 +4,16 @@ public enum BombStatus {
     ShortTimeToBoom, //炸弹上面的描述信息
     Booming, //炸弹上右下方的爆炸效果
     Defusing, //炸弹上方提示范围
+    Safe = LongTimeToBoom,
+    Danger = ShortTimeToBoom,
 }
 
 public enum BombLineStatus {
     NotCut,
     CutWrong,
     CutRight,
+    Boom = CutWrong,
+    Cut = CutRight,
 }
 
 enum BombMsgType {

@@ -9,14 +9,14 @@ public class UseOctopusGuide : ForceGuideBase
     protected override IEnumerator MainGuide()
     {
         yield return base.MainGuide();
-        PetData data = PetMgr.Instance.GetData(PetID.Octopus);
+        PetData data = PetMgr.Instance.GetData(PetID.octopus);
         if (data == null || !data.CanUseSkill)
         {
             Exit();
         }
         else
         {
-            Transform target = UISkillSelector.GetOptionByID(PetID.Octopus);
+            Transform target = UISkillSelector.GetOptionByID(PetID.octopus);
             if (target == null)
             {
                 Exit();

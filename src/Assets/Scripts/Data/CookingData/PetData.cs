@@ -190,8 +190,8 @@ public class PetData
 	public PetData(JsonData json)
 	{
 		id = JsonUtils.GetInt(json, "id", 0);
-		skillType = ((JsonUtils.GetInt(json, "isType", 0) != 0) ? PetSkillType.EquipEffect : PetSkillType.BuilldingExploit);
-		if (skillType == PetSkillType.EquipEffect)
+		skillType = ((JsonUtils.GetInt(json, "isType", 0) != 0) ? PetSkillType.initiative : PetSkillType.passive);
+		if (skillType == PetSkillType.initiative)
 		{
 			string type = JsonUtils.GetString(json, "type", string.Empty);
 			int scene;
@@ -310,7 +310,7 @@ public class PetData
 		if (json != null)
 		{
 			_mp = JsonUtils.GetInt(json, "mp", mp);
-			if (skillType == PetSkillType.EquipEffect)
+			if (skillType == PetSkillType.initiative)
 			{
 				RecordBackTime(json);
 			}

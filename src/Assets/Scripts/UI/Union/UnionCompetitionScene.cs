@@ -21,7 +21,7 @@ public class UnionCompetitionScene : MonoBehaviour {
 
     UnionCompetitionModel _unionCompetitionModel = null;
 
-    EnumUnionCompetitionRoundType _lastRoundTypeForPreProcess = EnumUnionCompetitionRoundType.CompetitionRoundTypeNotExist;
+    EnumUnionCompetitionRoundType _lastRoundTypeForPreProcess = EnumUnionCompetitionRoundType.CompetitionRoundTypeNone;
 
     UnionCompetitionModelProcessInfo _modelProcessInfo = null;
 
@@ -119,7 +119,7 @@ public class UnionCompetitionScene : MonoBehaviour {
 
     long OnPrePerformProcessInfo(UnionCompetitionRoundProcessInfo obj) {
         var needDelay = (obj.roundScheduleType == EnumUnionCompetitionRoundScheduleType.CompetitionRoundScheduleTypeStandBy 
-            && _lastRoundTypeForPreProcess != EnumUnionCompetitionRoundType.CompetitionRoundTypeNotExist 
+            && _lastRoundTypeForPreProcess != EnumUnionCompetitionRoundType.CompetitionRoundTypeNone 
             && _lastRoundTypeForPreProcess != obj.roundType) 
             || (obj.roundScheduleType == EnumUnionCompetitionRoundScheduleType.CompetitionRoundScheduleTypeNotStarted
             && _lastRoundTypeForPreProcess == EnumUnionCompetitionRoundType.CompetitionRoundTypeFinal);

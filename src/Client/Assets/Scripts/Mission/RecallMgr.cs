@@ -171,7 +171,7 @@ public class RecallMgr : MonoSingleton<RecallMgr>
             }
 
             //UBI上报
-            ReportHelper.ReportAction(new ReportOptionalData(isSelectAll ? ReportAction.call_all : ReportAction.call, ReportOperationType.Active
+            ReportHelper.ReportAction(new ReportOptionalData(isSelectAll ? ReportAction.OneKeySend : ReportAction.SendSeparately, ReportOperationType.Active
                 , new ReportModules(ReportPrimaryModuleID.action, ReportSecondaryModuleID.callBack)), null);
             callback(isSelectAll, uidString);
         }

@@ -3,49 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using XLua;
 
-public enum GameStateChannel
-{
-    Lobby,
-    Debug,
-    GiftPopup,
-    CheatCode,
-    Guide,
-    SlotRope,
-    IosCheck,
-    GameSetting,
-    UnfinishHelpReceive,
-    UnfinishStealReceive,
-    UnfinishRevengeReceive,
-    UnfinishFireReceive,
-    UnfinishBoomReceive,
-    GuideDialog,
-    IndirectGuide,
-    GuideLock,
-    GameStart,
-    Touch,
-    PlayingBonus,
-    BossBattle,
-    StartingAnimation,
-    ActLadder,
-    ActivityThanksgiving,
-    ActBravelyCourage,
-    PopupGuiding,
-    UpdateRewards,
-    ActivityColorFestWheelReward,
-    ActMagicStoreIsOpen,
-    ActMagicGoddessWheelReward,
-    ActRankOpen,
-    ActMillionEventPaused,
-    LostOrClearTowerBattle,
-    ActGiftGiving,
-    ActFundsProvident,
-    DollInWishingWell,
-    WaitingPackage,
-    ActivityLeftTimeOut,
-    ActMagicValentineWheelReward,
-    ActivityContrast,
-}
-
 public class GameState
 {
     ulong _stateChannels = 0x00;

@@ -95,7 +95,7 @@ public class UIIOSGuestLoginConfirm_NoAccount : UIWin
 		}
 
         this.Close();
-        LoginMgr.Instance.LoginByType(LoginType.eGuest, true);
+        LoginMgr.Instance.LoginByType(LoginType.Guest, true);
     }
 
     private void OnButtonGuestLoginClick()
@@ -106,7 +106,7 @@ public class UIIOSGuestLoginConfirm_NoAccount : UIWin
 		}
 
         this.Close();
-        LoginMgr.Instance.LoginByType(LoginType.eGuestGCUserIDExisting, true);
+        LoginMgr.Instance.LoginByType(LoginType.Guest, true);
     }
 
     private void OnButtonWXLoginClick()
@@ -117,7 +117,7 @@ public class UIIOSGuestLoginConfirm_NoAccount : UIWin
 		}
 
         this.Close();
-        LoginMgr.Instance.LoginByType(LoginType.eWeChat, true);
+        LoginMgr.Instance.LoginByType(LoginType.WX, true);
     }
 
     private void OnButtonQQLoginClick()
@@ -128,7 +128,7 @@ public class UIIOSGuestLoginConfirm_NoAccount : UIWin
 		}
 
         this.Close();
-        LoginMgr.Instance.LoginByType(LoginType.eQQ, true);
+        LoginMgr.Instance.LoginByType(LoginType.QQ, true);
     }
 
     private void OnButtonFacebookLoginClick()
@@ -139,6 +139,6 @@ public class UIIOSGuestLoginConfirm_NoAccount : UIWin
 		}
 
         this.Close();
-        LoginMgr.Instance.LoginByType(LoginType.eFacebook, true);
+        LoginMgr.Instance.LoginByType(LoginType.Facebook, true);
     }
 }

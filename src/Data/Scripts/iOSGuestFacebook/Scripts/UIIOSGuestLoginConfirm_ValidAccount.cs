@@ -83,7 +83,7 @@ public class UIIOSGuestLoginConfirm_ValidAccount : UIWin
 		}
 
         this.Close();
-        LoginMgr.Instance.LoginByType(LoginType.eGuest, true);
+        LoginMgr.Instance.LoginByType(LoginType.Guest, true);
     }
 
     private void OnButtonUseLastAccountClick()

@@ -6,6 +6,7 @@ using UnityEngine;
 using ProtoBuf;
 using System.Net.Sockets;
 using pb;
+using pb_helper;
 
 public class UdpCommunicationChannel
 {

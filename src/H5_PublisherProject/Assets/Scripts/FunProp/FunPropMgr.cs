@@ -515,7 +515,7 @@ public class FunPropMgr : MonoSingleton<FunPropMgr>
         {
             errorKey = "FunProp.Protect.Tips.ReachUseTimesLimit";
         }
-        else if (friendStatus != FriendProtectPropStatus.None)
+        else if (friendStatus != FriendProtectPropStatus.Normal)
         {
             switch (friendStatus)
             {

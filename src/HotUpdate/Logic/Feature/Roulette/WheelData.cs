@@ -20,12 +20,12 @@ public class WheelData
 
     public int MaxEnergy
     {
-        get { return Global.userData.Vip.Status != VipStatus.Disable ? _maxEnergy : _maxEnergyVIP; }
+        get { return Global.userData.Vip.Status != VIPStatus.vip ? _maxEnergy : _maxEnergyVIP; }
     }
 
     public int Recover
     {
-        get { return Global.userData.Vip.Status != VipStatus.Disable ? _recover : _recoverVIP; }
+        get { return Global.userData.Vip.Status != VIPStatus.vip ? _recover : _recoverVIP; }
     }
 
     public WheelItem[] items;
@@ -83,7 +83,7 @@ public class WheelData
         }
 
         HandbookMgr.Instance.SetLoginLightPlant(json);
-        items = Global.wheelConfigs.GetWheelItems(Wheel.IsCarnivalWheel ? WheelType.Blackjack : WheelType.Normal, HandbookMgr.Instance.LightenNum + 1);
+        items = Global.wheelConfigs.GetWheelItems(Wheel.IsCarnivalWheel ? WheelType.Carnival : WheelType.Normal, HandbookMgr.Instance.LightenNum + 1);
 
         // 解析轮盘皮肤数据
         MonoSingleton<WheelSkinMgr>.Instance.ParseOnlineSkinData(json);

@@ -179,7 +179,7 @@ public class UICronyList : MonoBehaviour
 
         CSharpSingleton<PlatformShareReportRecord>.Instance.ReportQuietResult(
             CSharpSingleton<CronyMgr>.Instance.GetQuietReportType(_cronyType),
-            isConfirm ? QuietResultStatus.Success : QuietResultStatus.Deny);
+            isConfirm ? QuietResultStatus.Send : QuietResultStatus.Cancel);
         CSharpSingleton<PlatformShareReportRecord>.Instance.ReportQuietData(_selectOpendList.Count);
     }
 

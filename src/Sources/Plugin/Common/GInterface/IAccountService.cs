@@ -2,10 +2,6 @@ using System.Collections.Generic;
 
 namespace GCloud
 {
-	public delegate void AccountInitializeHandle(Result result);
-	public delegate void AccountLoginHandle(Result result, AccountInfo accountInfo);
-	public delegate void AccountLogoutHandle(Result result);
-	public delegate void AccountResetHandle(Result result);
 	public delegate void RefreshAccessTokenHandler(Result result, List<Token> tokenList);
 
 	public enum TokenType

@@ -14,7 +14,7 @@ public class BetUnlockMultipleGuide : OptionalGuideBase
     protected override IEnumerator MainGuide()
     {
         _startTime = Time.time;
-        yield return MainGuide();
+        yield return base.MainGuide();
         yield return ShowDrag(GuideTargetID.RingRect, "Wheel_bet_guide_clickBet.mp3",
             new Vector2(100, 0), new Vector2(-100, 0), BetData.UnlockedMultiple);
     }

@@ -12,7 +12,7 @@ public class CarnivalBombAttackEntranceGuide : OptionalGuideBase
 
     protected override IEnumerator MainGuide()
     {
-        yield return MainGuide();
+        yield return base.MainGuide();
         ShowFingerOutMaskSyn(GuideTargetID.CarnivalBombEntrance, string.Empty);
     }
 

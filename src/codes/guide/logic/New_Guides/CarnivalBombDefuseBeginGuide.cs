@@ -15,7 +15,7 @@ public class CarnivalBombDefuseBeginGuide : OptionalGuideBase
     protected override IEnumerator MainGuide()
     {
         _target = GuideMgr.Instance.GetTarget(GuideTargetID.CarnivalBombBubble);
-        yield return MainGuide();
+        yield return base.MainGuide();
         yield return WaitForTime(0.1f);//保证主引导结束许久
         ShowFingerOutMaskSyn(GuideTargetID.CarnivalBombBubble, string.Empty);
         _isMainGuideFinish = true;

@@ -127,7 +127,7 @@ public class UIDailyTaskItem : MonoBehaviour
 		title.text = Language.GetText(string.Format("UI.DailyTask.title.{0}", data.id), true);
 		//描述
 		desc.text = string.Format(Language.GetText(string.Format("UI.DailyTask.desc.{0}", data.id), true), Utils.ShortenMoney(data.max, false));
-		if (data.id.Equals("gameCenter") && Global.loginType == (int)LoginType.guestTencent)
+		if (data.id.Equals("gameCenter") && Global.loginType == (int)LoginType.iOSGuestTencent)
 		{
 			desc.text = Language.GetText("UI.DailyTask.desc.IOSGuestTencent", true);
 		}
@@ -159,7 +159,7 @@ public class UIDailyTaskItem : MonoBehaviour
 		{
 			done.SetActive(false);
 			btn.GetComponent<Image>().sprite = data.isDone ? btnYellow : btnGreen;
-			btnLanguage.SetEffectType(data.isDone ? Language.TextEffectType.TASK_DESC2 : Language.TextEffectType.TASK_DESC1);
+			btnLanguage.SetEffectType(data.isDone ? Language.TextEffectType.OutlineOrange : Language.TextEffectType.OutlineGreen);
 			btnText.text = data.isDone ? Language.GetText("UI.DailyTask.claim", true) : Language.GetText("UI.DailyTask.btnGo", true);
 		}
 	}
@@ -400,11 +400,11 @@ public class UIDailyTaskItem : MonoBehaviour
 				}
 				break;
 			case "gameCenter":
-				if (Global.loginType == (int)LoginType.qq)
+				if (Global.loginType == (int)LoginType.QQ)
 				{
 					CoroutineProxy.Start(MonoSingleton<UIManager>.Instance.OpenWin(WinID.UIBenefitQQ));
 				}
-				else if (Global.loginType == (int)LoginType.weChat)
+				else if (Global.loginType == (int)LoginType.WX)
 				{
 					CoroutineProxy.Start(MonoSingleton<UIManager>.Instance.OpenWin(WinID.UIBenefitWC));
 				}

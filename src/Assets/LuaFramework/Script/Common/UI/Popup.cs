@@ -4,14 +4,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 
-public enum PopupType
-{
-    Slider,
-    Fade,
-    Scale,
-    Drop
-}
-
 public class Popup : MonoBehaviour
 {
     public PopupType type = PopupType.Slider;

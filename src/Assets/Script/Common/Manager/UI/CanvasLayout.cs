@@ -28,7 +28,7 @@ public class CanvasLayout : MonoBehaviour
         {
             if (!Application.isEditor || transform.parent == null)
             {
-                if (Global.gameStatus != Global.GameStatus.DestroyGame)
+                if (Global.gameStatus != GameStatus.DestroyGame)
                 {
                     Debug.LogError(string.Format("Global.canvas is null. Game status: {0} GameObject: {1}", Global.gameStatus, gameObject.name));
                 }

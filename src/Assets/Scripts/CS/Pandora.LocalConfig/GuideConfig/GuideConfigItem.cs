@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 using LitJson;
-using Utility.Attribute;
+using XLua;
 
 public class GuideConfigItem
 {

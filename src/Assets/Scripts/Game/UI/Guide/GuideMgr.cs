@@ -8,6 +8,8 @@ using UnityEngine.Events;
 
 public class GuideMgr : MonoBehaviour
 {
+    public const int TYPE_CHECK = 1;
+
     private static GuideMgr _instance;
 
     private Dictionary<GuideID, GuideBase> _guideList;

@@ -1,6 +1,5 @@
 using LitJson;
 using Selvirel;
-using Windbell.Records.Common;
 
 public class AngryBirdFriendItemData : IFriendData
 {

@@ -3,10 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using GameModule;
 using Message;
-using Windbell.Records.Common;
 using LitJson;
 using Selvirel;
-using Windbell.Records.PlayerCenter;
 using UnityEngine;
 using UnityEngine.UI;
 

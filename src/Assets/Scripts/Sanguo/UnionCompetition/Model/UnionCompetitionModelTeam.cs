@@ -188,7 +188,7 @@ public class UnionCompetitionModelTeamMember : UnionCompetitionModelTeamMemberBa
 	/// <param name="correct">If set to<c>true</c> correct.</param>
 	public void HandleUnionCompetitionMemberOperationResult(bool correct)
 	{
-		this._lastOperationResult = correct ? pb.EnumUnionCompetitionMemberOperationResult.OperationResultCorrect : pb.EnumUnionCompetitionMemberOperationResult.OperationResultError;
+		this._lastOperationResult = correct ? pb.EnumUnionCompetitionMemberOperationResult.MemberOperationResultCorrect : pb.EnumUnionCompetitionMemberOperationResult.MemberOperationResultWrong;
 		if(OnMemberOperationResultChangedEvent != null)
 		{
 			OnMemberOperationResultChangedEvent();

@@ -24,14 +24,14 @@ public class InteractInfoDataBase
 
         randomTargetData = new AttackTargetData();
         randomTargetData.Parse(originalJson);
-        randomTargetData.SetType((int)InteractType.HarvestMulti);
+        randomTargetData.SetType((int)AttackTargetType.RANDOM);
 
         JsonData[] friendArray = JsonUtils.GetArray(originalJson, "friend");
         for (int i = 0, len = friendArray.Length; i < len; i++)
         {
             var friend = new AttackTargetData();
             friend.ParseForFriend(friendArray[i]);
-            friend.SetType((int)InteractType.AttackFriend);
+            friend.SetType((int)AttackTargetType.EMPTY_ISLAND);
             friendList.Add(friend);
         }
         friendList.Sort(new AttackTargetDataComparer());
@@ -41,7 +41,7 @@ public class InteractInfoDataBase
         {
             var friend = new AttackTargetData();
             friend.ParseSecondDegreeFriend(secondDegreeFriendArray[i]);
-            friend.SetType((int)InteractType.AttackSecondFriend);
+            friend.SetType((int)AttackTargetType.FRIEND_CHILD);
             secondDegreeFriendList.Add(friend);
         }
         secondDegreeFriendList.Sort(new AttackTargetDataComparer());

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using pb_helper;
 
 static public class GameHotfixCfg
 {

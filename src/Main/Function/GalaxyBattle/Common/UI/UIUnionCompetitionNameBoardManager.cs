@@ -85,7 +85,7 @@ public class UIUnionCompetitionNameBoardManager : MonoBehaviour
         var roundScheduleType = _competitionModel.ProcessInfo.GetCompetitionRoundScheduleType();
         var roundType = _competitionModel.ProcessInfo.GetCompetitionRoundType();
         bool needShortName =
-            roundType == pb.EnumUnionCompetitionRoundType.CompetitionRoundInvalid ||
+            roundType == pb.EnumUnionCompetitionRoundType.CompetitionRoundTypeNone ||
             roundScheduleType == pb.EnumUnionCompetitionRoundScheduleType.CompetitionRoundScheduleTypeStandBy;
         return needShortName;
     }

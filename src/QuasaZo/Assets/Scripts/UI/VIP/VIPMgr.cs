@@ -77,7 +77,7 @@ public class VIPMgr
     bool isLoading = false;
     public static void LoadData()
     {
-        if (instance.isLoading || Global.userData.Vip.Status != VIPStatus.running)
+        if (instance.isLoading || Global.userData.Vip.Status != VIPStatus.vip)
         {
             return;
         }
@@ -166,7 +166,7 @@ public class VIPMgr
     public static void ShowPanel(Source source, float delay = 0)
     {
         instance._source = source;
-        if (Global.userData.Vip.Status == VIPStatus.running && source != Source.shop)
+        if (Global.userData.Vip.Status == VIPStatus.vip && source != Source.shop)
         {
             CoroutineProxy.Start(UIVIPEarning.Show(instance, instance.JumpBack, delay));
         }

@@ -529,7 +529,7 @@ public class MyChatMgr : MonoBehaviour {
             return;
         chatRoomDic[type] = new ChatRoomInfo(roomId);
         _socket.JoinRoom(chatRoomDic[type].RoomId, type == RoomType.Dragon ?
-            pb.ROOM_TYPE.ROOM_TYPE_COMPETITION : pb.ROOM_TYPE.ROOM_TYPE_GUILD);
+            pb.ROOM_TYPE.ROOM_TYPE_TEMPORARY : pb.ROOM_TYPE.ROOM_TYPE_PERMANENT);
     }
 
     public bool IsJoinRoomSucc(RoomType roomType)

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using UnityEngine.EventSystems;
 using System;
 using XLua;
+using Sirenix.OdinInspector;
 using Map.Service;
 using pbc = Google.Protobuf.Collections;
 using EventType = Map.Service.EventType;

@@ -138,7 +138,7 @@ public class UIUnionWarPanel : TabSelectItem
     /// </summary>
     private void ShowApplyInfo(int _remainTime)
     {
-        if (_applyInfoRsp == null || (_applyInfoRsp != null && _applyInfoRsp.roundProcessInfo.roundScheduleType == pb.EnumUnionCompetitionRoundScheduleType.CompetitionRoundScheduleTypeEnd))
+        if (_applyInfoRsp == null || (_applyInfoRsp != null && _applyInfoRsp.roundProcessInfo.roundScheduleType == pb.EnumUnionCompetitionRoundScheduleType.CompetitionRoundScheduleTypeFinish))
         {
             _enterText.text = Language.GetText("UnionCompetition.btn.registered");
             _ruleDescText.gameObject.SetActive(true);

@@ -103,6 +103,11 @@ public class ConfigKeys
         { ClientGeneral,true},
 
     };
+    public static string[] GetHttpDownloadUrls()
+    {
+        return new string[] { string.Format("{0}config/{1}.json", Global.CdnUrl, ConfigRecordJson) };
+    }
+
     public static bool CheckNeedPreload(string key)
     {
         if (s_packagingKeyList.ContainsKey(key))

@@ -1,24 +1,5 @@
 using LitJson;
 
-public enum FriendHelpType
-{
-    UnknownType = 0,
-    ZeroCard = 1,
-    FirstCard = 2,
-    SecondCard = 3,
-    ThirdCard = 4,
-    Minishield = 101,
-    Repair = 102,
-}
-
-public enum FriendHelpFailType
-{
-    NofriendPlay=0,
-    Nofriend,
-    NobuildingFix,
-    HelpLimit,
-}
-
 public class FriendHelpInfoData : InteractInfoDataBase
 {
     public FriendHelpType Type;

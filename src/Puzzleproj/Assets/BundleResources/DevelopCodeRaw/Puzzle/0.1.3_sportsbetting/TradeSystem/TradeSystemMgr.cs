@@ -163,7 +163,7 @@ public class TradeSystemMgr : MonoSingleton<TradeSystemMgr>
             return "0";
         }
 
-        if (tradeInfo.tradeType == TradeType.Trade)
+        if (tradeInfo.tradeType == TradeType.TradeSend)
         {
             return "2";
         }

@@ -1,0 +1,2 @@
+namespace Torbedex.Net { }
+namespace Torbedex.Util { }

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class MiniShield : MonoBehaviour
+{
+    public float scale = 1f;
+}

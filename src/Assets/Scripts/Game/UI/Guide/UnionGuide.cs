@@ -1,0 +1,6 @@
+public class UnionGuide : ForceGuideBase
+{
+    public UnionGuide() : base(GuideID.Union)
+    {
+    }
+}

@@ -1,0 +1,1 @@
+namespace Module.I18N { }

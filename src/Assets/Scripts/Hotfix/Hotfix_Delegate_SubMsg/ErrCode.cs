@@ -1,0 +1,4 @@
+public enum ErrCode
+{
+    EC_Success = 0,
+}

@@ -1,0 +1,1 @@
+namespace Boat.Modules.Shop { }

@@ -1,0 +1,5 @@
+public class TencentUserData
+{
+    public string OpenID;
+    public string AccessTokenRealTime;
+}

@@ -1,0 +1,3 @@
+namespace ElleVik.Attributes { }
+namespace ElleVik.Data { }
+namespace ElleVik.Utils { }

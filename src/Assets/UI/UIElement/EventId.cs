@@ -1,0 +1,6 @@
+public static class EventId
+{
+    public const string WindowChange = "WindowChange";
+    public const string CloseWindow = "CloseWindow";
+    public const string DungeonGetAssistReward = "DungeonGetAssistReward";
+}

@@ -1,0 +1,4 @@
+public enum RetCode
+{
+    Succ = 0,
+}

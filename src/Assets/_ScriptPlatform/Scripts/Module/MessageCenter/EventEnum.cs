@@ -1,0 +1,7 @@
+namespace Bowling
+{
+    public static class EventEnum
+    {
+        public const string UpdateNoticeNum = "UpdateNoticeNum";
+    }
+}

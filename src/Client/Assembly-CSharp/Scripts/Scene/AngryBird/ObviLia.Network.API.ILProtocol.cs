@@ -1,0 +1,1 @@
+namespace ObviLia.Network.API.ILProtocol { }

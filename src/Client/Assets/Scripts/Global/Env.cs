@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public static class Env
+{
+    public static string dataPath
+    {
+        get { return Application.persistentDataPath + "/"; }
+    }
+}

@@ -1,0 +1,7 @@
+public class ProjectEnum
+{
+    public enum eLoginType
+    {
+        Default = LoginType.Guest,
+    }
+}

@@ -1,0 +1,5 @@
+public class FacebookUserData : LoginUserDataBase
+{
+    public string email;
+    public string AccessToken;
+}

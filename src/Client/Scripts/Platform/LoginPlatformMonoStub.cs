@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class LoginPlatformMonoStub : MonoBehaviour
+{
+    public delegate void NativeCallCallback(string message);
+}

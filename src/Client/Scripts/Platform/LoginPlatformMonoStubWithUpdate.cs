@@ -1,0 +1,4 @@
+public class LoginPlatformMonoStubWithUpdate : LoginPlatformMonoStub
+{
+    public delegate void UpdateCallback();
+}

@@ -1,0 +1,6 @@
+public class LoginUserDataBase
+{
+    public string uid;
+    public string nick;
+    public string gender;
+}

@@ -1,0 +1,8 @@
+using LitJson;
+
+class ActDataCrony : ActivityData
+{
+    public ActDataCrony(JsonData json) : base(json)
+    {
+    }
+}

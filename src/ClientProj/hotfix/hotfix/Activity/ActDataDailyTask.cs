@@ -1,0 +1,8 @@
+using LitJson;
+
+class ActDataDailyTask : ActivityData
+{
+    public ActDataDailyTask(JsonData json) : base(json)
+    {
+    }
+}

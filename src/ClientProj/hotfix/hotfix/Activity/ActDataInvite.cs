@@ -1,0 +1,8 @@
+using LitJson;
+
+class ActDataInvite : ActivityData
+{
+    public ActDataInvite(JsonData json) : base(json)
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace access.bigisland
+{
+    public class AttackType
+    {
+        public const int Revenge = 1;
+    }
+}

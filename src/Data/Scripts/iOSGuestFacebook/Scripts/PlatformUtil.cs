@@ -1,0 +1,7 @@
+public static class PlatformUtil
+{
+    public static bool NeedHideWXLoginButton()
+    {
+        return Utils.IsIPhone() && !Utils.IsAppInstalled("weixin");
+    }
+}

@@ -1,0 +1,1 @@
+namespace Framework.Plugin.AT { }

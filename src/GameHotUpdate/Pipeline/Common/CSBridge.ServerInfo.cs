@@ -1,0 +1,7 @@
+public partial class CSBridge
+{
+    public void StartDownloadServerInfo()
+    {
+        BootStrap.DoGateWayUpdateRequestAddress(null);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Update
+{
+    public class ErrorMsg
+    {
+        public int code;
+    }
+}

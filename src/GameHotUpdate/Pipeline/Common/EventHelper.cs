@@ -1,0 +1,7 @@
+public static class EventHelper
+{
+    public static void Trigger(string eventKey, params object[] args)
+    {
+        EventCenter.Invoke(eventKey, args);
+    }
+}

@@ -1,0 +1,35 @@
+using System.Collections.Generic;
+
+public static class TextParser
+{
+    public static void Parse(string text, ref Dictionary<string, string> output, bool unescape = true)
+    {
+        if (output == null)
+        {
+            output = new Dictionary<string, string>();
+        }
+        if (string.IsNullOrEmpty(text))
+        {
+            return;
+        }
+        foreach (string rawLine in text.Split('\n'))
+        {
+            string line = rawLine.Trim();
+            if (line.Length == 0 || line.StartsWith("#") || line.StartsWith("//"))
+            {
+                continue;
+            }
+            int index = line.IndexOf('=');
+            if (index <= 0)
+            {
+                continue;
+            }
+            string value = line.Substring(index + 1).Trim();
+            if (unescape)
+            {
+                value = value.Replace("\\n", "\n").Replace("\\t", "\t");
+            }
+            output[line.Substring(0, index).Trim()] = value;
+        }
+    }
+}

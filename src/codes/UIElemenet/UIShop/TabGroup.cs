@@ -1,0 +1,46 @@
+using UnityEngine;
+using UnityEngine.Events;
+
+public class TabGroup : MonoBehaviour
+{
+    public TabButton[] Buttons;
+    public UnityAction<int> onChanged;
+
+    private int _selectedIndex = -1;
+
+    public int ButtonCount { get { return Buttons.Length; } }
+
+    public int SelectedIndex
+    {
+        get { return _selectedIndex; }
+        set
+        {
+            if (_selectedIndex == value)
+            {
+                return;
+            }
+            _selectedIndex = value;
+            for (int i = 0; i < Buttons.Length; i++)
+            {
+                Buttons[i].selectedImage.gameObject.SetActive(i == value);
+            }
+            if (onChanged != null)
+            {
+                onChanged(value);
+            }
+        }
+    }
+
+    private void Awake()
+    {
+        if (Buttons == null || Buttons.Length == 0)
+        {
+            Buttons = GetComponentsInChildren<TabButton>(true);
+        }
+        for (int i = 0; i < Buttons.Length; i++)
+        {
+            int index = i;
+            Buttons[i].button.onClick.AddListener(() => SelectedIndex = index);
+        }
+    }
+}

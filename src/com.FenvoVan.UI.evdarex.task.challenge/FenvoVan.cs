@@ -1,0 +1,2 @@
+namespace FenvoVan.Hotfix.UnionCompetition { }
+namespace FenvoVan.UI.MapExpansing { }

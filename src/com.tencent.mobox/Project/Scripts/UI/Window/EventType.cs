@@ -1,0 +1,6 @@
+namespace Map.Service
+{
+    public enum EventType
+    {
+    }
+}

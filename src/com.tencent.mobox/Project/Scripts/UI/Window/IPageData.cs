@@ -1,0 +1,7 @@
+namespace Map.Service
+{
+    public interface IPageData
+    {
+        uint GetUid();
+    }
+}

@@ -1,0 +1,175 @@
+// Stand-in for the Unity engine: Animator, Animation, clips and curves; states keep their name and game-time clock, nothing is posed.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class RuntimeAnimatorController : Object
+    {
+        public AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
+    }
+
+    public class AnimationClip : Object
+    {
+        readonly List<AnimationEvent> evts = new List<AnimationEvent>();
+        public float length { get; set; } = 1;
+        public float frameRate { get; set; } = 60;
+        public AnimationEvent[] events { get => evts.ToArray(); set { evts.Clear(); evts.AddRange(value); } }
+        public void AddEvent(AnimationEvent evt) { evts.Add(evt); }
+    }
+
+    public class AnimationEvent
+    {
+        public string functionName { get; set; }
+        public float time { get; set; }
+        public string stringParameter { get; set; }
+        public int intParameter { get; set; }
+        public float floatParameter { get; set; }
+        public Object objectReferenceParameter { get; set; }
+        public SendMessageOptions messageOptions { get; set; }
+    }
+
+    public struct AnimatorStateInfo
+    {
+        internal string name;
+        public int shortNameHash { get; internal set; }
+        public int fullPathHash => Animator.StringToHash("Base Layer." + name);
+        public float normalizedTime { get; internal set; }
+        public float length { get; internal set; }
+        public float speed { get; internal set; }
+        public bool loop { get; internal set; }
+        public bool IsName(string n) => n == name || n == "Base Layer." + name;
+    }
+
+    public class Animator : Behaviour
+    {
+        static readonly Dictionary<int, string> hashed = new Dictionary<int, string>();
+        readonly Dictionary<string, float> floats = new Dictionary<string, float>();
+        readonly Dictionary<string, int> ints = new Dictionary<string, int>();
+        readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
+        string state = "";
+        float acc, t0 = Time.time, spd = 1;
+
+        public RuntimeAnimatorController runtimeAnimatorController { get; set; } = new RuntimeAnimatorController();
+        public bool keepAnimatorControllerStateOnDisable { get; set; }
+        public bool applyRootMotion { get; set; }
+        public float speed { get => spd; set { acc = StateTime; t0 = Time.time; spd = value; } }
+        public bool isInitialized => true;
+        float StateTime => acc + (Time.time - t0) * spd;
+
+        // Unity hashes names with CRC-32.
+        public static int StringToHash(string name)
+        {
+            uint c = 0xFFFFFFFF;
+            foreach (var b in System.Text.Encoding.UTF8.GetBytes(name))
+            {
+                c ^= b;
+                for (int k = 0; k < 8; k++) c = (c & 1) != 0 ? (c >> 1) ^ 0xEDB88320 : c >> 1;
+            }
+            var h = (int)~c;
+            hashed[h] = name;
+            return h;
+        }
+
+        float ClipLength(string name)
+        {
+            var clips = runtimeAnimatorController != null ? runtimeAnimatorController.animationClips : null;
+            if (clips != null)
+                foreach (var c in clips)
+                    if (c != null && c.name == name) return c.length;
+            return 1;
+        }
+
+        public void Play(string stateName) => Play(stateName, -1, 0);
+        public void Play(string stateName, int layer) => Play(stateName, layer, 0);
+        public void Play(string stateName, int layer, float normalizedTime)
+        {
+            state = stateName;
+            StringToHash(stateName);
+            acc = float.IsInfinity(normalizedTime) ? 0 : normalizedTime * ClipLength(stateName);
+            t0 = Time.time;
+        }
+        public void Play(int stateNameHash, int layer = -1, float normalizedTime = 0) => Play(hashed.ContainsKey(stateNameHash) ? N(stateNameHash) : state, layer, normalizedTime);
+        public void CrossFade(string stateName, float transitionDuration) => Play(stateName);
+        public void CrossFade(string stateName, float transitionDuration, int layer, float normalizedTime = 0) => Play(stateName, layer, normalizedTime);
+        public void CrossFade(int stateHash, float transitionDuration, int layer = -1, float normalizedTime = 0) => Play(stateHash, layer, normalizedTime);
+        public void Update(float deltaTime) { acc += deltaTime * spd; }
+        public void Rebind() { state = ""; acc = 0; t0 = Time.time; bools.Clear(); ints.Clear(); floats.Clear(); }
+        public void Stop() { acc = StateTime; spd = 0; t0 = Time.time; }
+
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+        {
+            var len = ClipLength(state);
+            return new AnimatorStateInfo { name = state, shortNameHash = StringToHash(state), length = len, speed = spd, normalizedTime = StateTime / len };
+        }
+
+        // A trigger starts the state it leads to, so the state's clock starts again.
+        public void SetTrigger(string name) { bools[name] = true; acc = 0; t0 = Time.time; }
+        public void SetTrigger(int id) => SetTrigger(N(id));
+        public void ResetTrigger(string name) { bools.Remove(name); }
+        public void ResetTrigger(int id) => ResetTrigger(N(id));
+        static string N(int id) => hashed.TryGetValue(id, out var n) ? n : id.ToString();
+        public void SetBool(string name, bool value) { bools[name] = value; }
+        public void SetBool(int id, bool value) => SetBool(N(id), value);
+        public bool GetBool(int id) => GetBool(N(id));
+        public void SetInteger(int id, int value) => SetInteger(N(id), value);
+        public int GetInteger(int id) => GetInteger(N(id));
+        public void SetFloat(int id, float value) => SetFloat(N(id), value);
+        public float GetFloat(int id) => GetFloat(N(id));
+        public bool GetBool(string name) => bools.TryGetValue(name, out var v) && v;
+        public void SetInteger(string name, int value) { ints[name] = value; }
+        public int GetInteger(string name) => ints.TryGetValue(name, out var v) ? v : 0;
+        public void SetFloat(string name, float value) { floats[name] = value; }
+        public float GetFloat(string name) => floats.TryGetValue(name, out var v) ? v : 0;
+    }
+
+    public class Animation : Behaviour
+    {
+        readonly Dictionary<string, AnimationClip> clips = new Dictionary<string, AnimationClip>();
+        AnimationClip current;
+        float start;
+        public AnimationClip clip { get; set; }
+        public bool playAutomatically { get; set; } = true;
+        public void AddClip(AnimationClip c, string name) { clips[name] = c; }
+        public AnimationClip GetClip(string name) => clips.TryGetValue(name, out var c) ? c : clip != null && clip.name == name ? clip : null;
+        public bool Play() => clip != null && Begin(clip);
+        public bool Play(string animation) { var c = GetClip(animation); return c != null && Begin(c); }
+        bool Begin(AnimationClip c) { current = c; start = Time.time; return true; }
+        public void Stop() { current = null; }
+        public void Stop(string name) { if (current != null && current.name == name) current = null; }
+        public bool isPlaying => current != null && Time.time - start < current.length;
+        public bool IsPlaying(string name) => isPlaying && current.name == name;
+    }
+
+    public struct Keyframe
+    {
+        public float time, value, inTangent, outTangent;
+        public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = outTangent = 0; }
+        public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
+    }
+
+    public class AnimationCurve
+    {
+        public Keyframe[] keys { get; set; }
+        public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; }
+        public int length => keys.Length;
+        public static AnimationCurve Linear(float t0, float v0, float t1, float v1)
+        {
+            var s = (v1 - v0) / (t1 - t0);
+            return new AnimationCurve(new Keyframe(t0, v0, s, s), new Keyframe(t1, v1, s, s));
+        }
+
+        // Cubic Hermite between the keys around t, clamped outside them.
+        public float Evaluate(float t)
+        {
+            var k = keys;
+            if (k.Length == 0) return 0;
+            if (t <= k[0].time) return k[0].value;
+            if (t >= k[k.Length - 1].time) return k[k.Length - 1].value;
+            int i = 1;
+            while (k[i].time < t) i++;
+            Keyframe a = k[i - 1], b = k[i];
+            float dt = b.time - a.time, s = (t - a.time) / dt, s2 = s * s, s3 = s2 * s;
+            return (2 * s3 - 3 * s2 + 1) * a.value + (s3 - 2 * s2 + s) * dt * a.outTangent + (-2 * s3 + 3 * s2) * b.value + (s3 - s2) * dt * b.inTangent;
+        }
+    }
+}
