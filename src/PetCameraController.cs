@@ -138,7 +138,7 @@ public class PetCameraController : MonoBehaviour
     /// <summary>
     /// 隐藏DrawPet唤出的pet模型
     /// </summary>
-    public void HideDraw(bool anim)
+    public void HideDraw(bool anim = false)
     {
         //DrawPet唤出pet后进入商品界面，需关闭摄像机防止遮挡其余界面
         if (!anim)
@@ -284,7 +284,7 @@ public class PetChargeEffect
         yield return _effect._ui.Show(heartPos, mainPos, btnPos, _effect._lines[0], follow, callBackWhenRise, _effect.CallBackOnUIFinish);
     }
 
-    public static IEnumerator ShowOnUsing(Transform follow, float time)
+    public static IEnumerator ShowOnUsing(Transform follow, float time = 0.5f)
     {
         float time1 = Time.time;
         yield return Instantiate1stLine();

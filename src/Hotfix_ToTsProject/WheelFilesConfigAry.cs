@@ -60,6 +60,9 @@ namespace pb {
 		public bool ShouldSerializeplat() { return __pbn__plat != null; }
 		public void Resetplat() { __pbn__plat = null; }
 
+		[global::ProtoBuf.ProtoMember(5)]
+		public uint wheelType { get; set; }
+
 		#region IExtensible
 		global::ProtoBuf.IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing) {
 			return global::ProtoBuf.Extensible.GetExtensionObject(ref __pbn__extensionData, createIfMissing);

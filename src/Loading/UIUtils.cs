@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 public static class UIUtils
 {
-    public static void SetAlpha(Graphic graphic, float alpha)
+    public static void SetAlpha(this Graphic graphic, float alpha)
     {
         Color color = graphic.color;
         color.a = alpha;

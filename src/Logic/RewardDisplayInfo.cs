@@ -126,10 +126,10 @@ public class RewardDisplayInfo
         CacheRealValue(rewardJson);
 
         // 设置当前显示后的数值溢出状态
-        SetupOverflowList(rewardJson.GetArray("isChange"));
+        SetupOverflowList(JsonUtils.GetArray(rewardJson, "isChange"));
 
         // 解析奖励数据
-        commonRewardData = new RewardData(rewardJson.GetJson("reward"));
+        commonRewardData = new RewardData(JsonUtils.GetJson(rewardJson, "reward"));
     }
 
     public RewardDisplayInfo(CommonRewardData data)

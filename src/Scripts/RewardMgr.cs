@@ -89,7 +89,7 @@ public class RewardMgr : MonoSingleton<RewardMgr> {
     /// <param name="displayParams"></param>
     public void DisplayReward(RewardDisplayInfo displayParams) {
         if (!displayParams.HasRewardToDisplay()) {
-            Debug.LogWarning("Reward display params has no reward to display !");
+            UnityEngine.Debug.LogWarning("Reward display params has no reward to display !");
             displayParams.ModifyPropertyDirectly();
             return;
         }

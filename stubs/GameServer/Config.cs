@@ -12,6 +12,7 @@ namespace GameServer
     public static class Tables
     {
         public const int Islands = 8, IslandsPerScene = 4, BuildingNum = 5, MaxLevel = 5, MaxShield = 3;
+        public const int BindReward = 100000;
         public const int EnergyMax = 50, EnergyVipMax = 70, EnergyRecover = 5, EnergyVipRecover = 6, EnergyTime = 3600;
         // FunctionUnlockConfig rows: bit i of a player's UnlockBits opens Functions[i] once he has FunctionStars[i] stars.
         public static readonly string[] Functions = { "bet", "superWheel", "pet", "mineShell", "dungeon", "family", "slingshot" };
@@ -244,21 +245,22 @@ namespace GameServer
             return configs;
         }
 
-        // {APP_ROOT}AssetBundles/PLATFORM/AssetBundleConfig-HASH.json: a bundle per island, scene, handbook page and map view.
-        // The bundles themselves are served empty: the engine stand-in opens any bundle as blank placeholders.
+        // {APP_ROOT}AssetBundles/PLATFORM/AssetBundleConfig-HASH.json: a bundle per island, scene, handbook page and map view, in
+        // folders so that none is taken for one the app ships (Config.PackedAssetBundles). The bundles themselves are served empty:
+        // the engine stand-in opens any bundle as blank placeholders.
         static JsonObject BundleConfig()
         {
             var islands = new JsonArray();
             foreach (int island in AllIslands)
-                islands.Add(new JsonObject { ["island"] = "island_" + island, ["ui_island"] = "ui_island_" + island, ["map"] = "map_" + island, ["English"] = "Island " + island, ["sceneIndex"] = (island - 1) / Tables.IslandsPerScene + 1 });
+                islands.Add(new JsonObject { ["island"] = "islands/island_" + island, ["ui_island"] = "islands/ui_island_" + island, ["map"] = "islands/map_" + island, ["English"] = "Island " + island, ["sceneIndex"] = (island - 1) / Tables.IslandsPerScene + 1 });
             var scenes = new JsonArray();
             var handbook = new JsonArray();
             for (int scene = 1; scene <= Tables.Scenes; scene++)
             {
-                scenes.Add(new JsonObject { ["main_scene"] = "scene_" + scene, ["map_scene"] = "map_scene_" + scene, ["map_aerial_theme"] = "map_aerial_theme_" + scene, ["English"] = "Sea " + scene });
-                handbook.Add(new JsonObject { ["id"] = scene - 1, ["roleCount"] = Tables.IslandsPerScene, ["page"] = "handbook_" + scene });
+                scenes.Add(new JsonObject { ["main_scene"] = "scenes/main_scene_" + scene, ["map_scene"] = "scenes/map_scene_" + scene, ["map_aerial_theme"] = "map/map_aerial_view_theme_" + scene, ["English"] = "Sea " + scene });
+                handbook.Add(new JsonObject { ["id"] = scene - 1, ["roleCount"] = Tables.IslandsPerScene, ["page"] = "handbook/handbook_page_" + (scene - 1) });
             }
-            var views = new JsonArray(new JsonObject { ["resource"] = "map_aerial_view", ["minThemeId"] = 1, ["maxOpenThemeId"] = Tables.Scenes });
+            var views = new JsonArray(new JsonObject { ["resource"] = "map/map_aerial_view_category_0", ["minThemeId"] = 1, ["maxOpenThemeId"] = Tables.Scenes });
             return new JsonObject { ["island"] = islands, ["scene"] = scenes, ["handbook"] = handbook, ["map_aerial_view_category"] = views, ["update"] = new JsonObject() };
         }
 

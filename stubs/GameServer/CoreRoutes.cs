@@ -40,6 +40,21 @@ namespace GameServer
                 return Ok(new JsonObject { ["data"] = list });
             });
             Route("code/reward", GiftCode);
+            Route("userinfo/update", r =>
+            {
+                if (r.Get("name") == "")
+                    return Fail((int)pb.CALVOTEC_ERR.E_PARAM_EMPTY, "name empty");
+                r.Player.Name = r.Get("name");
+                r.Player.Head = r.GetInt("cur_pic", r.Player.Head);
+                return Ok();
+            });
+            Route("guide/bindReward", r =>
+            {
+                if (!r.Player.BindRewardDue)
+                    return Fail((int)pb.CALVOTEC_ERR.E_CODE_HAD_REWARD, "no bind reward");
+                r.Player.BindRewardDue = false;
+                return Ok(new JsonObject { ["data"] = Reward(r.Player, ("money", Tables.BindReward)) });
+            });
             AddDownloads();
         }
 
@@ -78,6 +93,7 @@ namespace GameServer
                 ["guide"] = p.Guide,
                 ["guideMark"] = p.GuideMark,
                 ["bit2"] = p.UnlockBits,
+                ["bindReward"] = p.BindRewardDue ? 1 : 0,
                 ["planetCount"] = p.Island,
                 ["isCode"] = World.GiftCodes.Count > 0 ? 1 : 0,
                 ["money"] = p.Money,
@@ -142,16 +158,21 @@ namespace GameServer
             return r.Route == "report/active" || r.Route == "report/task" ? Proto(new pb.CSCommonRsp { ret = 0 }) : Ok();
         }
 
-        // Binds a third-party account to the asking player; 127605 if it is already bound to another player.
+        // Binds a third-party account to the asking player, who is then owed the bind reward; 127605 if it is bound to another player.
         private object Bind(Request r)
         {
             if (r.Get("loginType") == "" || r.Get("siteuid") == "")
                 return Fail((int)pb.CALVOTEC_ERR.E_GAME_BIND_FIELD_EMPTY, "bind fields empty");
             string account = r.Get("loginType") + ":" + r.Get("siteuid");
             int uid;
-            if (World.Accounts.TryGetValue(account, out uid) && uid != r.Player.Uid)
+            bool bound = World.Accounts.TryGetValue(account, out uid);
+            if (bound && uid != r.Player.Uid)
                 return Fail((int)pb.CALVOTEC_ERR.E_GAME_BIND_HAD_BIND_USER, "account already bound");
-            World.Accounts[account] = r.Player.Uid;
+            if (!bound)
+            {
+                World.Accounts[account] = r.Player.Uid;
+                r.Player.BindRewardDue = true;
+            }
             if (r.Get("name") != "")
                 r.Player.Name = r.Get("name");
             return Ok();

@@ -14,6 +14,7 @@ namespace GameServer
         public long CreateTime = World.Now;
         public long LastLogin;
         public long EnergyAt = World.Now;
+        public bool BindRewardDue;
         // 0: the forced novice guide is done; GuideMark has a bit (id - 1) for each finished GuideID (Novice 11, NoviceMainTask 12).
         public int Guide;
         public long GuideMark = (1L << 10) | (1L << 11);

@@ -90,6 +90,11 @@ namespace GameServer
 
         private void Serve(HttpListenerContext context)
         {
+            if (context.Request.IsWebSocketRequest)
+            {
+                _ = Connect(context);
+                return;
+            }
             try
             {
                 string path = context.Request.Url.AbsolutePath;

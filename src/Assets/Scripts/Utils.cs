@@ -183,7 +183,7 @@ public static class Utils
         return num.ToString("N0", System.Globalization.CultureInfo.InvariantCulture);
     }
 
-    public static string FormatMoneyString(string money, StringBuilder builder = null)
+    public static string FormatMoneyString(this string money, StringBuilder builder = null)
     {
         builder = builder ?? new StringBuilder();
         builder.Length = 0;
@@ -445,7 +445,7 @@ public static class Utils
         SetImageGreyStatus(go.GetComponent<Image>(), normal);
     }
 
-    public static void SetGreyStatusRecursively(GameObject go, bool normal)
+    public static void SetGreyStatusRecursively(this GameObject go, bool normal)
     {
         foreach (Image image in go.GetComponentsInChildren<Image>(true))
         {

@@ -12,7 +12,7 @@ public interface IFriendData
 public interface II18NConfParser : IDisposable
 {
     II18NConfParser ParseConf(byte[] rawBytes, Action<bool, string, object> onComplete);
-    II18NConfParser ParseConf(string confText, Action<bool, string, object> onComplete);
+    II18NConfParser ParseConf(string confText, Action<bool, string, object> onComplete = null);
     II18NConfParser InflateConf(Func<object, string, string> valueRetriever, Action<I18NConfItem> iterator);
     Func<object, string, string> GetValueRetriever();
 }

@@ -120,12 +120,12 @@ public class NoviceGuide : ForceGuideBase
         GameStateMgr.Instance.BuildButtonEnabled.SetValue(false, GameStateChannel.Guide);
 
         GuideServerNew.StepChanged(4);
-        CoroutineProxy.Start(Global.selfIsland.Show());
+        CoroutineProxy.Start(Global.selfIsland.Show(true));
         // 等待视角移动到上帝模式，点击并显示详细面板
 
             // 特效
         GuideServerNew.StepChanged(5);
-        yield return Global.selfIsland.Show();
+        yield return Global.selfIsland.Show(true);
         Global.selfIsland.hideEffectActive = true;
         // 引用以及引用库显示
         yield return ShowDialogList(1);

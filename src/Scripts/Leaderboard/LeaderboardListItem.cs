@@ -50,11 +50,11 @@ public class LeaderboardListItem : MonoBehaviour {
                 nickInfo.SetVipStatus(mData.isVIP);
                 nickInfo.SetSex(mData.sex);
                 nickInfo.SetPrivilege(mData.privilegeType);
-				if (Global.loginType == (int)OtherLoginConfig.LoginType.QQ && mData.privilegeEnter == PrivilegeEnter.qq)
+				if (Global.loginType == LoginType.QQ && mData.privilegeEnter == PrivilegeEnter.qq)
 				{
 					nickInfo.SetEnterPrivilege(mData.privilegeEnter, true);
 				}
-				if (Global.loginType == (int)OtherLoginConfig.LoginType.Wechat && mData.privilegeEnter == PrivilegeEnter.wc)
+				if (Global.loginType == LoginType.WX && mData.privilegeEnter == PrivilegeEnter.wc)
 				{
 					if (MonoSingleton<FriendMgr>.Instance.HasFriendExceptUnion(mData.uid) || 
 						mData.uid == Global.userData.uid)
@@ -62,7 +62,7 @@ public class LeaderboardListItem : MonoBehaviour {
 						nickInfo.SetEnterPrivilege(mData.privilegeEnter, true);
 					}
 				}
-				if (Global.loginType == (int)OtherLoginConfig.LoginType.iOSGuestTencent && 
+				if (Global.loginType == LoginType.iOSGuestTencent && 
 					mData.privilegeEnter == PrivilegeEnter.iOSGuestTencent &&
 					mData.uid == Global.userData.uid)
 				{

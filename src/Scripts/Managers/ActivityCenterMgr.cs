@@ -280,7 +280,7 @@ public class ActivityCenterMgr : MonoSingleton<ActivityCenterMgr>
 		MonoSingleton<LuckRewardMgr>.Instance.isDataBack = false;
 	}
 
-	public void RefreshActData(string actID, bool notice, bool reward = false, bool done = false)
+	public void RefreshActData(string actID, bool notice = false, bool reward = false, bool done = false)
 	{
 		if (!string.IsNullOrEmpty(actID) && _allActDataDic.ContainsKey(actID))
 		{

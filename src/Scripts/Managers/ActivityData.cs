@@ -20,6 +20,13 @@ public class ActivityData
 
     public bool IsReward { get; set; }
 
+    public long SubId { get; private set; }
+
+    public bool IsActive
+    {
+        get { return originalJson != null && IsShow; }
+    }
+
     public bool IsShow
     {
         get { return !isDone && ShowCondition(); }
@@ -51,6 +58,7 @@ public class ActivityData
         _endTime = now + JsonUtils.GetLong(json, "remainSec", 0L);
         IsReward = JsonUtils.GetInt(json, "reward", 0) == 1;
         isDone = JsonUtils.GetInt(json, "done", 0) == 1;
+        SubId = JsonUtils.GetLong(json, "subId", 0L);
     }
 
     public ActivityData(string actId)

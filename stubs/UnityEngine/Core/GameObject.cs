@@ -74,7 +74,7 @@ namespace UnityEngine
             if (type == typeof(Transform)) return null;
             if (type == typeof(RectTransform)) { if (tr is RectTransform) return null; ToRect(); return tr; }
             string ns = type.Namespace ?? "";
-            if (!(tr is RectTransform) && (ns.StartsWith("UnityEngine.UI") || ns.StartsWith("UnityEngine.EventSystems") || ns.StartsWith("TMPro"))) ToRect();
+            if (!(tr is RectTransform) && (ns.StartsWith("UnityEngine.UI") || ns.StartsWith("UnityEngine.EventSystems") || ns.StartsWith("TMPro") || type == typeof(Canvas) || type == typeof(CanvasGroup))) ToRect();
             Component c = (Component)Activator.CreateInstance(type, true);
             Attach(c);
             if (placeholder) Assets.FillPlaceholderFields(c);

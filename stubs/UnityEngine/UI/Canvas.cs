@@ -48,7 +48,6 @@ namespace UnityEngine
     {
         Color m_Color = Color.white;
         public bool cull { get; set; }
-        public bool cullTransparentMesh { get; set; }
         public void SetColor(Color color) { m_Color = color; }
         public Color GetColor() { return m_Color; }
         public void SetAlpha(float alpha) { m_Color.a = alpha; }

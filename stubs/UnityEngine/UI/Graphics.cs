@@ -313,8 +313,6 @@ namespace UnityEngine.UI
     {
         public enum Type { Simple, Sliced, Tiled, Filled }
         public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
-        public enum OriginHorizontal { Left, Right }
-        public enum OriginVertical { Bottom, Top }
 
         [SerializeField] Sprite m_Sprite;
         Sprite m_OverrideSprite;
@@ -329,7 +327,6 @@ namespace UnityEngine.UI
         public bool fillClockwise { get; set; } = true;
         public bool fillCenter { get; set; } = true;
         public bool preserveAspect { get; set; }
-        public float alphaHitTestMinimumThreshold { get; set; }
         public override Texture mainTexture { get { return overrideSprite != null ? overrideSprite.texture : null; } }
         public virtual float preferredWidth { get { return overrideSprite != null ? overrideSprite.rect.width / (overrideSprite.pixelsPerUnit / 100f) : 0f; } }
         public virtual float preferredHeight { get { return overrideSprite != null ? overrideSprite.rect.height / (overrideSprite.pixelsPerUnit / 100f) : 0f; } }

@@ -46,6 +46,27 @@ public class IslandAssetsLoader : IEnumerator
         private set { _error = value; }
     }
 
+    public IslandAssetsLoader(int islandId, Action<float> onProgressUpdate)
+    {
+        _onProgressUpdate = onProgressUpdate;
+        _operations = new Dictionary<string, AssetBundleOperation>();
+        _progressWeights = new Dictionary<string, float>();
+
+        // 岛、岛UI、所在场景
+        var islandAsset = AssetBundleManager.GetIslandAsset(islandId);
+        var sceneAsset = AssetBundleManager.GetSceneAsset(MapUtil.GetSceneNumFromIslandNum(islandId));
+        foreach (var assetBundleName in new string[] { islandAsset.islandAssetBundle, islandAsset.uiIslandAssetBundle, sceneAsset.mainSceneAssetBundle })
+        {
+            if (string.IsNullOrEmpty(assetBundleName) || _operations.ContainsKey(assetBundleName))
+            {
+                continue;
+            }
+            NeedDownload |= AssetBundleManager.NeedDownload(assetBundleName);
+            _progressWeights[assetBundleName] = GetWeight(assetBundleName);
+            _operations[assetBundleName] = AssetBundleManager.Load(assetBundleName);
+        }
+    }
+
     public object Current
     {
         get { return null; }

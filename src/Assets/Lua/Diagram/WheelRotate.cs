@@ -311,7 +311,7 @@ public class WheelRotate : UnityEngine.MonoBehaviour
 		return (index >= 0) ? ((360f - index * this.perAngle) % 360f) : (this.initialAngle + 360f / (float)this._indexNum * (float)UnityEngine.Random.Range(0, this._indexNum));
 	}
 
-	public IEnumerator PlayCustomEffect(List<KeyValuePair<float, System.Action>> actions, string curveName, int targetIndex, float period)
+	public IEnumerator PlayCustomEffect(List<KeyValuePair<float, System.Action>> actions, string curveName, int targetIndex, float period = 1.5f)
 	{
 		this._targetIndex = targetIndex;
 		this.SetTargetAngle(curveName);

@@ -429,7 +429,7 @@ public class UIUnionInfoPanel : UIWin
 		}
 		else
 		{
-			CSharpSingleton<UnionManager>.Instance.HandleController.AddSelf(UnionHandleType.Exit);
+			CSharpSingleton<UnionManager>.Instance.HandleController.AddSelf(UnionHandleType.Exit, CSharpSingleton<UnionData>.Instance.SelfData);
 		}
 	}
 

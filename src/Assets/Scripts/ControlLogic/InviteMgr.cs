@@ -373,7 +373,7 @@ public class InviteMgr : MonoSingleton<InviteMgr>
             }
 
             _inviteInsetSprite = Sprite.Create(loadedTexture, new Rect(0, 0, loadedTexture.width, loadedTexture.height), Vector2.zero);
-        }, 10f);
+        }, 10);
     }
 
     /// <summary>

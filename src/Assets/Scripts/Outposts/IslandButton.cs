@@ -73,7 +73,7 @@ public class IslandButton : MonoBehaviour
         buttonDisappear.SetActive(true);
     }
 
-    public void Show(object[] args = null)
+    public void Show(params object[] args)
     {
         if (mVisible)
         {

@@ -53,15 +53,15 @@ public class UIBackReward : MonoBehaviour {
       for (int index = 0, count = items.Length; index < count; index++) {
          items[index].SetActive(false);
       }
-      new RewardData(_reward.GetJson("reward")).ShowReward((index, reward) => {
+      new RewardData(JsonUtils.GetJson(_reward, "reward")).ShowReward((index, reward) => {
          items[index].gameObject.SetActive(true);
          items[index].GetComponentInChildren<ShopIconWrapper>().SetIcon(reward.specialImg);
-         items[index].GetComponentInChildren<Text>().SetRewardNumText(reward, "x{0}");
+         PropertyUtils.SetRewardNumText(items[index].GetComponentInChildren<Text>(), reward, "x{0}");
       });
    }
 
    private void SetText() {
-      string text = _reward.GetString("words", string.Empty);
+      string text = JsonUtils.GetString(_reward, "words", string.Empty);
       if (string.IsNullOrEmpty(text)) {
          text = Language.GetText("UI.BackReward.title");
       }
@@ -87,9 +87,9 @@ public class UIBackReward : MonoBehaviour {
 
    public void OnBtnCollectClick() {
       HTTP.Submit("reward/action/", null, (json, protoData) => {
-         if (json.GetRequestRet() == 0) {
+         if (JsonUtils.GetRequestRet(json) == 0) {
             Hide();
-            MonoSingleton<RewardMgr>.Instance.GetRewardDisplayInfo(json.GetJson("data")).SetCompleteCallback(_task.Complete).Display();
+            MonoSingleton<RewardMgr>.Instance.GetRewardDisplayInfo(JsonUtils.GetJson(json, "data")).SetCompleteCallback(_task.Complete).Display();
          }
       });
    }

@@ -186,7 +186,7 @@ public class UIDungeonRewardGet : MonoBehaviour
 	{
 		if(result.IsSucc && Global.platform == Platform.Tencent)
 		{
-			TopTip.Show(Language.GetText("Tencent.share.Succ"), duration: 2f);
+			TopTip.Show(Language.GetText("Tencent.share.Succ"), staytime: 2f);
 		}
 		ClaimRequest();
 	}

@@ -25,7 +25,7 @@ public class WheelConfigObject
 		}
 	}
 
-	public IEnumerator DownloadWheelConfig(WheelType type, System.Action<object> onSuc, System.Action onFail, bool showLoading)
+	public IEnumerator DownloadWheelConfig(WheelType type, System.Action<object> onSuc, System.Action onFail = null, bool showLoading = false)
 	{
 		yield return MonoSingleton<ConfigCenterMgr>.Instance.RequestConfig(_configKeyMap[type], onSuc, onFail, showLoading);
 	}

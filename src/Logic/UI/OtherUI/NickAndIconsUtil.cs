@@ -7,6 +7,11 @@ using UnityEngine.UI;
 [RequireComponent(typeof(Text))]
 public class NickAndIconsUtil : MonoBehaviour
 {
+    public static class Depth
+    {
+        public const int Player = 4;
+    }
+
     static Color _vipColor = new Color(0.8862745f, 0.0235294f, 0.0235294f);
     public static Color vipColor { get { return _vipColor; } }
 
@@ -43,7 +48,7 @@ public class NickAndIconsUtil : MonoBehaviour
         public PrivilegeEnter EnterPrivilege { get; private set; }   //进入特权类型
         public Action onVipIconClick;//Vip icon点击事件
 
-        public NickInfo(string nick, int limitLenth)
+        public NickInfo(string nick, int limitLenth = 0)
         {
             if (limitLenth <= 0)
             {
@@ -78,12 +83,12 @@ public class NickAndIconsUtil : MonoBehaviour
             }
         }
 
-        public void SetVipStatus(bool isVip, bool isShowIcon, bool canClick)
+        public void SetVipStatus(bool isVip, bool isShowIcon = true, bool canClick = true)
         {
             SetVipStatus(isVip ? VIPStatus.vip : VIPStatus.notVIP, isShowIcon, canClick);
         }
 
-        public void SetVipStatus(VIPStatus vipStatus, bool isShowIcon, bool canClick)
+        public void SetVipStatus(VIPStatus vipStatus, bool isShowIcon = true, bool canClick = true)
         {
             Vip = vipStatus;
             IsShowVipIcon = isShowIcon;

@@ -8,7 +8,7 @@ public class JumpInfoHelper
 {
     private static JumpFormType _fromType;
 
-    public static IEnumerator Jump(JumpType type, JumpFormType formType, object param = null)
+    public static IEnumerator Jump(JumpType type, JumpFormType formType = JumpFormType.None, object param = null)
     {
         _fromType = formType;
         switch (type)
@@ -177,7 +177,7 @@ public class JumpInfoHelper
 
     private static IEnumerator ToMap()
     {
-        yield return UIMapAerialView.Show();
+        yield return UIMapAerialView.Show(null);
     }
 
     private static IEnumerator ToInviteReward()

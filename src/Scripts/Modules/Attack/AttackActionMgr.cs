@@ -257,6 +257,21 @@ public partial class AttackActionMgr : MonoSingleton<AttackActionMgr>
         _currentShell.gameObject.SetActive(false);
     }
 
+    private void CalculateTrajactory(out Vector3 targetPosition, out Vector3 shellForce, out Vector3 shellVelocity, out float flyTime, out float minTime)
+    {
+        const float gravity = 9.81f;
+        targetPosition = Island.GetBombConfig(AttackController.Instance.currentIslandData.islandId, AttackController.Instance.GoalBuildingIndex);
+        Vector3 start = _currentShell.transform.position;
+        Vector3 end = transform.TransformPoint(targetPosition);
+        float top = Mathf.Max(start.y, end.y) + 5f;
+        shellForce = Vector3.down * gravity;
+        float up = Mathf.Sqrt(2 * gravity * (top - start.y));
+        // 升到最高点的时间, 及落到目标的总时间
+        flyTime = up / gravity;
+        minTime = flyTime + Mathf.Sqrt(2 * (top - end.y) / gravity);
+        shellVelocity = new Vector3((end.x - start.x) / minTime, up, (end.z - start.z) / minTime);
+    }
+
     private void LaunchShell(Vector3 shellForce, Vector3 velocity)
     {
         _currentShell.transform.SetParent(_modelAnchorTrans);

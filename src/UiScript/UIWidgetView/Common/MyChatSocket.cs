@@ -172,7 +172,7 @@ public class MyChatSocket
                 if (onRecvMsg != null)
                 {
                     RecvMsgRsp rsp = ProtocolHelper.Deserialize<RecvMsgRsp>(body);
-                    for (var i = 0,length = rsp.Msgs.Count; i < length; i++)
+                    for (int i = 0,length = rsp.Msgs.Count; i < length; i++)
                     {
                         Log("senderId:",rsp.Msgs[i].SrcUID," content:",System.Text.Encoding.UTF8.GetString(rsp.Msgs[i].Content));
                         onRecvMsg(rsp.Msgs[i]);
@@ -183,7 +183,7 @@ public class MyChatSocket
                 if (onRecvMsg != null)
                 {
                     SendMsgRsp rsp = ProtocolHelper.Deserialize<SendMsgRsp>(body);
-                    for (var i = 0,length = rsp.Msgs.Count; i < length; i++)
+                    for (int i = 0,length = rsp.Msgs.Count; i < length; i++)
                     {
                         Log("senderId:",rsp.Msgs[i].SrcUID," content:",System.Text.Encoding.UTF8.GetString(rsp.Msgs[i].Content));
                         onRecvMsg(rsp.Msgs[i]);

@@ -5,7 +5,7 @@ public class AngryBirdView : MonoBehaviour
 {
     public AngryBirdMainUI mainUI;
     public Windbell windbell;
-    public Dragon dragon;
+    public AngryBirdDragon dragon;
     public Slingshot slingshot;
     public AngryBirdFriendHead friendHead;
     public AngryBirdReward reward;

@@ -32,7 +32,7 @@ public class EnterSeabedEffect : MonoBehaviour
 
     public bool Visible { get; private set; }
 
-    public IEnumerator Show(bool hideOnShowComplete)
+    public IEnumerator Show(bool hideOnShowComplete = false)
     {
         if (!Visible)
         {

@@ -261,6 +261,14 @@ public class UIManager : MonoSingleton<UIManager>
     }
 
     /// <summary>
+    /// 多个打开参数以object[]交给窗体
+    /// </summary>
+    public IEnumerator OpenWin(WinID id, Action<object> onWinClose, params object[] openParams)
+    {
+        return OpenWin(id, onWinClose, (object)openParams);
+    }
+
+    /// <summary>
     /// 加载窗体资源
     /// </summary>
     public IEnumerator LoadWinResources(WinID id)

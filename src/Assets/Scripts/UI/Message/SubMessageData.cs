@@ -27,7 +27,7 @@ public class SubMessageData
         }
     }
 
-    public static List<SubMessageData> ParseSubMessage(List<MessageCenterMessageItemSubMessage> subMessages, bool isWantedEqualsAttacker)
+    public static List<SubMessageData> ParseSubMessage(List<MessageCenterMessageItemSubMessage> subMessages, bool isWantedEqualsAttacker = false)
     {
         List<SubMessageData> list = new List<SubMessageData>();
         if (null == subMessages)

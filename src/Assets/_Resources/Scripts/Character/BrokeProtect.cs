@@ -119,7 +119,7 @@ public class BrokeProtect : MonoBehaviour
             var island = new IslandData();
             island.ParseBuildings(data , false);
 
-            for (var i = 0 , count = island.buildings.Length; i < count; i++)
+            for (int i = 0 , count = island.buildings.Length; i < count; i++)
             {
                 // 不一致表示需要观察该建筑拨动
                 if (island.buildings[i] != Global.islandData.buildings[i] || island.buildingHps[i] != Global.islandData.buildingHps[i])

@@ -29,6 +29,7 @@ public class UIBuildItem : MonoBehaviour
         this._price = transform.FindChild("t").GetComponentInChildren<Text>(true);
         this._btn = transform.GetComponentInChildren<Button>(true);
         this._priceStyle = transform.GetComponentInChildren<PriceStyleManager>(true);
+        this._btn.onClick.AddListener(() => base.GetComponentInParent<UIIslandUpgrade>().OnBuildClick(this._index));
         EventCenter.AddListener("BuildUpdate", new UnityAction<object>(this.UpdateData));
     }
 

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using DG.Tweening;
 using pb;
 using UnityEngine;
+using FenvoVan.UI.UnionCompetition.Challenge;
 using UnityEngine.UI;
 
 public class UIUnionCompetition : MonoBehaviour {

@@ -28,7 +28,7 @@ public class UIPlatformFriendList : FriendListPanelBase
 			if (componentInChildren != null)
 			{
 				componentInChildren.SetWidth(510f);
-				componentInChildren.SetItemGapStyle(byFrame: false);
+				componentInChildren.SetItemGapStyle(false);
 			}
 		}
 		else

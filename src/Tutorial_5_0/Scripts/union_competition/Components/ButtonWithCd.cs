@@ -34,7 +34,7 @@ public class ButtonWithCd : MonoBehaviour {
         _clickCd = clickCd;
     }
 
-    public void SetEnablerFunc(System.Action<float> enabler, System.Action<float> disabler) {
+    public void SetEnablerFunc(System.Action<float> enabler = null, System.Action<float> disabler = null) {
         _enabler = enabler;
         _disabler = disabler;
     }

@@ -34,7 +34,7 @@ public class UIUnionDinnerTaskPanel : MonoBehaviour
         }
     }
 
-    public Transform GetFinishMatrailIconTransform(int taskId, int index)
+    public Transform GetFinishMatrailIconTransform(int taskId, int index = 0)
     {
         return _taskItems[taskId].GetRewaradIconTransform(index);
     }

@@ -33,7 +33,7 @@ public class UIChatBombMsg : UIChatMsgBase
 
         if (!_bombData.HasCheck)
         {
-            StartCoroutine(MonoSingleton<CarnivalMgr>.Instance.CheckBombDetail(_bombData));
+            StartCoroutine(MonoSingleton<CarnivalMgr>.Instance.CheckBombDetail(_bombData, false));
         }
         
         if (_refreshStatusCoroutine == null)

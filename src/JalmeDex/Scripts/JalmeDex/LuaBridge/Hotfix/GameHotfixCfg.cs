@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using pb_helper;
+using FenvoVan.UI.UnionCompetition.Challenge;
 
 static public class GameHotfixCfg
 {
@@ -1272,7 +1273,7 @@ static public class GameHotfixCfg
         typeof(SubscriptionType),
         typeof(SubscriptionMgr),
         typeof(UISubscription),
-        typeof(Rotation),
+        typeof(Autorotation),
         typeof(TabBtnChange),
         typeof(UIBtnAnimatorOptimize),
         typeof(UIUpgrade),
@@ -1363,7 +1364,7 @@ static public class GameHotfixCfg
         typeof(FinishTaskImage),
         typeof(TabSelectItem),
         typeof(TabSelectMain),
-        typeof(UIUnionAssistPanel),
+        typeof(UIUnionTaskHelpPanel),
         typeof(UIUnionBackRewardPanel),
         typeof(UIUnionCreateGroupPanel),
         typeof(UIUnionCreatePanel),
@@ -1398,7 +1399,7 @@ static public class GameHotfixCfg
         typeof(UIUnionTaskItem),
         typeof(UIUnionTaskMyRank),
         typeof(UIUnionTaskNewPanel),
-        typeof(UIUnionTaskPanel),
+        typeof(UIUnionTaskNewPanel),
         typeof(UIUnionWarPanel),
         typeof(UnionGroupPanel),
         typeof(UnionGroupQQ),
@@ -1406,7 +1407,7 @@ static public class GameHotfixCfg
         typeof(UnionGroupUIBase),
         typeof(UnionGroupWX),
         typeof(UnionGuide),
-        typeof(UnionQueryGroupPanel),
+        typeof(UnionGroupQQ),
         typeof(UnionSignPanel),
         typeof(UnionCompetitionFrameConst),
         typeof(UnionCompetitionFrameContext),

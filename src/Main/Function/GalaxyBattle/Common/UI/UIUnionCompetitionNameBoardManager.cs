@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using FenvoVan.UI.UnionCompetition.Challenge;
 using Debug = UnityEngine.Debug;
 using Object = UnityEngine.Object;
 

@@ -99,6 +99,6 @@ public class UIConnectFB : UIWin
     public void FBLogin()
     {
         Debug.Log("Connect Facebook.");
-        EventCenter.Invoke("BindAccount", (int)PlatformID.Facebook);
+        EventCenter.Invoke("BindAccount", LoginType.Facebook);
     }
 }

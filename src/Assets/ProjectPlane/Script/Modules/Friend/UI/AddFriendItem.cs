@@ -108,7 +108,7 @@ public class AddFriendItem : MonoBehaviour
             return;
         }
         
-        FriendMgr.Instance.ApplyAddFriend(_uid, FriendType.Search, isFromRoomChat: _isFromRoomChat, cb: isSuccess =>
+        FriendMgr.Instance.ApplyAddFriend(_uid, FriendType.Search, false, true, isFromRoomChat: _isFromRoomChat, resultHandler: isSuccess =>
         {
             SetItem();
         });

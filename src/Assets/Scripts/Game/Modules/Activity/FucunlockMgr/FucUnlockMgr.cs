@@ -13,6 +13,23 @@ public class FucUnlockMgr : MonoSingleton<FucUnlockMgr>
     public FucUnlockData curUnlockData { get; private set; }
     public bool IsRequestSucess { get; private set; }
 
+    protected override void OnAwake()
+    {
+        base.OnAwake();
+        EventCenter.AddListener("StarChanged", OnStarChanged);
+    }
+
+    protected override void OnDestroy()
+    {
+        base.OnDestroy();
+        EventCenter.RemoveListener("StarChanged", OnStarChanged);
+    }
+
+    private void OnStarChanged(object args)
+    {
+        EventCenter.Invoke("UnlockIconUpdate", null);
+    }
+
     public override void ClearDataAndStatus()
     {
         base.ClearDataAndStatus();

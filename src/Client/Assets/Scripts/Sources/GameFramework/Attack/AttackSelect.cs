@@ -35,7 +35,7 @@ public class AttackSelect : MonoBehaviour
         request.Unload();
     }
 
-    public static IEnumerator Show(IslandData islandData)
+    public static IEnumerator Show(IslandData islandData = null)
     {
         yield return Init();
         mInstance._IShowHandle = new Attack();

@@ -42,7 +42,7 @@ public class ErrorCodeHelper
     /// <summary>
     /// 通用处理错误码流程
     /// </summary>
-    public static void ProcessErrorCodeGenerally(int errorCode, string msgPrefix, params object[] paramList)
+    public static void ProcessErrorCodeGenerally(int errorCode, string msgPrefix = "", params object[] paramList)
     {
         Debug.LogError(msgPrefix, !string.IsNullOrEmpty(msgPrefix) ? "/" : string.Empty, "ErrorCode:", errorCode);
 

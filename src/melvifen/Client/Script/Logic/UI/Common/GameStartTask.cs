@@ -279,7 +279,7 @@ public class GameStartTask
             if (MonoSingleton<ActivityCenterMgr>.Instance.IsActDataShow("bigItem"))
                 CoroutineProxy.Start(MonoSingleton<GiftBagMgr>.Instance.OpenWin(GiftBagType.Super));
             _autoShowSuperGiftBag.Complete();
-        }, priority: 100, valid: () => GameStateMgr.Instance.ContentEnabled 
+        }, priority: 100, predicate: () => GameStateMgr.Instance.ContentEnabled 
                                        && MonoSingleton<ActivityCenterMgr>.Instance.isDataBack 
                                        && CameraStatus.Play == Global.Camera.Status);
         _autoShowSuperGiftBag.Invoke();

@@ -1,0 +1,4 @@
+public class RankType
+{
+    public const int TrophyRankWithLevel = 6;
+}

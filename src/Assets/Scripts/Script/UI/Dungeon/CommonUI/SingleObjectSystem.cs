@@ -1,0 +1,3 @@
+public class SingleObjectSystem<T> : CSharpSingleton<T> where T : class, new()
+{
+}

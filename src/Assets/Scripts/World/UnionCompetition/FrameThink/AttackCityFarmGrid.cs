@@ -1,0 +1,11 @@
+namespace Def
+{
+    public class AttackCityFarmGrid
+    {
+        public enum FarmGridStateType
+        {
+            CanNotArriave = 0,
+            CanArriave = 1,
+        }
+    }
+}

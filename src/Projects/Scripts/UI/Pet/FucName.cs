@@ -1,0 +1,4 @@
+public enum FucName
+{
+    pet
+}
