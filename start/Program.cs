@@ -15,12 +15,9 @@ public static class Program
         using (var server = GameServer.Server.Start())
         {
             GameSettings.Instance.SetCustomServerHost(server.Host);
-            // The login scene (build index 1) holds the game's controller; no scene file ships, so its object is made here.
-            UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) =>
-            {
-                if (scene.buildIndex == 1 && UnityEngine.Object.FindObjectOfType<GameController>() == null)
-                    new GameObject("GameController").AddComponent<GameController>();
-            };
+            // The first scene's objects: StartScene, and the game's controller, whose HTTP hooks and managers
+            // the start-up (update check, login window) already uses. No scene file ships, so they are made here.
+            new GameObject("GameController").AddComponent<GameController>();
             new GameObject("StartScene").AddComponent<StartScene>();
             var input = new Thread(() => ReadCommands(Console.In)) { IsBackground = true };
             input.Start();

@@ -103,8 +103,6 @@ namespace UnityEngine
         public static ResourceRequest LoadAsync(string path, Type type) => new ResourceRequest { result = Load(path, type) };
         public static Object[] LoadAll(string path) => new Object[0];
         public static T[] LoadAll<T>(string path) where T : Object => new T[0];
-        public static T[] FindObjectsOfTypeAll<T>() where T : Object => Object.FindObjectsOfType<T>(true);
-        public static Object[] FindObjectsOfTypeAll(Type type) => new List<Object>(Object.FindAll(type, true)).ToArray();
         public static void UnloadAsset(Object assetToUnload) { }
         public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation();
     }
@@ -139,8 +137,6 @@ namespace UnityEngine
         public static AssetBundleCreateRequest LoadFromFileAsync(string path) => new AssetBundleCreateRequest { bundle = LoadFromFile(path) };
         public static AssetBundle LoadFromMemory(byte[] binary) => Open("");
         public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary) => new AssetBundleCreateRequest { bundle = LoadFromMemory(binary) };
-        public static AssetBundle[] GetAllLoadedAssetBundles() => loaded.FindAll(b => b).ToArray();
-        public static void UnloadAllAssetBundles(bool unloadAllObjects) { foreach (AssetBundle b in loaded.ToArray()) b.Unload(unloadAllObjects); }
 
         public bool isStreamedSceneAssetBundle => false;
         public Object mainAsset => LoadAsset(name);
@@ -164,9 +160,7 @@ namespace UnityEngine
     public class AssetBundleManifest : Object
     {
         public string[] GetAllAssetBundles() => new string[0];
-        public string[] GetAllAssetBundlesWithVariant() => new string[0];
         public string[] GetAllDependencies(string assetBundleName) => new string[0];
-        public string[] GetDirectDependencies(string assetBundleName) => new string[0];
     }
 
     public static class Caching
@@ -175,8 +169,6 @@ namespace UnityEngine
         internal static void Add(string url, int version) => cached.Add(url + "#" + version);
         public static bool IsVersionCached(string url, int version) => cached.Contains(url + "#" + version);
         public static long maximumAvailableDiskSpace { get; set; } = long.MaxValue;
-        public static bool ClearCache() { cached.Clear(); return true; }
-        public static bool ready => true;
     }
 
     public class TextAsset : Object
@@ -197,8 +189,6 @@ namespace UnityEngine
         public int frequency { get; internal set; } = 44100;
         public int channels { get; internal set; } = 1;
         public AudioDataLoadState loadState => AudioDataLoadState.Loaded;
-        public bool LoadAudioData() => true;
-        public bool UnloadAudioData() => true;
     }
 
     public class Texture : Object
@@ -207,7 +197,6 @@ namespace UnityEngine
         public virtual int height { get; set; }
         public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
         public TextureWrapMode wrapMode { get; set; }
-        public int anisoLevel { get; set; } = 1;
     }
 
     // Pixels are kept; nothing is drawn, so ReadPixels reads a black screen. EncodeToPNG writes a real PNG.
@@ -223,12 +212,6 @@ namespace UnityEngine
 
         void Size(int w, int h) { base.width = w; base.height = h; px = new Color[Math.Max(0, w * h)]; }
         public TextureFormat format { get; private set; }
-        public bool isReadable => true;
-        public int mipmapCount => 1;
-        public static Texture2D whiteTexture { get { Texture2D t = new Texture2D(4, 4); t.SetPixels(Fill(16, new Color(1, 1, 1, 1))); return t; } }
-        public static Texture2D blackTexture { get { Texture2D t = new Texture2D(4, 4); t.SetPixels(Fill(16, new Color(0, 0, 0, 1))); return t; } }
-        static Color[] Fill(int n, Color c) { Color[] a = new Color[n]; for (int i = 0; i < n; i++) a[i] = c; return a; }
-
         public Color GetPixel(int x, int y)
         {
             if (px.Length == 0) return new Color(0, 0, 0, 0);
@@ -245,9 +228,7 @@ namespace UnityEngine
             return Lerp(a, b, ty);
         }
         static Color Lerp(Color a, Color b, float t) => new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
-        public Color[] GetPixels() => (Color[])px.Clone();
         public void SetPixels(Color[] colors) { Array.Copy(colors, px, Math.Min(colors.Length, px.Length)); source = null; }
-        public Color32[] GetPixels32() => Array.ConvertAll(px, c => new Color32((byte)(c.r * 255), (byte)(c.g * 255), (byte)(c.b * 255), (byte)(c.a * 255)));
         public void SetPixels32(Color32[] colors) => SetPixels(Array.ConvertAll(colors, c => new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f)));
         public void Apply() { }
         public void Apply(bool updateMipmaps) { }
@@ -282,7 +263,6 @@ namespace UnityEngine
             source = data;
             return true;
         }
-        public bool LoadRawTextureData(byte[] data) => true;
 
         public byte[] EncodeToPNG()
         {

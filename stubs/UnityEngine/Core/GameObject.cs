@@ -51,7 +51,6 @@ namespace UnityEngine
         public int layer { get; set; }
         public string tag { get => tagName; set => tagName = value; }
         public bool CompareTag(string tag) => tagName == tag;
-        public bool isStatic { get; set; }
         public Scene scene
         {
             get { Transform r = tr.root; return r.gameObject.sceneRef; }
@@ -111,7 +110,6 @@ namespace UnityEngine
                     if (Alive(c) && (t.Name == type || t.FullName == type)) return c;
             return null;
         }
-        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null && (!(component is Object o) || o); }
         public T[] GetComponents<T>() { List<T> l = new List<T>(); GetComponents(l); return l.ToArray(); }
         public void GetComponents<T>(List<T> results)
         {
@@ -158,16 +156,6 @@ namespace UnityEngine
                     foreach (Component c in t.gameObject.components) if (Alive(c) && type.IsInstanceOfType(c)) return c;
             return null;
         }
-        public T[] GetComponentsInParent<T>() => GetComponentsInParent<T>(false);
-        public T[] GetComponentsInParent<T>(bool includeInactive)
-        {
-            List<T> l = new List<T>();
-            for (Transform t = tr; t != null; t = t.parent)
-                if (includeInactive || t.gameObject.activeInHierarchy)
-                    foreach (Component c in t.gameObject.components) if (Alive(c) && c is T x) l.Add(x);
-            return l.ToArray();
-        }
-
         public static GameObject Find(string name)
         {
             foreach (GameObject g in sceneObjects.ToArray())
@@ -188,9 +176,7 @@ namespace UnityEngine
             }
             return null;
         }
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-        public static GameObject FindGameObjectWithTag(string tag) => sceneObjects.Find(g => Alive(g) && g.activeInHierarchy && g.tagName == tag);
-        public static GameObject[] FindGameObjectsWithTag(string tag) => sceneObjects.FindAll(g => Alive(g) && g.activeInHierarchy && g.tagName == tag).ToArray();
+        public static GameObject FindWithTag(string tag) => sceneObjects.Find(g => Alive(g) && g.activeInHierarchy && g.tagName == tag);
 
         public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
         public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);

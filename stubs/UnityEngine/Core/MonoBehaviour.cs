@@ -23,7 +23,6 @@ namespace UnityEngine
         internal readonly List<Coroutine> routines = new List<Coroutine>();
         internal readonly List<PlayerLoop.Invocation> invokes = new List<PlayerLoop.Invocation>();
 
-        public bool useGUILayout { get; set; }
         public static void print(object message) => Debug.Log(message);
 
         public Coroutine StartCoroutine(IEnumerator routine)
@@ -49,7 +48,6 @@ namespace UnityEngine
             if (!isActiveAndEnabledForRoutines) return null;
             return PlayerLoop.Start(this, e, methodName);
         }
-        public Coroutine StartCoroutine_Auto(IEnumerator routine) => StartCoroutine(routine);
         internal bool isActiveAndEnabledForRoutines => go != null && !destroyed && go.activeInHierarchy && go.inScene;
 
         public void StopCoroutine(IEnumerator routine)
@@ -88,7 +86,6 @@ namespace UnityEngine
             return null;
         }
         public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
-        public void SetDirty() { }
     }
 
     public class YieldInstruction { }

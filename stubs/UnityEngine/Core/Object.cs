@@ -99,12 +99,12 @@ namespace UnityEngine
             if (srcGo == null)
             {
                 Object copy = (Object)Copier.NewInstance(original.GetType());
-                new Copier(new Dictionary<object, object>()).CopyFields(original, copy);
+                new Copier().CopyFields(original, copy);
                 copy.id = --nextId;
                 copy.objName = original.objName + "(Clone)";
                 return copy;
             }
-            Copier cp = new Copier(new Dictionary<object, object>());
+            Copier cp = new Copier();
             GameObject clone = cp.CloneTree(srcGo);
             cp.CopyAll();
             clone.objName = srcGo.objName + "(Clone)";
@@ -121,7 +121,7 @@ namespace UnityEngine
             }
             if (pos != null) { t.position = pos.Value; t.rotation = rot.Value; }
             else if (parent == null) { t.position = srcGo.transform.position; t.rotation = srcGo.transform.rotation; }
-            clone.JoinScene(parent != null ? parent.gameObject.scene : SceneManagement.SceneManager.GetActiveScene());
+            if (parent == null) clone.JoinScene(SceneManagement.SceneManager.GetActiveScene());
             PlayerLoop.Refresh(clone);
             return original is GameObject ? clone : (Object)cp.map[original];
         }
@@ -129,9 +129,8 @@ namespace UnityEngine
         // Copies GameObject trees and serialized fields, remapping references inside the copied tree.
         internal sealed class Copier
         {
-            internal readonly Dictionary<object, object> map;
+            internal readonly Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             readonly List<Component> pairs = new List<Component>();
-            public Copier(Dictionary<object, object> m) { map = m; }
 
             internal static object NewInstance(Type t)
             {
@@ -246,7 +245,6 @@ namespace UnityEngine
         public Component GetComponent(Type type) => go.GetComponent(type);
         public T GetComponent<T>() => go.GetComponent<T>();
         public Component GetComponent(string type) => go.GetComponent(type);
-        public bool TryGetComponent<T>(out T component) => go.TryGetComponent(out component);
         public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
         public T GetComponentInChildren<T>(bool includeInactive) => go.GetComponentInChildren<T>(includeInactive);
         public Component GetComponentInChildren(Type t) => go.GetComponentInChildren(t);
@@ -262,8 +260,6 @@ namespace UnityEngine
         public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) => go.GetComponentsInChildren(includeInactive, results);
         public Component[] GetComponentsInChildren(Type t) => go.GetComponentsInChildren(t);
         public Component[] GetComponentsInChildren(Type t, bool includeInactive) => go.GetComponentsInChildren(t, includeInactive);
-        public T[] GetComponentsInParent<T>() => go.GetComponentsInParent<T>();
-        public T[] GetComponentsInParent<T>(bool includeInactive) => go.GetComponentsInParent<T>(includeInactive);
 
         public void SendMessage(string methodName) => go.SendMessage(methodName);
         public void SendMessage(string methodName, object value) => go.SendMessage(methodName, value);

@@ -32,7 +32,6 @@ namespace UnityEngine
         // Runs one frame: time advances by FrameTime, then scene loads, FixedUpdate, Start, Update, coroutines, Invoke, LateUpdate, end of frame, Destroy.
         public static void RunFrame()
         {
-            mainThread = Environment.CurrentManagedThreadId;
             WaitIO();
             Time.Advance(FrameTime);
             while (posted.TryDequeue(out Action a)) Guard(a);
@@ -108,8 +107,6 @@ namespace UnityEngine
             if (t.Length > 0) Task.WaitAny(t, (int)(FrameTime * 1000));
         }
 
-        static int mainThread;
-        internal static bool OnMainThread => mainThread == 0 || mainThread == Environment.CurrentManagedThreadId;
         internal static void Post(Action a) => posted.Enqueue(a);
         internal static void Track(AsyncOperation op) => ops.Add(op);
         internal static void QueueDestroy(Object o, float at) => doomed.Add(new KeyValuePair<Object, float>(o, at));

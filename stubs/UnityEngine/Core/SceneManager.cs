@@ -12,11 +12,8 @@ namespace UnityEngine.SceneManagement
         internal Scene(int h) { handle = h; }
         SceneManager.Data D => SceneManager.Get(handle);
         public string name => D?.name;
-        public string path => D == null ? null : "Assets/Scenes/" + D.name + ".unity";
         public int buildIndex => D?.index ?? -1;
         public bool isLoaded => D != null && D.loaded;
-        public int rootCount => GetRootGameObjects().Length;
-        public bool IsValid() => D != null;
         public GameObject[] GetRootGameObjects() { List<GameObject> l = new List<GameObject>(); GetRootGameObjects(l); return l.ToArray(); }
         public void GetRootGameObjects(List<GameObject> roots)
         {
@@ -54,22 +51,11 @@ namespace UnityEngine.SceneManagement
         }
         internal static Data Get(int h) => scenes.TryGetValue(h, out Data d) ? d : null;
 
-        public static int sceneCount { get { int n = 0; foreach (KeyValuePair<int, Data> s in scenes) if (s.Key != DontDestroyScene.handle && s.Value.loaded) n++; return n; } }
-        public static int sceneCountInBuildSettings => buildScenes.Length;
         public static Scene GetActiveScene()
         {
             if (active == 0) active = Create(buildScenes[0], 0).handle;
             return new Scene(active);
         }
-        public static bool SetActiveScene(Scene scene)
-        {
-            if (!scene.isLoaded) return false;
-            Scene old = GetActiveScene();
-            active = scene.handle;
-            if (old != scene) activeSceneChanged?.Invoke(old, scene);
-            return true;
-        }
-        public static Scene GetSceneAt(int index) { List<Scene> l = Loaded(); return l[index]; }
         public static Scene GetSceneByName(string name) { foreach (Scene s in Loaded()) if (s.name == name) return s; return default; }
         public static Scene GetSceneByBuildIndex(int index) { foreach (Scene s in Loaded()) if (s.buildIndex == index) return s; return default; }
         static List<Scene> Loaded()
@@ -112,8 +98,10 @@ namespace UnityEngine.SceneManagement
             if (!s.isLoaded) return;
             foreach (GameObject g in s.GetRootGameObjects()) g.DestroyNow();
             scenes[s.handle].loaded = false;
-            sceneUnloaded?.Invoke(s);
+            Fire(() => sceneUnloaded?.Invoke(s));
         }
+
+        static void Fire(System.Action a) { try { a(); } catch (System.Exception e) { Debug.LogException(e); } }
 
         // Called by the player loop at the start of each frame: the loads asked for in the frame before happen now.
         internal static void Tick()
@@ -127,8 +115,8 @@ namespace UnityEngine.SceneManagement
                     foreach (Scene s in Loaded()) Unload(s);
                 Scene n = Create(p.name, p.index);
                 Time.levelLoadTime = Time.time;
-                if (p.mode == LoadSceneMode.Single) { active = n.handle; activeSceneChanged?.Invoke(old, n); }
-                sceneLoaded?.Invoke(n, p.mode);
+                if (p.mode == LoadSceneMode.Single) { active = n.handle; Fire(() => activeSceneChanged?.Invoke(old, n)); }
+                Fire(() => sceneLoaded?.Invoke(n, p.mode));
                 p.done = true;
             }
         }

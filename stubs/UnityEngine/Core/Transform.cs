@@ -30,7 +30,7 @@ namespace UnityEngine
         {
             if (ReferenceEquals(p, parentRef)) return;
             Vector3 wp = position, sc = lossyScale; Quaternion wr = rotation;
-            bool wasRoot = parentRef == null;
+            SceneManagement.Scene scene = gameObject.scene;
             AttachTo(p);
             if (worldPositionStays)
             {
@@ -38,8 +38,7 @@ namespace UnityEngine
                 Vector3 ps = parentRef != null ? parentRef.lossyScale : new Vector3(1, 1, 1);
                 ls = new Vector3(Div(sc.x, ps.x), Div(sc.y, ps.y), Div(sc.z, ps.z));
             }
-            if (wasRoot && p != null && p.gameObject.inScene && !gameObject.inScene) gameObject.JoinScene(p.gameObject.scene);
-            if (p == null) gameObject.sceneRef = SceneManagement.SceneManager.GetActiveScene();
+            if (p == null) gameObject.sceneRef = gameObject.inScene ? scene : SceneManagement.SceneManager.GetActiveScene();
             PlayerLoop.Refresh(gameObject);
         }
         static float Div(float a, float b) => b == 0 ? a : a / b;
@@ -61,7 +60,6 @@ namespace UnityEngine
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public Transform root { get { Transform t = this; while (t.parentRef != null) t = t.parentRef; return t; } }
-        public int hierarchyCount { get { int n = 0; foreach (Transform _ in Walk()) n++; return n; } }
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
         public Transform Find(string n)
         {
@@ -114,7 +112,6 @@ namespace UnityEngine
         public Vector3 up { get => M.Rot(rotation, new Vector3(0, 1, 0)); }
         public Vector3 right { get => M.Rot(rotation, new Vector3(1, 0, 0)); }
 
-        public void SetPositionAndRotation(Vector3 p, Quaternion r) { position = p; rotation = r; }
         public Vector3 TransformPoint(Vector3 p)
         {
             Vector3 s = lossyScale, r = M.Rot(rotation, new Vector3(p.x * s.x, p.y * s.y, p.z * s.z)), w = position;
@@ -128,9 +125,7 @@ namespace UnityEngine
         }
         public Vector3 InverseTransformPoint(float x, float y, float z) => InverseTransformPoint(new Vector3(x, y, z));
         public Vector3 TransformVector(Vector3 v) { Vector3 s = lossyScale; return M.Rot(rotation, new Vector3(v.x * s.x, v.y * s.y, v.z * s.z)); }
-        public Vector3 InverseTransformVector(Vector3 v) { Vector3 s = lossyScale, r = M.Rot(M.Inv(rotation), v); return new Vector3(Div(r.x, s.x), Div(r.y, s.y), Div(r.z, s.z)); }
-        public Vector3 TransformDirection(Vector3 v) => M.Rot(rotation, v);
-        public Vector3 InverseTransformDirection(Vector3 v) => M.Rot(M.Inv(rotation), v);
+        Vector3 TransformDirection(Vector3 v) => M.Rot(rotation, v);
 
         public void Translate(Vector3 t) => Translate(t, Space.Self);
         public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z), Space.Self);
@@ -155,13 +150,6 @@ namespace UnityEngine
             Quaternion e = M.Axis(axis, angle);
             if (relativeTo == Space.Self) lr = M.Mul(lr, e);
             else rotation = M.Mul(e, rotation);
-        }
-        public void RotateAround(Vector3 point, Vector3 axis, float angle)
-        {
-            Quaternion q = M.Axis(axis, angle);
-            Vector3 p = position, d = M.Rot(q, new Vector3(p.x - point.x, p.y - point.y, p.z - point.z));
-            position = new Vector3(point.x + d.x, point.y + d.y, point.z + d.z);
-            rotation = M.Mul(q, rotation);
         }
         public void LookAt(Transform target) => LookAt(target.position, new Vector3(0, 1, 0));
         public void LookAt(Transform target, Vector3 worldUp) => LookAt(target.position, worldUp);
@@ -235,7 +223,6 @@ namespace UnityEngine
     public sealed class RectTransform : Transform
     {
         public enum Axis { Horizontal, Vertical }
-        public enum Edge { Left, Right, Top, Bottom }
 
         Vector2 anchored, aMin = new Vector2(0.5f, 0.5f), aMax = new Vector2(0.5f, 0.5f), piv = new Vector2(0.5f, 0.5f), size = new Vector2(100, 100);
         float z;
@@ -297,13 +284,6 @@ namespace UnityEngine
             if (axis == Axis.Horizontal) size = new Vector2(s - ps.x * (aMax.x - aMin.x), size.y);
             else size = new Vector2(size.x, s - ps.y * (aMax.y - aMin.y));
         }
-        public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float s)
-        {
-            bool h = edge == Edge.Left || edge == Edge.Right, far = edge == Edge.Right || edge == Edge.Top;
-            float a = far ? 1 : 0, p = h ? piv.x : piv.y, pos = far ? -inset - s * (1 - p) : inset + s * p;
-            if (h) { aMin = new Vector2(a, aMin.y); aMax = new Vector2(a, aMax.y); size = new Vector2(s, size.y); anchored = new Vector2(pos, anchored.y); }
-            else { aMin = new Vector2(aMin.x, a); aMax = new Vector2(aMax.x, a); size = new Vector2(size.x, s); anchored = new Vector2(anchored.x, pos); }
-        }
         public void GetLocalCorners(Vector3[] corners)
         {
             Rect r = rect;
@@ -317,7 +297,6 @@ namespace UnityEngine
             GetLocalCorners(corners);
             for (int i = 0; i < 4; i++) corners[i] = TransformPoint(corners[i]);
         }
-        public void ForceUpdateRectTransforms() { }
     }
 }
 

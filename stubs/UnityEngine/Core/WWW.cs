@@ -88,6 +88,7 @@ namespace UnityEngine
                 if (u.IsFile)
                 {
                     if (File.Exists(u.LocalPath)) r.body = File.ReadAllBytes(u.LocalPath);
+                    else if (u.LocalPath.StartsWith(Application.streamingAssetsPath)) r.body = new byte[0]; // a shipped asset that isn't there: blank
                     else r.error = "Couldn't open file " + u.LocalPath;
                     return r;
                 }
@@ -114,8 +115,6 @@ namespace UnityEngine
 
         public static WWW LoadFromCacheOrDownload(string url, int version) => new WWW(url, version);
         public static WWW LoadFromCacheOrDownload(string url, int version, uint crc) => new WWW(url, version);
-        public static string EscapeURL(string s) => Uri.EscapeDataString(s).Replace("%20", "+");
-        public static string UnEscapeURL(string s) => Uri.UnescapeDataString(s.Replace('+', ' '));
 
         public string url { get; }
         public override bool keepWaiting => !isDone;
@@ -129,10 +128,8 @@ namespace UnityEngine
             }
         }
         public float progress => isDone ? 1f : 0f;
-        public float uploadProgress => isDone ? 1f : 0f;
         public string error => Done?.error;
         public byte[] bytes => Done?.body ?? new byte[0];
-        public int bytesDownloaded => bytes.Length;
         public string text => Encoding.UTF8.GetString(bytes);
         public Dictionary<string, string> responseHeaders => Done?.headers ?? new Dictionary<string, string>();
         public Texture2D texture

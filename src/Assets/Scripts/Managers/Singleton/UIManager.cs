@@ -278,7 +278,7 @@ public class UIManager : MonoSingleton<UIManager>
         {
             _isWinCreatingDict[id] = true;
             
-            request = GameAssets.LoadAsync<GameObject>(id.ToString());
+            request = GameAssets.LoadAsync<GameObject>(WinConfig.WinPrefabPathDict[id]);
             yield return request;
             
             _winAssetRequestDict[id] = request;
