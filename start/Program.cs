@@ -15,16 +15,16 @@ public static class Program
         using (var server = GameServer.Server.Start())
         {
             GameSettings.Instance.SetCustomServerHost(server.Host);
-            // The first scene's objects: StartScene, and the game's controller, whose HTTP hooks and managers
-            // the start-up (update check, login window) already uses. No scene file ships, so they are made here.
-            new GameObject("GameController").AddComponent<GameController>();
+            // The first scene's objects: StartScene (whose Awake makes the GameManager root), then the game's controller, whose
+            // HTTP hooks and managers the start-up (update check, login window) already uses. No scene file ships, so they are made here.
             new GameObject("StartScene").AddComponent<StartScene>();
+            new GameObject("GameController").AddComponent<GameController>();
             var input = new Thread(() => ReadCommands(Console.In)) { IsBackground = true };
             input.Start();
             while (!Application.IsQuitting)
             {
                 string line;
-                if (!Commands.TryTake(out line, 0))
+                if (!Commands.TryTake(out line, (int)(PlayerLoop.FrameTime * 1000)))
                 {
                     Run(1);
                     continue;

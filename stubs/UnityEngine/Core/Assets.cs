@@ -36,7 +36,7 @@ namespace UnityEngine
                 GameObject go = new GameObject(name, true, false) { placeholder = true };
                 if (type == typeof(GameObject)) return go;
                 if (type.IsAbstract) return null;
-                return type == typeof(Transform) || type == typeof(RectTransform) ? go.transform : go.AddComponent(type);
+                return type == typeof(Transform) || type == typeof(RectTransform) ? go.transform : go.AddComponent(Concrete(type, name));
             }
             if (typeof(ScriptableObject).IsAssignableFrom(type))
             {
@@ -61,6 +61,25 @@ namespace UnityEngine
             if (Directory.Exists(dir))
                 foreach (string f in Directory.GetFiles(dir, Path.GetFileName(p) + ".*")) return File.ReadAllBytes(f);
             return new byte[0];
+        }
+
+        // The component a placeholder's prefab would carry when a base type is asked: the subclass named after it (Login -> UILogin), else the first one whose name extends it.
+        static readonly Dictionary<string, Type> concrete = new Dictionary<string, Type>();
+        internal static Type Concrete(Type type, string name)
+        {
+            string k = type.FullName + "|" + name;
+            if (concrete.TryGetValue(k, out Type t)) return t;
+            string n = Norm(name);
+            t = type;
+            foreach (Type c in type.Assembly.GetTypes())
+                if (!c.IsAbstract && c != type && type.IsAssignableFrom(c) && (Norm(c.Name) == n || Norm(c.Name).StartsWith(n) && t == type)) { t = c; if (Norm(c.Name) == n) break; }
+            return concrete[k] = t;
+        }
+        static string Norm(string n)
+        {
+            n = n.Replace("_", "").Replace("(Clone)", "").ToLowerInvariant();
+            if (n.StartsWith("ui")) n = n.Substring(2);
+            return n.EndsWith("panel") ? n.Substring(0, n.Length - 5) : n;
         }
 
         // Fills the null serialized fields of a component added to a placeholder: GameObject/Transform/component ones with blank children, arrays/lists empty.

@@ -24,6 +24,7 @@ namespace UnityEngine
         {
             string first = (exception.StackTrace ?? "").Split('\n')[0].Trim();
             Write("[Exception] ", exception.GetType().Name + ": " + exception.Message + (first.Length > 0 ? " (" + first + ")" : ""));
+            lock (gate) Console.Error.WriteLine(exception);
         }
     }
 }

@@ -100,7 +100,7 @@ namespace UnityEngine
         public Component GetComponent(Type type)
         {
             foreach (Component c in components) if (Alive(c) && type.IsInstanceOfType(c)) return c;
-            if (placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract) return AddComponent(type);
+            if (placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract) return AddComponent(Assets.Concrete(type, name));
             return null;
         }
         public Component GetComponent(string type)
@@ -128,7 +128,7 @@ namespace UnityEngine
                 if (!includeInactive && !t.gameObject.activeInHierarchy) continue;
                 foreach (Component c in t.gameObject.components) if (Alive(c) && type.IsInstanceOfType(c)) return c;
             }
-            if (placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract) return AddComponent(type);
+            if (placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract) return AddComponent(Assets.Concrete(type, name));
             return null;
         }
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);

@@ -69,6 +69,13 @@ namespace UnityEngine
                 if (part.Length == 0) continue;
                 Transform found = null;
                 foreach (Transform c in t.children) if (Alive(c) && c.gameObject.objName == part) { found = c; break; }
+                if (found == null && t.gameObject.placeholder && t.gameObject.fillDepth < 4)
+                {
+                    // A placeholder's prefab child that the code finds by name is a blank placeholder too.
+                    GameObject child = new GameObject(part, t is RectTransform, false) { placeholder = true, fillDepth = t.gameObject.fillDepth + 1 };
+                    child.transform.AttachTo(t);
+                    found = child.transform;
+                }
                 if (found == null) return null;
                 t = found;
             }
