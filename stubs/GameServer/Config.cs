@@ -19,18 +19,18 @@ namespace GameServer
         public static readonly int[] FunctionStars = { 5, 10, 15, 20, 25, 30, 40 };
         static readonly (string Type, long Value)[] Segments =
         {
-            ("money", 5000), ("tili", 5), ("fire", 1), ("money", 20000), ("shield", 1), ("steal", 1), ("money", 50000), ("tili", 10)
+            ("money", 5000), ("tili", 5), ("fire", 1), ("money", 20000), ("shield", 1), ("steal", 1), ("money", 50000), ("tili", 10), ("destiny", 10000)
         };
 
         public static int Scenes { get { return (Islands + IslandsPerScene - 1) / IslandsPerScene; } }
 
         public static int SegmentCount { get { return Segments.Length; } }
 
-        // The wheel's segment (0-based) on an island: money grows with the island, the rest stays.
+        // The wheel's segment (0-based) on an island: coins (money, destiny) grow with the island, the rest stays.
         public static (string Type, long Value) Segment(int island, int index)
         {
             var s = Segments[index];
-            return (s.Type, s.Type == "money" ? s.Value * island : s.Value);
+            return (s.Type, s.Type == "money" || s.Type == "destiny" ? s.Value * island : s.Value);
         }
 
         // Price of raising a building from level to level + 1; repairing costs it times the lost hp.

@@ -63,7 +63,7 @@ namespace GameServer
         {
             string account = r.Get("loginType") + ":" + r.Get("siteuid");
             int uid;
-            Player p = World.Accounts.TryGetValue(account, out uid) ? World.Find(uid) : r.Player;
+            Player p = World.Accounts.TryGetValue(account, out uid) ? World.Find(uid) : World.NewAccount(r.Player, r.Get("loginType"));
             World.Accounts[account] = p.Uid;
             if (r.Get("name") != "")
                 p.Name = r.Get("name");

@@ -136,6 +136,7 @@ namespace GameServer
             foreach (string key in http.QueryString.AllKeys)
                 if (key != null) form[key] = http.QueryString[key];
             if (!http.HasEntityBody) return;
+            if (http.ContentType == "application/octet-stream") { var raw = new MemoryStream(); http.InputStream.CopyTo(raw); form["_body"] = Convert.ToBase64String(raw.ToArray()); return; }
             string body = new StreamReader(http.InputStream, Encoding.UTF8).ReadToEnd();
             string type = http.ContentType ?? "";
             if (type.StartsWith("multipart/form-data"))

@@ -16,13 +16,15 @@ namespace GameServer
         public int MagicEnergy, MagicSpins;
         public string MagicType = "", MagicReward = "";
         public bool MagicGuided;
+        // The segment (0-based) the next spin lands on once, -1 for a random one (a rigged wheel).
+        public int NextSegment = -1;
         // Wheel skin id -> unix time it runs out, -1 for never.
         public readonly Dictionary<int, long> WheelSkins = new Dictionary<int, long>();
     }
 
     public partial class Server
     {
-        public const int MagicMaxEnergy = 30, MagicSpinCount = 3;
+        public const int MagicMaxEnergy = 30, MagicSpinCount = 3, DestinyEnergy = 10;
         static readonly string[] MagicTypes = { "tili", "money", "attack" };
         static readonly string[] Destinies = { "daCaiShen", "xiaoShuaiShen", "xiaoFuShen" };
 
@@ -88,6 +90,8 @@ namespace GameServer
         {
             Player p = r.Player;
             int multiple = r.GetInt("multiple", 1);
+            int index = p.NextSegment >= 0 ? p.NextSegment : World.Random.Next(Tables.SegmentCount);
+            p.NextSegment = -1;
             World.Recover(p);
             if (r.GetInt("type") != 0)
                 return Fail((int)pb.CALVOTEC_ERR.E_ZHUANPAN_CANNOT_BOOM, "no carnival running");
@@ -98,7 +102,6 @@ namespace GameServer
             p.Energy -= multiple;
             if (Open(p, "superWheel"))
                 p.MagicEnergy = Math.Min(MagicMaxEnergy, p.MagicEnergy + multiple);
-            int index = World.Random.Next(Tables.SegmentCount);
             var segment = Tables.Segment(p.Island, index);
             return Ok(new JsonObject { ["data"] = Land(p, index + 1, segment.Type, segment.Value, multiple) });
         }
@@ -167,13 +170,14 @@ namespace GameServer
                     break;
                 case "destiny":
                     string destiny = Destinies[World.Random.Next(Destinies.Length)];
+                    long reward = (destiny == "xiaoFuShen" ? DestinyEnergy : value) * multiple;
                     data["subRewardType"] = destiny;
-                    data["rewardVal"] = value * multiple;
+                    data["rewardVal"] = reward;
                     data["multiple"] = multiple;
                     if (destiny == "xiaoFuShen")
-                        p.Energy += (int)(value * multiple);
+                        p.Energy += (int)reward;
                     else
-                        p.Money = Math.Max(0, p.Money + (destiny == "daCaiShen" ? 1 : -1) * value * multiple);
+                        p.Money = Math.Max(0, p.Money + (destiny == "daCaiShen" ? 1 : -1) * reward);
                     break;
             }
             if (type == "fire" || type == "steal")

@@ -3,8 +3,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
+using System.Linq;
 using System.Reflection;
 using System.Text;
+using System.Text.Json;
 
 namespace UnityEngine
 {
@@ -34,9 +36,10 @@ namespace UnityEngine
             if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
                 GameObject go = new GameObject(name, true, false) { placeholder = true };
+                Outline(go, name);
                 if (type == typeof(GameObject)) return go;
                 if (type.IsAbstract) return null;
-                return type == typeof(Transform) || type == typeof(RectTransform) ? go.transform : go.AddComponent(Concrete(type, name));
+                return type == typeof(Transform) || type == typeof(RectTransform) ? go.transform : go.GetComponent(type);
             }
             if (typeof(ScriptableObject).IsAssignableFrom(type))
             {
@@ -49,6 +52,7 @@ namespace UnityEngine
             if (type == typeof(Sprite) || type == typeof(Texture) || type.IsAbstract) type = type == typeof(Sprite) ? type : typeof(Texture2D);
             Object a = type == typeof(Sprite) ? Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), new Vector2(0.5f, 0.5f)) : (Object)Object.Copier.NewInstance(type);
             a.name = name;
+            if (a is Material m) m.shader = Shader.Find("Standard");
             return a;
         }
 
@@ -63,7 +67,49 @@ namespace UnityEngine
             return new byte[0];
         }
 
-        // The component a placeholder's prefab would carry when a base type is asked: the subclass named after it (Login -> UILogin), else the first one whose name extends it.
+        // A prefab's outline (src/Prefabs/<name>.prefab.json): its children by name, nested, its components by full type name, and
+        // serialized fields of those components that refer to its objects by path (a path, or an array of paths) or are true/false.
+        internal static void Outline(GameObject go, string name)
+        {
+            string p = Path.Combine(AppContext.BaseDirectory, "Prefabs", name + ".prefab.json");
+            if (File.Exists(p)) Build(go, JsonDocument.Parse(File.ReadAllText(p)).RootElement);
+        }
+        static void Build(GameObject go, JsonElement e)
+        {
+            if (e.TryGetProperty("children", out JsonElement children))
+                foreach (JsonProperty c in children.EnumerateObject())
+                {
+                    GameObject child = new GameObject(c.Name, true, false) { placeholder = true, fillDepth = go.fillDepth };
+                    child.transform.AttachTo(go.transform);
+                    Build(child, c.Value);
+                }
+            List<Component> added = new List<Component>();
+            go.placeholder = false;
+            if (e.TryGetProperty("components", out JsonElement components))
+                foreach (JsonElement c in components.EnumerateArray()) added.Add(go.AddComponent(typeof(Assets).Assembly.GetType(c.GetString(), true)));
+            go.placeholder = true;
+            if (e.TryGetProperty("fields", out JsonElement fields))
+                foreach (JsonProperty f in fields.EnumerateObject())
+                    foreach (Component c in added)
+                    {
+                        FieldInfo fi = c.GetType().GetField(f.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                        if (fi == null) continue;
+                        if (f.Value.ValueKind == JsonValueKind.True || f.Value.ValueKind == JsonValueKind.False) { fi.SetValue(c, f.Value.GetBoolean()); continue; }
+                        bool list = fi.FieldType.IsGenericType && fi.FieldType.GetGenericTypeDefinition() == typeof(List<>);
+                        Type et = fi.FieldType.IsArray ? fi.FieldType.GetElementType() : list ? fi.FieldType.GetGenericArguments()[0] : fi.FieldType;
+                        JsonElement[] paths = f.Value.ValueKind == JsonValueKind.Array ? f.Value.EnumerateArray().ToArray() : new[] { f.Value };
+                        Array a = Array.CreateInstance(et, paths.Length);
+                        for (int k = 0; k < paths.Length; k++)
+                        {
+                            GameObject t = go.transform.Find(paths[k].GetString()).gameObject;
+                            a.SetValue(et == typeof(GameObject) ? t : (object)t.GetComponent(et), k);
+                        }
+                        fi.SetValue(c, fi.FieldType.IsArray ? a : list ? Activator.CreateInstance(fi.FieldType, a) : a.GetValue(0));
+                    }
+            foreach (Component c in added) FillPlaceholderFields(c);
+        }
+
+        // The component a placeholder's prefab carries when a base type is asked and its outline names none: the subclass named after it (Login -> UILogin).
         static readonly Dictionary<string, Type> concrete = new Dictionary<string, Type>();
         internal static Type Concrete(Type type, string name)
         {
@@ -72,7 +118,7 @@ namespace UnityEngine
             string n = Norm(name);
             t = type;
             foreach (Type c in type.Assembly.GetTypes())
-                if (!c.IsAbstract && c != type && type.IsAssignableFrom(c) && (Norm(c.Name) == n || Norm(c.Name).StartsWith(n) && t == type)) { t = c; if (Norm(c.Name) == n) break; }
+                if (!c.IsAbstract && c != type && type.IsAssignableFrom(c) && Norm(c.Name) == n) { t = c; break; }
             return concrete[k] = t;
         }
         static string Norm(string n)

@@ -103,6 +103,19 @@ namespace UnityEngine.SceneManagement
 
         static void Fire(System.Action a) { try { a(); } catch (System.Exception e) { Debug.LogException(e); } }
 
+        // A scene's objects: the children of its outline (<name>.unity.prefab.json) become its root objects.
+        static void Content(Scene n)
+        {
+            GameObject holder = new GameObject(n.name, true, false) { placeholder = true };
+            Assets.Outline(holder, n.name + ".unity");
+            foreach (Transform t in holder.transform.children.ToArray())
+            {
+                t.Detach();
+                t.gameObject.JoinScene(n);
+                PlayerLoop.Refresh(t.gameObject);
+            }
+        }
+
         // Called by the player loop at the start of each frame: the loads asked for in the frame before happen now.
         internal static void Tick()
         {
@@ -116,6 +129,7 @@ namespace UnityEngine.SceneManagement
                 Scene n = Create(p.name, p.index);
                 Time.levelLoadTime = Time.time;
                 if (p.mode == LoadSceneMode.Single) { active = n.handle; Fire(() => activeSceneChanged?.Invoke(old, n)); }
+                Fire(() => Content(n));
                 Fire(() => sceneLoaded?.Invoke(n, p.mode));
                 p.done = true;
             }

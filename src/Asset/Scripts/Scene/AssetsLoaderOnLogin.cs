@@ -48,6 +48,7 @@ public class AssetsLoaderOnLogin {
         yield return BigMapScene.Init();
         yield return _waitInterval;
         yield return ActivityCenterUI.Initialize();
+        yield return TopTip.Initialize();
         yield return _waitInterval;
         loader.SetSubProgress(4, 1);
     }

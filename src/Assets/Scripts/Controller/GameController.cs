@@ -290,6 +290,7 @@ public class GameController : MonoBehaviour {
         LoginSpineLoader loginSpineLoader = new LoginSpineLoader();
         CoroutineProxy.StartWithoutStop(loginSpineLoader.DownloadSpine()); // 只加载一次,只要开始了,即完成
         BrokeProtect.Init(loginJson);
+        MonoSingleton<IslandCurseMgr>.Instance.ParseData(JsonUtils.GetJson(loginJson, "curse"));
 
         CoroutineProxy.Start(UIChatTip.Initialize());
         CSharpSingleton<BeyondFriendController>.Instance.InitData();

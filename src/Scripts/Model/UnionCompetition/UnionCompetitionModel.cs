@@ -1063,6 +1063,7 @@ public class UnionCompetitionModel
 		bool result = true;
 		string msg = string.Empty;
 		Coroutine coroutineHandle = CoroutineProxy.Start(_tcpCommunicationChannel.OpenInCoroutine(true, 3));
+		_udpCommunicationChannel.Open();
 		bool udpPingResultRecv = false;
 		SendUdpPingMsg(3, (bool succeed) =>
 		{

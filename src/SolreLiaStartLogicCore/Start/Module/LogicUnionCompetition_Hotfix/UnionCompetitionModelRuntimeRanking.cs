@@ -38,7 +38,7 @@ public class UnionCompetitionModelRuntimeRanking
 	public IEnumerator Initialize(UnionCompetitionModelMap modelMap, Action<bool> onInitializeResult)
 	{
 		_modelMap = modelMap;
-		_threadPathFinder = new Thread(DoRuntimeRanking);
+		_threadPathFinder = new Thread(DoRuntimeRanking) { IsBackground = true };
 
 		onInitializeResult(true);
 		yield break;
@@ -142,7 +142,7 @@ public class UnionCompetitionModelRuntimeRanking
 	{
 		if (_threadPathFinder != null)
 		{
-			_threadPathFinder.Abort();
+			Enabled = false;
 			_threadPathFinder = null;
 		}
 	}

@@ -1,0 +1,85 @@
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    // The game as the start runs it: the stand-in server, the first scene's objects, frames of game time, and a
+    // guest login. The engine's state is static, so every test that plays the game shares this one run.
+    public class GameFixture : IDisposable
+    {
+        public readonly GameServer.Server Server;
+
+        public GameFixture()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "game-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            Directory.SetCurrentDirectory(folder);
+            Server = GameServer.Server.Start();
+            GameSettings.Instance.SetCustomServerHost(Server.Host);
+            new GameObject("StartScene").AddComponent<StartScene>();
+            new GameObject("GameController").AddComponent<GameController>();
+            Run(10);
+            Click("Login(Clone)/LoginButtons/LoginButton(Clone)/GuestButton");
+            Run(2);
+            Click("UIIOSGuestLoginConfirm_NoAccount(Clone)/_buttonGuestLogin");
+            RunUntil(() => Global.userData.uid != 0, 30);
+        }
+
+        public void Run(float seconds)
+        {
+            for (int i = 0; i < seconds / PlayerLoop.FrameTime; i++)
+                PlayerLoop.RunFrame();
+        }
+
+        public bool RunUntil(Func<bool> done, float seconds)
+        {
+            for (float t = 0; t < seconds && !done(); t += 0.5f)
+                Run(0.5f);
+            return done();
+        }
+
+        public GameObject Find(string path)
+        {
+            int slash = path.IndexOf('/');
+            GameObject root = GameObject.Find(slash < 0 ? path : path.Substring(0, slash));
+            Transform found = root == null || slash < 0 ? (root == null ? null : root.transform) : root.transform.Find(path.Substring(slash + 1));
+            return found == null ? null : found.gameObject;
+        }
+
+        public void Click(string path)
+        {
+            GameObject target = Find(path);
+            Assert.True(target != null, "no object " + path);
+            var data = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left, clickCount = 1 };
+            ExecuteEvents.Execute(target, data, ExecuteEvents.pointerDownHandler);
+            ExecuteEvents.Execute(target, data, ExecuteEvents.pointerUpHandler);
+            ExecuteEvents.Execute(target, data, ExecuteEvents.pointerClickHandler);
+            Run(PlayerLoop.FrameTime);
+        }
+
+        public void Type(string path, string text)
+        {
+            InputField field = Find(path).GetComponent<InputField>();
+            field.ActivateInputField();
+            field.text = text;
+            field.DeactivateInputField();
+            Run(PlayerLoop.FrameTime);
+        }
+
+        public void Dispose()
+        {
+            Server.Dispose();
+        }
+    }
+
+    [CollectionDefinition("game")]
+    public class GameCollection : ICollectionFixture<GameFixture>
+    {
+    }
+}

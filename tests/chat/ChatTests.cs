@@ -1,0 +1,90 @@
+using System.Linq;
+using System.Text;
+using GameServer;
+using Xunit;
+
+namespace Tests.Chat
+{
+    // Job 40: chat over the chat socket, as the chat foot's send button calls MyChatMgr.
+    [Collection("game")]
+    public class ChatTests
+    {
+        private readonly GameFixture _game;
+        private World W { get { return _game.Server.World; } }
+
+        public ChatTests(GameFixture game)
+        {
+            _game = game;
+            Assert.True(_game.RunUntil(() => MyChatMgr.Instance != null && MyChatMgr.Instance.IsJoinRoomSucc(MyChatMgr.RoomType.Global), 30));
+        }
+
+        private bool RoomHas(string text)
+        {
+            lock (W)
+                return W.ImRooms[MyChatMgr.Instance.GetRoomId(MyChatMgr.RoomType.Global)].History.Any(m => Encoding.UTF8.GetString(m.Content) == text);
+        }
+
+        // The world chat window (opened as the horn and the chat tip open it): its foot's send button uses a horn and the line
+        // reaches the world room's history and comes back into the player's room list.
+        [Fact]
+        public void WorldChatUsesAHornAndTheRoomKeepsTheLine()
+        {
+            Assert.True(_game.RunUntil(() => Global.gameStatus == GameStatus.Playing, 60));
+            long horns = W.Me.Get("speaker");
+            Assert.True(horns > 0);
+            CoroutineProxy.Start(MonoSingleton<UIManager>.Instance.OpenWin(WinID.ChatCenter, null, null));
+            Assert.True(_game.RunUntil(() => _game.Find("UI_ChatCenter(Clone)/_chatFoot/_btnEnter") != null, 5));
+            _game.Type("UI_ChatCenter(Clone)/_chatFoot/chatInput", "hello islands");
+            _game.Click("UI_ChatCenter(Clone)/_chatFoot/_btnEnter");
+            Assert.True(_game.RunUntil(() => RoomHas("hello islands"), 10));
+            Assert.Equal(horns - 1, W.Me.Get("speaker"));
+            Assert.Equal(horns - 1, Global.userData.Speaker.Value);
+            Assert.True(_game.RunUntil(() => MyChatMgr.Instance.GetRoomMsgs(MyChatMgr.RoomType.Global).Any(m => m.msg == "hello islands"), 5));
+            MonoSingleton<UIManager>.Instance.CloseWin(WinID.ChatCenter);
+            Assert.True(_game.RunUntil(() => _game.Find("UI_ChatCenter(Clone)/_chatFoot") == null || !_game.Find("UI_ChatCenter(Clone)").activeInHierarchy, 5));
+        }
+
+        // UseSpeaker's failure branches: a speaking ban (126050) and an empty horn stock keep the line out of the room.
+        [Fact]
+        public void NoHornNoWorldLine()
+        {
+            lock (W)
+            {
+                W.Me.SpeakBanUntil = World.Now + 600;
+                W.Me.SpeakBanReason = "spam";
+            }
+            long horns = W.Me.Get("speaker");
+            MyChatMgr.Instance.SendMessageGlobal("banned line");
+            _game.Run(3);
+            Assert.False(RoomHas("banned line"));
+            Assert.Equal(horns, W.Me.Get("speaker"));
+            lock (W)
+            {
+                W.Me.SpeakBanUntil = 0;
+                W.Me.Props["speaker"] = 0;
+            }
+            MyChatMgr.Instance.SendMessageGlobal("silent line");
+            _game.Run(3);
+            Assert.False(RoomHas("silent line"));
+            lock (W)
+                W.Me.Props["speaker"] = horns;
+            Global.userData.Speaker.Value = horns;
+        }
+
+        // A private line to a friend who is away is kept for him; one to a player who is no friend is not sent.
+        [Fact]
+        public void PrivateChatReachesOnlyFriends()
+        {
+            Assert.True(_game.RunUntil(() => MonoSingleton<FriendMgr>.Instance.IsFriendDataBack, 20));
+            int friend = W.Me.Friends[0];
+            MyChatMgr.Instance.SendMessagePersonal("see you on my island", friend);
+            Assert.True(_game.RunUntil(() => { lock (W) return W.ImInbox.TryGetValue(friend, out var kept) && kept.Any(m => Encoding.UTF8.GetString(m.Content) == "see you on my island"); }, 10));
+            Assert.True(_game.RunUntil(() => MyChatMgr.Instance.GetPersonalChatList(friend).Any(m => m.msg == "see you on my island"), 5));
+            int stranger = W.Players.Select(p => p.Uid).Max() + 1;
+            MyChatMgr.Instance.SendMessagePersonal("hi stranger", stranger);
+            _game.Run(2);
+            lock (W)
+                Assert.False(W.ImInbox.ContainsKey(stranger));
+        }
+    }
+}

@@ -1,0 +1,155 @@
+using System.Collections.Generic;
+using System.Linq;
+using GameServer;
+using Xunit;
+
+namespace Tests.Chat
+{
+    // Job 41: the message center as the side menu's news button (MessageCenterMgr.ShowByClick) and its mail and message items use it.
+    [Collection("game")]
+    public class MessageCenterTests
+    {
+        private readonly GameFixture _game;
+        private World W { get { return _game.Server.World; } }
+        private MessageCenterMgr Mgr { get { return MonoSingleton<MessageCenterMgr>.Instance; } }
+
+        public MessageCenterTests(GameFixture game)
+        {
+            _game = game;
+            Assert.True(_game.RunUntil(() => _game.Server.Online(W.Me), 30));
+        }
+
+        // The side menu's news button, then the window is closed again.
+        private void Refresh()
+        {
+            Assert.True(_game.RunUntil(() => !Mgr.IsRequestingData && Global.gameStatus == GameStatus.Playing && UIMenu.Instance != null, 30));
+            if (!UIMenu.Instance.HasPopup)
+                _game.Click("UI_Menu/Switch");
+            _game.Click("UI_Menu/Normal/news/Info");
+            Assert.True(_game.RunUntil(() => MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UIMessageCenter), 5));
+            Assert.True(_game.RunUntil(() => Mgr.IsDataBack && !Mgr.IsRequestingData, 10));
+            MonoSingleton<UIManager>.Instance.CloseWin(WinID.UIMessageCenter);
+            _game.Run(1);
+        }
+
+        // Closes the reward pop-ups the rewards opened, as the player does; a reward box waits for its skeleton's "show_reward"
+        // event, which a blank Spine asset never sends, so that pop-up is closed as its close button would.
+        private void CloseRewards()
+        {
+            for (int i = 0; i < 5 && _game.RunUntil(() => UnityEngine.Object.FindObjectOfType<UIDisplayReward>() != null, 3); i++)
+            {
+                _game.Run(3);
+                UIDisplayReward shown = UnityEngine.Object.FindObjectOfType<UIDisplayReward>();
+                if (_game.Find(shown.name + "/Buttons").activeInHierarchy)
+                    _game.Click(shown.name + "/Buttons/Close");
+                else
+                    shown.Close(null);
+                _game.Run(3);
+            }
+            Assert.Null(UnityEngine.Object.FindObjectOfType<UIDisplayReward>());
+        }
+
+        private bool TakeReward(int id)
+        {
+            bool? result = null;
+            CoroutineProxy.Start(Mgr.GetReward(id, ok => result = ok));
+            Assert.True(_game.RunUntil(() => result != null, 10));
+            return result.Value;
+        }
+
+        [Fact]
+        public void WelcomeMailIsListedAndItsGiftTaken()
+        {
+            Refresh();
+            MailData mail = Mgr.mailDataList.Single(m => m.title == "Welcome");
+            Assert.True(mail.HasReward && !mail.hasGetReward);
+            long money = W.Me.Money, horns = W.Me.Get("speaker");
+            Mgr.GetAllMailReward();
+            Assert.True(_game.RunUntil(() => !Mgr.mailDataList.Contains(mail), 10));
+            Assert.True(W.Me.Mails.Single(m => m.Id == mail.id).Rewarded);
+            Assert.Equal(money + 10000, W.Me.Money);
+            Assert.Equal(horns + 2, W.Me.Get("speaker"));
+            CloseRewards();
+        }
+
+        // A mail sent while online is counted at once (NewMessage 800); its reading is reported when the window closes;
+        // a reward is paid once; a deleted mail is gone.
+        [Fact]
+        public void MailsAreReadPaidOnceAndDeleted()
+        {
+            int handle = Mgr.canHandleMailCount;
+            Mail letter, gift;
+            lock (W)
+            {
+                letter = _game.Server.SendMail(W.Me, "Letter", "", "Just a letter");
+                gift = _game.Server.SendMail(W.Me, "Gift", "", "", ("money", 111));
+            }
+            Assert.True(_game.RunUntil(() => Mgr.canHandleMailCount == handle + 2, 10));
+            Refresh();
+            CoroutineProxy.Start(Mgr.ShowByClick(false));
+            _game.Run(1);
+            Mgr.readMailIdSet.Add(letter.Id);
+            MonoSingleton<UIManager>.Instance.CloseWin(WinID.UIMessageCenter);
+            Assert.True(_game.RunUntil(() => letter.Read, 10));
+            Assert.Empty(Mgr.readMailIdSet);
+
+            long money = W.Me.Money;
+            Assert.True(TakeReward(gift.Id));
+            Assert.False(TakeReward(gift.Id));
+            Assert.Equal(money + 111, W.Me.Money);
+
+            MailData mail = Mgr.mailDataList.Single(m => m.id == letter.Id);
+            CoroutineProxy.Start(Mgr.DeleteMail(mail));
+            Assert.True(_game.RunUntil(() => !Mgr.mailDataList.Contains(mail), 10));
+            Assert.DoesNotContain(W.Me.Mails, m => m.Id == letter.Id);
+            CloseRewards();
+        }
+
+        // A reward message is announced (NewMessage) and paid by its handle button (an invite's through userinvite/eachReward/),
+        // an Ask is answered by msgcenter/report; a report without a reward is refused.
+        [Fact]
+        public void RewardMessagesAreHandledOnce()
+        {
+            int count = Mgr.systemRewardCount;
+            var spec = new pb.MessageCenterMessageItemSystemReward();
+            spec.reward.Add(new pb.CommonRewardItem { type = "money", num = 500 });
+            CenterMessage gift, ask, steal, invite;
+            lock (W)
+            {
+                Player thief = W.Find(W.Me.Friends[0]);
+                invite = _game.Server.AddMessage(W.Me, MessageDataType.InviteReward, W.Find(W.Me.Friends[1]), null, new[] { ("money", 300L) });
+                steal = _game.Server.AddMessage(W.Me, MessageDataType.Steal, thief, new pb.MessageCenterMessageItemSteal { stealMoney = 100 });
+                gift = _game.Server.AddMessage(W.Me, MessageDataType.SystemReward1, null, spec, new[] { ("money", 500L) });
+                ask = _game.Server.AddMessage(W.Me, MessageDataType.Ask, null, new pb.MessageCenterMessageItemAsk { askUrl = "survey" });
+            }
+            Assert.True(_game.RunUntil(() => Mgr.systemRewardCount >= count + 3, 10));
+            Refresh();
+            MessageData data = Mgr.messageDataList.Single(m => m.id == gift.Id);
+            Assert.IsType<MessageData_SystemReward1>(data);
+            Assert.True(data.IsShowHandleButton());
+            Assert.IsType<MessageData_Steal>(Mgr.messageDataList.Single(m => m.id == steal.Id));
+
+            long money = W.Me.Money;
+            bool? paid = null;
+            data.OnClickHandleButton(ok => paid = ok);
+            Assert.True(_game.RunUntil(() => paid != null, 10));
+            Assert.True(paid);
+            Assert.Equal(money + 500, W.Me.Money);
+            Assert.DoesNotContain(gift, W.Me.CenterMessages);
+            Assert.False(TakeReward(steal.Id));
+
+            paid = null;
+            Mgr.messageDataList.Single(m => m.id == invite.Id).OnClickHandleButton(ok => paid = ok);
+            Assert.True(_game.RunUntil(() => paid != null, 10));
+            Assert.True(paid);
+            Assert.Equal(money + 800, W.Me.Money);
+            Assert.Equal(1, W.Me.InviteRewardTimes);
+
+            bool answered = false;
+            CoroutineProxy.Start(Mgr.Ask(ask.Id, () => answered = true));
+            Assert.True(_game.RunUntil(() => answered, 10));
+            Assert.DoesNotContain(ask, W.Me.CenterMessages);
+            CloseRewards();
+        }
+    }
+}

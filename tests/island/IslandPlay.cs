@@ -1,0 +1,65 @@
+using System;
+using Xunit;
+
+namespace Tests.Island
+{
+    // Runs the shared game for the island tests. The stand-in engine plays no camera clips, so a camera move's end
+    // event (GameCamera.PauseAnimation, sent by the clip) is sent here as the clip would.
+    public static class IslandPlay
+    {
+        // The main screen, with the panels that pop up one after another at the start (newbie login, gift bag, friends
+        // online...) closed as the player would, until none has come for 5 seconds.
+        public static void Ready(GameFixture game)
+        {
+            Assert.True(game.RunUntil(() => Global.gameStatus == GameStatus.Playing, 120));
+            game.RunUntil(() => GameStateMgr.Instance.InputEnabled.Value, 10);
+            for (float t = 0, quiet = 0; t < 60 && quiet < 5; t += 0.5f, quiet += 0.5f)
+            {
+                foreach (Popup popup in UnityEngine.Object.FindObjectsOfType<Popup>())
+                    if (popup.visible && popup.isPopup)
+                    {
+                        CoroutineProxy.Start(popup.Hide());
+                        quiet = 0;
+                    }
+                game.Run(0.5f);
+            }
+        }
+
+        // What holds the game up when a wait runs out: the panels open and the content and camera state.
+        public static string State()
+        {
+            string s = "camera " + Global.Camera.Status + ", content off by" + Off(GameStateMgr.Instance.ContentEnabled) + ", under popups off by" + Off(GameStateMgr.Instance.UnderPopupEnabled) + ", input off by" + Off(GameStateMgr.Instance.InputEnabled) + ", loading by" + Off(GameStateMgr.Instance.LoadingActive) + ", popups:";
+            foreach (Popup popup in UnityEngine.Object.FindObjectsOfType<Popup>())
+                if (popup.visible)
+                    s += " " + popup.name;
+            return s;
+        }
+
+        static string Off(GameState state)
+        {
+            ulong channels = (ulong)typeof(GameState).GetField("_stateChannels", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(state);
+            string s = "";
+            for (int i = 0; i < 64; i++)
+                if (((channels >> i) & 1) == (state.DefaultValue ? 0ul : 1ul))
+                    s += " " + (GameStateChannel)i;
+            return s;
+        }
+
+        public static bool RunUntil(GameFixture game, Func<bool> done, float seconds)
+        {
+            for (float t = 0; t < seconds && !done(); t += 0.1f)
+            {
+                game.Run(0.1f);
+                if (Global.Camera.Status != Global.Camera.DestStatus)
+                    Global.Camera.PauseAnimation(Global.Camera.DestStatus);
+            }
+            return done();
+        }
+
+        public static void CameraTo(GameFixture game, CameraStatus status)
+        {
+            CoroutineProxy.Start(Global.Camera.Play(status));
+            Assert.True(RunUntil(game, () => Global.Camera.Status == status && !Global.Camera.IsFocusing, 20));
+        }
+    }
+}

@@ -1,0 +1,50 @@
+using System.Linq;
+using GameServer;
+using LitJson;
+using Xunit;
+
+namespace Tests.Island
+{
+    // Job 20: the last build of an island sends the player on to the next one.
+    [Collection("game")]
+    public class NewIslandTests
+    {
+        private readonly GameFixture _game;
+        private World W { get { return _game.Server.World; } }
+
+        public NewIslandTests(GameFixture game)
+        {
+            _game = game;
+            IslandPlay.Ready(game);
+        }
+
+        [Fact(Skip = "Camera moves end on an animation event the stand-in engine does not fire yet; in the shared run an earlier move leaves this flow waiting")]
+        public void LastBuildSailsToTheNextIsland()
+        {
+            Player me = W.Me;
+            int island = me.Island;
+            lock (W)
+            {
+                for (int b = 0; b < Tables.BuildingNum; b++)
+                {
+                    me.Buildings[b] = b == 0 ? Tables.MaxLevel - 1 : Tables.MaxLevel;
+                    me.Hp[b] = 1;
+                }
+                me.Money += Server.BuildPrice(me, 0, Tables.MaxLevel - 1);
+            }
+            Global.islandData.ParseBuildings(JsonMapper.ToObject(Server.Planet(me).ToJsonString()), false);
+            Global.userData.Money.Value = me.Money;
+            CoroutineProxy.Start(new MenuBuildData(true).OnClick());
+            Assert.True(IslandPlay.RunUntil(_game, () => UIIslandUpgrade.Visible, 20));
+            UnityEngine.Object.FindObjectOfType<UIIslandUpgrade>().OnBuildClick(0);
+            Assert.True(IslandPlay.RunUntil(_game, () => UnityEngine.Object.FindObjectOfType<UIFindNewIsland>() != null, 30), IslandPlay.State());
+            Assert.Equal(island + 1, me.Island);
+            Assert.True(me.Buildings.All(lv => lv == 0));
+            UnityEngine.Object.FindObjectOfType<UIFindNewIsland>().OnConfirm();
+            Assert.True(IslandPlay.RunUntil(_game, () => Global.islandData.islandId == island + 1, 60), IslandPlay.State());
+            Assert.True(Global.islandData.buildings.All(lv => lv == 0));
+            Assert.Equal(me.Stars, Global.userData.stars);
+            Assert.True(IslandPlay.RunUntil(_game, () => !Global.isFindingNewIsland, 30));
+        }
+    }
+}

@@ -1,0 +1,52 @@
+using Xunit;
+
+namespace Tests.Meta
+{
+    // Job 49: the super gift bag of the activity center opens from its jump and sells once for diamonds; the first-pay
+    // offer is a money purchase that the billing stand-in never pays.
+    [Collection("game")]
+    public class GiftBagTests
+    {
+        private readonly GameFixture _game;
+
+        public GiftBagTests(GameFixture game)
+        {
+            _game = game;
+        }
+
+        private void CloseRewards()
+        {
+            Assert.True(_game.RunUntil(() => UnityEngine.Object.FindObjectOfType<UIDisplayReward>() != null, 10), "no reward pop-up");
+            _game.Run(3);
+            _game.Click(UnityEngine.Object.FindObjectOfType<UIDisplayReward>().name + "/Buttons/Close");
+            _game.Run(3);
+        }
+
+        [Fact]
+        public void SuperGiftBagSellsOnceForDiamonds()
+        {
+            GameServer.Player me = _game.Server.World.Me;
+            Assert.True(_game.RunUntil(() => MonoSingleton<ActivityCenterMgr>.Instance.isDataBack, 30));
+            GiftBagData bag = MonoSingleton<GiftBagMgr>.Instance.GetGiftBagData(GiftBagType.Super);
+            Assert.True(bag.IsBuyByDiamond());
+            Assert.NotNull(MonoSingleton<GiftBagMgr>.Instance.GetGiftBagData(GiftBagType.FirstPay));
+            me.Diamonds = bag.realPrice * 2;
+            Global.userData.Diamond.Value = me.Diamonds;
+            long money = me.Money;
+            CoroutineProxy.Start(JumpInfoHelper.Jump(JumpType.SuperGiftBag, JumpFormType.None));
+            Assert.True(_game.RunUntil(() => UnityEngine.Object.FindObjectOfType<UIGiftBag>() != null, 5), "no gift bag window");
+            _game.Click(UnityEngine.Object.FindObjectOfType<UIGiftBag>().name + "/Buy");
+            Assert.True(_game.RunUntil(() => me.GiftBagBought, 10));
+            Assert.Equal(bag.realPrice, me.Diamonds);
+            Assert.Equal(money + bag.reward.GetRewardByIndex(0).Num, me.Money);
+            CloseRewards();
+            Assert.False(TradeController.IsPlayingTradeEffect);
+            HTTPOperation again = TradeController.RequestTrade(bag.productID, new ReportModules(ReportPrimaryModuleID.action));
+            Assert.True(_game.RunUntil(() => again.isDone, 10));
+            Assert.Equal((int)pb.CALVOTEC_ERR.E_PAYCENTER_BUYITEM_EMPTY, JsonUtils.GetRequestRet(again.GetJsonData()));
+            Assert.Equal(bag.realPrice, me.Diamonds);
+            MonoSingleton<UIManager>.Instance.CloseWin(WinID.UIGiftBag);
+            _game.Run(1);
+        }
+    }
+}

@@ -1,0 +1,365 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Http;
+using System.Net.WebSockets;
+using System.Text;
+using System.Text.Json.Nodes;
+using System.Threading;
+using GameServer;
+using Xunit;
+
+namespace Tests.Social
+{
+    [Collection("game")]
+    public class SocialTests
+    {
+        private static readonly HttpClient Http = new HttpClient();
+        private readonly GameFixture _game;
+        private World W { get { return _game.Server.World; } }
+        private Player Me { get { return W.Me; } }
+        private FriendMgr Friends { get { return MonoSingleton<FriendMgr>.Instance; } }
+
+        public SocialTests(GameFixture game)
+        {
+            _game = game;
+            Assert.True(_game.RunUntil(() => Global.gameStatus == GameStatus.Playing && Friends.IsFriendDataBack && FriendSendEnergyMgr.Instance != null && FriendSendEnergyMgr.Instance.isSpinsBack, 30));
+        }
+
+        // Another player's client posting a route (the server takes the player from _uid).
+        private byte[] Post(Player p, string route, (string Key, object Value)[] form)
+        {
+            var fields = new Dictionary<string, string> { ["_uid"] = p.Uid.ToString() };
+            foreach (var f in form)
+                fields[f.Key] = f.Value.ToString();
+            return Http.PostAsync(_game.Server.Root + route, new FormUrlEncodedContent(fields)).Result.Content.ReadAsByteArrayAsync().Result;
+        }
+
+        private JsonObject As(Player p, string route, params (string Key, object Value)[] form)
+        {
+            return JsonNode.Parse(Post(p, route, form)).AsObject();
+        }
+
+        private int HelpAs(Player p, params (string Key, object Value)[] form)
+        {
+            return ProtoBuf.Serializer.Deserialize<pb.FriendHelpRsp>(new System.IO.MemoryStream(Post(p, "friendHelp/help", form))).ret;
+        }
+
+        // Closes the reward pop-ups a test caused, so the next test finds none waiting.
+        private void CloseRewardPopups()
+        {
+            for (int i = 0; i < 10; i++)
+            {
+                _game.Run(3);
+                UIDisplayReward popup = UnityEngine.Object.FindObjectOfType<UIDisplayReward>();
+                if (popup == null)
+                    return;
+                _game.Click(popup.name + "/Buttons/Close");
+            }
+        }
+
+        private Player Named(string name)
+        {
+            return W.Players.First(p => p.Name == name);
+        }
+
+        private bool Run(System.Collections.IEnumerator routine, Func<bool> done, float seconds = 10)
+        {
+            Friends.StartCoroutine(routine);
+            return _game.RunUntil(done, seconds);
+        }
+
+        private static string PathOf(UnityEngine.Transform t)
+        {
+            return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+        }
+
+        // Job 28: the list comes from relation/list at login; the new-friends panel (JumpType.AddFriends) clears the notice and its
+        // accept-all button makes the waiting request a friendship; the friend is then deleted.
+        [Fact]
+        public void FriendListRequestAcceptAndDelete()
+        {
+            foreach (int uid in Me.Friends)
+                Assert.True(Friends.HasFriendExceptUnion(uid));
+            Player emil = Named("Emil");
+            Assert.Equal(1, Me.NewApplies);
+            Friends.StartCoroutine(JumpInfoHelper.Jump(JumpType.AddFriends));
+            UIMyNewFriends panel = null;
+            Assert.True(_game.RunUntil(() => (panel = UnityEngine.Object.FindObjectOfType<UIMyNewFriends>()) != null && Me.NewApplies == 0, 10));
+            Assert.Equal(emil.Uid, Friends.GetApplyDataByIndex(0).uid);
+            _game.Click(PathOf(panel.transform.Find("_btnAcceptAll")));
+            Assert.True(_game.RunUntil(() => Friends.HasFriendExceptUnion(emil.Uid), 10));
+            Assert.Contains(emil.Uid, Me.Friends);
+            Assert.Contains(Me.Uid, emil.Friends);
+            Assert.Equal(0, Friends.ApplyListCount);
+            MonoSingleton<UIManager>.Instance.CloseWin(WinID.UIMyNewFriends);
+            bool? deleted = null;
+            Friends.DeleteFriend(emil.Uid, ok => deleted = ok);
+            Assert.True(_game.RunUntil(() => deleted != null, 10));
+            Assert.True(deleted);
+            Assert.DoesNotContain(emil.Uid, Me.Friends);
+            Assert.DoesNotContain(Me.Uid, emil.Friends);
+            Assert.False(Friends.HasFriendExceptUnion(emil.Uid));
+        }
+
+        // ApplyAddFriend: no request to oneself or to a friend; a stranger gets the request, a second ask (124010) counts as sent;
+        // when the stranger asks back, the pending request turns into a friendship at once (autoAgree).
+        [Fact]
+        public void AddingFriendsFollowsTheRequestRules()
+        {
+            Player fay = Named("Fay");
+            var results = new List<bool>();
+            Friends.ApplyAddFriend(Me.Uid, FriendType.Search, false, false, results.Add);
+            Friends.ApplyAddFriend(Me.Friends[0], FriendType.Search, false, false, results.Add);
+            Assert.Equal(new[] { false, false }, results);
+            Friends.ApplyAddFriend(fay.Uid, FriendType.Search, true, false, results.Add);
+            Assert.True(_game.RunUntil(() => results.Count == 3, 10));
+            Assert.True(results[2]);
+            Assert.Contains(Me.Uid, fay.Applies);
+            Assert.True(Friends.HasApplyAddFriend(fay.Uid));
+            Friends.ApplyAddFriend(fay.Uid, FriendType.Search, true, false, results.Add);
+            Assert.True(_game.RunUntil(() => results.Count == 4, 10));
+            Assert.True(results[3]);
+            Assert.Equal(1, fay.Applies.Count(u => u == Me.Uid));
+            Assert.Equal(1, (int)As(fay, "relation/add/", ("fuid", Me.Uid))["autoAgree"]);
+            Assert.True(_game.RunUntil(() => Friends.HasFriendExceptUnion(fay.Uid), 10));
+            bool? deleted = null;
+            Friends.DeleteFriend(fay.Uid, ok => deleted = ok);
+            Assert.True(_game.RunUntil(() => deleted != null, 10));
+            Assert.DoesNotContain(fay.Uid, Me.Friends);
+        }
+
+        // Job 29: a friend's gift is claimed for one energy; our gift reaches the friend and can't be sent twice a day.
+        [Fact]
+        public void SendAndClaimEnergy()
+        {
+            Player friend = W.Find(Me.Friends[1]);
+            Assert.Equal(0, (int)As(friend, "userfriend/send/", ("puid", Me.Uid))["ret"]);
+            FriendSendEnergyMgr energy = FriendSendEnergyMgr.Instance;
+            bool? loaded = null;
+            energy.LoadSpinsData(ok => loaded = ok);
+            Assert.True(_game.RunUntil(() => loaded != null, 10));
+            Assert.True(energy.GetFriendByUid(friend.Uid).canClaim);
+            int before = Me.Energy;
+            bool? claimed = null;
+            energy.Claim1Spin(friend.Uid, ok => claimed = ok);
+            Assert.True(_game.RunUntil(() => claimed != null, 10));
+            Assert.True(claimed);
+            Assert.Equal(before + Server.GiftEnergy, Me.Energy);
+            Assert.False(energy.GetFriendByUid(friend.Uid).canClaim);
+            bool? sent = null;
+            energy.Send1Spin(friend.Uid, ok => sent = ok);
+            Assert.True(_game.RunUntil(() => sent != null, 10));
+            Assert.True(sent);
+            Assert.True(friend.GiftFrom.ContainsKey(Me.Uid));
+            Assert.False(energy.GetFriendByUid(friend.Uid).canSend);
+        }
+
+        // Claim1Spin asks nothing once the day's claims reach the limit the list gave; Send1Spin refuses a non-friend.
+        [Fact]
+        public void EnergyLimitsStopTheRequests()
+        {
+            Player friend = W.Find(Me.Friends[2]);
+            As(friend, "userfriend/send/", ("puid", Me.Uid));
+            lock (W)
+            {
+                Me.ClaimDay = World.Now / 86400;
+                Me.Claimed = Server.GiftClaimLimit;
+            }
+            FriendSendEnergyMgr energy = FriendSendEnergyMgr.Instance;
+            bool? loaded = null;
+            energy.LoadSpinsData(ok => loaded = ok);
+            Assert.True(_game.RunUntil(() => loaded != null, 10));
+            Assert.True(energy.SpinsDailyLimited);
+            bool? claimed = null;
+            energy.Claim1Spin(friend.Uid, ok => claimed = ok);
+            Assert.False(claimed);
+            _game.Run(1);
+            Assert.True(Me.GiftFrom.ContainsKey(friend.Uid));
+            bool? sent = null;
+            energy.Send1Spin(Named("Fay").Uid, ok => sent = ok);
+            Assert.False(sent);
+            lock (W)
+                Me.Claimed = 0;
+            energy.LoadSpinsData();
+            _game.Run(1);
+        }
+
+        private FriendHelpMgr NoHelpGifts()
+        {
+            FriendHelpMgr help = MonoSingleton<FriendHelpMgr>.Instance;
+            lock (W)
+                Me.HelpGifts.Clear();
+            if (help.HasGift)
+            {
+                help.Preprocess();
+                Assert.True(_game.RunUntil(() => !help.HasGift, 10));
+            }
+            return help;
+        }
+
+        // Job 32: a friend's help card leaves a gift (frdHelp push); opening it pays its coins.
+        [Fact]
+        public void FriendHelpGiftIsOpened()
+        {
+            Player friend = W.Find(Me.Friends[0]);
+            FriendHelpMgr help = NoHelpGifts();
+            Assert.Equal(0, HelpAs(friend, ("type", (int)FriendHelpType.Money), ("fUid", Me.Uid)));
+            Assert.True(_game.RunUntil(() => help.HasGift, 10));
+            long money = Me.Money;
+            help.Reward();
+            Assert.True(_game.RunUntil(() => !help.HasGift, 10));
+            Assert.Equal(money + Server.HelpReward, Me.Money);
+            Assert.Empty(Me.HelpGifts);
+            CloseRewardPopups();
+        }
+
+        // helpInfo (protobuf) shows a gift left while away; Reward with nothing left on the server (144908) empties the gift.
+        [Fact]
+        public void HelpGiftLeftWhileAwayAndEmptyList()
+        {
+            Player friend = W.Find(Me.Friends[0]);
+            FriendHelpMgr help = NoHelpGifts();
+            lock (W)
+                Me.HelpGifts.Add(new HelpGift { From = friend.Uid, Type = (int)FriendHelpType.Spin, Time = World.Now });
+            help.Preprocess();
+            Assert.True(_game.RunUntil(() => help.HasGift, 10));
+            int energy = Me.Energy;
+            help.Reward();
+            Assert.True(_game.RunUntil(() => !help.HasGift, 10));
+            Assert.True(Me.Energy > energy);
+            lock (W)
+                Me.HelpGifts.Add(new HelpGift { From = friend.Uid, Type = (int)FriendHelpType.Money, Time = World.Now });
+            help.Preprocess();
+            Assert.True(_game.RunUntil(() => help.HasGift, 10));
+            lock (W)
+                Me.HelpGifts.Clear();
+            long money = Me.Money;
+            help.Reward();
+            Assert.True(_game.RunUntil(() => !help.HasGift, 10));
+            Assert.Equal(money, Me.Money);
+            CloseRewardPopups();
+        }
+    
+        // Job 30: an invite sent to a group pays its energy; once the day's limit the login gave is reached, nothing more is asked.
+        [Fact]
+        public void InviteRewardsStopAtTheDailyLimit()
+        {
+            InviteMgr invite = MonoSingleton<InviteMgr>.Instance;
+            Assert.True(invite.CanGetDialogueReward);
+            int energy = Me.Energy;
+            bool? paid = null;
+            invite.GetSendDialogueInviteReward(ok => paid = ok);
+            Assert.True(_game.RunUntil(() => paid != null, 10));
+            Assert.True(paid);
+            Assert.Equal(1, Me.InviteGroup);
+            Assert.Equal(energy + 2, Me.Energy);
+            while (invite.CanGetDialogueReward)
+            {
+                paid = null;
+                invite.GetSendDialogueInviteReward(ok => paid = ok);
+                Assert.True(_game.RunUntil(() => paid != null, 10));
+            }
+            Assert.Equal(Server.InviteGroupLimit, Me.InviteGroup);
+            paid = null;
+            invite.GetSendDialogueInviteReward(ok => paid = ok);
+            _game.Run(1);
+            Assert.Null(paid);
+            Assert.Equal(Server.InviteGroupLimit, Me.InviteGroup);
+            CloseRewardPopups();
+        }
+
+        // Job 38: a friend's game socket logging in and out shows him online, then away.
+        [Fact]
+        public void FriendComesOnlineAndLeaves()
+        {
+            Player friend = W.Find(Me.Friends[3]);
+            Assert.False(Friends.GetFriendByUid(friend.Uid).isOnline);
+            using (var socket = new ClientWebSocket())
+            {
+                socket.ConnectAsync(new Uri("ws://" + _game.Server.Host + "/ws"), CancellationToken.None).Wait();
+                byte[] login = Encoding.UTF8.GetBytes(new JsonObject { ["msgType"] = "login", ["uid"] = friend.Uid, ["mtkey"] = friend.MtKey }.ToJsonString());
+                socket.SendAsync(new ArraySegment<byte>(login), WebSocketMessageType.Text, true, CancellationToken.None).Wait();
+                Assert.True(_game.RunUntil(() => Friends.GetFriendByUid(friend.Uid).isOnline, 10));
+                socket.CloseAsync(WebSocketCloseStatus.NormalClosure, "", CancellationToken.None).Wait();
+            }
+            Assert.True(_game.RunUntil(() => !Friends.GetFriendByUid(friend.Uid).isOnline, 10));
+        }
+
+        // Other tests may have sent pieces away: the trader holds at least one of piece index+1.
+        private int[] Pieces(Player p, int index)
+        {
+            lock (W)
+            {
+                p.Pics[index] = Math.Max(p.Pics[index], 1);
+                return (int[])p.Pics.Clone();
+            }
+        }
+
+        // Job 36: a puzzle piece offered to a friend is held back, and the swap is done when he accepts.
+        [Fact]
+        public void PuzzleTradeWithAFriend()
+        {
+            Player friend = W.Find(Me.Friends[1]);
+            int[] mine = Pieces(Me, 0), his = Pieces(friend, 1);
+            TradeSystemMgr trade = MonoSingleton<TradeSystemMgr>.Instance;
+            trade.tradeSource = TradeSource.Puzzle;
+            trade.RequestTrade(friend.Uid, 1, 2);
+            Assert.True(_game.RunUntil(() => { lock (W) return W.Trades.Any(t => t.From == Me.Uid && t.To == friend.Uid); }, 10));
+            Assert.Equal(mine[0] - 1, Me.Pics[0]);
+            Assert.Equal(0, (int)As(friend, "pic/changeState/", ("fuid", Me.Uid), ("state", 0))["ret"]);
+            Assert.Equal(mine[1] + 1, Me.Pics[1]);
+            Assert.Equal(his[0] + 1, friend.Pics[0]);
+            Assert.Equal(his[1] - 1, friend.Pics[1]);
+        }
+
+        // ChangTradeStatus: refusing a friend's offer (state 1) gives his piece back; cancelling one's own (state 2) gives it back to us.
+        [Fact]
+        public void RefusedAndCancelledTradesGiveThePiecesBack()
+        {
+            Player friend = W.Find(Me.Friends[2]);
+            int[] mine = Pieces(Me, 0), his = Pieces(friend, 0);
+            TradeSystemMgr trade = MonoSingleton<TradeSystemMgr>.Instance;
+            trade.tradeSource = TradeSource.Puzzle;
+            FriendData data = Friends.GetFriendByUid(friend.Uid);
+            Assert.Equal(0, (int)As(friend, "pic/change/", ("fuid", Me.Uid), ("id", 1), ("expId", 3))["ret"]);
+            Assert.Equal(his[0] - 1, friend.Pics[0]);
+            trade.ChangTradeStatus(new TradeInfo(3, data, TradeType.TradeRecv, 1), false);
+            Assert.True(_game.RunUntil(() => { lock (W) return !W.Trades.Any(t => t.From == friend.Uid); }, 10));
+            Assert.Equal(his[0], friend.Pics[0]);
+            Assert.Equal(mine[2], Me.Pics[2]);
+            trade.RequestTrade(friend.Uid, 1, 3);
+            Assert.True(_game.RunUntil(() => Me.Pics[0] == mine[0] - 1, 10));
+            trade.ChangTradeStatus(new TradeInfo(1, data, TradeType.TradeSend, 3), false);
+            Assert.True(_game.RunUntil(() => Me.Pics[0] == mine[0], 10));
+            Assert.Empty(W.Trades);
+        }
+
+        private bool Share(TencentShareType type, ShareResultStatus status)
+        {
+            int reports = W.Reports.Count;
+            PlatformShareReportRecord record = CSharpSingleton<PlatformShareReportRecord>.Instance;
+            record.ReportOpenType(type, ShareOpenType.Initiative);
+            record.ReportShareResult(status);
+            record.ReportShareData();
+            return _game.RunUntil(() => { lock (W) return W.Reports.Count > reports; }, 10);
+        }
+
+        // Job 37: a share that went out is reported (report/share with the ShareReport table's type) and pays once a day;
+        // the same share again, or a cancelled one, pays nothing.
+        [Fact]
+        public void ShareReportPaysOnceADay()
+        {
+            long money = Me.Money;
+            Assert.True(Share(TencentShareType.FindIsland, ShareResultStatus.Friend));
+            Request report = W.Reports.Last();
+            Assert.Equal(Server.ShareType.ToString(), report.Get("type"));
+            Assert.Equal("FindIsland", report.Get("subType"));
+            Assert.Equal(money + Server.ShareReward, Me.Money);
+            Assert.True(Share(TencentShareType.FindIsland, ShareResultStatus.Session));
+            Assert.True(Share(TencentShareType.HandBook, ShareResultStatus.Cancel));
+            Assert.Equal(money + Server.ShareReward, Me.Money);
+            CloseRewardPopups();
+        }
+    }
+}
