@@ -1,5 +1,9 @@
-// Stand-in for the Spine runtime (spine-csharp): an AnimationState that plays named animations over game time and fires Complete; no skeleton data ships, so an animation not in the data lasts 1 second.
+// Stand-in for the Spine runtime (spine-csharp): an AnimationState that plays named animations over game time and fires their events and Complete; no skeleton data ships,
+// so an animation's duration and events come from the outline Prefabs/<skeleton>.prefab.json ({"animations": {name: {"duration", "events": [{"time", "name"}]}}}), else it lasts 1 second.
+using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
 
 namespace Spine
 {
@@ -7,6 +11,7 @@ namespace Spine
     {
         public string Name { get; }
         public float Duration { get; set; }
+        internal readonly List<(float time, EventData data)> events = new List<(float, EventData)>();
         public Animation(string name, float duration) { Name = name; Duration = duration; }
     }
 
@@ -35,7 +40,17 @@ namespace Spine
         public Animation FindAnimation(string name)
         {
             if (name == null) return null;
-            if (!animations.TryGetValue(name, out Animation a)) animations[name] = a = new Animation(name, 1f);
+            if (!animations.TryGetValue(name, out Animation a)) animations[name] = a = Read(name);
+            return a;
+        }
+        Animation Read(string name)
+        {
+            Animation a = new Animation(name, 1f);
+            string p = Path.Combine(AppContext.BaseDirectory, "Prefabs", Name + ".prefab.json");
+            if (Name == null || !File.Exists(p) || !JsonDocument.Parse(File.ReadAllText(p)).RootElement.GetProperty("animations").TryGetProperty(name, out JsonElement e)) return a;
+            a.Duration = e.GetProperty("duration").GetSingle();
+            if (e.TryGetProperty("events", out JsonElement evs))
+                foreach (JsonElement v in evs.EnumerateArray()) a.events.Add((v.GetProperty("time").GetSingle(), new EventData(v.GetProperty("name").GetString())));
             return a;
         }
     }
@@ -93,6 +108,9 @@ namespace Spine
 
         public void ClearTracks() => tracks.Clear();
 
+        // How many times the track's clock has reached the event time t (once per loop pass) by the track time x.
+        static double Passes(TrackEntry e, float x, float t) => e.Loop && e.EndTime > 0 ? Math.Ceiling((x - t) / e.EndTime) : x > t ? 1 : 0;
+
         public void Update(float delta)
         {
             delta *= TimeScale;
@@ -102,6 +120,8 @@ namespace Spine
                 if (e == null) continue;
                 float last = e.Time, end = e.EndTime;
                 e.Time += delta * e.TimeScale;
+                foreach ((float t, EventData d) in e.Animation.events)
+                    if (Passes(e, last, t) < Passes(e, e.Time, t)) Event?.Invoke(this, i, new Spine.Event(d));
                 bool done = e.Loop ? end > 0 && (int)(e.Time / end) > (int)(last / end) : last < end && e.Time >= end;
                 if (!done) continue;
                 e.completions++;

@@ -16,7 +16,7 @@ namespace Tests.Union
         }
 
         // Job 45: enter the boat race (queryServer, TCP enter, UDP login), give a captain's command and answer it; the frames carry it all.
-        [Fact(Skip = "Passes alone; in the shared run an earlier test leaves the camera mid-move (animation events), so the race UI never appears")]
+        [Fact]
         public void EnteringTheRaceJoinsTheShipAndCommandsReachTheFrames()
         {
             _game.RunUntil(() => Global.gameStatus == GameStatus.Playing, 60);

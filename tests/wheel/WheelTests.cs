@@ -32,7 +32,7 @@ namespace Tests.Wheel
             _game.Run(2);
         }
 
-        [Fact(Skip = "The wheel stops on its slow-down curves, assets that do not ship yet: it never stops turning")]
+        [Fact]
         public void SpinSpendsEnergyAndPaysTheSegment()
         {
             long money = W.Me.Money;

@@ -68,7 +68,9 @@ namespace UnityEngine
         }
 
         // A prefab's outline (src/Prefabs/<name>.prefab.json): its children by name, nested, its components by full type name, and
-        // serialized fields of those components that refer to its objects by path (a path, or an array of paths) or are true/false.
+        // serialized fields of those components that refer to its objects by path (a path, or an array of paths), are true/false, strings,
+        // curves ([time, value(, inTangent, outTangent)] keys) or objects of the field's class (their fields by name), or arrays of them.
+        // "clips": its Animator's states (RuntimeAnimatorController.Read).
         internal static void Outline(GameObject go, string name)
         {
             string p = Path.Combine(AppContext.BaseDirectory, "Prefabs", name + ".prefab.json");
@@ -88,6 +90,7 @@ namespace UnityEngine
             if (e.TryGetProperty("components", out JsonElement components))
                 foreach (JsonElement c in components.EnumerateArray()) added.Add(go.AddComponent(typeof(Assets).Assembly.GetType(c.GetString(), true)));
             go.placeholder = true;
+            if (e.TryGetProperty("clips", out JsonElement clips)) go.GetComponent<Animator>().runtimeAnimatorController = RuntimeAnimatorController.Read(clips);
             if (e.TryGetProperty("fields", out JsonElement fields))
                 foreach (JsonProperty f in fields.EnumerateObject())
                     foreach (Component c in added)
@@ -97,16 +100,26 @@ namespace UnityEngine
                         if (f.Value.ValueKind == JsonValueKind.True || f.Value.ValueKind == JsonValueKind.False) { fi.SetValue(c, f.Value.GetBoolean()); continue; }
                         bool list = fi.FieldType.IsGenericType && fi.FieldType.GetGenericTypeDefinition() == typeof(List<>);
                         Type et = fi.FieldType.IsArray ? fi.FieldType.GetElementType() : list ? fi.FieldType.GetGenericArguments()[0] : fi.FieldType;
-                        JsonElement[] paths = f.Value.ValueKind == JsonValueKind.Array ? f.Value.EnumerateArray().ToArray() : new[] { f.Value };
+                        JsonElement[] paths = f.Value.ValueKind == JsonValueKind.Array && fi.FieldType != typeof(AnimationCurve) ? f.Value.EnumerateArray().ToArray() : new[] { f.Value };
                         Array a = Array.CreateInstance(et, paths.Length);
-                        for (int k = 0; k < paths.Length; k++)
-                        {
-                            GameObject t = go.transform.Find(paths[k].GetString()).gameObject;
-                            a.SetValue(et == typeof(GameObject) ? t : (object)t.GetComponent(et), k);
-                        }
+                        for (int k = 0; k < paths.Length; k++) a.SetValue(Value(go, paths[k], et), k);
                         fi.SetValue(c, fi.FieldType.IsArray ? a : list ? Activator.CreateInstance(fi.FieldType, a) : a.GetValue(0));
                     }
             foreach (Component c in added) FillPlaceholderFields(c);
+        }
+        static object Value(GameObject go, JsonElement v, Type t)
+        {
+            if (t == typeof(AnimationCurve))
+                return new AnimationCurve(v.EnumerateArray().Select(k => k.GetArrayLength() > 2 ? new Keyframe(k[0].GetSingle(), k[1].GetSingle(), k[2].GetSingle(), k[3].GetSingle()) : new Keyframe(k[0].GetSingle(), k[1].GetSingle())).ToArray());
+            if (t == typeof(string)) return v.GetString();
+            if (v.ValueKind == JsonValueKind.Object)
+            {
+                object o = Activator.CreateInstance(t, true);
+                foreach (JsonProperty p in v.EnumerateObject()) { FieldInfo fi = t.GetField(p.Name); fi.SetValue(o, Value(go, p.Value, fi.FieldType)); }
+                return o;
+            }
+            GameObject g = go.transform.Find(v.GetString()).gameObject;
+            return t == typeof(GameObject) ? g : (object)g.GetComponent(t);
         }
 
         // The component a placeholder's prefab carries when a base type is asked and its outline names none: the subclass named after it (Login -> UILogin).

@@ -64,6 +64,7 @@ namespace UnityEngine
             Each(h => h.Update);
             RunInvokes();
             Resume(UpdatePhase);
+            Animator.Tick();
             Each(h => h.LateUpdate);
             phase = EndPhase;
             Resume(EndPhase);

@@ -1,11 +1,37 @@
-// Stand-in for the Unity engine: Animator, Animation, clips and curves; states keep their name and game-time clock, nothing is posed.
+// Stand-in for the Unity engine: Animator, Animation, clips and curves; states keep their name and game-time clock and fire their clips' events, nothing is posed.
+using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Text.Json;
 
 namespace UnityEngine
 {
     public class RuntimeAnimatorController : Object
     {
         public AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
+
+        // An outline's clips: { "state": { "length": s, "events": [{ "time": s, "function": "Name", "string"/"int"/"float": value }] } }.
+        internal static RuntimeAnimatorController Read(JsonElement states)
+        {
+            RuntimeAnimatorController r = new RuntimeAnimatorController();
+            r.animationClips = states.EnumerateObject().Select(st =>
+            {
+                AnimationClip c = new AnimationClip { name = st.Name, length = st.Value.TryGetProperty("length", out JsonElement l) ? l.GetSingle() : 1 };
+                if (st.Value.TryGetProperty("events", out JsonElement evs))
+                    foreach (JsonElement e in evs.EnumerateArray())
+                        c.AddEvent(new AnimationEvent
+                        {
+                            time = e.GetProperty("time").GetSingle(),
+                            functionName = e.GetProperty("function").GetString(),
+                            stringParameter = e.TryGetProperty("string", out JsonElement sp) ? sp.GetString() : null,
+                            intParameter = e.TryGetProperty("int", out JsonElement ip) ? ip.GetInt32() : 0,
+                            floatParameter = e.TryGetProperty("float", out JsonElement fp) ? fp.GetSingle() : 0
+                        });
+                return c;
+            }).ToArray();
+            return r;
+        }
     }
 
     public class AnimationClip : Object
@@ -43,11 +69,12 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         static readonly Dictionary<int, string> hashed = new Dictionary<int, string>();
+        static readonly List<Animator> playing = new List<Animator>();
         readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         readonly Dictionary<string, int> ints = new Dictionary<string, int>();
         readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         string state = "";
-        float acc, t0 = Time.time, spd = 1;
+        float acc, t0 = Time.time, spd = 1, fired;
 
         public RuntimeAnimatorController runtimeAnimatorController { get; set; } = new RuntimeAnimatorController();
         public bool keepAnimatorControllerStateOnDisable { get; set; }
@@ -70,13 +97,45 @@ namespace UnityEngine
             return h;
         }
 
-        float ClipLength(string name)
+        AnimationClip[] Clips => runtimeAnimatorController != null && runtimeAnimatorController.animationClips != null ? runtimeAnimatorController.animationClips : new AnimationClip[0];
+        AnimationClip Clip(string name) => Clips.FirstOrDefault(c => c != null && c.name == name);
+        float ClipLength(string name) => Clip(name)?.length ?? 1;
+
+        // Each frame after Update, every playing state fires the events its clock passed, as the engine does.
+        internal static void Tick()
         {
-            var clips = runtimeAnimatorController != null ? runtimeAnimatorController.animationClips : null;
-            if (clips != null)
-                foreach (var c in clips)
-                    if (c != null && c.name == name) return c.length;
-            return 1;
+            foreach (Animator a in playing.ToArray())
+            {
+                if (!Alive(a)) { playing.Remove(a); continue; }
+                float from = a.fired, now = a.StateTime;
+                a.fired = now;
+                AnimationClip c = a.Clip(a.state);
+                if (c == null || !a.isActiveAndEnabled) continue;
+                string s = a.state;
+                foreach (AnimationEvent e in c.events.OrderBy(e => e.time))
+                    if (e.time > from && e.time <= now && a.state == s && Alive(a)) a.Fire(e);
+            }
+        }
+
+        // Calls the event's function on every behaviour of the object that has it, private ones too, with the parameter its type takes.
+        void Fire(AnimationEvent e)
+        {
+            bool any = false;
+            foreach (Component c in gameObject.components.ToArray())
+            {
+                if (!(c is MonoBehaviour) || !Alive(c)) continue;
+                MethodInfo m = null;
+                for (Type t = c.GetType(); m == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+                    m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).FirstOrDefault(x => x.Name == e.functionName && x.GetParameters().Length <= 1);
+                if (m == null) continue;
+                any = true;
+                ParameterInfo[] p = m.GetParameters();
+                Type pt = p.Length == 0 ? null : p[0].ParameterType;
+                object arg = pt == null ? null : pt == typeof(string) ? e.stringParameter : pt == typeof(float) ? e.floatParameter : pt == typeof(int) ? e.intParameter
+                    : pt.IsEnum ? Enum.ToObject(pt, e.intParameter) : pt == typeof(AnimationEvent) ? e : (object)e.objectReferenceParameter;
+                PlayerLoop.Call(c, m, pt == null ? null : new[] { arg });
+            }
+            if (!any) Debug.LogError("AnimationEvent '" + e.functionName + "' on animation '" + state + "' has no receiver!");
         }
 
         public void Play(string stateName) => Play(stateName, -1, 0);
@@ -87,6 +146,8 @@ namespace UnityEngine
             StringToHash(stateName);
             acc = float.IsInfinity(normalizedTime) ? 0 : normalizedTime * ClipLength(stateName);
             t0 = Time.time;
+            fired = acc > 0 ? acc : -1;
+            if (!playing.Contains(this)) playing.Add(this);
         }
         public void Play(int stateNameHash, int layer = -1, float normalizedTime = 0) => Play(hashed.ContainsKey(stateNameHash) ? N(stateNameHash) : state, layer, normalizedTime);
         public void CrossFade(string stateName, float transitionDuration) => Play(stateName);
@@ -102,8 +163,13 @@ namespace UnityEngine
             return new AnimatorStateInfo { name = state, shortNameHash = StringToHash(state), length = len, speed = spd, normalizedTime = StateTime / len };
         }
 
-        // A trigger starts the state it leads to, so the state's clock starts again.
-        public void SetTrigger(string name) { bools[name] = true; acc = 0; t0 = Time.time; }
+        // A trigger starts the state of its name; with no clips known, the current state's clock starts again.
+        public void SetTrigger(string name)
+        {
+            bools[name] = true;
+            if (Clip(name) != null) Play(name);
+            else if (Clips.Length == 0) { acc = 0; t0 = Time.time; }
+        }
         public void SetTrigger(int id) => SetTrigger(N(id));
         public void ResetTrigger(string name) { bools.Remove(name); }
         public void ResetTrigger(int id) => ResetTrigger(N(id));
