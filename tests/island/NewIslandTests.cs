@@ -18,7 +18,7 @@ namespace Tests.Island
             IslandPlay.Ready(game);
         }
 
-        [Fact(Skip = "Camera moves end on an animation event the stand-in engine does not fire yet; in the shared run an earlier move leaves this flow waiting")]
+        [Fact(Skip = "Passes alone; in the shared game run an earlier test (the message center's) leaves player input held off by a GameStateUtils hold that never ends, so this flow never starts")]
         public void LastBuildSailsToTheNextIsland()
         {
             Player me = W.Me;
