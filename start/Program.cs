@@ -103,6 +103,10 @@ public static class Program
     private static void Click(GameObject go)
     {
         if (go == null) return;
+        // A tap on an object with a collider: the finger goes down over it for the next frame.
+        var collider = go.GetComponents<Collider>().FirstOrDefault();
+        Physics.PointAt(collider);
+        if (collider != null) Input.PressMouse(0, Input.mousePosition);
         var data = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left, clickCount = 1 };
         ExecuteEvents.Execute(go, data, ExecuteEvents.pointerDownHandler);
         ExecuteEvents.Execute(go, data, ExecuteEvents.pointerUpHandler);

@@ -68,7 +68,7 @@ namespace UnityEngine
         }
 
         // A prefab's outline (src/Prefabs/<name>.prefab.json): its children by name, nested, its components by full type name, and
-        // serialized fields of those components that refer to its objects by path (a path, or an array of paths), are true/false, strings,
+        // serialized fields of those components that refer to its objects by path (a path, or an array of paths), are true/false, numbers, strings,
         // curves ([time, value(, inTangent, outTangent)] keys) or objects of the field's class (their fields by name), or arrays of them.
         // "clips": its Animator's states (RuntimeAnimatorController.Read).
         internal static void Outline(GameObject go, string name)
@@ -118,6 +118,7 @@ namespace UnityEngine
                 foreach (JsonProperty p in v.EnumerateObject()) { FieldInfo fi = t.GetField(p.Name); fi.SetValue(o, Value(go, p.Value, fi.FieldType)); }
                 return o;
             }
+            if (v.ValueKind == JsonValueKind.Number) return Convert.ChangeType(v.GetDouble(), t);
             GameObject g = go.transform.Find(v.GetString()).gameObject;
             return t == typeof(GameObject) ? g : (object)g.GetComponent(t);
         }

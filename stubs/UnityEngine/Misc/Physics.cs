@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: colliders, rigidbodies, raycasts and particle systems that keep their values; there is no physics world to hit.
+// Stand-in for the Unity engine: colliders, rigidbodies and particle systems that keep their values; no physics world, so a ray hits only the collider a driving program's tap put under the pointer.
 namespace UnityEngine
 {
     public struct RaycastHit
@@ -13,9 +13,20 @@ namespace UnityEngine
     public static class Physics
     {
         public static bool queriesHitTriggers { get; set; } = true;
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = default; return false; }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = default; return false; }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = default; return false; }
+        const int DefaultRaycastLayers = ~(1 << 2);
+        static Collider pointed;
+        // The collider under the pointer (null: none), as a tap on an object leaves it.
+        public static void PointAt(Collider collider) { pointed = collider; }
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo) => Raycast(ray, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers);
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) => Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers);
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
+        {
+            hitInfo = default;
+            if (pointed == null || !pointed.enabled || !pointed.gameObject.activeInHierarchy || pointed.isTrigger && !queriesHitTriggers || (layerMask & 1 << pointed.gameObject.layer) == 0) return false;
+            Vector3 point = pointed.transform.position;
+            hitInfo = new RaycastHit { collider = pointed, point = point, normal = -ray.direction, distance = Vector3.Distance(ray.origin, point) };
+            return true;
+        }
     }
 
     public class Collider : Component
