@@ -22,7 +22,7 @@ namespace Tests.Core
             return new string(text.Where(char.IsDigit).ToArray());
         }
 
-        [Fact(Skip = "Passes alone; in the shared game run an earlier test (the message center's) leaves player input held off by a GameStateUtils hold that never ends, so this flow never starts")]
+        [Fact]
         public void GameStartShowsTheHudAndTheSideMenuOpensAndBackClosesAWindow()
         {
             Assert.True(_game.RunUntil(() => Global.gameStatus == GameStatus.Playing && UIMenu.Instance != null, 30));

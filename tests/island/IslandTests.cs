@@ -42,7 +42,7 @@ namespace Tests.Island
             IslandPlay.RunUntil(_game, () => UnityEngine.Object.FindObjectOfType<UIMapAerialView>() == null, 10);
         }
 
-        [Fact(Skip = "Passes alone; in the shared game run an earlier test (the message center's) leaves player input held off by a GameStateUtils hold that never ends, so this flow never starts")]
+        [Fact]
         public void CheckIslandShowsTheFriendsBuildings()
         {
             Player friend = W.Find(W.Me.Friends[1]);
@@ -115,7 +115,7 @@ namespace Tests.Island
         }
 
         // A broke player with broken buildings is owed a rescue: on the island the NPC mends them; no rescue is due twice.
-        [Fact(Skip = "Passes alone; in the shared game run an earlier test (the message center's) leaves player input held off by a GameStateUtils hold that never ends, so this flow never starts")]
+        [Fact]
         public void BankruptPlayerGetsBrokenBuildingsMended()
         {
             Player me = W.Me;

@@ -18,7 +18,7 @@ namespace Tests.Island
             IslandPlay.Ready(game);
         }
 
-        [Fact(Skip = "Passes alone; in the shared game run an earlier test (the message center's) leaves player input held off by a GameStateUtils hold that never ends, so this flow never starts")]
+        [Fact]
         public void LastBuildSailsToTheNextIsland()
         {
             Player me = W.Me;
