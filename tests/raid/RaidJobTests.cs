@@ -67,15 +67,6 @@ namespace Tests.Raid
                 Me.WheelMultiple = 1;
                 before = Me.Money;
             }
-            if (AttackController.Instance == null)
-            {
-                var scene = Object.Instantiate(Resources.Load<GameObject>("Main/AttackIsland"));
-                scene.AddComponent<global::Island>();
-                scene.AddComponent<IslandLoader>();
-                scene.AddComponent<AttackIslandMgr>();
-                scene.AddComponent<AttackActionMgr>();
-                scene.AddComponent<AttackController>();
-            }
             var spin = new JsonObject { ["fireTarget"] = _game.Server.FireTarget(Me, anna) };
             AttackController.Instance.Initialize(LitJson.JsonMapper.ToObject(spin.ToJsonString()), 1);
             MonoSingleton<AttackIslandMgr>.Instance.ShowIsland(AttackController.Instance.attackInfoData.randomIslandData);
