@@ -66,6 +66,15 @@ namespace Tests
             Run(PlayerLoop.FrameTime);
         }
 
+        // The player closes the reward pop-up a reply opened.
+        public void CloseReward()
+        {
+            Assert.True(RunUntil(() => UnityEngine.Object.FindObjectOfType<UIDisplayReward>() != null, 10), "no reward pop-up");
+            Run(3);
+            Click(UnityEngine.Object.FindObjectOfType<UIDisplayReward>().name + "/Buttons/Close");
+            Run(3);
+        }
+
         public void Type(string path, string text)
         {
             InputField field = Find(path).GetComponent<InputField>();

@@ -14,14 +14,6 @@ namespace Tests.Meta
             _game = game;
         }
 
-        private void CloseRewards()
-        {
-            Assert.True(_game.RunUntil(() => UnityEngine.Object.FindObjectOfType<UIDisplayReward>() != null, 10), "no reward pop-up");
-            _game.Run(3);
-            _game.Click(UnityEngine.Object.FindObjectOfType<UIDisplayReward>().name + "/Buttons/Close");
-            _game.Run(3);
-        }
-
         [Fact]
         public void SuperGiftBagSellsOnceForDiamonds()
         {
@@ -39,7 +31,7 @@ namespace Tests.Meta
             Assert.True(_game.RunUntil(() => me.GiftBagBought, 10));
             Assert.Equal(bag.realPrice, me.Diamonds);
             Assert.Equal(money + bag.reward.GetRewardByIndex(0).Num, me.Money);
-            CloseRewards();
+            _game.CloseReward();
             Assert.False(TradeController.IsPlayingTradeEffect);
             HTTPOperation again = TradeController.RequestTrade(bag.productID, new ReportModules(ReportPrimaryModuleID.action));
             Assert.True(_game.RunUntil(() => again.isDone, 10));

@@ -14,14 +14,6 @@ namespace Tests.Meta
             _game = game;
         }
 
-        private void CloseRewards()
-        {
-            Assert.True(_game.RunUntil(() => UnityEngine.Object.FindObjectOfType<UIDisplayReward>() != null, 10), "no reward pop-up");
-            _game.Run(3);
-            _game.Click(UnityEngine.Object.FindObjectOfType<UIDisplayReward>().name + "/Buttons/Close");
-            _game.Run(3);
-        }
-
         [Fact]
         public void DiamondsBuyEnergyButAMoneyPurchaseStaysUnpaid()
         {
@@ -34,7 +26,7 @@ namespace Tests.Meta
             TradeController.TradeGoods(energy, null, new ReportModules(ReportPrimaryModuleID.pay));
             Assert.True(_game.RunUntil(() => me.Diamonds == 0, 10));
             Assert.Equal(tili + energy.BuyNum, me.Energy);
-            CloseRewards();
+            _game.CloseReward();
             Assert.False(TradeController.IsPlayingTradeEffect);
             _game.RunUntil(() => Global.userData.Diamond.Value == 0, 10);
             Assert.Equal(0, Global.userData.Diamond.Value);

@@ -22,14 +22,6 @@ namespace Tests.Meta
             return reply;
         }
 
-        // The player closes the reward pop-up the reply opened.
-        private void CloseRewards()
-        {
-            Assert.True(_game.RunUntil(() => UnityEngine.Object.FindObjectOfType<UIDisplayReward>() != null, 10), "no reward pop-up");
-            _game.Run(3);
-            _game.Click(UnityEngine.Object.FindObjectOfType<UIDisplayReward>().name + "/Buttons/Close");
-        }
-
         [Fact]
         public void DailySignGivesTodaysRewardOnce()
         {
@@ -57,7 +49,7 @@ namespace Tests.Meta
             long before = me.Get(newbie.todayRewardData.propertyKey);
             bool taken = false;
             CoroutineProxy.Start(newbie.GetLoginReward(() => taken = true));
-            CloseRewards();
+            _game.CloseReward();
             Assert.True(_game.RunUntil(() => taken, 20));
             Assert.True(me.NewbieTaken[0]);
             Assert.Equal(before + newbie.todayRewardData.Num, me.Get(newbie.todayRewardData.propertyKey));

@@ -17,14 +17,6 @@ namespace Tests.Meta
             _game = game;
         }
 
-        private void CloseRewards()
-        {
-            Assert.True(_game.RunUntil(() => UnityEngine.Object.FindObjectOfType<UIDisplayReward>() != null, 10), "no reward pop-up");
-            _game.Run(3);
-            _game.Click(UnityEngine.Object.FindObjectOfType<UIDisplayReward>().name + "/Buttons/Close");
-            _game.Run(3);
-        }
-
         private void BuyWithMoney(ShopListItem item)
         {
             GameServer.World world = _game.Server.World;
@@ -39,7 +31,7 @@ namespace Tests.Meta
             receipt["signature"] = "store";
             EventCenter.Invoke("PaymentDelivery", receipt);
             Assert.True(_game.RunUntil(() => order.Delivered, 10));
-            CloseRewards();
+            _game.CloseReward();
         }
 
         [Fact]
