@@ -100,7 +100,7 @@ public static class Program
         return UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null).Select(t => t.gameObject);
     }
 
-    private static void Click(GameObject go)
+    public static void Click(GameObject go)
     {
         if (go == null) return;
         // A tap on an object with a collider: the finger goes down over it for the next frame.

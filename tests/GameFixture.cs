@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -56,13 +55,7 @@ namespace Tests
         {
             GameObject target = Find(path);
             Assert.True(target != null, "no object " + path);
-            Collider collider = target.GetComponent<Collider>();
-            Physics.PointAt(collider);
-            if (collider != null) Input.PressMouse(0, Input.mousePosition);
-            var data = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left, clickCount = 1 };
-            ExecuteEvents.Execute(target, data, ExecuteEvents.pointerDownHandler);
-            ExecuteEvents.Execute(target, data, ExecuteEvents.pointerUpHandler);
-            ExecuteEvents.Execute(target, data, ExecuteEvents.pointerClickHandler);
+            Program.Click(target);
             Run(PlayerLoop.FrameTime);
         }
 
