@@ -19,6 +19,7 @@ public class VirtualList : MonoBehaviour
     private List<VirtualListItem> _recycled = new List<VirtualListItem>();
     private List<VirtualListItem> _pending = new List<VirtualListItem>();
     private Coroutine _requestCoroutine;
+    private int _count;
 
     public ScrollRect scrollRect
     {
@@ -34,7 +35,7 @@ public class VirtualList : MonoBehaviour
 
     public int ItemCount
     {
-        get { return _items.Count; }
+        get { return _count; }
     }
 
     public void SetItemPrefabs(GameObject[] prefabs)
@@ -51,6 +52,7 @@ public class VirtualList : MonoBehaviour
     public void AddItems(int count)
     {
         int start = _items.Count;
+        _count = start + count;
         for (int i = 0; i < count; i++)
         {
             VirtualListItem item = CreateItem(start + i);
@@ -138,6 +140,7 @@ public class VirtualList : MonoBehaviour
             _recycled.Add(item);
         }
         _items.Clear();
+        _count = 0;
     }
 
     public void ForceRebuildLayout()

@@ -56,11 +56,11 @@ namespace UnityEngine
             return a;
         }
 
-        // A TextAsset reads Data/Resources/<path>.* when such a file is there.
+        // A TextAsset reads Resources/<path>.* beside the game (the build copies the project's Resources folders there) when such a file is there.
         static byte[] ReadResource(string key)
         {
             if (key == null || !key.StartsWith("res:")) return new byte[0];
-            string p = Path.Combine(Application.dataPath, "Resources", key.Substring(4));
+            string p = Path.Combine(AppContext.BaseDirectory, "Resources", key.Substring(4));
             string dir = Path.GetDirectoryName(p);
             if (Directory.Exists(dir))
                 foreach (string f in Directory.GetFiles(dir, Path.GetFileName(p) + ".*")) return File.ReadAllBytes(f);
@@ -71,6 +71,7 @@ namespace UnityEngine
         // serialized fields of those components that refer to its objects by path (a path, or an array of paths), are true/false, numbers, strings,
         // curves ([time, value(, inTangent, outTangent)] keys) or objects of the field's class (their fields by name), or arrays of them.
         // "clips": its Animator's states (RuntimeAnimatorController.Read).
+        // "position": its local position [x, y, z]; "onClick": the "Component.Method" its Button calls (a persistent listener). "complete": true: the object holds only the children and components listed.
         internal static void Outline(GameObject go, string name)
         {
             string p = Path.Combine(AppContext.BaseDirectory, "Prefabs", name + ".prefab.json");
@@ -90,6 +91,13 @@ namespace UnityEngine
             if (e.TryGetProperty("components", out JsonElement components))
                 foreach (JsonElement c in components.EnumerateArray()) added.Add(go.AddComponent(typeof(Assets).Assembly.GetType(c.GetString(), true)));
             go.placeholder = true;
+            if (e.TryGetProperty("position", out JsonElement pos)) go.transform.localPosition = new Vector3(pos[0].GetSingle(), pos[1].GetSingle(), pos[2].GetSingle());
+            if (e.TryGetProperty("onClick", out JsonElement click))
+            {
+                UI.Button b = go.GetComponent<UI.Button>();
+                string[] m = click.GetString().Split('.');
+                b.onClick.m_Target = b; b.onClick.m_Type = m[0]; b.onClick.m_Method = m[1];
+            }
             if (e.TryGetProperty("clips", out JsonElement clips)) go.GetComponent<Animator>().runtimeAnimatorController = RuntimeAnimatorController.Read(clips);
             if (e.TryGetProperty("fields", out JsonElement fields))
                 foreach (JsonProperty f in fields.EnumerateObject())
@@ -106,6 +114,7 @@ namespace UnityEngine
                         fi.SetValue(c, fi.FieldType.IsArray ? a : list ? Activator.CreateInstance(fi.FieldType, a) : a.GetValue(0));
                     }
             foreach (Component c in added) FillPlaceholderFields(c);
+            if (e.TryGetProperty("complete", out _)) go.placeholder = false;
         }
         static object Value(GameObject go, JsonElement v, Type t)
         {
@@ -118,7 +127,7 @@ namespace UnityEngine
                 foreach (JsonProperty p in v.EnumerateObject()) { FieldInfo fi = t.GetField(p.Name); fi.SetValue(o, Value(go, p.Value, fi.FieldType)); }
                 return o;
             }
-            if (v.ValueKind == JsonValueKind.Number) return Convert.ChangeType(v.GetDouble(), t);
+            if (v.ValueKind == JsonValueKind.Number) return t.IsEnum ? Enum.ToObject(t, v.GetInt64()) : Convert.ChangeType(v.GetDouble(), t);
             GameObject g = go.transform.Find(v.GetString()).gameObject;
             return t == typeof(GameObject) ? g : (object)g.GetComponent(t);
         }
@@ -142,7 +151,7 @@ namespace UnityEngine
             return n.EndsWith("panel") ? n.Substring(0, n.Length - 5) : n;
         }
 
-        // Fills the null serialized fields of a component added to a placeholder: GameObject/Transform/component ones with blank children, arrays/lists empty.
+        // Fills the null serialized fields of a component added to a placeholder: GameObject/Transform/component ones with blank children, sprites/materials blank, arrays/lists empty.
         internal static void FillPlaceholderFields(Component c)
         {
             GameObject owner = c.gameObject;
@@ -157,6 +166,7 @@ namespace UnityEngine
                         f.SetValue(c, ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0) : ft == typeof(string) ? "" : Activator.CreateInstance(ft));
                         continue;
                     }
+                    if ((ft == typeof(Sprite) || ft == typeof(Material)) && f.GetValue(c) == null) { f.SetValue(c, Blank(ft, f.Name, null)); continue; }
                     if (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft) || ft.IsAbstract || Object.Alive(f.GetValue(c) as Object)) continue;
                     GameObject child = new GameObject(f.Name, true, false) { placeholder = true, fillDepth = owner.fillDepth + 1 };
                     child.transform.AttachTo(owner.transform);

@@ -18,6 +18,16 @@ namespace UnityEngine.Events
         protected void Remove(Delegate d) { m_Calls.RemoveAll(c => c.Equals(d)); }
         protected Delegate[] Calls() { return m_Calls.ToArray(); }
         public void RemoveAllListeners() { m_Calls.Clear(); }
+
+        // The call the prefab itself wires (a persistent listener): the named method of the named component on the target or above it.
+        internal Component m_Target;
+        internal string m_Type, m_Method;
+        protected void InvokePersistent()
+        {
+            if (m_Method == null) return;
+            Component c = m_Target.GetComponentInParent(typeof(UnityEventBase).Assembly.GetType(m_Type, true));
+            c.GetType().GetMethod(m_Method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).Invoke(c, null);
+        }
     }
 
     [Serializable]
@@ -25,7 +35,7 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction call) { Add(call); }
         public void RemoveListener(UnityAction call) { Remove(call); }
-        public void Invoke() { foreach (UnityAction c in Calls()) c(); }
+        public void Invoke() { InvokePersistent(); foreach (UnityAction c in Calls()) c(); }
     }
 
     [Serializable]
