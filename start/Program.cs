@@ -15,10 +15,9 @@ public static class Program
         using (var server = GameServer.Server.Start())
         {
             GameSettings.Instance.SetCustomServerHost(server.Host);
-            // The first scene's objects: StartScene (whose Awake makes the GameManager root), then the game's controller, whose
-            // HTTP hooks and managers the start-up (update check, login window) already uses. No scene file ships, so they are made here.
+            // The first scene's object: StartScene (whose Awake makes the GameManager root); the Login scene it loads makes the
+            // game's controller. No scene file ships, so it is made here.
             new GameObject("StartScene").AddComponent<StartScene>();
-            new GameObject("GameController").AddComponent<GameController>();
             var input = new Thread(() => ReadCommands(Console.In)) { IsBackground = true };
             input.Start();
             while (!Application.IsQuitting)

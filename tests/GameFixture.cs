@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -8,7 +9,7 @@ using Xunit;
 
 namespace Tests
 {
-    // The game as the start runs it: the stand-in server, the first scene's objects, frames of game time, and a
+    // The game as the start runs it: the stand-in server, the first scene's object, frames of game time, and a
     // guest login. The engine's state is static, so every test that plays the game shares this one run.
     public class GameFixture : IDisposable
     {
@@ -22,7 +23,6 @@ namespace Tests
             Server = GameServer.Server.Start();
             GameSettings.Instance.SetCustomServerHost(Server.Host);
             new GameObject("StartScene").AddComponent<StartScene>();
-            new GameObject("GameController").AddComponent<GameController>();
             Run(10);
             Click("Login(Clone)/LoginButtons/LoginButton(Clone)/GuestButton");
             Run(2);
@@ -66,6 +66,20 @@ namespace Tests
             Run(3);
             Click(UnityEngine.Object.FindObjectOfType<UIDisplayReward>().name + "/Buttons/Close");
             Run(3);
+        }
+
+        // The player closes the windows earlier tests left open over the main screen: a notice by its button, the others by the back key.
+        public void CloseWindows()
+        {
+            for (int i = 0; i < 12 && UnityEngine.Object.FindObjectsOfType<Popup>().Any(p => p.visible && p.name != "UI_Island(Clone)" && p.name != "UI_FriendsEnter(Clone)"); i++)
+            {
+                UIInform inform = UnityEngine.Object.FindObjectsOfType<UIInform>().FirstOrDefault(p => p.gameObject.activeInHierarchy);
+                if (inform != null)
+                    Program.Click(inform.transform.Find("confirmButton").gameObject);
+                else
+                    Program.Execute("back");
+                Run(1);
+            }
         }
 
         public void Type(string path, string text)

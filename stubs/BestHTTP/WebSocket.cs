@@ -29,6 +29,7 @@ namespace BestHTTP.WebSocket
         readonly object sendLock = new object();
         Task sending = Task.CompletedTask;
         bool opened, closing;
+        Task running;
 
         public Uri Uri { get; }
         public bool IsOpen => ws.State == WebSocketState.Open;
@@ -39,7 +40,7 @@ namespace BestHTTP.WebSocket
         {
             if (opened) return;
             opened = true;
-            Task.Run(Run);
+            running = Task.Run(Run);
         }
 
         async Task Run()
@@ -114,6 +115,8 @@ namespace BestHTTP.WebSocket
             if (closing || !opened) return;
             closing = true;
             cts.CancelAfter(5000);
+            // Frames wait for the closing handshake as for a reply, so OnClosed comes before the game moves on.
+            UnityEngine.PlayerLoop.TrackIO(running);
             lock (sendLock)
             {
                 sending = sending.ContinueWith(async _ =>

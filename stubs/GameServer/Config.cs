@@ -88,7 +88,7 @@ namespace GameServer
             Configs[ConfigKeys.I18NRootConfig] = I18NConfigs;
             Configs[ConfigKeys.ClientGeneral] = ClientGeneralConfigs;
             Route("cdn/config", r => ConfigFile(FileName(r)));
-            Route("cdn/i18n", r => SupportedLanguages.ServerMap.ContainsKey(Path.GetFileNameWithoutExtension(FileName(r))) ? Proto(new pb.I18NBundleConfig()) : null);
+            Route("cdn/i18n", I18N);
             Route("cdn/AssetBundles", r => FileName(r) == BundleConfigFile ? (object)BundleConfig() : new byte[0]);
         }
 
@@ -225,8 +225,7 @@ namespace GameServer
             return configs;
         }
 
-        // Every app version gets a local per supported language, whose bundle list ({CDN_ROOT}i18n/LANG.pbbytes) is empty:
-        // the game then reads its built-in texts.
+        // Every app version gets a local per supported language, its bundle list at {CDN_ROOT}i18n/LANG.pbbytes (CoreRoutes.I18N).
         static object I18NConfigs()
         {
             var version = new pb.I18NVersionLocalConfig { version = "RegEx|.*" };

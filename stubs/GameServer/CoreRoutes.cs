@@ -1,6 +1,7 @@
 // Stand-in for the game's server: the core CGI routes (login, update check, game update, reports, account binding, feedback, gift codes).
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
 
@@ -56,6 +57,40 @@ namespace GameServer
                 return Ok(new JsonObject { ["data"] = Reward(r.Player, ("money", Tables.BindReward)) });
             });
             AddDownloads();
+        }
+
+        // The English Language bundle ({CDN_ROOT}i18n/English/Language.txt, a string table as TextParser reads it).
+        public static readonly Dictionary<string, string> Texts = new Dictionary<string, string>
+        {
+            ["UI.menu.build"] = "Build",
+            ["UI.menu.Gold"] = "Gold mine",
+            ["UI.menu.handbook"] = "Handbook",
+            ["UI.menu.friends"] = "Friends",
+            ["UI.menu.leaderboards"] = "Leaderboards",
+            ["UI.menu.news"] = "News",
+            ["UI.menu.settings"] = "Settings",
+            ["UI.menu.community"] = "Community",
+            ["UI.menu.shop"] = "Shop",
+            ["UI.menu.badguys"] = "Bad guys",
+            ["Island.progress"] = "Loading island {PROGRESS}%",
+            ["Feedback.welcome"] = "Hi! Tell us about any problem or idea.",
+            ["Feedback.feedSuccess"] = "Thanks, we got your message.",
+        };
+
+        // {CDN_ROOT}i18n/LANG.pbbytes lists the local's bundles: English has the Language bundle, the other locals fall back to English.
+        private object I18N(Request r)
+        {
+            string file = FileName(r);
+            if (file == "Language.txt")
+                return string.Concat(Texts.Select(t => t.Key + " = " + t.Value + "\n"));
+            string language = Path.GetFileNameWithoutExtension(file);
+            if (!SupportedLanguages.ServerMap.ContainsKey(language))
+                return null;
+            var config = new pb.I18NBundleConfig();
+            string path = I18NUrlProcessor.PlaceHolder_CdnRoot + "i18n/English/Language.txt";
+            if (language == SupportedLanguages.English)
+                config.ary.Add(new pb.I18NBundleConfigItem { name = "Language", resourcePath_Android = path, resourcePath_iOS = path, retrieverType = "http", unpackerType = "stringtable", loadPolicy = "LoadOnInit" });
+            return Proto(config);
         }
 
         // The account (loginType:siteuid) signs in to the player it was bound to, else it is bound to the asking (local) player.

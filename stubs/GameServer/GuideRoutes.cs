@@ -92,18 +92,20 @@ namespace GameServer
             return Ok(new JsonObject { ["data"] = new JsonObject { ["star"] = p.Stars, ["planet"] = Planet(p) } });
         }
 
-        // The guide's attacks and steal are played on the world's players (GuideLocalData.CombineData merges them into the
-        // guide's script): steps 10 and 13 attack, step 18 steals from three and names the richest as the cash king.
+        // The guide's raids are played on the world's players (GuideLocalData.CombineData merges them into the guide's
+        // script): one attacks the player at step 8, steps 10 and 13 attack, step 18 steals from three and names the richest as the cash king.
         JsonArray GuideInfo(Player p)
         {
             Player[] others = World.Others(p).Where(o => o.Guide == 0).OrderByDescending(o => o.Money).ToArray();
-            var info = new JsonArray();
+            var info = new JsonArray(new JsonObject { ["id"] = 8, ["d"] = new JsonObject { ["name"] = others[8 % others.Length].Name } });
             foreach (int id in new[] { 10, 13 })
             {
                 Player t = others[id % others.Length];
                 JsonObject fire = Target(t);
+                JsonObject revenge = Target(others[(id + 1) % others.Length]);
                 fire["vip"] = 0;
-                fire["revenge"] = new JsonObject { ["list"] = new JsonArray(Target(others[(id + 1) % others.Length])) };
+                revenge["vip"] = 0;
+                fire["revenge"] = new JsonObject { ["list"] = new JsonArray(revenge) };
                 info.Add(new JsonObject
                 {
                     ["id"] = id,

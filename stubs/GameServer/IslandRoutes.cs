@@ -371,7 +371,7 @@ namespace GameServer
             return Ok();
         }
 
-        // A heart fills a pet's energy by one.
+        // A heart fills a pet's energy by one; the starfish spends an energy on each damaged building to mend it ("repair": id -> [hp before, after]).
         private object FeedPet(Request r)
         {
             Player p = r.Player;
@@ -385,8 +385,16 @@ namespace GameServer
             num = Math.Min(num, PetMp(pet.Level) - pet.Mp);
             p.Add("heart", -num);
             pet.Mp += num;
+            var repair = new JsonObject();
+            foreach (int b in r.GetInt("id") == PetID.starFish ? Damaged(p).Take(pet.Mp).ToList() : new List<int>())
+            {
+                repair[(b + 1).ToString()] = new JsonArray(p.Hp[b], 1f);
+                p.Hp[b] = 1;
+                pet.Mp--;
+            }
             JsonObject reply = Ok(PetInfo(p, r.GetInt("id")));
             reply["heart"] = p.Get("heart");
+            reply["repair"] = repair;
             return reply;
         }
 

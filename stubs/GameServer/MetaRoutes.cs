@@ -33,6 +33,9 @@ namespace GameServer
         public decimal Paid;
         public int ChargedDiamonds, RechargeTaken;
         public int StarUpOrigin = -1, StarUpTaken;
+        public int HappyTimes, HappyBit, HappyTaken;
+        public (string Type, long Num)[] BackReward;
+        public long SeenAt = World.Now;
     }
 
     public class Order
@@ -65,14 +68,23 @@ namespace GameServer
             ("firstPay", ActivityType.OuterExtList, 9, JumpType.None),
             ("cumuRecharge", ActivityType.LimitTimeActList, 10, JumpType.CumuRecharge),
             ("starUp", ActivityType.LimitTimeActList, 11, JumpType.StarUp),
+            ("happy", ActivityType.LimitTimeActList, 12, JumpType.ActivityConsume),
+            ("family", ActivityType.InnerActList, 5, JumpType.Union),
         };
+        // Diamond lottery: the diamonds a draw of 1 or 10 costs, what a draw may give (rare or not), and the rewards for the draws made.
+        static readonly Dictionary<int, int> HappyPrices = new Dictionary<int, int> { [1] = 10, [10] = 90 };
+        static readonly (string Type, long Num, bool Rare)[] HappyPool = { ("money", 20000, false), ("tili", 5, false), ("miniShield", 1, false), ("diamond", 50, true) };
+        static readonly (int Times, string Type, long Num)[] HappyTiers = { (10, "money", 100000), (30, "tili", 50), (50, "diamond", 30) };
+        // A player back after BackDays away is owed the comeback reward.
+        const int BackDays = 3;
+        static readonly (string Type, long Num)[] BackItems = { ("money", 100000), ("tili", 30) };
         // Seven-day stars: three boxes for reaching the stars the player had when it began plus these, within StarUpDays.
         const int StarUpDays = 7;
         static readonly (int Stars, string Type, long Num)[] StarUpBoxes = { (5, "money", 50000), (15, "tili", 50), (30, "diamond", 20) };
         // Cumulative recharge tiers: diamonds bought with money, and the reward.
         static readonly (int Diamonds, string Type, long Num)[] RechargeTiers = { (100, "money", 200000), (500, "tili", 200), (1000, "diamond", 100) };
-        static readonly (string Type, long Num)[] SignRewards = { ("money", 10000), ("tili", 10), ("money", 30000), ("shield", 1), ("tili", 20), ("money", 80000), ("diamond", 5) };
-        static readonly (string Type, long Num)[][] NewbieChoices = { new[] { ("money", 50000L), ("tili", 20L) }, new[] { ("diamond", 3L), ("shield", 1L) } };
+        static readonly (string Type, long Num)[] SignRewards = { ("money", 10000), ("tili", 10), ("money", 30000), ("miniShield", 1), ("tili", 20), ("money", 80000), ("diamond", 5) };
+        static readonly (string Type, long Num)[][] NewbieChoices = { new[] { ("money", 50000L), ("tili", 20L) }, new[] { ("diamond", 3L), ("miniShield", 1L) } };
         static readonly (string Id, long Max, string Type, long Num)[] DailyTasks =
         {
             ("daiyBouns", 1, "money", 20000), ("boxReward", 3, "tili", 10), ("collectMine", 10000, "money", 30000), ("buyShell", 1, "diamond", 2), ("useBetPlay", 5, "tili", 5),
@@ -87,10 +99,10 @@ namespace GameServer
         {
             ("tili_1", "tili", ShopType.Energy, "10", new[] { ("tili", 50L) }), ("tili_2", "tili", ShopType.Energy, "30", new[] { ("tili", 160L) }),
             ("money_1", "money", ShopType.Money, "10", new[] { ("money", 100000L) }), ("money_2", "money", ShopType.Money, "40", new[] { ("money", 450000L) }),
-            ("shield_1", "item", ShopType.Prop, "15", new[] { ("shield", 1L) }),
+            ("miniShield_1", "item", ShopType.Prop, "15", new[] { ("miniShield", 1L) }),
             ("diamond_1", "diamond", ShopType.Diamond, "0.99", new[] { ("diamond", 20L) }), ("diamond_2", "diamond", ShopType.Diamond, "4.99", new[] { ("diamond", 120L) }),
             ("vip_30", "diamond", ShopType.VIP, "9.99", new[] { ("vip", 30 * 86400L) }),
-            ("bigItem_1", null, ShopType.SuperGiftBagDiamond, "30", new[] { ("money", 300000L), ("tili", 100L), ("shield", 1L) }),
+            ("bigItem_1", null, ShopType.SuperGiftBagDiamond, "30", new[] { ("money", 300000L), ("tili", 100L), ("miniShield", 1L) }),
             ("firstPay_1", null, ShopType.FirstPay, "4.99", new[] { ("diamond", 100L), ("money", 500000L) }),
         };
         const int GiftBagOriginalPrice = 60;
@@ -109,6 +121,18 @@ namespace GameServer
             ActionRewards["starUp"] = StarUpReward;
             ActionDetails["cumuRecharge"] = r => Ok(new JsonObject { ["data"] = Recharge(r.Player) });
             ActionRewards["cumuRecharge"] = RechargeReward;
+            ActionDetails["happy"] = r => Ok(new JsonObject { ["data"] = Happy(r.Player) });
+            ActionRewards["happy"] = HappyReward;
+            Route("happy/lottery", HappyLottery);
+            Route("reward/action", r =>
+            {
+                Player p = r.Player;
+                if (p.BackReward == null)
+                    return Fail((int)pb.CALVOTEC_ERR.E_REWARD_HAS_BEEN, "no comeback reward");
+                var items = p.BackReward;
+                p.BackReward = null;
+                return Ok(new JsonObject { ["data"] = Reward(p, items) });
+            });
             // WeChat message subscriptions exist only for a player signed in with WeChat; none is taken out here.
             ActionDetails["WxSubscribe"] = r => Ok(new JsonObject
             {
@@ -116,10 +140,10 @@ namespace GameServer
                     ? Enum.GetValues<SubscriptionType>().Where(t => t != SubscriptionType.None).Select(t => (JsonNode)new JsonObject { ["type"] = (int)t, ["status"] = 0 }).ToArray()
                     : new JsonNode[0]),
             });
-            Route("action/get", r => Ok(new JsonObject { ["lists"] = new JsonArray(Activities.Select(a => (JsonNode)Activity(r.Player, a.Id)).ToArray()) }));
+            Route("action/get", r => Ok(new JsonObject { ["lists"] = new JsonArray(Activities.Where(a => Listed(r.Player, a.Id)).Select(a => (JsonNode)Activity(r.Player, a.Id)).ToArray()) }));
             Route("action/recommend", r => Ok(new JsonObject
             {
-                ["data"] = new JsonObject { ["pop"] = 0, ["pic"] = new JsonArray(Activities.Where(a => !Done(r.Player, a.Id)).Select(a => (JsonNode)new JsonObject { ["image"] = a.Id, ["desc"] = a.Id, ["jump"] = (int)a.Jump, ["jumpValue"] = "", ["ctime"] = "", ["remainSec"] = 0 }).ToArray()) },
+                ["data"] = new JsonObject { ["pop"] = 0, ["pic"] = new JsonArray(Activities.Where(a => Listed(r.Player, a.Id) && !Done(r.Player, a.Id)).Select(a => (JsonNode)new JsonObject { ["image"] = a.Id, ["desc"] = a.Id, ["jump"] = (int)a.Jump, ["jumpValue"] = "", ["ctime"] = "", ["remainSec"] = 0 }).ToArray()) },
             }));
             Route("action/reward", r =>
             {
@@ -204,12 +228,23 @@ namespace GameServer
                 if (reply["props"] is JsonObject props)
                     props["vip"] = p.VipUntil == 0 ? -1 : Math.Max(0, p.VipUntil - World.Now);
                 reply["vipReward"] = p.VipUntil > World.Now && p.VipRewardDay != Day ? 1 : 0;
+                if (World.Now - p.SeenAt >= BackDays * 86400)
+                    p.BackReward = BackItems;
+                p.SeenAt = World.Now;
+                if (p.BackReward != null)
+                    reply["system_reward"] = new JsonObject { ["reward"] = Items(p.BackReward), ["words"] = "" };
             });
         }
 
         static JsonArray Items(params (string Type, long Num)[] items)
         {
             return new JsonArray(items.Select(i => (JsonNode)new JsonObject { ["type"] = i.Type, ["num"] = i.Num }).ToArray());
+        }
+
+        // A function the player unlocks (FucUnlockData) is listed once it is open, as the client adds it on unlocking.
+        static bool Listed(Player p, string id)
+        {
+            return id != "family" || Open(p, id);
         }
 
         bool Done(Player p, string id)
@@ -306,7 +341,7 @@ namespace GameServer
             if (p.NewbieTaken[d])
                 return Fail((int)pb.CALVOTEC_ERR.E_NEWER_SIGN_IN_HAD_REWARD, "newbie reward taken today");
             p.NewbieTaken[d] = true;
-            return Ok(new JsonObject { ["data"] = Reward(p, NewbieItem(p, d)) });
+            return Ok(Reward(p, NewbieItem(p, d)));
         }
 
         object NewbieSelect(Request r)
@@ -417,6 +452,58 @@ namespace GameServer
                 return Fail((int)pb.CALVOTEC_ERR.E_CUMU_RECHARGE_REWARD_NONE, "tier not reached");
             p.RechargeTaken |= 1 << i;
             return Ok(new JsonObject { ["data"] = Reward(p, (RechargeTiers[i].Type, RechargeTiers[i].Num)) });
+        }
+
+        JsonObject Happy(Player p)
+        {
+            DateTime start = DateTimeOffset.FromUnixTimeSeconds(p.CreateTime).UtcDateTime;
+            var price = new JsonObject();
+            foreach (var h in HappyPrices)
+                price[h.Key.ToString()] = new JsonObject { ["diamond"] = h.Value };
+            return new JsonObject
+            {
+                ["action"] = new JsonObject { ["startDate"] = start.ToString("yyyyMMdd"), ["endDate"] = start.AddDays(ActivityDays).ToString("yyyyMMdd") },
+                ["rare"] = Items(HappyPool.Where(h => h.Rare).Select(h => (h.Type, h.Num)).ToArray()),
+                ["cumu"] = new JsonArray(HappyTiers.Select(t => (JsonNode)new JsonObject { ["cumu_times"] = t.Times, ["reward"] = Items((t.Type, t.Num)) }).ToArray()),
+                ["price"] = price,
+                ["db"] = new JsonObject { ["CumuTimes"] = p.HappyTimes, ["bit"] = p.HappyBit, ["bitecv"] = p.HappyTaken },
+            };
+        }
+
+        // type is the number of draws; each draws one of HappyPool.
+        object HappyLottery(Request r)
+        {
+            Player p = r.Player;
+            int times = r.GetInt("type"), price;
+            if (!HappyPrices.TryGetValue(times, out price))
+                return Fail((int)pb.CALVOTEC_ERR.E_PARAM_VALIDITY, "bad draw");
+            if (p.Diamonds < price)
+                return Fail((int)pb.CALVOTEC_ERR.E_DIAMOND_NOT_ENOUGH, "not enough diamonds");
+            p.Diamonds -= price;
+            p.HappyTimes += times;
+            p.HappyBit |= p.HappyTimes >= 10 ? 3 : 1;
+            var drawn = Enumerable.Range(0, times).Select(i => HappyPool[World.Random.Next(HappyPool.Length)]).ToArray();
+            JsonObject data = Reward(p, drawn.Select(d => (d.Type, d.Num)).ToArray());
+            var list = (JsonArray)data["reward"];
+            for (int i = 0; i < drawn.Length; i++)
+                list[i]["rare"] = drawn[i].Rare ? 1 : 0;
+            data["diamond"] = p.Diamonds;
+            return Ok(new JsonObject { ["data"] = data });
+        }
+
+        // Index counts the tiers from 1.
+        JsonObject HappyReward(Request r)
+        {
+            Player p = r.Player;
+            int i = r.GetInt("Index") - 1;
+            if (i < 0 || i >= HappyTiers.Length)
+                return Fail((int)pb.CALVOTEC_ERR.E_PARAM_VALIDITY, "no tier");
+            if ((p.HappyTaken & 1 << i) != 0)
+                return Fail((int)pb.CALVOTEC_ERR.E_REWARD_HAS_BEEN, "tier taken");
+            if (p.HappyTimes < HappyTiers[i].Times)
+                return Fail((int)pb.CALVOTEC_ERR.E_REWARD_CONDITION, "tier not reached");
+            p.HappyTaken |= 1 << i;
+            return Ok(new JsonObject { ["data"] = Reward(p, (HappyTiers[i].Type, HappyTiers[i].Num)) });
         }
 
         // Daily tasks reset each day; their progress is counted where the player does the thing.
@@ -562,6 +649,13 @@ namespace GameServer
             foreach (var vip in row.Items.Where(i => i.Type == "vip"))
             {
                 VipCoins(p);
+                // A new card first pays out the coins the last one piled up.
+                if (p.VipCoins >= 1)
+                {
+                    p.Money += (long)p.VipCoins;
+                    p.VipCoins = 0;
+                    Push(p, new JsonObject { ["msgType"] = "nobleMoney", ["output"] = 0, ["max"] = VipMax, ["perHour"] = VipPerHour, ["downTime"] = VipMax * 3600L / VipPerHour, ["money"] = p.Money });
+                }
                 p.VipUntil = Math.Max(p.VipUntil, World.Now) + vip.Num;
                 data["vip"] = p.VipUntil - World.Now;
                 ((JsonArray)data["reward"]).Add(new JsonObject { ["type"] = vip.Type, ["num"] = vip.Num });

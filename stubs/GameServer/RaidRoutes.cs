@@ -26,6 +26,9 @@ namespace GameServer
                 p.Dragon = true;
                 Array.Fill(p.Boxes, true);
             }
+            // Dita attacked the player and Bruno stole from him while he was away: his bad guys.
+            World.Me.Raids.Add(new Raid { Uid = 10005, Type = "attack", Money = 2000, Time = World.Now - 3600 });
+            World.Me.Raids.Add(new Raid { Uid = 10003, Type = "steal", Money = 5000, Time = World.Now - 1800 });
             World.Carnival = new Carnival { Start = World.Now - 3600, End = World.Now + 7 * 86400 };
             Route("userweapon/attack", Attack);
             Route("userweapon/steal", Steal);

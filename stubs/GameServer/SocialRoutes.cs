@@ -201,6 +201,7 @@ namespace GameServer
                 return Ok(new JsonObject { ["data"] = Reward(p, ("money", (long)ShareReward * target)) });
             });
 
+            Texts["Map.DailyMoneyForm"] = "{0}/day";
             Configs[ConfigKeys.ShareReportConfig] = ShareReportConfigs;
             LoginParts.Add((p, reply) =>
             {

@@ -171,6 +171,9 @@ namespace GameServer
         {
             NetworkStream stream = client.GetStream();
             var reader = new BinaryReader(stream);
+            // The race runs in real time: while a player is in it, the game's frames keep pace with its replies and frames.
+            var racing = new TaskCompletionSource();
+            UnityEngine.PlayerLoop.TrackIO(racing.Task);
             try
             {
                 while (true)
@@ -186,11 +189,14 @@ namespace GameServer
                         if (reply != null)
                             SendComp(stream, header.Uid, header.CmdId, header.Seq, reply);
                     }
+                    if (header.CmdId == (uint)CmdId.CmdIdUnionCompetitionExit)
+                        racing.TrySetResult();
                 }
             }
             catch (Exception)
             {
                 client.Close();
+                racing.TrySetResult();
             }
         }
 

@@ -1,6 +1,8 @@
 using System.Linq;
 using System.Text;
+using System.Text.Json.Nodes;
 using GameServer;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Tests.Chat
@@ -24,24 +26,34 @@ namespace Tests.Chat
                 return W.ImRooms[MyChatMgr.Instance.GetRoomId(MyChatMgr.RoomType.Global)].History.Any(m => Encoding.UTF8.GetString(m.Content) == text);
         }
 
-        // The world chat window (opened as the horn and the chat tip open it): its foot's send button uses a horn and the line
-        // reaches the world room's history and comes back into the player's room list.
+        // The world chat window (opened by a click on the horn a server message shows; its horn tip confirmed): its foot's send button
+        // uses a horn and the line reaches the world room's history and comes back into the player's room list.
         [Fact]
         public void WorldChatUsesAHornAndTheRoomKeepsTheLine()
         {
             Assert.True(_game.RunUntil(() => Global.gameStatus == GameStatus.Playing, 60));
             long horns = W.Me.Get("speaker");
             Assert.True(horns > 0);
-            CoroutineProxy.Start(MonoSingleton<UIManager>.Instance.OpenWin(WinID.ChatCenter, null, null));
+            Tests.Meta.Activities.CloseStartPopups(_game);
+            Assert.True(_game.Server.Push(W.Me, new JsonObject { ["msgType"] = "ServerMsg", ["type"] = "notice", ["message"] = "Island festival tonight" }));
+            Assert.True(_game.RunUntil(() => _game.Find("Horn(Clone)") != null, 10));
+            _game.Click("Horn(Clone)");
             Assert.True(_game.RunUntil(() => _game.Find("UI_ChatCenter(Clone)/_chatFoot/_btnEnter") != null, 5));
+            Assert.True(_game.RunUntil(() => _game.Find("UI_SpeakerTip(Clone)/Confirm") != null, 5));
+            _game.Click("UI_SpeakerTip(Clone)/Confirm");
             _game.Type("UI_ChatCenter(Clone)/_chatFoot/chatInput", "hello islands");
             _game.Click("UI_ChatCenter(Clone)/_chatFoot/_btnEnter");
             Assert.True(_game.RunUntil(() => RoomHas("hello islands"), 10));
             Assert.Equal(horns - 1, W.Me.Get("speaker"));
             Assert.Equal(horns - 1, Global.userData.Speaker.Value);
-            Assert.True(_game.RunUntil(() => MyChatMgr.Instance.GetRoomMsgs(MyChatMgr.RoomType.Global).Any(m => m.msg == "hello islands"), 5));
-            MonoSingleton<UIManager>.Instance.CloseWin(WinID.ChatCenter);
-            Assert.True(_game.RunUntil(() => _game.Find("UI_ChatCenter(Clone)/_chatFoot") == null || !_game.Find("UI_ChatCenter(Clone)").activeInHierarchy, 5));
+            Assert.True(_game.RunUntil(() => Shown("hello islands"), 5));
+            _game.Click("UI_ChatCenter(Clone)/_btnClose");
+            Assert.True(_game.RunUntil(() => !MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.ChatCenter), 5));
+        }
+
+        private bool Shown(string text)
+        {
+            return _game.Find("UI_ChatCenter(Clone)/Chat/List").GetComponentsInChildren<Text>().Any(t => t.text == text);
         }
 
         // UseSpeaker's failure branches: a speaking ban (126050) and an empty horn stock keep the line out of the room.

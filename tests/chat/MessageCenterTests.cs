@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using GameServer;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Tests.Chat
@@ -29,24 +30,7 @@ namespace Tests.Chat
             Assert.True(_game.RunUntil(() => MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UIMessageCenter), 5));
             Assert.True(_game.RunUntil(() => Mgr.IsDataBack && !Mgr.IsRequestingData, 10));
             MonoSingleton<UIManager>.Instance.CloseWin(WinID.UIMessageCenter);
-            _game.Run(1);
-        }
-
-        // Closes the reward pop-ups the rewards opened, as the player does; a reward box waits for its skeleton's "show_reward"
-        // event, which a blank Spine asset never sends, so that pop-up is closed as its close button would.
-        private void CloseRewards()
-        {
-            for (int i = 0; i < 5 && _game.RunUntil(() => UnityEngine.Object.FindObjectOfType<UIDisplayReward>() != null, 3); i++)
-            {
-                _game.Run(3);
-                UIDisplayReward shown = UnityEngine.Object.FindObjectOfType<UIDisplayReward>();
-                if (_game.Find(shown.name + "/Buttons").activeInHierarchy)
-                    _game.Click(shown.name + "/Buttons/Close");
-                else
-                    shown.Close(null);
-                _game.Run(3);
-            }
-            Assert.Null(UnityEngine.Object.FindObjectOfType<UIDisplayReward>());
+            Assert.True(_game.RunUntil(() => !MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UIMessageCenter), 5));
         }
 
         private bool TakeReward(int id)
@@ -57,19 +41,32 @@ namespace Tests.Chat
             return result.Value;
         }
 
+        // Job 41 by clicks: the side menu's news button, the mail tab, the Welcome mail's row opened and its gift taken.
         [Fact]
         public void WelcomeMailIsListedAndItsGiftTaken()
         {
-            Refresh();
+            const string Win = "UIMessageCenter(Clone)/Container/Context/";
+            Assert.True(_game.RunUntil(() => !Mgr.IsRequestingData && Global.gameStatus == GameStatus.Playing && UIMenu.Instance != null, 30));
+            if (!UIMenu.Instance.HasPopup)
+                _game.Click("UI_Menu/Switch");
+            _game.Click("UI_Menu/Normal/news/Info");
+            Assert.True(_game.RunUntil(() => Mgr.IsDataBack && !Mgr.IsRequestingData, 10));
+            _game.Click(Win + "Head/TabGroup/Mail");
             MailData mail = Mgr.mailDataList.Single(m => m.title == "Welcome");
-            Assert.True(mail.HasReward && !mail.hasGetReward);
+            string row = Win + "BodyMask/Body/Mail/Content/" + (Mgr.mailDataList.IndexOf(mail) + 1);
+            Assert.True(_game.RunUntil(() => _game.Find(row + "/Cover/Title")?.GetComponent<Text>().text == "Welcome", 5));
+            Assert.Equal("x10K", _game.Find(row + "/Detail/RewardRoot/Rewards/1/_numText").GetComponent<Text>().text);
             long money = W.Me.Money, horns = W.Me.Get("speaker");
-            Mgr.GetAllMailReward();
-            Assert.True(_game.RunUntil(() => !Mgr.mailDataList.Contains(mail), 10));
+            _game.Click(row + "/Cover");
+            _game.Click(row + "/Detail/RewardRoot/GetReward");
+            _game.CloseReward();
+            Assert.DoesNotContain(mail, Mgr.mailDataList);
             Assert.True(W.Me.Mails.Single(m => m.Id == mail.id).Rewarded);
             Assert.Equal(money + 10000, W.Me.Money);
             Assert.Equal(horns + 2, W.Me.Get("speaker"));
-            CloseRewards();
+            if (MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UIMessageCenter))
+                _game.Click(Win + "BodyMask/Body/Footer/Close");
+            Assert.True(_game.RunUntil(() => !MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UIMessageCenter), 5));
         }
 
         // A mail sent while online is counted at once (NewMessage 800); its reading is reported when the window closes;
@@ -87,11 +84,10 @@ namespace Tests.Chat
             Assert.True(_game.RunUntil(() => Mgr.canHandleMailCount == handle + 2, 10));
             Refresh();
             CoroutineProxy.Start(Mgr.ShowByClick(false));
-            _game.Run(1);
+            Assert.True(_game.RunUntil(() => MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UIMessageCenter), 5));
             Mgr.readMailIdSet.Add(letter.Id);
             MonoSingleton<UIManager>.Instance.CloseWin(WinID.UIMessageCenter);
-            Assert.True(_game.RunUntil(() => letter.Read, 10));
-            Assert.Empty(Mgr.readMailIdSet);
+            Assert.True(_game.RunUntil(() => letter.Read && Mgr.readMailIdSet.Count == 0, 10));
 
             long money = W.Me.Money;
             Assert.True(TakeReward(gift.Id));
@@ -102,7 +98,7 @@ namespace Tests.Chat
             CoroutineProxy.Start(Mgr.DeleteMail(mail));
             Assert.True(_game.RunUntil(() => !Mgr.mailDataList.Contains(mail), 10));
             Assert.DoesNotContain(W.Me.Mails, m => m.Id == letter.Id);
-            CloseRewards();
+            _game.CloseReward();
         }
 
         // A reward message is announced (NewMessage) and paid by its handle button (an invite's through userinvite/eachReward/),
@@ -149,7 +145,8 @@ namespace Tests.Chat
             CoroutineProxy.Start(Mgr.Ask(ask.Id, () => answered = true));
             Assert.True(_game.RunUntil(() => answered, 10));
             Assert.DoesNotContain(ask, W.Me.CenterMessages);
-            CloseRewards();
+            _game.CloseReward();
+            _game.CloseReward();
         }
     }
 }

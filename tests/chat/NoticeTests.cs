@@ -36,7 +36,7 @@ namespace Tests.Chat
             Assert.True(_game.Server.Push(W.Me, new JsonObject { ["msgType"] = "UserSteal", ["uid"] = thief.Uid, ["name"] = thief.Name, ["stealMoney"] = stolen, ["totalMoney"] = before, ["friSrc"] = 1 }));
             Assert.True(_game.RunUntil(() => Global.userData.Money.Value == before - stolen, 10));
             Assert.True(_game.RunUntil(() => Object.FindObjectOfType<UIInform>() != null, 10));
-            Object.FindObjectOfType<UIInform>().Hide();
+            _game.Click(Object.FindObjectOfType<UIInform>().name + "/confirmButton");
             Assert.True(_game.RunUntil(() => Object.FindObjectOfType<UIInform>() == null, 10));
         }
 

@@ -1,11 +1,13 @@
 using System.Linq;
 using GameServer;
 using LitJson;
+using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Tests.Island
 {
-    // Job 19: the build menu opens the island upgrade panel; a building bought there spends coins and raises its level and the stars.
+    // Job 19: the side menu's build button opens the island upgrade panel; a click on a building there buys a level or repairs it.
     [Collection("game")]
     public class BuildTests
     {
@@ -18,61 +20,67 @@ namespace Tests.Island
             IslandPlay.Ready(game);
         }
 
-        private UIIslandUpgrade OpenPanel()
+        private void OpenPanel()
         {
-            if (!UIIslandUpgrade.Visible)
-                CoroutineProxy.Start(new MenuBuildData(true).OnClick());
-            Assert.True(IslandPlay.RunUntil(_game, () => UIIslandUpgrade.Visible, 20));
-            return UnityEngine.Object.FindObjectOfType<UIIslandUpgrade>();
+            if (!UIMenu.Instance.HasPopup)
+                _game.Click("UI_Menu/Switch");
+            _game.Click("UI_Menu/Upper/build/Info");
+            Assert.True(_game.RunUntil(() => UIIslandUpgrade.Visible, 20), IslandPlay.State());
         }
 
-        private void Click(UIIslandUpgrade panel, int index)
+        private void Build(int index)
         {
-            panel.OnBuildClick(index);
-            Assert.True(IslandPlay.RunUntil(_game, () => !UIIslandUpgrade.IsRequesting, 10));
+            _game.Click("UI_IslandUpgrade(Clone)/Item" + index);
+            Assert.True(_game.RunUntil(() => !UIIslandUpgrade.IsRequesting, 10));
         }
 
-        // The island as the server has it, parsed into the game's own island data (as a server push would).
-        private void SyncIsland()
+        // The back key closes the panel.
+        private void Close()
         {
-            lock (W)
-                Global.islandData.ParseBuildings(JsonMapper.ToObject(Server.Planet(W.Me).ToJsonString()), false);
-            Global.userData.Money.Value = W.Me.Money;
+            Assert.True(_game.RunUntil(() => GameStateMgr.Instance.InputEnabled.Value && !Global.Camera.AniMoving, 10), IslandPlay.State());
+            Input.PressKey(KeyCode.Escape);
+            Assert.True(_game.RunUntil(() => !UIIslandUpgrade.Visible, 5));
+            IslandPlay.BackToWheel(_game);
+        }
+
+        private string Hud(string path)
+        {
+            return new string(_game.Find("UI_Main/" + path).GetComponent<Text>().text.Where(char.IsDigit).ToArray());
         }
 
         [Fact]
         public void BuildMenuBuysALevel()
         {
-            UIIslandUpgrade panel = OpenPanel();
+            OpenPanel();
             Player me = W.Me;
             int b = Enumerable.Range(0, 5).First(i => me.Buildings[i] < Tables.MaxLevel && me.Hp[i] >= 1);
             int level = me.Buildings[b], stars = me.Stars;
             long money = me.Money, price = Server.BuildPrice(me, b, level);
-            Click(panel, b);
+            Build(b);
             Assert.Equal(level + 1, me.Buildings[b]);
             Assert.Equal(money - price, me.Money);
             Assert.Equal(stars + 1, me.Stars);
             Assert.Equal(level + 1, Global.islandData.buildings[b]);
-            Assert.Equal(me.Money, Global.userData.Money.Value);
-            Assert.Equal(me.Stars, Global.userData.stars);
-            UIIslandUpgrade.Hide();
+            Close();
+            Assert.True(_game.RunUntil(() => Hud("moneyDisplay") == me.Money.ToString() && Hud("starsDisplay") == me.Stars.ToString(), 10));
         }
 
-        // A damaged building is repaired for its lost share of the level's price; a buy the server refuses (coins gone meanwhile)
-        // puts the level and the coins the panel took back.
+        // A damaged building (as the server's attack push tells it) is repaired for its lost share of the level's price; a buy the
+        // server refuses (coins gone meanwhile) puts the level and the coins the panel took back.
         [Fact]
         public void RepairPaysTheLostShareAndARefusedBuyIsUndone()
         {
-            UIIslandUpgrade panel = OpenPanel();
             Player me = W.Me;
             lock (W)
             {
                 me.Buildings[4] = 2;
                 me.Hp[4] = 0.5f;
+                Global.islandData.ParseBuildings(JsonMapper.ToObject(Server.Planet(me).ToJsonString()), false);
+                Global.userData.Money.Value = me.Money;
             }
-            SyncIsland();
+            OpenPanel();
             long money = me.Money, price = Server.RepairPrice(me, 4);
-            Click(panel, 4);
+            Build(4);
             Assert.Equal(1f, me.Hp[4]);
             Assert.Equal(2, me.Buildings[4]);
             Assert.Equal(money - price, me.Money);
@@ -82,13 +90,13 @@ namespace Tests.Island
             money = me.Money;
             lock (W)
                 me.Money = 0;
-            Click(panel, 4);
+            Build(4);
             Assert.Equal(2, me.Buildings[4]);
             Assert.Equal(2, Global.islandData.buildings[4]);
             Assert.Equal(money, Global.userData.Money.Value);
             lock (W)
                 me.Money = money;
-            UIIslandUpgrade.Hide();
+            Close();
         }
     }
 }

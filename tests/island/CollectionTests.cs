@@ -19,7 +19,7 @@ namespace Tests.Island
 
         private PetMgr Pets()
         {
-            Assert.True(IslandPlay.RunUntil(_game, () => PetMgr.Instance != null && PetMgr.Instance.CheckID(Server.FirstPet), 20));
+            Assert.True(_game.RunUntil(() => PetMgr.Instance != null && PetMgr.Instance.CheckID(Server.FirstPet), 20));
             return PetMgr.Instance;
         }
 
@@ -34,9 +34,9 @@ namespace Tests.Island
                 me.Props["pet4"] = 5 * (level + 1);
             Global.userData.GetUserPropertyData("pet4").Value = me.Get("pet4");
             pets.LoadDatas();
-            Assert.True(IslandPlay.RunUntil(_game, () => !pets.IsLoading && pets.GetData(4).CanLevelUp, 10));
+            Assert.True(_game.RunUntil(() => !pets.IsLoading && pets.GetData(4).CanLevelUp, 10));
             pets.LevelUp(4);
-            Assert.True(IslandPlay.RunUntil(_game, () => pets.GetData(4).level == level + 1, 10));
+            Assert.True(_game.RunUntil(() => pets.GetData(4).level == level + 1, 10));
             Assert.Equal(level + 1, pet.Level);
             Assert.Equal(0, me.Get("pet4"));
             Assert.Equal(0, pets.GetData(4).PatchData.Value);
@@ -59,9 +59,9 @@ namespace Tests.Island
                 me.Props["pet4"] = 0;
             }
             pets.LoadDatas();
-            Assert.True(IslandPlay.RunUntil(_game, () => !pets.IsLoading && pets.GetData(4).mp == 0, 10));
+            Assert.True(_game.RunUntil(() => !pets.IsLoading && pets.GetData(4).mp == 0, 10));
             pets.Feed(4);
-            Assert.True(IslandPlay.RunUntil(_game, () => pets.GetData(4).mp == 1, 10));
+            Assert.True(_game.RunUntil(() => pets.GetData(4).mp == 1, 10));
             Assert.Equal(1, me.Get("heart"));
             Assert.Equal(1, Global.userData.Heart.Value);
 
@@ -74,7 +74,7 @@ namespace Tests.Island
             Assert.True(me.Stars < Server.PetSocketStar);
             pets.SetCarryStatus(4, PetStatus.carryStar);
             pets.RequestStatusChange(false);
-            Assert.True(IslandPlay.RunUntil(_game, () => !pets.IsCarring && !pets.IsLoading, 10));
+            Assert.True(_game.RunUntil(() => !pets.IsCarring && !pets.IsLoading, 10));
             _game.Run(2);
             Assert.Equal(4, pets.GetData(PetStatus.carryFree).id);
             Assert.Equal(0, pets.GetData(PetStatus.carryStar).id);
@@ -87,12 +87,12 @@ namespace Tests.Island
             Player me = W.Me;
             bool? done = null;
             HandbookMgr.LoadData(ok => done = ok);
-            Assert.True(IslandPlay.RunUntil(_game, () => done == true, 10));
+            Assert.True(_game.RunUntil(() => done == true, 10));
             Assert.False(HandbookMgr.Instance.IsLighten(1));
 
             done = null;
             HandbookMgr.Instance.LightHandbook(me.Island + 1, ok => done = ok);
-            Assert.True(IslandPlay.RunUntil(_game, () => done != null, 10));
+            Assert.True(_game.RunUntil(() => done != null, 10));
             Assert.False(done);
 
             lock (W)
@@ -105,7 +105,7 @@ namespace Tests.Island
             }
             done = null;
             HandbookMgr.Instance.LightHandbook(1, ok => done = ok);
-            Assert.True(IslandPlay.RunUntil(_game, () => done != null, 10));
+            Assert.True(_game.RunUntil(() => done != null, 10));
             Assert.True(done);
             Assert.True(HandbookMgr.Instance.IsLighten(1));
             Assert.True(me.Handbook.ContainsKey(1));
@@ -116,11 +116,11 @@ namespace Tests.Island
         public void PuzzlePieceSentAndPictureRewarded()
         {
             Player me = W.Me, friend = W.Find(me.Friends[0]);
-            Assert.True(IslandPlay.RunUntil(_game, () => MonoSingleton<FriendMgr>.Instance.IsFriendDataBack, 20));
+            Assert.True(_game.RunUntil(() => MonoSingleton<FriendMgr>.Instance.IsFriendDataBack, 20));
             if (UIPuzzle.Data == null)
                 UIPuzzle.Data = new PuzzleData();
             PuzzleData puzzle = UIPuzzle.Data;
-            Assert.True(IslandPlay.RunUntil(_game, () => puzzle.totalPuzzleList.Count == Server.PicCount, 10));
+            Assert.True(_game.RunUntil(() => puzzle.totalPuzzleList.Count == Server.PicCount, 10));
             lock (W)
             {
                 for (int i = 0; i < Server.PicCount; i++)
@@ -129,19 +129,19 @@ namespace Tests.Island
             }
             int mine = me.Pics[0], his = friend.Pics[0];
             CoroutineProxy.Start(puzzle.SendPuzzle(friend.Uid, 1));
-            Assert.True(IslandPlay.RunUntil(_game, () => me.Pics[0] == mine - 1, 10));
+            Assert.True(_game.RunUntil(() => me.Pics[0] == mine - 1, 10));
             Assert.Equal(his + 1, friend.Pics[0]);
             Assert.Contains(friend.PicMessages, m => m.From == me.Uid && m.PicId == 1);
 
             CoroutineProxy.Start(puzzle.RequestComplete());
-            Assert.True(IslandPlay.RunUntil(_game, () => puzzle.isComplete, 10));
+            Assert.True(_game.RunUntil(() => puzzle.isComplete, 10));
             Assert.True(me.PicComplete);
             Assert.All(me.Pics, n => Assert.Equal(0, n));
             long money = me.Money;
             int rewards = me.PicRewards;
             bool rewarded = false;
             CoroutineProxy.Start(puzzle.RequestReward(() => rewarded = true));
-            Assert.True(IslandPlay.RunUntil(_game, () => rewarded, 10));
+            Assert.True(_game.RunUntil(() => rewarded, 10));
             Assert.Equal(rewards + 1, me.PicRewards);
             Assert.True(me.Money > money);
             Assert.Equal(me.Money, Global.userData.Money.Value);

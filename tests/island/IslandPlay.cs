@@ -1,10 +1,8 @@
-using System;
 using Xunit;
 
 namespace Tests.Island
 {
-    // Runs the shared game for the island tests. The stand-in engine plays no camera clips, so a camera move's end
-    // event (GameCamera.PauseAnimation, sent by the clip) is sent here as the clip would.
+    // Runs the shared game for the island tests.
     public static class IslandPlay
     {
         // The main screen, with the panels that pop up one after another at the start (newbie login, gift bag, friends
@@ -45,21 +43,19 @@ namespace Tests.Island
             return s;
         }
 
-        public static bool RunUntil(GameFixture game, Func<bool> done, float seconds)
+        // A tap on the island takes the camera from the wheel to it.
+        public static void ToIsland(GameFixture game)
         {
-            for (float t = 0; t < seconds && !done(); t += 0.1f)
-            {
-                game.Run(0.1f);
-                if (Global.Camera.Status != Global.Camera.DestStatus)
-                    Global.Camera.PauseAnimation(Global.Camera.DestStatus);
-            }
-            return done();
+            Program.Click(Global.selfIsland.gameObject);
+            Assert.True(game.RunUntil(() => Global.Camera.Status == CameraStatus.Island && !Global.Camera.AniMoving && GameStateMgr.Instance.InputEnabled.Value, 20), State());
         }
 
-        public static void CameraTo(GameFixture game, CameraStatus status)
+        // The island's back button takes the camera back to the wheel.
+        public static void BackToWheel(GameFixture game)
         {
-            CoroutineProxy.Start(Global.Camera.Play(status));
-            Assert.True(RunUntil(game, () => Global.Camera.Status == status && !Global.Camera.IsFocusing, 20));
+            Assert.True(game.RunUntil(() => Global.Camera.Status == CameraStatus.Island && !Global.Camera.AniMoving && GameStateMgr.Instance.InputEnabled.Value, 20), State());
+            game.Click("UI_Island(Clone)/BackContainer/BackBtn");
+            Assert.True(game.RunUntil(() => Global.Camera.Status == CameraStatus.Play && !Global.Camera.AniMoving, 20), State());
         }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Text.Json.Nodes;
 using GameServer;
@@ -24,46 +25,52 @@ namespace Tests.Island
             return JsonMapper.ToObject(node.ToJsonString());
         }
 
-        private void CameraTo(CameraStatus status)
-        {
-            IslandPlay.CameraTo(_game, status);
-        }
-
         [Fact]
         public void MapEntranceShowsFriendsOnTheirIslands()
         {
-            CameraTo(CameraStatus.Island);
+            IslandPlay.ToIsland(_game);
             _game.Click("UI_Island(Clone)/Right/MapAerialEntrance");
             MapDataManager map = CSharpSingleton<MapDataManager>.Instance;
-            Assert.True(IslandPlay.RunUntil(_game, map.IsShipDataGot, 30));
+            Assert.True(_game.RunUntil(() => map.IsShipDataGot() && Global.Camera.Status == CameraStatus.DisableCamera, 30), IslandPlay.State());
             foreach (Player friend in W.Me.Friends.Select(W.Find))
                 Assert.Contains(map.GetFriendData(friend.Island), f => f.uid == friend.Uid && f.star == friend.Stars);
+            // The map's go-back button is wired in its Awake, which stops at the prefab's material (not in the outline): its call is made here.
             CoroutineProxy.Start(UIMapAerialView.GoBackAndDestroy());
-            IslandPlay.RunUntil(_game, () => UnityEngine.Object.FindObjectOfType<UIMapAerialView>() == null, 10);
+            Assert.True(_game.RunUntil(() => UnityEngine.Object.FindObjectOfType<UIMapAerialView>() == null, 10));
+            IslandPlay.BackToWheel(_game);
         }
 
+        // Job 22: a friend's head in the friends panel offers his island; its check button shows his buildings; back returns.
         [Fact]
-        public void CheckIslandShowsTheFriendsBuildings()
+        public void FriendsHeadOpensHisIsland()
         {
-            Player friend = W.Find(W.Me.Friends[1]);
             IslandData seen = null;
             UnityEngine.Events.UnityAction<object> back = d => seen = d as IslandData;
             EventCenter.AddListener("FriendIslandDataBack", back);
-            UICheckIsland.CheckIsland(new CheckIslandInfo(friend.Uid, friend.Name, "", false, 1));
-            Assert.True(IslandPlay.RunUntil(_game, () => seen != null, 30), IslandPlay.State());
+            _game.Click("UI_FriendsEnter(Clone)/_btnEnter");
+            Assert.True(_game.RunUntil(() => _game.Find("UI_MyFriends(Clone)/Tabs") != null, 10));
+            _game.Click("UI_MyFriends(Clone)/Tabs/InGame");
+            _game.Run(2);
+            _game.Click("UI_MyFriends(Clone)/InGame/List/Friend(Clone)/_headClick");
+            Assert.True(_game.RunUntil(() => UIMyFriendMoreOption.Visible, 10));
+            _game.Click("HeadMoreOption(Clone)/Options/Check");
+            Assert.True(_game.RunUntil(() => seen != null, 30), IslandPlay.State());
             EventCenter.RemoveListener("FriendIslandDataBack", back);
-            Assert.Equal(friend.Uid, seen.uid);
+            Player friend = W.Find(seen.uid);
+            Assert.Contains(friend.Uid, W.Me.Friends);
             Assert.Equal(friend.Island, seen.islandId);
             Assert.Equal(friend.Buildings, seen.buildings);
-            Assert.True(IslandPlay.RunUntil(_game, () => Global.Camera.Status == CameraStatus.Friend, 20), IslandPlay.State());
-            UnityEngine.Object.FindObjectOfType<UICheckIsland>().OnBtnCloseClick();
-            Assert.True(IslandPlay.RunUntil(_game, () => GameStateMgr.Instance.InputEnabled.Value && Global.Camera.Status != CameraStatus.Friend, 20), IslandPlay.State());
-            CameraTo(CameraStatus.Play);
+            Assert.True(_game.RunUntil(() => Global.Camera.Status == CameraStatus.Friend && GameStateMgr.Instance.InputEnabled.Value && !Global.Camera.AniMoving, 20), IslandPlay.State());
+            UnityEngine.Input.PressKey(UnityEngine.KeyCode.Escape);
+            Func<bool> friends = () => _game.Find("UI_MyFriends(Clone)/Tabs") != null && _game.Find("UI_MyFriends(Clone)/Tabs").activeInHierarchy;
+            Assert.True(_game.RunUntil(() => friends() && GameStateMgr.Instance.InputEnabled.Value, 20), IslandPlay.State());
+            UnityEngine.Input.PressKey(UnityEngine.KeyCode.Escape);
+            Assert.True(_game.RunUntil(() => Global.Camera.Status == CameraStatus.Play && !Global.Camera.AniMoving && !friends(), 20), IslandPlay.State());
         }
 
-        // The medal of an island finished under its curse, as the curse panel's button takes it.
+        // The medal of an island finished under its curse: the curse entrance on the island opens the curse panel, whose button takes it.
         [Fact]
-        public void FinishedCursedIslandGivesItsMedal()
+        public void CurseEntranceGivesTheMedalOfAnIslandFinishedUnderItsCurse()
         {
             Player me = W.Me;
             long money;
@@ -76,15 +83,21 @@ namespace Tests.Island
             }
             IslandCurseMgr curse = MonoSingleton<IslandCurseMgr>.Instance;
             curse.ParseData(Json(login["curse"]));
-            Assert.True(curse.IsBeCursed());
-            Assert.Equal(3, curse.CurrentLevel);
-            CoroutineProxy.Start(curse.GetReward());
-            Assert.True(IslandPlay.RunUntil(_game, () => curse.Status == RewardStatus.HasGot, 10));
+            IslandPlay.ToIsland(_game);
+            Assert.True(_game.RunUntil(() => _game.Find("UI_Island(Clone)/Right/IslandCurse").activeSelf, 5));
+            _game.Click("UI_Island(Clone)/Right/IslandCurse");
+            Assert.True(_game.RunUntil(() => MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UIIslandCurse), 10));
+            _game.Click("UIIslandCurse(Clone)/Container/Button");
+            Assert.True(_game.RunUntil(() => MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UIIslandCurseReward), 10));
+            Assert.Equal(RewardStatus.HasGot, curse.Status);
             Assert.Equal(3, curse.CompleteLevel);
             Assert.Equal((int)RewardStatus.HasGot, me.Curses[me.Island].Status);
             Assert.Equal(money + Tables.Price(me.Island, 0, 0) * 3, me.Money);
             Assert.False(curse.IsBeCursed());
-            MonoSingleton<UIManager>.Instance.CloseWin(WinID.UIIslandCurseReward);
+            _game.Run(5);
+            _game.Click("UIIslandCurseReward(Clone)/Content/Close");
+            Assert.True(_game.RunUntil(() => !MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UIIslandCurseReward), 10));
+            IslandPlay.BackToWheel(_game);
         }
 
         // The client reckons the curse level down a level a day as the server does, and prices the island by its rate.
@@ -110,32 +123,42 @@ namespace Tests.Island
             Assert.True(Server.BuildPrice(me, 2, 1) > Tables.Price(me.Island, 2, 1));
             lock (W)
                 me.Curses[me.Island].Status = (int)RewardStatus.HasGot;
+            // The curse is cleared as at a logout, whose reset also drops the curse window's queued task.
+            ((GameTask)typeof(IslandCurseMgr).GetField("_autoShowCurseGameTask", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(curse)).Complete();
             curse.ClearDataAndStatus();
             Assert.Equal(Tables.Price(me.Island, 2, 1), Global.islandData.config.GetBuildingPrice(2, 1));
         }
 
-        // A broke player with broken buildings is owed a rescue: on the island the NPC mends them; no rescue is due twice.
+        // The player spends his last coins on a building while another lies broken: the server pushes the bankruptcy rescue, and at
+        // his next visit to the island the NPC mends the broken building; no rescue is due twice.
         [Fact]
-        public void BankruptPlayerGetsBrokenBuildingsMended()
+        public void LastCoinsSpentWithABrokenBuildingBringTheRescue()
         {
             Player me = W.Me;
             long money = me.Money;
-            var login = new JsonObject();
+            int b;
             lock (W)
             {
-                me.Money = 0;
                 me.Buildings[1] = System.Math.Max(1, me.Buildings[1]);
                 me.Hp[1] = 0.3f;
-                Server.IslandLogin(me, login);
+                b = new[] { 0, 2, 3, 4 }.First(i => me.Buildings[i] < Tables.MaxLevel);
+                me.Money = Server.BuildPrice(me, b, me.Buildings[b]);
+                Global.islandData.ParseBuildings(Json(Server.Planet(me)), false);
+                Global.userData.Money.Value = me.Money;
             }
-            Global.islandData.ParseBuildings(Json(Server.Planet(me)), false);
-            Assert.Equal(1, login["bkLevel"].GetValue<int>());
-            CameraTo(CameraStatus.Play);
-            BrokeProtect.Init(Json(login));
-            IslandPlay.RunUntil(_game, () => false, 2);
-            CameraTo(CameraStatus.Island);
-            Assert.True(IslandPlay.RunUntil(_game, () => me.Hp[1] >= 1, 20), IslandPlay.State());
-            Assert.True(IslandPlay.RunUntil(_game, () => Global.islandData.buildingHps[1] >= 1, 5));
+            if (!UIMenu.Instance.HasPopup)
+                _game.Click("UI_Menu/Switch");
+            _game.Click("UI_Menu/Upper/build/Info");
+            Assert.True(_game.RunUntil(() => UIIslandUpgrade.Visible, 20));
+            _game.Click("UI_IslandUpgrade(Clone)/Item" + b);
+            Assert.True(_game.RunUntil(() => me.Money == 0 && !UIIslandUpgrade.IsRequesting && GameStateMgr.Instance.InputEnabled.Value && !Global.Camera.AniMoving, 10));
+            UnityEngine.Input.PressKey(UnityEngine.KeyCode.Escape);
+            Assert.True(_game.RunUntil(() => !UIIslandUpgrade.Visible, 5));
+            IslandPlay.BackToWheel(_game);
+            Assert.True(me.Hp[1] < 1);
+            Program.Click(Global.selfIsland.gameObject);
+            Assert.True(_game.RunUntil(() => me.Hp[1] >= 1, 20), IslandPlay.State());
+            Assert.True(_game.RunUntil(() => Global.islandData.buildingHps[1] >= 1, 5));
             lock (W)
             {
                 var again = new JsonObject();
@@ -148,7 +171,7 @@ namespace Tests.Island
             _game.Run(2);
             GameStateMgr.Instance.InputEnabled.SetValue(true, GameStateChannel.BrokeProtect);
             GameStateMgr.Instance.UIMainVisible.SetValue(true, GameStateChannel.BrokeProtect);
-            CameraTo(CameraStatus.Play);
+            IslandPlay.BackToWheel(_game);
         }
     }
 }

@@ -34,17 +34,20 @@ namespace Tests.Island
             }
             Global.islandData.ParseBuildings(JsonMapper.ToObject(Server.Planet(me).ToJsonString()), false);
             Global.userData.Money.Value = me.Money;
-            CoroutineProxy.Start(new MenuBuildData(true).OnClick());
-            Assert.True(IslandPlay.RunUntil(_game, () => UIIslandUpgrade.Visible, 20));
-            UnityEngine.Object.FindObjectOfType<UIIslandUpgrade>().OnBuildClick(0);
-            Assert.True(IslandPlay.RunUntil(_game, () => UnityEngine.Object.FindObjectOfType<UIFindNewIsland>() != null, 30), IslandPlay.State());
+            if (!UIMenu.Instance.HasPopup)
+                _game.Click("UI_Menu/Switch");
+            _game.Click("UI_Menu/Upper/build/Info");
+            Assert.True(_game.RunUntil(() => UIIslandUpgrade.Visible, 20));
+            _game.Click("UI_IslandUpgrade(Clone)/Item0");
+            Assert.True(_game.RunUntil(() => UnityEngine.Object.FindObjectOfType<UIFindNewIsland>() != null, 30), IslandPlay.State());
             Assert.Equal(island + 1, me.Island);
             Assert.True(me.Buildings.All(lv => lv == 0));
-            UnityEngine.Object.FindObjectOfType<UIFindNewIsland>().OnConfirm();
-            Assert.True(IslandPlay.RunUntil(_game, () => Global.islandData.islandId == island + 1, 60), IslandPlay.State());
+            Assert.True(_game.RunUntil(() => _game.Find("UINewIsland(Clone)/Confirm") != null && _game.Find("UINewIsland(Clone)/Confirm").activeInHierarchy, 20), IslandPlay.State());
+            _game.Click("UINewIsland(Clone)/Confirm");
+            Assert.True(_game.RunUntil(() => Global.islandData.islandId == island + 1, 60), IslandPlay.State());
             Assert.True(Global.islandData.buildings.All(lv => lv == 0));
             Assert.Equal(me.Stars, Global.userData.stars);
-            Assert.True(IslandPlay.RunUntil(_game, () => !Global.isFindingNewIsland, 30));
+            Assert.True(_game.RunUntil(() => !Global.isFindingNewIsland, 30));
         }
     }
 }

@@ -2,8 +2,8 @@ using Xunit;
 
 namespace Tests.Meta
 {
-    // Job 49: the super gift bag of the activity center opens from its jump and sells once for diamonds; the first-pay
-    // offer is a money purchase that the billing stand-in never pays.
+    // Job 49: the super gift bag of the activity center's limited tab sells once for diamonds; the first-pay offer is a money
+    // purchase that the billing stand-in never pays.
     [Collection("game")]
     public class GiftBagTests
     {
@@ -25,7 +25,7 @@ namespace Tests.Meta
             me.Diamonds = bag.realPrice * 2;
             Global.userData.Diamond.Value = me.Diamonds;
             long money = me.Money;
-            CoroutineProxy.Start(JumpInfoHelper.Jump(JumpType.SuperGiftBag, JumpFormType.None));
+            Activities.Open(_game, "Limit", "bigItem");
             Assert.True(_game.RunUntil(() => UnityEngine.Object.FindObjectOfType<UIGiftBag>() != null, 5), "no gift bag window");
             _game.Click(UnityEngine.Object.FindObjectOfType<UIGiftBag>().name + "/Buy");
             Assert.True(_game.RunUntil(() => me.GiftBagBought, 10));
@@ -33,12 +33,12 @@ namespace Tests.Meta
             Assert.Equal(money + bag.reward.GetRewardByIndex(0).Num, me.Money);
             _game.CloseReward();
             Assert.False(TradeController.IsPlayingTradeEffect);
+            Assert.Equal(me.Diamonds, Global.userData.Diamond.Value);
             HTTPOperation again = TradeController.RequestTrade(bag.productID, new ReportModules(ReportPrimaryModuleID.action));
             Assert.True(_game.RunUntil(() => again.isDone, 10));
             Assert.Equal((int)pb.CALVOTEC_ERR.E_PAYCENTER_BUYITEM_EMPTY, JsonUtils.GetRequestRet(again.GetJsonData()));
             Assert.Equal(bag.realPrice, me.Diamonds);
-            MonoSingleton<UIManager>.Instance.CloseWin(WinID.UIGiftBag);
-            _game.Run(1);
+            Activities.Close(_game, WinID.UIGiftBag);
         }
     }
 }

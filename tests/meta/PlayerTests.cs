@@ -1,9 +1,11 @@
 using System.Collections;
+using System.Linq;
 using Xunit;
 
 namespace Tests.Meta
 {
-    // Jobs 55-57 and 59: the leaderboard, the gold mine, the weekly paper and the function unlock, through their managers.
+    // Jobs 55-57 and 59: the leaderboard and the gold mine from the side menu, the weekly paper from the activity center, and
+    // the function unlock through its manager.
     [Collection("game")]
     public class PlayerTests
     {
@@ -30,54 +32,84 @@ namespace Tests.Meta
         [Fact]
         public void LeaderboardRanksEveryPlayerByStars()
         {
+            GameServer.World world = _game.Server.World;
             LeaderboardMgr board = LeaderboardMgr.Instance;
-            int back = -1;
-            board.RequestStarData(0, tab => back = tab);
-            Assert.True(_game.RunUntil(() => back == 0, 10));
-            var list = board.GetStarItemDataList(0);
-            Assert.Equal(_game.Server.World.Players.Count, list.Count);
-            Assert.True(list[0].star >= list[list.Count - 1].star);
-            Assert.Equal(list.FindIndex(i => i.uid == Global.userData.uid) + 1, board.GetSelfRank(0, 0));
+            Assert.True(_game.RunUntil(() => _game.Find("UI_Menu/Switch") != null, 30));
+            _game.Click("UI_Menu/Switch");
+            _game.Click("UI_Menu/Normal/leaderboards/Info");
+            Assert.True(_game.RunUntil(() => _game.Find("LeaderboardPanel(Clone)") != null, 5));
+            _game.Click("LeaderboardPanel(Clone)/StarRank/Tabs/Global/button");
+            Assert.True(_game.RunUntil(() => board.GetStarItemDataList(0).Count == world.Players.Count, 10), "rank/getNew/ not loaded");
+            _game.Run(1);
+            var rows = _game.Find("LeaderboardPanel(Clone)/StarRank/Global").GetComponentsInChildren<LeaderboardListItem>().Where(i => i.data != null).ToList();
+            Assert.Equal(world.Players.Count, rows.Count);
+            Assert.Equal(world.Players.Max(p => p.Stars).ToString(), rows[0].valueText.text);
+            Assert.Equal(board.GetStarItemDataList(0).FindIndex(i => i.uid == Global.userData.uid) + 1, board.GetSelfRank(0, 0));
+            _game.Click("LeaderboardPanel(Clone)/_closeButton");
+            Assert.True(_game.RunUntil(() => !MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.LeaderboardPanel), 5));
         }
 
         [Fact]
         public void GoldMineUpgradesForCoinsAndPaysOutWhatItMade()
         {
             GameServer.Player me = _game.Server.World.Me;
-            SavingPotData data = null;
-            Play(SavingPotData.RequestData((ok, d) => data = d));
-            Assert.NotNull(data);
-            bool parsed = false;
-            Play(ConfigCenterMgr.Instance.RequestConfig(ConfigKeys.GoldMineConfig, c => { data.ParseConfig((pb.ShellConfigAry)c); parsed = true; }));
-            Assert.True(parsed);
+            Activities.CloseStartPopups(_game);
+            _game.Click("UI_Menu/Switch");
+            _game.Click("UI_Menu/Upper/Gold/Info");
+            Assert.True(_game.RunUntil(() => UISavingPot.Instance != null && UISavingPot.Instance.IsShow, 10), "no gold mine panel");
+            SavingPotData data = SavingPotMgr.Data;
             long cost = data.GetLevelUpCost();
             long money = me.Money = Global.userData.Money.Value = cost + 1000;
             int stars = me.Stars;
-            Play(data.RequestLevelup());
+            _game.Click(UISavingPot.Instance.name + "/levelUpgrade");
+            _game.Run(1);
+            _game.Click(UISavingPot.Instance.name + "/Detail/levelUpgrade_ensure");
+            Assert.True(_game.RunUntil(() => me.MineLevel == 1, 10));
+            _game.Run(2);
             Assert.Equal(1, data.Level);
-            Assert.Equal(1, me.MineLevel);
             Assert.Equal(stars + 1, me.Stars);
             Assert.Equal(money - cost, me.Money);
-            me.MineAt -= 3600;
-            me.MineCoins = 0;
-            Play(SavingPotData.RequestData((ok, d) => data = d));
-            Play(ConfigCenterMgr.Instance.RequestConfig(ConfigKeys.GoldMineConfig, c => data.ParseConfig((pb.ShellConfigAry)c)));
-            Play(data.ClaimRequest(null));
-            long made = data.GetOutputPerDay(1) / 24;
+            lock (_game.Server.World)
+            {
+                me.MineAt -= 3600;
+                me.MineCoins = 0;
+            }
+            UISavingPot.Instance.Exit();
+            Assert.True(_game.RunUntil(() => UISavingPot.Instance == null, 10));
+            _game.Click("UI_Menu/Switch");
+            _game.Click("UI_Menu/Upper/Gold/Info");
+            Assert.True(_game.RunUntil(() => UISavingPot.Instance != null && UISavingPot.Instance.IsShow, 10), "no gold mine panel");
+            _game.Click(UISavingPot.Instance.name + "/claim");
+            long made = SavingPotMgr.Data.GetOutputPerDay(1) / 24;
+            Assert.True(_game.RunUntil(() => me.Money > money - cost && Global.userData.Money.realValue == me.Money, 10));
             Assert.InRange(me.Money - (money - cost), made - 10, made + 10);
-            Assert.Equal(me.Money, Global.userData.Money.Value);
+            UISavingPot.Instance.Exit();
+            Assert.True(_game.RunUntil(() => UISavingPot.Instance == null, 10));
         }
 
         [Fact]
-        public void WeeklyPaperShowsThePlayersWeekAndHisFriends()
+        public void WeeklyPaperShowsThePlayersWeekAndItsShareRewardComesOnceAWeek()
         {
             GameServer.Player me = _game.Server.World.Me;
+            Activities.Open(_game, "Long", "weeklyPaper");
+            Assert.True(_game.RunUntil(() => MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UIWeekPaper), 5));
+            _game.Run(2);
+            var battles = _game.Find("UIWeekPaper(Clone)/Battles").GetComponentsInChildren<WeeklyBattleItem>().Where(b => b.name != "Item").ToList();
+            Assert.Equal(me.Friends.Count, battles.Count);
+            Assert.Contains(battles, b => b.Nick == _game.Server.World.Find(me.Friends[0]).Name);
+            Activities.Close(_game, WinID.UIWeekPaper);
+
+            // A share of the paper (the platform's share answers success) asks for its reward; the server gives it once a week.
             var paper = new WeeklyData();
-            bool ok = false;
-            Play(paper.Request(r => ok = r));
-            Assert.True(ok && paper.IsDataBack);
-            Assert.Equal(me.Friends.Count, paper.PbData.battleList.Count);
-            Assert.Equal(new[] { me.Stars.ToString(), me.Money.ToString(), me.Island.ToString() }, paper.PbData.weeklyTitle.dataList);
+            LitJson.JsonData reward = null;
+            int diamonds = me.Diamonds;
+            Play(paper.RequestReward(json => reward = json));
+            Assert.NotNull(reward);
+            Assert.Equal(diamonds + 2, me.Diamonds);
+            reward = null;
+            Play(paper.RequestReward(json => reward = json));
+            Assert.Null(reward);
+            Assert.Equal(diamonds + 2, me.Diamonds);
         }
 
         [Fact]
@@ -85,6 +117,7 @@ namespace Tests.Meta
         {
             GameServer.Player me = _game.Server.World.Me;
             FucUnlockMgr unlock = MonoSingleton<FucUnlockMgr>.Instance;
+            Assert.True(_game.RunUntil(() => MonoSingleton<ActivityCenterMgr>.Instance.isDataBack, 30));
             int last = GameServer.Tables.Functions.Length - 1;
             int bits = me.UnlockBits, stars = me.Stars;
             me.UnlockBits &= ~(1 << last);

@@ -1,10 +1,10 @@
+using LitJson;
 using Xunit;
 
 namespace Tests.Meta
 {
-    // Job 58: a reward the server gives (the weekly paper's share reward, once a week) pops up as the paper shows it, with the
-    // player's data set to the server's values. (Its box animation carries the event that shows the items; the blank Spine
-    // asset has none, so the test closes the pop-up.)
+    // Job 58: the comeback reward a login reply carries (system_reward) opens its panel; the back key collects it, once
+    // (reward/action/), and the reward pop-up sets the player's data to the server's values.
     [Collection("game")]
     public class RewardTests
     {
@@ -16,30 +16,30 @@ namespace Tests.Meta
         }
 
         [Fact]
-        public void ShareRewardPopsUpOnceAWeekAndSetsTheServersValues()
+        public void ComebackRewardIsCollectedOnceFromItsPanel()
         {
             GameServer.Player me = _game.Server.World.Me;
-            var paper = new WeeklyData();
-            LitJson.JsonData reward = null;
-            CoroutineProxy.Start(paper.RequestReward(json => reward = json));
-            Assert.True(_game.RunUntil(() => reward != null, 10));
-            RewardDisplayInfo display = MonoSingleton<RewardMgr>.Instance.GetRewardDisplayInfo(reward).MultipleWithBox(string.Empty, "box3").Display();
-            Assert.True(_game.RunUntil(() => UnityEngine.Object.FindObjectOfType<UIDisplayReward>() != null, 10), "no reward pop-up");
-            Assert.Equal("diamond", display.commonRewardData.GetRewardByIndex(0).propertyKey);
-            Assert.Equal(me.Diamonds, Global.userData.Diamond.Value);
-            MonoSingleton<UIManager>.Instance.CloseWin(WinID.UIDisplayReward);
-            Assert.True(_game.RunUntil(() => !MonoSingleton<RewardMgr>.Instance.IsDisplayingReward(), 5));
-            reward = null;
-            bool done = false;
-            CoroutineProxy.Start(Then(paper.RequestReward(json => reward = json), () => done = true));
-            Assert.True(_game.RunUntil(() => done, 10));
-            Assert.Null(reward);
-        }
-
-        private static System.Collections.IEnumerator Then(System.Collections.IEnumerator routine, System.Action done)
-        {
-            yield return routine;
-            done();
+            // At a login the comeback panel comes first; here the start's pop-ups are closed before it.
+            Activities.CloseStartPopups(_game);
+            lock (_game.Server.World)
+                me.BackReward = new (string, long)[] { ("money", 100000), ("tili", 30) };
+            long money = me.Money;
+            int energy = me.Energy;
+            CoroutineProxy.Start(UIBackReward.Show(JsonMapper.ToObject("{\"reward\":[{\"type\":\"money\",\"num\":100000},{\"type\":\"tili\",\"num\":30}],\"words\":\"\"}")));
+            Assert.True(_game.RunUntil(() => UnityEngine.Object.FindObjectOfType<UIBackReward>() != null, 10), "no comeback panel");
+            _game.Run(2);
+            Assert.True(_game.Find("UI_BackReward(Clone)/Items/1").activeSelf);
+            Assert.False(_game.Find("UI_BackReward(Clone)/Items/2").activeSelf);
+            Program.Execute("back");
+            _game.CloseReward();
+            Assert.Null(me.BackReward);
+            Assert.Equal(money + 100000, me.Money);
+            Assert.Equal(energy + 30, me.Energy);
+            Assert.Equal(me.Money, Global.userData.Money.Value);
+            UnityEngine.Object.FindObjectOfType<UIBackReward>().OnBtnCollectClick();
+            _game.Run(2);
+            Assert.Null(UnityEngine.Object.FindObjectOfType<UIDisplayReward>());
+            Assert.Equal(money + 100000, me.Money);
         }
     }
 }

@@ -1,9 +1,8 @@
-using LitJson;
 using Xunit;
 
 namespace Tests.Meta
 {
-    // Jobs 51-53: the daily sign-in, the newbie login calendar and the online box, as their panels call them.
+    // Jobs 51-53: the daily sign-in, the newbie login calendar and the online box, played by clicks from the main screen.
     [Collection("game")]
     public class SignInTests
     {
@@ -14,29 +13,27 @@ namespace Tests.Meta
             _game = game;
         }
 
-        private JsonData Await(System.Action<System.Action<JsonData>> call)
-        {
-            JsonData reply = null;
-            call(json => reply = json);
-            Assert.True(_game.RunUntil(() => reply != null, 10), "no reply");
-            return reply;
-        }
-
         [Fact]
         public void DailySignGivesTodaysRewardOnce()
         {
             GameServer.Player me = _game.Server.World.Me;
             DailySignModel model = DailySignModel.Instance;
-            model.ReqeustData();
+            Activities.Open(_game, "Long", "CumuReward");
             Assert.True(_game.RunUntil(() => model.IsDataBack, 10));
             Assert.True(model.canReward);
             RewardDetailData today = model.CurData;
             long before = me.Get(today.propertyKey);
-            Assert.Equal(0, JsonUtils.GetRequestRet(Await(model.GetReward)));
+            _game.Click("UIDailySign(Clone)/_rewardBtn");
+            _game.CloseReward();
             Assert.True(model.Rewarded);
-            Assert.Equal(before + today.Num, me.Get(today.propertyKey));
-            Assert.Equal((int)pb.CALVOTEC_ERR.E_REWARD_HAS_BEEN, JsonUtils.GetRequestRet(Await(model.GetReward)));
             Assert.Equal(1, me.SignCount);
+            Assert.Equal(before + today.Num, me.Get(today.propertyKey));
+            Assert.Equal(me.Get(today.propertyKey), Global.userData.GetUserPropertyData(today.propertyKey).Value);
+            _game.Click("UIDailySign(Clone)/_rewardBtn");
+            _game.Run(2);
+            Assert.Equal(1, me.SignCount);
+            Assert.Equal(before + today.Num, me.Get(today.propertyKey));
+            Activities.Close(_game, WinID.UIDailySign);
         }
 
         [Fact]
@@ -45,19 +42,25 @@ namespace Tests.Meta
             GameServer.Player me = _game.Server.World.Me;
             NewbieLoginMgr newbie = MonoSingleton<NewbieLoginMgr>.Instance;
             Assert.True(_game.RunUntil(() => newbie.isDataBack, 30), "newerSignIn not loaded");
+            _game.Click("UI_ActivityCenter/Switch/_actSwitchBtn");
+            _game.Click("UI_ActivityCenter/Switch/Inner/newerSignIn");
+            Assert.True(_game.RunUntil(() => MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UINewbieLogin), 5));
             Assert.Equal(1, newbie.loginDayIndex);
             long before = me.Get(newbie.todayRewardData.propertyKey);
-            bool taken = false;
-            CoroutineProxy.Start(newbie.GetLoginReward(() => taken = true));
+            _game.Click("UINewbieLogin(Clone)/_rewardBtn");
             _game.CloseReward();
-            Assert.True(_game.RunUntil(() => taken, 20));
             Assert.True(me.NewbieTaken[0]);
+            Assert.True(_game.RunUntil(() => newbie.isGetReward, 5));
             Assert.Equal(before + newbie.todayRewardData.Num, me.Get(newbie.todayRewardData.propertyKey));
-            RewardDetailData chosen = null;
-            CoroutineProxy.Start(newbie.SelectTomrrowReward(1, r => chosen = r));
-            Assert.True(_game.RunUntil(() => chosen != null, 10));
+            RewardDetailData choice = newbie.GetSelectDetailRewardByIndex(1);
+            _game.Click("UINewbieLogin(Clone)/Select/Item1/_selectBtn");
+            Assert.True(_game.RunUntil(() => newbie.isSelectedReward, 10));
             Assert.Equal(1, me.NewbieChoice[1]);
-            Assert.Equal(newbie.GetSelectDetailRewardByIndex(1).propertyKey, chosen.propertyKey);
+            Assert.True(_game.Find("UINewbieLogin(Clone)/_tomrrowRewardItem").activeSelf);
+            Assert.Equal(choice.propertyKey, newbie.GetSelectDetailRewardByIndex(0).propertyKey);
+            _game.Click("UINewbieLogin(Clone)/_closeBtn");
+            _game.Click("UI_ActivityCenter/Switch/_actSwitchBtn");
+            Assert.True(_game.RunUntil(() => !MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UINewbieLogin), 5));
         }
 
         [Fact]

@@ -1,10 +1,11 @@
 using System.Collections.Generic;
+using System.Linq;
 using Xunit;
 
 namespace Tests.Meta
 {
-    // Job 50: the task center loads the daily tasks; a task the game reports done gives its reward; a main task not yet done
-    // comes back with the server's real progress.
+    // Job 50: the task center loads the daily tasks; a task the game reports done gives its reward from its item's button; a
+    // main task not yet done comes back with the server's real progress.
     [Collection("game")]
     public class TaskTests
     {
@@ -29,10 +30,10 @@ namespace Tests.Meta
             Assert.True(bet.canClaim);
             Assert.True(_game.RunUntil(() => me.TaskDone.GetValueOrDefault(DailyMissionNames.USE_BET) == bet.max, 10));
             long energy = me.Energy;
-            bool got = false;
-            CoroutineProxy.Start(missions.GetDailyMissionReward(bet, () => got = true));
-            Assert.True(_game.RunUntil(() => got, 10));
-            Assert.True(bet.hasReward);
+            UIDailyTaskItem[] items = _game.Find("UITaskCenter(Clone)/Container/Content/Task/DailyTask/Scroll").GetComponentsInChildren<UIDailyTaskItem>().Where(i => i.name != "Item").ToArray();
+            Program.Click(items[missions.dailyMissionList.IndexOf(bet)].transform.Find("btn").gameObject);
+            Assert.True(_game.RunUntil(() => bet.hasReward, 10));
+            _game.CloseReward();
             Assert.Equal(energy + bet.rewards.GetRewardByIndex(0).Num, me.Energy);
 
             MainMissionData main = missions.mainMissionData;

@@ -5,8 +5,9 @@ using Xunit;
 namespace Tests.Meta
 {
     // Jobs 48 and 54: a noble card bought with money (the test plays the store's part and pays the order) makes the player
-    // a VIP whose card piles up coins to collect; the bought diamonds count for the cumulative recharge; the seven-day star
-    // boxes open with the stars.
+    // a VIP whose card piles up coins to collect from its recommendation, and a new card pays out the old one's coins; the
+    // bought diamonds count for the cumulative recharge; the seven-day star boxes open
+    // with the stars.
     [Collection("game")]
     public class VipTests
     {
@@ -39,10 +40,12 @@ namespace Tests.Meta
         {
             GameServer.Player me = _game.Server.World.Me;
             Assert.True(_game.RunUntil(() => PaymentData.GetItemList("diamond")?.Count > 0, 10));
-            BuyWithMoney(PaymentData.GetItemList("diamond").First(i => i.PropName == "vip"));
+            ShopListItem card = PaymentData.GetItemList("diamond").First(i => i.PropName == "vip");
+            BuyWithMoney(card);
             Assert.Equal(VIPStatus.vip, Global.userData.Vip.Status);
-            me.VipAt -= 3600;
-            VIPMgr.ShowPanel(VIPMgr.Source.none);
+            lock (_game.Server.World)
+                me.VipAt -= 3600;
+            Activities.Recommend(_game, JumpType.Vip);
             Assert.True(_game.RunUntil(() => UnityEngine.Object.FindObjectOfType<UIVIPEarning>() != null, 10), "no earnings panel");
             long money = me.Money;
             UnityEngine.Object.FindObjectOfType<UIVIPEarning>().OnBtnClaimClick();
@@ -50,6 +53,13 @@ namespace Tests.Meta
             Assert.InRange(me.Money - money, GameServer.Server.VipPerHour - 50, GameServer.Server.VipPerHour + 50);
             Assert.Equal(me.Money, Global.userData.Money.Value);
             VIPMgr.HideAllPanel();
+            // A second card first pays out the coins the first piled up, and the server pushes them (nobleMoney).
+            lock (_game.Server.World)
+                me.VipAt -= 3600;
+            money = me.Money;
+            BuyWithMoney(card);
+            Assert.InRange(me.Money - money, GameServer.Server.VipPerHour - 50, GameServer.Server.VipPerHour + 50);
+            Assert.True(_game.RunUntil(() => Global.userData.Money.Value == me.Money, 10), "no nobleMoney push");
             // The other tests play a player without a card (a VIP opens the bet of 10).
             lock (_game.Server.World)
                 me.VipUntil = 0;
@@ -76,6 +86,7 @@ namespace Tests.Meta
             long money = me.Money;
             recharge.GetReward(1, ok => got = ok);
             Assert.True(_game.RunUntil(() => got == true, 10));
+            _game.CloseReward();
             Assert.True(recharge.IsReceived(0));
             Assert.True(me.Money > money);
         }

@@ -4,6 +4,7 @@ using System.Net.Http;
 using System.Text.Json.Nodes;
 using GameServer;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Tests.Raid
@@ -16,28 +17,74 @@ namespace Tests.Raid
         private readonly World _world;
         private Player Me { get { return _world.Me; } }
         private readonly int[] _buildings;
-        private readonly float[] _hp;
+        private readonly Dictionary<Player, (float[] Hp, int Shields)> _islands;
 
         public RaidJobTests(GameFixture game)
         {
             _game = game;
             _world = game.Server.World;
-            _game.RunUntil(() => Global.gameStatus == GameStatus.Playing && Global.Camera != null, 60);
+            Assert.True(_game.RunUntil(() => Global.gameStatus == GameStatus.Playing && Global.Camera != null && global::Wheel.Instance != null && Global.wheelData.items != null, 60));
+            _game.Run(3);
+            foreach (string close in new[] { "UINewbieLogin(Clone)/_closeBtn", "UIGiftBag(Clone)/Close" })
+                if (_game.Find(close) != null && _game.Find(close).activeInHierarchy)
+                    _game.Click(close);
+            Assert.True(_game.RunUntil(() => Global.Camera.Status == CameraStatus.Play && !global::Wheel.Instance.IsPlaying && GameStateMgr.Instance.WheelButonEnabled.Value, 30));
             lock (_world)
             {
                 _buildings = (int[])Me.Buildings.Clone();
-                _hp = (float[])Me.Hp.Clone();
+                _islands = _world.Players.ToDictionary(p => p, p => ((float[])p.Hp.Clone(), p.Shields));
             }
         }
 
-        // The player's island is left as the other tests found it.
+        // The islands are left as the other tests found them.
         public void Dispose()
         {
             lock (_world)
             {
                 _buildings.CopyTo(Me.Buildings, 0);
-                _hp.CopyTo(Me.Hp, 0);
+                foreach (var island in _islands)
+                {
+                    island.Value.Hp.CopyTo(island.Key.Hp, 0);
+                    island.Key.Shields = island.Value.Shields;
+                }
             }
+        }
+
+        // The spin button, with the wheel rigged to land on a segment (0-based).
+        private void Spin(int segment)
+        {
+            lock (_world)
+            {
+                Me.NextSegment = segment;
+                Me.Energy = Me.MaxEnergy;
+            }
+            Global.userData.Energy.realValue = Me.MaxEnergy;
+            _game.Click("Wheel/buttonContainer/WheelButton");
+            Assert.True(_game.RunUntil(() => Me.NextSegment < 0, 30), "the spin button does not spin");
+        }
+
+        // The result's confirm button, then the camera is back on the wheel.
+        private void Confirm()
+        {
+            Assert.True(_game.RunUntil(() => ConfirmPanel.Visible, 30), "no result");
+            _game.Click("ConfirmPanel(Clone)/confirmButton");
+            Assert.True(_game.RunUntil(() => Global.Camera.Status == CameraStatus.Play && !ConfirmPanel.Visible, 30), "not back on the wheel");
+        }
+
+        // The news pop-ups a raid on the player opened are closed by their confirm button.
+        private void CloseNews()
+        {
+            while (_game.RunUntil(() => UnityEngine.Object.FindObjectOfType<UIInform>() != null, 3))
+            {
+                Program.Click(UnityEngine.Object.FindObjectOfType<UIInform>().confirmButton.gameObject);
+                _game.Run(1);
+            }
+        }
+
+        // The shown row of a list whose nick starts with a name.
+        private Transform Row(string list, string nick, string nickPath)
+        {
+            return _game.Find(list)?.transform.Cast<Transform>().FirstOrDefault(r => r.name == "Item(Clone)" && r.gameObject.activeSelf && r.Find(nickPath).GetComponent<Text>().text?.StartsWith(nick) == true);
         }
 
         // Another player's request, as his own client would post it.
@@ -52,38 +99,60 @@ namespace Tests.Raid
             return JsonNode.Parse(body);
         }
 
-        // Job 11: a spin left an attack on Anna; the island is shown and the cannon fires at her first building.
+        // Job 11 by clicks: a spin lands on attack, a friend is chosen on the target panel's friend tab, his first standing
+        // building is hit, the result confirmed; his building is damaged and the coins are in the HUD.
         [Fact]
-        public void AttackHitsTheChosenBuildingOfTheTarget()
+        public void AttackOnAFriendChosenOnTheTargetPanel()
         {
-            Player anna = _world.Find(10002);
-            long before;
+            const string Panel = "AttackTargetPanel/Container/";
             lock (_world)
-            {
-                anna.Shields = 0;
-                anna.Hp[0] = 1;
-                Me.WheelStatus = "fire";
-                Me.FireTarget = anna.Uid;
-                Me.WheelMultiple = 1;
-                before = Me.Money;
-            }
-            var spin = new JsonObject { ["fireTarget"] = _game.Server.FireTarget(Me, anna) };
-            AttackController.Instance.Initialize(LitJson.JsonMapper.ToObject(spin.ToJsonString()), 1);
-            MonoSingleton<AttackIslandMgr>.Instance.ShowIsland(AttackController.Instance.attackInfoData.randomIslandData);
-            Assert.True(_game.RunUntil(() => MonoSingleton<AttackActionMgr>.Instance.Island.data != null, 10));
-            AttackController.Instance.StartCoroutine(MonoSingleton<AttackMgr>.Instance.RequestShoot(0));
-            Assert.True(_game.RunUntil(() => AttackController.Instance.attackResultData != null, 10));
+                foreach (Player o in _world.Others(Me))
+                    o.Shields = 0;
+            Spin(2);
+            Assert.True(_game.RunUntil(() => AttackController.Instance.Status == AttackStatus.Ready && AttackTargetPanel.Instance.Visible, 30));
+            _game.Click(Panel + "Head/Tab/TabGroup/TabButton_1");
+            Player target = null;
+            Transform row = null;
+            Assert.True(_game.RunUntil(() => (row = Me.Friends.Select(_world.Find).Where(f => f.Buildings.Where((l, i) => l > 0 && f.Hp[i] > 0).Any()).Select(f => Row(Panel + "PanelMask/Panel/InnerBg/ScrollRect", (target = f).Name, "Nick"))
+                .FirstOrDefault(r => r != null && r.Find("AttackButton").GetComponent<Button>().interactable)) != null, 10));
+            _game.Run(1);
+            Program.Click(row.Find("AttackButton").gameObject);
+            Assert.True(_game.RunUntil(() => AttackController.Instance.currentIslandData?.uid == target.Uid, 10));
+            int b = Enumerable.Range(0, target.Buildings.Length).First(i => target.Buildings[i] > 0 && target.Hp[i] > 0);
+            float hp = target.Hp[b];
+            long before = Me.Money;
+            Assert.True(_game.RunUntil(() => _game.Find("AttackSelect/Building" + b)?.GetComponent<Button>().interactable == true, 10));
+            _game.Click("AttackSelect/Building" + b);
+            Confirm();
 
-            Assert.Equal(0.5f, anna.Hp[0]);
-            Assert.Equal(before + GameServer.Tables.Price(anna.Island, 0, 0), Me.Money);
+            Assert.Equal(hp >= 1 ? 0.5f : 0, target.Hp[b]);
+            Assert.Equal(before + GameServer.Tables.Price(target.Island, b, 0), Me.Money);
+            Assert.Contains(target.Raids, x => x.Uid == Me.Uid && x.Type == "attack");
             Assert.Equal("", Me.WheelStatus);
-            Assert.Contains(anna.Raids, x => x.Uid == Me.Uid && x.Type == "attack");
-            Assert.Equal(0.5f, AttackController.Instance.attackResultData.leftHp);
-            Assert.False(AttackController.Instance.attackResultData.IsDefend);
-            Assert.Equal(Me.Money, Global.userData.Money.realValue);
+            Assert.Equal(AttackStatus.Inactive, AttackController.Instance.Status);
+            Assert.Equal(Me.Money, Global.userData.Money.Value);
         }
 
-        // Job 12: Bruno's spin lands on steal and he digs on the player's island; the game learns it from the UserSteal push.
+        // Job 12 by clicks: a spin lands on steal, the second island is dug and the result confirmed.
+        [Fact]
+        public void StealDigsTheChosenIslandAndTakesItsCoins()
+        {
+            Spin(5);
+            Assert.True(_game.RunUntil(() => _game.Find("StealSelect/Island1")?.GetComponent<Button>().interactable == true, 30));
+            Player target = _world.Find(Me.StealTargets[1]);
+            long mine = Me.Money, his = target.Money;
+            _game.Click("StealSelect/Island1");
+            Confirm();
+
+            long stolen = Me.Money - mine;
+            Assert.True(stolen > 0);
+            Assert.Equal(his - stolen, target.Money);
+            Assert.Contains(target.Raids, x => x.Uid == Me.Uid && x.Type == "steal");
+            Assert.Equal("", Me.WheelStatus);
+            Assert.Equal(Me.Money, Global.userData.Money.Value);
+        }
+
+        // Job 12, the victim's side: Bruno steals from the player; the game learns it from the UserSteal push.
         [Fact]
         public void StealTakesCoinsAndTellsTheVictim()
         {
@@ -102,6 +171,7 @@ namespace Tests.Raid
             Assert.Equal(his + stolen, bruno.Money);
             Assert.Equal(stolen, (long)reply["data"]["stealInfo"][0]["money"]);
             Assert.True(_game.RunUntil(() => Global.userData.Money.Value == Me.Money, 5));
+            CloseNews();
         }
 
         // Job 13: a mini shield put on the second building through its panel; Chen's attack on it is then blocked by it.
@@ -133,12 +203,15 @@ namespace Tests.Raid
             Assert.Equal(3, (int)hit["shield"]);
             Assert.Equal(1f, Me.Hp[1]);
             Assert.Empty(Me.MiniProtected);
+            CloseNews();
         }
 
-        // Job 14: Dita attacked the player; from her line in the bad guys list a wanted order is put on her.
+        // Job 14 by clicks: the side menu's bad guys list shows Dita (who attacked the player) and Bruno (who stole from him),
+        // then a wanted order is put on Dita.
         [Fact]
-        public void WantedOrderIsPlacedOnABadGuy()
+        public void BadGuysAreListedAndAWantedOrderIsPutOnOne()
         {
+            const string Win = "UI_Badman(Clone)/";
             Player dita = _world.Find(10005);
             lock (_world)
             {
@@ -146,30 +219,40 @@ namespace Tests.Raid
                 Me.Props["tongjiling"] = 2;
                 dita.WantedUntil = 0;
             }
-            Global.userData.Wanted.Value = 2;
+            _game.Click("UI_Menu/Normal/badguys/Info");
+            Assert.True(_game.RunUntil(() => Row(Win + "AttackList/Content", dita.Name, "nick") != null, 10));
+            Assert.Equal("2", _game.Find(Win + "wantedCount").GetComponent<Text>().text);
+            _game.Run(1);
+            _game.Click(Win + "TabGroup/Steal");
+            Assert.True(_game.RunUntil(() => Row(Win + "StealList/Content", "Brun", "nick") != null, 10));
+            _game.Click(Win + "closeBtn");
+            Assert.True(_game.RunUntil(() => _game.Find(Win + "TabGroup") == null, 5), "the list stays open");
+            // A guest's wanted button leads to account binding (Global.GuestOpenWanted is never set): the order is put through its dialog.
             CoroutineProxy.Start(UIWantedUse.Show(dita.Uid.ToString(), dita.Name));
-            _game.Run(2);
-            Object.FindObjectOfType<UIWantedUse>().OnUseClick();
+            Assert.True(_game.RunUntil(() => Object.FindObjectOfType<UIWantedUse>() != null, 5));
+            _game.Run(1);
+            _game.Click("UI_Wanted_Use(Clone)/UseButton");
             Assert.True(_game.RunUntil(() => Global.userData.Wanted.ValueInt == 1, 10));
             Assert.Equal(Me.Uid, dita.WantedBy);
             Assert.True(dita.WantedUntil > World.Now);
         }
 
-        // Job 15: the mercy prop is used from its panel; the server counts its times and the game shows it in use.
+        // Job 15 by clicks: the island's mercy button, then the use button of its panel; the server counts its times and the
+        // button shows it in use.
         [Fact]
-        public void MercyPropIsUsedOnTheOwnIsland()
+        public void MercyPropIsUsedFromTheIslandButton()
         {
-            lock (_world)
-            {
-                Me.Props["mercy"] = 1;
-                Me.MercyTimes = 0;
-            }
-            Assert.True(_game.RunUntil(() => MonoSingleton<FunPropMgr>.Instance.IsFunPropOpen(FunPropType.Mercy), 10));
-            MonoSingleton<FunPropMgr>.Instance.UseProp(FunPropType.Mercy);
-            Assert.True(_game.RunUntil(() => MonoSingleton<FunPropMgr>.Instance.GetFunPropData(FunPropType.Mercy).Status == FunPropStatus.Using, 10));
+            const string Mercy = "UI_Island(Clone)/EntranceContainer/FunPropEntrance/Mercy/";
+            Assert.True(_game.RunUntil(() => _game.Find(Mercy + "Num")?.GetComponent<Text>().text == "1", 10));
+            _game.Click(Mercy + "Icon");
+            Assert.True(_game.RunUntil(() => _game.Find("UI_FunPropUse(Clone)/ensureBtn") != null, 5));
+            _game.Click("UI_FunPropUse(Clone)/ensureBtn");
+            Assert.True(_game.RunUntil(() => _game.Find(Mercy + "UsingEffect")?.activeInHierarchy == true, 10));
+            Assert.Equal(FunPropStatus.Using, MonoSingleton<FunPropMgr>.Instance.GetFunPropData(FunPropType.Mercy).Status);
             Assert.Equal(GameServer.Server.FunPropTimes, Me.MercyTimes);
             Assert.Equal(0, Me.Get("mercy"));
-            Assert.Equal(0, Global.userData.FunProp_Mercy.ValueInt);
+            Assert.Equal("0", _game.Find(Mercy + "Num").GetComponent<Text>().text);
+            Assert.Null(_game.Find("UI_FunPropUse(Clone)"));
         }
 
         // Job 16: the slingshot is entered from the friend list event; its gifts and snowballs come from the server.
@@ -199,6 +282,9 @@ namespace Tests.Raid
             }
             CoroutineProxy.Start(MonoSingleton<DungeonMgr>.Instance.EnterDungeon(0));
             Assert.True(_game.RunUntil(() => MonoSingleton<DungeonMgr>.Instance.Data != null && MonoSingleton<DungeonMgr>.Instance.Data.shellNumEveryDay > 0, 15));
+            // The rules shown on the first entry are closed by their close button.
+            Assert.True(_game.RunUntil(() => _game.Find("UI_DungeonRule(Clone)/_closeBtn") != null, 10));
+            _game.Click("UI_DungeonRule(Clone)/_closeBtn");
             bool? created = null;
             MonoSingleton<DungeonMgr>.Instance.CreateBattle(ok => created = ok);
             Assert.True(_game.RunUntil(() => created != null, 10));
@@ -207,6 +293,12 @@ namespace Tests.Raid
             Assert.Equal(Me.Dungeon.Id, MonoSingleton<DungeonMgr>.Instance.Data.id);
             Assert.Equal(Me.Dungeon.Hp, MonoSingleton<DungeonMgr>.Instance.Data.joinTotalHp);
             Assert.Equal(0, Me.FreeSummons);
+            // Out of the fight, then out of the dungeon, by its exit button.
+            Assert.True(_game.RunUntil(() => MonoSingleton<DungeonMgr>.Instance.IsInBattle(), 10));
+            _game.Click("UI_DungeonExit(Clone)/Container/Exit");
+            Assert.True(_game.RunUntil(() => MonoSingleton<DungeonMgr>.Instance.IsStage(DungeonStage.NotInBattle), 10));
+            _game.Click("UI_DungeonExit(Clone)/Container/Exit");
+            Assert.True(_game.RunUntil(() => Global.Camera.Status == CameraStatus.Play && !Global.Camera.Busy, 30));
         }
 
         // Job 18: Anna's carnival bomb lands on the player's first building (boom push); the game asks its detail and cuts the right line.
@@ -235,6 +327,7 @@ namespace Tests.Raid
             Assert.True(_game.RunUntil(() => bomb.DefuseStatus == BombDefuseStatus.CutRight, 10));
             Assert.Equal(1, Me.Get("boomPiece"));
             Assert.Equal(1f, Me.Hp[0]);
+            CloseNews();
         }
     }
 }

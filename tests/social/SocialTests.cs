@@ -45,28 +45,9 @@ namespace Tests.Social
             return ProtoBuf.Serializer.Deserialize<pb.FriendHelpRsp>(new System.IO.MemoryStream(Post(p, "friendHelp/help", form))).ret;
         }
 
-        // Closes the reward pop-ups a test caused, so the next test finds none waiting.
-        private void CloseRewardPopups()
-        {
-            for (int i = 0; i < 10; i++)
-            {
-                _game.Run(3);
-                UIDisplayReward popup = UnityEngine.Object.FindObjectOfType<UIDisplayReward>();
-                if (popup == null)
-                    return;
-                _game.Click(popup.name + "/Buttons/Close");
-            }
-        }
-
         private Player Named(string name)
         {
             return W.Players.First(p => p.Name == name);
-        }
-
-        private bool Run(System.Collections.IEnumerator routine, Func<bool> done, float seconds = 10)
-        {
-            Friends.StartCoroutine(routine);
-            return _game.RunUntil(done, seconds);
         }
 
         private static string PathOf(UnityEngine.Transform t)
@@ -74,7 +55,45 @@ namespace Tests.Social
             return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
         }
 
-        // Job 28: the list comes from relation/list at login; the new-friends panel (JumpType.AddFriends) clears the notice and its
+        // The back key closes the window on top.
+        private void Back()
+        {
+            UnityEngine.Input.PressKey(UnityEngine.KeyCode.Escape);
+            _game.Run(1);
+        }
+
+        // The friends button beside the wheel opens the friends panel; its in-game tab lists the game's friends.
+        private void OpenInGameFriends()
+        {
+            Tests.Meta.Activities.CloseStartPopups(_game);
+            Assert.True(_game.RunUntil(() => _game.Find("UI_FriendsEnter(Clone)/_btnEnter") != null, 20));
+            _game.Click("UI_FriendsEnter(Clone)/_btnEnter");
+            Assert.True(_game.RunUntil(() => _game.Find("UI_MyFriends(Clone)/Tabs") != null, 10));
+            _game.Click("UI_MyFriends(Clone)/Tabs/InGame");
+        }
+
+        // Job 28: the friends button lists the server's friends; an id typed in the search finds the player, whose add button sends the request.
+        [Fact]
+        public void FriendsPanelListsFriendsAndAddsATypedId()
+        {
+            Player fay = Named("Fay");
+            OpenInGameFriends();
+            _game.Run(2);
+            UnityEngine.Transform list = _game.Find("UI_MyFriends(Clone)/InGame/List").transform;
+            var stars = Enumerable.Range(0, list.childCount).Select(list.GetChild).Where(t => t.name == "Friend(Clone)" && t.gameObject.activeSelf).Select(t => t.Find("_lv").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal(Me.Friends.Select(u => W.Find(u).Stars.ToString()).OrderBy(s => s), stars.OrderBy(s => s));
+            _game.Type("UI_MyFriends(Clone)/InGame/_searchInput", fay.Uid.ToString());
+            _game.Click("UI_MyFriends(Clone)/InGame/_searchButton");
+            Assert.True(_game.RunUntil(() => _game.Find("UI_MyFriends(Clone)/InGame/List/Search(Clone)") != null, 10));
+            Assert.Equal("3", _game.Find("UI_MyFriends(Clone)/InGame/List/Search(Clone)/_lv").GetComponent<UnityEngine.UI.Text>().text);
+            _game.Click("UI_MyFriends(Clone)/InGame/List/Search(Clone)/_btnAdd");
+            Assert.True(_game.RunUntil(() => { lock (W) return fay.Applies.Contains(Me.Uid); }, 10));
+            _game.Click("UI_MyFriends(Clone)/InGame/_cleanSearchButton");
+            Back();
+            Assert.Null(_game.Find("UI_MyFriends(Clone)"));
+        }
+
+        // The list comes from relation/list at login; the new-friends panel (JumpType.AddFriends) clears the notice and its
         // accept-all button makes the waiting request a friendship; the friend is then deleted.
         [Fact]
         public void FriendListRequestAcceptAndDelete()
@@ -129,7 +148,8 @@ namespace Tests.Social
             Assert.DoesNotContain(fay.Uid, Me.Friends);
         }
 
-        // Job 29: a friend's gift is claimed for one energy; our gift reaches the friend and can't be sent twice a day.
+        // Job 29: in the friends list the friends button opens, a friend's spin icon first claims
+        // his gift for one energy and counts it in the day's claims, then sends ours, which can't be sent twice a day.
         [Fact]
         public void SendAndClaimEnergy()
         {
@@ -139,20 +159,19 @@ namespace Tests.Social
             bool? loaded = null;
             energy.LoadSpinsData(ok => loaded = ok);
             Assert.True(_game.RunUntil(() => loaded != null, 10));
-            Assert.True(energy.GetFriendByUid(friend.Uid).canClaim);
-            int before = Me.Energy;
-            bool? claimed = null;
-            energy.Claim1Spin(friend.Uid, ok => claimed = ok);
-            Assert.True(_game.RunUntil(() => claimed != null, 10));
-            Assert.True(claimed);
+            OpenInGameFriends();
+            _game.Run(1);
+            UIMyFriend item = UnityEngine.Object.FindObjectsOfType<UIMyFriend>().First(f => f.name == "Friend(Clone)" && f.gameObject.activeInHierarchy && f.transform.Find("_lv").GetComponent<UnityEngine.UI.Text>().text == friend.Stars.ToString());
+            int before = Me.Energy, claims = energy.spinsHaveClaimed;
+            Program.Click(item.transform.Find("Spin").gameObject);
+            Assert.True(_game.RunUntil(() => !energy.GetFriendByUid(friend.Uid).canClaim, 10));
             Assert.Equal(before + Server.GiftEnergy, Me.Energy);
-            Assert.False(energy.GetFriendByUid(friend.Uid).canClaim);
-            bool? sent = null;
-            energy.Send1Spin(friend.Uid, ok => sent = ok);
-            Assert.True(_game.RunUntil(() => sent != null, 10));
-            Assert.True(sent);
+            Assert.Equal(claims + 1 + "/" + energy.spinsClaimLimit, _game.Find("UI_MyFriends(Clone)/InGame/_spinNotice").GetComponent<UnityEngine.UI.Text>().text);
+            Program.Click(item.transform.Find("Spin").gameObject);
+            Assert.True(_game.RunUntil(() => !energy.GetFriendByUid(friend.Uid).canSend, 10));
             Assert.True(friend.GiftFrom.ContainsKey(Me.Uid));
-            Assert.False(energy.GetFriendByUid(friend.Uid).canSend);
+            _game.Click("UI_MyFriends(Clone)/Close");
+            Assert.True(_game.RunUntil(() => _game.Find("UI_MyFriends(Clone)") == null, 5));
         }
 
         // Claim1Spin asks nothing once the day's claims reach the limit the list gave; Send1Spin refuses a non-friend.
@@ -205,13 +224,13 @@ namespace Tests.Social
             Player friend = W.Find(Me.Friends[0]);
             FriendHelpMgr help = NoHelpGifts();
             Assert.Equal(0, HelpAs(friend, ("type", (int)FriendHelpType.Money), ("fUid", Me.Uid)));
-            Assert.True(_game.RunUntil(() => help.HasGift, 10));
+            Assert.True(_game.RunUntil(() => _game.Find("UI_Island(Clone)/Right/HelpGift").activeSelf, 10));
             long money = Me.Money;
-            help.Reward();
-            Assert.True(_game.RunUntil(() => !help.HasGift, 10));
+            _game.Click("UI_Island(Clone)/Right/HelpGift");
+            _game.CloseReward();
+            Assert.False(help.HasGift);
             Assert.Equal(money + Server.HelpReward, Me.Money);
             Assert.Empty(Me.HelpGifts);
-            CloseRewardPopups();
         }
 
         // helpInfo (protobuf) shows a gift left while away; Reward with nothing left on the server (144908) empties the gift.
@@ -226,7 +245,8 @@ namespace Tests.Social
             Assert.True(_game.RunUntil(() => help.HasGift, 10));
             int energy = Me.Energy;
             help.Reward();
-            Assert.True(_game.RunUntil(() => !help.HasGift, 10));
+            _game.CloseReward();
+            Assert.False(help.HasGift);
             Assert.True(Me.Energy > energy);
             lock (W)
                 Me.HelpGifts.Add(new HelpGift { From = friend.Uid, Type = (int)FriendHelpType.Money, Time = World.Now });
@@ -238,9 +258,8 @@ namespace Tests.Social
             help.Reward();
             Assert.True(_game.RunUntil(() => !help.HasGift, 10));
             Assert.Equal(money, Me.Money);
-            CloseRewardPopups();
         }
-    
+
         // Job 30: an invite sent to a group pays its energy; once the day's limit the login gave is reached, nothing more is asked.
         [Fact]
         public void InviteRewardsStopAtTheDailyLimit()
@@ -252,6 +271,7 @@ namespace Tests.Social
             invite.GetSendDialogueInviteReward(ok => paid = ok);
             Assert.True(_game.RunUntil(() => paid != null, 10));
             Assert.True(paid);
+            _game.CloseReward();
             Assert.Equal(1, Me.InviteGroup);
             Assert.Equal(energy + 2, Me.Energy);
             while (invite.CanGetDialogueReward)
@@ -259,6 +279,7 @@ namespace Tests.Social
                 paid = null;
                 invite.GetSendDialogueInviteReward(ok => paid = ok);
                 Assert.True(_game.RunUntil(() => paid != null, 10));
+                _game.CloseReward();
             }
             Assert.Equal(Server.InviteGroupLimit, Me.InviteGroup);
             paid = null;
@@ -266,10 +287,15 @@ namespace Tests.Social
             _game.Run(1);
             Assert.Null(paid);
             Assert.Equal(Server.InviteGroupLimit, Me.InviteGroup);
-            CloseRewardPopups();
         }
 
-        // Job 38: a friend's game socket logging in and out shows him online, then away.
+        private string HeadOf(Player p)
+        {
+            return Enumerable.Range(0, 3).Select(i => "UI_FriendsEnter(Clone)/Head" + i).FirstOrDefault(h => _game.Find(h + "/_uiInfo").GetComponent<UnityEngine.UI.Text>().text.StartsWith(p.Name));
+        }
+
+        // Job 38: a friend's game socket logging in puts his head beside the friends button, and a click on it opens the
+        // in-game friends list; when he logs out he is shown away and his head goes.
         [Fact]
         public void FriendComesOnlineAndLeaves()
         {
@@ -280,10 +306,14 @@ namespace Tests.Social
                 socket.ConnectAsync(new Uri("ws://" + _game.Server.Host + "/ws"), CancellationToken.None).Wait();
                 byte[] login = Encoding.UTF8.GetBytes(new JsonObject { ["msgType"] = "login", ["uid"] = friend.Uid, ["mtkey"] = friend.MtKey }.ToJsonString());
                 socket.SendAsync(new ArraySegment<byte>(login), WebSocketMessageType.Text, true, CancellationToken.None).Wait();
-                Assert.True(_game.RunUntil(() => Friends.GetFriendByUid(friend.Uid).isOnline, 10));
+                Assert.True(_game.RunUntil(() => Friends.GetFriendByUid(friend.Uid).isOnline && HeadOf(friend) != null, 10));
+                _game.Click(HeadOf(friend) + "/_head");
+                Assert.True(_game.RunUntil(() => _game.Find("UI_MyFriends(Clone)/InGame") is var page && page != null && page.activeInHierarchy, 10));
+                Assert.False(_game.Find("UI_MyFriends(Clone)/Platform").activeSelf);
+                Back();
                 socket.CloseAsync(WebSocketCloseStatus.NormalClosure, "", CancellationToken.None).Wait();
             }
-            Assert.True(_game.RunUntil(() => !Friends.GetFriendByUid(friend.Uid).isOnline, 10));
+            Assert.True(_game.RunUntil(() => !Friends.GetFriendByUid(friend.Uid).isOnline && HeadOf(friend) == null, 10));
         }
 
         // Other tests may have sent pieces away: the trader holds at least one of piece index+1.
@@ -335,6 +365,21 @@ namespace Tests.Social
             Assert.Empty(W.Trades);
         }
 
+        // Job 39: the profile window shows the player's stars and his ranks among all players and among his friends, as profile/get
+        // counts them from the world.
+        [Fact]
+        public void ProfileShowsRanksFromTheWorld()
+        {
+            Friends.StartCoroutine(MonoSingleton<UIManager>.Instance.OpenWin(WinID.UIProfile));
+            UIProfile profile = null;
+            Assert.True(_game.RunUntil(() => (profile = UnityEngine.Object.FindObjectOfType<UIProfile>()) != null && profile.MineShellProduct.text != "", 10));
+            int world = W.Players.Count(p => p.Stars > Me.Stars) + 1, friend = Me.Friends.Count(u => W.Find(u).Stars > Me.Stars) + 1;
+            Assert.Equal(Language.GetText("UI.info.world") + world, profile.WorldRankLabel.text);
+            Assert.Equal(Language.GetText("UI.info.friend") + friend, profile.FriendRankLabel.text);
+            Assert.Equal(Me.Stars.ToString(), profile.StarLabel.text);
+            MonoSingleton<UIManager>.Instance.CloseWin(WinID.UIProfile);
+        }
+
         private bool Share(TencentShareType type, ShareResultStatus status)
         {
             int reports = W.Reports.Count;
@@ -356,10 +401,10 @@ namespace Tests.Social
             Assert.Equal(Server.ShareType.ToString(), report.Get("type"));
             Assert.Equal("FindIsland", report.Get("subType"));
             Assert.Equal(money + Server.ShareReward, Me.Money);
+            _game.CloseReward();
             Assert.True(Share(TencentShareType.FindIsland, ShareResultStatus.Session));
             Assert.True(Share(TencentShareType.HandBook, ShareResultStatus.Cancel));
             Assert.Equal(money + Server.ShareReward, Me.Money);
-            CloseRewardPopups();
         }
     }
 }

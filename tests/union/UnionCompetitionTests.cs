@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Threading;
 using Xunit;
 
 namespace Tests.Union
@@ -15,7 +14,8 @@ namespace Tests.Union
             _game = game;
         }
 
-        // Job 45: enter the boat race (queryServer, TCP enter, UDP login), give a captain's command and answer it; the frames carry it all.
+        // Job 45: enter the boat race (queryServer, TCP enter, UDP login), click the captain's turn-left and the member's right oar
+        // (the wrong side); the frames carry it all. The exit is the minimap exit's confirm (the confirm window is core's).
         [Fact]
         public void EnteringTheRaceJoinsTheShipAndCommandsReachTheFrames()
         {
@@ -28,20 +28,19 @@ namespace Tests.Union
                 lock (_game.Server.World)
                     return race.Frames.Any(f => f.actionList.Any(a => a.actType == (uint)type && a.param1 == uid));
             }
-            // The race's sockets answer in real time, which the game's frames do not wait for.
-            bool Wait(Func<bool> done) => _game.RunUntil(() => { Thread.Sleep(20); return done(); }, 30);
+            bool Wait(Func<bool> done) => _game.RunUntil(done, 30);
             UnionCompetitionModule.Instance.Enter();
             Assert.True(Wait(() => Acted(pb.UnionCompetitionFSyncActionType.FrameActionTypeTeamJoin)));
             Assert.True(Wait(() => UnityEngine.Object.FindObjectOfType<UIUnionCompetition>() != null && !GameStateMgr.Instance.UIMainVisible));
 
-            EventCenter.Invoke(UnionCompetitionInnerEvents.CaptainCommand, (int)pb.EnumUnionCompetitionCaptainCommand.CaptainCommandTurnLeft);
+            _game.Click("UIUnionCompetition(Clone)/_componentCaptainCommandPanel/_cmdBtnTurnLeft");
             Assert.True(Wait(() => Acted(pb.UnionCompetitionFSyncActionType.FrameActionTypeCaptainCommandTurnLeft)));
-            EventCenter.Invoke(UnionCompetitionInnerEvents.MemberOperation, (int)pb.EnumUnionCompetitionMemberOperation.MemberOperationRightButton);
+            _game.Click("UIUnionCompetition(Clone)/_componentMemberOperationPanel/_oprBtnRight");
             Assert.True(Wait(() => Acted(pb.UnionCompetitionFSyncActionType.FrameActionTypeMemberOperationWrong)));
 
             EventCenter.Invoke(UnionCompetitionInnerEvents.WantExit);
-            Assert.True(Wait(() => UnionManager.Instance.IsUnionPanel));
-            UnionManager.Instance.Exit();
+            Assert.True(Wait(() => UnionManager.Instance.IsUnionPanel && UIInform.CanShow));
+            _game.Click("UI_UnionPanel(Clone)/_CloseBtn");
             Assert.True(Wait(() => !UnionManager.Instance.IsUnionPanel));
         }
     }

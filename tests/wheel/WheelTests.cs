@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Tests.Wheel
 {
-    // Jobs 5, 6, 9, 10 through the game's Wheel (PlayWheel is what the spin button calls), the bet, destiny and skins.
+    // Jobs 5, 6, 9, 10: spins by taps on the wheel's button, the bet, destiny and skins.
     [Collection("game")]
     public class WheelTests
     {
@@ -14,10 +14,21 @@ namespace Tests.Wheel
         public WheelTests(GameFixture game)
         {
             _game = game;
+            _game.CloseWindows();
             Assert.True(_game.RunUntil(() => global::Wheel.Instance != null && Global.wheelData.items != null && Global.wheelData.items.Length == Tables.SegmentCount, 30));
+            Assert.True(_game.RunUntil(() => Global.Camera.Status == CameraStatus.Play && !global::Wheel.Instance.IsPlaying, 30));
         }
 
-        // Spins onto a segment (0-based) with full energy and waits until the server's answer has reached the game.
+        // The player closes the start-up pop-ups as they come, until the spin button can be pressed.
+        private bool ButtonEnabled()
+        {
+            foreach (string close in new[] { "UINewbieLogin(Clone)/_closeBtn", "UIGiftBag(Clone)/Close" })
+                if (_game.Find(close) != null && _game.Find(close).activeInHierarchy)
+                    _game.Click(close);
+            return GameStateMgr.Instance.WheelButonEnabled;
+        }
+
+        // The player taps the spin button; the server's wheel lands on a segment (0-based) and the wheel turns to a stop.
         private void Spin(int segment)
         {
             lock (W)
@@ -25,11 +36,11 @@ namespace Tests.Wheel
                 W.Me.NextSegment = segment;
                 W.Me.Energy = W.Me.MaxEnergy;
             }
-            Global.userData.Energy.realValue = W.Me.MaxEnergy;
-            global::Wheel.Instance.PlayWheel();
-            Assert.True(_game.RunUntil(() => W.Me.NextSegment < 0, 120));
-            _game.RunUntil(() => Global.userData.Energy.realValue == W.Me.Energy, 120);
-            _game.Run(2);
+            Assert.True(_game.RunUntil(ButtonEnabled, 30), "the spin button stays off");
+            _game.Click("Wheel/buttonContainer/WheelButton");
+            Assert.True(_game.RunUntil(() => W.Me.NextSegment < 0, 30), "the spin button sends no spin");
+            Assert.True(_game.RunUntil(() => !global::Wheel.Instance.IsPlaying && Global.userData.Energy.realValue == W.Me.Energy, 60), "the wheel never stops turning");
+            _game.Run(3);
         }
 
         [Fact]
@@ -40,9 +51,8 @@ namespace Tests.Wheel
             Assert.Equal(W.Me.MaxEnergy - 1, W.Me.Energy);
             Assert.Equal(money + Tables.Segment(W.Me.Island, 3).Value, W.Me.Money);
             Assert.Equal(W.Me.Money, Global.userData.Money.realValue);
-            Assert.Equal(W.Me.Energy, Global.userData.Energy.realValue);
-            Assert.True(global::Wheel.Instance.HasPlayed());
-            Assert.True(_game.RunUntil(() => !global::Wheel.Instance.IsPlaying, 20), "the wheel never stops turning");
+            Assert.Equal(Utils.FormatNum(W.Me.Money), _game.Find("UI_Main/moneyDisplay").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal(W.Me.Energy + "/" + W.Me.MaxEnergy, _game.Find("Wheel/wheelCanvas/energy").GetComponent<UnityEngine.UI.Text>().text);
         }
 
         // Job 6: a bet of 2 (as the bet button's UIBet.ChangeMultiple sets it) spends and pays twice; a multiple the island has
@@ -97,7 +107,10 @@ namespace Tests.Wheel
             lock (W)
                 W.Me.WheelSkins[3] = -1;
             CoroutineProxy.Start(MonoSingleton<WheelSkinMgr>.Instance.OpenChangeSkinWin());
-            Assert.True(_game.RunUntil(() => MonoSingleton<WheelSkinMgr>.Instance.skinData.unlockList.Any(s => s.Id == 3), 120));
+            Assert.True(_game.RunUntil(() => MonoSingleton<WheelSkinMgr>.Instance.skinData.unlockList.Any(s => s.Id == 3) && _game.Find("UI_WheelSkinChange(Clone)") != null, 120));
+            _game.Click("UI_WheelSkinChange(Clone)/Container/Head/Close");
+            var win = _game.Find("UI_WheelSkinChange(Clone)");
+            Assert.True(_game.RunUntil(() => win == null || !win.activeInHierarchy, 10), "the skin window stays open");
         }
     }
 

@@ -33,6 +33,8 @@ public class UIGuide : MonoBehaviour
     [SerializeField]
     private GameObject _steal;
 
+    private bool _wheelTarget;
+
     public static IEnumerator Initialize()
     {
         if (Instance == null)
@@ -130,6 +132,23 @@ public class UIGuide : MonoBehaviour
     {
         gameObject.SetActive(true);
         _finger.ShowFinger(targetId, delay);
+        _wheelTarget = GuideMgr.Instance.GetTarget(targetId).configItem.targetType == GuideTargetType.WheelButton;
+        if (_wheelTarget)
+        {
+            GuideMgr.Instance.RemoveEvent(GuideEvent.WheelPlaying);
+            GameStateMgr.Instance.WheelButonEnabled.SetValue(true, GameStateChannel.Guide);
+        }
+    }
+
+    // A finger on the wheel lets it be pressed once (a forced guide holds it again after); the press is the click the guide waits for.
+    private void Update()
+    {
+        if (_wheelTarget && GuideMgr.Instance.GetEventValue(GuideEvent.WheelPlaying))
+        {
+            _wheelTarget = false;
+            GameStateMgr.Instance.WheelButonEnabled.SetValue(!GuideMgr.Instance.IsGuideing, GameStateChannel.Guide);
+            GuideMgr.Instance.InvokeGuideStepFinishCondition(GuideTargetID.Wheel);
+        }
     }
 
     public void ShowLongPress(GuideTargetID targetId, float delay)

@@ -77,6 +77,7 @@ public class UIIslandUpgrade : MonoBehaviour
         }
         EventCenter.Invoke("BuildUpdate", null);
         yield return s_instance._popup.Show();
+        GuideMgr.Instance.InvokeEvent(GuideEvent.BuildActive, true);
 
         BackInfo info = new BackInfo(s_instance.name);
         info.close = Hide;
@@ -90,6 +91,7 @@ public class UIIslandUpgrade : MonoBehaviour
             return;
         }
         s_instance.OnMaskClick();
+        GuideMgr.Instance.InvokeEvent(GuideEvent.BuildActive, false);
         CoroutineProxy.Start(s_instance._popup.Hide());
         EventCenter.Invoke("CloseWindow", new BackInfo(s_instance.name));
     }
@@ -178,6 +180,10 @@ public class UIIslandUpgrade : MonoBehaviour
             {
                 Hide();
                 data.TryFindNewIsland(null);
+            }
+            else if (Global.userData.IsOnNoviceGuide)
+            {
+                Hide();
             }
         }
         else

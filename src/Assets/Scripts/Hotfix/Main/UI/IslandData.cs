@@ -54,7 +54,7 @@ public class IslandData
         {
             buildings[i] = JsonUtils.GetInt(array[i], "lv", 0);
             buildingHps[i] = JsonUtils.GetFloat(array[i], "hp", 1f);
-            _buildingStatus[i] = JsonUtils.GetInt(array[i], "st", 0);
+            _buildingStatus[i] = buildingHps[i] < 1f ? 1 : JsonUtils.GetInt(array[i], "st", 0);
             if (array[i].Keys.Contains("bombLeftSecond"))
             {
                 bombDataDict[i] = new CarnivalBombData(i, JsonUtils.GetInt(array[i], "bombLeftSecond", CarnivalBombData.NoBombTimeFlag));

@@ -1,0 +1,52 @@
+using System.Linq;
+using Xunit;
+
+namespace Tests.Meta
+{
+    // The activity center's panel as the player opens it from the main screen; its items are all named Item(Clone), so one is
+    // clicked by its activity.
+    internal static class Activities
+    {
+        public static void Open(GameFixture game, string tab, string id)
+        {
+            Assert.True(game.RunUntil(() => MonoSingleton<ActivityCenterMgr>.Instance.isDataBack, 30));
+            game.Click("UI_ActivityCenter/Switch/Outer/Action");
+            Assert.True(game.RunUntil(() => MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UIActivityPanel), 5));
+            game.Click("UIActivityPanel(Clone)/Tabs/" + tab + "/button");
+            ActivityItem item = UnityEngine.Object.FindObjectsOfType<ActivityItem>().First(i => i.actData != null && i.actData.id == id);
+            Program.Click(item.transform.Find("Button").gameObject);
+            game.Run(1);
+        }
+
+        // Closes the pop-ups the start opens one after the other (they hold the task queue and hide the panels that show over
+        // the scene).
+        public static void CloseStartPopups(GameFixture game)
+        {
+            Assert.True(game.RunUntil(() => MonoSingleton<ActivityCenterMgr>.Instance.isDataBack, 30));
+            game.Run(3);
+            MonoSingleton<UIManager>.Instance.CloseWin(WinID.UINewbieLogin);
+            game.RunUntil(() => MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UIGiftBag), 5);
+            MonoSingleton<UIManager>.Instance.CloseWin(WinID.UIGiftBag);
+            game.Run(1);
+        }
+
+        // Clicks the recommendation page that jumps to the given place.
+        public static void Recommend(GameFixture game, JumpType jump)
+        {
+            Assert.True(game.RunUntil(() => MonoSingleton<ActivityCenterMgr>.Instance.isRecommendDataBack, 30));
+            game.Click("UI_ActivityCenter/Switch/Outer/Action");
+            Assert.True(game.RunUntil(() => MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UIActivityPanel), 5));
+            game.Run(1);
+            var pages = game.Find("UIActivityPanel(Clone)/Recommend/Scroll/Viewport/Content").GetComponentsInChildren<ActivityRecommendItem>();
+            Program.Click(pages[MonoSingleton<ActivityCenterMgr>.Instance.recommedActList.FindIndex(r => r.jumpType == jump)].transform.Find("_recommendActBtn").gameObject);
+            game.Run(1);
+        }
+
+        public static void Close(GameFixture game, WinID win)
+        {
+            MonoSingleton<UIManager>.Instance.CloseWin(win);
+            MonoSingleton<UIManager>.Instance.CloseWin(WinID.UIActivityPanel);
+            game.Run(1);
+        }
+    }
+}
