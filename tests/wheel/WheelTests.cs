@@ -57,6 +57,17 @@ namespace Tests.Wheel
 
         // Job 6: a bet of 2 (as the bet button's UIBet.ChangeMultiple sets it) spends and pays twice; a multiple the island has
         // not opened is refused (130009): nothing is spent or paid, the game takes the server's energy and the bet goes back to 1.
+        // A shield ends its win animation with the shield's own clip, and the wheel turns again.
+        [Fact]
+        public void ShieldSpinAddsAShieldAndTheWheelTurnsAgain()
+        {
+            lock (W)
+                W.Me.Shields = 0;
+            Spin(4);
+            Assert.Equal(1, W.Me.Shields);
+            Spin(0);
+        }
+
         [Fact]
         public void BetMultipliesTheSpinAndALockedMultipleFallsBackToOne()
         {

@@ -71,7 +71,7 @@ namespace UnityEngine
         // serialized fields of those components that refer to its objects by path (a path, or an array of paths), are true/false, numbers, strings,
         // curves ([time, value(, inTangent, outTangent)] keys) or objects of the field's class (their fields by name), or arrays of them.
         // "clips": its Animator's states (RuntimeAnimatorController.Read).
-        // "position": its local position [x, y, z]; "onClick": the "Component.Method" its Button calls (a persistent listener). "complete": true: the object holds only the children and components listed.
+        // "position": its local position [x, y, z]; "active": false: it starts inactive; "onClick": the "Component.Method" its Button calls (a persistent listener). "complete": true: the object holds only the children and components listed.
         internal static void Outline(GameObject go, string name)
         {
             string p = Path.Combine(AppContext.BaseDirectory, "Prefabs", name + ".prefab.json");
@@ -98,6 +98,7 @@ namespace UnityEngine
                 string[] m = click.GetString().Split('.');
                 b.onClick.m_Target = b; b.onClick.m_Type = m[0]; b.onClick.m_Method = m[1];
             }
+            if (e.TryGetProperty("active", out JsonElement act) && !act.GetBoolean()) go.SetActive(false);
             if (e.TryGetProperty("clips", out JsonElement clips)) go.GetComponent<Animator>().runtimeAnimatorController = RuntimeAnimatorController.Read(clips);
             if (e.TryGetProperty("fields", out JsonElement fields))
                 foreach (JsonProperty f in fields.EnumerateObject())

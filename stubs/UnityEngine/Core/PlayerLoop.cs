@@ -177,7 +177,7 @@ namespace UnityEngine
             if (g.destroyed || !g.inScene) return;
             List<MonoBehaviour> list = new List<MonoBehaviour>();
             if (only != null) { if (only is MonoBehaviour m) list.Add(m); }
-            else foreach (Transform t in g.transform.Walk()) foreach (Component c in t.gameObject.components) if (c is MonoBehaviour m) list.Add(m);
+            else foreach (Transform t in g.transform.Walk()) foreach (Component c in t.gameObject.components) if (c is MonoBehaviour m) list.Add(m); else if (c is Animator an) an.Refresh();
             foreach (MonoBehaviour mb in list)
             {
                 if (mb.destroyed || mb.go == null || !mb.go.inScene) continue;

@@ -10,11 +10,13 @@ namespace UnityEngine
     public class RuntimeAnimatorController : Object
     {
         public AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
+        internal string entry;
 
-        // An outline's clips: { "state": { "length": s, "events": [{ "time": s, "function": "Name", "string"/"int"/"float": value }] } }.
+        // An outline's clips: { "state": { "length": s, ("default": true: the state it plays when it becomes active,) "events": [{ "time": s, "function": "Name", "string"/"int"/"float": value }] } }.
         internal static RuntimeAnimatorController Read(JsonElement states)
         {
             RuntimeAnimatorController r = new RuntimeAnimatorController();
+            foreach (JsonProperty st in states.EnumerateObject()) if (st.Value.TryGetProperty("default", out JsonElement d) && d.GetBoolean()) r.entry = st.Name;
             r.animationClips = states.EnumerateObject().Select(st =>
             {
                 AnimationClip c = new AnimationClip { name = st.Name, length = st.Value.TryGetProperty("length", out JsonElement l) ? l.GetSingle() : 1 };
@@ -138,6 +140,9 @@ namespace UnityEngine
             if (!any) Debug.LogError("AnimationEvent '" + e.functionName + "' on animation '" + state + "' has no receiver!");
         }
 
+        // Each time it becomes active it starts from its default state.
+        bool on;
+        internal void Refresh() { bool now = isActiveAndEnabled; if (now && !on && runtimeAnimatorController?.entry != null) Play(runtimeAnimatorController.entry); on = now; }
         public void Play(string stateName) => Play(stateName, -1, 0);
         public void Play(string stateName, int layer) => Play(stateName, layer, 0);
         public void Play(string stateName, int layer, float normalizedTime)
