@@ -68,6 +68,14 @@ namespace Tests
             Run(3);
         }
 
+        // The player closes the pop-ups the start opens (the day's newbie login, the gift bag) that are showing.
+        public void CloseStartPopups()
+        {
+            foreach (string close in new[] { "UINewbieLogin(Clone)/_closeBtn", "UIGiftBag(Clone)/Close" })
+                if (Find(close) != null && Find(close).activeInHierarchy)
+                    Click(close);
+        }
+
         // The player closes the windows earlier tests left open over the main screen: a notice by its button, the others by the back key.
         public void CloseWindows()
         {

@@ -25,9 +25,7 @@ namespace Tests.Raid
             _world = game.Server.World;
             Assert.True(_game.RunUntil(() => Global.gameStatus == GameStatus.Playing && Global.Camera != null && global::Wheel.Instance != null && Global.wheelData.items != null, 60));
             _game.Run(3);
-            foreach (string close in new[] { "UINewbieLogin(Clone)/_closeBtn", "UIGiftBag(Clone)/Close" })
-                if (_game.Find(close) != null && _game.Find(close).activeInHierarchy)
-                    _game.Click(close);
+            _game.CloseStartPopups();
             Assert.True(_game.RunUntil(() => Global.Camera.Status == CameraStatus.Play && !global::Wheel.Instance.IsPlaying && GameStateMgr.Instance.WheelButonEnabled.Value, 30));
             lock (_world)
             {

@@ -22,9 +22,7 @@ namespace Tests.Wheel
         // The player closes the start-up pop-ups as they come, until the spin button can be pressed.
         private bool ButtonEnabled()
         {
-            foreach (string close in new[] { "UINewbieLogin(Clone)/_closeBtn", "UIGiftBag(Clone)/Close" })
-                if (_game.Find(close) != null && _game.Find(close).activeInHierarchy)
-                    _game.Click(close);
+            _game.CloseStartPopups();
             return GameStateMgr.Instance.WheelButonEnabled;
         }
 
