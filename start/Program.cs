@@ -79,17 +79,35 @@ public static class Program
                 Type(Find(words[1]), words.Length > 2 ? words[2] : string.Empty);
                 Run(1);
                 break;
+            // drag PATH DX DY: the finger goes down on the object and moves DX, DY pixels, 5 a frame, then lifts; hold PATH SECONDS: it stays down SECONDS.
+            case "drag":
+            case "hold":
+                string[] args = line.Split(' ');
+                int k = words[0] == "drag" ? 2 : 1;
+                float[] n = args.Skip(args.Length - k).Select(a => float.Parse(a, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+                Vector2 move = k == 2 ? new Vector2(n[0], n[1]) : Vector2.zero;
+                int frames = Math.Max(1, (int)Math.Ceiling(k == 2 ? move.magnitude / 5 : n[0] / PlayerLoop.FrameTime));
+                Press(Find(string.Join(" ", args, 1, args.Length - 1 - k)), frames, move / frames);
+                Run(1);
+                break;
             default:
-                Console.WriteLine("commands: click PATH | type PATH TEXT | back | wait SECONDS | show | quit");
+                Console.WriteLine("commands: click PATH | type PATH TEXT | drag PATH DX DY | hold PATH SECONDS | back | wait SECONDS | show | quit");
                 break;
         }
         return true;
     }
 
+    // A path part NAME#N is the Nth (from 0) of the children so named. The walk makes no blank children under a placeholder.
     private static GameObject Find(string path)
     {
-        var go = Roots().Select(root => root.name == path ? root.transform : (path.StartsWith(root.name + "/") ? root.transform.Find(path.Substring(root.name.Length + 1)) : null))
-            .FirstOrDefault(t => t != null);
+        Transform go = null;
+        foreach (string part in path.Split('/'))
+        {
+            int hash = part.LastIndexOf('#');
+            var siblings = go == null ? Roots().Select(root => root.transform) : go.Cast<Transform>();
+            go = siblings.Where(t => t.name == (hash < 0 ? part : part.Substring(0, hash))).Skip(hash < 0 ? 0 : int.Parse(part.Substring(hash + 1))).FirstOrDefault();
+            if (go == null) break;
+        }
         if (go == null) Console.WriteLine("no object " + path);
         return go == null ? null : go.gameObject;
     }
@@ -110,6 +128,36 @@ public static class Program
         ExecuteEvents.Execute(go, data, ExecuteEvents.pointerDownHandler);
         ExecuteEvents.Execute(go, data, ExecuteEvents.pointerUpHandler);
         ExecuteEvents.Execute(go, data, ExecuteEvents.pointerClickHandler);
+    }
+
+    // A finger down on the object for some frames, moving by step each frame, as Unity's input module (pointer events) and Input report it.
+    private static void Press(GameObject go, int frames, Vector2 step)
+    {
+        if (go == null) return;
+        bool drag = step != Vector2.zero;
+        Physics.PointAt(go.GetComponents<Collider>().FirstOrDefault());
+        Input.PressMouse(0, Input.mousePosition, frames);
+        var data = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left, pointerPress = go, clickCount = 1 };
+        ExecuteEvents.Execute(go, data, ExecuteEvents.pointerDownHandler);
+        if (drag)
+        {
+            data.eligibleForClick = false;
+            data.pointerDrag = go;
+            ExecuteEvents.Execute(go, data, ExecuteEvents.initializePotentialDrag);
+            ExecuteEvents.Execute(go, data, ExecuteEvents.beginDragHandler);
+            data.dragging = true;
+        }
+        for (int i = 0; i < frames; i++)
+        {
+            data.delta = step;
+            data.position += step;
+            Input.AddTouch(new Touch { position = data.position, deltaPosition = step, deltaTime = PlayerLoop.FrameTime, phase = i == 0 ? TouchPhase.Began : i == frames - 1 ? TouchPhase.Ended : drag ? TouchPhase.Moved : TouchPhase.Stationary });
+            if (drag) ExecuteEvents.Execute(go, data, ExecuteEvents.dragHandler);
+            Run(1);
+        }
+        ExecuteEvents.Execute(go, data, ExecuteEvents.pointerUpHandler);
+        if (drag) ExecuteEvents.Execute(go, data, ExecuteEvents.endDragHandler);
+        else ExecuteEvents.Execute(go, data, ExecuteEvents.pointerClickHandler);
     }
 
     private static void Type(GameObject go, string text)

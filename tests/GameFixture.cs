@@ -47,7 +47,11 @@ namespace Tests
         {
             int slash = path.IndexOf('/');
             GameObject root = GameObject.Find(slash < 0 ? path : path.Substring(0, slash));
-            Transform found = root == null || slash < 0 ? (root == null ? null : root.transform) : root.transform.Find(path.Substring(slash + 1));
+            // Walks the children by name: the engine's Find would make blank children under a placeholder.
+            Transform found = root == null ? null : root.transform;
+            if (slash >= 0)
+                foreach (string part in path.Substring(slash + 1).Split('/'))
+                    found = found == null ? null : found.Cast<Transform>().FirstOrDefault(c => c.name == part);
             return found == null ? null : found.gameObject;
         }
 
@@ -74,6 +78,12 @@ namespace Tests
             foreach (string close in new[] { "UINewbieLogin(Clone)/_closeBtn", "UIGiftBag(Clone)/Close" })
                 if (Find(close) != null && Find(close).activeInHierarchy)
                     Click(close);
+        }
+
+        // The player closes the start's pop-ups as they come, for eight seconds.
+        public void CloseStartPopupsAsTheyCome()
+        {
+            for (int i = 0; i < 8; i++) { CloseStartPopups(); Run(1); }
         }
 
         // The player closes the windows earlier tests left open over the main screen: a notice by its button, the others by the back key.

@@ -59,6 +59,7 @@ namespace GameServer
         partial void AddChatRoutes()
         {
             LoginParts.Add(Welcome);
+            Texts["Horn.Guide0"] = "Tap here to chat with players all over the world";
             Route("props/use", UseProp);
             Route("msgcenter/get", r => Proto(CenterList(r.Player)));
             Route("msgcenter/changeStatus", ChangeMailStatus);

@@ -70,6 +70,9 @@ namespace GameServer
             ("starUp", ActivityType.LimitTimeActList, 11, JumpType.StarUp),
             ("happy", ActivityType.LimitTimeActList, 12, JumpType.ActivityConsume),
             ("family", ActivityType.InnerActList, 5, JumpType.Union),
+            ("pet", ActivityType.InnerActList, 2, JumpType.Pet),
+            ("pic", ActivityType.InnerActList, 8, JumpType.Puzzle),
+            ("userRelation", ActivityType.None, 0, JumpType.None),
         };
         // Diamond lottery: the diamonds a draw of 1 or 10 costs, what a draw may give (rare or not), and the rewards for the draws made.
         static readonly Dictionary<int, int> HappyPrices = new Dictionary<int, int> { [1] = 10, [10] = 90 };
@@ -244,7 +247,7 @@ namespace GameServer
         // A function the player unlocks (FucUnlockData) is listed once it is open, as the client adds it on unlocking.
         static bool Listed(Player p, string id)
         {
-            return id != "family" || Open(p, id);
+            return id != "family" && id != "pet" || Open(p, id);
         }
 
         bool Done(Player p, string id)
@@ -279,6 +282,7 @@ namespace GameServer
                 case "dailyTask": notice = DailyTasks.Any(t => TaskReady(p, t.Id, t.Max)); break;
                 case "vip": notice = p.VipUntil > World.Now && p.VipRewardDay != Day; break;
                 case "bigItem": json["showTime"] = 1; json["remainSec"] = (Day + 1) * 86400 - World.Now; json["product"] = Product("bigItem_1"); break;
+                case "userRelation": json["reward"] = RelationReportDue(p) ? 1 : 0; break;
                 case "firstPay": json["planet"] = 2; json["product"] = Product("firstPay_1"); break;
                 case "starUp": foreach (var field in StarUp(p).ToArray()) json[field.Key] = field.Value?.DeepClone(); break;
                 case "cumuRecharge": notice = RechargeTiers.Where((t, i) => p.ChargedDiamonds >= t.Diamonds && (p.RechargeTaken & 1 << i) == 0).Any(); break;

@@ -30,6 +30,8 @@ namespace GameServer
             World.Me.Raids.Add(new Raid { Uid = 10005, Type = "attack", Money = 2000, Time = World.Now - 3600 });
             World.Me.Raids.Add(new Raid { Uid = 10003, Type = "steal", Money = 5000, Time = World.Now - 1800 });
             World.Carnival = new Carnival { Start = World.Now - 3600, End = World.Now + 7 * 86400 };
+            // The target list's news line for a player with no news is drawn from these.
+            Texts["AttackTarget.jokeNews0"] = "Looks like an easy target!";
             Route("userweapon/attack", Attack);
             Route("userweapon/steal", Steal);
             Route("userplanet/protect", MiniShield);

@@ -36,6 +36,7 @@ namespace GameServer
         public readonly Dictionary<int, int> HelpedBy = new Dictionary<int, int>();
         public readonly Dictionary<int, int> GiftedBy = new Dictionary<int, int>();
         public readonly HashSet<int> Overtaken = new HashSet<int>();
+        public long RelationSeenDay = -1;
         // Recall: friends this player called back, who called him back, returned friends whose reward is due (id -> uid), stage bits taken.
         public readonly HashSet<int> Recalled = new HashSet<int>();
         public int RecalledBy;
@@ -74,6 +75,9 @@ namespace GameServer
                 World.Players.Add(new Player { Uid = World.Players.Max(o => o.Uid) + 1, Name = name, Money = 20000, Energy = 50, Stars = 3, Island = 1 });
             World.Me.Applies.Add(World.Players[World.Players.Count - 2].Uid);
             World.Me.NewApplies = 1;
+            Player anna = World.Find(World.Me.Friends[0]);
+            anna.SentDay[World.Me.Uid] = World.Me.GiftFrom[anna.Uid] = Today;
+            World.Me.GiftedBy[anna.Uid] = 1;
 
             Route("relation/list", r => Ok(new JsonObject { ["list"] = new JsonArray(r.Player.Friends.Select(World.Find).Where(f => f != null).Select(f => (JsonNode)Friend(r.Player, f)).ToArray()) }));
             Route("relation/get", r =>
@@ -181,7 +185,11 @@ namespace GameServer
                     return Fail((int)pb.CALVOTEC_ERR.E_SHARE_ACTION_TIME_MAX, "shared today");
                 return type == "olTimeShare" ? Ok(new JsonObject { ["leftDrawTimes"] = 1 }) : Ok(new JsonObject { ["data"] = Reward(r.Player, ("money", (long)ShareReward)) });
             });
-            Route("userRelation/get", r => Proto(Relations(r.Player)));
+            Route("userRelation/get", r =>
+            {
+                r.Player.RelationSeenDay = Today;
+                return Proto(Relations(r.Player));
+            });
 
             Route("pic/change", r => OfferTrade(r, "pic"));
             Route("slingshot/change", r => OfferTrade(r, "slingshot"));
@@ -202,6 +210,9 @@ namespace GameServer
             });
 
             Texts["Map.DailyMoneyForm"] = "{0}/day";
+            Texts["Relation.101.Name"] = "Helper";
+            Texts["Relation.201.Name"] = "Gift giver";
+            Texts["Relation.301.Name"] = "Friend";
             Configs[ConfigKeys.ShareReportConfig] = ShareReportConfigs;
             LoginParts.Add((p, reply) =>
             {
@@ -588,6 +599,12 @@ namespace GameServer
             if (r.GetInt("subTypeSrc") > (int)ShareResultStatus.Space || !Shared(r.Player, "report:" + r.Get("type") + ":" + r.Get("subType")))
                 return Ok();
             return Ok(new JsonObject { ["data"] = Reward(r.Player, ("money", (long)ShareReward)) });
+        }
+
+        // The userRelation activity's reward flag: the day's relation report is waiting until the player opens it.
+        bool RelationReportDue(Player p)
+        {
+            return p.Friends.Count > 0 && p.RelationSeenDay != Today;
         }
 
         // userRelation/get: up to six friends who helped you or sent you energy most (pointer 2: they to you), then the other friends.

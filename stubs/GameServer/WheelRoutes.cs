@@ -16,8 +16,11 @@ namespace GameServer
         public int MagicEnergy, MagicSpins;
         public string MagicType = "", MagicReward = "";
         public bool MagicGuided;
-        // The segment (0-based) the next spin lands on once, -1 for a random one (a rigged wheel).
+        // The segment (0-based) the next spin lands on once (every time while KeepSegment), -1 for a random one, and the next super
+        // wheel's type, "" for a random one (a rigged wheel).
         public int NextSegment = -1;
+        public bool KeepSegment;
+        public string NextMagicType = "";
         // Wheel skin id -> unix time it runs out, -1 for never.
         public readonly Dictionary<int, long> WheelSkins = new Dictionary<int, long>();
     }
@@ -60,7 +63,8 @@ namespace GameServer
                     return Fail((int)pb.CALVOTEC_ERR.E_MAGIC_WHEEL_TRIGGER_ENERGY_NOT_ENOUGH, "super wheel energy not full");
                 p.MagicEnergy = 0;
                 p.MagicSpins = MagicSpinCount;
-                p.MagicType = MagicTypes[World.Random.Next(MagicTypes.Length)];
+                p.MagicType = p.NextMagicType != "" ? p.NextMagicType : MagicTypes[World.Random.Next(MagicTypes.Length)];
+                p.NextMagicType = "";
                 return Ok(new JsonObject { ["data"] = Magic(p) });
             });
             Route("magicWheel/play", MagicSpin);
@@ -91,7 +95,8 @@ namespace GameServer
             Player p = r.Player;
             int multiple = r.GetInt("multiple", 1);
             int index = p.NextSegment >= 0 ? p.NextSegment : World.Random.Next(Tables.SegmentCount);
-            p.NextSegment = -1;
+            if (!p.KeepSegment)
+                p.NextSegment = -1;
             World.Recover(p);
             if (r.GetInt("type") != 0)
                 return Fail((int)pb.CALVOTEC_ERR.E_ZHUANPAN_CANNOT_BOOM, "no carnival running");

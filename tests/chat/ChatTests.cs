@@ -1,6 +1,5 @@
 using System.Linq;
 using System.Text;
-using System.Text.Json.Nodes;
 using GameServer;
 using UnityEngine.UI;
 using Xunit;
@@ -26,19 +25,19 @@ namespace Tests.Chat
                 return W.ImRooms[MyChatMgr.Instance.GetRoomId(MyChatMgr.RoomType.Global)].History.Any(m => Encoding.UTF8.GetString(m.Content) == text);
         }
 
-        // The world chat window (opened by a click on the horn a server message shows; its horn tip confirmed): its foot's send button
-        // uses a horn and the line reaches the world room's history and comes back into the player's room list.
+        // Job 40 by clicks: the chat tip over the main screen (a Horn.Guide line or the last line said) opens the world chat; the horn
+        // tip confirmed, a typed line sent uses a horn, reaches the world room's history, comes back into the list and then into the tip.
         [Fact]
-        public void WorldChatUsesAHornAndTheRoomKeepsTheLine()
+        public void WorldChatFromTheChatTip()
         {
+            const string Tip = "UI_ChatTip(Clone)/Tip";
             Assert.True(_game.RunUntil(() => Global.gameStatus == GameStatus.Playing, 60));
             long horns = W.Me.Get("speaker");
             Assert.True(horns > 0);
-            Tests.Meta.Activities.CloseStartPopups(_game);
-            Assert.True(_game.Server.Push(W.Me, new JsonObject { ["msgType"] = "ServerMsg", ["type"] = "notice", ["message"] = "Island festival tonight" }));
-            Assert.True(_game.RunUntil(() => _game.Find("Horn(Clone)") != null, 10));
-            _game.Click("Horn(Clone)");
-            Assert.True(_game.RunUntil(() => _game.Find("UI_ChatCenter(Clone)/_chatFoot/_btnEnter") != null, 5));
+            _game.CloseStartPopupsAsTheyCome();
+            _game.CloseWindows();
+            Assert.True(_game.RunUntil(() => _game.Find(Tip)?.activeInHierarchy == true && _game.Find(Tip + "/Msg/Cur").GetComponent<Text>().text != "", 10));
+            _game.Click(Tip);
             Assert.True(_game.RunUntil(() => _game.Find("UI_SpeakerTip(Clone)/Confirm") != null, 5));
             _game.Click("UI_SpeakerTip(Clone)/Confirm");
             _game.Type("UI_ChatCenter(Clone)/_chatFoot/chatInput", "hello islands");
@@ -49,6 +48,7 @@ namespace Tests.Chat
             Assert.True(_game.RunUntil(() => Shown("hello islands"), 5));
             _game.Click("UI_ChatCenter(Clone)/_btnClose");
             Assert.True(_game.RunUntil(() => !MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.ChatCenter), 5));
+            Assert.True(_game.RunUntil(() => _game.Find(Tip + "/Msg/Cur").GetComponent<Text>().text.EndsWith(":hello islands"), 15));
         }
 
         private bool Shown(string text)

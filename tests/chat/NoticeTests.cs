@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Text.Json.Nodes;
 using GameServer;
 using UnityEngine;
 using UnityEngine.UI;
@@ -19,23 +18,30 @@ namespace Tests.Chat
             _game = game;
         }
 
-        // Job 42: a friend steals while the player is online: the game socket's UserSteal (as the raid routes send it)
-        // sets his coins and pops the UIInform notice, which its confirm button hides.
+        // Job 42: a friend's client attacks the player's island while he is on the main screen (userweapon/attack/ as the friend): the
+        // server's UserAttack push damages the building in the player's island data and pops the UIInform notice, which its button hides.
         [Fact]
-        public void StolenWhileOnlinePopsTheNotice()
+        public void AttackedWhileOnlinePopsTheNotice()
         {
             Assert.True(_game.RunUntil(() => _game.Server.Online(W.Me) && Global.gameStatus == GameStatus.Playing, 60));
-            Player thief = W.Find(W.Me.Friends[1]);
-            long before, stolen = 1234;
+            Player friend = W.Me.Friends.Select(W.Find).First(f => f.Friends.Contains(W.Me.Uid));
+            int b;
             lock (W)
             {
-                before = W.Me.Money;
-                W.Me.Money -= stolen;
-                thief.Money += stolen;
+                b = System.Math.Max(0, System.Array.FindIndex(W.Me.Buildings, l => l > 0));
+                W.Me.Buildings[b] = System.Math.Max(1, W.Me.Buildings[b]);
+                W.Me.Hp[b] = 1;
+                W.Me.Shields = 0;
+                W.Me.MiniProtected.Clear();
+                foreach (Player guard in W.Players.Where(g => g.Protecting == W.Me.Uid))
+                    guard.Protecting = 0;
+                friend.WheelStatus = "fire";
             }
-            Assert.True(_game.Server.Push(W.Me, new JsonObject { ["msgType"] = "UserSteal", ["uid"] = thief.Uid, ["name"] = thief.Name, ["stealMoney"] = stolen, ["totalMoney"] = before, ["friSrc"] = 1 }));
-            Assert.True(_game.RunUntil(() => Global.userData.Money.Value == before - stolen, 10));
+            Assert.Equal(0, (int)Tests.Raid.RaidJobTests.Post(_game, friend, "userweapon/attack/", ("puid", W.Me.Uid), ("type", 2), ("id", b + 1))["ret"]);
+            Assert.Equal(0.5f, W.Me.Hp[b]);
+            Assert.Contains(W.Me.Raids, r => r.Uid == friend.Uid && r.Type == "attack");
             Assert.True(_game.RunUntil(() => Object.FindObjectOfType<UIInform>() != null, 10));
+            Assert.Equal(0.5f, Global.islandData.buildingHps[b]);
             _game.Click(Object.FindObjectOfType<UIInform>().name + "/confirmButton");
             Assert.True(_game.RunUntil(() => Object.FindObjectOfType<UIInform>() == null, 10));
         }

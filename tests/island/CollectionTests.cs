@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Tests.Island
 {
-    // Jobs 25-27: pets, the handbook and the puzzle, through the managers their panels call.
+    // Jobs 25-27: pets and the puzzle from their buttons in the activity list; the handbook from its menu button.
     [Collection("game")]
     public class CollectionTests
     {
@@ -23,24 +23,41 @@ namespace Tests.Island
             return PetMgr.Instance;
         }
 
+        // The activity list's switch opens the inner list, whose button of the activity opens it.
+        private void OpenActivity(string id)
+        {
+            Assert.True(_game.RunUntil(() => ActivityCenterUI.Instance != null && ActivityCenterUI.Instance.GetActBtnRectTrans(id) != null, 20));
+            if (!ActivityCenterUI.Instance.IsInnerActShow)
+                _game.Click("UI_ActivityCenter/Switch/_actSwitchBtn");
+            Assert.True(_game.RunUntil(() => ActivityCenterUI.Instance.IsInnerActShow && GameStateMgr.Instance.InputEnabled.Value, 10));
+            _game.Click("UI_ActivityCenter/Switch/Inner/" + id);
+        }
+
         [Fact]
-        public void PetLevelsUpWithItsPatches()
+        public void PetPanelLevelsUpAPetWithItsPatches()
         {
             PetMgr pets = Pets();
+            UIPetMgr panel = CSharpSingleton<UIPetMgr>.Instance;
             Player me = W.Me;
             Pet pet = me.Pets[Server.FirstPet];
             int level = pet.Level;
             lock (W)
                 me.Props["pet4"] = 5 * (level + 1);
             Global.userData.GetUserPropertyData("pet4").Value = me.Get("pet4");
-            pets.LoadDatas();
-            Assert.True(_game.RunUntil(() => !pets.IsLoading && pets.GetData(4).CanLevelUp, 10));
-            pets.LevelUp(4);
-            Assert.True(_game.RunUntil(() => pets.GetData(4).level == level + 1, 10));
+            OpenActivity("pet");
+            Assert.True(_game.RunUntil(() => panel.Is1stActive && !panel.SwitchingLock && GameStateMgr.Instance.InputEnabled.Value, 30), IslandPlay.State());
+            Program.Click(UnityEngine.Object.FindObjectsOfType<UIPetCard>().First(c => c.Data != null && c.id == Server.FirstPet).gameObject);
+            Assert.True(_game.RunUntil(() => panel.UI2ndShowingId == Server.FirstPet && !panel.SwitchingLock && GameStateMgr.Instance.InputEnabled.Value, 10), IslandPlay.State());
+            _game.Click("UI_PetBG(Clone)/container/UI_Pet2nd(Clone)/btnLvUp");
+            Assert.True(_game.RunUntil(() => pets.GetData(4).level == level + 1 && GameStateMgr.Instance.InputEnabled.Value, 10), IslandPlay.State());
             Assert.Equal(level + 1, pet.Level);
             Assert.Equal(0, me.Get("pet4"));
             Assert.Equal(0, pets.GetData(4).PatchData.Value);
-            Assert.False(pets.GetData(4).CanLevelUp);
+            Assert.True(_game.RunUntil(() => _game.Find("UI_PetBG(Clone)/container/UI_Pet2nd(Clone)/title/Lv/_lvText").GetComponent<UnityEngine.UI.Text>().text == (level + 1).ToString(), 5));
+            _game.Click("UI_PetBG(Clone)/_btnBack");
+            Assert.True(_game.RunUntil(() => panel.Is1stActive && !panel.Is2ndActive && !panel.SwitchingLock, 10), IslandPlay.State());
+            _game.Click("UI_PetBG(Clone)/_btnBack");
+            Assert.True(_game.RunUntil(() => !panel.SwitchingLock && GameStateMgr.Instance.UIMainVisible.Value && Global.Camera.Status == CameraStatus.Play && GameStateMgr.Instance.InputEnabled.Value, 20), IslandPlay.State());
         }
 
         // Feeding spends a heart for one energy; with no patches the level-up is refused; a socket the player's stars don't open
@@ -81,71 +98,83 @@ namespace Tests.Island
             Assert.Equal(0, pet.Status);
         }
 
+        // The handbook's page can't light while its island's handbook building is short of the top level, nor one of an island not
+        // reached; once the building stands at the top, the panel's awaken button lights it and closes the panel.
         [Fact]
-        public void HandbookPageLightsOnceItsBuildingIsDone()
+        public void HandbookPanelLightsThePageOnceItsBuildingIsDone()
         {
             Player me = W.Me;
-            bool? done = null;
-            HandbookMgr.LoadData(ok => done = ok);
-            Assert.True(_game.RunUntil(() => done == true, 10));
-            Assert.False(HandbookMgr.Instance.IsLighten(1));
-
-            done = null;
-            HandbookMgr.Instance.LightHandbook(me.Island + 1, ok => done = ok);
-            Assert.True(_game.RunUntil(() => done != null, 10));
-            Assert.False(done);
-
             lock (W)
             {
-                if (me.Island == 1)
-                {
-                    me.Buildings[Server.HandbookBuilding] = Tables.MaxLevel;
-                    me.Hp[Server.HandbookBuilding] = 1;
-                }
+                me.Buildings[Server.HandbookBuilding] = Tables.MaxLevel - 1;
+                Global.islandData.ParseBuildings(LitJson.JsonMapper.ToObject(Server.Planet(me).ToJsonString()), false);
             }
-            done = null;
-            HandbookMgr.Instance.LightHandbook(1, ok => done = ok);
-            Assert.True(_game.RunUntil(() => done != null, 10));
-            Assert.True(done);
-            Assert.True(HandbookMgr.Instance.IsLighten(1));
-            Assert.True(me.Handbook.ContainsKey(1));
+            Assert.False(HandbookMgr.Instance.CanLighten(me.Island));
+            Assert.False(HandbookMgr.Instance.CanLighten(me.Island + 1));
+            lock (W)
+            {
+                me.Buildings[Server.HandbookBuilding] = Tables.MaxLevel;
+                me.Hp[Server.HandbookBuilding] = 1;
+                Global.islandData.ParseBuildings(LitJson.JsonMapper.ToObject(Server.Planet(me).ToJsonString()), false);
+            }
+            if (!UIMenu.Instance.HasPopup)
+                _game.Click("UI_Menu/Switch");
+            _game.Click("UI_Menu/Upper/handbook/Info");
+            Assert.True(_game.RunUntil(() => _game.Find("UI_Handbook(Clone)/_btnUnlock") != null && GameStateMgr.Instance.InputEnabled.Value, 20), IslandPlay.State());
+            _game.Click("UI_Handbook(Clone)/_btnUnlock");
+            Assert.True(_game.RunUntil(() => !MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UIHandbook) && Global.Camera.Status == CameraStatus.Play && GameStateMgr.Instance.InputEnabled.Value, 20), IslandPlay.State());
+            Assert.True(HandbookMgr.Instance.IsLighten(me.Island));
+            Assert.True(me.Handbook.ContainsKey(me.Island));
         }
 
-        // A piece sent to a friend leaves the player's pieces for his; a finished picture is rewarded once.
+        // The nine kinds of pieces put on the picture's frame finish it (pic/take); the gift box then takes its reward, once.
         [Fact]
-        public void PuzzlePieceSentAndPictureRewarded()
+        public void PuzzlePiecesOnTheFrameFinishThePictureAndTheGiftRewardsIt()
         {
-            Player me = W.Me, friend = W.Find(me.Friends[0]);
-            Assert.True(_game.RunUntil(() => MonoSingleton<FriendMgr>.Instance.IsFriendDataBack, 20));
-            if (UIPuzzle.Data == null)
-                UIPuzzle.Data = new PuzzleData();
-            PuzzleData puzzle = UIPuzzle.Data;
-            Assert.True(_game.RunUntil(() => puzzle.totalPuzzleList.Count == Server.PicCount, 10));
+            Player me = W.Me;
             lock (W)
             {
                 for (int i = 0; i < Server.PicCount; i++)
-                    me.Pics[i] = i == 0 ? 2 : 1;
+                    me.Pics[i] = System.Math.Max(1, me.Pics[i]);
                 me.PicComplete = false;
             }
+            int[] pics = (int[])me.Pics.Clone();
+            long money = me.Money;
+            int rewards = me.PicRewards;
+            OpenActivity("pic");
+            Assert.True(_game.RunUntil(() => UIPuzzle.Instance != null && UIPuzzle.Instance.PuzzleList.Count == Server.PicCount && GameStateMgr.Instance.InputEnabled.Value, 30), IslandPlay.State());
+            for (int id = 1; id <= Server.PicCount; id++)
+            {
+                _game.Click("UI_Puzzle(Clone)/bottomList/" + id);
+                Assert.True(_game.RunUntil(() => !UIPuzzle.Instance.isPlayUseEffect, 5));
+            }
+            Assert.True(_game.RunUntil(() => UIPuzzle.Data.isComplete && !UIPuzzle.Instance.isPlayFinishEffect, 20), IslandPlay.State());
+            Assert.True(me.PicComplete);
+            Assert.Equal(pics.Select(n => n - 1), me.Pics);
+            _game.Click("UI_Puzzle(Clone)/giftDetail");
+            _game.CloseReward();
+            Assert.True(_game.RunUntil(() => UIPuzzle.Instance == null, 10));
+            Assert.Equal(rewards + 1, me.PicRewards);
+            Assert.False(me.PicComplete);
+            Assert.True(me.Money > money);
+            Assert.Equal(me.Money, Global.userData.Money.Value);
+        }
+
+        // A piece sent to a friend leaves the player's pieces for his, and shows in his messages.
+        [Fact]
+        public void PuzzlePieceSentToAFriend()
+        {
+            Player me = W.Me, friend = W.Find(me.Friends[0]);
+            Assert.True(_game.RunUntil(() => MonoSingleton<FriendMgr>.Instance.IsFriendDataBack, 20));
+            PuzzleData puzzle = UIPuzzle.Data;
+            Assert.True(_game.RunUntil(() => puzzle.totalPuzzleList.Count == Server.PicCount, 10));
+            lock (W)
+                me.Pics[0] = System.Math.Max(1, me.Pics[0]);
             int mine = me.Pics[0], his = friend.Pics[0];
             CoroutineProxy.Start(puzzle.SendPuzzle(friend.Uid, 1));
             Assert.True(_game.RunUntil(() => me.Pics[0] == mine - 1, 10));
             Assert.Equal(his + 1, friend.Pics[0]);
             Assert.Contains(friend.PicMessages, m => m.From == me.Uid && m.PicId == 1);
-
-            CoroutineProxy.Start(puzzle.RequestComplete());
-            Assert.True(_game.RunUntil(() => puzzle.isComplete, 10));
-            Assert.True(me.PicComplete);
-            Assert.All(me.Pics, n => Assert.Equal(0, n));
-            long money = me.Money;
-            int rewards = me.PicRewards;
-            bool rewarded = false;
-            CoroutineProxy.Start(puzzle.RequestReward(() => rewarded = true));
-            Assert.True(_game.RunUntil(() => rewarded, 10));
-            Assert.Equal(rewards + 1, me.PicRewards);
-            Assert.True(me.Money > money);
-            Assert.Equal(me.Money, Global.userData.Money.Value);
-            Assert.False(me.PicComplete);
         }
     }
 }

@@ -18,18 +18,6 @@ namespace Tests.Meta
             game.Run(1);
         }
 
-        // Closes the pop-ups the start opens one after the other (they hold the task queue and hide the panels that show over
-        // the scene).
-        public static void CloseStartPopups(GameFixture game)
-        {
-            Assert.True(game.RunUntil(() => MonoSingleton<ActivityCenterMgr>.Instance.isDataBack, 30));
-            game.Run(3);
-            MonoSingleton<UIManager>.Instance.CloseWin(WinID.UINewbieLogin);
-            game.RunUntil(() => MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UIGiftBag), 5);
-            MonoSingleton<UIManager>.Instance.CloseWin(WinID.UIGiftBag);
-            game.Run(1);
-        }
-
         // Clicks the recommendation page that jumps to the given place.
         public static void Recommend(GameFixture game, JumpType jump)
         {

@@ -1,9 +1,10 @@
+using System.Linq;
 using Xunit;
 
 namespace Tests.Meta
 {
     // Job 54: the diamond lottery of the activity center's limited tab: a draw spends its price in diamonds and counts toward
-    // the lottery's cumulative rewards.
+    // the lottery's cumulative rewards; its reward window opens the prize and the player claims it.
     [Collection("game")]
     public class ConsumeTests
     {
@@ -33,8 +34,9 @@ namespace Tests.Meta
             Assert.True(_game.RunUntil(() => consume.CumulationTimes == me.HappyTimes, 5));
             Assert.True(consume.HasLottery1);
             Assert.Equal(me.Diamonds, Global.userData.Diamond.Value);
-            Assert.True(_game.RunUntil(() => _game.Find("UI_ActivityReward(Clone)")?.activeInHierarchy == true, 10), "no lottery reward");
-            MonoSingleton<UIManager>.Instance.CloseWin(WinID.UIActivityReward);
+            Assert.True(_game.RunUntil(() => _game.Find("UI_ActivityReward(Clone)/Claim")?.activeInHierarchy == true, 10), "no lottery reward");
+            Assert.True(_game.Find("UI_ActivityReward(Clone)/Single/Num").activeSelf);
+            _game.Click("UI_ActivityReward(Clone)/Claim");
             Assert.True(_game.RunUntil(() => !MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UIActivityReward), 5));
             Activities.Close(_game, WinID.UIActivityConsume);
         }

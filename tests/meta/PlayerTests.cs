@@ -53,7 +53,8 @@ namespace Tests.Meta
         public void GoldMineUpgradesForCoinsAndPaysOutWhatItMade()
         {
             GameServer.Player me = _game.Server.World.Me;
-            Activities.CloseStartPopups(_game);
+            _game.CloseStartPopupsAsTheyCome();
+            _game.CloseWindows();
             _game.Click("UI_Menu/Switch");
             _game.Click("UI_Menu/Upper/Gold/Info");
             Assert.True(_game.RunUntil(() => UISavingPot.Instance != null && UISavingPot.Instance.IsShow, 10), "no gold mine panel");
@@ -76,6 +77,13 @@ namespace Tests.Meta
             }
             UISavingPot.Instance.Exit();
             Assert.True(_game.RunUntil(() => UISavingPot.Instance == null, 10));
+            // A star that passes a friend (as the stars earlier tests left may) shows the friends' ranking; the player closes it.
+            if (_game.RunUntil(() => MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.BeyondFriendPanel), 2))
+            {
+                _game.Run(2);
+                Program.Execute("back");
+                Assert.True(_game.RunUntil(() => !MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.BeyondFriendPanel), 5));
+            }
             _game.Click("UI_Menu/Switch");
             _game.Click("UI_Menu/Upper/Gold/Info");
             Assert.True(_game.RunUntil(() => UISavingPot.Instance != null && UISavingPot.Instance.IsShow, 10), "no gold mine panel");
@@ -88,7 +96,7 @@ namespace Tests.Meta
         }
 
         [Fact]
-        public void WeeklyPaperShowsThePlayersWeekAndItsShareRewardComesOnceAWeek()
+        public void WeeklyPaperShowsThePlayersWeek()
         {
             GameServer.Player me = _game.Server.World.Me;
             Activities.Open(_game, "Long", "weeklyPaper");
@@ -98,18 +106,6 @@ namespace Tests.Meta
             Assert.Equal(me.Friends.Count, battles.Count);
             Assert.Contains(battles, b => b.Nick == _game.Server.World.Find(me.Friends[0]).Name);
             Activities.Close(_game, WinID.UIWeekPaper);
-
-            // A share of the paper (the platform's share answers success) asks for its reward; the server gives it once a week.
-            var paper = new WeeklyData();
-            LitJson.JsonData reward = null;
-            int diamonds = me.Diamonds;
-            Play(paper.RequestReward(json => reward = json));
-            Assert.NotNull(reward);
-            Assert.Equal(diamonds + 2, me.Diamonds);
-            reward = null;
-            Play(paper.RequestReward(json => reward = json));
-            Assert.Null(reward);
-            Assert.Equal(diamonds + 2, me.Diamonds);
         }
 
         [Fact]

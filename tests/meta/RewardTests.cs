@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Tests.Meta
 {
-    // Job 58: the comeback reward a login reply carries (system_reward) opens its panel; the back key collects it, once
+    // Job 58: the comeback reward a login reply carries (system_reward) opens its panel; its button collects it, once
     // (reward/action/), and the reward pop-up sets the player's data to the server's values.
     [Collection("game")]
     public class RewardTests
@@ -20,7 +20,8 @@ namespace Tests.Meta
         {
             GameServer.Player me = _game.Server.World.Me;
             // At a login the comeback panel comes first; here the start's pop-ups are closed before it.
-            Activities.CloseStartPopups(_game);
+            _game.CloseStartPopupsAsTheyCome();
+            _game.CloseWindows();
             lock (_game.Server.World)
                 me.BackReward = new (string, long)[] { ("money", 100000), ("tili", 30) };
             long money = me.Money;
@@ -30,7 +31,7 @@ namespace Tests.Meta
             _game.Run(2);
             Assert.True(_game.Find("UI_BackReward(Clone)/Items/1").activeSelf);
             Assert.False(_game.Find("UI_BackReward(Clone)/Items/2").activeSelf);
-            Program.Execute("back");
+            _game.Click("UI_BackReward(Clone)/Collect");
             _game.CloseReward();
             Assert.Null(me.BackReward);
             Assert.Equal(money + 100000, me.Money);

@@ -5,7 +5,7 @@ using Xunit;
 namespace Tests.Meta
 {
     // Job 50: the task center loads the daily tasks; a task the game reports done gives its reward from its item's button; a
-    // main task not yet done comes back with the server's real progress.
+    // main task not yet done, claimed from its button, comes back with the server's real progress.
     [Collection("game")]
     public class TaskTests
     {
@@ -38,7 +38,7 @@ namespace Tests.Meta
 
             MainMissionData main = missions.mainMissionData;
             main.current = main.target;
-            missions.GetMainMissionReward();
+            _game.Click("UITaskCenter(Clone)/Container/Content/Task/MainMission/Content/Button");
             Assert.True(_game.RunUntil(() => main.current != main.target, 10));
             Assert.Equal(me.Stars, main.current);
             Assert.Equal(0, me.MainTask);

@@ -35,6 +35,15 @@ namespace Tests.Meta
             _game.CloseReward();
         }
 
+        // A card unlocks the VIP's bet, told once the screen is free (after the start's pop-ups); the player closes the notice.
+        private void CloseBetNotice()
+        {
+            Assert.True(_game.RunUntil(() => { _game.CloseStartPopups(); return MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UIBetUnlockMultiple); }, 10), "no bet unlock notice");
+            _game.Run(2);
+            Program.Execute("back");
+            Assert.True(_game.RunUntil(() => !MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UIBetUnlockMultiple), 5));
+        }
+
         [Fact]
         public void NobleCardBoughtWithMoneyPaysOutItsCoins()
         {
@@ -48,11 +57,12 @@ namespace Tests.Meta
             Activities.Recommend(_game, JumpType.Vip);
             Assert.True(_game.RunUntil(() => UnityEngine.Object.FindObjectOfType<UIVIPEarning>() != null, 10), "no earnings panel");
             long money = me.Money;
-            UnityEngine.Object.FindObjectOfType<UIVIPEarning>().OnBtnClaimClick();
+            _game.Click(UnityEngine.Object.FindObjectOfType<UIVIPEarning>().name + "/claim");
             Assert.True(_game.RunUntil(() => me.Money > money, 10));
             Assert.InRange(me.Money - money, GameServer.Server.VipPerHour - 50, GameServer.Server.VipPerHour + 50);
             Assert.Equal(me.Money, Global.userData.Money.Value);
             VIPMgr.HideAllPanel();
+            CloseBetNotice();
             // A second card first pays out the coins the first piled up, and the server pushes them (nobleMoney).
             lock (_game.Server.World)
                 me.VipAt -= 3600;
@@ -64,6 +74,7 @@ namespace Tests.Meta
             lock (_game.Server.World)
                 me.VipUntil = 0;
             Global.userData.Vip.LeftSecond = -1;
+            CloseBetNotice();
         }
 
         [Fact]

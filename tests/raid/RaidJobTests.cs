@@ -131,6 +131,44 @@ namespace Tests.Raid
             Assert.Equal(Me.Money, Global.userData.Money.Value);
         }
 
+        // Job 13 by clicks: revenge on Dita (she attacked the player) from the target panel's revenge tab; her shield stops the shell
+        // (it enters the shield's trigger): she loses the shield and keeps her building, the player gets half the reward.
+        [Fact(Skip = "the shield outline's \"tag\": \"Island\" needs the outline tag key in stubs/UnityEngine/Core/Assets.cs")]
+        public void RevengeOnAShieldedIslandIsBlocked()
+        {
+            const string Panel = "AttackTargetPanel/Container/";
+            Player dita = _world.Find(10005);
+            lock (_world)
+            {
+                dita.Shields = 1;
+                dita.MiniProtected.Clear();
+            }
+            Spin(2);
+            Assert.True(_game.RunUntil(() => AttackController.Instance.Status == AttackStatus.Ready && AttackTargetPanel.Instance.Visible, 30));
+            if (Me.FireTarget != dita.Uid)
+            {
+                _game.Click(Panel + "Head/Tab/TabGroup/TabButton_0");
+                Transform row = null;
+                Assert.True(_game.RunUntil(() => (row = Row(Panel + "PanelMask/Panel/InnerBg/ScrollRect", dita.Name, "Nick")) != null, 10));
+                _game.Run(1);
+                Program.Click(row.Find("AttackButton").gameObject);
+                Assert.True(_game.RunUntil(() => AttackController.Instance.currentIslandData?.uid == dita.Uid, 10));
+            }
+            int b = Enumerable.Range(0, dita.Buildings.Length).First(i => dita.Buildings[i] > 0 && dita.Hp[i] > 0);
+            float hp = dita.Hp[b];
+            long before = Me.Money;
+            Assert.True(_game.RunUntil(() => _game.Find("AttackSelect/Building" + b)?.GetComponent<Button>().interactable == true, 10));
+            _game.Click("AttackSelect/Building" + b);
+            Assert.True(_game.RunUntil(() => ConfirmPanel.Visible, 30), "the shell never met the shield");
+            Assert.True(AttackController.Instance.attackResultData.IsNormalShieldDefend);
+            Confirm();
+
+            Assert.Equal(0, dita.Shields);
+            Assert.Equal(hp, dita.Hp[b]);
+            Assert.Equal(before + GameServer.Tables.Price(dita.Island, b, 0) / 2, Me.Money);
+            Assert.Equal(Me.Money, Global.userData.Money.Value);
+        }
+
         // Job 12 by clicks: a spin lands on steal, the second island is dug and the result confirmed.
         [Fact]
         public void StealDigsTheChosenIslandAndTakesItsCoins()
@@ -299,10 +337,12 @@ namespace Tests.Raid
             Assert.True(_game.RunUntil(() => Global.Camera.Status == CameraStatus.Play && !Global.Camera.Busy, 30));
         }
 
-        // Job 18: Anna's carnival bomb lands on the player's first building (boom push); the game asks its detail and cuts the right line.
+        // Job 18 by clicks: Anna's carnival bomb lands on the player's first building (boom push); its bubble over the building opens
+        // the defuse window, where the right line is cut.
         [Fact]
         public void CarnivalBombIsDefusedOnTheRightLine()
         {
+            const string Bubble = "Island/canvas/BombPanel(Clone)/Button(Clone)", Win = "UIDefuseBomb(Clone)/Container/";
             Player anna = _world.Find(10002);
             lock (_world)
             {
@@ -315,16 +355,23 @@ namespace Tests.Raid
                 Me.Props["boomPiece"] = 0;
             }
             Assert.Equal(0, (int)Post(_game, anna, "userweapon/boom/", ("puid", Me.Uid), ("id", 1), ("type", 0))["ret"]);
-            Assert.True(_game.RunUntil(() => Global.islandData.bombDataDict.ContainsKey(0) && Global.islandData.bombDataDict[0].Status != BombStatus.None, 20));
-            CarnivalBombData bomb = Global.islandData.bombDataDict[0];
-            CoroutineProxy.Start(MonoSingleton<CarnivalMgr>.Instance.CheckBombDetail(bomb, false));
-            Assert.True(_game.RunUntil(() => bomb.HasCheck, 10));
-            Assert.Equal(Me.Bombs[1].Id, bomb.BombId);
-            CoroutineProxy.Start(MonoSingleton<CarnivalMgr>.Instance.DefuseBomb(bomb, Me.Bombs[1].RightLine));
+            CloseNews();
+            _game.Click("Island");
+            Assert.True(_game.RunUntil(() => Global.Camera.Status == CameraStatus.Island && !Global.Camera.AniMoving && GameStateMgr.Instance.InputEnabled.Value, 20), "not on the island");
+            Assert.True(_game.RunUntil(() => _game.Find(Bubble)?.GetComponent<BombButton>().Visible == true, 20), "no bomb bubble");
+            // The island's reload renews its bomb data: the window opened before it lands would miss the result.
+            _game.Run(2);
+            _game.Click(Bubble + "/Bubble");
+            Assert.True(_game.RunUntil(() => _game.Find(Win + "Defuse/Lines") != null, 10), "no defuse window");
+            Assert.Equal(Me.Bombs[1].Id, Global.islandData.bombDataDict[0].BombId);
+            _game.Click(Win + "Defuse/Lines/" + Me.Bombs[1].RightLine + "/Button");
             Assert.True(_game.RunUntil(() => Me.Bombs.Count == 0, 10));
-            Assert.True(_game.RunUntil(() => bomb.DefuseStatus == BombDefuseStatus.CutRight, 10));
+            Assert.True(_game.RunUntil(() => Global.islandData.bombDataDict[0].DefuseStatus == BombDefuseStatus.CutRight, 10));
             Assert.Equal(1, Me.Get("boomPiece"));
             Assert.Equal(1f, Me.Hp[0]);
+            Assert.True(_game.RunUntil(() => _game.Find(Win + "Close")?.activeInHierarchy != true, 10), "the defuse window stays open");
+            _game.Click("UI_Island(Clone)/BackContainer/BackBtn");
+            Assert.True(_game.RunUntil(() => Global.Camera.Status == CameraStatus.Play && !Global.Camera.AniMoving, 20));
             CloseNews();
         }
     }

@@ -13,7 +13,8 @@ namespace Tests.Raid
         private readonly GameFixture _game;
         private readonly World _world;
         private readonly Player _anna, _bruno, _chen;
-        private readonly System.Collections.Generic.Dictionary<Player, int[]> _friends;
+        private readonly System.Collections.Generic.Dictionary<Player, int[]> _friends, _buildings, _miniShields;
+        private readonly System.Collections.Generic.Dictionary<Player, float[]> _hp;
 
         public RaidRuleTests(GameFixture game)
         {
@@ -23,10 +24,15 @@ namespace Tests.Raid
             _bruno = _world.Find(10003);
             _chen = _world.Find(10004);
             lock (_world)
+            {
                 _friends = _world.Players.ToDictionary(p => p, p => p.Friends.ToArray());
+                _buildings = _world.Players.ToDictionary(p => p, p => (int[])p.Buildings.Clone());
+                _miniShields = _world.Players.ToDictionary(p => p, p => p.MiniProtected.ToArray());
+                _hp = _world.Players.ToDictionary(p => p, p => (float[])p.Hp.Clone());
+            }
         }
 
-        // The friendships the rules need are undone for the other tests.
+        // The friendships, islands and mini shields the rules need are undone for the other tests.
         public void Dispose()
         {
             lock (_world)
@@ -34,6 +40,10 @@ namespace Tests.Raid
                 {
                     f.Key.Friends.Clear();
                     f.Key.Friends.AddRange(f.Value);
+                    _buildings[f.Key].CopyTo(f.Key.Buildings, 0);
+                    _hp[f.Key].CopyTo(f.Key.Hp, 0);
+                    f.Key.MiniProtected.Clear();
+                    f.Key.MiniProtected.AddRange(_miniShields[f.Key]);
                 }
         }
 

@@ -65,7 +65,7 @@ namespace Tests.Social
         // The friends button beside the wheel opens the friends panel; its in-game tab lists the game's friends.
         private void OpenInGameFriends()
         {
-            Tests.Meta.Activities.CloseStartPopups(_game);
+            _game.CloseStartPopupsAsTheyCome();
             Assert.True(_game.RunUntil(() => _game.Find("UI_FriendsEnter(Clone)/_btnEnter") != null, 20));
             _game.Click("UI_FriendsEnter(Clone)/_btnEnter");
             Assert.True(_game.RunUntil(() => _game.Find("UI_MyFriends(Clone)/Tabs") != null, 10));
@@ -84,7 +84,7 @@ namespace Tests.Social
             Assert.Equal(Me.Friends.Select(u => W.Find(u).Stars.ToString()).OrderBy(s => s), stars.OrderBy(s => s));
             _game.Type("UI_MyFriends(Clone)/InGame/_searchInput", fay.Uid.ToString());
             _game.Click("UI_MyFriends(Clone)/InGame/_searchButton");
-            Assert.True(_game.RunUntil(() => _game.Find("UI_MyFriends(Clone)/InGame/List/Search(Clone)") != null, 10));
+            Assert.True(_game.RunUntil(() => _game.Find("UI_MyFriends(Clone)/InGame/List/Search(Clone)") is var row && row != null && row.activeInHierarchy, 10));
             Assert.Equal("3", _game.Find("UI_MyFriends(Clone)/InGame/List/Search(Clone)/_lv").GetComponent<UnityEngine.UI.Text>().text);
             _game.Click("UI_MyFriends(Clone)/InGame/List/Search(Clone)/_btnAdd");
             Assert.True(_game.RunUntil(() => { lock (W) return fay.Applies.Contains(Me.Uid); }, 10));
@@ -341,6 +341,7 @@ namespace Tests.Social
             Assert.Equal(mine[1] + 1, Me.Pics[1]);
             Assert.Equal(his[0] + 1, friend.Pics[0]);
             Assert.Equal(his[1] - 1, friend.Pics[1]);
+            _game.CloseWindows();
         }
 
         // ChangTradeStatus: refusing a friend's offer (state 1) gives his piece back; cancelling one's own (state 2) gives it back to us.
@@ -363,6 +364,7 @@ namespace Tests.Social
             trade.ChangTradeStatus(new TradeInfo(1, data, TradeType.TradeSend, 3), false);
             Assert.True(_game.RunUntil(() => Me.Pics[0] == mine[0], 10));
             Assert.Empty(W.Trades);
+            _game.CloseWindows();
         }
 
         // Job 39: the profile window shows the player's stars and his ranks among all players and among his friends, as profile/get
@@ -378,6 +380,78 @@ namespace Tests.Social
             Assert.Equal(Language.GetText("UI.info.friend") + friend, profile.FriendRankLabel.text);
             Assert.Equal(Me.Stars.ToString(), profile.StarLabel.text);
             MonoSingleton<UIManager>.Instance.CloseWin(WinID.UIProfile);
+        }
+
+        // Job 34: a friend found by id who had asked first becomes a friend at once (the list reloads); a gold mine level-up that
+        // lifts the stars past a friend's shows the beyond-friend ranking, and its button closes it with the game's input back.
+        [Fact]
+        public void GoldMineStarPastAFriendShowsTheBeyondPanel()
+        {
+            _game.CloseWindows();
+            Player emil = Named("Emil");
+            int stars = Me.Stars;
+            Player passed = Me.Friends.Select(W.Find).Where(f => f != emil && f.Stars >= stars).OrderBy(f => f.Stars).First();
+            int passedStars = passed.Stars;
+            lock (W)
+            {
+                emil.Stars = passed.Stars = stars;
+                if (!Me.Applies.Contains(emil.Uid))
+                    Me.Applies.Add(emil.Uid);
+            }
+            OpenInGameFriends();
+            _game.Type("UI_MyFriends(Clone)/InGame/_searchInput", emil.Uid.ToString());
+            _game.Click("UI_MyFriends(Clone)/InGame/_searchButton");
+            // The list keeps an earlier search's row (inactive) until the reply fills it.
+            Assert.True(_game.RunUntil(() => _game.Find("UI_MyFriends(Clone)/InGame/List/Search(Clone)") is var row && row != null && row.activeInHierarchy, 10));
+            _game.Click("UI_MyFriends(Clone)/InGame/List/Search(Clone)/_btnAdd");
+            Assert.True(_game.RunUntil(() => Friends.HasFriendExceptUnion(emil.Uid) && Friends.GetFriendByUid(passed.Uid).star == stars, 10));
+            _game.Click("UI_MyFriends(Clone)/InGame/_cleanSearchButton");
+            Back();
+            if (!UIMenu.Instance.HasPopup)
+                _game.Click("UI_Menu/Switch");
+            _game.Click("UI_Menu/Upper/Gold/Info");
+            Assert.True(_game.RunUntil(() => UISavingPot.Instance != null && UISavingPot.Instance.IsShow, 10));
+            lock (W)
+                Me.Money = Global.userData.Money.Value = SavingPotMgr.Data.GetLevelUpCost();
+            _game.Click(UISavingPot.Instance.name + "/levelUpgrade");
+            _game.Run(1);
+            _game.Click(UISavingPot.Instance.name + "/Detail/levelUpgrade_ensure");
+            Assert.True(_game.RunUntil(() => Me.Stars == stars + 1, 10));
+            _game.Run(3);
+            Back();
+            Assert.True(_game.RunUntil(() => _game.Find("BeyondFriend(Clone)/Sure/_sureButton") is var sure && sure != null && sure.activeInHierarchy, 20));
+            _game.Run(3);
+            var rows = Enumerable.Range(0, 3).Select(i => _game.Find("BeyondFriend(Clone)/Items/" + i)).Select(r => r.transform.Find("_nameText").GetComponent<UnityEngine.UI.Text>().text + " " + r.transform.Find("_starText").GetComponent<UnityEngine.UI.Text>().text).ToList();
+            Assert.Contains(Global.userData.nick + " " + (stars + 1), rows);
+            Assert.Contains(rows, r => r.EndsWith(" " + stars));
+            _game.Click("BeyondFriend(Clone)/Sure/_sureButton");
+            Assert.True(_game.RunUntil(() => _game.Find("BeyondFriend(Clone)") == null && GameStateMgr.Instance.InputEnabled.Value, 10));
+            bool? deleted = null;
+            Friends.DeleteFriend(emil.Uid, ok => deleted = ok);
+            Assert.True(_game.RunUntil(() => deleted != null, 10));
+            lock (W)
+            {
+                passed.Stars = passedStars;
+                Me.Applies.Add(emil.Uid);
+            }
+        }
+
+        // Job 35: the message bottle (activity userRelation with its report waiting) opens the relation net report, which shows
+        // the friends as userRelation/get ranks them; opening it marks the day's report seen, and closing it reports the share closed.
+        [Fact]
+        public void MessageBottleOpensTheRelationNetReport()
+        {
+            _game.CloseStartPopupsAsTheyCome();
+            _game.CloseWindows();
+            Assert.True(_game.RunUntil(() => _game.Find("RelationNetMessageBottle(Clone)") != null, 30));
+            _game.Click("RelationNetMessageBottle(Clone)");
+            Assert.True(_game.RunUntil(() => Me.RelationSeenDay == World.Now / 86400 && _game.Find("UIRelationNetReport(Clone)/Heads/Pos#0/UserHead#0") is var head && head != null && head.activeSelf, 10));
+            _game.Run(1);
+            var names = Enumerable.Range(0, 6).Select(i => _game.Find("UIRelationNetReport(Clone)/Heads/Pos#" + i + "/UserHead#" + i)).Where(h => h.activeSelf).Select(h => h.transform.Find("_textUserName").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal(Me.Friends.Take(6).Select(u => W.Find(u).Name).OrderBy(n => n), names.OrderBy(n => n));
+            _game.Click("UIRelationNetReport(Clone)/_buttonClose");
+            Assert.True(_game.RunUntil(() => _game.Find("UIRelationNetReport(Clone)") == null, 5));
+            Assert.True(_game.RunUntil(() => { lock (W) return W.Reports.Any(r => r.Route.StartsWith("report/share") && r.Get("subType") == "RelationNetReport"); }, 5));
         }
 
         private bool Share(TencentShareType type, ShareResultStatus status)

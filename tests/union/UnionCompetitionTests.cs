@@ -15,11 +15,14 @@ namespace Tests.Union
         }
 
         // Job 45: enter the boat race (queryServer, TCP enter, UDP login), click the captain's turn-left and the member's right oar
-        // (the wrong side); the frames carry it all. The exit is the minimap exit's confirm (the confirm window is core's).
+        // (the wrong side); the frames carry it all. The exit is the minimap exit's confirm (the confirm window is core's); closing the
+        // union panel it returns to shows the main screen again.
         [Fact]
         public void EnteringTheRaceJoinsTheShipAndCommandsReachTheFrames()
         {
             _game.RunUntil(() => Global.gameStatus == GameStatus.Playing, 60);
+            _game.CloseStartPopupsAsTheyCome();
+            _game.CloseWindows();
             UnionTests.EnsureOwnUnion(_game);
             GameServer.Race race = _game.Server.World.Race;
             int uid = _game.Server.World.Me.Uid;
@@ -41,7 +44,7 @@ namespace Tests.Union
             EventCenter.Invoke(UnionCompetitionInnerEvents.WantExit);
             Assert.True(Wait(() => UnionManager.Instance.IsUnionPanel && UIInform.CanShow));
             _game.Click("UI_UnionPanel(Clone)/_CloseBtn");
-            Assert.True(Wait(() => !UnionManager.Instance.IsUnionPanel));
+            Assert.True(Wait(() => !UnionManager.Instance.IsUnionPanel && GameStateMgr.Instance.UIMainVisible));
         }
     }
 }

@@ -1,5 +1,6 @@
 using System.Linq;
 using LitJson;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Tests.Union
@@ -46,56 +47,64 @@ namespace Tests.Union
             game.RunUntil(() => CSharpSingleton<UnionData>.Instance.UnionId == 0, 10);
         }
 
-        // Job 44: the union panel (as the profile's union button opens it), its create button, the name typed, the create button:
-        // the player founds a union, pays for it, leads it and is let into its chat room; he signs in to it, then quits it
-        // (which disbands it, the chief being alone), then joins another from the panel's list.
+        // Job 44 by clicks: the side menu's leaderboards, the union tab, a union anyone may join opened and joined (its union panel
+        // opens); the member list's quit confirmed, the panel's create button, a name typed, created (paid in diamonds); the sign-in button.
         [Fact]
-        public void CreatingSigningInAndQuittingAUnion()
+        public void JoiningQuittingCreatingAndSigningInFromTheLeaderboard()
         {
+            const string Panel = "UI_UnionPanel(Clone)/", My = Panel + "Union/Tabs/My/";
             GameServer.World world = _game.Server.World;
-            Assert.True(_game.RunUntil(() => Global.gameStatus == GameStatus.Playing, 60));
+            Assert.True(_game.RunUntil(() => Global.gameStatus == GameStatus.Playing && UIMenu.Instance != null, 60));
             if (CSharpSingleton<UnionData>.Instance.UnionId != 0)
                 Quit(_game);
+            GameServer.Union open = world.Unions.First(u => u.JoinOption == 2 && u.NeedStar <= world.Me.Stars);
+            if (!UIMenu.Instance.HasPopup)
+                _game.Click("UI_Menu/Switch");
+            _game.Click("UI_Menu/Normal/leaderboards/Info");
+            Assert.True(_game.RunUntil(() => _game.Find("LeaderboardPanel(Clone)/Tabs/Union/button") != null, 10));
+            _game.Click("LeaderboardPanel(Clone)/Tabs/Union/button");
+            _game.Click("LeaderboardPanel(Clone)/UnionRank/Tabs/Power/button");
+            UnityEngine.Transform row = null;
+            Assert.True(_game.RunUntil(() => (row = _game.Find("LeaderboardPanel(Clone)/UnionRank/Power").transform.Cast<UnityEngine.Transform>()
+                .FirstOrDefault(r => r.name == "Item(Clone)" && r.Find("unionName").GetComponent<Text>().text == Utils.ShortenNick(open.Name, 6))) != null, 10));
+            Program.Click(row.Find("unionInfoBtn").gameObject);
+            Assert.True(_game.RunUntil(() => _game.Find("UI_UnionInfoPanel(Clone)/ApplyButton")?.activeInHierarchy == true, 10));
+            _game.Click("UI_UnionInfoPanel(Clone)/ApplyButton");
+            Assert.True(_game.RunUntil(() => _game.Find(My + "NameLabel")?.GetComponent<Text>().text == open.Name, 10));
+            Assert.Equal(open.Id, CSharpSingleton<UnionData>.Instance.UnionId);
+            Assert.Equal(4, open.Members[world.Me.Uid]);
+
+            _game.Click(My + "MemberButton");
+            Assert.True(_game.RunUntil(() => _game.Find("UI_UnionInfoPanel(Clone)/QuitButton")?.activeInHierarchy == true, 10));
+            _game.Click("UI_UnionInfoPanel(Clone)/QuitButton");
+            Assert.True(_game.RunUntil(() => _game.Find("UI_UnionMemberHandlePanel(Clone)/OkButton") != null, 5));
+            _game.Click("UI_UnionMemberHandlePanel(Clone)/OkButton");
+            Assert.True(_game.RunUntil(() => _game.Find(Panel + "NonUnion/_createBtn")?.activeInHierarchy == true, 10));
+            Assert.Equal(0, CSharpSingleton<UnionData>.Instance.UnionId);
+            Assert.DoesNotContain(world.Me.Uid, open.Members.Keys);
+
             Afford(_game);
             long diamonds = world.Me.Diamonds;
-            CoroutineProxy.Start(UnionManager.Instance.EnterUnion(0));
-            Assert.True(_game.RunUntil(() => _game.Find("UI_UnionPanel(Clone)/NonUnion/_createBtn") != null, 10));
-            _game.Click("UI_UnionPanel(Clone)/NonUnion/_createBtn");
+            _game.Click(Panel + "NonUnion/_createBtn");
             Assert.True(_game.RunUntil(() => _game.Find("UI_UnionCreatePanel(Clone)/_createBtn") != null, 10));
             _game.Type("UI_UnionCreatePanel(Clone)/_unionNameInput", "Sailors");
             _game.Click("UI_UnionCreatePanel(Clone)/_createBtn");
-            Assert.True(_game.RunUntil(() => CSharpSingleton<UnionData>.Instance.UnionId != 0, 10));
-            int id = CSharpSingleton<UnionData>.Instance.UnionId;
-            GameServer.Union union = world.Unions.Single(u => u.Id == id);
+            Assert.True(_game.RunUntil(() => _game.Find(My + "NameLabel")?.GetComponent<Text>().text == "Sailors", 10));
+            GameServer.Union union = world.Unions.Single(u => u.Id == CSharpSingleton<UnionData>.Instance.UnionId);
             Assert.Equal("Sailors", union.Name);
             Assert.Equal(1, union.Members[world.Me.Uid]);
             Assert.Equal(diamonds - GameServer.Server.UnionCreateCost, Global.userData.Diamond.ValueInt);
-            Assert.Contains(world.Me.Uid, world.ImRoom(id.ToString()).Members);
-            Assert.True(_game.RunUntil(() => _game.Find("UI_UnionPanel(Clone)/_unionPanel").activeInHierarchy, 5));
+            Assert.Contains(world.Me.Uid, world.ImRoom(union.Id.ToString()).Members);
 
-            UnionManager.Instance.GetUnionModel().GetUnionSign().RequestSign();
+            Assert.True(_game.RunUntil(() => _game.Find(My + "_signPanel/_signBtn")?.activeInHierarchy == true, 10));
+            _game.Click(My + "_signPanel/_signBtn");
             Assert.True(_game.RunUntil(() => union.Signed.Contains(world.Me.Uid), 10));
             Assert.Equal(GameServer.Server.UnionSignCtb, union.Contribution);
 
-            Quit(_game);
-            Assert.Equal(0, CSharpSingleton<UnionData>.Instance.UnionId);
-            Assert.DoesNotContain(union, world.Unions);
-            Assert.DoesNotContain(world.Me.Uid, world.ImRoom(id.ToString()).Members);
-            Assert.True(_game.RunUntil(() => _game.Find("UI_UnionPanel(Clone)/NonUnion").activeInHierarchy, 5));
-
-            // A listed union that lets anyone in is joined by its row's button; its member then quits it, and it goes on.
-            Assert.True(_game.RunUntil(() => _game.Find("UI_UnionPanel(Clone)/NonUnion/List/Item(Clone)/_applyBtn")?.activeInHierarchy == true, 10));
-            _game.Click("UI_UnionPanel(Clone)/NonUnion/List/Item(Clone)/_applyBtn");
-            Assert.True(_game.RunUntil(() => CSharpSingleton<UnionData>.Instance.UnionId != 0, 10));
-            GameServer.Union joined = world.Unions.Single(u => u.Id == CSharpSingleton<UnionData>.Instance.UnionId);
-            Assert.Equal(2, joined.JoinOption);
-            Assert.True(joined.Members[world.Me.Uid] > 1);
-            Assert.True(_game.RunUntil(() => _game.Find("UI_UnionPanel(Clone)/_unionPanel").activeInHierarchy, 5));
-            Quit(_game);
-            Assert.Contains(joined, world.Unions);
-            Assert.DoesNotContain(world.Me.Uid, joined.Members.Keys);
-            _game.Click("UI_UnionPanel(Clone)/_CloseBtn");
+            _game.Click(Panel + "_CloseBtn");
             Assert.True(_game.RunUntil(() => !UnionManager.Instance.IsUnionPanel, 10));
+            _game.Click("LeaderboardPanel(Clone)/_closeButton");
+            Assert.True(_game.RunUntil(() => !MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.LeaderboardPanel), 10));
         }
 
         // The dinner can be taken by a member who gave food once the union's food covers the next level's needs, never past the third level.

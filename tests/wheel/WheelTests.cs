@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Tests.Wheel
 {
-    // Jobs 5, 6, 9, 10: spins by taps on the wheel's button, the bet, destiny and skins.
+    // Jobs 5, 6, 7, 9, 10: spins by taps on the wheel's button, the bet ring, the super wheel, destiny and skins.
     [Collection("game")]
     public class WheelTests
     {
@@ -53,8 +53,6 @@ namespace Tests.Wheel
             Assert.Equal(W.Me.Energy + "/" + W.Me.MaxEnergy, _game.Find("Wheel/wheelCanvas/energy").GetComponent<UnityEngine.UI.Text>().text);
         }
 
-        // Job 6: a bet of 2 (as the bet button's UIBet.ChangeMultiple sets it) spends and pays twice; a multiple the island has
-        // not opened is refused (130009): nothing is spent or paid, the game takes the server's energy and the bet goes back to 1.
         // A shield ends its win animation with the shield's own clip, and the wheel turns again.
         [Fact]
         public void ShieldSpinAddsAShieldAndTheWheelTurnsAgain()
@@ -66,13 +64,22 @@ namespace Tests.Wheel
             Spin(0);
         }
 
+        // Job 6: the player drags the bet ring a quarter turn to bet 2: the spin spends and pays twice. A multiple the island has
+        // not opened is refused (130009): nothing is spent or paid, the game takes the server's energy and the bet goes back to 1.
         [Fact]
         public void BetMultipliesTheSpinAndALockedMultipleFallsBackToOne()
         {
             try
             {
-                UIBet.ChangeMultiple(2);
-                Assert.True(_game.RunUntil(() => BetData.Multiple == 2, 60), "the bet does not change");
+                // A start-up pop-up opening over the wheel stops the drag; the player drags again.
+                for (int i = 0; i < 3 && BetData.Multiple != 2; i++)
+                {
+                    Assert.True(_game.RunUntil(ButtonEnabled, 30), "the spin button stays off");
+                    Program.Execute("drag Wheel/buttonContainer/BetRing -90 0");
+                    _game.RunUntil(() => BetData.Multiple == 2, 10);
+                }
+                Assert.Equal(2, BetData.Multiple);
+                Assert.Equal("2", _game.Find("Wheel/buttonContainer/BetRing/_energyText").GetComponent<UnityEngine.UI.Text>().text);
                 long money = W.Me.Money;
                 Spin(0);
                 Assert.Equal(W.Me.MaxEnergy - 2, W.Me.Energy);
@@ -88,8 +95,115 @@ namespace Tests.Wheel
             }
             finally
             {
+                UIBet.ChangeMultiple(1);
                 BetData.SetMultiple(1);
             }
+        }
+
+        // Job 7: with its energy full, a tap on the super wheel opens it (magicWheel/trigger); its three spins spend no energy and
+        // pay what it lands on, and when they run out the island's wheel comes back.
+        [Fact]
+        public void SuperWheelOpensByATapAndSpinsUntilItsSpinsRunOut()
+        {
+            lock (W)
+            {
+                W.Me.MagicEnergy = Server.MagicMaxEnergy;
+                W.Me.NextMagicType = "money";
+                W.Me.Energy = W.Me.MaxEnergy;
+            }
+            Assert.True(Global.wheelData.superWheelData.FullEnergy, "the super wheel's energy is not full");
+            Assert.True(_game.RunUntil(ButtonEnabled, 30), "the spin button stays off");
+            long money = W.Me.Money;
+            _game.Click("Wheel/_superwheelRaycastHelper");
+            Assert.True(_game.RunUntil(() => global::Wheel.OnSuperWheel && _game.Find("Wheel/WheelBody/Container/SuperWheelContainer/Wheel(Clone)") != null, 30), "the super wheel does not open");
+            Assert.Equal(Server.MagicSpinCount, W.Me.MagicSpins);
+            for (int spins = Server.MagicSpinCount; spins > 0; spins--)
+            {
+                Assert.True(_game.RunUntil(() => ButtonEnabled() && !global::Wheel.Instance.IsPlaying, 30), "the spin button stays off");
+                _game.Click("Wheel/buttonContainer/WheelButton");
+                Assert.True(_game.RunUntil(() => W.Me.MagicSpins == spins - 1, 30), "the super wheel sends no spin");
+            }
+            Assert.True(_game.RunUntil(() => !global::Wheel.OnSuperWheel && _game.Find("Wheel/WheelBody/Container/SuperWheelContainer/Wheel(Clone)") == null, 60), "the super wheel stays");
+            Assert.True(W.Me.Money >= money + Server.MagicSpinCount * Tables.Segment(W.Me.Island, 0).Value);
+            Assert.Equal(W.Me.MaxEnergy, W.Me.Energy);
+            Assert.Equal(W.Me.Money, Global.userData.Money.realValue);
+            Assert.Equal(0, Global.wheelData.superWheelData.remainSpinCount);
+        }
+
+        // Job 8: from island 3 (DynamicConfig WheelAutoPlayUnlockIslandId) a finger held on the spin button turns auto-play on: the
+        // wheel goes on spinning after the finger lifts, until a tap stops it. Below that island a hold spins only while held.
+        [Fact]
+        public void HoldingTheSpinButtonTurnsAutoPlayOnFromIslandThree()
+        {
+            WheelButton button = WheelButton.Instance;
+            lock (W)
+            {
+                W.Me.NextSegment = 0;
+                W.Me.KeepSegment = true;
+            }
+            try
+            {
+                if (Global.islandData.islandId < WheelAutoPlay.UnlockIslandId)
+                {
+                    Hold();
+                    Assert.False(button.IsAutoPlay);
+                    while (Global.islandData.islandId < WheelAutoPlay.UnlockIslandId)
+                        SailOn();
+                }
+                for (int i = 0; i < 3 && !button.IsAutoPlay; i++)
+                    Hold();
+                Assert.True(button.IsAutoPlay, "auto-play stays off");
+                int energy = W.Me.Energy;
+                Assert.True(_game.RunUntil(() => W.Me.Energy <= energy - 2, 60), "auto-play stops");
+                _game.Click("Wheel/buttonContainer/WheelButton");
+                Assert.False(button.IsAutoPlay);
+                Assert.True(_game.RunUntil(() => !global::Wheel.Instance.IsPlaying, 30));
+            }
+            finally
+            {
+                lock (W)
+                {
+                    W.Me.KeepSegment = false;
+                    W.Me.NextSegment = -1;
+                }
+            }
+        }
+
+        // The player holds a finger on the spin button for 4 seconds; the wheel spins.
+        private void Hold()
+        {
+            lock (W)
+                W.Me.Energy = W.Me.MaxEnergy;
+            Assert.True(_game.RunUntil(() => { _game.CloseWindows(); return ButtonEnabled() && !global::Wheel.Instance.IsPlaying; }, 60), Tests.Island.IslandPlay.State());
+            Program.Execute("hold Wheel/buttonContainer/WheelButton 4");
+            Assert.True(W.Me.Energy < W.Me.MaxEnergy, "the hold does not spin");
+        }
+
+        // The server's world pays the island's last build; the player builds it from the build menu and sails to the next island.
+        private void SailOn()
+        {
+            Tests.Island.IslandPlay.Ready(_game);
+            Player me = W.Me;
+            int island = me.Island;
+            lock (W)
+            {
+                for (int b = 0; b < Tables.BuildingNum; b++)
+                {
+                    me.Buildings[b] = b == 0 ? Tables.MaxLevel - 1 : Tables.MaxLevel;
+                    me.Hp[b] = 1;
+                }
+                me.Money += Server.BuildPrice(me, 0, Tables.MaxLevel - 1);
+            }
+            Global.islandData.ParseBuildings(LitJson.JsonMapper.ToObject(Server.Planet(me).ToJsonString()), false);
+            Global.userData.Money.Value = me.Money;
+            if (!UIMenu.Instance.HasPopup)
+                _game.Click("UI_Menu/Switch");
+            _game.Click("UI_Menu/Upper/build/Info");
+            Assert.True(_game.RunUntil(() => UIIslandUpgrade.Visible, 20));
+            _game.Click("UI_IslandUpgrade(Clone)/Item0");
+            Assert.True(_game.RunUntil(() => _game.Find("UINewIsland(Clone)/Confirm") != null && _game.Find("UINewIsland(Clone)/Confirm").activeInHierarchy, 30), Tests.Island.IslandPlay.State());
+            _game.Click("UINewIsland(Clone)/Confirm");
+            Assert.True(_game.RunUntil(() => Global.islandData.islandId == island + 1 && !Global.isFindingNewIsland, 90), Tests.Island.IslandPlay.State());
         }
 
         // Job 9: the destiny segment's god moves coins or energy on the server, and the game follows it.
@@ -142,12 +256,13 @@ namespace Tests.Wheel
             Assert.Equal(5, BetData.GetMultipleByPlanetId(8));
             Assert.Equal(10, BetData.GetMaxMultiple);
             Assert.Equal(10, BetData.VipUnlockedMultiple);
-            Assert.Equal(2, BetData.UnlockedMultiple);
+            int open = BetData.GetMultipleByPlanetId(Global.islandData.islandId);
+            Assert.Equal(open, BetData.UnlockedMultiple);
             int saved = UserPrefs.GetInt("custom_multiple", 1);
-            BetData.SavedMultiple = 3;
+            BetData.SavedMultiple = open + 1;
             Assert.Equal(1, BetData.SavedMultiple);
-            BetData.SavedMultiple = 2;
-            Assert.Equal(2, BetData.SavedMultiple);
+            BetData.SavedMultiple = open;
+            Assert.Equal(open, BetData.SavedMultiple);
             BetData.SavedMultiple = saved;
         }
     }

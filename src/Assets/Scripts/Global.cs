@@ -127,12 +127,12 @@ public static class Global
 
     public static Sprite GetHead(int head)
     {
-        return GameAssets.Load<Sprite>("Head/" + head);
+        return GameAssets.Load<Sprite>("Sync/Head/" + head);
     }
 
     public static Sprite GetUnionFlag(int flag)
     {
-        return GameAssets.Load<Sprite>("UnionFlag/" + flag);
+        return GameAssets.Load<Sprite>("Sync/UnionFlag/" + flag);
     }
 
     public static void Reset()

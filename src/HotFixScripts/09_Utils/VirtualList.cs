@@ -66,7 +66,30 @@ public class VirtualList : MonoBehaviour
                 _pending.Add(item);
             }
         }
-        if (RequestInterval > 0 && gameObject.activeInHierarchy)
+        RequestItems();
+    }
+
+    private void LateUpdate()
+    {
+        if (_pending.Count > 0)
+        {
+            RequestItems();
+        }
+    }
+
+    private void OnDisable()
+    {
+        _requestCoroutine = null;
+    }
+
+    // Items are asked for while the list shows; a hidden list asks for them once it shows again.
+    private void RequestItems()
+    {
+        if (!gameObject.activeInHierarchy)
+        {
+            return;
+        }
+        if (RequestInterval > 0)
         {
             if (_requestCoroutine == null)
             {

@@ -36,7 +36,7 @@ namespace UnityEngine
             if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
                 GameObject go = new GameObject(name, true, false) { placeholder = true };
-                Outline(go, name);
+                Outline(go, name, key);
                 if (type == typeof(GameObject)) return go;
                 if (type.IsAbstract) return null;
                 return type == typeof(Transform) || type == typeof(RectTransform) ? go.transform : go.GetComponent(type);
@@ -71,10 +71,12 @@ namespace UnityEngine
         // serialized fields of those components that refer to its objects by path (a path, or an array of paths), are true/false, numbers, strings,
         // curves ([time, value(, inTangent, outTangent)] keys) or objects of the field's class (their fields by name), or arrays of them.
         // "clips": its Animator's states (RuntimeAnimatorController.Read).
-        // "position": its local position [x, y, z]; "active": false: it starts inactive; "onClick": the "Component.Method" its Button calls (a persistent listener). "complete": true: the object holds only the children and components listed.
-        internal static void Outline(GameObject go, string name)
+        // "position"/"rotation": its local position/euler angles [x, y, z]; "active": false: it starts inactive; "tag": its tag; "onClick": the "Component.Method" its Button calls (a persistent listener). "complete": true: the object holds only the children and components listed.
+        // An outline named after the asset's path (bundle or Resources folder and name, '/' as '.': super_money.Wheel) comes before the one named after the asset.
+        internal static void Outline(GameObject go, string name, string key = null)
         {
-            string p = Path.Combine(AppContext.BaseDirectory, "Prefabs", name + ".prefab.json");
+            string p = Path.Combine(AppContext.BaseDirectory, "Prefabs", (key == null ? name : key.Substring(key.IndexOf(':') + 1).Replace('/', '.')) + ".prefab.json");
+            if (!File.Exists(p)) p = Path.Combine(AppContext.BaseDirectory, "Prefabs", name + ".prefab.json");
             if (File.Exists(p)) Build(go, JsonDocument.Parse(File.ReadAllText(p)).RootElement);
         }
         static void Build(GameObject go, JsonElement e)
@@ -92,19 +94,22 @@ namespace UnityEngine
                 foreach (JsonElement c in components.EnumerateArray()) added.Add(go.AddComponent(typeof(Assets).Assembly.GetType(c.GetString(), true)));
             go.placeholder = true;
             if (e.TryGetProperty("position", out JsonElement pos)) go.transform.localPosition = new Vector3(pos[0].GetSingle(), pos[1].GetSingle(), pos[2].GetSingle());
+            if (e.TryGetProperty("rotation", out JsonElement rot)) go.transform.localEulerAngles = new Vector3(rot[0].GetSingle(), rot[1].GetSingle(), rot[2].GetSingle());
             if (e.TryGetProperty("onClick", out JsonElement click))
             {
                 UI.Button b = go.GetComponent<UI.Button>();
                 string[] m = click.GetString().Split('.');
                 b.onClick.m_Target = b; b.onClick.m_Type = m[0]; b.onClick.m_Method = m[1];
             }
+            if (e.TryGetProperty("tag", out JsonElement tag)) go.tag = tag.GetString();
             if (e.TryGetProperty("active", out JsonElement act) && !act.GetBoolean()) go.SetActive(false);
             if (e.TryGetProperty("clips", out JsonElement clips)) go.GetComponent<Animator>().runtimeAnimatorController = RuntimeAnimatorController.Read(clips);
             if (e.TryGetProperty("fields", out JsonElement fields))
                 foreach (JsonProperty f in fields.EnumerateObject())
                     foreach (Component c in added)
                     {
-                        FieldInfo fi = c.GetType().GetField(f.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                        FieldInfo fi = null;
+                        for (Type bt = c.GetType(); fi == null && bt != null; bt = bt.BaseType) fi = bt.GetField(f.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                         if (fi == null) continue;
                         if (f.Value.ValueKind == JsonValueKind.True || f.Value.ValueKind == JsonValueKind.False) { fi.SetValue(c, f.Value.GetBoolean()); continue; }
                         bool list = fi.FieldType.IsGenericType && fi.FieldType.GetGenericTypeDefinition() == typeof(List<>);
@@ -122,6 +127,8 @@ namespace UnityEngine
             if (t == typeof(AnimationCurve))
                 return new AnimationCurve(v.EnumerateArray().Select(k => k.GetArrayLength() > 2 ? new Keyframe(k[0].GetSingle(), k[1].GetSingle(), k[2].GetSingle(), k[3].GetSingle()) : new Keyframe(k[0].GetSingle(), k[1].GetSingle())).ToArray());
             if (t == typeof(string)) return v.GetString();
+            // A sprite, texture or material given by a name (or {}) is a blank asset of that name.
+            if (t == typeof(Sprite) || t == typeof(Material) || typeof(Texture).IsAssignableFrom(t)) return Blank(t, v.ValueKind == JsonValueKind.String ? v.GetString() : t.Name, null);
             if (v.ValueKind == JsonValueKind.Object)
             {
                 object o = Activator.CreateInstance(t, true);
@@ -130,7 +137,7 @@ namespace UnityEngine
             }
             if (v.ValueKind == JsonValueKind.Number) return t.IsEnum ? Enum.ToObject(t, v.GetInt64()) : Convert.ChangeType(v.GetDouble(), t);
             GameObject g = go.transform.Find(v.GetString()).gameObject;
-            return t == typeof(GameObject) ? g : (object)g.GetComponent(t);
+            return t == typeof(GameObject) || t == typeof(Object) ? g : (object)g.GetComponent(t);
         }
 
         // The component a placeholder's prefab carries when a base type is asked and its outline names none: the subclass named after it (Login -> UILogin).

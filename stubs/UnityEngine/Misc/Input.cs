@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: Input state a driving program sets (PressKey/PressMouse/AddTouch act in the next frame only), Screen, and device helpers.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -17,32 +18,33 @@ namespace UnityEngine
 
     public static class Input
     {
-        static readonly Dictionary<KeyCode, int> pressed = new Dictionary<KeyCode, int>();
+        static readonly Dictionary<KeyCode, (int From, int To)> pressed = new Dictionary<KeyCode, (int, int)>();
         static readonly List<KeyValuePair<int, Touch>> touches = new List<KeyValuePair<int, Touch>>();
         public static bool multiTouchEnabled { get; set; } = true;
         public static Vector3 mousePosition { get; set; }
-        public static bool anyKey => pressed.ContainsValue(Time.frameCount);
+        public static bool anyKey => pressed.Keys.Any(GetKey);
         public static bool anyKeyDown => anyKey;
         public static int touchCount => touches.FindAll(t => t.Key == Time.frameCount).Count;
         public static Touch GetTouch(int index) => touches.FindAll(t => t.Key == Time.frameCount)[index].Value;
 
-        // The key (mouse button, touch) is down, held and released during the next frame only (the next Time.frameCount).
-        public static void PressKey(KeyCode key) { pressed[key] = Time.frameCount + 1; }
-        public static void PressMouse(int button, Vector3 position) { mousePosition = position; PressKey(KeyCode.Mouse0 + button); }
+        // The key (mouse button, touch) is down, held and released during the next frame only (the next Time.frameCount);
+        // held for more frames, it is down in the first of them and up in the last.
+        public static void PressKey(KeyCode key, int frames = 1) { pressed[key] = (Time.frameCount + 1, Time.frameCount + frames); }
+        public static void PressMouse(int button, Vector3 position, int frames = 1) { mousePosition = position; PressKey(KeyCode.Mouse0 + button, frames); }
         public static void AddTouch(Touch touch) { touches.Add(new KeyValuePair<int, Touch>(Time.frameCount + 1, touch)); }
         // Forgets presses whose frame has passed; presses still waiting for their frame stay.
         public static void EndFrame()
         {
-            foreach (var k in new List<KeyCode>(pressed.Keys)) if (pressed[k] <= Time.frameCount) pressed.Remove(k);
+            foreach (var k in new List<KeyCode>(pressed.Keys)) if (pressed[k].To <= Time.frameCount) pressed.Remove(k);
             touches.RemoveAll(t => t.Key <= Time.frameCount);
         }
 
-        public static bool GetKey(KeyCode key) => pressed.TryGetValue(key, out var f) && f == Time.frameCount;
-        public static bool GetKeyDown(KeyCode key) => GetKey(key);
-        public static bool GetKeyUp(KeyCode key) => GetKey(key);
+        public static bool GetKey(KeyCode key) => pressed.TryGetValue(key, out var f) && f.From <= Time.frameCount && Time.frameCount <= f.To;
+        public static bool GetKeyDown(KeyCode key) => GetKey(key) && pressed[key].From == Time.frameCount;
+        public static bool GetKeyUp(KeyCode key) => GetKey(key) && pressed[key].To == Time.frameCount;
         public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
-        public static bool GetMouseButtonDown(int button) => GetKey(KeyCode.Mouse0 + button);
-        public static bool GetMouseButtonUp(int button) => GetKey(KeyCode.Mouse0 + button);
+        public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
+        public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
         public static float GetAxis(string axisName) => 0;
     }
 

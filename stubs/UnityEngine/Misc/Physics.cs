@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: colliders, rigidbodies and particle systems that keep their values; no physics world, so a ray hits only the collider a driving program's tap put under the pointer.
+// Stand-in for the Unity engine: colliders, rigidbodies and particle systems; a ray hits only the collider a driving program's tap put under the pointer, a rigidbody moves by its velocity and tells trigger overlaps.
 namespace UnityEngine
 {
     public struct RaycastHit
@@ -32,19 +32,40 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
-        public bool isTrigger { get; set; }
+        public bool isTrigger;
+        // Its world box: centre and half size.
+        internal virtual void Box(out Vector3 c, out Vector3 h) { c = transform.position; h = Vector3.zero; }
+        internal static bool Overlap(Collider a, Collider b)
+        {
+            a.Box(out Vector3 ca, out Vector3 ha);
+            b.Box(out Vector3 cb, out Vector3 hb);
+            return Mathf.Abs(ca.x - cb.x) <= ha.x + hb.x && Mathf.Abs(ca.y - cb.y) <= ha.y + hb.y && Mathf.Abs(ca.z - cb.z) <= ha.z + hb.z;
+        }
     }
 
     public class BoxCollider : Collider
     {
         public Vector3 center { get; set; }
         public Vector3 size { get; set; } = Vector3.one;
+        internal override void Box(out Vector3 c, out Vector3 h)
+        {
+            Vector3 s = transform.lossyScale;
+            c = transform.TransformPoint(center);
+            h = new Vector3(Mathf.Abs(size.x * s.x), Mathf.Abs(size.y * s.y), Mathf.Abs(size.z * s.z)) * 0.5f;
+        }
     }
 
     public class SphereCollider : Collider
     {
         public Vector3 center { get; set; }
-        public float radius { get; set; } = 0.5f;
+        public float radius = 0.5f;
+        internal override void Box(out Vector3 c, out Vector3 h)
+        {
+            Vector3 s = transform.lossyScale;
+            c = transform.TransformPoint(center);
+            float r = radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z)));
+            h = new Vector3(r, r, r);
+        }
     }
 
     public class Collider2D : Behaviour
@@ -58,14 +79,33 @@ namespace UnityEngine
         public Vector2 size { get; set; } = Vector2.one;
     }
 
-    public class Rigidbody : Component
+    // Each fixed step it moves by its velocity (forces come only through AddForce); when its enabled collider comes to overlap an active
+    // collider and one of the two is a trigger, both objects get OnTriggerEnter.
+    public class Rigidbody : MonoBehaviour
     {
         public Vector3 velocity { get; set; }
         public float mass { get; set; } = 1;
         public bool useGravity { get; set; } = true;
         public bool isKinematic { get; set; }
-        // A force acts over one fixed step of 0.02 s.
-        public void AddForce(Vector3 force) { velocity += force * (0.02f / mass); }
+        readonly System.Collections.Generic.List<Collider> touching = new System.Collections.Generic.List<Collider>();
+        // A force acts over one fixed step.
+        public void AddForce(Vector3 force) { velocity += force * (Time.fixedDeltaTime / mass); }
+
+        void FixedUpdate()
+        {
+            if (isKinematic || velocity == Vector3.zero) return;
+            transform.position += velocity * Time.fixedDeltaTime;
+            Collider own = System.Array.Find(GetComponents<Collider>(), c => c.enabled);
+            foreach (Collider other in FindObjectsOfType<Collider>())
+            {
+                bool overlap = own != null && other.gameObject != gameObject && other.enabled && (own.isTrigger || other.isTrigger) && Collider.Overlap(own, other);
+                if (overlap == touching.Contains(other)) continue;
+                if (!overlap) { touching.Remove(other); continue; }
+                touching.Add(other);
+                gameObject.SendMessage("OnTriggerEnter", other, SendMessageOptions.DontRequireReceiver);
+                other.gameObject.SendMessage("OnTriggerEnter", own, SendMessageOptions.DontRequireReceiver);
+            }
+        }
     }
 
     public class ParticleSystem : Component

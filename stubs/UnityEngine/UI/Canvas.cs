@@ -63,11 +63,31 @@ namespace UnityEngine.UI
         public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize, ConstantPhysicalSize }
         public enum ScreenMatchMode { MatchWidthOrHeight = 0, Expand = 1, Shrink = 2 }
 
-        public ScaleMode uiScaleMode { get; set; }
-        public Vector2 referenceResolution { get; set; } = new Vector2(800f, 600f);
-        public ScreenMatchMode screenMatchMode { get; set; }
-        public float matchWidthOrHeight { get; set; }
+        [SerializeField] ScaleMode m_UiScaleMode;
+        [SerializeField] Vector2 m_ReferenceResolution = new Vector2(800f, 600f);
+        [SerializeField] ScreenMatchMode m_ScreenMatchMode;
+        [SerializeField] float m_MatchWidthOrHeight;
+        public ScaleMode uiScaleMode { get => m_UiScaleMode; set => m_UiScaleMode = value; }
+        public Vector2 referenceResolution { get => m_ReferenceResolution; set => m_ReferenceResolution = value; }
+        public ScreenMatchMode screenMatchMode { get => m_ScreenMatchMode; set => m_ScreenMatchMode = value; }
+        public float matchWidthOrHeight { get => m_MatchWidthOrHeight; set => m_MatchWidthOrHeight = value; }
         public float scaleFactor { get; set; } = 1f;
         public float referencePixelsPerUnit { get; set; } = 100f;
+
+        // Each frame the root canvas takes the scale factor of the screen against the reference resolution, and the screen's size over it as its rect.
+        protected override void OnEnable() { Handle(); }
+        protected virtual void Update() { Handle(); }
+        void Handle()
+        {
+            Canvas c = GetComponent<Canvas>();
+            if (c == null || !c.isRootCanvas || c.renderMode == RenderMode.WorldSpace || !(transform is RectTransform rt)) return;
+            Vector2 s = new Vector2(Screen.width, Screen.height), r = m_ReferenceResolution;
+            float f = scaleFactor;
+            if (m_UiScaleMode == ScaleMode.ScaleWithScreenSize)
+                f = m_ScreenMatchMode == ScreenMatchMode.Expand ? Mathf.Min(s.x / r.x, s.y / r.y) : m_ScreenMatchMode == ScreenMatchMode.Shrink ? Mathf.Max(s.x / r.x, s.y / r.y)
+                    : Mathf.Pow(2, Mathf.Lerp(System.MathF.Log2(s.x / r.x), System.MathF.Log2(s.y / r.y), m_MatchWidthOrHeight));
+            c.scaleFactor = f;
+            rt.sizeDelta = new Vector2(s.x / f, s.y / f);
+        }
     }
 }

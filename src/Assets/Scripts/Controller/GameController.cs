@@ -228,6 +228,7 @@ public class GameController : MonoBehaviour {
 
         PetMgr.Instance.LoadDatas(null);
         HandbookMgr.LoadData(null);
+        HandbookMgr.Instance.SetLoginData();
         LanguageCacheFile languageCacheFile = new LanguageCacheFile();
         languageCacheFile.Init();
 

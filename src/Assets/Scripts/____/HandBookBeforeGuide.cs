@@ -10,6 +10,6 @@ public class HandBookBeforeGuide : ForceGuideBase {
   protected override IEnumerator MainGuide() {
     yield return ShowDialogList(new int[] { 85 });
     yield return UIManager.Instance.OpenWin(WinID.UIHandbook);
-    yield return MainGuide();
+    yield return base.MainGuide();
   }
 }

@@ -13,7 +13,7 @@ public class BrokeProtectGuide : ForceGuideBase
     protected override IEnumerator MainGuide()
     {
         GameStateMgr.Instance.UIMainVisible.SetValue(false, GameStateChannel.Guide);
-        yield return MainGuide();
+        yield return base.MainGuide();
         yield return UIGuide.Instance.ShowDialogIslandRole(60 + _param.Level, HandbookMgr.Instance.GetRole(Global.islandData.islandId));
         GameStateMgr.Instance.UIMainVisible.SetValue(true, GameStateChannel.Guide);
         _param.CallBack();

@@ -12,7 +12,7 @@ public class CarnivalBombDefuseProcessGuide : ForceGuideBase
 
     protected override IEnumerator MainGuide()
     {
-        yield return MainGuide(); // 我的嘉年华，主引导
+        yield return base.MainGuide(); // 我的嘉年华，主引导
         yield return ShowDialogList(180);
         yield return ShowDialogListMaskTarget(GuideTargetID.CarnivalBombCutLine, 181);//被轰切割线
         yield return ShowDialogListMaskTarget(GuideTargetID.CarnivalBombAskHelp, 182);//被轰求助按钮
