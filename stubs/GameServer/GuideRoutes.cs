@@ -31,7 +31,6 @@ namespace GameServer
         partial void AddGuideRoutes()
         {
             Route("guide/process", GuideProcess);
-            Texts["AttackTarget.jokeNews0"] = "Looks like an easy target!";
             Route("guideMark/set", r =>
             {
                 int pos = r.GetInt("pos");

@@ -133,7 +133,7 @@ namespace Tests.Raid
 
         // Job 13 by clicks: revenge on Dita (she attacked the player) from the target panel's revenge tab; her shield stops the shell
         // (it enters the shield's trigger): she loses the shield and keeps her building, the player gets half the reward.
-        [Fact(Skip = "the shield outline's \"tag\": \"Island\" needs the outline tag key in stubs/UnityEngine/Core/Assets.cs")]
+        [Fact]
         public void RevengeOnAShieldedIslandIsBlocked()
         {
             const string Panel = "AttackTargetPanel/Container/";

@@ -13,7 +13,7 @@ public class CarnivalBombAttackGuide : ForceGuideBase
 
     protected override IEnumerator MainGuide()
     {
-        yield return MainGuide();
+        yield return base.MainGuide();
         yield return GuideBombAttack();
     }
 

@@ -13,7 +13,7 @@ public class CarnivalBombBoomMsgGuide : ForceGuideBase
 
     protected override IEnumerator MainGuide()
     {
-        yield return MainGuide();
+        yield return base.MainGuide();
         yield return new WaitForSeconds(0.5f);
         yield return WaitForFingerTargetRegister(GuideTargetID.CarnivalBombBoomMsg);
         yield return ShowDialogListMaskTarget(GuideTargetID.CarnivalBombBoomMsg, 184);
