@@ -29,6 +29,9 @@ namespace GameServer
             // Dita attacked the player and Bruno stole from him while he was away: his bad guys.
             World.Me.Raids.Add(new Raid { Uid = 10005, Type = "attack", Money = 2000, Time = World.Now - 3600 });
             World.Me.Raids.Add(new Raid { Uid = 10003, Type = "steal", Money = 5000, Time = World.Now - 1800 });
+            // Dita has summoned a boss her friends can fight.
+            World.Find(10005).FreeSummons = 0;
+            Summon(World.Find(10005));
             World.Carnival = new Carnival { Start = World.Now - 3600, End = World.Now + 7 * 86400 };
             // The target list's news line for a player with no news is drawn from these.
             Texts["AttackTarget.jokeNews0"] = "Looks like an easy target!";
@@ -770,7 +773,7 @@ namespace GameServer
             });
             Route("dungeon/friends", r => Ok(new JsonObject
             {
-                ["data"] = new JsonArray(r.Player.Friends.Select(World.Find).Where(f => f != null && f.Dungeon != null && f.Dungeon.RemainHp > 0 && Active(f.Dungeon.Until)).Select(f => (JsonNode)new JsonObject
+                ["list"] = new JsonArray(r.Player.Friends.Select(World.Find).Where(f => f != null && f.Dungeon != null && f.Dungeon.RemainHp > 0 && Active(f.Dungeon.Until)).Select(f => (JsonNode)new JsonObject
                 {
                     ["uid"] = f.Uid, ["dungeon_id"] = f.Dungeon.Id, ["hp"] = f.Dungeon.Hp, ["remain_hp"] = f.Dungeon.RemainHp, ["percent"] = 100 * f.Dungeon.RemainHp / f.Dungeon.Hp,
                     ["remain_time"] = f.Dungeon.Until - World.Now, ["dmgList"] = Damages(f.Dungeon),
@@ -823,14 +826,19 @@ namespace GameServer
                 p.Add("summon", -1);
             else
                 return Fail((int)E.E_DUNGEON_NO_FREE_AND_SUMMON, "nothing to summon with");
-            int hp = 100 * p.Island;
-            p.Dungeon = new Dungeon { Id = p.Uid + "_" + World.Now + "_" + World.Dungeons.Count, Owner = p.Uid, Hp = hp, RemainHp = hp, Until = World.Now + DungeonSeconds };
+            Summon(p);
             p.DungeonGuided = true;
-            World.Dungeons[p.Dungeon.Id] = p.Dungeon;
             JsonObject data = Fight(p, p.Dungeon);
             data["call_num"] = p.FreeSummons;
             data["props_summon"] = p.Get("summon");
             return Ok(new JsonObject { ["data"] = data });
+        }
+
+        void Summon(Player p)
+        {
+            int hp = 100 * p.Island;
+            p.Dungeon = new Dungeon { Id = p.Uid + "_" + World.Now + "_" + World.Dungeons.Count, Owner = p.Uid, Hp = hp, RemainHp = hp, Until = World.Now + DungeonSeconds };
+            World.Dungeons[p.Dungeon.Id] = p.Dungeon;
         }
 
         JsonObject Fight(Player p, Dungeon d)

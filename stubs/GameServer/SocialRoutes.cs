@@ -257,6 +257,8 @@ namespace GameServer
             item["online"] = Online(f) ? 1 : 0;
             item["bit2"] = f.UnlockBits;
             item["createtime"] = f.CreateTime;
+            item["ssShot"] = Refill(f).Boxes.Any(b => b) ? 2 : f.BoxesEmptyAt + SlingshotRefill;
+            item["dungeonExpire"] = f.Dungeon != null && f.Dungeon.RemainHp > 0 && Active(f.Dungeon.Until) ? f.Dungeon.Until : 0;
             return item;
         }
 

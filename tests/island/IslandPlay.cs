@@ -1,3 +1,4 @@
+using GameServer;
 using Xunit;
 
 namespace Tests.Island
@@ -41,6 +42,28 @@ namespace Tests.Island
                 if (((channels >> i) & 1) == (state.DefaultValue ? 0ul : 1ul))
                     s += " " + (GameStateChannel)i;
             return s;
+        }
+
+        // The server's world pays the island's last build (all built but building 0's last level); the player builds it from the build menu.
+        public static void BuildTheLast(GameFixture game)
+        {
+            Player me = game.Server.World.Me;
+            lock (game.Server.World)
+            {
+                for (int b = 0; b < Tables.BuildingNum; b++)
+                {
+                    me.Buildings[b] = b == 0 ? Tables.MaxLevel - 1 : Tables.MaxLevel;
+                    me.Hp[b] = 1;
+                }
+                me.Money += Server.BuildPrice(me, 0, Tables.MaxLevel - 1);
+            }
+            Global.islandData.ParseBuildings(LitJson.JsonMapper.ToObject(Server.Planet(me).ToJsonString()), false);
+            Global.userData.Money.Value = me.Money;
+            if (!UIMenu.Instance.HasPopup)
+                game.Click("UI_Menu/Switch");
+            game.Click("UI_Menu/Upper/build/Info");
+            Assert.True(game.RunUntil(() => UIIslandUpgrade.Visible, 20));
+            game.Click("UI_IslandUpgrade(Clone)/Item0");
         }
 
         // A tap on the island takes the camera from the wheel to it.

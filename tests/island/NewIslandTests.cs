@@ -1,6 +1,5 @@
 using System.Linq;
 using GameServer;
-using LitJson;
 using Xunit;
 
 namespace Tests.Island
@@ -23,22 +22,7 @@ namespace Tests.Island
         {
             Player me = W.Me;
             int island = me.Island;
-            lock (W)
-            {
-                for (int b = 0; b < Tables.BuildingNum; b++)
-                {
-                    me.Buildings[b] = b == 0 ? Tables.MaxLevel - 1 : Tables.MaxLevel;
-                    me.Hp[b] = 1;
-                }
-                me.Money += Server.BuildPrice(me, 0, Tables.MaxLevel - 1);
-            }
-            Global.islandData.ParseBuildings(JsonMapper.ToObject(Server.Planet(me).ToJsonString()), false);
-            Global.userData.Money.Value = me.Money;
-            if (!UIMenu.Instance.HasPopup)
-                _game.Click("UI_Menu/Switch");
-            _game.Click("UI_Menu/Upper/build/Info");
-            Assert.True(_game.RunUntil(() => UIIslandUpgrade.Visible, 20));
-            _game.Click("UI_IslandUpgrade(Clone)/Item0");
+            IslandPlay.BuildTheLast(_game);
             Assert.True(_game.RunUntil(() => UnityEngine.Object.FindObjectOfType<UIFindNewIsland>() != null, 30), IslandPlay.State());
             Assert.Equal(island + 1, me.Island);
             Assert.True(me.Buildings.All(lv => lv == 0));

@@ -183,24 +183,8 @@ namespace Tests.Wheel
         private void SailOn()
         {
             Tests.Island.IslandPlay.Ready(_game);
-            Player me = W.Me;
-            int island = me.Island;
-            lock (W)
-            {
-                for (int b = 0; b < Tables.BuildingNum; b++)
-                {
-                    me.Buildings[b] = b == 0 ? Tables.MaxLevel - 1 : Tables.MaxLevel;
-                    me.Hp[b] = 1;
-                }
-                me.Money += Server.BuildPrice(me, 0, Tables.MaxLevel - 1);
-            }
-            Global.islandData.ParseBuildings(LitJson.JsonMapper.ToObject(Server.Planet(me).ToJsonString()), false);
-            Global.userData.Money.Value = me.Money;
-            if (!UIMenu.Instance.HasPopup)
-                _game.Click("UI_Menu/Switch");
-            _game.Click("UI_Menu/Upper/build/Info");
-            Assert.True(_game.RunUntil(() => UIIslandUpgrade.Visible, 20));
-            _game.Click("UI_IslandUpgrade(Clone)/Item0");
+            int island = W.Me.Island;
+            Tests.Island.IslandPlay.BuildTheLast(_game);
             Assert.True(_game.RunUntil(() => _game.Find("UINewIsland(Clone)/Confirm") != null && _game.Find("UINewIsland(Clone)/Confirm").activeInHierarchy, 30), Tests.Island.IslandPlay.State());
             _game.Click("UINewIsland(Clone)/Confirm");
             Assert.True(_game.RunUntil(() => Global.islandData.islandId == island + 1 && !Global.isFindingNewIsland, 90), Tests.Island.IslandPlay.State());
