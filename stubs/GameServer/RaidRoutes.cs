@@ -35,6 +35,14 @@ namespace GameServer
             World.Carnival = new Carnival { Start = World.Now - 3600, End = World.Now + 7 * 86400 };
             // The target list's news line for a player with no news is drawn from these.
             Texts["AttackTarget.jokeNews0"] = "Looks like an easy target!";
+            // The dungeon's rule window: its section titles, and the last section's timers (the boss's return, the daily shells).
+            Texts["UI.Dungeon.Rules.title0"] = "Summon";
+            Texts["UI.Dungeon.Rules.title1"] = "Fight";
+            Texts["UI.Dungeon.Rules.title2"] = "Rewards";
+            Texts["UI.Dungeon.Rules.title3"] = "Times";
+            Texts["UI.Dungeon.Rules.title3.tip0"] = "{0} comes back in {1}";
+            Texts["UI.Dungeon.Rules.title3.tip1"] = "{0} shells every day, next in {1}";
+            Texts["UI.Dungeon.BossName"] = "Boss";
             Route("userweapon/attack", Attack);
             Route("userweapon/steal", Steal);
             Route("userplanet/protect", MiniShield);
@@ -302,7 +310,7 @@ namespace GameServer
             return Ok(new JsonObject { ["data"] = MiniData(p) });
         }
 
-        // tongji/list/: who attacked and who stole from the player, with their wanted status (11 I want him, 12 done, 21 he wants me, 31 wanted by another).
+        // tongji/list/: who attacked and who stole from the player, with their wanted status (11 I want him, 12 done, 21 he wants me, 31 wanted by another) and whether an order may be put on them (status 1).
         JsonObject BadGuys(Player p)
         {
             var data = new JsonObject { ["tongjiling"] = p.Get("tongjiling") };
@@ -320,7 +328,7 @@ namespace GameServer
                     {
                         ["uid"] = o.Uid, ["name"] = o.Name, ["cur_pic"] = o.Head, ["fbpic"] = o.HeadUrl, ["sex"] = o.Sex, ["star"] = o.Stars,
                         ["attack"] = p.Raids.Count(x => x.Uid == o.Uid && x.Type == "attack"), ["steal"] = p.Raids.Count(x => x.Uid == o.Uid && x.Type == "steal"),
-                        ["type"] = status, ["overTime"] = wanted ? o.WantedUntil - World.Now : 0,
+                        ["type"] = status, ["status"] = wanted && !o.WantedDone ? 0 : 1, ["overTime"] = wanted ? o.WantedUntil - World.Now : 0,
                     });
                 }
                 data[type] = list;

@@ -259,11 +259,16 @@ namespace Tests.Raid
             Assert.True(_game.RunUntil(() => Row(Win + "AttackList/Content", dita.Name, "nick") != null, 10));
             Assert.Equal("2", _game.Find(Win + "wantedCount").GetComponent<Text>().text);
             _game.Run(1);
+            // A guest's wanted button leads to account binding (Global.GuestOpenWanted is never set), closed again.
+            Program.Click(Row(Win + "AttackList/Content", dita.Name, "nick").Find("btn").gameObject);
+            Assert.True(_game.RunUntil(() => _game.Find("UIIOSGuestAccountBinding(Clone)/_buttonClose") != null, 5));
+            _game.Click("UIIOSGuestAccountBinding(Clone)/_buttonClose");
+            Assert.True(_game.RunUntil(() => _game.Find("UIIOSGuestAccountBinding(Clone)/_buttonClose") == null, 5));
             _game.Click(Win + "TabGroup/Steal");
             Assert.True(_game.RunUntil(() => Row(Win + "StealList/Content", "Brun", "nick") != null, 10));
             _game.Click(Win + "closeBtn");
             Assert.True(_game.RunUntil(() => _game.Find(Win + "TabGroup") == null, 5), "the list stays open");
-            // A guest's wanted button leads to account binding (Global.GuestOpenWanted is never set): the order is put through its dialog.
+            // The order is put through the dialog the button opens for a bound account.
             CoroutineProxy.Start(UIWantedUse.Show(dita.Uid.ToString(), dita.Name));
             Assert.True(_game.RunUntil(() => Object.FindObjectOfType<UIWantedUse>() != null, 5));
             _game.Run(1);
@@ -291,46 +296,67 @@ namespace Tests.Raid
             Assert.Null(_game.Find("UI_FunPropUse(Clone)"));
         }
 
-        // Job 16: the slingshot is entered from the friend list event; its gifts and snowballs come from the server.
-        [Fact]
-        public void AngryBirdEntersWithTheServersWindbell()
+        // A friend's row on the in-game tab of the friend list, opened from the main screen.
+        private Transform FriendRow(string nick)
         {
+            _game.CloseStartPopupsAsTheyCome();
+            Assert.True(_game.RunUntil(() => _game.Find("UI_FriendsEnter(Clone)/_btnEnter") != null, 20));
+            _game.Click("UI_FriendsEnter(Clone)/_btnEnter");
+            Assert.True(_game.RunUntil(() => _game.Find("UI_MyFriends(Clone)/Tabs/InGame") != null, 10));
+            _game.Click("UI_MyFriends(Clone)/Tabs/InGame");
+            Transform row = null;
+            Assert.True(_game.RunUntil(() => (row = _game.Find("UI_MyFriends(Clone)/InGame/List")?.transform.Cast<Transform>().FirstOrDefault(r => r.name == "Friend(Clone)" && r.gameObject.activeSelf && r.Find("_rectNick").GetComponent<Text>().text?.StartsWith(nick) == true)) != null, 10));
+            return row;
+        }
+
+        // Job 16 by clicks: Anna's slingshot button (her windbell has gifts, ssShot) opens her windbell, loaded from the server
+        // with the player's snowballs; the exit button leads back.
+        [Fact]
+        public void AngryBirdOpensOnAFriendsWindbellFromTheFriendList()
+        {
+            Player anna = _world.Players.First(p => p.Name == "Anna");
             lock (_world)
             {
                 Me.Props["snowBall"] = 4;
-                System.Array.Fill(Me.Boxes, true);
+                System.Array.Fill(anna.Boxes, true);
             }
-            EventCenter.Invoke("AngryBirdEnter", null);
-            Assert.True(_game.RunUntil(() => AngryBirdContext.Instance.data.ShotBirdCount == 4, 15));
+            Transform btn = FriendRow("Anna").Find("_btnSlingshot");
+            Assert.True(btn.GetComponent<Button>().interactable);
+            Program.Click(btn.gameObject);
+            Assert.True(_game.RunUntil(() => _game.Find("AngryBirdView(Clone)/_nick")?.GetComponent<Text>().text?.StartsWith("Anna") == true && AngryBirdContext.Instance.data.ShotBirdCount == 4, 15));
+            Assert.Equal(anna.Uid, Me.SlingshotTarget);
             Assert.True(AngryBirdContext.Instance.data.windbellData.windbellGifts.All(g => g));
-            CoroutineProxy.Start(AngryBirdContext.Instance.Exit());
-            _game.Run(3);
+            _game.Click("AngryBirdView(Clone)/exitBtn");
+            Assert.True(_game.RunUntil(() => _game.Find("AngryBirdView(Clone)") == null && Global.Camera.Status == CameraStatus.Play && !Global.Camera.Busy, 15));
         }
 
-        // Job 17: the dungeon is entered and a boss summoned with the free summon of the day.
+        // Job 17 by clicks: Dita's dungeon button (she has a boss, dungeonExpire) leads to the dungeon's friend list, where her
+        // boss is joined and shot once with the cannon; the server takes the shell and the boss's HP falls.
         [Fact]
-        public void DungeonBossIsSummoned()
+        public void FriendsDungeonBossIsJoinedAndShotFromTheFriendList()
         {
+            Player dita = _world.Find(10005);
             lock (_world)
-            {
-                Me.Dungeon = null;
-                Me.FreeSummons = 1;
-            }
-            CoroutineProxy.Start(MonoSingleton<DungeonMgr>.Instance.EnterDungeon(0));
-            Assert.True(_game.RunUntil(() => MonoSingleton<DungeonMgr>.Instance.Data != null && MonoSingleton<DungeonMgr>.Instance.Data.shellNumEveryDay > 0, 15));
+                Me.Props["dungeongun"] = 5;
+            Transform btn = FriendRow("Dita").Find("_btnDungeon");
+            Assert.True(btn.GetComponent<Button>().interactable);
+            Program.Click(btn.gameObject);
             // The rules shown on the first entry are closed by their close button.
             Assert.True(_game.RunUntil(() => _game.Find("UI_DungeonRule(Clone)/_closeBtn") != null, 10));
             _game.Click("UI_DungeonRule(Clone)/_closeBtn");
-            bool? created = null;
-            MonoSingleton<DungeonMgr>.Instance.CreateBattle(ok => created = ok);
-            Assert.True(_game.RunUntil(() => created != null, 10));
-            Assert.True(created);
-            Assert.NotNull(Me.Dungeon);
-            Assert.Equal(Me.Dungeon.Id, MonoSingleton<DungeonMgr>.Instance.Data.id);
-            Assert.Equal(Me.Dungeon.Hp, MonoSingleton<DungeonMgr>.Instance.Data.joinTotalHp);
-            Assert.Equal(0, Me.FreeSummons);
+            const string Item = "UI_DungeonFriendList(Clone)/_content/_itemPrefab(Clone)/";
+            Assert.True(_game.RunUntil(() => _game.Find(Item + "btn") != null, 10));
+            Assert.StartsWith("Dita", _game.Find(Item + "_nick").GetComponent<Text>().text);
+            int hp = dita.Dungeon.RemainHp;
+            _game.Click(Item + "btn");
+            Assert.True(_game.RunUntil(() => MonoSingleton<DungeonMgr>.Instance.IsInBattle() && _game.Find("Dungeon(Clone)/cannon") != null, 15));
+            Assert.Equal(dita.Dungeon.Id, MonoSingleton<DungeonMgr>.Instance.Data.joinId);
+            Program.Execute("hold Dungeon(Clone)/cannon 1");
+            Assert.True(_game.RunUntil(() => dita.Dungeon.RemainHp < hp, 15));
+            Assert.Equal(4, Me.Get("dungeongun"));
+            Assert.True(_game.RunUntil(() => _game.Find("Dungeon(Clone)/bossCtrl/BossHp/Hp").GetComponent<Text>().text == dita.Dungeon.RemainHp + "/" + dita.Dungeon.Hp, 10));
+            Assert.Equal("4/5", _game.Find("UI_DungeonBattle(Clone)/shellNum").GetComponent<Text>().text);
             // Out of the fight, then out of the dungeon, by its exit button.
-            Assert.True(_game.RunUntil(() => MonoSingleton<DungeonMgr>.Instance.IsInBattle(), 10));
             _game.Click("UI_DungeonExit(Clone)/Container/Exit");
             Assert.True(_game.RunUntil(() => MonoSingleton<DungeonMgr>.Instance.IsStage(DungeonStage.NotInBattle), 10));
             _game.Click("UI_DungeonExit(Clone)/Container/Exit");
