@@ -62,7 +62,7 @@ namespace Tests.Guide
             Tap(Confirm);
         }
 
-        // The login scene's buttons, once the scene has made them (a path asked of the scene before that would name a blank).
+        // The login scene's buttons, once the scene has made them.
         private void LoginWith(string button)
         {
             Assert.True(_game.RunUntil(() => Object.FindObjectOfType<LoginButtonFacebook>() != null, 30));
