@@ -136,8 +136,9 @@ public static class Program
         if (go == null) return;
         bool drag = step != Vector2.zero;
         Physics.PointAt(go.GetComponents<Collider>().FirstOrDefault());
-        Input.PressMouse(0, Input.mousePosition, frames);
-        var data = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left, pointerPress = go, clickCount = 1 };
+        Vector2 at = ScreenPoint(go) ?? (Vector2)Input.mousePosition;
+        Input.PressMouse(0, at, frames);
+        var data = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left, pointerPress = go, clickCount = 1, position = at, pressPosition = at };
         ExecuteEvents.Execute(go, data, ExecuteEvents.pointerDownHandler);
         if (drag)
         {
@@ -158,6 +159,17 @@ public static class Program
         ExecuteEvents.Execute(go, data, ExecuteEvents.pointerUpHandler);
         if (drag) ExecuteEvents.Execute(go, data, ExecuteEvents.endDragHandler);
         else ExecuteEvents.Execute(go, data, ExecuteEvents.pointerClickHandler);
+    }
+
+    // Where an object on a screen-space canvas is on the screen: its place in its root canvas's rect, which covers the screen.
+    private static Vector2? ScreenPoint(GameObject go)
+    {
+        Canvas canvas = go.GetComponentInParent<Canvas>();
+        if (canvas == null || canvas.rootCanvas.renderMode == RenderMode.WorldSpace) return null;
+        var root = (RectTransform)canvas.rootCanvas.transform;
+        Rect r = root.rect;
+        Vector3 p = root.InverseTransformPoint(go.transform.position);
+        return new Vector2((p.x - r.x) / r.width * Screen.width, (p.y - r.y) / r.height * Screen.height);
     }
 
     private static void Type(GameObject go, string text)

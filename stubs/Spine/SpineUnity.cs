@@ -74,11 +74,11 @@ namespace Spine.Unity
             if (e != null) e.Time = time;
         }
 
-        // Waits until the animation on track 0 completes a pass (or is replaced).
+        // Waits until the animation on track 0 completes a pass (or is replaced); a finished one-shot has completed.
         public IEnumerator WaitForCompletion()
         {
             TrackEntry e = AnimationState.GetCurrent(0);
-            if (e == null) yield break;
+            if (e == null || !e.Loop && e.Time >= e.EndTime) yield break;
             int n = e.completions;
             while (this != null && e == state.GetCurrent(0) && e.completions == n) yield return null;
         }

@@ -71,7 +71,8 @@ namespace UnityEngine
         // serialized fields of those components that refer to its objects by path (a path, or an array of paths), are true/false, numbers, strings,
         // curves ([time, value(, inTangent, outTangent)] keys) or objects of the field's class (their fields by name), or arrays of them.
         // "clips": its Animator's states (RuntimeAnimatorController.Read).
-        // "position"/"rotation": its local position/euler angles [x, y, z]; "active": false: it starts inactive; "tag": its tag; "onClick": the "Component.Method" its Button calls (a persistent listener). "complete": true: the object holds only the children and components listed.
+        // A field named "Type.field" is set on that component only.
+        // "position"/"rotation": its local position/euler angles [x, y, z]; "active": false: it starts inactive; "tag": its tag; "onClick": the "Component.Method" its Button calls (a persistent listener), "Component.Method 2" with the int 2. "complete": true: the object holds only the children and components listed.
         // An outline named after the asset's path (bundle or Resources folder and name, '/' as '.': super_money.Wheel) comes before the one named after the asset.
         internal static void Outline(GameObject go, string name, string key = null)
         {
@@ -98,8 +99,8 @@ namespace UnityEngine
             if (e.TryGetProperty("onClick", out JsonElement click))
             {
                 UI.Button b = go.GetComponent<UI.Button>();
-                string[] m = click.GetString().Split('.');
-                b.onClick.m_Target = b; b.onClick.m_Type = m[0]; b.onClick.m_Method = m[1];
+                string[] m = click.GetString().Split('.', ' ');
+                b.onClick.m_Target = b; b.onClick.m_Type = m[0]; b.onClick.m_Method = m[1]; b.onClick.m_Args = m.Length > 2 ? new object[] { int.Parse(m[2]) } : null;
             }
             if (e.TryGetProperty("tag", out JsonElement tag)) go.tag = tag.GetString();
             if (e.TryGetProperty("active", out JsonElement act) && !act.GetBoolean()) go.SetActive(false);
@@ -108,8 +109,10 @@ namespace UnityEngine
                 foreach (JsonProperty f in fields.EnumerateObject())
                     foreach (Component c in added)
                     {
+                        int dot = f.Name.IndexOf('.');
+                        if (dot > 0 && c.GetType().Name != f.Name.Substring(0, dot)) continue;
                         FieldInfo fi = null;
-                        for (Type bt = c.GetType(); fi == null && bt != null; bt = bt.BaseType) fi = bt.GetField(f.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                        for (Type bt = c.GetType(); fi == null && bt != null; bt = bt.BaseType) fi = bt.GetField(f.Name.Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                         if (fi == null) continue;
                         if (f.Value.ValueKind == JsonValueKind.True || f.Value.ValueKind == JsonValueKind.False) { fi.SetValue(c, f.Value.GetBoolean()); continue; }
                         bool list = fi.FieldType.IsGenericType && fi.FieldType.GetGenericTypeDefinition() == typeof(List<>);

@@ -12,7 +12,8 @@ namespace UnityEngine
         public AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
         internal string entry;
 
-        // An outline's clips: { "state": { "length": s, ("default": true: the state it plays when it becomes active,) "events": [{ "time": s, "function": "Name", "string"/"int"/"float": value }] } }.
+        // An outline's clips: { "state": { "length": s, ("default": true: the state it plays when it becomes active,) "events": [{ "time": s, "function": "Name", "string"/"int"/"float": value }],
+        // "keys": [{ "time": s, "path": "child", "active": false }] (the clip's keys on a child's active state) } }.
         internal static RuntimeAnimatorController Read(JsonElement states)
         {
             RuntimeAnimatorController r = new RuntimeAnimatorController();
@@ -30,6 +31,8 @@ namespace UnityEngine
                             intParameter = e.TryGetProperty("int", out JsonElement ip) ? ip.GetInt32() : 0,
                             floatParameter = e.TryGetProperty("float", out JsonElement fp) ? fp.GetSingle() : 0
                         });
+                if (st.Value.TryGetProperty("keys", out JsonElement keys))
+                    foreach (JsonElement k in keys.EnumerateArray()) c.keys.Add((k.GetProperty("time").GetSingle(), k.GetProperty("path").GetString(), k.GetProperty("active").GetBoolean()));
                 return c;
             }).ToArray();
             return r;
@@ -39,6 +42,7 @@ namespace UnityEngine
     public class AnimationClip : Object
     {
         readonly List<AnimationEvent> evts = new List<AnimationEvent>();
+        internal readonly List<(float time, string path, bool active)> keys = new List<(float, string, bool)>();
         public float length { get; set; } = 1;
         public float frameRate { get; set; } = 60;
         public AnimationEvent[] events { get => evts.ToArray(); set { evts.Clear(); evts.AddRange(value); } }
@@ -103,7 +107,7 @@ namespace UnityEngine
         AnimationClip Clip(string name) => Clips.FirstOrDefault(c => c != null && c.name == name);
         float ClipLength(string name) => Clip(name)?.length ?? 1;
 
-        // Each frame after Update, every playing state fires the events its clock passed, as the engine does.
+        // Each frame after Update, every playing state fires the events and sets the keys its clock passed, as the engine does.
         internal static void Tick()
         {
             foreach (Animator a in playing.ToArray())
@@ -116,6 +120,8 @@ namespace UnityEngine
                 string s = a.state;
                 foreach (AnimationEvent e in c.events.OrderBy(e => e.time))
                     if (e.time > from && e.time <= now && a.state == s && Alive(a)) a.Fire(e);
+                foreach (var k in c.keys)
+                    if (k.time > from && k.time <= now && a.state == s && Alive(a)) a.transform.Find(k.path).gameObject.SetActive(k.active);
             }
         }
 

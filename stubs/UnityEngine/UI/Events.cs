@@ -19,14 +19,15 @@ namespace UnityEngine.Events
         protected Delegate[] Calls() { return m_Calls.ToArray(); }
         public void RemoveAllListeners() { m_Calls.Clear(); }
 
-        // The call the prefab itself wires (a persistent listener): the named method of the named component on the target or above it.
+        // The call the prefab itself wires (a persistent listener): the named method of the named component on the target or above it, with the prefab's int argument if any.
         internal Component m_Target;
         internal string m_Type, m_Method;
+        internal object[] m_Args;
         protected void InvokePersistent()
         {
             if (m_Method == null) return;
             Component c = m_Target.GetComponentInParent(typeof(UnityEventBase).Assembly.GetType(m_Type, true));
-            c.GetType().GetMethod(m_Method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).Invoke(c, null);
+            c.GetType().GetMethod(m_Method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).Invoke(c, m_Args);
         }
     }
 
