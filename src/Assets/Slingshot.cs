@@ -72,7 +72,7 @@ public class Slingshot : MonoBehaviour
 	private float _giftSqrRadius;
 	private float _dragonSqrRadius;
 
-	private bool _touchEnabled;
+	private bool _touchEnabled = true;
 	public bool touchEnabled
 	{
 		get

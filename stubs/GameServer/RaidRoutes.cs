@@ -650,14 +650,14 @@ namespace GameServer
             return Ok(new JsonObject { ["data"] = data });
         }
 
-        // A shot box gives the shooter coins and a random picture piece.
-        JsonObject Gift(Player p, Player t, int box)
+        // A shot box gives the shooter coins (a reward list, as RewardData reads it) and a random picture piece.
+        JsonArray Gift(Player p, Player t, int box)
         {
             t.Boxes[box] = false;
             p.SlingshotPics[World.Random.Next(p.SlingshotPics.Length)]++;
             long money = 1000L * t.Island * (box + 1 == t.SuperBox ? 5 : 1);
             p.Money += money;
-            return new JsonObject { ["type"] = "money", ["num"] = money };
+            return new JsonArray(new JsonObject { ["type"] = "money", ["num"] = money });
         }
 
         // slingshot/shot/: a snowball at a gift box (1-12) of the player's or a friend's windbell, or at the dragon (100) which bursts them all.

@@ -210,7 +210,7 @@ namespace Tests.Raid
             CloseNews();
         }
 
-        // Job 13: a mini shield put on the second building through its panel; Chen's attack on it is then blocked by it.
+        // Job 13: a mini shield put on the second building from the build panel's mini-shield button, the building's icon and the OK button; Chen's attack on it is then blocked by it.
         [Fact]
         public void MiniShieldProtectsABuildingFromOneAttack()
         {
@@ -223,12 +223,24 @@ namespace Tests.Raid
                 Me.Hp[1] = 1;
                 Me.Shields = 0;
             }
-            CoroutineProxy.Start(UIUseMiniShield.Show(2, Vector3.zero, null));
-            _game.Run(2);
-            Object.FindObjectOfType<UIUseMiniShield>().Use();
+            // The island shows the building the world gave it, as a planet push makes it do.
+            Global.islandData.ParseBuildings(LitJson.JsonMapper.ToObject(Server.Planet(Me).ToJsonString()), false);
+            CoroutineProxy.Start(Global.selfIsland.UpdateBuildings());
+            if (!UIMenu.Instance.HasPopup)
+                _game.Click("UI_Menu/Switch");
+            _game.Click("UI_Menu/Upper/build/Info");
+            Assert.True(_game.RunUntil(() => UIIslandUpgrade.Visible, 20));
+            _game.Click("UI_IslandUpgrade(Clone)/miniShield");
+            _game.Click("UI_IslandUpgrade(Clone)/Item1/raycast");
+            Assert.True(_game.RunUntil(() => UIUseMiniShield.visible, 5));
+            _game.Click("UI_UseMiniShield(Clone)/okButton");
             Assert.True(_game.RunUntil(() => Global.miniShieldData.ProtectedBuildings.Contains(2), 5));
             Assert.Equal(0, Global.userData.MiniShield.ValueInt);
             Assert.Equal(new[] { 2 }, Me.MiniProtected);
+            Assert.True(_game.RunUntil(() => GameStateMgr.Instance.InputEnabled.Value && !Global.Camera.AniMoving, 10));
+            Input.PressKey(KeyCode.Escape);
+            Assert.True(_game.RunUntil(() => !UIIslandUpgrade.Visible, 5));
+            Tests.Island.IslandPlay.BackToWheel(_game);
 
             lock (_world)
             {
@@ -239,6 +251,7 @@ namespace Tests.Raid
             Assert.Equal(3, (int)hit["shield"]);
             Assert.Equal(1f, Me.Hp[1]);
             Assert.Empty(Me.MiniProtected);
+            Assert.True(_game.RunUntil(() => Global.selfIsland.shield.transform.Cast<Transform>().Any(e => e.name == "miniShieldEffect(Clone)" && e.GetChild(1).gameObject.activeInHierarchy), 10));
             CloseNews();
         }
 
@@ -310,9 +323,10 @@ namespace Tests.Raid
         }
 
         // Job 16 by clicks: Anna's slingshot button (her windbell has gifts, ssShot) opens her windbell, loaded from the server
-        // with the player's snowballs; the exit button leads back.
+        // with the player's snowballs; the sling pulled full down and let go hits her top gift: it is gone from her windbell, a
+        // snowball is spent and the gift's coins are the player's; the exit button leads back.
         [Fact]
-        public void AngryBirdOpensOnAFriendsWindbellFromTheFriendList()
+        public void AngryBirdShotHitsAGiftOnAFriendsWindbell()
         {
             Player anna = _world.Players.First(p => p.Name == "Anna");
             lock (_world)
@@ -326,12 +340,21 @@ namespace Tests.Raid
             Assert.True(_game.RunUntil(() => _game.Find("AngryBirdView(Clone)/_nick")?.GetComponent<Text>().text?.StartsWith("Anna") == true && AngryBirdContext.Instance.data.ShotBirdCount == 4, 15));
             Assert.Equal(anna.Uid, Me.SlingshotTarget);
             Assert.True(AngryBirdContext.Instance.data.windbellData.windbellGifts.All(g => g));
+            long mine = Me.Money, shown = Global.userData.Money.Value;
+            _game.Run(3);
+            Program.Execute("drag AngryBirdView(Clone)/sling 0 -300");
+            Assert.True(_game.RunUntil(() => Global.userData.Money.Value > shown, 10), "no gift hit");
+            Assert.False(anna.Boxes[0]);
+            Assert.Equal(3, Me.Get("snowBall"));
+            Assert.False(_game.Find("AngryBirdView(Clone)/Gift0").activeSelf);
+            Assert.Equal("3", _game.Find("AngryBirdView(Clone)/birdCount").GetComponent<Text>().text);
+            Assert.Equal(Me.Money - mine, Global.userData.Money.Value - shown);
             _game.Click("AngryBirdView(Clone)/exitBtn");
             Assert.True(_game.RunUntil(() => _game.Find("AngryBirdView(Clone)") == null && Global.Camera.Status == CameraStatus.Play && !Global.Camera.Busy, 15));
         }
 
         // Job 17 by clicks: Dita's dungeon button (she has a boss, dungeonExpire) leads to the dungeon's friend list, where her
-        // boss is joined and shot once with the cannon; the server takes the shell and the boss's HP falls.
+        // boss is joined and shot twice with the cannon; the server takes a shell and the boss's HP falls each time.
         [Fact]
         public void FriendsDungeonBossIsJoinedAndShotFromTheFriendList()
         {
@@ -347,15 +370,19 @@ namespace Tests.Raid
             const string Item = "UI_DungeonFriendList(Clone)/_content/_itemPrefab(Clone)/";
             Assert.True(_game.RunUntil(() => _game.Find(Item + "btn") != null, 10));
             Assert.StartsWith("Dita", _game.Find(Item + "_nick").GetComponent<Text>().text);
-            int hp = dita.Dungeon.RemainHp;
             _game.Click(Item + "btn");
             Assert.True(_game.RunUntil(() => MonoSingleton<DungeonMgr>.Instance.IsInBattle() && _game.Find("Dungeon(Clone)/cannon") != null, 15));
             Assert.Equal(dita.Dungeon.Id, MonoSingleton<DungeonMgr>.Instance.Data.joinId);
-            Program.Execute("hold Dungeon(Clone)/cannon 1");
-            Assert.True(_game.RunUntil(() => dita.Dungeon.RemainHp < hp, 15));
-            Assert.Equal(4, Me.Get("dungeongun"));
-            Assert.True(_game.RunUntil(() => _game.Find("Dungeon(Clone)/bossCtrl/BossHp/Hp").GetComponent<Text>().text == dita.Dungeon.RemainHp + "/" + dita.Dungeon.Hp, 10));
-            Assert.Equal("4/5", _game.Find("UI_DungeonBattle(Clone)/shellNum").GetComponent<Text>().text);
+            for (int shells = 4; shells >= 3; shells--)
+            {
+                int hp = dita.Dungeon.RemainHp;
+                Program.Execute("hold Dungeon(Clone)/cannon 1");
+                Assert.True(_game.RunUntil(() => dita.Dungeon.RemainHp < hp, 15), "the shot is not taken");
+                Assert.Equal(shells, Me.Get("dungeongun"));
+                Assert.True(_game.RunUntil(() => _game.Find("Dungeon(Clone)/bossCtrl/BossHp/Hp").GetComponent<Text>().text == dita.Dungeon.RemainHp + "/" + dita.Dungeon.Hp, 10));
+                Assert.Equal(shells + "/5", _game.Find("UI_DungeonBattle(Clone)/shellNum").GetComponent<Text>().text);
+                _game.Run(3);
+            }
             // Out of the fight, then out of the dungeon, by its exit button.
             _game.Click("UI_DungeonExit(Clone)/Container/Exit");
             Assert.True(_game.RunUntil(() => MonoSingleton<DungeonMgr>.Instance.IsStage(DungeonStage.NotInBattle), 10));

@@ -15,6 +15,7 @@ namespace Tests.Raid
         private readonly Player _anna, _bruno, _chen;
         private readonly System.Collections.Generic.Dictionary<Player, int[]> _friends, _buildings, _miniShields;
         private readonly System.Collections.Generic.Dictionary<Player, float[]> _hp;
+        private readonly System.Collections.Generic.Dictionary<Player, (bool[] Boxes, bool Dragon, long EmptyAt)> _windbells;
 
         public RaidRuleTests(GameFixture game)
         {
@@ -29,10 +30,11 @@ namespace Tests.Raid
                 _buildings = _world.Players.ToDictionary(p => p, p => (int[])p.Buildings.Clone());
                 _miniShields = _world.Players.ToDictionary(p => p, p => p.MiniProtected.ToArray());
                 _hp = _world.Players.ToDictionary(p => p, p => (float[])p.Hp.Clone());
+                _windbells = _world.Players.ToDictionary(p => p, p => ((bool[])p.Boxes.Clone(), p.Dragon, p.BoxesEmptyAt));
             }
         }
 
-        // The friendships, islands and mini shields the rules need are undone for the other tests.
+        // The friendships, islands, mini shields and windbells the rules need are undone for the other tests.
         public void Dispose()
         {
             lock (_world)
@@ -44,6 +46,8 @@ namespace Tests.Raid
                     _hp[f.Key].CopyTo(f.Key.Hp, 0);
                     f.Key.MiniProtected.Clear();
                     f.Key.MiniProtected.AddRange(_miniShields[f.Key]);
+                    (bool[] boxes, f.Key.Dragon, f.Key.BoxesEmptyAt) = _windbells[f.Key];
+                    boxes.CopyTo(f.Key.Boxes, 0);
                 }
         }
 
