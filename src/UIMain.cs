@@ -174,6 +174,9 @@ public class UIMain : MonoBehaviour {
                     StartCoroutine(MonoSingleton<UIManager>.Instance.OpenWin(WinID.UIAssistant, null, UIAssistant.Scene.Star));
                 }
                 break;
+            case "Head":
+                StartCoroutine(MonoSingleton<UIManager>.Instance.OpenWin(WinID.UIProfile));
+                break;
             }
         }
     }

@@ -76,7 +76,17 @@ namespace GameServer
                 return Ok(new JsonObject { ["unlock"] = unlock });
             });
             LoginParts.Add((p, reply) => reply["MagicWheel"] = Magic(p));
+            Configs[ConfigKeys.WheelFiles] = () =>
+            {
+                var files = new pb.WheelFilesConfigAry();
+                foreach (var (id, type) in SkinFiles)
+                    files.ary.Add(new pb.WheelFilesConfig { id = (uint)id, fileName = "wheelskin/skin_" + id + "-" + id, device = "all", plat = "all", wheelType = type });
+                return files;
+            };
         }
+
+        // WheelFiles.bytes: skin id and its kind (0 every player owns, 1 won in play; 10000 the skins' icon bundle, kind 3).
+        static readonly (int, uint)[] SkinFiles = { (1, 0), (2, 1), (3, 1), (10000, 3) };
 
         static bool Open(Player p, string function)
         {
@@ -159,7 +169,9 @@ namespace GameServer
                     data["fullShield"] = shields - p.Shields;
                     break;
                 case "fire":
-                    Player target = World.Others(p).ElementAt(World.Random.Next(World.Others(p).Count()));
+                    // An island with a building standing, if any is left.
+                    Player[] aims = World.Others(p).Where(o => o.Buildings.Where((l, i) => l > 0 && o.Hp[i] > 0).Any()).DefaultIfEmpty(World.Others(p).First()).ToArray();
+                    Player target = aims[World.Random.Next(aims.Length)];
                     var friends = new JsonArray();
                     foreach (Player f in p.Friends.Select(World.Find).Where(f => f != null))
                         friends.Add(new JsonObject { ["uid"] = f.Uid, ["name"] = f.Name, ["cur_pic"] = f.Head, ["fbpic"] = f.HeadUrl, ["sex"] = f.Sex, ["star"] = f.Stars });

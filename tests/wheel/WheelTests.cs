@@ -207,17 +207,28 @@ namespace Tests.Wheel
             Assert.Equal(W.Me.Energy, Global.userData.Energy.realValue);
         }
 
-        // Job 10: opening the skin window asks the server for the player's skins; a skin he owns is listed unlocked.
+        // Job 10: the profile's skin button (HUD head, then profile) opens the skin window, which lists the server's skins: the one the
+        // player owns unlocked, the one he has not locked; choosing the owned one puts it on the wheel and closes both windows.
         [Fact]
         public void SkinWindowListsTheServersSkins()
         {
             lock (W)
+            {
+                W.Me.WheelSkins.Remove(2);
                 W.Me.WheelSkins[3] = -1;
-            CoroutineProxy.Start(MonoSingleton<WheelSkinMgr>.Instance.OpenChangeSkinWin());
-            Assert.True(_game.RunUntil(() => MonoSingleton<WheelSkinMgr>.Instance.skinData.unlockList.Any(s => s.Id == 3) && _game.Find("UI_WheelSkinChange(Clone)") != null, 120));
-            _game.Click("UI_WheelSkinChange(Clone)/Container/Head/Close");
-            var win = _game.Find("UI_WheelSkinChange(Clone)");
-            Assert.True(_game.RunUntil(() => win == null || !win.activeInHierarchy, 10), "the skin window stays open");
+            }
+            WheelSkinMgr skins = MonoSingleton<WheelSkinMgr>.Instance;
+            bool Shown(string path) => _game.Find(path) is var win && win != null && win.activeInHierarchy;
+            _game.Click("UI_Main/Head");
+            Assert.True(_game.RunUntil(() => Shown("UI_Profile(Clone)"), 10), "no profile");
+            _game.Click("UI_Profile(Clone)/WheelSkin");
+            Assert.True(_game.RunUntil(() => Shown("UI_WheelSkinChange(Clone)"), 30), "no skin window");
+            Assert.Equal(new[] { 0, 1, 3 }, skins.skinData.unlockList.Select(s => s.Id));
+            Assert.Equal(new[] { 2 }, skins.skinData.lockList);
+            Program.Execute("click UI_WheelSkinChange(Clone)/Container/List/Item(Clone)#2/Icon");
+            _game.Click("UI_WheelSkinChange(Clone)/Container/Use");
+            Assert.True(_game.RunUntil(() => skins.GetCurrentId() == 3 && !Shown("UI_WheelSkinChange(Clone)") && !Shown("UI_Profile(Clone)"), 30), "the skin is not put on");
+            _game.Run(5);
         }
     }
 
