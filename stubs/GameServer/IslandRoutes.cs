@@ -108,6 +108,8 @@ namespace GameServer
                     Player from = World.Find(m.From);
                     list.Add(new JsonObject { ["uid"] = m.From, ["star"] = from.Stars, ["picId"] = m.PicId, ["sex"] = from.Sex, ["time"] = m.Time, ["remainTime"] = Math.Max(0, m.Time + 86400 - World.Now), ["type"] = (int)PuzzleMsgType.Send });
                 }
+                foreach (JsonObject t in TradeMessages(r.Player, "pic"))
+                    list.Add(t);
                 return Ok(new JsonObject { ["data"] = list });
             });
             Route("pic/checkGuide", r =>
@@ -119,10 +121,12 @@ namespace GameServer
         }
 
         // The number of islands (UserData.maxIslandId), bkLevel (how many broken buildings the rescue mends) or emptyPlanet,
-        // and the curse of the island the player is on.
+        // and the curse of the island the player is on, which begins at his first login there (the client reads it only at login).
         public static void IslandLogin(Player p, JsonObject reply)
         {
             reply["planetCount"] = Tables.Islands;
+            if (p.Island > 1 && !p.Curses.ContainsKey(p.Island))
+                p.Curses[p.Island] = new IslandCurse { Start = World.Now };
             if (EmptyIsland(p))
                 reply["emptyPlanet"] = 1;
             else if (Broke(p) && Damaged(p).Any())
@@ -229,7 +233,8 @@ namespace GameServer
             return Ok(new JsonObject { ["money"] = p.Money, ["planet"] = Planet(p) });
         }
 
-        // A finished island sails on to the next, which starts empty and cursed; the reward comes now, the share reward on userplanet/shareReward.
+        // A finished island sails on to the next, which starts empty; the reward comes now, the share reward (the one the login's
+        // nextShareReward showed) on userplanet/shareReward; shareReward is the one for finding the island after.
         private object NextIsland(Request r)
         {
             Player p = r.Player;
@@ -242,14 +247,13 @@ namespace GameServer
             p.Island++;
             p.Buildings = new int[Tables.BuildingNum];
             p.Hp = Enumerable.Repeat(1f, Tables.BuildingNum).ToArray();
-            p.Curses[p.Island] = new IslandCurse { Start = World.Now };
-            p.ShareReward = new[] { ("tili", 10L) };
+            p.ShareReward = new[] { ("money", Tables.Coefficient(p.Island) * 100L) };
             JsonObject data = Reward(p, ("money", Tables.Price(p.Island, 0, 0) * Tables.BuildingNum));
             data["uid"] = p.Uid;
             data["name"] = p.Name;
             data["cur_pic"] = p.Head;
             data["planet"] = Planet(p);
-            data["shareReward"] = new JsonArray(p.ShareReward.Select(s => (JsonNode)new JsonObject { ["type"] = s.Type, ["num"] = s.Num }).ToArray());
+            data["shareReward"] = new JsonArray(new JsonObject { ["type"] = "money", ["num"] = Tables.Coefficient(p.Island + 1) * 100L });
             return Ok(new JsonObject { ["data"] = data });
         }
 
@@ -460,7 +464,7 @@ namespace GameServer
                 ["isComplete"] = p.PicComplete ? 1 : 0,
                 ["rewardCount"] = p.PicRewards,
                 ["rewardLimit"] = PicRewardLimit,
-                ["platFriend"] = "",
+                ["platFriend"] = TradeFriends,
                 ["maxPicSet"] = PicRewardLimit,
                 ["totalNum"] = p.Pics.Sum(),
             };

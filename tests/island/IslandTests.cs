@@ -166,11 +166,9 @@ namespace Tests.Island
                 Assert.False(again.ContainsKey("bkLevel"));
                 me.Money = money;
             }
-            // The rescue's show needs the handbook page art, which is not shipped (ResetRole fails): its hold on the game ends as
-            // its last animation event (OnEffectFinish) ends it.
-            _game.Run(2);
-            GameStateMgr.Instance.InputEnabled.SetValue(true, GameStateChannel.BrokeProtect);
-            GameStateMgr.Instance.UIMainVisible.SetValue(true, GameStateChannel.BrokeProtect);
+            // The rescue's show ends (its last animation event) with the island's role telling what was mended.
+            Assert.True(_game.RunUntil(() => GuideMgr.Instance.IsGuideingById(GuideID.BrokeProtect), 20), IslandPlay.State());
+            Assert.True(_game.RunUntil(() => !GuideMgr.Instance.IsGuideing && GameStateMgr.Instance.InputEnabled.Value && GameStateMgr.Instance.UIMainVisible.Value, 30), IslandPlay.State());
             IslandPlay.BackToWheel(_game);
         }
     }
