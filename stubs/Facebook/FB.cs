@@ -1,4 +1,4 @@
-// Stand-in for the Facebook SDK for Unity: sign-in answers for a local player (a stable local user id and token); graph, app-request and share calls answer that the service is not available here; app events record nothing.
+// Stand-in for the Facebook SDK for Unity: sign-in answers for a local player (a stable local user id and token); graph calls answer that the service is not available here; the dialogs answer on the next frame: an app request is sent to the recipients passed in (without any, to one new local id, as no friend picker shows here), a share is posted; app events record nothing.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -32,9 +32,9 @@ namespace Facebook.Unity
         public AccessToken AccessToken { get; set; }
         public IList<object> ResultList { get; } = new List<object>();
         public Texture2D Texture => null;
-        public string RequestID => null;
-        public IEnumerable<string> To { get; } = new string[0];
-        public string PostId => null;
+        public string RequestID { get; set; }
+        public IEnumerable<string> To { get; set; } = new string[0];
+        public string PostId { get; set; }
         public static Result Unavailable => new Result { Error = "Facebook is not available here" };
     }
 
@@ -87,13 +87,27 @@ namespace Facebook.Unity
         public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null, IDictionary<string, string> formData = null)
             => callback?.Invoke(Result.Unavailable);
 
+        static long _sent;
+
         public static void AppRequest(string message, IEnumerable<string> to = null, IEnumerable<object> filters = null, IEnumerable<string> excludeIds = null, int? maxRecipients = null, string data = "", string title = "", FacebookDelegate<IAppRequestResult> callback = null)
-            => callback?.Invoke(Result.Unavailable);
+        {
+            var ids = new List<string>(to ?? new[] { (100000000000000L + new System.Random().Next()).ToString() });
+            string request = (DateTime.UtcNow.Ticks + ++_sent).ToString();
+            var r = new Result { RequestID = request, To = ids, RawResult = "{\"request\":\"" + request + "\",\"to\":\"" + string.Join(",", ids) + "\"}" };
+            PlayerLoop.Post(() => callback?.Invoke(r));
+        }
+
+        static void Posted(string toId, FacebookDelegate<IShareResult> callback)
+        {
+            string id = (string.IsNullOrEmpty(toId) ? AccessToken.CurrentAccessToken?.UserId : toId) + "_" + (DateTime.UtcNow.Ticks + ++_sent);
+            var r = new Result { PostId = id, RawResult = "{\"id\":\"" + id + "\",\"posted\":true}" };
+            PlayerLoop.Post(() => callback?.Invoke(r));
+        }
 
         public static void ShareLink(Uri contentURL = null, string contentTitle = "", string contentDescription = "", Uri photoURL = null, FacebookDelegate<IShareResult> callback = null)
-            => callback?.Invoke(Result.Unavailable);
+            => Posted(null, callback);
 
         public static void FeedShare(string toId = "", Uri link = null, string linkName = "", string linkCaption = "", string linkDescription = "", Uri picture = null, string mediaSource = "", FacebookDelegate<IShareResult> callback = null)
-            => callback?.Invoke(Result.Unavailable);
+            => Posted(toId, callback);
     }
 }

@@ -72,6 +72,8 @@ namespace GameServer
             ("family", ActivityType.InnerActList, 5, JumpType.Union),
             ("pet", ActivityType.InnerActList, 2, JumpType.Pet),
             ("pic", ActivityType.InnerActList, 8, JumpType.Puzzle),
+            ("callBack", ActivityType.TaskList, 13, JumpType.CallBack),
+            ("attackShare", ActivityType.SocialShareList, 0, JumpType.None),
             ("userRelation", ActivityType.None, 0, JumpType.None),
         };
         // Diamond lottery: the diamonds a draw of 1 or 10 costs, what a draw may give (rare or not), and the rewards for the draws made.
@@ -283,6 +285,7 @@ namespace GameServer
                 case "vip": notice = p.VipUntil > World.Now && p.VipRewardDay != Day; break;
                 case "bigItem": json["showTime"] = 1; json["remainSec"] = (Day + 1) * 86400 - World.Now; json["product"] = Product("bigItem_1"); break;
                 case "userRelation": json["reward"] = RelationReportDue(p) ? 1 : 0; break;
+                case "attackShare": json["showLimit"] = 1; break;
                 case "firstPay": json["planet"] = 2; json["product"] = Product("firstPay_1"); break;
                 case "starUp": foreach (var field in StarUp(p).ToArray()) json[field.Key] = field.Value?.DeepClone(); break;
                 case "cumuRecharge": notice = RechargeTiers.Where((t, i) => p.ChargedDiamonds >= t.Diamonds && (p.RechargeTaken & 1 << i) == 0).Any(); break;

@@ -17,6 +17,7 @@ namespace GameServer
     {
         public string Kind;
         public int From, To, Id, ExpId;
+        public long Time;
     }
 
     public partial class Player
@@ -63,7 +64,12 @@ namespace GameServer
         public const int InviteGroupLimit = 3, InviteMomentLimit = 3, InviteLimit = 100, ShareReward = 10000, HelpReward = 5000;
         public const uint ShareType = 2, ShareLimit = 3;
         public const int CronyMax = 3;
+        // platFriend: the friend sources (FriendType) pieces may be traded with: every kind of friend.
+        public const string TradeFriends = "1,2,3,4,11";
         public static readonly int[] RecallSteps = { 1, 3, 5 };
+        // Recall rewards (CallBackShow.bytes): calling back all friends (once a day), a returned friend, stage i (RecallStep(i)).
+        public static readonly (string Type, long Num) RecallAllReward = ("tili", 5), RecallBackReward = ("money", ShareReward);
+        public static (string Type, long Num) RecallStep(int i) { return ("tili", 5L * (i + 1)); }
         public static readonly long[] InviteStepRewards = { 20000, 50000, 100000 };
 
         static long Today { get { return World.Now / 86400; } }
@@ -78,6 +84,9 @@ namespace GameServer
             Player anna = World.Find(World.Me.Friends[0]);
             anna.SentDay[World.Me.Uid] = World.Me.GiftFrom[anna.Uid] = Today;
             World.Me.GiftedBy[anna.Uid] = 1;
+            // The first friends play on Facebook too (their siteuid is what recall and quiet messages are sent to).
+            foreach (int uid in World.Me.Friends)
+                World.Accounts[(int)LoginType.Facebook + ":" + (200000000000000L + uid)] = uid;
 
             Route("relation/list", r => Ok(new JsonObject { ["list"] = new JsonArray(r.Player.Friends.Select(World.Find).Where(f => f != null).Select(f => (JsonNode)Friend(r.Player, f)).ToArray()) }));
             Route("relation/get", r =>
@@ -151,7 +160,7 @@ namespace GameServer
                 Player p = r.Player;
                 if (!p.BackRewards.Remove(r.GetInt("id")))
                     return Fail((int)pb.CALVOTEC_ERR.E_CALL_BACK_FRIEND_LIST_EMPTY, "no such returned friend");
-                return Ok(new JsonObject { ["data"] = Reward(p, ("money", (long)ShareReward)), ["totalCall"] = p.RecallSucc, ["maxCall"] = RecallSteps[RecallSteps.Length - 1] });
+                return Ok(new JsonObject { ["data"] = Reward(p, RecallBackReward), ["totalCall"] = p.RecallSucc, ["maxCall"] = RecallSteps[RecallSteps.Length - 1] });
             });
             Route("callBackAction/callReward", r =>
             {
@@ -160,7 +169,7 @@ namespace GameServer
                 if (num < 0 || num >= RecallSteps.Length || Step(p, num) != (int)RewardStatus.CanGet)
                     return Fail((int)pb.CALVOTEC_ERR.E_CALL_BACK_FRIEND_LIST_EMPTY, "stage not reached");
                 p.RecallTaken |= 1 << num;
-                JsonObject data = Reward(p, ("tili", 5L * (num + 1)));
+                JsonObject data = Reward(p, RecallStep(num));
                 if (p.RecallTaken == (1 << RecallSteps.Length) - 1)
                 {
                     p.RecallRound++;
@@ -214,6 +223,7 @@ namespace GameServer
             Texts["Relation.201.Name"] = "Gift giver";
             Texts["Relation.301.Name"] = "Friend";
             Configs[ConfigKeys.ShareReportConfig] = ShareReportConfigs;
+            Configs[ConfigKeys.CallbackConfig] = RecallConfigs;
             LoginParts.Add((p, reply) =>
             {
                 reply["invite_limit"] = InviteLimit;
@@ -225,6 +235,7 @@ namespace GameServer
                     by.Recalled.Remove(p.Uid);
                     by.RecallSucc++;
                     by.BackRewards[by.BackRewards.Keys.DefaultIfEmpty(0).Max() + 1] = p.Uid;
+                    Push(by, new JsonObject { ["msgType"] = "NewMessage", ["userMsgType"] = (int)MessageDataType.RecallReward });
                     p.RecalledBy = 0;
                 }
             });
@@ -236,6 +247,23 @@ namespace GameServer
             var configs = new pb.ShareReportConfigAry();
             foreach (TencentShareType share in Enum.GetValues<TencentShareType>().Where(t => t != TencentShareType.None))
                 configs.ary.Add(new pb.ShareReportConfig { subType = share.ToString(), subTypeValue = (uint)share, type = "share", typeValue = ShareType, max = ShareLimit });
+            return configs;
+        }
+
+        // CallBackShow.bytes: one row (id 0, the callBack activity's subId) with the recall rewards and stages.
+        static object RecallConfigs()
+        {
+            var row = new pb.CallBackShowConfig();
+            row.speedReward.Add(new pb.CommonRewardItem { type = RecallAllReward.Type, num = RecallAllReward.Num });
+            row.callReward.Add(new pb.CommonRewardItem { type = RecallBackReward.Type, num = RecallBackReward.Num });
+            for (int i = 0; i < RecallSteps.Length; i++)
+            {
+                var stage = new pb.CallBackStageRewardItem { rewardNum = (uint)RecallSteps[i] };
+                stage.reward.Add(new pb.CommonRewardItem { type = RecallStep(i).Type, num = RecallStep(i).Num });
+                row.stageReward.Add(stage);
+            }
+            var configs = new pb.CallBackShowConfigAry();
+            configs.ary.Add(row);
             return configs;
         }
 
@@ -255,6 +283,7 @@ namespace GameServer
             JsonObject item = User(f);
             item["frdSrc"] = (p.FriendSrc.TryGetValue(f.Uid, out int src) ? src : (int)FriendType.Search).ToString();
             item["online"] = Online(f) ? 1 : 0;
+            item["siteuid"] = World.Accounts.Where(a => a.Value == f.Uid && a.Key.StartsWith((int)LoginType.Facebook + ":")).Select(a => a.Key.Substring(a.Key.IndexOf(':') + 1)).FirstOrDefault() ?? "";
             item["bit2"] = f.UnlockBits;
             item["createtime"] = f.CreateTime;
             item["ssShot"] = Refill(f).Boxes.Any(b => b) ? 2 : f.BoxesEmptyAt + SlingshotRefill;
@@ -516,7 +545,7 @@ namespace GameServer
             if (r.GetInt("isSendAll") == 1 && p.RecallAllDay != Today)
             {
                 p.RecallAllDay = Today;
-                reply["data"] = Reward(p, ("tili", 5L));
+                reply["data"] = Reward(p, RecallAllReward);
             }
             return Ok(reply);
         }
@@ -594,10 +623,7 @@ namespace GameServer
         {
             World.Reports.Add(r);
             if (r.GetInt("type") == 1)
-            {
-                r.Player.Invited++;
                 return Ok();
-            }
             if (r.GetInt("subTypeSrc") > (int)ShareResultStatus.Space || !Shared(r.Player, "report:" + r.Get("type") + ":" + r.Get("subType")))
                 return Ok();
             return Ok(new JsonObject { ["data"] = Reward(r.Player, ("money", (long)ShareReward)) });
@@ -644,7 +670,7 @@ namespace GameServer
             if (Pieces(p, kind, id) < 1)
                 return Fail(pic ? (int)pb.CALVOTEC_ERR.E_PIC_CHANGE_PIC_NOT_ENOUGH : (int)pb.CALVOTEC_ERR.E_SLINGSHOT_CHANGE_NO_BABY, "not enough pieces");
             Pieces(p, kind, id, -1);
-            World.Trades.Add(new Trade { Kind = kind, From = p.Uid, To = f.Uid, Id = id, ExpId = expId });
+            World.Trades.Add(new Trade { Kind = kind, From = p.Uid, To = f.Uid, Id = id, ExpId = expId, Time = World.Now });
             Push(f, new JsonObject { ["msgType"] = pic ? "picChange" : "slingshotChange", ["type"] = (int)TradeType.TradeSend, ["fuid"] = p.Uid, ["id"] = id, ["expId"] = expId });
             return Ok();
         }
@@ -677,6 +703,16 @@ namespace GameServer
             }
             World.Trades.Remove(t);
             return Ok();
+        }
+
+        // The trades a player offered or was offered, as trade messages (PuzzleMsgData): picId the offered piece, expPicId the one asked for.
+        IEnumerable<JsonObject> TradeMessages(Player p, string kind)
+        {
+            foreach (Trade t in World.Trades.Where(t => t.Kind == kind && (t.From == p.Uid || t.To == p.Uid)))
+            {
+                Player f = World.Find(t.From == p.Uid ? t.To : t.From);
+                yield return new JsonObject { ["uid"] = f.Uid, ["star"] = f.Stars, ["picId"] = t.Id, ["expPicId"] = t.ExpId, ["sex"] = f.Sex, ["time"] = t.Time, ["remainTime"] = Math.Max(0, t.Time + 86400 - World.Now), ["type"] = (int)PuzzleMsgType.Trade, ["changeType"] = (int)(t.From == p.Uid ? TradeType.TradeSend : TradeType.TradeRecv) };
+            }
         }
 
         static HashSet<int> Get(Dictionary<string, HashSet<int>> byType, string type)

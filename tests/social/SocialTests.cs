@@ -260,19 +260,145 @@ namespace Tests.Social
             Assert.Equal(money, Me.Money);
         }
 
-        // Job 30: an invite sent to a group pays its energy; once the day's limit the login gave is reached, nothing more is asked.
+        // The main screen after a login, with the windows its start-up opens (the bind reward, the message center...) closed.
+        private void MainScreen(int loginType)
+        {
+            Assert.True(_game.RunUntil(() => Global.loginType == loginType && Global.gameStatus == GameStatus.Playing && UIMenu.Instance != null && Friends.IsFriendDataBack, 60));
+            for (float quiet = 0, t = 0; quiet < 5 && t < 60; quiet += 0.5f, t += 0.5f)
+            {
+                _game.Run(0.5f);
+                _game.CloseStartPopups();
+                if (UnityEngine.Object.FindObjectOfType<ConnectFBReward>() != null)
+                {
+                    _game.Click("ConnectFBReward(Clone)/_rewardBtn");
+                    _game.CloseReward();
+                    quiet = 0;
+                }
+                if (MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UIMessageCenter))
+                {
+                    _game.Click("UIMessageCenter(Clone)/Container/Context/BodyMask/Body/Footer");
+                    quiet = 0;
+                }
+            }
+        }
+
+        private void OpenSettings()
+        {
+            if (!UIMenu.Instance.HasPopup)
+                _game.Click("UI_Menu/Switch");
+            _game.Click("UI_Menu/Normal/settings/Info");
+            Assert.True(_game.RunUntil(() => _game.Find("SettingsPanel(Clone)") != null, 5));
+        }
+
+        // The guest plays a job the game hides from guests as a Facebook player (the settings' Facebook button binds his account and
+        // logs in with it); a logout and the guest button bring the guest back.
+        private void AsFacebook(Action job)
+        {
+            _game.CloseWindows();
+            OpenSettings();
+            _game.Click("SettingsPanel(Clone)/facebookButton");
+            MainScreen(LoginType.Facebook);
+            _game.CloseWindows();
+            job();
+            _game.CloseWindows();
+            // The logout the settings' quit window sends (it offers one only while the island has something to build).
+            EventCenter.Invoke("Logout", null);
+            Assert.True(_game.RunUntil(() => UnityEngine.Object.FindObjectOfType<LoginButtonFacebook>() != null, 30));
+            _game.Click("Login(Clone)/LoginButtons/LoginButton(Clone)/GuestButton");
+            Assert.True(_game.RunUntil(() => _game.Find("UIIOSGuestLoginConfirm_ValidAccount(Clone)/_buttonUseGuest") != null, 5));
+            _game.Click("UIIOSGuestLoginConfirm_ValidAccount(Clone)/_buttonUseGuest");
+            MainScreen(LoginType.Guest);
+        }
+
+        // Job 30 by clicks: the side menu's invite button opens the invite panel, whose Facebook button sends the app request; the
+        // friends it went to are counted on the server (userinvite/send) and the day's invite reward is paid.
+        [Fact]
+        public void FacebookPlayerInvitesFromTheMenu()
+        {
+            const string Dialogue = "UIInviteFriend(Clone)/Container/ButtonAnchor/Buttons(Clone)/Facebook/Dialogue";
+            lock (W)
+                Me.InviteGroup = 0;
+            int invited = Me.Invited;
+            AsFacebook(() =>
+            {
+                int energy = Me.Energy;
+                if (!UIMenu.Instance.HasPopup)
+                    _game.Click("UI_Menu/Switch");
+                _game.Click("UI_Menu/Normal/friends/Info");
+                Assert.True(_game.RunUntil(() => _game.Find(Dialogue + "/Bubble") is var bubble && bubble != null && bubble.activeInHierarchy, 10));
+                _game.Click(Dialogue);
+                _game.CloseReward();
+                Assert.Equal(invited + 1, Me.Invited);
+                Assert.Equal(1, Me.InviteGroup);
+                Assert.Equal(energy + 2, Me.Energy);
+                _game.Click("UIInviteFriend(Clone)/Container/Top/Close");
+            });
+        }
+
+        private List<UnityEngine.Transform> RecallRows(string name)
+        {
+            UnityEngine.Transform list = _game.Find(RecallPage + "/Scroll").transform;
+            return Enumerable.Range(0, list.childCount).Select(list.GetChild).Where(t => t.name == name && t.gameObject.activeSelf).ToList();
+        }
+
+        private const string RecallPage = "UITaskCenter(Clone)/Container/Content/Recall";
+
+        // Job 31 by clicks, as a Facebook player: the task center's Recall tab (activity callBack) lists the friends away a week; its
+        // button calls them all back by a Facebook request (paying the day's call-all reward); a called friend who logs in is
+        // listed (after the server's message) with his return reward, paid by his row's button, and the first stage's box pays.
+        [Fact]
+        public void FacebookPlayerRecallsFriendsFromTheTaskCenter()
+        {
+            AsFacebook(() =>
+            {
+                var away = Me.Friends.Select(W.Find).Where(f => World.Now - f.LastLogin >= Server.InactiveDays * 86400L && !Me.Recalled.Contains(f.Uid)).ToList();
+                int energy = Me.Energy;
+                _game.Click("UI_ActivityCenter/Switch/Outer/task");
+                Assert.True(_game.RunUntil(() => _game.Find("UITaskCenter(Clone)/Container/Tab/Group/Recall") is var tab && tab != null && tab.activeSelf, 10));
+                _game.Click("UITaskCenter(Clone)/Container/Tab/Group/Recall");
+                Assert.True(_game.RunUntil(() => RecallRows("Item(Clone)").Count == away.Count, 10));
+                _game.Click(RecallPage + "/Recall");
+                Assert.True(_game.RunUntil(() => { lock (W) return away.All(f => Me.Recalled.Contains(f.Uid)) && Me.RecallAllDay == World.Now / 86400; }, 10));
+                _game.CloseReward();
+                Assert.Equal(energy + Server.RecallAllReward.Num, Me.Energy);
+                Assert.Empty(RecallRows("Item(Clone)"));
+                Player back = away[0];
+                int returned = Me.RecallSucc;
+                Assert.Equal(0, (int)As(back, "game/login/", ("loginType", (int)LoginType.Facebook), ("siteuid", 200000000000000L + back.Uid))["ret"]);
+                Assert.True(_game.RunUntil(() => !MonoSingleton<RecallMgr>.Instance.data.IsDataBack, 10));
+                _game.Click("UITaskCenter(Clone)/Container/Tab/Group/Task");
+                _game.Click("UITaskCenter(Clone)/Container/Tab/Group/Recall");
+                Assert.True(_game.RunUntil(() => RecallRows("Reward(Clone)").Count == 1, 10));
+                Assert.Equal(back.Name, RecallRows("Reward(Clone)")[0].Find("Name").GetComponent<UnityEngine.UI.Text>().text);
+                Assert.Equal(returned + 1 + "/" + Server.RecallSteps.Last(), _game.Find(RecallPage + "/Top/Process/Value").GetComponent<UnityEngine.UI.Text>().text);
+                long money = Me.Money;
+                Program.Click(RecallRows("Reward(Clone)")[0].Find("Button").gameObject);
+                _game.CloseReward();
+                Assert.True(_game.RunUntil(() => RecallRows("Reward(Clone)").Count == 0, 10));
+                Assert.Equal(money + Server.RecallBackReward.Num, Me.Money);
+                Assert.Empty(Me.BackRewards);
+                energy = Me.Energy;
+                _game.Click(RecallPage + "/Top/Process/Rewards/0");
+                Assert.True(_game.RunUntil(() => Me.RecallTaken == 1, 10));
+                _game.CloseReward();
+                Assert.Equal(energy + Server.RecallStep(0).Num, Me.Energy);
+                _game.Click("UITaskCenter(Clone)/Container/Close");
+            });
+        }
+
+        // An invite sent to a group pays its energy; once the day's limit the login gave is reached, nothing more is asked.
         [Fact]
         public void InviteRewardsStopAtTheDailyLimit()
         {
             InviteMgr invite = MonoSingleton<InviteMgr>.Instance;
             Assert.True(invite.CanGetDialogueReward);
-            int energy = Me.Energy;
+            int energy = Me.Energy, group = Me.InviteGroup;
             bool? paid = null;
             invite.GetSendDialogueInviteReward(ok => paid = ok);
             Assert.True(_game.RunUntil(() => paid != null, 10));
             Assert.True(paid);
             _game.CloseReward();
-            Assert.Equal(1, Me.InviteGroup);
+            Assert.Equal(group + 1, Me.InviteGroup);
             Assert.Equal(energy + 2, Me.Energy);
             while (invite.CanGetDialogueReward)
             {
@@ -316,74 +442,116 @@ namespace Tests.Social
             Assert.True(_game.RunUntil(() => !Friends.GetFriendByUid(friend.Uid).isOnline && HeadOf(friend) == null, 10));
         }
 
-        // Other tests may have sent pieces away: the trader holds at least one of piece index+1.
-        private int[] Pieces(Player p, int index)
+        // The active rows of the puzzle's message window, in order.
+        private List<UnityEngine.Transform> Messages()
+        {
+            UnityEngine.Transform list = _game.Find("UI_PuzzleMsg(Clone)/vlist").transform;
+            return Enumerable.Range(0, list.childCount).Select(list.GetChild).Where(t => t.name == "Item(Clone)" && t.gameObject.activeSelf).ToList();
+        }
+
+        private void OpenTrade(int row)
+        {
+            Assert.True(_game.RunUntil(() => _game.Find("UI_PuzzleMsg(Clone)/vlist") != null && Messages().Count > row, 10));
+            Program.Click(Messages()[row].Find("_lookTradeBtn").gameObject);
+            Assert.True(_game.RunUntil(() => _game.Find("UITradePanel(Clone)") != null, 10));
+        }
+
+        // Job 36 by clicks, as a Facebook player: the puzzle's message button lists the friends (platFriend: every kind); a friend's
+        // trade button, a piece of ours and one of his offer the trade (ours held back); the message window that opens lists it
+        // with the friend's own offer, which is accepted (the pieces swap), and ours is then cancelled (ours comes back).
+        [Fact]
+        public void PuzzleTradeWithAFriendByClicks()
         {
             lock (W)
             {
-                p.Pics[index] = Math.Max(p.Pics[index], 1);
-                return (int[])p.Pics.Clone();
+                Me.Pics[0] = Math.Max(Me.Pics[0], 2);
+                foreach (Player f in Me.Friends.Select(W.Find))
+                {
+                    f.Pics[1] = Math.Max(f.Pics[1], 1);
+                    f.Pics[2] = Math.Max(f.Pics[2], 1);
+                }
             }
+            int[] mine = (int[])Me.Pics.Clone();
+            AsFacebook(() =>
+            {
+                Assert.True(_game.RunUntil(() => ActivityCenterUI.Instance != null && ActivityCenterUI.Instance.GetActBtnRectTrans("pic") != null, 20));
+                if (!ActivityCenterUI.Instance.IsInnerActShow)
+                    _game.Click("UI_ActivityCenter/Switch/_actSwitchBtn");
+                Assert.True(_game.RunUntil(() => ActivityCenterUI.Instance.IsInnerActShow && GameStateMgr.Instance.InputEnabled.Value, 10));
+                _game.Click("UI_ActivityCenter/Switch/Inner/pic");
+                Assert.True(_game.RunUntil(() => _game.Find("UI_Puzzle(Clone)/msg") != null, 10));
+                _game.Click("UI_Puzzle(Clone)/msg");
+                Assert.True(_game.RunUntil(() => _game.Find("UITradeFriendList(Clone)/Friends/FriendsList(Clone)/List/Item(Clone)") != null, 10));
+                _game.Click("UITradeFriendList(Clone)/Friends/FriendsList(Clone)/List/Item(Clone)/Trade");
+                Assert.True(_game.RunUntil(() => _game.Find("UITradePanel(Clone)/Friend/Name") is var name && name != null && name.GetComponent<UnityEngine.UI.Text>().text != "", 10));
+                Player friend = Named(_game.Find("UITradePanel(Clone)/Friend/Name").GetComponent<UnityEngine.UI.Text>().text);
+                int[] his = (int[])friend.Pics.Clone();
+                Assert.Equal(0, (int)As(friend, "pic/change/", ("fuid", Me.Uid), ("id", 3), ("expId", 1))["ret"]);
+                _game.Click("UITradePanel(Clone)/Self");
+                _game.Run(1);
+                Program.Click(_game.Find("UITradePanel(Clone)/Choose/Content").transform.GetChild(0).Find("Prop").gameObject);
+                _game.Click("UITradePanel(Clone)/Friend");
+                _game.Run(1);
+                Program.Click(_game.Find("UITradePanel(Clone)/Choose/Content").transform.GetChild(1).Find("Prop").gameObject);
+                _game.Run(1);
+                _game.Click("UITradePanel(Clone)/Trade");
+                Assert.True(_game.RunUntil(() => { lock (W) return W.Trades.Any(t => t.From == Me.Uid && t.To == friend.Uid && t.Id == 1 && t.ExpId == 2); }, 10));
+                Assert.Equal(mine[0] - 1, Me.Pics[0]);
+                OpenTrade(1);
+                _game.Click("UITradePanel(Clone)/Accept");
+                Assert.True(_game.RunUntil(() => UIPuzzle.Data.totalPuzzleList[2] == mine[2] + 1, 10));
+                Assert.Equal(new[] { mine[0] - 2, mine[2] + 1 }, new[] { Me.Pics[0], Me.Pics[2] });
+                Assert.Equal(new[] { his[0] + 1, his[2] - 1 }, new[] { friend.Pics[0], friend.Pics[2] });
+                Assert.Equal(mine[0] - 2, UIPuzzle.Data.totalPuzzleList[0]);
+                _game.Run(1);
+                OpenTrade(0);
+                _game.Click("UITradePanel(Clone)/Cancel");
+                Assert.True(_game.RunUntil(() => UIPuzzle.Data.totalPuzzleList[0] == mine[0] - 1, 10));
+                Assert.Equal(mine[0] - 1, Me.Pics[0]);
+                Assert.Empty(W.Trades);
+            });
         }
 
-        // Job 36: a puzzle piece offered to a friend is held back, and the swap is done when he accepts.
+        // ChangTradeStatus: refusing a friend's offer (state 1) gives his piece back.
         [Fact]
-        public void PuzzleTradeWithAFriend()
-        {
-            Player friend = W.Find(Me.Friends[1]);
-            int[] mine = Pieces(Me, 0), his = Pieces(friend, 1);
-            TradeSystemMgr trade = MonoSingleton<TradeSystemMgr>.Instance;
-            trade.tradeSource = TradeSource.Puzzle;
-            trade.RequestTrade(friend.Uid, 1, 2);
-            Assert.True(_game.RunUntil(() => { lock (W) return W.Trades.Any(t => t.From == Me.Uid && t.To == friend.Uid); }, 10));
-            Assert.Equal(mine[0] - 1, Me.Pics[0]);
-            Assert.Equal(0, (int)As(friend, "pic/changeState/", ("fuid", Me.Uid), ("state", 0))["ret"]);
-            Assert.Equal(mine[1] + 1, Me.Pics[1]);
-            Assert.Equal(his[0] + 1, friend.Pics[0]);
-            Assert.Equal(his[1] - 1, friend.Pics[1]);
-            _game.CloseWindows();
-        }
-
-        // ChangTradeStatus: refusing a friend's offer (state 1) gives his piece back; cancelling one's own (state 2) gives it back to us.
-        [Fact]
-        public void RefusedAndCancelledTradesGiveThePiecesBack()
+        public void RefusedTradeGivesThePieceBack()
         {
             Player friend = W.Find(Me.Friends[2]);
-            int[] mine = Pieces(Me, 0), his = Pieces(friend, 0);
+            lock (W)
+                friend.Pics[0] = Math.Max(friend.Pics[0], 1);
+            int[] mine = (int[])Me.Pics.Clone(), his = (int[])friend.Pics.Clone();
             TradeSystemMgr trade = MonoSingleton<TradeSystemMgr>.Instance;
             trade.tradeSource = TradeSource.Puzzle;
-            FriendData data = Friends.GetFriendByUid(friend.Uid);
             Assert.Equal(0, (int)As(friend, "pic/change/", ("fuid", Me.Uid), ("id", 1), ("expId", 3))["ret"]);
             Assert.Equal(his[0] - 1, friend.Pics[0]);
-            trade.ChangTradeStatus(new TradeInfo(3, data, TradeType.TradeRecv, 1), false);
+            trade.ChangTradeStatus(new TradeInfo(3, Friends.GetFriendByUid(friend.Uid), TradeType.TradeRecv, 1), false);
             Assert.True(_game.RunUntil(() => { lock (W) return !W.Trades.Any(t => t.From == friend.Uid); }, 10));
             Assert.Equal(his[0], friend.Pics[0]);
             Assert.Equal(mine[2], Me.Pics[2]);
-            trade.RequestTrade(friend.Uid, 1, 3);
-            Assert.True(_game.RunUntil(() => Me.Pics[0] == mine[0] - 1, 10));
-            trade.ChangTradeStatus(new TradeInfo(1, data, TradeType.TradeSend, 3), false);
-            Assert.True(_game.RunUntil(() => Me.Pics[0] == mine[0], 10));
-            Assert.Empty(W.Trades);
             _game.CloseWindows();
         }
 
-        // Job 39: the profile window shows the player's stars and his ranks among all players and among his friends, as profile/get
-        // counts them from the world.
+        // Job 39: a click on the HUD's head opens the profile window, which shows the player's uid, stars and his ranks among all
+        // players and among his friends, as profile/get counts them from the world; its close button closes it.
         [Fact]
         public void ProfileShowsRanksFromTheWorld()
         {
-            Friends.StartCoroutine(MonoSingleton<UIManager>.Instance.OpenWin(WinID.UIProfile));
+            _game.CloseWindows();
+            _game.Click("UI_Main/Head");
             UIProfile profile = null;
             Assert.True(_game.RunUntil(() => (profile = UnityEngine.Object.FindObjectOfType<UIProfile>()) != null && profile.MineShellProduct.text != "", 10));
             int world = W.Players.Count(p => p.Stars > Me.Stars) + 1, friend = Me.Friends.Count(u => W.Find(u).Stars > Me.Stars) + 1;
             Assert.Equal(Language.GetText("UI.info.world") + world, profile.WorldRankLabel.text);
             Assert.Equal(Language.GetText("UI.info.friend") + friend, profile.FriendRankLabel.text);
             Assert.Equal(Me.Stars.ToString(), profile.StarLabel.text);
-            MonoSingleton<UIManager>.Instance.CloseWin(WinID.UIProfile);
+            Assert.Equal("(UID：" + Me.Uid + ")", profile.UidLabel.text);
+            _game.Click("UI_Profile(Clone)/Close");
+            Assert.True(_game.RunUntil(() => !profile || !profile.gameObject.activeInHierarchy, 10), "the profile stays open");
         }
 
-        // Job 34: a friend found by id who had asked first becomes a friend at once (the list reloads); a gold mine level-up that
-        // lifts the stars past a friend's shows the beyond-friend ranking, and its button closes it with the game's input back.
+        // Jobs 34 and 37 by clicks: a friend found by id who had asked first becomes a friend at once (the list reloads); a gold mine
+        // level-up that lifts the stars past a friend's shows the beyond-friend ranking; for a Facebook player its button posts the
+        // share (on by default), which the server pays once a day, and closes it with the game's input back.
         [Fact]
         public void GoldMineStarPastAFriendShowsTheBeyondPanel()
         {
@@ -398,34 +566,42 @@ namespace Tests.Social
                 if (!Me.Applies.Contains(emil.Uid))
                     Me.Applies.Add(emil.Uid);
             }
-            OpenInGameFriends();
-            _game.Type("UI_MyFriends(Clone)/InGame/_searchInput", emil.Uid.ToString());
-            _game.Click("UI_MyFriends(Clone)/InGame/_searchButton");
-            // The list keeps an earlier search's row (inactive) until the reply fills it.
-            Assert.True(_game.RunUntil(() => _game.Find("UI_MyFriends(Clone)/InGame/List/Search(Clone)") is var row && row != null && row.activeInHierarchy, 10));
-            _game.Click("UI_MyFriends(Clone)/InGame/List/Search(Clone)/_btnAdd");
-            Assert.True(_game.RunUntil(() => Friends.HasFriendExceptUnion(emil.Uid) && Friends.GetFriendByUid(passed.Uid).star == stars, 10));
-            _game.Click("UI_MyFriends(Clone)/InGame/_cleanSearchButton");
-            Back();
-            if (!UIMenu.Instance.HasPopup)
-                _game.Click("UI_Menu/Switch");
-            _game.Click("UI_Menu/Upper/Gold/Info");
-            Assert.True(_game.RunUntil(() => UISavingPot.Instance != null && UISavingPot.Instance.IsShow, 10));
-            lock (W)
-                Me.Money = Global.userData.Money.Value = SavingPotMgr.Data.GetLevelUpCost();
-            _game.Click(UISavingPot.Instance.name + "/levelUpgrade");
-            _game.Run(1);
-            _game.Click(UISavingPot.Instance.name + "/Detail/levelUpgrade_ensure");
-            Assert.True(_game.RunUntil(() => Me.Stars == stars + 1, 10));
-            _game.Run(3);
-            Back();
-            Assert.True(_game.RunUntil(() => _game.Find("BeyondFriend(Clone)/Sure/_sureButton") is var sure && sure != null && sure.activeInHierarchy, 20));
-            _game.Run(3);
-            var rows = Enumerable.Range(0, 3).Select(i => _game.Find("BeyondFriend(Clone)/Items/" + i)).Select(r => r.transform.Find("_nameText").GetComponent<UnityEngine.UI.Text>().text + " " + r.transform.Find("_starText").GetComponent<UnityEngine.UI.Text>().text).ToList();
-            Assert.Contains(Global.userData.nick + " " + (stars + 1), rows);
-            Assert.Contains(rows, r => r.EndsWith(" " + stars));
-            _game.Click("BeyondFriend(Clone)/Sure/_sureButton");
-            Assert.True(_game.RunUntil(() => _game.Find("BeyondFriend(Clone)") == null && GameStateMgr.Instance.InputEnabled.Value, 10));
+            AsFacebook(() =>
+            {
+                OpenInGameFriends();
+                _game.Type("UI_MyFriends(Clone)/InGame/_searchInput", emil.Uid.ToString());
+                _game.Click("UI_MyFriends(Clone)/InGame/_searchButton");
+                // The list keeps an earlier search's row (inactive) until the reply fills it.
+                Assert.True(_game.RunUntil(() => _game.Find("UI_MyFriends(Clone)/InGame/List/Search(Clone)") is var row && row != null && row.activeInHierarchy, 10));
+                _game.Click("UI_MyFriends(Clone)/InGame/List/Search(Clone)/_btnAdd");
+                Assert.True(_game.RunUntil(() => Friends.HasFriendExceptUnion(emil.Uid) && Friends.GetFriendByUid(passed.Uid).star == stars, 10));
+                _game.Click("UI_MyFriends(Clone)/InGame/_cleanSearchButton");
+                Back();
+                if (!UIMenu.Instance.HasPopup)
+                    _game.Click("UI_Menu/Switch");
+                _game.Click("UI_Menu/Upper/Gold/Info");
+                Assert.True(_game.RunUntil(() => UISavingPot.Instance != null && UISavingPot.Instance.IsShow, 10));
+                lock (W)
+                    Me.Money = Global.userData.Money.Value = SavingPotMgr.Data.GetLevelUpCost();
+                _game.Click(UISavingPot.Instance.name + "/levelUpgrade");
+                _game.Run(1);
+                _game.Click(UISavingPot.Instance.name + "/Detail/levelUpgrade_ensure");
+                Assert.True(_game.RunUntil(() => Me.Stars == stars + 1, 10));
+                _game.Run(3);
+                Back();
+                Assert.True(_game.RunUntil(() => _game.Find("BeyondFriend(Clone)/Sure/_sureButton") is var sure && sure != null && sure.activeInHierarchy, 20));
+                _game.Run(3);
+                var rows = Enumerable.Range(0, 3).Select(i => _game.Find("BeyondFriend(Clone)/Items/" + i)).Select(r => r.transform.Find("_nameText").GetComponent<UnityEngine.UI.Text>().text + " " + r.transform.Find("_starText").GetComponent<UnityEngine.UI.Text>().text).ToList();
+                Assert.Contains(Global.userData.nick + " " + (stars + 1), rows);
+                Assert.Contains(rows, r => r.EndsWith(" " + stars));
+                long money = Me.Money;
+                int reports = W.Reports.Count;
+                _game.Click("BeyondFriend(Clone)/Sure/_sureButton");
+                _game.CloseReward();
+                Assert.True(_game.RunUntil(() => _game.Find("BeyondFriend(Clone)") == null && GameStateMgr.Instance.InputEnabled.Value, 10));
+                Assert.Contains(W.Reports.Skip(reports), r => r.Route.StartsWith("report/share") && r.Get("subType") == "BeyondFriend");
+                Assert.Equal(money + Server.ShareReward, Me.Money);
+            });
             bool? deleted = null;
             Friends.DeleteFriend(emil.Uid, ok => deleted = ok);
             Assert.True(_game.RunUntil(() => deleted != null, 10));
@@ -452,6 +628,29 @@ namespace Tests.Social
             _game.Click("UIRelationNetReport(Clone)/_buttonClose");
             Assert.True(_game.RunUntil(() => _game.Find("UIRelationNetReport(Clone)") == null, 5));
             Assert.True(_game.RunUntil(() => { lock (W) return W.Reports.Any(r => r.Route.StartsWith("report/share") && r.Get("subType") == "RelationNetReport"); }, 5));
+        }
+
+        // Job 37's share list (activity attackShare, position SocialShareList), as a Facebook player: the share an attack's result offers
+        // when the island kept 3 shields (AttackController.ShowShare; the click path stops before it, at the mini shield's break effect)
+        // opens the share window, whose button posts to Facebook; share/reward pays, and the attack's callback hears the success.
+        [Fact]
+        public void AttackShareWindowPaysTheShareReward()
+        {
+            AsFacebook(() =>
+            {
+                bool? shared = null;
+                MonoSingleton<SocialShareMgr>.Instance.Show("attackShare", ok => shared = ok, true);
+                Assert.True(_game.RunUntil(() => _game.Find("UISocialShare(Clone)/_shareBtn") != null, 10));
+                long money = Me.Money;
+                _game.Click("UISocialShare(Clone)/_shareBtn");
+                // The share's report (report/share, ShieldShare) pays too, then share/reward.
+                _game.CloseReward();
+                _game.CloseReward();
+                Assert.True(_game.RunUntil(() => shared != null, 10));
+                Assert.True(shared);
+                Assert.Equal(money + 2 * Server.ShareReward, Me.Money);
+                Assert.Equal(World.Now / 86400, Me.SharedDay["share:attackShare"]);
+            });
         }
 
         private bool Share(TencentShareType type, ShareResultStatus status)

@@ -16,6 +16,7 @@ public class RecallMgr : MonoSingleton<RecallMgr>
     protected override void OnAwake()
     {
         base.OnAwake();
+        ClearDataAndStatus();
         EventCenter.AddListener("NewDays", new UnityAction<object>(OnNewDay));
     }
 
