@@ -60,6 +60,11 @@ namespace GameServer
         {
             LoginParts.Add(Welcome);
             Texts["Horn.Guide0"] = "Tap here to chat with players all over the world";
+            Texts["UI.HeadOption.chat"] = "Chat";
+            Texts["union.sign.chat.msg"] = "I signed in for our union today!";
+            Texts["UnionGroup.extra.msg.dungeonhelp"] = "Tap to help in the dungeon";
+            Texts["FB.quiet.WantedSend.tittle0"] = "Wanted!";
+            Texts["FB.quiet.WantedSend.desc0"] = "I put a wanted order on a bad guy. Come and catch him!";
             Route("props/use", UseProp);
             Route("msgcenter/get", r => Proto(CenterList(r.Player)));
             Route("msgcenter/changeStatus", ChangeMailStatus);

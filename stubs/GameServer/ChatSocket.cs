@@ -3,6 +3,7 @@ using System;
 using System.Buffers.Binary;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net.WebSockets;
 using System.Text;
 using System.Text.Json.Nodes;
@@ -126,14 +127,40 @@ namespace GameServer
         // the sender gets its message back in SendMsgRsp, which is how it shows its own line.
         private void ImSend(SocketLink link, pb.ChatMsg msg)
         {
-            msg.SrcUID = link.Player.Uid.ToString();
+            if (!ImPost(link.Player, link.Rooms, msg, link))
+            {
+                Send<object>(link, SERVER_CMD.LOGIC_CMD_SEND_MSG_RSP, (int)CALVOTEC_ERR.E_CHAT_PLAY_ROOM_INFO_EMPTY, null);
+                return;
+            }
+            var rsp = new SendMsgRsp();
+            rsp.Msgs.Add(msg);
+            Send(link, SERVER_CMD.LOGIC_CMD_SEND_MSG_RSP, 0, rsp);
+        }
+
+        // Another player's client says a line, written as MyChatMgr writes it: to a friend (target: his uid) or into a room he may enter;
+        // append: a special message's data (AdditionalChatMgr's ExtraChatType and its fields).
+        public bool ImSay(Player from, FORWARD_TYPE type, string target, string text, JsonObject append = null)
+        {
+            var ext = new JsonObject { ["nick"] = from.Name, ["headUrl"] = from.Head > 0 ? "head/" + from.Head : from.HeadUrl, ["star"] = from.Stars, ["sex"] = from.Sex };
+            var msg = new pb.ChatMsg { Type = MSG_TYPE.MSG_TYPE_TXT, FType = type, Target = target, Content = Encoding.UTF8.GetBytes(text) };
+            var request = new JsonObject { ["ext"] = Utils.EncodeChatData(ext.ToJsonString()) };
+            if (append != null)
+                request["append"] = append;
+            msg.Ext = Encoding.UTF8.GetBytes(request.ToJsonString());
+            lock (World)
+                return ImPost(from, World.ImRooms.Where(r => r.Value.Members == null || r.Value.Members.Contains(from.Uid)).Select(r => r.Key).ToList(), msg, null);
+        }
+
+        private bool ImPost(Player from, ICollection<string> rooms, pb.ChatMsg msg, SocketLink link)
+        {
+            msg.SrcUID = from.Uid.ToString();
             JsonObject ext = JsonNode.Parse(msg.Ext).AsObject();
             JsonObject info = JsonNode.Parse(Utils.DecodeChatData((string)ext["ext"])).AsObject();
             info["recordTime"] = World.Now;
             ext["ext"] = Utils.EncodeChatData(info.ToJsonString());
             msg.Ext = Encoding.UTF8.GetBytes(ext.ToJsonString());
             int to;
-            if (msg.FType == FORWARD_TYPE.FORWARD_TYPE_ROOM && link.Rooms.Contains(msg.Target))
+            if (msg.FType == FORWARD_TYPE.FORWARD_TYPE_ROOM && rooms.Contains(msg.Target))
             {
                 List<pb.ChatMsg> history = World.ImRooms[msg.Target].History;
                 history.Add(msg);
@@ -143,7 +170,7 @@ namespace GameServer
                     if (other != link && other.Rooms.Contains(msg.Target))
                         Deliver(other, new[] { msg });
             }
-            else if (msg.FType == FORWARD_TYPE.FORWARD_TYPE_USER && int.TryParse(msg.Target, out to) && link.Player.Friends.Contains(to))
+            else if (msg.FType == FORWARD_TYPE.FORWARD_TYPE_USER && int.TryParse(msg.Target, out to) && from.Friends.Contains(to))
             {
                 bool delivered = false;
                 foreach (SocketLink other in _chatLinks)
@@ -160,13 +187,8 @@ namespace GameServer
                 }
             }
             else
-            {
-                Send<object>(link, SERVER_CMD.LOGIC_CMD_SEND_MSG_RSP, (int)CALVOTEC_ERR.E_CHAT_PLAY_ROOM_INFO_EMPTY, null);
-                return;
-            }
-            var rsp = new SendMsgRsp();
-            rsp.Msgs.Add(msg);
-            Send(link, SERVER_CMD.LOGIC_CMD_SEND_MSG_RSP, 0, rsp);
+                return false;
+            return true;
         }
 
         // Takes the player out of the named room (e.g. on leaving a union); a connected player is told by LeaveRoomRsp.

@@ -37,7 +37,7 @@ namespace Tests.Chat
             _game.CloseStartPopupsAsTheyCome();
             _game.CloseWindows();
             Assert.True(_game.RunUntil(() => _game.Find(Tip)?.activeInHierarchy == true && _game.Find(Tip + "/Msg/Cur").GetComponent<Text>().text != "", 10));
-            _game.Click(Tip);
+            OpenChatFromTip();
             Assert.True(_game.RunUntil(() => _game.Find("UI_SpeakerTip(Clone)/Confirm") != null, 5));
             _game.Click("UI_SpeakerTip(Clone)/Confirm");
             _game.Type("UI_ChatCenter(Clone)/_chatFoot/chatInput", "hello islands");
@@ -83,20 +83,115 @@ namespace Tests.Chat
             Global.userData.Speaker.Value = horns;
         }
 
-        // A private line to a friend who is away is kept for him; one to a player who is no friend is not sent.
+        // Job 40 by clicks: the friends list's in-game tab, a friend's head, its chat option; a typed line sent is kept for the friend
+        // (away) and listed; the friend's answer comes as a push. A line to a player who is no friend is not sent.
         [Fact]
-        public void PrivateChatReachesOnlyFriends()
+        public void PrivateChatWithAFriend()
         {
-            Assert.True(_game.RunUntil(() => MonoSingleton<FriendMgr>.Instance.IsFriendDataBack, 20));
-            int friend = W.Me.Friends[0];
-            MyChatMgr.Instance.SendMessagePersonal("see you on my island", friend);
-            Assert.True(_game.RunUntil(() => { lock (W) return W.ImInbox.TryGetValue(friend, out var kept) && kept.Any(m => Encoding.UTF8.GetString(m.Content) == "see you on my island"); }, 10));
-            Assert.True(_game.RunUntil(() => MyChatMgr.Instance.GetPersonalChatList(friend).Any(m => m.msg == "see you on my island"), 5));
+            const string Win = "UI_PrivateChat(Clone)/";
+            Assert.True(_game.RunUntil(() => Global.gameStatus == GameStatus.Playing && MonoSingleton<FriendMgr>.Instance.IsFriendDataBack, 60));
+            Player friend = W.Me.Friends.Select(W.Find).First(f => f.Friends.Contains(W.Me.Uid));
+            _game.CloseStartPopupsAsTheyCome();
+            _game.CloseWindows();
+            Assert.True(_game.RunUntil(() => _game.Find("UI_FriendsEnter(Clone)/_btnEnter")?.activeInHierarchy == true, 10));
+            _game.Click("UI_FriendsEnter(Clone)/_btnEnter");
+            Assert.True(_game.RunUntil(() => _game.Find("UI_MyFriends(Clone)/Tabs/InGame") != null, 5));
+            _game.Click("UI_MyFriends(Clone)/Tabs/InGame");
+            UnityEngine.Transform row = null;
+            Assert.True(_game.RunUntil(() => (row = _game.Find("UI_MyFriends(Clone)/InGame/List").transform.Cast<UnityEngine.Transform>()
+                .FirstOrDefault(r => r.name == "Friend(Clone)" && r.Find("_rectNick").GetComponent<Text>().text.StartsWith(friend.Name.ShortenNick(4) + "<"))) != null, 10));
+            Program.Click(row.Find("_headClick").gameObject);
+            Assert.True(_game.RunUntil(() => _game.Find("HeadMoreOption(Clone)/Options/common") != null, 5));
+            _game.Click("HeadMoreOption(Clone)/Options/common");
+            Assert.True(_game.RunUntil(() => _game.Find(Win + "_nick")?.GetComponent<Text>().text == friend.Name, 5));
+            _game.Type(Win + "_chatFoot/chatInput", "see you on my island");
+            _game.Click(Win + "_chatFoot/_btnEnter");
+            Assert.True(_game.RunUntil(() => { lock (W) return W.ImInbox.TryGetValue(friend.Uid, out var kept) && kept.Any(m => Encoding.UTF8.GetString(m.Content) == "see you on my island"); }, 10));
+            Assert.True(_game.RunUntil(() => Listed(Win, "Mine(Clone)", "see you on my island"), 5));
+            _game.Click(Win + "_btnClose");
+            _game.Click("UI_MyFriends(Clone)/Close");
+            Assert.True(_game.RunUntil(() => !MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.PrivateChat) && _game.Find("UI_MyFriends(Clone)/Close") == null, 5));
+            // The answer pops up over the friend's head on the main screen; its bubble opens the chat again, with both lines.
+            Assert.True(_game.Server.ImSay(friend, pb.FORWARD_TYPE.FORWARD_TYPE_USER, W.Me.Uid.ToString(), "on my way"));
+            UIFriendsEnterHead head = null;
+            Assert.True(_game.RunUntil(() => (head = UnityEngine.Object.FindObjectsOfType<UIFriendsEnterHead>().FirstOrDefault(h => h.Uid == friend.Uid && h.transform.Find("_btnChat").gameObject.activeSelf)) != null, 10));
+            Assert.Equal("on my wa..", head.transform.Find("_btnChat").GetComponentInChildren<Text>().text);
+            Program.Click(head.transform.Find("_btnChat").gameObject);
+            Assert.True(_game.RunUntil(() => Listed(Win, "Other(Clone)", "on my way") && Listed(Win, "Mine(Clone)", "see you on my island"), 10));
+            _game.Click(Win + "_btnClose");
+            Assert.True(_game.RunUntil(() => !MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.PrivateChat), 5));
+
             int stranger = W.Players.Select(p => p.Uid).Max() + 1;
             MyChatMgr.Instance.SendMessagePersonal("hi stranger", stranger);
             _game.Run(2);
             lock (W)
                 Assert.False(W.ImInbox.ContainsKey(stranger));
+        }
+
+        // Job 40, union chat: the chat center's union tab (shown while the family function is open) lists the union room: a mate's
+        // line and his dungeon-help message come as pushes, the latter as its special item. A guest gets no chat foot there (UIChatCenter).
+        [Fact]
+        public void UnionChatListsAMatesLineAndHelpMessage()
+        {
+            const string Win = "UI_ChatCenter(Clone)/";
+            bool founding = CSharpSingleton<UnionData>.Instance.UnionId == 0;
+            Tests.Union.UnionTests.EnsureOwnUnion(_game);
+            Assert.True(_game.RunUntil(() => MyChatMgr.Instance.IsJoinRoomSucc(MyChatMgr.RoomType.Union) && (!founding || UnionManager.Instance.IsUnionPanel), 10));
+            GameServer.Union union = W.Unions.Single(u => u.Id == CSharpSingleton<UnionData>.Instance.UnionId);
+            Player mate = W.Players.First(p => p != W.Me && W.Unions.All(u => !u.Members.ContainsKey(p.Uid)));
+            lock (W)
+            {
+                union.Members[mate.Uid] = 4;
+                W.ImRoom(union.Id.ToString()).Members.Add(mate.Uid);
+            }
+            if (founding)
+            {
+                _game.Run(1);
+                _game.Click("UI_UnionPanel(Clone)/_CloseBtn");
+                Assert.True(_game.RunUntil(() => !UnionManager.Instance.IsUnionPanel && Global.Camera.Status == CameraStatus.Play, 10));
+            }
+            _game.CloseStartPopupsAsTheyCome();
+            _game.CloseWindows();
+            bool hornTip = MyChatMgr.Instance.canShowSpeakerTip;
+            OpenChatFromTip();
+            Assert.True(_game.RunUntil(() => _game.Find(Win + "Tabs/Union")?.activeSelf == true, 5));
+            if (hornTip)
+            {
+                Assert.True(_game.RunUntil(() => _game.Find("UI_SpeakerTip(Clone)/Confirm") != null, 5));
+                _game.Click("UI_SpeakerTip(Clone)/Confirm");
+            }
+            _game.Click(Win + "Tabs/Union");
+            Assert.True(_game.Find(Win + "_noUnionTip").activeSelf);
+            Assert.False(_game.Find(Win + "_chatFoot").activeSelf);
+            string room = MyChatMgr.Instance.GetRoomId(MyChatMgr.RoomType.Union);
+            Assert.True(_game.Server.ImSay(mate, pb.FORWARD_TYPE.FORWARD_TYPE_ROOM, room, "ahoy mates"));
+            var help = new System.Text.Json.Nodes.JsonObject { ["ExtraChatType"] = (int)ExtraChatType.DungeonHelp, ["dungeonId"] = "7", ["friendId"] = mate.Uid, ["remainHp"] = 50, ["totalHp"] = 100 };
+            Assert.True(_game.Server.ImSay(mate, pb.FORWARD_TYPE.FORWARD_TYPE_ROOM, room, "Help me beat my dungeon boss!", help));
+            Assert.True(_game.RunUntil(() => Listed(Win, "Other(Clone)", "ahoy mates"), 10));
+            Assert.True(_game.RunUntil(() => _game.Find(Win + "Chat/List/DungeonOther(Clone)/_desc")?.GetComponent<Text>().text == "Tap to help in the dungeon", 5));
+            lock (W)
+            {
+                union.Members.Remove(mate.Uid);
+                W.ImRoom(union.Id.ToString()).Members.Remove(mate.Uid);
+            }
+            _game.Click(Win + "_btnClose");
+            Assert.True(_game.RunUntil(() => !MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.ChatCenter), 5));
+        }
+
+        // The tip takes a tap only while it shows a line (not while it scrolls to the next): the player taps until the chat opens.
+        private void OpenChatFromTip()
+        {
+            Assert.True(_game.RunUntil(() =>
+            {
+                if (!MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.ChatCenter) && _game.Find("UI_ChatTip(Clone)/Tip")?.activeInHierarchy == true)
+                    _game.Click("UI_ChatTip(Clone)/Tip");
+                return MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.ChatCenter);
+            }, 15));
+        }
+
+        private bool Listed(string win, string item, string text)
+        {
+            return _game.Find(win + "Chat/List").transform.Cast<UnityEngine.Transform>().Any(r => r.name == item && r.Find("_content")?.GetComponent<Text>().text == text);
         }
     }
 }
