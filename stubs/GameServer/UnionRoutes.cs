@@ -50,17 +50,18 @@ namespace GameServer
         {
             ("union.task.sign", 1, "sign", 0, 1000), ("union.task.spin", 20, "spin", 1, 5000), ("union.task.attack", 3, "attack", 2, 5000),
         };
-        // Food the union needs for each dinner level (a member must have given some), and each level's coins.
-        static readonly int[] DinnerFood = { 1, 3, 6 };
-        static readonly long[] DinnerMoney = { 10000, 30000, 60000 };
+        // Food (by Foods) the union needs for each dinner level (a member must have given some), and each level's coins.
+        static readonly int[][] DinnerFood = { new[] { 1, 0, 0 }, new[] { 2, 1, 1 }, new[] { 4, 3, 3 } };
+        public static readonly long[] DinnerMoney = { 10000, 30000, 60000 };
 
         partial void AddUnionRoutes()
         {
+            // The last of the world's players has no union: it looks for one that asks for approval (UnionSeekers).
             if (World.Unions.Count == 0)
-                for (int i = 1; i < World.Players.Count; i++)
+                for (int i = 1; i < World.Players.Count - 1; i++)
                 {
                     Player chief = World.Players[i];
-                    var union = new Union { Id = 100 + i, Name = chief.Name + "'s Union", JoinOption = i % 2 == 1 ? 2 : 1, NeedStar = 5 * (i - 1), Notice = "Welcome" };
+                    var union = new Union { Id = 100 + i, Name = chief.Name + "'s Union", JoinOption = i % 2 == 1 ? 2 : 1, NeedStar = 5 * (i / 3), Notice = "Welcome" };
                     World.Unions.Add(union);
                     JoinUnion(union, chief, 1);
                 }
@@ -98,6 +99,7 @@ namespace GameServer
                 if (World.Unions.Any(o => o != u && o.Name == r.Get("name").Trim()))
                     return Fail((int)pb.CALVOTEC_ERR.E_FAMILY_EXIST, "name taken");
                 SetUnionInfo(u, r);
+                UnionSeekers(u);
                 return Ok();
             });
             Route("family/info", r =>
@@ -284,14 +286,18 @@ namespace GameServer
             SetUnionInfo(union, r);
             World.Unions.Add(union);
             JoinUnion(union, p, 1);
+            UnionSeekers(union);
             return Ok(new JsonObject { ["data"] = new JsonObject { ["familyId"] = union.Id, ["diamond"] = p.Diamonds } });
         }
 
         // A union that lets anyone in takes the player at once (status 1); one that asks for approval keeps the request (status 0).
         object UnionBegJoin(Request r)
         {
-            Player p = r.Player;
-            Union u = World.Unions.FirstOrDefault(o => o.Id == r.GetInt("familyId"));
+            return UnionBegJoin(r.Player, World.Unions.FirstOrDefault(o => o.Id == r.GetInt("familyId")));
+        }
+
+        object UnionBegJoin(Player p, Union u)
+        {
             if (u == null)
                 return Fail((int)pb.CALVOTEC_ERR.E_FAMILY_NOT_FOUND, "no union");
             if (p.UnionId != 0)
@@ -315,6 +321,14 @@ namespace GameServer
                     Push(World.Find(m.Key), new JsonObject { ["msgType"] = "family", ["type"] = "BegJoin" });
             }
             return Ok(new JsonObject { ["msg"] = new JsonObject { ["familyId"] = u.Id, ["status"] = status } });
+        }
+
+        // The world's players without a union apply to a union that asks for approval, when it is founded or set so.
+        void UnionSeekers(Union u)
+        {
+            if (u.JoinOption == 1)
+                foreach (Player p in World.Players.Where(o => o.UnionId == 0 && !_online.ContainsKey(o.Uid) && o.Stars >= u.NeedStar).ToList())
+                    UnionBegJoin(p, u);
         }
 
         object UnionApprove(Request r, bool agree)
@@ -357,7 +371,7 @@ namespace GameServer
             if (target == r.Player)
                 return Fail((int)pb.CALVOTEC_ERR.E_FAMILY_APPOINT_MYSELF, "appointing oneself");
             int mine = u.Members[r.Player.Uid], old = u.Members[target.Uid];
-            if (position < 1 || position > 4 || mine > 2 || old <= mine || position < mine || position == 1 && mine != 1)
+            if (position < 1 || position > 4 || mine > 3 || old <= mine || position < mine || position == 1 && mine != 1)
                 return Fail((int)pb.CALVOTEC_ERR.E_FAMILY_UID_HAS_NOT_PERMISSION, "not allowed");
             if (position == 2 && u.Members.Values.Count(v => v == 2) >= UnionDeputies)
                 return Fail((int)pb.CALVOTEC_ERR.E_FAMILY_APPOINT_LIMIT, "no deputy place left");
@@ -418,7 +432,7 @@ namespace GameServer
 
         static bool UnionDinnerReady(Union u, Player p)
         {
-            return p.DinnerLevel < DinnerFood.Length && p.UnionFood.Any(f => f > 0) && u.Food.All(f => f >= DinnerFood[p.DinnerLevel]);
+            return p.DinnerLevel < DinnerFood.Length && p.UnionFood.Any(f => f > 0) && u.Food.Select((f, i) => f >= DinnerFood[p.DinnerLevel][i]).All(b => b);
         }
 
         static JsonObject UnionFood(Func<int, int> num)
@@ -452,8 +466,8 @@ namespace GameServer
             var rewards = new JsonObject();
             for (int i = 0; i < DinnerFood.Length; i++)
             {
-                int need = DinnerFood[i];
-                cfg[(i + 1).ToString()] = UnionFood(f => need);
+                int[] need = DinnerFood[i];
+                cfg[(i + 1).ToString()] = UnionFood(f => need[f]);
                 rewards[(i + 1).ToString()] = new JsonObject { ["max"] = u.Members.Count, ["num"] = World.Players.Count(o => o.UnionId == u.Id && o.DinnerLevel > i), ["must"] = new JsonObject { ["money"] = DinnerMoney[i] } };
             }
             return new JsonObject

@@ -47,64 +47,125 @@ namespace Tests.Union
             game.RunUntil(() => CSharpSingleton<UnionData>.Instance.UnionId == 0, 10);
         }
 
-        // Job 44 by clicks: the side menu's leaderboards, the union tab, a union anyone may join opened and joined (its union panel
-        // opens); the member list's quit confirmed, the panel's create button, a name typed, created (paid in diamonds); the sign-in button.
-        [Fact]
-        public void JoiningQuittingCreatingAndSigningInFromTheLeaderboard()
+        // An active row of a panel's list whose label reads text.
+        UnityEngine.Transform Row(string list, string label, string text)
         {
-            const string Panel = "UI_UnionPanel(Clone)/", My = Panel + "Union/Tabs/My/";
+            return _game.Find(list)?.transform.Cast<UnityEngine.Transform>().FirstOrDefault(r => r.gameObject.activeSelf && r.name == "Item(Clone)" && r.Find(label).GetComponent<Text>().text.StartsWith(text));
+        }
+
+        // Job 44 by clicks, from the side menu's leaderboards: a union anyone may join joined from its info and quit; a union found by the
+        // search box applied to; a union created (paid in diamonds), set to ask approval and its notice changed; the world's player without a
+        // union applies, the chief approves, raises her to elder, lowers her again and kicks her; sign-in, the sign-in task's reward, the
+        // union dinner; the union ranking. The race tab stays closed on this platform (UnionWarApplyInfoMgr.LockUnionWar).
+        [Fact]
+        public void UnionFromTheLeaderboardByClicks()
+        {
+            const string Panel = "UI_UnionPanel(Clone)/", My = Panel + "Union/Tabs/My/", Info = "UI_UnionInfoPanel(Clone)/", Member = "UI_UnionMemberInfoPanel(Clone)/";
             GameServer.World world = _game.Server.World;
+            bool Wait(System.Func<bool> done) => _game.RunUntil(done, 30);
+            bool Shows(string path) => _game.Find(path)?.activeInHierarchy == true;
+            void Click(string path) { Assert.True(Wait(() => Shows(path)), path); _game.Click(path); }
+            void Handle(string button)
+            {
+                Click(My + "MemberButton");
+                Assert.True(Wait(() => Row(Info + "Vlist", "nick", "Fay") != null));
+                Program.Click(Row(Info + "Vlist", "nick", "Fay").Find("SelfButton").gameObject);
+                Click(Member + button);
+                Click("UI_UnionMemberHandlePanel(Clone)/OkButton");
+            }
             Assert.True(_game.RunUntil(() => Global.gameStatus == GameStatus.Playing && UIMenu.Instance != null, 60));
             if (CSharpSingleton<UnionData>.Instance.UnionId != 0)
                 Quit(_game);
             GameServer.Union open = world.Unions.First(u => u.JoinOption == 2 && u.NeedStar <= world.Me.Stars);
+            GameServer.Union asking = world.Unions.First(u => u.JoinOption == 1 && u.NeedStar <= world.Me.Stars);
+            GameServer.Player fay = world.Players.First(p => p.Name == "Fay");
             if (!UIMenu.Instance.HasPopup)
                 _game.Click("UI_Menu/Switch");
             _game.Click("UI_Menu/Normal/leaderboards/Info");
-            Assert.True(_game.RunUntil(() => _game.Find("LeaderboardPanel(Clone)/Tabs/Union/button") != null, 10));
-            _game.Click("LeaderboardPanel(Clone)/Tabs/Union/button");
+            Click("LeaderboardPanel(Clone)/Tabs/Union/button");
             _game.Click("LeaderboardPanel(Clone)/UnionRank/Tabs/Power/button");
             UnityEngine.Transform row = null;
-            Assert.True(_game.RunUntil(() => (row = _game.Find("LeaderboardPanel(Clone)/UnionRank/Power").transform.Cast<UnityEngine.Transform>()
-                .FirstOrDefault(r => r.name == "Item(Clone)" && r.Find("unionName").GetComponent<Text>().text == Utils.ShortenNick(open.Name, 6))) != null, 10));
+            Assert.True(Wait(() => (row = Row("LeaderboardPanel(Clone)/UnionRank/Power", "unionName", Utils.ShortenNick(open.Name, 6))) != null));
             Program.Click(row.Find("unionInfoBtn").gameObject);
-            Assert.True(_game.RunUntil(() => _game.Find("UI_UnionInfoPanel(Clone)/ApplyButton")?.activeInHierarchy == true, 10));
-            _game.Click("UI_UnionInfoPanel(Clone)/ApplyButton");
-            Assert.True(_game.RunUntil(() => _game.Find(My + "NameLabel")?.GetComponent<Text>().text == open.Name, 10));
-            Assert.Equal(open.Id, CSharpSingleton<UnionData>.Instance.UnionId);
+            Click(Info + "ApplyButton");
+            Assert.True(Wait(() => _game.Find(My + "NameLabel")?.GetComponent<Text>().text == open.Name));
             Assert.Equal(4, open.Members[world.Me.Uid]);
 
-            _game.Click(My + "MemberButton");
-            Assert.True(_game.RunUntil(() => _game.Find("UI_UnionInfoPanel(Clone)/QuitButton")?.activeInHierarchy == true, 10));
-            _game.Click("UI_UnionInfoPanel(Clone)/QuitButton");
-            Assert.True(_game.RunUntil(() => _game.Find("UI_UnionMemberHandlePanel(Clone)/OkButton") != null, 5));
-            _game.Click("UI_UnionMemberHandlePanel(Clone)/OkButton");
-            Assert.True(_game.RunUntil(() => _game.Find(Panel + "NonUnion/_createBtn")?.activeInHierarchy == true, 10));
+            Click(My + "MemberButton");
+            Click(Info + "QuitButton");
+            Click("UI_UnionMemberHandlePanel(Clone)/OkButton");
+            Assert.True(Wait(() => Shows(Panel + "NonUnion/_createBtn")));
             Assert.Equal(0, CSharpSingleton<UnionData>.Instance.UnionId);
             Assert.DoesNotContain(world.Me.Uid, open.Members.Keys);
+            _game.Type(Panel + "NonUnion/_queryInput", asking.Name.Substring(0, 4));
+            _game.Click(Panel + "NonUnion/_queryBtn");
+            Assert.True(Wait(() => (row = Row(Panel + "NonUnion/List", "_nameLabel", asking.Name.Substring(0, 4))) != null && _game.Find(Panel + "NonUnion/List").transform.Cast<UnityEngine.Transform>().Count(r => r.gameObject.activeSelf) == 1));
+            Program.Click(row.Find("_applyBtn").gameObject);
+            Assert.True(Wait(() => asking.Applies.Contains(world.Me.Uid) && row.Find("_finishImage").gameObject.activeSelf));
 
             Afford(_game);
             long diamonds = world.Me.Diamonds;
-            _game.Click(Panel + "NonUnion/_createBtn");
-            Assert.True(_game.RunUntil(() => _game.Find("UI_UnionCreatePanel(Clone)/_createBtn") != null, 10));
+            Click(Panel + "NonUnion/_createBtn");
             _game.Type("UI_UnionCreatePanel(Clone)/_unionNameInput", "Sailors");
-            _game.Click("UI_UnionCreatePanel(Clone)/_createBtn");
-            Assert.True(_game.RunUntil(() => _game.Find(My + "NameLabel")?.GetComponent<Text>().text == "Sailors", 10));
+            Click("UI_UnionCreatePanel(Clone)/_createBtn");
+            Assert.True(Wait(() => _game.Find(My + "NameLabel")?.GetComponent<Text>().text == "Sailors"));
             GameServer.Union union = world.Unions.Single(u => u.Id == CSharpSingleton<UnionData>.Instance.UnionId);
-            Assert.Equal("Sailors", union.Name);
             Assert.Equal(1, union.Members[world.Me.Uid]);
             Assert.Equal(diamonds - GameServer.Server.UnionCreateCost, Global.userData.Diamond.ValueInt);
             Assert.Contains(world.Me.Uid, world.ImRoom(union.Id.ToString()).Members);
+            Click(My + "MemberButton");
+            Click(Info + "SettingButton");
+            Click("UI_UnionCreatePanel(Clone)/_approveRightBtn");
+            _game.Type("UI_UnionCreatePanel(Clone)/_unionNoticeInput", "ahoy");
+            _game.Click("UI_UnionCreatePanel(Clone)/_modifyBtn");
+            Assert.True(Wait(() => _game.Find(Info + "NoticeLabel").GetComponent<Text>().text == "ahoy" && union.Applies.Contains(fay.Uid)));
+            Assert.Equal(1, union.JoinOption);
+            Click(Info + "MessageButton");
+            Assert.True(Wait(() => (row = Row("UI_UnionMessagePanel(Clone)/Vlist", "NameLabel", "Fay")) != null));
+            Program.Click(row.Find("AgreeBtn").gameObject);
+            Assert.True(Wait(() => union.Members.ContainsKey(fay.Uid)));
+            _game.Click("UI_UnionMessagePanel(Clone)/CloseBtn");
+            _game.Click(Info + "CloseButton");
+            Handle("PostButton");
+            Assert.True(Wait(() => union.Members[fay.Uid] == 3));
+            _game.Click(Info + "CloseButton");
+            Handle("DemationButton");
+            Assert.True(Wait(() => union.Members[fay.Uid] == 4));
+            _game.Click(Info + "CloseButton");
+            Handle("FireButton");
+            Assert.True(Wait(() => !union.Members.ContainsKey(fay.Uid) && _game.Find(My + "MemberLabel").GetComponent<Text>().text.StartsWith("1/")));
+            _game.Click(Member + "CloseBtn");
+            _game.Click(Info + "CloseButton");
 
-            Assert.True(_game.RunUntil(() => _game.Find(My + "_signPanel/_signBtn")?.activeInHierarchy == true, 10));
-            _game.Click(My + "_signPanel/_signBtn");
-            Assert.True(_game.RunUntil(() => union.Signed.Contains(world.Me.Uid), 10));
-            Assert.Equal(GameServer.Server.UnionSignCtb, union.Contribution);
+            long money = world.Me.Money;
+            Click(My + "_signPanel/_signBtn");
+            _game.CloseReward();
+            Assert.Contains(world.Me.Uid, union.Signed);
+            _game.Click(Panel + "Union/Tabs/Buttons/Task");
+            // The tab starts the forced union-task guide (UIUnionTaskNewPanel.Show), whose mask can take the first tap: the player taps again.
+            for (int i = 0; i < 3 && !world.Me.UnionTaskRewarded[0]; i++)
+            {
+                Click(Panel + "Union/Tabs/Task/Tasks/T0/_rewardBtn");
+                _game.RunUntil(() => world.Me.UnionTaskRewarded[0], 5);
+            }
+            _game.CloseReward();
+            Assert.True(Wait(() => UnionManager.Instance.CanReward));
+            _game.Click(Panel + "Union/Tabs/Task/Dinner/_rewardBtn");
+            _game.CloseReward();
+            Assert.Equal(1, world.Me.DinnerLevel);
+            Assert.Equal(money + GameServer.Server.UnionSignMoney + GameServer.Server.UnionTasks[0].Money + GameServer.Server.DinnerMoney[0], world.Me.Money);
+            Assert.Equal(1, CSharpSingleton<UnionData>.Instance.TaskData.CurrentDinnerIndex);
+            _game.Click(Panel + "Union/Tabs/Buttons/War");
+            Assert.True(Shows(Panel + "Union/Tabs/War/_notOpenText") && !Shows(Panel + "Union/Tabs/War/_rankBtn") && !Shows(Panel + "Union/Tabs/War/_enterBtn"));
 
+            _game.Click(Panel + "Union/Tabs/Buttons/My");
+            Click(My + "RankButton");
+            Assert.True(Wait(() => _game.Find("UI_UnionRankPanel(Clone)/Mine/NameLabel")?.GetComponent<Text>().text == "Sailor.."));
+            _game.Click("UI_UnionRankPanel(Clone)/_closeBtn");
             _game.Click(Panel + "_CloseBtn");
-            Assert.True(_game.RunUntil(() => !UnionManager.Instance.IsUnionPanel, 10));
+            Assert.True(Wait(() => !UnionManager.Instance.IsUnionPanel));
             _game.Click("LeaderboardPanel(Clone)/_closeButton");
-            Assert.True(_game.RunUntil(() => !MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.LeaderboardPanel), 10));
+            Assert.True(Wait(() => !MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.LeaderboardPanel)));
         }
 
         // The dinner can be taken by a member who gave food once the union's food covers the next level's needs, never past the third level.
@@ -121,6 +182,35 @@ namespace Tests.Union
             Assert.False(data.IsCanReward());
             data.SetCurrentDinnerIndex(3);
             Assert.False(data.IsCanReward());
+        }
+    
+        // Who may do what to whom (the member panel's buttons), and how a union push about a member is handled.
+        [Fact]
+        public void PositionsDecideTheMemberButtonsAndPushesTheirHandling()
+        {
+            var types = new[] { UnionMemberType.Chief, UnionMemberType.Deputy, UnionMemberType.Elder, UnionMemberType.Member };
+            string Can(System.Func<UnionMemberType, bool> rule) => string.Concat(types.Select(t => rule(t) ? "1" : "0"));
+            string All(UnionMemberType type)
+            {
+                PositionBase p = PositionProxy.Instance.SetPosition(type);
+                return string.Join(" ", Can(p.Post), Can(p.Demation), Can(p.Fire), Can(p.Transfer));
+            }
+            Assert.Equal("0011 0110 0001 0100", All(UnionMemberType.Chief));
+            Assert.Equal("0011 0010 0001 0000", All(UnionMemberType.Deputy));
+            Assert.Equal("0001 0000 0001 0000", All(UnionMemberType.Elder));
+            Assert.Equal("0000 0000 0000 0000", All(UnionMemberType.Member));
+
+            UnionHandleType Pushed(string type, int oldPosition, int position)
+            {
+                var data = new HandleData();
+                data.PareJsonData(JsonMapper.ToObject("{\"type\":\"" + type + "\",\"uid\":1,\"oldPosition\":" + oldPosition + ",\"position\":" + position + "}"));
+                return data.HandleType;
+            }
+            Assert.Equal(UnionHandleType.Post, Pushed("Appoint", 4, 3));
+            Assert.Equal(UnionHandleType.Demation, Pushed("Appoint", 2, 3));
+            Assert.Equal(UnionHandleType.Transfer, Pushed("Appoint", 2, 1));
+            Assert.Equal(UnionHandleType.Fire, Pushed("Kicking", 4, 0));
+            Assert.Equal(UnionHandleType.Join, Pushed("AgreeJoin", 0, 4));
         }
     }
 }
