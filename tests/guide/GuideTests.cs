@@ -3,7 +3,8 @@ using Xunit;
 
 namespace Tests.Guide
 {
-    // Job 60: a finished feature guide is marked on the server through GuideMgr, and the marks read back as the login gives them.
+    // Job 60: a finished feature guide is marked on the server through GuideMgr (the prize pool's, which no test plays: a mark
+    // on a guide that plays, like the bet guide, would keep it from starting later), and the marks read back as the login gives them.
     [Collection("game")]
     public class GuideTests
     {
@@ -20,10 +21,10 @@ namespace Tests.Guide
         {
             Assert.False(Global.userData.IsOnNoviceGuide);
             Assert.True(GuideMgr.Instance.IsGuideFinish(GuideID.Novice));
-            Assert.False(GuideMgr.Instance.IsGuideFinish(GuideID.Bet));
-            GuideMgr.Instance.ReportGuide(GuideID.Bet);
-            Assert.True(_game.RunUntil(() => GuideMgr.Instance.IsGuideFinish(GuideID.Bet), 120));
-            Assert.NotEqual(0, W.Me.GuideMark & (1L << ((int)GuideID.Bet - 1)));
+            Assert.False(GuideMgr.Instance.IsGuideFinish(GuideID.PrizePoolGuide));
+            GuideMgr.Instance.ReportGuide(GuideID.PrizePoolGuide);
+            Assert.True(_game.RunUntil(() => GuideMgr.Instance.IsGuideFinish(GuideID.PrizePoolGuide), 120));
+            Assert.NotEqual(0, W.Me.GuideMark & (1L << ((int)GuideID.PrizePoolGuide - 1)));
         }
 
         // InitGuideFinishData reads bit (id - 1) of the login's guideMark for every guide; a guide already marked is not

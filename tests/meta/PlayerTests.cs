@@ -5,7 +5,7 @@ using Xunit;
 namespace Tests.Meta
 {
     // Jobs 55-57 and 59: the leaderboard and the gold mine from the side menu, the weekly paper from the activity center, and
-    // the function unlock through its manager.
+    // the function unlock through its guide at login.
     [Collection("game")]
     public class PlayerTests
     {
@@ -108,8 +108,9 @@ namespace Tests.Meta
             Activities.Close(_game, WinID.UIWeekPaper);
         }
 
+        // The server refuses a function the player lacks the stars for: the game keeps it locked.
         [Fact]
-        public void FunctionUnlocksOnlyWithItsStars()
+        public void FunctionWithoutItsStarsStaysLocked()
         {
             GameServer.Player me = _game.Server.World.Me;
             FucUnlockMgr unlock = MonoSingleton<FucUnlockMgr>.Instance;
@@ -117,18 +118,78 @@ namespace Tests.Meta
             int last = GameServer.Tables.Functions.Length - 1;
             int bits = me.UnlockBits, stars = me.Stars;
             me.UnlockBits &= ~(1 << last);
-            Play(unlock.InitData(me.UnlockBits));
-            Assert.Equal(GameServer.Tables.Functions[last], unlock.curUnlockData.id);
-            Assert.False(unlock.IsActOpen(GameServer.Tables.Functions[last]));
             me.Stars = GameServer.Tables.FunctionStars[last] - 1;
-            Play(unlock.UnlockCurFuc());
-            Assert.False(unlock.IsRequestSucess);
-            me.Stars = GameServer.Tables.FunctionStars[last];
-            Play(unlock.UnlockCurFuc());
-            Assert.True(unlock.IsRequestSucess);
-            Assert.True(unlock.AllUnlock());
-            Assert.Equal(bits, me.UnlockBits);
-            me.Stars = stars;
+            try
+            {
+                Play(unlock.InitData(me.UnlockBits));
+                Assert.Equal(GameServer.Tables.Functions[last], unlock.curUnlockData.id);
+                Play(unlock.UnlockCurFuc());
+                Assert.False(unlock.IsRequestSucess);
+                Assert.False(unlock.IsActOpen(GameServer.Tables.Functions[last]));
+                Assert.Equal(bits & ~(1 << last), me.UnlockBits);
+            }
+            finally
+            {
+                me.UnlockBits = bits;
+                me.Stars = stars;
+                Play(unlock.InitData(bits));
+            }
+        }
+
+        // The logout the settings' quit window sends (a guest has none), and the guest's login again up to the main screen.
+        private void Relogin()
+        {
+            Assert.True(_game.RunUntil(() => Global.gameStatus == GameStatus.Playing && UIMenu.Instance != null, 60));
+            _game.Run(5);
+            EventCenter.Invoke("Logout", null);
+            Assert.True(_game.RunUntil(() => UnityEngine.Object.FindObjectOfType<LoginButtonFacebook>() != null, 30));
+            _game.Run(1);
+            _game.Click("Login(Clone)/LoginButtons/LoginButton(Clone)/GuestButton");
+            _game.Run(2);
+            foreach (string confirm in new[] { "UIIOSGuestLoginConfirm_ValidAccount(Clone)/_buttonUseGuest", "UIIOSGuestLoginConfirm_NoAccount(Clone)/_buttonGuestLogin" })
+                if (_game.Find(confirm) != null)
+                    _game.Click(confirm);
+            Assert.True(_game.RunUntil(() => Global.gameStatus == GameStatus.Playing && UIMenu.Instance != null, 60));
+        }
+
+        // Job 59 by clicks: a player who comes back with the stars of his next locked function (the union here) gets the forced
+        // unlock guide; he taps the unlock button it points at and the unlock window's button: the server opens the function.
+        [Fact]
+        public void UnlockGuideOpensTheNextFunctionAtLogin()
+        {
+            GameServer.Player me = _game.Server.World.Me;
+            int family = System.Array.IndexOf(GameServer.Tables.Functions, "family");
+            int bits = me.UnlockBits, stars = me.Stars;
+            me.UnlockBits &= ~(1 << family);
+            me.Stars = System.Math.Max(stars, GameServer.Tables.FunctionStars[family]);
+            try
+            {
+                Relogin();
+                GuideFinger finger = null;
+                Assert.True(_game.RunUntil(() =>
+                {
+                    _game.CloseStartPopups();
+                    finger = UIGuide.Instance == null ? null : UIGuide.Instance.GetComponentInChildren<GuideFinger>(true);
+                    return GuideMgr.Instance.IsGuideingById(GuideID.FucUnlock) && finger != null && !finger.hidden;
+                }, 90), "no unlock guide");
+                Assert.Equal(_game.Find("UI_ActivityCenter/Switch/Outer/unlock").transform, finger.target.transform);
+                _game.Click("UI_ActivityCenter/Switch/Outer/unlock");
+                Assert.True(_game.RunUntil(() => _game.Find("UIFucUnlockAni(Clone)/_starUnlockBtn") != null, 10), "no unlock window");
+                _game.Run(1);
+                _game.Click("UIFucUnlockAni(Clone)/_starUnlockBtn");
+                Assert.True(_game.RunUntil(() => me.UnlockBits == bits && !GuideMgr.Instance.IsGuideing && _game.Find("UIFucUnlockAni(Clone)") == null, 30), "the unlock does not finish");
+                Assert.True(MonoSingleton<FucUnlockMgr>.Instance.AllUnlock());
+                Assert.True(MonoSingleton<FucUnlockMgr>.Instance.IsActOpen("family"));
+            }
+            finally
+            {
+                me.UnlockBits = bits;
+                me.Stars = stars;
+                _game.CloseWindows();
+                Relogin();
+                _game.CloseStartPopupsAsTheyCome();
+                _game.CloseWindows();
+            }
         }
     }
 }
