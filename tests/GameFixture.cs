@@ -86,6 +86,37 @@ namespace Tests
             for (int i = 0; i < 8; i++) { CloseStartPopups(); Run(1); }
         }
 
+        // The main screen after a login, with the windows its start-up opens (the bind reward, the message center...) closed.
+        public void MainScreen(int loginType)
+        {
+            Assert.True(RunUntil(() => Global.loginType == loginType && Global.gameStatus == GameStatus.Playing && UIMenu.Instance != null && MonoSingleton<FriendMgr>.Instance.IsFriendDataBack, 60));
+            for (float quiet = 0, t = 0; quiet < 5 && t < 60; quiet += 0.5f, t += 0.5f)
+            {
+                Run(0.5f);
+                CloseStartPopups();
+                if (UnityEngine.Object.FindObjectOfType<ConnectFBReward>() != null)
+                {
+                    Click("ConnectFBReward(Clone)/_rewardBtn");
+                    CloseReward();
+                    quiet = 0;
+                }
+                if (MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UIMessageCenter))
+                {
+                    Click("UIMessageCenter(Clone)/Container/Context/BodyMask/Body/Footer");
+                    quiet = 0;
+                }
+            }
+        }
+
+        // The side menu's settings window.
+        public void OpenSettings()
+        {
+            if (!UIMenu.Instance.HasPopup)
+                Click("UI_Menu/Switch");
+            Click("UI_Menu/Normal/settings/Info");
+            Assert.True(RunUntil(() => Find("SettingsPanel(Clone)") != null, 5));
+        }
+
         // The player closes the windows earlier tests left open over the main screen: a notice by its button, the others by the back key.
         public void CloseWindows()
         {

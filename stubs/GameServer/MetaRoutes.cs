@@ -73,6 +73,7 @@ namespace GameServer
             ("pet", ActivityType.InnerActList, 2, JumpType.Pet),
             ("pic", ActivityType.InnerActList, 8, JumpType.Puzzle),
             ("callBack", ActivityType.TaskList, 13, JumpType.CallBack),
+            ("invite", ActivityType.TaskList, 14, JumpType.InviteReward),
             ("attackShare", ActivityType.SocialShareList, 0, JumpType.None),
             ("userRelation", ActivityType.None, 0, JumpType.None),
         };

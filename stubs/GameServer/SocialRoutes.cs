@@ -56,6 +56,8 @@ namespace GameServer
     {
         // Piece trades offered and not yet settled.
         public readonly List<Trade> Trades = new List<Trade>();
+        // Facebook ids sent an invite, and who sent it.
+        public readonly Dictionary<string, int> Invites = new Dictionary<string, int>();
     }
 
     public partial class Server
@@ -180,7 +182,11 @@ namespace GameServer
 
             Route("userinvite/send", r =>
             {
-                r.Player.Invited += r.Get("target").Split(',', StringSplitOptions.RemoveEmptyEntries).Length;
+                foreach (string id in r.Get("target").Split(',', StringSplitOptions.RemoveEmptyEntries))
+                {
+                    World.Invites[id] = r.Player.Uid;
+                    r.Player.Invited++;
+                }
                 return Ok();
             });
             Route("userinvite/sendReward", SendInviteReward);
@@ -229,6 +235,13 @@ namespace GameServer
                 reply["invite_limit"] = InviteLimit;
                 reply["inviteNum"] = InviteNum(p);
                 reply["nextShareReward"] = new JsonArray(new JsonObject { ["type"] = "money", ["num"] = Tables.Coefficient(p.Island + 1) * 100L });
+                // An invited Facebook account that signs in joins its inviter as a friend (frdSrc 11), reaching his next invite step.
+                foreach (var invite in World.Invites.Where(i => World.Accounts.TryGetValue((int)LoginType.Facebook + ":" + i.Key, out int uid) && uid == p.Uid).ToList())
+                {
+                    World.Invites.Remove(invite.Key);
+                    MakeFriends(World.Find(invite.Value), p, (int)FriendType.SocialInvite);
+                    Push(World.Find(invite.Value), new JsonObject { ["msgType"] = "AddFriend", ["action"] = "agree", ["uid"] = p.Uid });
+                }
                 Player by = World.Find(p.RecalledBy);
                 if (by != null)
                 {

@@ -22,7 +22,7 @@ namespace Tests.Meta
             Assert.True(_game.RunUntil(() => center.isDataBack && center.isRecommendDataBack, 30), "action/get/ or action/recommend/ not loaded");
             _game.Click("UI_ActivityCenter/Switch/Outer/Action");
             Assert.True(_game.RunUntil(() => MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UIActivityPanel), 5));
-            _game.Run(1);
+            _game.RunUntil(() => _game.Find("UIActivityPanel(Clone)/Recommend/Scroll/Viewport/Content").GetComponentsInChildren<ActivityRecommendItem>().Length == center.recommedActList.Count, 5);
             var pages = _game.Find("UIActivityPanel(Clone)/Recommend/Scroll/Viewport/Content").GetComponentsInChildren<ActivityRecommendItem>();
             Assert.Equal(center.recommedActList.Count, pages.Length);
             _game.Click("UIActivityPanel(Clone)/Tabs/Limit/button");

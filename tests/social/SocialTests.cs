@@ -260,44 +260,16 @@ namespace Tests.Social
             Assert.Equal(money, Me.Money);
         }
 
-        // The main screen after a login, with the windows its start-up opens (the bind reward, the message center...) closed.
-        private void MainScreen(int loginType)
-        {
-            Assert.True(_game.RunUntil(() => Global.loginType == loginType && Global.gameStatus == GameStatus.Playing && UIMenu.Instance != null && Friends.IsFriendDataBack, 60));
-            for (float quiet = 0, t = 0; quiet < 5 && t < 60; quiet += 0.5f, t += 0.5f)
-            {
-                _game.Run(0.5f);
-                _game.CloseStartPopups();
-                if (UnityEngine.Object.FindObjectOfType<ConnectFBReward>() != null)
-                {
-                    _game.Click("ConnectFBReward(Clone)/_rewardBtn");
-                    _game.CloseReward();
-                    quiet = 0;
-                }
-                if (MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UIMessageCenter))
-                {
-                    _game.Click("UIMessageCenter(Clone)/Container/Context/BodyMask/Body/Footer");
-                    quiet = 0;
-                }
-            }
-        }
 
-        private void OpenSettings()
-        {
-            if (!UIMenu.Instance.HasPopup)
-                _game.Click("UI_Menu/Switch");
-            _game.Click("UI_Menu/Normal/settings/Info");
-            Assert.True(_game.RunUntil(() => _game.Find("SettingsPanel(Clone)") != null, 5));
-        }
 
         // The guest plays a job the game hides from guests as a Facebook player (the settings' Facebook button binds his account and
         // logs in with it); a logout and the guest button bring the guest back.
         private void AsFacebook(Action job)
         {
             _game.CloseWindows();
-            OpenSettings();
+            _game.OpenSettings();
             _game.Click("SettingsPanel(Clone)/facebookButton");
-            MainScreen(LoginType.Facebook);
+            _game.MainScreen(LoginType.Facebook);
             _game.CloseWindows();
             job();
             _game.CloseWindows();
@@ -307,11 +279,12 @@ namespace Tests.Social
             _game.Click("Login(Clone)/LoginButtons/LoginButton(Clone)/GuestButton");
             Assert.True(_game.RunUntil(() => _game.Find("UIIOSGuestLoginConfirm_ValidAccount(Clone)/_buttonUseGuest") != null, 5));
             _game.Click("UIIOSGuestLoginConfirm_ValidAccount(Clone)/_buttonUseGuest");
-            MainScreen(LoginType.Guest);
+            _game.MainScreen(LoginType.Guest);
         }
 
         // Job 30 by clicks: the side menu's invite button opens the invite panel, whose Facebook button sends the app request; the
-        // friends it went to are counted on the server (userinvite/send) and the day's invite reward is paid.
+        // friends it went to are counted on the server (userinvite/send) and the day's invite reward is paid; one who signs in is a
+        // friend, and the task center's Invite tab (action/detail/ id invite) pays his step.
         [Fact]
         public void FacebookPlayerInvitesFromTheMenu()
         {
@@ -332,6 +305,20 @@ namespace Tests.Social
                 Assert.Equal(1, Me.InviteGroup);
                 Assert.Equal(energy + 2, Me.Energy);
                 _game.Click("UIInviteFriend(Clone)/Container/Top/Close");
+                // The invited account signs in: it joins as a friend, and the task center's Invite tab pays the first step.
+                string id;
+                lock (W)
+                    id = W.Invites.First(i => i.Value == Me.Uid).Key;
+                Assert.Equal(0, (int)As(W.Others(Me).First(), "game/login/", ("loginType", (int)LoginType.Facebook), ("siteuid", id))["ret"]);
+                _game.Click("UI_ActivityCenter/Switch/Outer/task");
+                Assert.True(_game.RunUntil(() => _game.Find("UITaskCenter(Clone)/Container/Tab/Group/Invite") is var tab && tab != null && tab.activeSelf, 10));
+                _game.Click("UITaskCenter(Clone)/Container/Tab/Group/Invite");
+                Assert.True(_game.RunUntil(() => _game.Find("UITaskCenter(Clone)/Container/Content/Invite/Scroll/Item(Clone)/Get") is var get && get != null && get.activeSelf, 10));
+                long money = Me.Money;
+                _game.Click("UITaskCenter(Clone)/Container/Content/Invite/Scroll/Item(Clone)/Get");
+                _game.CloseReward();
+                Assert.Equal(money + Server.InviteStepRewards[0], Me.Money);
+                Assert.Equal(1, Me.InviteTaken);
             });
         }
 
