@@ -176,6 +176,7 @@ public class UIIslandUpgrade : MonoBehaviour
             data.ParseBuildings(planet, false);
             Global.userData.Money.Value = JsonUtils.GetLong(json, "money", Global.userData.Money.Value);
             EventCenter.Invoke("Build", Utils.Hash("index", index, "targetLevel", targetLevel, "isShowStar", !isRepair));
+            HandbookMgr.Instance.Check2Lighten();
             if (data.isCompleted)
             {
                 Hide();
