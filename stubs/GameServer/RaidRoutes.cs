@@ -223,6 +223,7 @@ namespace GameServer
             }
             p.Money += reward + wanted;
             p.WheelStatus = "";
+            UnionProgress(p, "attack");
             int friend = p.Friends.Contains(t.Uid) ? 1 : 0;
             t.Raids.Add(new Raid { Uid = p.Uid, Type = "attack", Money = reward, Time = World.Now });
             Push(t, new JsonObject
@@ -261,6 +262,7 @@ namespace GameServer
             t.Money -= stolen - caught;
             p.Money += stolen - caught;
             p.WheelStatus = "";
+            UnionProgress(p, "attack");
             t.Raids.Add(new Raid { Uid = p.Uid, Type = "steal", Money = stolen - caught, Time = World.Now });
             int friend = p.Friends.Contains(t.Uid) ? 1 : 0;
             Push(t, new JsonObject { ["msgType"] = "UserSteal", ["uid"] = p.Uid, ["name"] = p.Name, ["stealMoney"] = stolen - caught, ["totalMoney"] = before, ["friSrc"] = friend });

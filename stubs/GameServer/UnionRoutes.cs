@@ -426,7 +426,7 @@ namespace GameServer
         public static void UnionProgress(Player p, string type)
         {
             for (int i = 0; i < UnionTasks.Length; i++)
-                if (UnionTasks[i].Type == type && p.UnionTaskTimes[i] < UnionTasks[i].Times)
+                if (p.UnionId != 0 && UnionTasks[i].Type == type && p.UnionTaskTimes[i] < UnionTasks[i].Times)
                     p.UnionTaskTimes[i]++;
         }
 

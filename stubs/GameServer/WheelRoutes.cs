@@ -115,6 +115,7 @@ namespace GameServer
             if (p.Energy < multiple)
                 return Tili(Fail((int)pb.CALVOTEC_ERR.E_ZHUANPAN_TILI_NOT_ENOUGH, "not enough energy"), p);
             p.Energy -= multiple;
+            UnionProgress(p, "spin");
             if (Open(p, "superWheel"))
                 p.MagicEnergy = Math.Min(MagicMaxEnergy, p.MagicEnergy + multiple);
             var segment = Tables.Segment(p.Island, index);

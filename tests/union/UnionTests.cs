@@ -142,12 +142,9 @@ namespace Tests.Union
             _game.CloseReward();
             Assert.Contains(world.Me.Uid, union.Signed);
             _game.Click(Panel + "Union/Tabs/Buttons/Task");
-            // The tab starts the forced union-task guide (UIUnionTaskNewPanel.Show), whose mask can take the first tap: the player taps again.
-            for (int i = 0; i < 3 && !world.Me.UnionTaskRewarded[0]; i++)
-            {
-                Click(Panel + "Union/Tabs/Task/Tasks/T0/_rewardBtn");
-                _game.RunUntil(() => world.Me.UnionTaskRewarded[0], 5);
-            }
+            // The row shows its reward button once the task data is in (UIUnionTaskItem.Init).
+            Click(Panel + "Union/Tabs/Task/Tasks/T0/_rewardBtn");
+            Assert.True(Wait(() => world.Me.UnionTaskRewarded[0]));
             _game.CloseReward();
             Assert.True(Wait(() => UnionManager.Instance.CanReward));
             _game.Click(Panel + "Union/Tabs/Task/Dinner/_rewardBtn");
