@@ -7,36 +7,14 @@ public class TaskCenterContentInvite : MonoBehaviour
     [SerializeField]
     GameObject _loadingParentGO;
 
-    Transform _transform;
-    GameObject _gameObject;
-
     Transform _scrollTrans;
     GameObject _itemTemplateGO;
     List<InviteActivityItem> _itemList = new List<InviteActivityItem>();
 
     void Awake()
     {
-        InitUI();
-    }
-
-    void InitUI()
-    {
-        _transform = transform;
-        _gameObject = gameObject;
-
-        for (int i = 0, iMax = _transform.childCount; i < iMax; i++)
-        {
-            var child = _transform.GetChild(i);
-            switch (child.name)
-            {
-                case "Scroll":
-                    _scrollTrans = child;
-                    _itemTemplateGO = child.Find("Item").gameObject;
-                    break;
-                default:
-                    break;
-            }
-        }
+        _scrollTrans = transform.Find("Scroll");
+        _itemTemplateGO = _scrollTrans.Find("Item").gameObject;
     }
 
     void OnEnable()
@@ -59,7 +37,7 @@ public class TaskCenterContentInvite : MonoBehaviour
 
     void SetContent(object args = null)
     {
-        if (!_gameObject.activeSelf) { return; }
+        if (!gameObject.activeSelf) { return; }
 
         _loadingParentGO.SetActive(false);
 
