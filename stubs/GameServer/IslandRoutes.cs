@@ -9,7 +9,8 @@ namespace GameServer
     public class IslandCurse
     {
         public long Start;
-        // RewardStatus: 0 not yet, 1 the island was finished under the curse (Light is its level then), 2 the medal is taken.
+        // RewardStatus: 0 not yet, 1 the island's handbook building reached its top level under the curse (Light is its level then),
+        // 2 the medal is taken.
         public int Status;
         public int Light;
     }
@@ -223,7 +224,7 @@ namespace GameServer
                 p.Stars++;
             }
             IslandCurse curse;
-            if (Completed(p) && p.Curses.TryGetValue(p.Island, out curse) && curse.Status == (int)RewardStatus.CanNotGet && CurseLevel(p, p.Island) > 0)
+            if (p.Buildings[HandbookBuilding] >= Tables.MaxLevel && p.Curses.TryGetValue(p.Island, out curse) && curse.Status == (int)RewardStatus.CanNotGet && CurseLevel(p, p.Island) > 0)
             {
                 curse.Light = CurseLevel(p, p.Island);
                 curse.Status = (int)RewardStatus.CanGet;
@@ -257,19 +258,18 @@ namespace GameServer
             return Ok(new JsonObject { ["data"] = data });
         }
 
-        // The medal of an island finished under its curse: a reward by the level it was finished at.
+        // The medal of an island whose handbook building was finished under its curse, of the level it was finished at (the reward the
+        // client shows; it reads no coins from this reply).
         private object ClearCurse(Request r)
         {
             Player p = r.Player;
             IslandCurse curse;
             if (!p.Curses.TryGetValue(r.GetInt("planet", p.Island), out curse) || curse.Status == (int)RewardStatus.CanNotGet)
-                return Fail((int)pb.CALVOTEC_ERR.E_HANDBOOK_CURSE_PLANET_FINISH, "island not finished under its curse");
+                return Fail((int)pb.CALVOTEC_ERR.E_HANDBOOK_CURSE_PLANET_FINISH, "handbook building not finished under the curse");
             if (curse.Status == (int)RewardStatus.HasGot)
                 return Fail((int)pb.CALVOTEC_ERR.E_HANDBOOK_CURSE_HAS_BEEN, "curse medal taken");
             curse.Status = (int)RewardStatus.HasGot;
-            JsonObject reply = Ok(Reward(p, ("money", Tables.Price(r.GetInt("planet", p.Island), 0, 0) * curse.Light)));
-            reply["curCurseLv"] = curse.Light;
-            return reply;
+            return Ok(new JsonObject { ["curCurseLv"] = curse.Light });
         }
 
         // bankrupt/reward mends up to BankruptRepairs broken buildings, the dearest first; userplanet/emptyPlanet/ raises the first ones to level 1.

@@ -68,9 +68,10 @@ namespace Tests.Island
             Assert.True(_game.RunUntil(() => Global.Camera.Status == CameraStatus.Play && !Global.Camera.AniMoving && !friends(), 20), IslandPlay.State());
         }
 
-        // The medal of an island finished under its curse: the curse entrance on the island opens the curse panel, whose button takes it.
+        // The medal of an island whose handbook building was finished under its curse: the curse entrance on the island opens the curse
+        // panel, whose button takes it; the medal is the reward (the game reads no coins from it).
         [Fact]
-        public void CurseEntranceGivesTheMedalOfAnIslandFinishedUnderItsCurse()
+        public void CurseEntranceGivesTheMedalOfAHandbookBuildingFinishedUnderTheCurse()
         {
             Player me = W.Me;
             long money;
@@ -92,7 +93,7 @@ namespace Tests.Island
             Assert.Equal(RewardStatus.HasGot, curse.Status);
             Assert.Equal(3, curse.CompleteLevel);
             Assert.Equal((int)RewardStatus.HasGot, me.Curses[me.Island].Status);
-            Assert.Equal(money + Tables.Price(me.Island, 0, 0) * 3, me.Money);
+            Assert.Equal(money, me.Money);
             Assert.False(curse.IsBeCursed());
             _game.Run(5);
             _game.Click("UIIslandCurseReward(Clone)/Content/Close");

@@ -177,6 +177,10 @@ public class UIIslandUpgrade : MonoBehaviour
             Global.userData.Money.Value = JsonUtils.GetLong(json, "money", Global.userData.Money.Value);
             EventCenter.Invoke("Build", Utils.Hash("index", index, "targetLevel", targetLevel, "isShowStar", !isRepair));
             HandbookMgr.Instance.Check2Lighten();
+            if (index == HandbookMgr.Instance.LightBuild && data.buildings[index] >= data.config.BuildingMaxLevel)
+            {
+                IslandCurseMgr.Instance.OnBuildingComplete();
+            }
             if (data.isCompleted)
             {
                 Hide();
