@@ -69,6 +69,7 @@ namespace GameServer
             ("cumuRecharge", ActivityType.LimitTimeActList, 10, JumpType.CumuRecharge),
             ("starUp", ActivityType.LimitTimeActList, 11, JumpType.StarUp),
             ("happy", ActivityType.LimitTimeActList, 12, JumpType.ActivityConsume),
+            ("carnival", ActivityType.LimitTimeActList, 13, JumpType.Carnival),
             ("family", ActivityType.InnerActList, 5, JumpType.Union),
             ("pet", ActivityType.InnerActList, 2, JumpType.Pet),
             ("pic", ActivityType.InnerActList, 8, JumpType.Puzzle),
@@ -287,6 +288,7 @@ namespace GameServer
                 case "bigItem": json["showTime"] = 1; json["remainSec"] = (Day + 1) * 86400 - World.Now; json["product"] = Product("bigItem_1"); break;
                 case "userRelation": json["reward"] = RelationReportDue(p) ? 1 : 0; break;
                 case "attackShare": json["showLimit"] = 1; break;
+                case "carnival": json["conf"] = CarnivalConf(); break;
                 case "firstPay": json["planet"] = 2; json["product"] = Product("firstPay_1"); break;
                 case "starUp": foreach (var field in StarUp(p).ToArray()) json[field.Key] = field.Value?.DeepClone(); break;
                 case "cumuRecharge": notice = RechargeTiers.Where((t, i) => p.ChargedDiamonds >= t.Diamonds && (p.RechargeTaken & 1 << i) == 0).Any(); break;

@@ -743,8 +743,14 @@ namespace GameServer
             return Ok(new JsonObject { ["data"] = data });
         }
 
+        System.Threading.Timer _dungeonHelp;
+
         void AddDungeonRoutes()
         {
+            _dungeonHelp = new System.Threading.Timer(_ => { lock (World) DungeonHelpers(); }, null, 100, 100);
+            Texts["UI.Dungeon.RewardList.reward.noMultiple"] = "Your {0} is beaten: {2}";
+            Texts["UI.Dungeon.RewardList.reward.assist.noMultiple"] = "You helped beat {1}'s {0}: {2}";
+            Texts["UI.actionBonus.money"] = "{0} coins";
             Route("dungeon/entrance", r => Ok(new JsonObject { ["data"] = DungeonEntrance(r.Player) }));
             Route("dungeon/create", CreateDungeon);
             Route("dungeon/join", r =>
@@ -768,7 +774,7 @@ namespace GameServer
                 {
                     ["dungeon_id"] = d.Id, ["uid"] = d.Owner, ["name"] = World.Find(d.Owner).Name, ["damage"] = d.Damage[r.Player.Uid], ["multiple"] = 1,
                     ["type"] = d.Rewarded.Contains(r.Player.Uid) ? "rewardDone" : d.RemainHp > 0 ? "rewardOut" : "reward",
-                    ["result"] = DungeonReward(d, r.Player),
+                    ["result"] = Items(("money", DungeonReward(d, r.Player))),
                 }).ToArray()),
             }));
             Route("dungeon/reward", r =>
@@ -779,7 +785,7 @@ namespace GameServer
                     return Fail((int)E.E_DUNGEON_REWARD_EXPIRE, "no reward");
                 if (!d.Rewarded.Add(p.Uid))
                     return Fail((int)E.E_DUNGEON_REWARD_HAD_REWARD, "reward already taken");
-                return Ok(new JsonObject { ["data"] = Reward(p, ("money", (long)DungeonReward(d, p)["num"])) });
+                return Ok(new JsonObject { ["data"] = Reward(p, ("money", DungeonReward(d, p))) });
             });
             Route("dungeon/friends", r => Ok(new JsonObject
             {
@@ -798,11 +804,21 @@ namespace GameServer
         }
 
         // The killers share the boss's coins by their damage.
-        static JsonObject DungeonReward(Dungeon d, Player p)
+        static long DungeonReward(Dungeon d, Player p)
         {
             int damage;
             d.Damage.TryGetValue(p.Uid, out damage);
-            return new JsonObject { ["type"] = "money", ["num"] = 1000L * damage };
+            return 1000L * damage;
+        }
+
+        // What a killed boss owes one of its hitters (DungeonRewardInfo): his damage and rank, the reward by prop name.
+        static JsonObject DungeonInfo(Dungeon d, Player p)
+        {
+            return new JsonObject
+            {
+                ["dungeon_id"] = d.Id, ["damage"] = d.Damage[p.Uid], ["rank"] = d.Damage.Count(x => x.Value > d.Damage[p.Uid]) + 1, ["status"] = 1, ["addRate"] = 1,
+                ["reward"] = new JsonObject { ["money"] = DungeonReward(d, p) },
+            };
         }
 
         JsonArray Damages(Dungeon d)
@@ -810,8 +826,15 @@ namespace GameServer
             return new JsonArray(d.Damage.OrderByDescending(x => x.Value).Select(x => (JsonNode)new JsonObject { ["uid"] = x.Key.ToString(), ["name"] = World.Find(x.Key).Name, ["damage"] = x.Value }).ToArray());
         }
 
+        // Each day brings the day's free summon and tops the shells up to DungeonShells.
         JsonObject DungeonEntrance(Player p)
         {
+            if (p.DungeonDay != World.Now / 86400)
+            {
+                p.DungeonDay = World.Now / 86400;
+                p.FreeSummons = 1;
+                p.Props["dungeongun"] = Math.Max(p.Get("dungeongun"), DungeonShells);
+            }
             Dungeon mine = p.Dungeon != null && Active(p.Dungeon.Until) && p.Dungeon.RemainHp > 0 ? p.Dungeon : null;
             var data = new JsonObject
             {
@@ -884,21 +907,50 @@ namespace GameServer
             if (p.Get("dungeongun") < 1)
                 return Fail((int)E.E_DUNGEON_REMAIN_ATTACK_ZERO, "no shell");
             var hit = DecodeHit(data);
-            int damage = Math.Min(d.RemainHp, Math.Max(1, hit.Damage) * Math.Max(1, hit.Multiple));
+            Hit(d, p, Math.Max(1, hit.Damage) * Math.Max(1, hit.Multiple));
+            JsonObject reply = Fight(p, d);
+            reply["status"] = 0;
+            if (d.RemainHp <= 0)
+                reply["dungeon_info"] = DungeonInfo(d, p);
+            return Ok(new JsonObject { ["data"] = reply });
+        }
+
+        // A hit spends a shell; the others in the fight see it (DungeonData.ParseWebsocket reads "ramain_hp"), and on the kill each is told what he is owed.
+        void Hit(Dungeon d, Player p, int damage)
+        {
+            damage = Math.Min(d.RemainHp, damage);
             p.Add("dungeongun", -1);
             d.RemainHp -= damage;
             int done;
             d.Damage[p.Uid] = (d.Damage.TryGetValue(p.Uid, out done) ? done : 0) + damage;
-            JsonObject reply = Fight(p, d);
-            reply["status"] = 0;
-            if (d.RemainHp <= 0)
-                reply["dungeon_info"] = new JsonObject
-                {
-                    ["dungeon_id"] = d.Id, ["damage"] = d.Damage[p.Uid], ["rank"] = d.Damage.Count(x => x.Value > d.Damage[p.Uid]) + 1, ["status"] = 1, ["addRate"] = 1, ["reward"] = DungeonReward(d, p),
-                };
-            foreach (int uid in d.Damage.Keys.Append(d.Owner).Distinct().Where(uid => uid != p.Uid))
-                Push(World.Find(uid), new JsonObject { ["msgType"] = "dungeon", ["type"] = d.RemainHp <= 0 ? "over" : "attack", ["dungeon_id"] = d.Id, ["remain_hp"] = d.RemainHp, ["uid"] = p.Uid });
-            return Ok(new JsonObject { ["data"] = reply });
+            foreach (Player o in d.Damage.Keys.Append(d.Owner).Distinct().Where(uid => uid != p.Uid).Select(World.Find))
+            {
+                Push(o, new JsonObject { ["msgType"] = "dungeon", ["type"] = "attack", ["dungeon_id"] = d.Id, ["ramain_hp"] = d.RemainHp, ["damage"] = damage, ["uid"] = p.Uid.ToString(), ["name"] = p.Name, ["addRate"] = 1 });
+                if (d.RemainHp <= 0)
+                    Push(o, new JsonObject { ["msgType"] = "dungeon", ["type"] = "over", ["dungeon_id"] = d.Id, ["dungeon_info"] = d.Damage.ContainsKey(o.Uid) ? DungeonInfo(d, o) : null });
+            }
+        }
+
+        // A friend with no client (he never signed in) asked to help, by a dungeon-help message to him or to a union room he is in,
+        // joins the boss and fires a shell every tenth of a second while he has shells, as a playing friend would.
+        void DungeonHelpers()
+        {
+            var asked = World.ImInbox.SelectMany(m => m.Value.Select(msg => (Uid: m.Key, Msg: msg)))
+                .Concat(World.ImRooms.Values.Where(room => room.Members != null).SelectMany(room => room.History.SelectMany(msg => room.Members.Select(uid => (Uid: uid, Msg: msg)))));
+            var helps = new HashSet<(int, string)>();
+            foreach (var a in asked)
+            {
+                JsonNode help = JsonNode.Parse(a.Msg.Ext)["append"];
+                if ((int?)help?["ExtraChatType"] == (int)ExtraChatType.DungeonHelp)
+                    helps.Add((a.Uid, (string)help["dungeonId"]));
+            }
+            foreach (var (uid, id) in helps)
+            {
+                Player f = World.Find(uid);
+                Dungeon d = LiveDungeon(id);
+                if (d != null && d.RemainHp > 0 && f.LastLogin == 0 && f.Get("dungeongun") > 0)
+                    Hit(d, f, World.Random.Next(50, 81));
+            }
         }
 
         // The carnival as the activity list shows it (CarnivalActivityData: conf type/id/planet, seconds to start and end).
@@ -913,6 +965,12 @@ namespace GameServer
             ("money", 3000), ("carnival", 1), ("tili", 5), ("boomPiece", 1), ("money", 10000), ("carnival", 1), ("boomPiece", 2), ("tili", 10)
         };
         static readonly (int Id, int Need, long Money, int Limit)[] CarnivalExchanges = { (1, 3, 30000, 3), (2, 10, 150000, 1) };
+        // Collect coins: three launchers drop for 5 s (ms, ms between drops), and what they drop (fall seconds, scale %, drop rate).
+        static readonly (int Time, int Frequency)[] GainCoinLaunches = { (3000, 1000), (2000, 700) };
+        static readonly (uint Id, string Type, int Num, int Speed, int Scale, int Rate)[] GainCoinItems =
+        {
+            (1, "money", 500, 3, 100, 40), (2, "money", 1000, 3, 120, 20), (3, "money", 3000, 2, 150, 5), (4, "tili", 2, 3, 100, 5), (5, "boom", 0, 3, 100, 10), (6, "empty", 0, 3, 100, 20),
+        };
 
         void AddCarnivalRoutes()
         {
@@ -928,13 +986,27 @@ namespace GameServer
                 }
                 return configs;
             };
+            Configs[ConfigKeys.CarnivalCollectCoinsEmitter] = () =>
+            {
+                var row = new pb.CarnivalGainCoinConfig { launcher = 3 };
+                row.freInfo.AddRange(GainCoinLaunches.Select(x => new pb.GainCoinLauncherItem { time = x.Time, frequency = x.Frequency }));
+                var configs = new pb.CarnivalGainCoinConfigAry();
+                configs.ary.Add(row);
+                return configs;
+            };
+            Configs[ConfigKeys.CarnivalCollectCoinsItem] = () =>
+            {
+                var configs = new pb.CarnivalGainCoinItemConfigAry();
+                configs.ary.AddRange(GainCoinItems.Select(x => new pb.CarnivalGainCoinItemConfig { id = x.Id, type = x.Type, num = x.Num, speed = x.Speed, scale = x.Scale, rate = x.Rate }));
+                return configs;
+            };
             ActionDetails["carnival"] = r => World.Carnival == null ? Fail((int)E.E_PARAM_VALIDITY, "no carnival") : Ok(new JsonObject
             {
                 ["tiliSend"] = 0,
                 ["exchange"] = new JsonArray(CarnivalExchanges.Select(x => (JsonNode)new JsonObject
                 {
                     ["id"] = x.Id, ["limit"] = x.Limit, ["hasExchange"] = Exchanged(r.Player, x.Id), ["type"] = "boomPiece", ["num"] = r.Player.Get("boomPiece"), ["needNum"] = x.Need,
-                    ["reward"] = new JsonObject { ["type"] = "money", ["num"] = x.Money },
+                    ["reward"] = Items(("money", x.Money)),
                 }).ToArray()),
             });
             Route("carnival/reward", r =>
@@ -956,6 +1028,8 @@ namespace GameServer
                 if (r.Player.BoomGuided)
                     return Fail((int)E.E_CARNIVAL_BOOM_ADD_GUIDE_HAD_DONE, "bomb guide done");
                 r.Player.BoomGuided = true;
+                // The guide's spin lands on the bomb.
+                r.Player.NextSegment = Array.FindIndex(CarnivalSegments, x => x.Type == "carnival");
                 return Ok(new JsonObject { ["data"] = Reward(r.Player, ("tili", 1)) });
             });
             Route("carnival/boomQuery", r =>
@@ -970,12 +1044,17 @@ namespace GameServer
                 return Proto(rsp);
             });
             Route("carnival/boomDown", Defuse);
+            // The items the collect-coins game caught: coins grow with the island's coefficient, everything with the spin's bet.
             Route("carnival/gainCoinReward", r =>
             {
-                string[] ids = r.Get("rewardData").Split(',', StringSplitOptions.RemoveEmptyEntries);
-                if (World.Carnival == null || World.Carnival.Type != "gainCoin" || ids.Length == 0)
-                    return Fail((int)E.E_CARNIVAL_GAINCOIN_QUERY_EMPTY, "no coins collected");
-                return Ok(new JsonObject { ["data"] = Reward(r.Player, ("money", 1000L * ids.Length * r.Player.Island)) });
+                Player p = r.Player;
+                if (World.Carnival == null || World.Carnival.Type != "gainCoin" || p.WheelStatus != "gainCoin")
+                    return Fail((int)E.E_CARNIVAL_GAINCOIN_QUERY_EMPTY, "no collect-coins game");
+                var caught = r.Get("rewardData").Split(',', StringSplitOptions.RemoveEmptyEntries).Select(id => GainCoinItems.FirstOrDefault(x => x.Id.ToString() == id)).ToArray();
+                if (caught.Any(x => x.Id == 0 || x.Type == "boom" || x.Type == "empty"))
+                    return Fail((int)E.E_CARNIVAL_GAINCOIN_REWARD_ERROR, "no such item");
+                p.WheelStatus = "";
+                return Ok(new JsonObject { ["data"] = Reward(p, caught.GroupBy(x => x.Type).Select(g => (g.Key, g.Sum(x => x.Type == "money" ? x.Num * Tables.Coefficient(p.Island) / 100L : x.Num) * p.WheelMultiple)).ToArray()) });
             });
             Route("userweapon/boom", PlantBomb);
         }
@@ -1023,15 +1102,21 @@ namespace GameServer
             if (p.Energy < multiple)
                 return Tili(Fail((int)E.E_ZHUANPAN_TILI_NOT_ENOUGH, "not enough energy"), p);
             p.Energy -= multiple;
-            int index = World.Random.Next(CarnivalSegments.Length);
+            int index = p.NextSegment >= 0 ? p.NextSegment : World.Random.Next(CarnivalSegments.Length);
+            p.NextSegment = -1;
             var s = CarnivalSegments[index];
             long value = s.Type == "money" ? s.Value * p.Island : s.Value;
             var data = new JsonObject { ["rewardId"] = index + 1, ["rewardType"] = s.Type };
             p.WheelStatus = "";
             p.WheelMultiple = multiple;
-            if (s.Type == "carnival")
+            if (s.Type == "carnival" && c.Type == "gainCoin")
+                // The collect-coins game opens; carnival/gainCoinReward pays what it catches.
+                p.WheelStatus = "gainCoin";
+            else if (s.Type == "carnival")
             {
-                Player target = World.Others(p).ElementAt(World.Random.Next(World.Others(p).Count()));
+                // A friend with a building standing and no bomb on it, if any.
+                Player[] aims = p.Friends.Select(World.Find).Where(f => f != null && f.Buildings.Where((l, i) => l > 0 && f.Hp[i] > 0 && LiveBomb(f, i + 1) == null).Any()).DefaultIfEmpty(World.Others(p).First()).ToArray();
+                Player target = aims[World.Random.Next(aims.Length)];
                 p.WheelStatus = "boom";
                 p.FireTarget = target.Uid;
                 data["fireTarget"] = FireTarget(p, target);

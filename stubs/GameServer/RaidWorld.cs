@@ -35,9 +35,11 @@ namespace GameServer
 
     public class Carnival
     {
-        public string Id = "1", Type = "boom";
+        // Its kind, "boom" or "gainCoin" (collect coins): the operator's schedule, here the CARNIVAL setting.
+        public string Id = "1", Type = System.Environment.GetEnvironmentVariable("CARNIVAL") ?? "boom";
         public long Start, End;
-        public int Planet = 1;
+        // The islands a player must have lit to play it (0: open to all).
+        public int Planet;
     }
 
     public partial class Player
@@ -69,10 +71,11 @@ namespace GameServer
         public int SlingshotTarget;
         // Slingshot news: a friend's shot at a box (type 0) or a piece he sent (type 1).
         public readonly List<(int Uid, int Id, long Time, int Type)> Slingshots = new List<(int, int, long, int)>();
-        // Dungeon: the boss this player summoned, the ones he fights in, his daily free summons.
+        // Dungeon: the boss this player summoned, the ones he fights in, his daily free summons, the day his shells and summon were last given.
         public Dungeon Dungeon;
         public int FreeSummons = 1;
         public bool DungeonGuided;
+        public long DungeonDay;
         // Carnival: bombs on this player's buildings (1-based), guide done, exchanges made per id.
         public readonly Dictionary<int, Bomb> Bombs = new Dictionary<int, Bomb>();
         public bool BoomGuided;

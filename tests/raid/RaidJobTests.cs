@@ -354,13 +354,20 @@ namespace Tests.Raid
         }
 
         // Job 17 by clicks: Dita's dungeon button (she has a boss, dungeonExpire) leads to the dungeon's friend list, where her
-        // boss is joined and shot twice with the cannon; the server takes a shell and the boss's HP falls each time.
+        // boss is joined and shot twice with the cannon; the server takes a shell and the boss's HP falls each time. Then the
+        // player summons his own boss, shoots it and invites his friends, whose shells finish it; the ranking is shown and the
+        // reward taken into the HUD and the world.
         [Fact]
-        public void FriendsDungeonBossIsJoinedAndShotFromTheFriendList()
+        public void DungeonBossesAreFoughtWithFriendsAndRewarded()
         {
             Player dita = _world.Find(10005);
             lock (_world)
+            {
                 Me.Props["dungeongun"] = 5;
+                Me.FreeSummons = 1;
+                foreach (Player f in _world.Others(Me))
+                    f.Props["dungeongun"] = 5;
+            }
             Transform btn = FriendRow("Dita").Find("_btnDungeon");
             Assert.True(btn.GetComponent<Button>().interactable);
             Program.Click(btn.gameObject);
@@ -383,29 +390,72 @@ namespace Tests.Raid
                 Assert.Equal(shells + "/5", _game.Find("UI_DungeonBattle(Clone)/shellNum").GetComponent<Text>().text);
                 _game.Run(3);
             }
-            // Out of the fight, then out of the dungeon, by its exit button.
+            // Out of the fight by the exit button; the player's own boss, summoned with his free summon.
             _game.Click("UI_DungeonExit(Clone)/Container/Exit");
             Assert.True(_game.RunUntil(() => MonoSingleton<DungeonMgr>.Instance.IsStage(DungeonStage.NotInBattle), 10));
+            _game.Click("UI_DungeonMain(Clone)/_summonBtn");
+            Assert.True(_game.RunUntil(() => _game.Find("UI_DungeonUseSummon(Clone)/_guideClickTarget") != null, 10));
+            _game.Click("UI_DungeonUseSummon(Clone)/_guideClickTarget");
+            Assert.True(_game.RunUntil(() => MonoSingleton<DungeonMgr>.Instance.IsStage(DungeonStage.InMyBattle) && Me.Dungeon != null, 15));
+            Dungeon boss = Me.Dungeon;
+            _game.Run(3);
+            Program.Execute("hold Dungeon(Clone)/cannon 1");
+            Assert.True(_game.RunUntil(() => boss.Damage.ContainsKey(Me.Uid), 15), "the shot is not taken");
+            // The invite window lists the friends; each is sent the dungeon's help message, and they come and shoot.
+            _game.Click("UI_DungeonBattle(Clone)/inviteBtn");
+            Assert.True(_game.RunUntil(() => _game.Find("UI_DungeonInvite(Clone)/_content/_itemPrefab(Clone)") != null, 10));
+            foreach (Transform row in _game.Find("UI_DungeonInvite(Clone)/_content").transform.Cast<Transform>().Where(r => !string.IsNullOrEmpty(r.Find("_name").GetComponent<Text>().text)).ToList())
+                Program.Click(row.Find("_inviteBtn").gameObject);
+            _game.Click("UI_DungeonInvite(Clone)/_closeBtn");
+            Assert.True(_game.RunUntil(() => boss.RemainHp == 0 && _game.Find("UI_DungeonRewardGet(Clone)/Claim") != null, 300), "the friends do not finish the boss");
+            Assert.True(boss.Damage.Count > 1);
+            Assert.True(_game.RunUntil(() => _game.Find("UI_DungeonRewardGet(Clone)/detailList").transform.childCount == boss.Damage.Count, 10));
+            Assert.Equal(boss.Damage.OrderByDescending(x => x.Value).Select(x => x.Value.ToString()), _game.Find("UI_DungeonRewardGet(Clone)/detailList").transform.Cast<Transform>().Select(i => i.Find("damage").GetComponent<Text>().text));
+            long reward = 1000L * boss.Damage[Me.Uid], money = Me.Money;
+            _game.Click("UI_DungeonRewardGet(Clone)/Claim");
+            _game.CloseReward();
+            Assert.Equal(money + reward, Me.Money);
+            Assert.Contains(Me.Uid, boss.Rewarded);
+            Assert.True(_game.RunUntil(() => Global.userData.Money.Value == Me.Money && MonoSingleton<DungeonMgr>.Instance.IsStage(DungeonStage.NotInBattle), 10));
             _game.Click("UI_DungeonExit(Clone)/Container/Exit");
             Assert.True(_game.RunUntil(() => Global.Camera.Status == CameraStatus.Play && !Global.Camera.Busy, 30));
         }
 
-        // Job 18 by clicks: Anna's carnival bomb lands on the player's first building (boom push); its bubble over the building opens
-        // the defuse window, where the right line is cut.
+        // Job 18 by clicks: the wheel's carnival entrance turns it into the carnival wheel, whose bomb lands on a friend's building;
+        // Anna's bomb on the player's first building (boom push) is defused on the right line from its bubble; the carnival panel of
+        // the activity center exchanges the pieces for coins.
         [Fact]
-        public void CarnivalBombIsDefusedOnTheRightLine()
+        public void CarnivalBombIsPlantedDefusedAndItsPiecesExchanged()
         {
-            const string Bubble = "Island/canvas/BombPanel(Clone)/Button(Clone)", Win = "UIDefuseBomb(Clone)/Container/";
+            const string Entrance = "Wheel/WheelBody/BoomEntrance(Clone)", Bubble = "Island/canvas/BombPanel(Clone)/Button(Clone)", Win = "UIDefuseBomb(Clone)/Container/";
             Player anna = _world.Find(10002);
             lock (_world)
+                foreach (Player o in _world.Others(Me))
+                    o.Shields = 0;
+            _game.CloseStartPopupsAsTheyCome();
+            _game.Click(Entrance);
+            Assert.True(_game.RunUntil(() => global::Wheel.IsCarnivalWheel && GameStateMgr.Instance.WheelButonEnabled.Value && !global::Wheel.Instance.IsPlaying, 20), "no carnival wheel");
+            long money = Me.Money;
+            Spin(1);
+            Assert.True(_game.RunUntil(() => _game.Find("AttackSelect/Building0")?.activeInHierarchy == true, 30), "no building to bomb");
+            Player friend = _world.Find(Me.FireTarget);
+            int b = Enumerable.Range(0, 5).First(i => friend.Buildings[i] > 0 && friend.Hp[i] > 0 && !friend.Bombs.ContainsKey(i + 1));
+            Assert.True(_game.RunUntil(() => _game.Find("AttackSelect/Building" + b).GetComponent<Button>().interactable, 10), "the building can't be chosen");
+            _game.Click("AttackSelect/Building" + b);
+            Confirm();
+            Assert.Equal(Me.Uid, friend.Bombs[b + 1].Attacker);
+            Assert.Equal(money + GameServer.Tables.Price(friend.Island, b, 0), Me.Money);
+            _game.Click(Entrance);
+            Assert.True(_game.RunUntil(() => global::Wheel.IsNormalWheel && GameStateMgr.Instance.WheelButonEnabled.Value, 20), "not back on the island's wheel");
+            lock (_world)
             {
+                friend.Bombs.Remove(b + 1);
                 Me.Bombs.Clear();
                 Me.Buildings[0] = System.Math.Max(1, Me.Buildings[0]);
-                Me.Shields = 0;
                 Me.Hp[0] = 1;
                 anna.WheelStatus = "boom";
                 anna.FireTarget = Me.Uid;
-                Me.Props["boomPiece"] = 0;
+                Me.Props["boomPiece"] = 2;
             }
             Assert.Equal(0, (int)Post(_game, anna, "userweapon/boom/", ("puid", Me.Uid), ("id", 1), ("type", 0))["ret"]);
             CloseNews();
@@ -420,12 +470,78 @@ namespace Tests.Raid
             _game.Click(Win + "Defuse/Lines/" + Me.Bombs[1].RightLine + "/Button");
             Assert.True(_game.RunUntil(() => Me.Bombs.Count == 0, 10));
             Assert.True(_game.RunUntil(() => Global.islandData.bombDataDict[0].DefuseStatus == BombDefuseStatus.CutRight, 10));
-            Assert.Equal(1, Me.Get("boomPiece"));
+            Assert.Equal(3, Me.Get("boomPiece"));
             Assert.Equal(1f, Me.Hp[0]);
             Assert.True(_game.RunUntil(() => _game.Find(Win + "Close")?.activeInHierarchy != true, 10), "the defuse window stays open");
             _game.Click("UI_Island(Clone)/BackContainer/BackBtn");
             Assert.True(_game.RunUntil(() => Global.Camera.Status == CameraStatus.Play && !Global.Camera.AniMoving, 20));
             CloseNews();
+
+            Tests.Meta.Activities.Open(_game, "Limit", "carnival");
+            Assert.True(_game.RunUntil(() => _game.Find("UICarnival(Clone)/List/Item(Clone)/_expendTxt")?.GetComponent<Text>().text == "3/3", 10), "no exchange row");
+            money = Me.Money;
+            _game.Click("UICarnival(Clone)/List/Item(Clone)/_exchangeBtn");
+            Assert.True(_game.RunUntil(() => Me.Get("boomPiece") == 0, 10), "no exchange");
+            Assert.Equal(money + 30000, Me.Money);
+            _game.CloseReward();
+            Assert.Equal("0/3", _game.Find("UICarnival(Clone)/List/Item(Clone)/_expendTxt").GetComponent<Text>().text);
+            Tests.Meta.Activities.Close(_game, WinID.UICarnival);
+        }
+
+        // The guest logs in again with the world's carnival of a kind (the client reads it at login).
+        private void Relogin(string carnival)
+        {
+            lock (_world)
+                _world.Carnival.Type = carnival;
+            // The start's pop-ups still to come would open over the login screen.
+            _game.CloseStartPopupsAsTheyCome();
+            _game.CloseWindows();
+            EventCenter.Invoke("Logout", null);
+            Assert.True(_game.RunUntil(() => Object.FindObjectOfType<LoginButtonFacebook>() != null, 30));
+            _game.Click("Login(Clone)/LoginButtons/LoginButton(Clone)/GuestButton");
+            // The confirm window of a device that has (had) another account, or of one that has none.
+            string[] confirm = { "UIIOSGuestLoginConfirm_ValidAccount(Clone)/_buttonUseGuest", "UIIOSGuestLoginConfirm_NoAccount(Clone)/_buttonGuestLogin" };
+            Assert.True(_game.RunUntil(() => confirm.Any(b => _game.Find(b) != null), 5));
+            _game.Click(confirm.First(b => _game.Find(b) != null));
+            _game.MainScreen(LoginType.Guest);
+        }
+
+        // Job 18, collect coins, by clicks: with the carnival turned to collect coins, the carnival wheel's carnival segment opens the
+        // game; the catcher, dragged through LeanTouch, catches falling items by their 2D triggers until a bomb or the clock ends it,
+        // and carnival/gainCoinReward pays the coins the game counted. The carnival is a bomb one again at the end.
+        [Fact]
+        public void CollectCoinsCatchesFallingItemsAndPaysTheCoins()
+        {
+            const string Win = "UICollectCoins(Clone)/Canvas/", Entrance = "Wheel/WheelBody/BoomEntrance(Clone)";
+            try
+            {
+                Relogin("gainCoin");
+                Assert.True(_game.RunUntil(() => MonoSingleton<CarnivalMgr>.Instance.CheckCanSwitchWheel(false) && _game.Find(Entrance) != null && GameStateMgr.Instance.WheelButonEnabled.Value, 60), "no carnival entrance");
+                _game.Click(Entrance);
+                Assert.True(_game.RunUntil(() => global::Wheel.IsCarnivalWheel && GameStateMgr.Instance.WheelButonEnabled.Value && !global::Wheel.Instance.IsPlaying, 20), "no carnival wheel");
+                long money = Me.Money;
+                Spin(1);
+                Assert.Equal("gainCoin", Me.WheelStatus);
+                int energy = Me.Energy;
+                Assert.True(_game.RunUntil(() => _game.Find(Win + "FallItems")?.transform.Cast<Transform>().Any(i => i.gameObject.activeSelf) == true, 30), "nothing falls");
+                Program.Execute("drag " + Win + "Collector -100 0");
+                Assert.True(_game.Find(Win + "Collector").transform.localPosition.x < 0, "the catcher does not move");
+                Assert.True(_game.RunUntil(() => { lock (_world) return Me.WheelStatus == ""; }, 600), "no reward asked");
+                long caught = long.Parse(_game.Find(Win + "CollectMoney/Value").GetComponent<Text>().text.Replace(",", ""));
+                Assert.True(caught > 0 || _game.Find(Win + "Collector/BoomEffect").activeSelf, "nothing caught");
+                Assert.Equal(money + caught * Me.WheelMultiple, Me.Money);
+                Assert.True(_game.RunUntil(() => _game.Find("UICollectCoins(Clone)") == null && Global.userData.Money.Value == Me.Money, 60), "the game stays open");
+                // Caught energy is shown in a reward pop-up after the game.
+                if (Me.Energy > energy)
+                    _game.CloseReward();
+                Assert.True(_game.RunUntil(() => GameStateMgr.Instance.ContentEnabled.Value, 10));
+                _game.Click(Entrance);
+                Assert.True(_game.RunUntil(() => global::Wheel.IsNormalWheel && GameStateMgr.Instance.WheelButonEnabled.Value, 20), "not back on the island's wheel");
+            }
+            finally
+            {
+                Relogin("boom");
+            }
         }
     }
 }

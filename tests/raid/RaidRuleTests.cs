@@ -308,7 +308,8 @@ namespace Tests.Raid
             Assert.Equal((int)E.E_SLINGSHOT_REWARD_BABY_LESS, Ret(Post(_bruno, "action/reward/", ("id", "slingshot"), ("index", 1))));
         }
 
-        // The boss takes the damage the game's encrypted, signed hit carries; a bad sign or no shell is refused; the killer's reward is taken once.
+        // The boss takes the damage the game's encrypted, signed hit carries; a bad sign or no shell is refused; the killer's reward is taken once,
+        // as the reward list then says; a new day gives the day's shells and free summon back.
         [Fact]
         public void DungeonHitsAreDecodedSignedAndRewardedOnce()
         {
@@ -331,11 +332,25 @@ namespace Tests.Raid
             Assert.Equal(0, boss.RemainHp);
             var info = new DungeonRewardInfo(LitJson.JsonMapper.ToObject(kill["data"].ToJsonString()));
             Assert.True(info.IsBossDeafeat());
+            Assert.Equal(1000L * 50, JsonUtils.GetLong(info.rewardJson, "money", 0));
             Assert.Equal((int)E.E_DUNGEON_ATTACK_BOSS_DIE, Ret(Post(_anna, "dungeon/attack", ("dungeon_id", id), ("data", data), ("sign", sign))));
+            Assert.True(RewardItem(id).CanReward());
             long money = _anna.Money;
             Assert.Equal(0, Ret(Post(_anna, "dungeon/reward", ("dungeon_id", id))));
             Assert.Equal(money + 1000L * 50, _anna.Money);
             Assert.Equal((int)E.E_DUNGEON_REWARD_HAD_REWARD, Ret(Post(_anna, "dungeon/reward", ("dungeon_id", id))));
+            Assert.True(RewardItem(id).HasRewarded());
+            Assert.Equal(1, new RewardData(RewardItem(id).rewardJson).RewardCount);
+            lock (_world)
+                _anna.DungeonDay = 0;
+            JsonNode day = Post(_anna, "dungeon/entrance")["data"];
+            Assert.Equal((5, 1), ((int)day["remain_attack"], (int)day["call_num"]));
+            Assert.Equal(5, _anna.Get("dungeongun"));
+        }
+
+        private DungeonRewardInfoItem RewardItem(string id)
+        {
+            return JsonUtils.GetArray(LitJson.JsonMapper.ToObject(Post(_anna, "dungeon/rewards").ToJsonString()), "data").Select(j => new DungeonRewardInfoItem(j)).Single(i => i.id == id);
         }
 
         // Only the owner and his friends may cut; two wrong lines blow the building up; a shield keeps the bomb off.
@@ -378,6 +393,28 @@ namespace Tests.Raid
             }
             Assert.Equal(1, (int)Post(_bruno, "userweapon/boom/", ("puid", _chen.Uid), ("id", 2), ("type", 0))["shield"]);
             Assert.Empty(_chen.Bombs);
+        }
+
+        // A carnival exchange row affords only with the pieces it needs and stops at its limit; the server refuses the same.
+        [Fact]
+        public void CarnivalExchangeNeedsThePiecesAndStopsAtItsLimit()
+        {
+            lock (_world)
+            {
+                _anna.Props["boomPiece"] = 2;
+                _anna.Exchanged.Clear();
+            }
+            CarnivalExchangeData Row() => new CarnivalExchangeData(LitJson.JsonMapper.ToObject(Post(_anna, "action/detail", ("id", "carnival"))["exchange"][0].ToJsonString()));
+            Assert.False(Row().Afford);
+            Assert.Equal((int)E.E_CARNIVAL_BOOM_REWARD_PIECE_NOT_ENOUGH, Ret(Post(_anna, "carnival/reward", ("id", 1))));
+            lock (_world)
+                _anna.Props["boomPiece"] = 9;
+            Assert.True(Row().Afford);
+            for (int i = 0; i < Row().ExchangeLimit; i++)
+                Assert.Equal(0, Ret(Post(_anna, "carnival/reward", ("id", 1))));
+            Assert.True(Row().IsArriveExchangeMax);
+            Assert.Equal((int)E.E_CARNIVAL_BOOM_REWARD_OVER_LIMIT, Ret(Post(_anna, "carnival/reward", ("id", 1))));
+            Assert.Equal(0, _anna.Get("boomPiece"));
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: colliders, rigidbodies and particle systems; a ray hits only the collider a driving program's tap put under the pointer, a rigidbody moves by its velocity and tells trigger overlaps.
+// Stand-in for the Unity engine: colliders, rigidbodies and particle systems; a ray hits only the collider a driving program's tap put under the pointer, a rigidbody moves by its velocity and tells trigger overlaps (a 2D one checks its box every fixed step).
 namespace UnityEngine
 {
     public struct RaycastHit
@@ -70,13 +70,44 @@ namespace UnityEngine
 
     public class Collider2D : Behaviour
     {
-        public bool isTrigger { get; set; }
+        public bool isTrigger;
+        // Its world rectangle: centre and half size.
+        internal virtual void Box(out Vector3 c, out Vector2 h) { c = transform.position; h = Vector2.zero; }
     }
 
     public class BoxCollider2D : Collider2D
     {
         public Vector2 offset { get; set; }
         public Vector2 size { get; set; } = Vector2.one;
+        internal override void Box(out Vector3 c, out Vector2 h)
+        {
+            Vector3 s = transform.lossyScale;
+            c = transform.TransformPoint(offset);
+            h = new Vector2(Mathf.Abs(size.x * s.x), Mathf.Abs(size.y * s.y)) * 0.5f;
+        }
+    }
+
+    // Each fixed step, when its enabled collider comes to overlap an active collider and one of the two is a trigger, both objects get OnTriggerEnter2D.
+    public class Rigidbody2D : MonoBehaviour
+    {
+        readonly System.Collections.Generic.List<Collider2D> touching = new System.Collections.Generic.List<Collider2D>();
+
+        void FixedUpdate()
+        {
+            Collider2D own = System.Array.Find(GetComponents<Collider2D>(), c => c.enabled);
+            if (own == null) return;
+            own.Box(out Vector3 ca, out Vector2 ha);
+            foreach (Collider2D other in FindObjectsOfType<Collider2D>())
+            {
+                other.Box(out Vector3 cb, out Vector2 hb);
+                bool overlap = other.gameObject != gameObject && other.enabled && (own.isTrigger || other.isTrigger) && Mathf.Abs(ca.x - cb.x) <= ha.x + hb.x && Mathf.Abs(ca.y - cb.y) <= ha.y + hb.y;
+                if (overlap == touching.Contains(other)) continue;
+                if (!overlap) { touching.Remove(other); continue; }
+                touching.Add(other);
+                gameObject.SendMessage("OnTriggerEnter2D", other, SendMessageOptions.DontRequireReceiver);
+                other.gameObject.SendMessage("OnTriggerEnter2D", own, SendMessageOptions.DontRequireReceiver);
+            }
+        }
     }
 
     // Each fixed step it moves by its velocity (forces come only through AddForce); when its enabled collider comes to overlap an active
