@@ -960,16 +960,18 @@ namespace GameServer
             return c == null ? null : new JsonObject { ["type"] = c.Type, ["id"] = c.Id, ["planet"] = c.Planet, ["startTime"] = c.Start - World.Now, ["endTime"] = c.End - World.Now };
         }
 
+        // The carnival's piece: one property whatever its kind (the client draws it as boomPiece or CollectCoinsPiece by kind).
+        const string Piece = "carnivalPiece";
         static readonly (string Type, long Value)[] CarnivalSegments =
         {
-            ("money", 3000), ("carnival", 1), ("tili", 5), ("boomPiece", 1), ("money", 10000), ("carnival", 1), ("boomPiece", 2), ("tili", 10)
+            ("money", 3000), ("carnival", 1), ("tili", 5), (Piece, 1), ("money", 10000), ("carnival", 1), (Piece, 2), ("tili", 10)
         };
         static readonly (int Id, int Need, long Money, int Limit)[] CarnivalExchanges = { (1, 3, 30000, 3), (2, 10, 150000, 1) };
         // Collect coins: three launchers drop for 5 s (ms, ms between drops), and what they drop (fall seconds, scale %, drop rate).
         static readonly (int Time, int Frequency)[] GainCoinLaunches = { (3000, 1000), (2000, 700) };
         static readonly (uint Id, string Type, int Num, int Speed, int Scale, int Rate)[] GainCoinItems =
         {
-            (1, "money", 500, 3, 100, 40), (2, "money", 1000, 3, 120, 20), (3, "money", 3000, 2, 150, 5), (4, "tili", 2, 3, 100, 5), (5, "boom", 0, 3, 100, 10), (6, "empty", 0, 3, 100, 20),
+            (1, "money", 500, 3, 100, 40), (2, "money", 1000, 3, 120, 20), (3, "money", 3000, 2, 150, 5), (4, "tili", 2, 3, 100, 5), (5, "boom", 0, 3, 100, 10), (6, "empty", 0, 3, 100, 15), (7, Piece, 1, 3, 100, 5),
         };
 
         void AddCarnivalRoutes()
@@ -1005,7 +1007,7 @@ namespace GameServer
                 ["tiliSend"] = 0,
                 ["exchange"] = new JsonArray(CarnivalExchanges.Select(x => (JsonNode)new JsonObject
                 {
-                    ["id"] = x.Id, ["limit"] = x.Limit, ["hasExchange"] = Exchanged(r.Player, x.Id), ["type"] = "boomPiece", ["num"] = r.Player.Get("boomPiece"), ["needNum"] = x.Need,
+                    ["id"] = x.Id, ["limit"] = x.Limit, ["hasExchange"] = Exchanged(r.Player, x.Id), ["type"] = Piece, ["num"] = r.Player.Get(Piece), ["needNum"] = x.Need,
                     ["reward"] = Items(("money", x.Money)),
                 }).ToArray()),
             });
@@ -1017,9 +1019,9 @@ namespace GameServer
                     return Fail((int)E.E_PARAM_VALIDITY, "no such exchange");
                 if (Exchanged(p, x.Id) >= x.Limit)
                     return Fail((int)E.E_CARNIVAL_BOOM_REWARD_OVER_LIMIT, "exchange limit reached");
-                if (p.Get("boomPiece") < x.Need)
+                if (p.Get(Piece) < x.Need)
                     return Fail((int)E.E_CARNIVAL_BOOM_REWARD_PIECE_NOT_ENOUGH, "not enough pieces");
-                p.Add("boomPiece", -x.Need);
+                p.Add(Piece, -x.Need);
                 p.Exchanged[x.Id] = Exchanged(p, x.Id) + 1;
                 return Ok(new JsonObject { ["data"] = Reward(p, ("money", x.Money)) });
             });
@@ -1057,6 +1059,12 @@ namespace GameServer
                 return Ok(new JsonObject { ["data"] = Reward(p, caught.GroupBy(x => x.Type).Select(g => (g.Key, g.Sum(x => x.Type == "money" ? x.Num * Tables.Coefficient(p.Island) / 100L : x.Num) * p.WheelMultiple)).ToArray()) });
             });
             Route("userweapon/boom", PlantBomb);
+            // The owner's own bombs come with the login's planet (IslandData.ParseBuildings reads bombLeftSecond).
+            LoginParts.Add((p, reply) =>
+            {
+                foreach (var bomb in p.Bombs.Where(b => Active(b.Value.Until)))
+                    reply["planet"]["building"][bomb.Key - 1]["bombLeftSecond"] = bomb.Value.Until - World.Now;
+            });
         }
 
         static int Exchanged(Player p, int id)
@@ -1193,9 +1201,9 @@ namespace GameServer
                     owner.Bombs.Remove(building);
                 if (rsp.boom == 2)
                 {
-                    p.Add("boomPiece", 1);
+                    p.Add(Piece, 1);
                     rsp.data = new pb.CommonRewardData();
-                    rsp.data.reward.Add(new pb.CommonRewardItem { type = "boomPiece", num = 1 });
+                    rsp.data.reward.Add(new pb.CommonRewardItem { type = Piece, num = 1 });
                 }
             }
             rsp.line.AddRange(Lines(bomb));

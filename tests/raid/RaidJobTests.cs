@@ -431,7 +431,11 @@ namespace Tests.Raid
             Player anna = _world.Find(10002);
             lock (_world)
                 foreach (Player o in _world.Others(Me))
+                {
+                    // A friend's mercy (a rule test's) would ask first whether to spare him.
                     o.Shields = 0;
+                    o.MercyTimes = 0;
+                }
             _game.CloseStartPopupsAsTheyCome();
             _game.Click(Entrance);
             Assert.True(_game.RunUntil(() => global::Wheel.IsCarnivalWheel && GameStateMgr.Instance.WheelButonEnabled.Value && !global::Wheel.Instance.IsPlaying, 20), "no carnival wheel");
@@ -441,6 +445,9 @@ namespace Tests.Raid
             Player friend = _world.Find(Me.FireTarget);
             int b = Enumerable.Range(0, 5).First(i => friend.Buildings[i] > 0 && friend.Hp[i] > 0 && !friend.Bombs.ContainsKey(i + 1));
             Assert.True(_game.RunUntil(() => _game.Find("AttackSelect/Building" + b).GetComponent<Button>().interactable, 10), "the building can't be chosen");
+            // The first bomb's guide masks the buildings until its finger points at one: the tap waits for it.
+            Assert.True(_game.RunUntil(() => !GuideMgr.Instance.IsGuideingById(GuideID.CarnivalBombAttackGuide)
+                || UIGuide.Instance.GetComponentInChildren<GuideFinger>(true) is GuideFinger f && !f.hidden && f.target?.transform == _game.Find("AttackSelect/Building" + b).transform, 10), "no finger on the building");
             _game.Click("AttackSelect/Building" + b);
             Confirm();
             Assert.Equal(Me.Uid, friend.Bombs[b + 1].Attacker);
@@ -455,7 +462,7 @@ namespace Tests.Raid
                 Me.Hp[0] = 1;
                 anna.WheelStatus = "boom";
                 anna.FireTarget = Me.Uid;
-                Me.Props["boomPiece"] = 2;
+                Me.Props["carnivalPiece"] = 2;
             }
             Assert.Equal(0, (int)Post(_game, anna, "userweapon/boom/", ("puid", Me.Uid), ("id", 1), ("type", 0))["ret"]);
             CloseNews();
@@ -470,9 +477,11 @@ namespace Tests.Raid
             _game.Click(Win + "Defuse/Lines/" + Me.Bombs[1].RightLine + "/Button");
             Assert.True(_game.RunUntil(() => Me.Bombs.Count == 0, 10));
             Assert.True(_game.RunUntil(() => Global.islandData.bombDataDict[0].DefuseStatus == BombDefuseStatus.CutRight, 10));
-            Assert.Equal(3, Me.Get("boomPiece"));
+            Assert.Equal(3, Me.Get("carnivalPiece"));
             Assert.Equal(1f, Me.Hp[0]);
             Assert.True(_game.RunUntil(() => _game.Find(Win + "Close")?.activeInHierarchy != true, 10), "the defuse window stays open");
+            // The piece the right line earns is shown in a reward pop-up.
+            _game.CloseReward();
             _game.Click("UI_Island(Clone)/BackContainer/BackBtn");
             Assert.True(_game.RunUntil(() => Global.Camera.Status == CameraStatus.Play && !Global.Camera.AniMoving, 20));
             CloseNews();
@@ -481,7 +490,7 @@ namespace Tests.Raid
             Assert.True(_game.RunUntil(() => _game.Find("UICarnival(Clone)/List/Item(Clone)/_expendTxt")?.GetComponent<Text>().text == "3/3", 10), "no exchange row");
             money = Me.Money;
             _game.Click("UICarnival(Clone)/List/Item(Clone)/_exchangeBtn");
-            Assert.True(_game.RunUntil(() => Me.Get("boomPiece") == 0, 10), "no exchange");
+            Assert.True(_game.RunUntil(() => Me.Get("carnivalPiece") == 0, 10), "no exchange");
             Assert.Equal(money + 30000, Me.Money);
             _game.CloseReward();
             Assert.Equal("0/3", _game.Find("UICarnival(Clone)/List/Item(Clone)/_expendTxt").GetComponent<Text>().text);
@@ -523,6 +532,7 @@ namespace Tests.Raid
                 Spin(1);
                 Assert.Equal("gainCoin", Me.WheelStatus);
                 int energy = Me.Energy;
+                long pieces = Me.Get("carnivalPiece");
                 Assert.True(_game.RunUntil(() => _game.Find(Win + "FallItems")?.transform.Cast<Transform>().Any(i => i.gameObject.activeSelf) == true, 30), "nothing falls");
                 Program.Execute("drag " + Win + "Collector -100 0");
                 Assert.True(_game.Find(Win + "Collector").transform.localPosition.x < 0, "the catcher does not move");
@@ -531,8 +541,8 @@ namespace Tests.Raid
                 Assert.True(caught > 0 || _game.Find(Win + "Collector/BoomEffect").activeSelf, "nothing caught");
                 Assert.Equal(money + caught * Me.WheelMultiple, Me.Money);
                 Assert.True(_game.RunUntil(() => _game.Find("UICollectCoins(Clone)") == null && Global.userData.Money.Value == Me.Money, 60), "the game stays open");
-                // Caught energy is shown in a reward pop-up after the game.
-                if (Me.Energy > energy)
+                // Caught energy and carnival pieces are shown in a reward pop-up after the game.
+                if (Me.Energy > energy || Me.Get("carnivalPiece") > pieces)
                     _game.CloseReward();
                 Assert.True(_game.RunUntil(() => GameStateMgr.Instance.ContentEnabled.Value, 10));
                 _game.Click(Entrance);

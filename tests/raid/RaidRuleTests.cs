@@ -401,20 +401,20 @@ namespace Tests.Raid
         {
             lock (_world)
             {
-                _anna.Props["boomPiece"] = 2;
+                _anna.Props["carnivalPiece"] = 2;
                 _anna.Exchanged.Clear();
             }
             CarnivalExchangeData Row() => new CarnivalExchangeData(LitJson.JsonMapper.ToObject(Post(_anna, "action/detail", ("id", "carnival"))["exchange"][0].ToJsonString()));
             Assert.False(Row().Afford);
             Assert.Equal((int)E.E_CARNIVAL_BOOM_REWARD_PIECE_NOT_ENOUGH, Ret(Post(_anna, "carnival/reward", ("id", 1))));
             lock (_world)
-                _anna.Props["boomPiece"] = 9;
+                _anna.Props["carnivalPiece"] = 9;
             Assert.True(Row().Afford);
             for (int i = 0; i < Row().ExchangeLimit; i++)
                 Assert.Equal(0, Ret(Post(_anna, "carnival/reward", ("id", 1))));
             Assert.True(Row().IsArriveExchangeMax);
             Assert.Equal((int)E.E_CARNIVAL_BOOM_REWARD_OVER_LIMIT, Ret(Post(_anna, "carnival/reward", ("id", 1))));
-            Assert.Equal(0, _anna.Get("boomPiece"));
+            Assert.Equal(0, _anna.Get("carnivalPiece"));
         }
     }
 }
