@@ -161,6 +161,7 @@ public class DungeonHelpExtra : ExtraInfo {
 public class BombHelpExtra : ExtraInfo {
     public BombHelpExtra(JsonData json) : base(ExtraChatType.BombHelp) {
         Data = new CarnivalBombData(json);
+        MonoSingleton<CarnivalMgr>.Instance.AddChatBomb(Data);
         Msg = Language.GetText("Carnival.Bomb.RoomChatTips.msg", true);
     }
 
