@@ -248,14 +248,20 @@ namespace GameServer
             p.Island++;
             p.Buildings = new int[Tables.BuildingNum];
             p.Hp = Enumerable.Repeat(1f, Tables.BuildingNum).ToArray();
-            p.ShareReward = new[] { ("money", Tables.Coefficient(p.Island) * 100L) };
+            p.ShareReward = new[] { FindReward(p.Island) };
             JsonObject data = Reward(p, ("money", Tables.Price(p.Island, 0, 0) * Tables.BuildingNum));
             data["uid"] = p.Uid;
             data["name"] = p.Name;
             data["cur_pic"] = p.Head;
             data["planet"] = Planet(p);
-            data["shareReward"] = new JsonArray(new JsonObject { ["type"] = "money", ["num"] = Tables.Coefficient(p.Island + 1) * 100L });
+            data["shareReward"] = Items(FindReward(p.Island + 1));
             return Ok(new JsonObject { ["data"] = data });
+        }
+
+        // The share reward for finding an island: the login's nextShareReward shows it, userplanet/shareReward pays it.
+        static (string Type, long Num) FindReward(int island)
+        {
+            return ("money", Tables.Coefficient(island) * 100L);
         }
 
         // The medal of an island whose handbook building was finished under its curse, of the level it was finished at (the reward the

@@ -122,10 +122,15 @@ namespace GameServer
             JsonObject aim = Target(t);
             aim["mercy"] = Mercy(t);
             aim["beProtect"] = Guard(t) != null ? 1 : 0;
-            var buildings = aim["planet"]["building"].AsArray();
-            foreach (var bomb in t.Bombs.Where(b => Active(b.Value.Until)))
-                buildings[bomb.Key - 1]["bombLeftSecond"] = bomb.Value.Until - World.Now;
+            MarkBombs(t, aim["planet"]);
             return aim;
+        }
+
+        // A planet's buildings with the seconds left of their live bombs (IslandData.ParseBuildings reads bombLeftSecond).
+        static void MarkBombs(Player p, JsonNode planet)
+        {
+            foreach (var bomb in p.Bombs.Where(b => Active(b.Value.Until)))
+                planet["building"][bomb.Key - 1]["bombLeftSecond"] = bomb.Value.Until - World.Now;
         }
 
         // The attack targets of a pending "fire": the random one, the friends, and the revenge/wanted lists.
@@ -1059,12 +1064,8 @@ namespace GameServer
                 return Ok(new JsonObject { ["data"] = Reward(p, caught.GroupBy(x => x.Type).Select(g => (g.Key, g.Sum(x => x.Type == "money" ? x.Num * Tables.Coefficient(p.Island) / 100L : x.Num) * p.WheelMultiple)).ToArray()) });
             });
             Route("userweapon/boom", PlantBomb);
-            // The owner's own bombs come with the login's planet (IslandData.ParseBuildings reads bombLeftSecond).
-            LoginParts.Add((p, reply) =>
-            {
-                foreach (var bomb in p.Bombs.Where(b => Active(b.Value.Until)))
-                    reply["planet"]["building"][bomb.Key - 1]["bombLeftSecond"] = bomb.Value.Until - World.Now;
-            });
+            // The owner's own bombs come with the login's planet.
+            LoginParts.Add((p, reply) => MarkBombs(p, reply["planet"]));
         }
 
         static int Exchanged(Player p, int id)

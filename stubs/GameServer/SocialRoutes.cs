@@ -234,7 +234,7 @@ namespace GameServer
             {
                 reply["invite_limit"] = InviteLimit;
                 reply["inviteNum"] = InviteNum(p);
-                reply["nextShareReward"] = new JsonArray(new JsonObject { ["type"] = "money", ["num"] = Tables.Coefficient(p.Island + 1) * 100L });
+                reply["nextShareReward"] = Items(FindReward(p.Island + 1));
                 // An invited Facebook account that signs in joins its inviter as a friend (frdSrc 11), reaching his next invite step.
                 foreach (var invite in World.Invites.Where(i => World.Accounts.TryGetValue((int)LoginType.Facebook + ":" + i.Key, out int uid) && uid == p.Uid).ToList())
                 {
