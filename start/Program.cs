@@ -1,5 +1,6 @@
-// The start: does the engine player's part. Starts the stand-in server, points the game at it through its own
-// setting, creates the first scene's object (StartScene) and runs frames, reading the player's commands from stdin.
+// The start: does the engine player's part. Starts the stand-in server (or joins the running one that the setting GAME_SERVER
+// names: another device, so another player), points the game at it through its own setting, creates the first scene's object
+// (StartScene) and runs frames, reading the player's commands from stdin.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,9 +13,12 @@ public static class Program
 {
     public static int Main(string[] args)
     {
-        using (var server = GameServer.Server.Start())
+        string joined = Environment.GetEnvironmentVariable("GAME_SERVER");
+        using (var server = string.IsNullOrEmpty(joined) ? GameServer.Server.Start() : null)
         {
-            GameSettings.Instance.SetCustomServerHost(server.Host);
+            if (server != null)
+                Console.WriteLine("server " + server.Host);
+            GameSettings.Instance.SetCustomServerHost(server != null ? server.Host : joined);
             // The first scene's object: StartScene (whose Awake makes the GameManager root); the Login scene it loads makes the
             // game's controller. No scene file ships, so it is made here.
             new GameObject("StartScene").AddComponent<StartScene>();
@@ -63,6 +67,10 @@ public static class Program
             case "wait":
                 Run((int)Math.Ceiling(float.Parse(words.Length > 1 ? words[1] : "1", System.Globalization.CultureInfo.InvariantCulture) / PlayerLoop.FrameTime));
                 break;
+            case "pause":
+                PlayerLoop.Background(float.Parse(words.Length > 1 ? words[1] : "1", System.Globalization.CultureInfo.InvariantCulture));
+                Run(1);
+                break;
             case "back":
                 Input.PressKey(KeyCode.Escape);
                 Run(1);
@@ -91,7 +99,7 @@ public static class Program
                 Run(1);
                 break;
             default:
-                Console.WriteLine("commands: click PATH | type PATH TEXT | drag PATH DX DY | hold PATH SECONDS | back | wait SECONDS | show | quit");
+                Console.WriteLine("commands: click PATH | type PATH TEXT | drag PATH DX DY | hold PATH SECONDS | back | wait SECONDS | pause SECONDS | show | quit");
                 break;
         }
         return true;

@@ -54,6 +54,8 @@ namespace GameServer
         {
             ["UnionCompetitionTcpServerAddr"] = "127.0.0.1",
             ["UnionCompetitionUdpServerAddr"] = "127.0.0.1",
+            // The game refreshes (game/update) when it comes back from 5 s or more in the background.
+            ["UpdateTime"] = "5",
         };
 
         public string CdnRoot { get { return Root + "cdn/"; } }

@@ -25,10 +25,13 @@ namespace GameServer
                 World.Recover(r.Player);
                 return Ok(new JsonObject { ["money"] = r.Player.Money, ["zhuanpan"] = Wheel(r.Player), ["planet"] = Planet(r.Player) });
             });
+            // The newest version is the setting NEW_VERSION (else the asking client's own), which FORCE_UPDATE=1 makes the least one too.
             Route("appUpdate/check", r =>
             {
-                string version = r.Get("_version");
-                return Ok(new JsonObject { ["version"] = version, ["minVersion"] = version, ["update_url"] = "", ["update_msg"] = "", ["enableEn"] = false, ["isReview"] = 0 });
+                string version = r.Get("_version"), newest = Environment.GetEnvironmentVariable("NEW_VERSION") ?? version;
+                string least = Environment.GetEnvironmentVariable("FORCE_UPDATE") == "1" ? newest : version;
+                string news = newest == version ? "" : "Version " + newest + " is out|New islands to build|Bug fixes";
+                return Ok(new JsonObject { ["version"] = newest, ["minVersion"] = least, ["update_url"] = "", ["update_msg"] = news, ["enableEn"] = false, ["isReview"] = 0 });
             });
             Route("report", Report);
             Route("game/bind", Bind);
@@ -82,7 +85,7 @@ namespace GameServer
         {
             string file = FileName(r);
             if (file == "Language.txt")
-                return string.Concat(Texts.Select(t => t.Key + " = " + t.Value + "\n"));
+                return string.Concat(Texts.Select(t => t.Key + " = " + t.Value + "\n")) + File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "GameServer", "Language.txt"));
             string language = Path.GetFileNameWithoutExtension(file);
             if (!SupportedLanguages.ServerMap.ContainsKey(language))
                 return null;

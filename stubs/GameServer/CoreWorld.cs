@@ -69,7 +69,10 @@ namespace GameServer
             ["ISLAND"] = new[] { ("diamond", 5L), ("heart", 1L) },
         };
 
-        public static long Now { get { return DateTimeOffset.UtcNow.ToUnixTimeSeconds(); } }
+        // The server's clock runs on the game's real time in the process it runs in (the start's or the tests'), so `wait` and
+        // `pause` move it as they move the game.
+        static readonly long StartedAt = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        public static long Now { get { return StartedAt + (long)UnityEngine.Time.realtimeSinceStartup; } }
 
         // Energy comes back by Tables.EnergyRecover every Tables.EnergyTime seconds up to MaxEnergy; a spin should call this before spending.
         public void Recover(Player p)

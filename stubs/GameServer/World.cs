@@ -23,7 +23,8 @@ namespace GameServer
 
     public partial class World
     {
-        public readonly Random Random = new Random();
+        // The server's chance (wheel segments, super wheel types, destiny, lottery...): seeded by the setting SEED, so a run repeats.
+        public readonly Random Random = int.TryParse(Environment.GetEnvironmentVariable("SEED"), out int seed) ? new Random(seed) : new Random();
         public readonly List<Player> Players = new List<Player>();
 
         public World()

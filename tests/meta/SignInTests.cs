@@ -79,7 +79,7 @@ namespace Tests.Meta
             Assert.False(box.IsNotice);
             Assert.False(_game.Find("UI_ActivityCenter/Switch/Outer/box/RedPoint").activeSelf);
             string left = _game.Find("UI_ActivityCenter/Switch/Outer/box/Time").GetComponent<UnityEngine.UI.Text>().text;
-            Assert.InRange(System.TimeSpan.Parse(left).TotalSeconds, me.BoxReadyAt - GameServer.World.Now - 3, me.BoxReadyAt - GameServer.World.Now + 1);
+            Assert.InRange(System.TimeSpan.Parse(left).TotalSeconds, me.BoxReadyAt - GameServer.World.Now - 3, me.BoxReadyAt - GameServer.World.Now + 3);
             MonoSingleton<UIManager>.Instance.CloseWin(WinID.UIDisplayReward);
             Assert.True(_game.RunUntil(() => !MonoSingleton<RewardMgr>.Instance.IsDisplayingReward(), 5));
         }

@@ -88,6 +88,16 @@ namespace UnityEngine
             Send("OnApplicationFocus", !paused);
         }
 
+        // The app goes to the background for that many seconds of real time (the game reads the wall clock on resume) and comes
+        // back: no frame runs meanwhile, and realtimeSinceStartup moves on by them.
+        public static void Background(float seconds)
+        {
+            Pause(true);
+            System.Threading.Thread.Sleep((int)(seconds * 1000));
+            Time.background += seconds;
+            Pause(false);
+        }
+
         static void Send(string name, object arg)
         {
             foreach (MonoBehaviour mb in live.ToArray())

@@ -10,7 +10,9 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float realtimeSinceStartup => unscaledTime;
+        // Real time also runs while the player is in the background (PlayerLoop.Background), when no frame runs.
+        public static float realtimeSinceStartup => unscaledTime + background;
+        internal static float background;
         public static float timeSinceLevelLoad => time - levelLoadTime;
         public static int frameCount { get; private set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;

@@ -261,11 +261,11 @@ public class UIManager : MonoSingleton<UIManager>
     }
 
     /// <summary>
-    /// 多个打开参数以object[]交给窗体
+    /// 多个打开参数以object[]交给窗体 (a lone one as itself: UIUpgrade takes its VersionInfoOfUpdate)
     /// </summary>
     public IEnumerator OpenWin(WinID id, Action<object> onWinClose, params object[] openParams)
     {
-        return OpenWin(id, onWinClose, (object)openParams);
+        return OpenWin(id, onWinClose, openParams.Length == 1 ? openParams[0] : openParams);
     }
 
     /// <summary>
