@@ -120,6 +120,13 @@ public static class Program
         return go == null ? null : go.gameObject;
     }
 
+    // The object the guide's finger points at, while it shows (`show` marks it).
+    private static Transform Finger()
+    {
+        GuideFinger finger = UIGuide.Instance == null ? null : UIGuide.Instance.GetComponentInChildren<GuideFinger>();
+        return finger != null && !finger.hidden && finger.target != null ? finger.target.transform : null;
+    }
+
     private static IEnumerable<GameObject> Roots()
     {
         return UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null).Select(t => t.gameObject);
@@ -191,18 +198,28 @@ public static class Program
 
     private static IEnumerable<string> Show()
     {
-        foreach (var root in Roots())
-            foreach (var line in Show(root.transform, root.name))
+        List<GameObject> roots = Roots().ToList();
+        for (int i = 0; i < roots.Count; i++)
+        {
+            int same = roots.Take(i).Count(r => r.name == roots[i].name);
+            foreach (var line in Show(roots[i].transform, roots[i].name + (same > 0 ? "#" + same : "")))
                 yield return line;
+        }
     }
 
     private static IEnumerable<string> Show(Transform t, string path)
     {
         if (!t.gameObject.activeInHierarchy) yield break;
         var text = t.GetComponent<Text>();
-        yield return text != null && !string.IsNullOrEmpty(text.text) ? path + "  \"" + text.text.Replace("\n", " ") + "\"" : path;
+        string shown = text != null && !string.IsNullOrEmpty(text.text) ? path + "  \"" + text.text.Replace("\n", " ") + "\"" : path;
+        yield return t == Finger() ? shown + "  <- finger" : shown;
+        // A child after others of its name is shown as NAME#N, as click takes it.
         for (int i = 0; i < t.childCount; i++)
-            foreach (var line in Show(t.GetChild(i), path + "/" + t.GetChild(i).name))
+        {
+            Transform child = t.GetChild(i);
+            int same = Enumerable.Range(0, i).Count(j => t.GetChild(j).name == child.name);
+            foreach (var line in Show(child, path + "/" + child.name + (same > 0 ? "#" + same : "")))
                 yield return line;
+        }
     }
 }
