@@ -4,12 +4,14 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using UnityEngine;
 using Xunit;
 
 namespace Tests
 {
     // A second player: the start run as another process in its own folder, so another device joining the fixture's server
     // (GAME_SERVER), played through the start's commands. While a test waits on what he sees, the first player's game runs on.
+    // Started with server settings, it is a device on a server of its own.
     public sealed class SecondPlayer : IDisposable
     {
         private static readonly string[] Popups = { "UINewbieLogin(Clone)/_closeBtn", "UIGiftBag(Clone)/Close", "ConnectFBReward(Clone)/_closeBtn" };
@@ -18,7 +20,8 @@ namespace Tests
         private readonly List<string> _out = new List<string>();
         private int _shows;
 
-        public SecondPlayer(GameFixture game)
+        // With settings ("SEED=7 NEW_VERSION=9.9.9"), the start runs its own server with them instead of joining.
+        public SecondPlayer(GameFixture game, string settings = null)
         {
             _game = game;
             string folder = Path.Combine(Path.GetTempPath(), "game-" + Guid.NewGuid().ToString("N"));
@@ -30,7 +33,9 @@ namespace Tests
                 RedirectStandardOutput = true,
                 UseShellExecute = false,
             };
-            start.Environment["GAME_SERVER"] = game.Server.Host;
+            start.Environment["GAME_SERVER"] = settings == null ? game.Server.Host : "";
+            foreach (string setting in (settings ?? "").Split(' ', StringSplitOptions.RemoveEmptyEntries))
+                start.Environment[setting.Substring(0, setting.IndexOf('='))] = setting.Substring(setting.IndexOf('=') + 1);
             _start = Process.Start(start);
             _start.OutputDataReceived += (sender, line) => { if (line.Data != null) lock (_out) _out.Add(line.Data); };
             _start.BeginOutputReadLine();
@@ -50,7 +55,15 @@ namespace Tests
             int from;
             lock (_out) from = _out.Count;
             Do("show", "click end-of-show-" + _shows);
-            Assert.True(_game.RunUntil(() => { lock (_out) return _out.Skip(from).Contains(end); }, 600), "the second player's start stopped");
+            // The first player's game runs on meanwhile, at the pace of the real time the other device takes.
+            var clock = Stopwatch.StartNew();
+            Func<bool> shown = () => { lock (_out) return _out.Skip(from).Contains(end); };
+            while (!shown())
+            {
+                Assert.True(clock.Elapsed.TotalSeconds < 120, "the second player's start stopped");
+                _game.Run(PlayerLoop.FrameTime);
+                System.Threading.Thread.Sleep((int)(PlayerLoop.FrameTime * 1000));
+            }
             lock (_out) return _out.Skip(from).TakeWhile(l => l != end).ToList();
         }
 

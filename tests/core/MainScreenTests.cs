@@ -5,8 +5,8 @@ using Xunit;
 
 namespace Tests.Core
 {
-    // Job 4: after the login the start-up reaches GameStart and the main screen: the HUD shows the server's coins,
-    // the side menu opens its windows and the back key closes them.
+    // Job 4: after the login the start-up reaches GameStart and the main screen: the HUD shows the server's coins (again
+    // after the game comes back from the background), the side menu opens its windows and the back key closes them.
     [Collection("game")]
     public class MainScreenTests
     {
@@ -26,11 +26,10 @@ namespace Tests.Core
         public void GameStartShowsTheHudAndTheSideMenuOpensAndBackClosesAWindow()
         {
             Assert.True(_game.RunUntil(() => Global.gameStatus == GameStatus.Playing && UIMenu.Instance != null, 30));
-            // Coins the server paid while the game was away show on the HUD after the game's update on resume.
+            // Coins the server paid while the game was in the background show on the HUD after the game's update on resume.
             GameServer.Player me = _game.Server.World.Me;
             me.Money += 1234;
-            GameController controller = _game.Find("GameController").GetComponent<GameController>();
-            controller.StartCoroutine(controller.UpdateGame());
+            Program.Execute("pause 5");
             Assert.True(_game.RunUntil(() => Digits(_game.Find("UI_Main/moneyDisplay").GetComponent<Text>().text) == me.Money.ToString(), 5));
 
             _game.Click("UI_Menu/Switch");
