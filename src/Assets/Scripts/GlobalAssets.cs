@@ -48,6 +48,8 @@ public class GlobalAssets : MonoBehaviour
         loadingPrefab = loading.asset as GameObject;
         globalCanvasPrefab = canvas.asset as GameObject;
         blackMask = mask.asset as GameObject;
+        // A failed login shows its tip before the login's own loading sets up the tips.
+        yield return TopTip.Initialize();
     }
 
     public IEnumerator LoadAssets()
