@@ -5,8 +5,9 @@ using Xunit;
 
 namespace Tests.Core
 {
-    // Job 4: after the login the start-up reaches GameStart and the main screen: the HUD shows the server's coins,
-    // the side menu opens its windows and the back key closes them.
+    // Job 4: after the login the start-up reaches GameStart and the main screen: the HUD shows the server's coins, its buy,
+    // diamond and star buttons open the shop at its coins and diamonds pages and the stars' help, the side menu opens its
+    // windows and the back key closes them.
     [Collection("game")]
     public class MainScreenTests
     {
@@ -22,6 +23,11 @@ namespace Tests.Core
             return new string(text.Where(char.IsDigit).ToArray());
         }
 
+        private static int ShopPage()
+        {
+            return Object.FindObjectOfType<UIShop>().GetComponentInChildren<TabGroup>().SelectedIndex;
+        }
+
         [Fact]
         public void GameStartShowsTheHudAndTheSideMenuOpensAndBackClosesAWindow()
         {
@@ -32,6 +38,22 @@ namespace Tests.Core
             GameController controller = _game.Find("GameController").GetComponent<GameController>();
             controller.StartCoroutine(controller.UpdateGame());
             Assert.True(_game.RunUntil(() => Digits(_game.Find("UI_Main/moneyDisplay").GetComponent<Text>().text) == me.Money.ToString(), 5));
+
+            _game.Click("UI_Main/leftBuyArea/Buy");
+            Assert.True(_game.RunUntil(() => UIShop.active && ShopPage() == 1, 5));
+            Input.PressKey(KeyCode.Escape);
+            Assert.True(_game.RunUntil(() => !UIShop.active, 5));
+            _game.Click("UI_Main/rightBuyArea/Diamond");
+            Assert.True(_game.RunUntil(() => UIShop.active && ShopPage() == 3, 5));
+            Input.PressKey(KeyCode.Escape);
+            Assert.True(_game.RunUntil(() => !UIShop.active, 5));
+            _game.Click("UI_Main/Star");
+            Assert.True(_game.RunUntil(() => _game.Find("UI_Assistant(Clone)/listRect") != null, 5));
+            Text[] tips = _game.Find("UI_Assistant(Clone)/listRect").GetComponentsInChildren<UIAssistantListItem>().Select(i => i.title).ToArray();
+            Assert.Equal(2, tips.Length);
+            Assert.All(tips, t => Assert.NotEmpty(t.text));
+            Input.PressKey(KeyCode.Escape);
+            Assert.True(_game.RunUntil(() => _game.Find("UI_Assistant(Clone)") == null, 5));
 
             _game.Click("UI_Menu/Switch");
             Assert.True(UIMenu.Instance.HasPopup);
