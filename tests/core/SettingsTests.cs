@@ -5,8 +5,9 @@ using Xunit;
 
 namespace Tests.Core
 {
-    // Job 61: the settings window from the side menu; turning the music slider down switches the game's music off, and feedback
-    // typed in its feedback window reaches the server and shows in the window's list.
+    // Job 61: the settings window from the side menu; the music slider dragged to the left switches the game's music off and
+    // dragged back on, the chat switch hides the chat tips and shows them again, and feedback typed in its feedback window
+    // reaches the server and shows in the window's list.
     [Collection("game")]
     public class SettingsTests
     {
@@ -18,28 +19,36 @@ namespace Tests.Core
         }
 
         [Fact]
-        public void MusicSliderInTheSettingsWindowSwitchesTheMusic()
+        public void MusicSliderAndChatSwitchInTheSettingsWindow()
         {
             Assert.True(_game.RunUntil(() => Global.gameStatus == GameStatus.Playing && UIMenu.Instance != null, 30));
-            _game.Click("UI_Menu/Switch");
-            _game.Click("UI_Menu/Normal/settings/Info");
-            Assert.True(_game.RunUntil(() => _game.Find("SettingsPanel(Clone)") != null, 5));
-            SettingsPanel panel = _game.Find("SettingsPanel(Clone)").GetComponent<SettingsPanel>();
-            Assert.Equal(Settings.music, panel.musicSlider.value);
+            _game.OpenSettings();
+            Slider music = _game.Find("SettingsPanel(Clone)/musicSlider").GetComponent<Slider>();
+            float before = Settings.music;
+            Assert.Equal(before, music.value);
 
-            // The slider's change event calls OnMusicChange (wired in the panel's prefab).
-            panel.musicSlider.value = 0;
-            panel.OnMusicChange();
+            Program.Execute("drag SettingsPanel(Clone)/musicSlider -1000 0");
+            Assert.Equal(0f, music.value);
             Assert.True(Settings.musicOff);
             Assert.Equal(0f, Settings.music);
             Assert.Equal(1, PlayerPrefs.GetInt("musicOff"));
 
-            panel.musicSlider.value = 0.5f;
-            panel.OnMusicChange();
+            Program.Execute("drag SettingsPanel(Clone)/musicSlider 50 0");
+            Assert.True(music.value > 0);
             Assert.False(Settings.musicOff);
-            Assert.Equal(0.5f, Settings.music);
+            Assert.Equal(music.value, Settings.music);
 
-            panel.OnCloseClickCallBack();
+            Assert.True(MyChatMgr.Instance.canShowChatTip);
+            _game.Click("SettingsPanel(Clone)/chatSwitcher");
+            Assert.False(MyChatMgr.Instance.canShowChatTip);
+            GameObject on = _game.Find("SettingsPanel(Clone)/chatSwitcher/onText"), off = _game.Find("SettingsPanel(Clone)/chatSwitcher/offText");
+            Assert.True(_game.RunUntil(() => off.activeSelf && !on.activeSelf, 2));
+            _game.Click("SettingsPanel(Clone)/chatSwitcher");
+            Assert.True(MyChatMgr.Instance.canShowChatTip);
+            Assert.True(_game.RunUntil(() => on.activeSelf && !off.activeSelf, 2));
+
+            Settings.music = before;
+            _game.Click("SettingsPanel(Clone)/closeButton");
             Assert.True(_game.RunUntil(() => _game.Find("SettingsPanel(Clone)") == null, 5));
         }
 

@@ -72,7 +72,7 @@ namespace UnityEngine
         // curves ([time, value(, inTangent, outTangent)] keys) or objects of the field's class (their fields by name), or arrays of them.
         // "clips": its Animator's states (RuntimeAnimatorController.Read).
         // A field named "Type.field" is set on that component only.
-        // "position"/"rotation": its local position/euler angles [x, y, z]; "active": false: it starts inactive; "tag": its tag; "onClick": the "Component.Method" its Button calls (a persistent listener), "Component.Method 2" with the int 2. "complete": true: the object holds only the children and components listed.
+        // "position"/"rotation": its local position/euler angles [x, y, z]; "active": false: it starts inactive; "tag": its tag; "onClick": the "Component.Method" its Button calls (a persistent listener), "Component.Method 2" with the int 2; "onValueChanged": the one its Slider calls. "complete": true: the object holds only the children and components listed.
         // An outline named after the asset's path (bundle or Resources folder and name, '/' as '.': super_money.Wheel) comes before the one named after the asset.
         internal static void Outline(GameObject go, string name, string key = null)
         {
@@ -96,12 +96,8 @@ namespace UnityEngine
             go.placeholder = true;
             if (e.TryGetProperty("position", out JsonElement pos)) go.transform.localPosition = new Vector3(pos[0].GetSingle(), pos[1].GetSingle(), pos[2].GetSingle());
             if (e.TryGetProperty("rotation", out JsonElement rot)) go.transform.localEulerAngles = new Vector3(rot[0].GetSingle(), rot[1].GetSingle(), rot[2].GetSingle());
-            if (e.TryGetProperty("onClick", out JsonElement click))
-            {
-                UI.Button b = go.GetComponent<UI.Button>();
-                string[] m = click.GetString().Split('.', ' ');
-                b.onClick.m_Target = b; b.onClick.m_Type = m[0]; b.onClick.m_Method = m[1]; b.onClick.m_Args = m.Length > 2 ? new object[] { int.Parse(m[2]) } : null;
-            }
+            if (e.TryGetProperty("onClick", out JsonElement click)) Wire(go.GetComponent<UI.Button>().onClick, go.GetComponent<UI.Button>(), click.GetString());
+            if (e.TryGetProperty("onValueChanged", out JsonElement change)) Wire(go.GetComponent<UI.Slider>().onValueChanged, go.GetComponent<UI.Slider>(), change.GetString());
             if (e.TryGetProperty("tag", out JsonElement tag)) go.tag = tag.GetString();
             if (e.TryGetProperty("active", out JsonElement act) && !act.GetBoolean()) go.SetActive(false);
             if (e.TryGetProperty("clips", out JsonElement clips)) go.GetComponent<Animator>().runtimeAnimatorController = RuntimeAnimatorController.Read(clips);
@@ -124,6 +120,11 @@ namespace UnityEngine
                     }
             foreach (Component c in added) FillPlaceholderFields(c);
             if (e.TryGetProperty("complete", out _)) go.placeholder = false;
+        }
+        static void Wire(Events.UnityEventBase ev, Component target, string call)
+        {
+            string[] m = call.Split('.', ' ');
+            ev.m_Target = target; ev.m_Type = m[0]; ev.m_Method = m[1]; ev.m_Args = m.Length > 2 ? new object[] { int.Parse(m[2]) } : null;
         }
         static object Value(GameObject go, JsonElement v, Type t)
         {

@@ -198,7 +198,27 @@ namespace UnityEngine.UI
             if (sendCallback) onValueChanged.Invoke(v);
         }
 
-        public virtual void OnDrag(PointerEventData eventData) { }
+        // A finger on the handle: the value follows the pointer along the slider's length on the screen (as the start's drag maps the root canvas to it).
+        public virtual void OnDrag(PointerEventData eventData)
+        {
+            if (!IsActive() || !IsInteractable() || eventData.button != PointerEventData.InputButton.Left) return;
+            Vector3[] c = new Vector3[4];
+            ((RectTransform)transform).GetWorldCorners(c);
+            Canvas canvas = GetComponentInParent<Canvas>();
+            RectTransform root = canvas == null ? null : canvas.rootCanvas.transform as RectTransform;
+            if (root != null)
+                for (int i = 0; i < 4; i++)
+                {
+                    Vector3 p = root.InverseTransformPoint(c[i]);
+                    Rect r = root.rect;
+                    c[i] = new Vector3((p.x - r.x) / r.width * Screen.width, (p.y - r.y) / r.height * Screen.height);
+                }
+            bool vertical = direction == Direction.BottomToTop || direction == Direction.TopToBottom;
+            float length = vertical ? c[2].y - c[0].y : c[2].x - c[0].x;
+            if (length <= 0) return;
+            float moved = (vertical ? eventData.delta.y : eventData.delta.x) / length;
+            normalizedValue += direction == Direction.RightToLeft || direction == Direction.TopToBottom ? -moved : moved;
+        }
         public virtual void OnInitializePotentialDrag(PointerEventData eventData) { eventData.useDragThreshold = false; }
     }
 
