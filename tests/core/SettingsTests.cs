@@ -7,7 +7,7 @@ namespace Tests.Core
 {
     // Job 61: the settings window from the side menu; the music slider dragged to the left switches the game's music off and
     // dragged back on, the chat switch hides the chat tips and shows them again, and feedback typed in its feedback window
-    // reaches the server and shows in the window's list.
+    // reaches the server and shows in the window's list; About shows the game's version and Help lists its questions.
     [Collection("game")]
     public class SettingsTests
     {
@@ -72,6 +72,29 @@ namespace Tests.Core
             _game.Click("FeedbackPanel(Clone)/closeButton");
             _game.Click("SettingsPanel(Clone)/closeButton");
             Assert.True(_game.RunUntil(() => _game.Find("SettingsPanel(Clone)") == null && _game.Find("FeedbackPanel(Clone)") == null, 5));
+        }
+
+        [Fact]
+        public void AboutShowsTheVersionAndHelpListsTheQuestions()
+        {
+            Assert.True(_game.RunUntil(() => Global.gameStatus == GameStatus.Playing && UIMenu.Instance != null, 30));
+            _game.OpenSettings();
+            _game.Click("SettingsPanel(Clone)/aboutButton");
+            Assert.True(_game.RunUntil(() => _game.Find("AboutPanel(Clone)/_versionText") != null, 5));
+            Assert.Contains(Global.fullVersion, _game.Find("AboutPanel(Clone)/_versionText").GetComponent<Text>().text);
+            _game.Click("AboutPanel(Clone)/_closeBtn");
+            Assert.True(_game.RunUntil(() => _game.Find("AboutPanel(Clone)") == null, 5));
+
+            _game.Click("SettingsPanel(Clone)/helpButton");
+            string[] questions = Language.GetArray("Help.question");
+            Assert.NotEmpty(questions);
+            Assert.True(_game.RunUntil(() => _game.Find("HelpPanel(Clone)/list") != null && _game.Find("HelpPanel(Clone)/list").GetComponentsInChildren<HelpListItem>().Length == questions.Length, 5));
+            HelpListItem[] items = _game.Find("HelpPanel(Clone)/list").GetComponentsInChildren<HelpListItem>();
+            Assert.Equal(questions, items.Select(i => i.questionText.text));
+            Assert.Equal(Language.GetArray("Help.answer"), items.Select(i => i.answerText.text));
+            _game.Click("HelpPanel(Clone)/closeButton");
+            _game.Click("SettingsPanel(Clone)/closeButton");
+            Assert.True(_game.RunUntil(() => _game.Find("HelpPanel(Clone)") == null && _game.Find("SettingsPanel(Clone)") == null, 5));
         }
     }
 }
