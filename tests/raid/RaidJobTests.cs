@@ -380,10 +380,11 @@ namespace Tests.Raid
             _game.Click(Item + "btn");
             Assert.True(_game.RunUntil(() => MonoSingleton<DungeonMgr>.Instance.IsInBattle() && _game.Find("Dungeon(Clone)/cannon") != null, 15));
             Assert.Equal(dita.Dungeon.Id, MonoSingleton<DungeonMgr>.Instance.Data.joinId);
+            // The cannon is let go within the dial's swing, before its press ends (a longer hold never fires).
             for (int shells = 4; shells >= 3; shells--)
             {
                 int hp = dita.Dungeon.RemainHp;
-                Program.Execute("hold Dungeon(Clone)/cannon 1");
+                Program.Execute("hold Dungeon(Clone)/cannon 0.5");
                 Assert.True(_game.RunUntil(() => dita.Dungeon.RemainHp < hp, 15), "the shot is not taken");
                 Assert.Equal(shells, Me.Get("dungeongun"));
                 Assert.True(_game.RunUntil(() => _game.Find("Dungeon(Clone)/bossCtrl/BossHp/Hp").GetComponent<Text>().text == dita.Dungeon.RemainHp + "/" + dita.Dungeon.Hp, 10));
@@ -396,18 +397,19 @@ namespace Tests.Raid
             _game.Click("UI_DungeonMain(Clone)/_summonBtn");
             Assert.True(_game.RunUntil(() => _game.Find("UI_DungeonUseSummon(Clone)/_guideClickTarget") != null, 10));
             _game.Click("UI_DungeonUseSummon(Clone)/_guideClickTarget");
-            Assert.True(_game.RunUntil(() => MonoSingleton<DungeonMgr>.Instance.IsStage(DungeonStage.InMyBattle) && Me.Dungeon != null, 15));
+            Assert.True(_game.RunUntil(() => MonoSingleton<DungeonMgr>.Instance.IsStage(DungeonStage.InMyBattle) && Me.Dungeon != null && _game.Find("UI_DungeonUseSummon(Clone)") == null, 15));
             Dungeon boss = Me.Dungeon;
             _game.Run(3);
-            Program.Execute("hold Dungeon(Clone)/cannon 1");
-            Assert.True(_game.RunUntil(() => boss.Damage.ContainsKey(Me.Uid), 15), "the shot is not taken");
+            Program.Execute("hold Dungeon(Clone)/cannon 0.5");
+            Assert.True(_game.RunUntil(() => boss.Damage.ContainsKey(Me.Uid) && _game.Find("Dungeon(Clone)/bossCtrl/BossHp/Hp").GetComponent<Text>().text == boss.RemainHp + "/" + boss.Hp, 15), "the boss's HP does not follow the shot");
             // The invite window lists the friends; each is sent the dungeon's help message, and they come and shoot.
             _game.Click("UI_DungeonBattle(Clone)/inviteBtn");
             Assert.True(_game.RunUntil(() => _game.Find("UI_DungeonInvite(Clone)/_content/_itemPrefab(Clone)") != null, 10));
             foreach (Transform row in _game.Find("UI_DungeonInvite(Clone)/_content").transform.Cast<Transform>().Where(r => !string.IsNullOrEmpty(r.Find("_name").GetComponent<Text>().text)).ToList())
                 Program.Click(row.Find("_inviteBtn").gameObject);
             _game.Click("UI_DungeonInvite(Clone)/_closeBtn");
-            Assert.True(_game.RunUntil(() => boss.RemainHp == 0 && _game.Find("UI_DungeonRewardGet(Clone)/Claim") != null, 300), "the friends do not finish the boss");
+            Assert.True(_game.RunUntil(() => _game.Find("UI_DungeonRewardGet(Clone)/Claim") != null, 300), "the friends do not finish the boss");
+            Assert.Equal("0/" + boss.Hp, _game.Find("Dungeon(Clone)/bossCtrl/BossHp/Hp").GetComponent<Text>().text);
             Assert.True(boss.Damage.Count > 1);
             Assert.True(_game.RunUntil(() => _game.Find("UI_DungeonRewardGet(Clone)/detailList").transform.childCount == boss.Damage.Count, 10));
             Assert.Equal(boss.Damage.OrderByDescending(x => x.Value).Select(x => x.Value.ToString()), _game.Find("UI_DungeonRewardGet(Clone)/detailList").transform.Cast<Transform>().Select(i => i.Find("damage").GetComponent<Text>().text));
@@ -416,7 +418,7 @@ namespace Tests.Raid
             _game.CloseReward();
             Assert.Equal(money + reward, Me.Money);
             Assert.Contains(Me.Uid, boss.Rewarded);
-            Assert.True(_game.RunUntil(() => Global.userData.Money.Value == Me.Money && MonoSingleton<DungeonMgr>.Instance.IsStage(DungeonStage.NotInBattle), 10));
+            Assert.True(_game.RunUntil(() => Global.userData.Money.Value == Me.Money && MonoSingleton<DungeonMgr>.Instance.IsStage(DungeonStage.NotInBattle) && _game.Find("UI_DungeonRewardGet(Clone)") == null, 10));
             _game.Click("UI_DungeonExit(Clone)/Container/Exit");
             Assert.True(_game.RunUntil(() => Global.Camera.Status == CameraStatus.Play && !Global.Camera.Busy, 30));
         }
