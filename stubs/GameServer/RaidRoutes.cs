@@ -26,9 +26,6 @@ namespace GameServer
                 p.Dragon = true;
                 Array.Fill(p.Boxes, true);
             }
-            // Dita attacked the player and Bruno stole from him while he was away: his bad guys.
-            World.Me.Raids.Add(new Raid { Uid = 10005, Type = "attack", Money = 2000, Time = World.Now - 3600 });
-            World.Me.Raids.Add(new Raid { Uid = 10003, Type = "steal", Money = 5000, Time = World.Now - 1800 });
             // Dita has summoned a boss her friends can fight.
             World.Find(10005).FreeSummons = 0;
             Summon(World.Find(10005));

@@ -26,7 +26,16 @@ namespace Tests.Raid
             Assert.True(_game.RunUntil(() => Global.gameStatus == GameStatus.Playing && Global.Camera != null && global::Wheel.Instance != null && Global.wheelData.items != null, 60));
             _game.Run(3);
             _game.CloseStartPopups();
-            Assert.True(_game.RunUntil(() => Global.Camera.Status == CameraStatus.Play && !global::Wheel.Instance.IsPlaying && GameStateMgr.Instance.WheelButonEnabled.Value, 30));
+            // The news of a raid on the player comes by a push in real time: it may open after the test that caused it was over, and
+            // keeps the wheel's button off until the player closes it.
+            for (float t = 0; !(Global.Camera.Status == CameraStatus.Play && !global::Wheel.Instance.IsPlaying && GameStateMgr.Instance.WheelButonEnabled.Value); t += 0.5f)
+            {
+                Assert.True(t < 30, "the wheel stays busy");
+                UIInform news = UnityEngine.Object.FindObjectOfType<UIInform>();
+                if (news != null)
+                    Program.Click(news.confirmButton.gameObject);
+                _game.Run(0.5f);
+            }
             lock (_world)
             {
                 _buildings = (int[])Me.Buildings.Clone();
@@ -77,6 +86,34 @@ namespace Tests.Raid
                 Program.Click(UnityEngine.Object.FindObjectOfType<UIInform>().confirmButton.gameObject);
                 _game.Run(1);
             }
+        }
+
+        // Another player's attack on the player's first standing building and his steal from him, as their own clients post them
+        // after their spins; the news pop-ups they bring are closed.
+        private void AttackedBy(Player other)
+        {
+            lock (_world)
+            {
+                // The island has a building to hit (the islands are restored after the test).
+                Me.Buildings[0] = System.Math.Max(1, Me.Buildings[0]);
+                Me.Hp[0] = 1;
+                other.WheelStatus = "fire";
+                other.FireTarget = Me.Uid;
+            }
+            Assert.Equal(0, (int)Post(_game, other, "userweapon/attack/", ("puid", Me.Uid), ("id", 1), ("type", 0))["ret"]);
+            CloseNews();
+        }
+
+        private void RobbedBy(Player other)
+        {
+            lock (_world)
+            {
+                other.WheelStatus = "steal";
+                other.WheelMultiple = 1;
+                other.StealTargets = new[] { Me.Uid, 10002, 10004 };
+            }
+            Assert.Equal(0, (int)Post(_game, other, "userweapon/steal/", ("id", 0))["ret"]);
+            CloseNews();
         }
 
         // The shown row of a list whose nick starts with a name.
@@ -131,13 +168,14 @@ namespace Tests.Raid
             Assert.Equal(Me.Money, Global.userData.Money.Value);
         }
 
-        // Job 13 by clicks: revenge on Dita (she attacked the player) from the target panel's revenge tab; her shield stops the shell
+        // Job 13 by clicks: Dita attacks the player; revenge on her from the target panel's revenge tab; her shield stops the shell
         // (it enters the shield's trigger): she loses the shield and keeps her building, the player gets half the reward.
         [Fact]
         public void RevengeOnAShieldedIslandIsBlocked()
         {
             const string Panel = "AttackTargetPanel/Container/";
             Player dita = _world.Find(10005);
+            AttackedBy(dita);
             lock (_world)
             {
                 dita.Shields = 1;
@@ -255,16 +293,17 @@ namespace Tests.Raid
             CloseNews();
         }
 
-        // Job 14 by clicks: the side menu's bad guys list shows Dita (who attacked the player) and Bruno (who stole from him),
-        // then a wanted order is put on Dita.
+        // Job 14 by clicks: Dita attacks the player and Bruno steals from him; the side menu's bad guys list shows them. A guest's
+        // wanted button leads to account binding; once a Facebook account is bound from the settings, the button puts a wanted order on Dita.
         [Fact]
         public void BadGuysAreListedAndAWantedOrderIsPutOnOne()
         {
             const string Win = "UI_Badman(Clone)/";
-            Player dita = _world.Find(10005);
+            Player dita = _world.Find(10005), bruno = _world.Find(10003);
+            AttackedBy(dita);
+            RobbedBy(bruno);
             lock (_world)
             {
-                Me.Raids.Add(new GameServer.Raid { Uid = dita.Uid, Type = "attack", Money = 1000, Time = World.Now });
                 Me.Props["tongjiling"] = 2;
                 dita.WantedUntil = 0;
             }
@@ -278,17 +317,41 @@ namespace Tests.Raid
             _game.Click("UIIOSGuestAccountBinding(Clone)/_buttonClose");
             Assert.True(_game.RunUntil(() => _game.Find("UIIOSGuestAccountBinding(Clone)/_buttonClose") == null, 5));
             _game.Click(Win + "TabGroup/Steal");
-            Assert.True(_game.RunUntil(() => Row(Win + "StealList/Content", "Brun", "nick") != null, 10));
+            Assert.True(_game.RunUntil(() => Row(Win + "StealList/Content", bruno.Name.Substring(0, 4), "nick") != null, 10));
             _game.Click(Win + "closeBtn");
             Assert.True(_game.RunUntil(() => _game.Find(Win + "TabGroup") == null, 5), "the list stays open");
-            // The order is put through the dialog the button opens for a bound account.
-            CoroutineProxy.Start(UIWantedUse.Show(dita.Uid.ToString(), dita.Name));
-            Assert.True(_game.RunUntil(() => Object.FindObjectOfType<UIWantedUse>() != null, 5));
-            _game.Run(1);
-            _game.Click("UI_Wanted_Use(Clone)/UseButton");
-            Assert.True(_game.RunUntil(() => Global.userData.Wanted.ValueInt == 1, 10));
-            Assert.Equal(Me.Uid, dita.WantedBy);
-            Assert.True(dita.WantedUntil > World.Now);
+            // The settings' Facebook button binds an account to the player; his wanted button then opens the order's dialog.
+            _game.CloseWindows();
+            _game.OpenSettings();
+            _game.Click("SettingsPanel(Clone)/facebookButton");
+            _game.MainScreen(LoginType.Facebook);
+            _game.CloseWindows();
+            try
+            {
+                if (!UIMenu.Instance.HasPopup)
+                    _game.Click("UI_Menu/Switch");
+                _game.Click("UI_Menu/Normal/badguys/Info");
+                Assert.True(_game.RunUntil(() => Row(Win + "AttackList/Content", dita.Name, "nick") != null, 10));
+                _game.Run(1);
+                Program.Click(Row(Win + "AttackList/Content", dita.Name, "nick").Find("btn").gameObject);
+                Assert.True(_game.RunUntil(() => _game.Find("UI_Wanted_Use(Clone)/UseButton") != null, 5));
+                _game.Run(1);
+                _game.Click("UI_Wanted_Use(Clone)/UseButton");
+                Assert.True(_game.RunUntil(() => Global.userData.Wanted.ValueInt == 1, 10));
+                Assert.Equal(Me.Uid, dita.WantedBy);
+                Assert.True(dita.WantedUntil > World.Now);
+            }
+            finally
+            {
+                // Back to the guest, as the social tests leave a Facebook session.
+                _game.CloseWindows();
+                EventCenter.Invoke("Logout", null);
+                Assert.True(_game.RunUntil(() => Object.FindObjectOfType<LoginButtonFacebook>() != null, 30));
+                _game.Click("Login(Clone)/LoginButtons/LoginButton(Clone)/GuestButton");
+                Assert.True(_game.RunUntil(() => _game.Find("UIIOSGuestLoginConfirm_ValidAccount(Clone)/_buttonUseGuest") != null, 5));
+                _game.Click("UIIOSGuestLoginConfirm_ValidAccount(Clone)/_buttonUseGuest");
+                _game.MainScreen(LoginType.Guest);
+            }
         }
 
         // Job 15 by clicks: the island's mercy button, then the use button of its panel; the server counts its times and the
