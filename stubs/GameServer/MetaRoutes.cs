@@ -56,27 +56,28 @@ namespace GameServer
         public const int NewbieDays = 8, BoxSteps = 5, BoxWait = 600, MineMaxLevel = 5, VipPerHour = 5000, VipMax = 60000, MarkStars = 10, ActivityDays = 30;
         // action/reward/ answers by the activity's "id" (as action/detail/ does): each part may add the activity it owns.
         public readonly Dictionary<string, Func<Request, JsonObject>> ActionRewards = new Dictionary<string, Func<Request, JsonObject>>();
-        static readonly (string Id, ActivityType Position, int Order, JumpType Jump)[] Activities =
+        // The activities: where each shows, its order, where it jumps and the description its item shows.
+        static readonly (string Id, ActivityType Position, int Order, JumpType Jump, string Desc)[] Activities =
         {
-            ("CumuReward", ActivityType.LongTimeActList, 1, JumpType.DailySign),
-            ("newerSignIn", ActivityType.InnerActList, 3, JumpType.NewbieLogin),
-            ("box", ActivityType.OuterExtList, 4, JumpType.Lottery),
-            ("weeklyPaper", ActivityType.LongTimeActList, 5, JumpType.WeeklyPaper),
-            ("dailyTask", ActivityType.TaskList, 6, JumpType.DailyTask),
-            ("vip", ActivityType.InnerActList, 7, JumpType.Vip),
-            ("bigItem", ActivityType.LimitTimeActList, 8, JumpType.SuperGiftBag),
-            ("firstPay", ActivityType.OuterExtList, 9, JumpType.None),
-            ("cumuRecharge", ActivityType.LimitTimeActList, 10, JumpType.CumuRecharge),
-            ("starUp", ActivityType.LimitTimeActList, 11, JumpType.StarUp),
-            ("happy", ActivityType.LimitTimeActList, 12, JumpType.ActivityConsume),
-            ("carnival", ActivityType.LimitTimeActList, 13, JumpType.Carnival),
-            ("family", ActivityType.InnerActList, 5, JumpType.Union),
-            ("pet", ActivityType.InnerActList, 2, JumpType.Pet),
-            ("pic", ActivityType.InnerActList, 8, JumpType.Puzzle),
-            ("callBack", ActivityType.TaskList, 13, JumpType.CallBack),
-            ("invite", ActivityType.TaskList, 14, JumpType.InviteReward),
-            ("attackShare", ActivityType.SocialShareList, 0, JumpType.None),
-            ("userRelation", ActivityType.None, 0, JumpType.None),
+            ("CumuReward", ActivityType.LongTimeActList, 1, JumpType.DailySign, "Sign in every day and collect a bigger reward each day."),
+            ("newerSignIn", ActivityType.InnerActList, 3, JumpType.NewbieLogin, "A gift for each of your first days, and you pick tomorrow's."),
+            ("box", ActivityType.OuterExtList, 4, JumpType.Lottery, "Stay online to open the boxes one after another."),
+            ("weeklyPaper", ActivityType.LongTimeActList, 5, JumpType.WeeklyPaper, "Your week: stars, coins and your friends' battles."),
+            ("dailyTask", ActivityType.TaskList, 6, JumpType.DailyTask, "Finish the day's tasks for rewards."),
+            ("vip", ActivityType.LongTimeActList, 7, JumpType.Vip, "The noble card piles up coins for you every hour."),
+            ("bigItem", ActivityType.LimitTimeActList, 8, JumpType.SuperGiftBag, "A big bag of coins, energy and a shield, today only."),
+            ("firstPay", ActivityType.OuterExtList, 9, JumpType.None, "Your first purchase comes with a gift."),
+            ("cumuRecharge", ActivityType.LimitTimeActList, 10, JumpType.CumuRecharge, "Buy diamonds and collect a reward at each step."),
+            ("starUp", ActivityType.LimitTimeActList, 11, JumpType.StarUp, "Gain stars within seven days to open the boxes."),
+            ("happy", ActivityType.LimitTimeActList, 12, JumpType.ActivityConsume, "Spend diamonds on draws and collect rewards for the draws made."),
+            ("carnival", ActivityType.LimitTimeActList, 13, JumpType.Carnival, "The carnival is on: play its wheel."),
+            ("family", ActivityType.InnerActList, 5, JumpType.Union, "Join a union and play with its members."),
+            ("pet", ActivityType.InnerActList, 2, JumpType.Pet, "Raise your pets."),
+            ("pic", ActivityType.InnerActList, 8, JumpType.Puzzle, "Collect the puzzle pieces."),
+            ("callBack", ActivityType.TaskList, 13, JumpType.CallBack, "Call your friends back to the game."),
+            ("invite", ActivityType.TaskList, 14, JumpType.InviteReward, "Invite friends for rewards."),
+            ("attackShare", ActivityType.SocialShareList, 0, JumpType.None, "Share your attacks."),
+            ("userRelation", ActivityType.None, 0, JumpType.None, "Your relations."),
         };
         // Diamond lottery: the diamonds a draw of 1 or 10 costs, what a draw may give (rare or not), and the rewards for the draws made.
         static readonly Dictionary<int, int> HappyPrices = new Dictionary<int, int> { [1] = 10, [10] = 90 };
@@ -150,12 +151,18 @@ namespace GameServer
             Route("action/get", r => Ok(new JsonObject { ["lists"] = new JsonArray(Activities.Where(a => Listed(r.Player, a.Id)).Select(a => (JsonNode)Activity(r.Player, a.Id)).ToArray()) }));
             Route("action/recommend", r => Ok(new JsonObject
             {
-                ["data"] = new JsonObject { ["pop"] = 0, ["pic"] = new JsonArray(Activities.Where(a => Listed(r.Player, a.Id) && !Done(r.Player, a.Id)).Select(a => (JsonNode)new JsonObject { ["image"] = a.Id, ["desc"] = a.Id, ["jump"] = (int)a.Jump, ["jumpValue"] = "", ["ctime"] = "", ["remainSec"] = 0 }).ToArray()) },
+                ["data"] = new JsonObject { ["pop"] = 0, ["pic"] = new JsonArray(Activities.Where(a => Listed(r.Player, a.Id) && !Done(r.Player, a.Id)).Select(a => (JsonNode)new JsonObject { ["image"] = a.Id, ["desc"] = a.Desc, ["jump"] = (int)a.Jump, ["jumpValue"] = "", ["ctime"] = "", ["remainSec"] = 0 }).ToArray()) },
             }));
             Route("action/reward", r =>
             {
                 Func<Request, JsonObject> reward;
                 return ActionRewards.TryGetValue(r.Get("id"), out reward) ? reward(r) : Fail((int)pb.CALVOTEC_ERR.E_ACTION_OFF_ONLINE, "no activity " + r.Get("id"));
+            });
+            // The client's report that a registration reward was triggered is kept with the reports.
+            Route("reward/register", r =>
+            {
+                World.Reports.Add(r);
+                return Ok();
             });
             Route("newerSignIn/select", NewbieSelect);
             Route("task/list", r => Ok(TaskList(r.Player)));
@@ -273,7 +280,7 @@ namespace GameServer
             var a = Activities.First(x => x.Id == id);
             var json = new JsonObject
             {
-                ["id"] = id, ["position"] = (int)a.Position, ["order"] = a.Order, ["desc"] = id, ["jump"] = (int)a.Jump, ["url"] = "",
+                ["id"] = id, ["position"] = (int)a.Position, ["order"] = a.Order, ["desc"] = a.Desc, ["jump"] = (int)a.Jump, ["url"] = "",
                 ["operation"] = (int)ActivityDataOperationType.Jump, ["showTime"] = 0, ["passSec"] = World.Now - p.CreateTime, ["remainSec"] = id == "box" ? (Day + 1) * 86400 - World.Now : ActivityDays * 86400,
                 ["reward"] = 0, ["done"] = Done(p, id) ? 1 : 0,
             };

@@ -28,7 +28,7 @@ namespace Tests.Meta
             _game.Click("UIActivityPanel(Clone)/Tabs/Limit/button");
             var items = _game.Find("UIActivityPanel(Clone)/Limit/Scroll/Viewport/Content").GetComponentsInChildren<ActivityItem>();
             Assert.Equal(center.GetLimitTimeActDataList().Where(a => a.IsShow).Select(a => a.id), items.Select(i => i.actData.id));
-            Assert.Contains("happy", items.Select(i => i.transform.Find("DetailArea/Text").GetComponent<UnityEngine.UI.Text>().text));
+            Assert.Contains("Spend diamonds on draws and collect rewards for the draws made.", items.Select(i => i.transform.Find("DetailArea/Text").GetComponent<UnityEngine.UI.Text>().text));
 
             MonoSingleton<UIManager>.Instance.CloseWin(WinID.UIActivityPanel);
             Assert.True(_game.RunUntil(() => !MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UIActivityPanel), 5));
