@@ -1,9 +1,10 @@
+using System.Linq;
 using Xunit;
 
 namespace Tests.Meta
 {
-    // Job 49: the super gift bag of the activity center's limited tab sells once for diamonds; the first-pay offer is a money
-    // purchase that the billing stand-in never pays.
+    // Job 49 by clicks: the super gift bag of the activity center's limited tab sells once for diamonds, and the tab no
+    // longer lists it.
     [Collection("game")]
     public class GiftBagTests
     {
@@ -34,9 +35,8 @@ namespace Tests.Meta
             _game.CloseReward();
             Assert.False(TradeController.IsPlayingTradeEffect);
             Assert.Equal(me.Diamonds, Global.userData.Diamond.Value);
-            HTTPOperation again = TradeController.RequestTrade(bag.productID, new ReportModules(ReportPrimaryModuleID.action));
-            Assert.True(_game.RunUntil(() => again.isDone, 10));
-            Assert.Equal((int)pb.CALVOTEC_ERR.E_PAYCENTER_BUYITEM_EMPTY, JsonUtils.GetRequestRet(again.GetJsonData()));
+            Assert.True(_game.RunUntil(() => !MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UIGiftBag) || !_game.Find("UIGiftBag(Clone)").activeInHierarchy, 5), "the gift bag stays open");
+            Assert.True(_game.RunUntil(() => !_game.Find("UIActivityPanel(Clone)/Limit/Scroll/Viewport/Content").GetComponentsInChildren<ActivityItem>().Any(i => i.actData.id == "bigItem"), 10), "the gift bag is still listed");
             Assert.Equal(bag.realPrice, me.Diamonds);
             Activities.Close(_game, WinID.UIGiftBag);
         }

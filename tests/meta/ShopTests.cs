@@ -1,9 +1,11 @@
+using System.Linq;
 using Xunit;
 
 namespace Tests.Meta
 {
-    // Job 47: the shop's lists come from paycenter/; a diamonds purchase is real; a money purchase makes an order the billing
-    // stand-in never pays, so nothing is delivered.
+    // Job 47 by clicks: the shop from the side menu lists the server's rows at the store's prices; energy bought for
+    // diamonds is delivered; diamonds bought with money make an order and a store purchase that stay unpaid, so the pay
+    // times out and nothing is delivered.
     [Collection("game")]
     public class ShopTests
     {
@@ -14,32 +16,59 @@ namespace Tests.Meta
             _game = game;
         }
 
-        [Fact]
-        public void DiamondsBuyEnergyButAMoneyPurchaseStaysUnpaid()
+        // The shop's row for a product, once its tab lists it.
+        internal static UIShopListItem Row(GameFixture game, string pid)
         {
-            GameServer.Player me = _game.Server.World.Me;
-            Assert.True(_game.RunUntil(() => PaymentData.IsDataBack("tili"), 10), "paycenter/list/ not loaded");
-            ShopListItem energy = PaymentData.GetItemList("tili")[0];
-            me.Diamonds = int.Parse(energy.price);
-            Global.userData.Diamond.Value = me.Diamonds;
-            int tili = me.Energy;
-            TradeController.TradeGoods(energy, null, new ReportModules(ReportPrimaryModuleID.pay));
-            Assert.True(_game.RunUntil(() => me.Diamonds == 0, 10));
-            Assert.Equal(tili + energy.BuyNum, me.Energy);
-            _game.CloseReward();
-            Assert.False(TradeController.IsPlayingTradeEffect);
-            _game.RunUntil(() => Global.userData.Diamond.Value == 0, 10);
-            Assert.Equal(0, Global.userData.Diamond.Value);
+            UIShopListItem row = null;
+            Assert.True(game.RunUntil(() => (row = game.Find("UI_Shop(Clone)/_listContent").GetComponentsInChildren<UIShopListItem>().FirstOrDefault(i => i.Prop.pid == pid)) != null, 10), "no shop row " + pid);
+            return row;
+        }
 
-            ShopListItem diamonds = PaymentData.GetItemList("diamond")[0];
-            int orders = _game.Server.World.Orders.Count, before = me.Diamonds;
-            PayController.Pay(diamonds, new ReportModules(ReportPrimaryModuleID.pay));
-            Assert.True(_game.RunUntil(() => _game.Server.World.Orders.Count == orders + 1, 10));
-            _game.Run(5);
-            GameServer.Order order = System.Linq.Enumerable.Last(_game.Server.World.Orders.Values);
-            Assert.Equal(diamonds.pid, order.Pid);
+        internal static void OpenShop(GameFixture game)
+        {
+            game.CloseStartPopupsAsTheyCome();
+            game.CloseWindows();
+            if (!UIMenu.Instance.HasPopup)
+                game.Click("UI_Menu/Switch");
+            game.Click("UI_Menu/Normal/shop/Info");
+            Assert.True(game.RunUntil(() => UIShop.active, 10), "no shop");
+        }
+
+        [Fact]
+        public void EnergyIsBoughtForDiamondsAndADiamondPurchaseStaysUnpaid()
+        {
+            GameServer.World world = _game.Server.World;
+            GameServer.Player me = world.Me;
+            lock (world)
+                me.Diamonds = 10;
+            Global.userData.Diamond.Value = me.Diamonds;
+            OpenShop(_game);
+            _game.Click("UI_Shop(Clone)/_tabGroup/tili/button");
+            UIShopListItem energy = Row(_game, "tili_1");
+            Assert.Equal("10", energy.transform.Find("buy/price").GetComponent<UnityEngine.UI.Text>().text);
+            int tili = me.Energy;
+            Program.Click(energy.transform.Find("buy").gameObject);
+            Assert.True(_game.RunUntil(() => me.Diamonds == 0, 10));
+            Assert.Equal(tili + energy.Prop.BuyNum, me.Energy);
+            _game.CloseReward();
+            Assert.True(_game.RunUntil(() => Global.userData.Diamond.Value == 0, 10));
+
+            _game.Click("UI_Shop(Clone)/_assets/diamond");
+            UIShopListItem diamonds = Row(_game, "diamond_1");
+            Assert.Equal("$0.99", diamonds.transform.Find("buy/price").GetComponent<UnityEngine.UI.Text>().text);
+            int orders = world.Orders.Count;
+            Program.Click(diamonds.transform.Find("buy").gameObject);
+            Assert.True(_game.RunUntil(() => world.Orders.Count == orders + 1, 10));
+            GameServer.Order order = world.Orders.Values.Last();
+            Assert.Equal("diamond_1", order.Pid);
+            Assert.True(_game.RunUntil(() => UnityEngine.AndroidStore.Unpaid.ContainsKey(order.Id), 5), "no store purchase");
+            // Nobody pays in the store's sheet: the game gives up after its wait, and the server delivers nothing.
+            _game.Run(10);
             Assert.False(order.Paid || order.Delivered);
-            Assert.Equal(before, me.Diamonds);
+            Assert.Equal(0, me.Diamonds);
+            Assert.Equal(0, Global.userData.Diamond.Value);
+            _game.Click("UI_Shop(Clone)/close");
+            Assert.True(_game.RunUntil(() => !UIShop.active, 5));
         }
     }
 }

@@ -1,13 +1,12 @@
 using System.Linq;
-using LitJson;
 using Xunit;
 
 namespace Tests.Meta
 {
-    // Jobs 48 and 54: a noble card bought with money (the test plays the store's part and pays the order) makes the player
-    // a VIP whose card piles up coins to collect from its recommendation, and a new card pays out the old one's coins; the
-    // bought diamonds count for the cumulative recharge; the seven-day star boxes open
-    // with the stars.
+    // Jobs 48 and 54 by clicks: a noble card bought from the shop's VIP window (the test pays the purchase in the device's
+    // store) makes the player a VIP whose card piles up coins to collect from its activity, and a new card pays out the old
+    // one's coins; diamonds bought in the shop count for the cumulative recharge, whose window gives the reached tier; the
+    // seven-day star panel's first box opens with its stars.
     [Collection("game")]
     public class VipTests
     {
@@ -18,21 +17,35 @@ namespace Tests.Meta
             _game = game;
         }
 
-        private void BuyWithMoney(ShopListItem item)
+        // The player pays the purchase the game has just made in the store's sheet; the billing service the server asks
+        // finds it paid. The game delivers it and shows the reward (delivered runs before the player closes it).
+        internal static void PayInTheStore(GameFixture game, int orders, System.Action delivered = null)
         {
-            GameServer.World world = _game.Server.World;
-            int orders = world.Orders.Count;
-            PayController.Pay(item, new ReportModules(ReportPrimaryModuleID.pay));
-            Assert.True(_game.RunUntil(() => world.Orders.Count == orders + 1, 10));
+            GameServer.World world = game.Server.World;
+            Assert.True(game.RunUntil(() => world.Orders.Count == orders + 1, 10));
             GameServer.Order order = world.Orders.Values.Last();
+            Assert.True(game.RunUntil(() => UnityEngine.AndroidStore.Unpaid.ContainsKey(order.Id), 5), "no store purchase");
             lock (world)
                 order.Paid = true;
-            var receipt = new JsonData();
-            receipt["originalJson"] = "{\"orderId\":\"" + order.Id + "\"}";
-            receipt["signature"] = "store";
-            EventCenter.Invoke("PaymentDelivery", receipt);
-            Assert.True(_game.RunUntil(() => order.Delivered, 10));
-            _game.CloseReward();
+            UnityEngine.AndroidStore.Pay(order.Id);
+            Assert.True(game.RunUntil(() => order.Delivered, 10));
+            delivered?.Invoke();
+            game.CloseReward();
+            Assert.DoesNotContain(order.Pid, UnityEngine.AndroidStore.Owned);
+        }
+
+        // The shop's VIP row opens the noble card's window, whose button buys it.
+        private void BuyCard(System.Action delivered = null)
+        {
+            ShopTests.OpenShop(_game);
+            _game.Click("UI_Shop(Clone)/_assets/diamond");
+            Program.Click(ShopTests.Row(_game, "vip_30").transform.Find("check").gameObject);
+            Assert.True(_game.RunUntil(() => UIVIP.Visible, 10), "no VIP window");
+            Assert.True(_game.RunUntil(() => _game.Find("UI_VIP(Clone)/_btnBuy").GetComponentInChildren<UnityEngine.UI.Text>().text.StartsWith("$9.99"), 10));
+            int orders = _game.Server.World.Orders.Count;
+            _game.Click("UI_VIP(Clone)/_btnBuy");
+            PayInTheStore(_game, orders, delivered);
+            Assert.False(UIVIP.Visible);
         }
 
         // A card unlocks the VIP's bet, told once the screen is free (after the start's pop-ups); the player closes the notice.
@@ -48,26 +61,24 @@ namespace Tests.Meta
         public void NobleCardBoughtWithMoneyPaysOutItsCoins()
         {
             GameServer.Player me = _game.Server.World.Me;
-            Assert.True(_game.RunUntil(() => PaymentData.GetItemList("diamond")?.Count > 0, 10));
-            ShopListItem card = PaymentData.GetItemList("diamond").First(i => i.PropName == "vip");
-            BuyWithMoney(card);
+            // The card's first hour passes before the game asks for its coins (when the player closes the reward).
+            BuyCard(() => { lock (_game.Server.World) me.VipAt -= 3600; });
             Assert.Equal(VIPStatus.vip, Global.userData.Vip.Status);
-            lock (_game.Server.World)
-                me.VipAt -= 3600;
-            Activities.Recommend(_game, JumpType.Vip);
+            Activities.Open(_game, "Long", "vip");
             Assert.True(_game.RunUntil(() => UnityEngine.Object.FindObjectOfType<UIVIPEarning>() != null, 10), "no earnings panel");
             long money = me.Money;
             _game.Click(UnityEngine.Object.FindObjectOfType<UIVIPEarning>().name + "/claim");
             Assert.True(_game.RunUntil(() => me.Money > money, 10));
             Assert.InRange(me.Money - money, GameServer.Server.VipPerHour - 50, GameServer.Server.VipPerHour + 50);
-            Assert.Equal(me.Money, Global.userData.Money.Value);
+            Assert.True(_game.RunUntil(() => Global.userData.Money.Value == me.Money, 10));
             VIPMgr.HideAllPanel();
+            Activities.Close(_game, WinID.UIActivityPanel);
             CloseBetNotice();
             // A second card first pays out the coins the first piled up, and the server pushes them (nobleMoney).
             lock (_game.Server.World)
                 me.VipAt -= 3600;
             money = me.Money;
-            BuyWithMoney(card);
+            BuyCard();
             Assert.InRange(me.Money - money, GameServer.Server.VipPerHour - 50, GameServer.Server.VipPerHour + 50);
             Assert.True(_game.RunUntil(() => Global.userData.Money.Value == me.Money, 10), "no nobleMoney push");
             // The other tests play a player without a card (a VIP opens the bet of 10).
@@ -81,49 +92,66 @@ namespace Tests.Meta
         public void BoughtDiamondsCountForTheCumulativeRecharge()
         {
             GameServer.Player me = _game.Server.World.Me;
-            Assert.True(_game.RunUntil(() => PaymentData.GetItemList("diamond")?.Count > 0, 10));
-            PayCumulationMgr recharge = CSharpSingleton<PayCumulationMgr>.Instance;
-            ShopListItem diamonds = PaymentData.GetItemList("diamond").First(i => i.PropName == "diamond" && i.BuyNum >= 100);
             int before = me.Diamonds;
-            BuyWithMoney(diamonds);
-            Assert.Equal(before + diamonds.BuyNum, me.Diamonds);
-            recharge.RequestData();
-            Assert.True(_game.RunUntil(() => recharge.IsDataBack, 10));
-            Assert.True(recharge.IsDone(0));
-            bool? got = null;
-            recharge.GetReward(2, ok => got = ok, false);
-            Assert.True(_game.RunUntil(() => got != null, 10));
-            Assert.False(got.Value);
+            ShopTests.OpenShop(_game);
+            _game.Click("UI_Shop(Clone)/_assets/diamond");
+            UIShopListItem diamonds = ShopTests.Row(_game, "diamond_2");
+            int orders = _game.Server.World.Orders.Count;
+            Program.Click(diamonds.transform.Find("buy").gameObject);
+            PayInTheStore(_game, orders);
+            Assert.Equal(before + diamonds.Prop.BuyNum, me.Diamonds);
+            _game.Click("UI_Shop(Clone)/close");
+            Assert.True(_game.RunUntil(() => !UIShop.active, 5));
+
+            Activities.Open(_game, "Limit", "cumuRecharge");
+            Assert.True(_game.RunUntil(() => _game.Find("UI_PayCumulation(Clone)/Scroll/Item(Clone)") != null, 10), "no recharge window");
+            _game.Run(1);
+            Assert.Equal(me.ChargedDiamonds + "/500", _game.Find("UI_PayCumulation(Clone)/_schedule").GetComponent<UnityEngine.UI.Text>().text);
             long money = me.Money;
-            recharge.GetReward(1, ok => got = ok);
-            Assert.True(_game.RunUntil(() => got == true, 10));
+            var tiers = _game.Find("UI_PayCumulation(Clone)/Scroll").GetComponentsInChildren<UIPayCumulationItem>();
+            // The second tier is not reached: its button is locked.
+            Program.Click(tiers[1].transform.Find("_btnGet").gameObject);
+            _game.Run(2);
+            Assert.Equal(0, me.RechargeTaken);
+            Program.Click(tiers[0].transform.Find("_btnGet").gameObject);
             _game.CloseReward();
-            Assert.True(recharge.IsReceived(0));
+            Assert.Equal(1, me.RechargeTaken);
             Assert.True(me.Money > money);
+            Assert.True(tiers[0].transform.Find("_tagRewarded").gameObject.activeSelf);
+            Activities.Close(_game, WinID.UIPayCumulation);
         }
 
         [Fact]
         public void StarUpBoxOpensOnceItsStarsAreReached()
         {
             GameServer.Player me = _game.Server.World.Me;
-            Assert.True(_game.RunUntil(() => MonoSingleton<ActivityCenterMgr>.Instance.isDataBack, 30));
             SevenDaysStarData days = CSharpSingleton<SevenDaysStarData>.Instance;
+            Assert.True(_game.RunUntil(() => MonoSingleton<ActivityCenterMgr>.Instance.isDataBack, 30));
             int stars = me.Stars;
-            StarBoxData first = days.starBoxData[0];
-            me.Stars = Global.userData.__stars = first.star;
-            bool done = false;
-            CoroutineProxy.Start(Then(days.RequestData(), () => done = true));
-            Assert.True(_game.RunUntil(() => done, 10));
-            Assert.Equal((int)StarUpRewardStatus.Can, days.starBoxData[0].status);
+            int first = days.starBoxData[0].star;
+            lock (_game.Server.World)
+                me.Stars = first;
+            Global.userData.__stars = first;
+            long money = me.Money;
+            // The panel shows the boxes as last loaded and then asks for them again: the player sees the box open on his next visit.
+            Activities.Open(_game, "Limit", "starUp");
+            Assert.True(_game.RunUntil(() => _game.Find("SevenDaysStarPanel(Clone)/Boxes/Box1") != null, 10), "no star panel");
+            Assert.True(_game.RunUntil(() => days.starBoxData[0].status == (int)StarUpRewardStatus.Can, 10));
+            Activities.Close(_game, WinID.SevenDaysStarPanel);
+            Activities.Open(_game, "Limit", "starUp");
+            Assert.True(_game.RunUntil(() => MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.SevenDaysStarPanel), 10), "no star panel");
+            _game.Run(1);
             Assert.Equal((int)StarUpRewardStatus.No, days.starBoxData[1].status);
-            Assert.True(days.CanGetReard);
-            me.Stars = Global.userData.__stars = stars;
-        }
-
-        private static System.Collections.IEnumerator Then(System.Collections.IEnumerator routine, System.Action done)
-        {
-            yield return routine;
-            done();
+            Assert.Equal(first.ToString(), _game.Find("SevenDaysStarPanel(Clone)/Boxes/Box1/starNum").GetComponent<UnityEngine.UI.Text>().text);
+            _game.Click("SevenDaysStarPanel(Clone)/Boxes/Box1");
+            _game.CloseReward();
+            Assert.Equal(1, me.StarUpTaken);
+            Assert.True(me.Money > money);
+            Assert.Equal((int)StarUpRewardStatus.Get, days.starBoxData[0].status);
+            lock (_game.Server.World)
+                me.Stars = stars;
+            Global.userData.__stars = stars;
+            Activities.Close(_game, WinID.SevenDaysStarPanel);
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Application, a standalone player whose data folders sit under the working folder.
+// Stand-in for the Unity engine: Application, the player on an Android phone (the game's platform) whose data folders sit under the working folder.
 using System;
 using System.Globalization;
 using System.IO;
@@ -21,8 +21,7 @@ namespace UnityEngine
         public static bool isEditor => false;
         public static bool isPlaying => true;
         public static bool isMobilePlatform => false;
-        public static RuntimePlatform platform =>
-            OperatingSystem.IsWindows() ? RuntimePlatform.WindowsPlayer : OperatingSystem.IsMacOS() ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer;
+        public static RuntimePlatform platform => RuntimePlatform.Android;
         public static string persistentDataPath => Folder("PersistentData");
         public static string temporaryCachePath => Folder("TemporaryCache");
         public static string streamingAssetsPath => Folder("StreamingAssets");
