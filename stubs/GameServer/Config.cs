@@ -89,6 +89,7 @@ namespace GameServer
             Configs[ConfigKeys.FunctionUnlockConfig] = UnlockConfigs;
             Configs[ConfigKeys.I18NRootConfig] = I18NConfigs;
             Configs[ConfigKeys.ClientGeneral] = ClientGeneralConfigs;
+            Configs[ConfigKeys.WheelReportResultConfig] = SpineConfigs;
             Route("cdn/config", r => ConfigFile(FileName(r)));
             Route("cdn/i18n", I18N);
             Route("cdn/AssetBundles", r => FileName(r) == BundleConfigFile ? (object)BundleConfig() : new byte[0]);
@@ -235,6 +236,17 @@ namespace GameServer
                 version.ary.Add(new pb.I18NLocalConfig { name = language, resourcePath = I18NUrlProcessor.PlaceHolder_CdnRoot + "i18n/" + language + ".pbbytes", retrieverType = "http" });
             var configs = new pb.I18NVersionLocalConfigAry();
             configs.ary.Add(version);
+            return configs;
+        }
+
+        // Spine.bytes: the results a player's friends are told of, and how often (s) the game asks for its friends again (their
+        // gifts, who is online).
+        static object SpineConfigs()
+        {
+            var config = new pb.SpineConfig { friendInterval = 20 };
+            config.spine.AddRange(new[] { "maxMoney", "fire", "steal", "shield", "beAttack" });
+            var configs = new pb.SpineConfigAry();
+            configs.ary.Add(config);
             return configs;
         }
 
