@@ -20,6 +20,9 @@ namespace Tests
         private readonly List<string> _out = new List<string>();
         private int _shows;
 
+        // The guest's id, once he has signed in.
+        public int Uid { get; private set; }
+
         // With settings ("SEED=7 NEW_VERSION=9.9.9"), the start runs its own server with them instead of joining.
         public SecondPlayer(GameFixture game, string settings = null)
         {
@@ -129,11 +132,92 @@ namespace Tests
             WaitFor("UI_Profile(Clone)");
             string label = Show().First(l => l.Contains("(UID："));
             Do("back", "wait 1");
-            return int.Parse(Regex.Match(label, @"UID：(\d+)").Groups[1].Value);
+            return Uid = int.Parse(Regex.Match(label, @"UID：(\d+)").Groups[1].Value);
         }
 
+        private const string Friends = "UI_MyFriends(Clone)/InGame/";
+
+        // The first player's friends window, on its in-game tab.
+        private void OpenFriends()
+        {
+            _game.CloseWindows();
+            _game.Click("UI_FriendsEnter(Clone)/_btnEnter");
+            Assert.True(_game.RunUntil(() => _game.Find("UI_MyFriends(Clone)/Tabs") != null, 10));
+            _game.Click("UI_MyFriends(Clone)/Tabs/InGame");
+            _game.Run(1);
+        }
+
+        // The first player's row of this player in his friends list.
+        private Transform Row()
+        {
+            return _game.Find(Friends + "List")?.transform.Cast<Transform>().FirstOrDefault(t => t.name == "Friend(Clone)" && t.gameObject.activeSelf
+                && t.Find("_rectNick").GetComponent<UnityEngine.UI.Text>().text.StartsWith("Gues"));
+        }
+
+        // The first player adds this new guest by his id in the friends window's search, and the guest adds him back by his, which
+        // makes them friends; each then sees the other in his friends list.
+        public void BecomeFriends()
+        {
+            OpenFriends();
+            _game.Type(Friends + "_searchInput", Uid.ToString());
+            _game.Click(Friends + "_searchButton");
+            Assert.True(_game.RunUntil(() => _game.Find(Friends + "List/Search(Clone)/_btnAdd") is var add && add != null && add.activeInHierarchy, 10));
+            _game.Click(Friends + "List/Search(Clone)/_btnAdd");
+            _game.Click(Friends + "_cleanSearchButton");
+            Do("click UI_FriendsEnter(Clone)/_btnEnter", "wait 2", "click UI_MyFriends(Clone)/Tabs/InGame", "wait 2",
+                "type " + Friends + "_searchInput " + Global.userData.uid, "click " + Friends + "_searchButton");
+            WaitFor(Friends + "List/Search(Clone)/_btnAdd");
+            Do("click " + Friends + "List/Search(Clone)/_btnAdd", "wait 2", "click " + Friends + "_cleanSearchButton", "wait 2");
+            Assert.StartsWith(Friends + "List/Friend(Clone)/_rectNick  \"Play", WaitFor(Friends + "List/Friend(Clone)/_rectNick"));
+            Do("click UI_MyFriends(Clone)/Close", "wait 1");
+            _game.Click("UI_MyFriends(Clone)/Close");
+            OpenFriends();
+            Assert.True(_game.RunUntil(() => Row() != null, 10), "the guest is not in the friends list");
+            _game.Click("UI_MyFriends(Clone)/Close");
+        }
+
+        // Each sends the other an energy gift from his friends list, then taps the other's row again until the other's gift
+        // has come (the friends list is asked for again every 20 s) and is taken: one energy more each.
+        public void TradeEnergyGifts()
+        {
+            OpenFriends();
+            Program.Click(Row().Find("Spin").gameObject);
+            Do("click UI_FriendsEnter(Clone)/_btnEnter", "wait 2", "click UI_MyFriends(Clone)/Tabs/InGame", "wait 2", "click " + Friends + "List/Friend(Clone)/Spin", "wait 1");
+            long energy = Global.userData.Energy.Value;
+            for (var clock = Stopwatch.StartNew(); Global.userData.Energy.Value == energy && clock.Elapsed.TotalSeconds < 60; System.Threading.Thread.Sleep(500))
+            {
+                _game.Run(1);
+                if (Row() != null)
+                    Program.Click(Row().Find("Spin").gameObject);
+            }
+            Assert.Equal(energy + GameServer.Server.GiftEnergy, Global.userData.Energy.Value);
+            string spins = null;
+            for (int i = 0; i < 60 && !(spins = WaitFor("Wheel/wheelCanvas/energy")).Contains("\"" + GameServer.Server.GiftEnergy + "/"); i++)
+                Do("click " + Friends + "List/Friend(Clone)/Spin", "wait 1");
+            Assert.Contains("\"" + GameServer.Server.GiftEnergy + "/", spins);
+            Do("click UI_MyFriends(Clone)/Close", "wait 2");
+            _game.Click("UI_MyFriends(Clone)/Close");
+        }
+
+        // The guest leaves: his start quits; his friendships end as his client would end them, and he is gone from the world.
         public void Dispose()
         {
+            GameServer.World world = _game.Server.World;
+            if (Uid != 0 && world.Find(Uid) is GameServer.Player me)
+            {
+                foreach (int friend in me.Friends.ToList())
+                {
+                    var form = new Dictionary<string, string> { ["_uid"] = Uid.ToString(), ["fuid"] = friend.ToString() };
+                    new System.Net.Http.HttpClient().PostAsync(_game.Server.Root + "relation/del", new System.Net.Http.FormUrlEncodedContent(form)).Wait();
+                }
+                _game.RunUntil(() => !MonoSingleton<FriendMgr>.Instance.HasFriendExceptUnion(Uid), 10);
+                lock (world)
+                {
+                    world.Players.Remove(me);
+                    foreach (string account in world.Accounts.Where(a => a.Value == Uid).Select(a => a.Key).ToList())
+                        world.Accounts.Remove(account);
+                }
+            }
             try
             {
                 Do("quit");

@@ -69,25 +69,6 @@ namespace Tests.Core
             }
         }
 
-        private const string Friends = "UI_MyFriends(Clone)/InGame/";
-
-        // The first player's friends window, on its in-game tab.
-        private void OpenFriends()
-        {
-            _game.CloseWindows();
-            _game.Click("UI_FriendsEnter(Clone)/_btnEnter");
-            Assert.True(_game.RunUntil(() => _game.Find("UI_MyFriends(Clone)/Tabs") != null, 10));
-            _game.Click("UI_MyFriends(Clone)/Tabs/InGame");
-            _game.Run(1);
-        }
-
-        // The first player's row of a friend, by the name it shows.
-        private Transform Row(string name)
-        {
-            return _game.Find(Friends + "List").transform.Cast<Transform>().FirstOrDefault(t => t.name == "Friend(Clone)" && t.gameObject.activeSelf
-                && t.Find("_rectNick").GetComponent<Text>().text.StartsWith(name.Substring(0, 4)));
-        }
-
         // The issue's two players: the first player (this run) adds a new guest on another device by his id, who adds him back, so
         // they are friends; each sends the other an energy gift from the friends list and takes the other's once the list shows
         // it; the guest's spin lands on attack and he hits the first player's island from the target panel, whose news pops up.
@@ -97,46 +78,12 @@ namespace Tests.Core
             GameServer.World world = _game.Server.World;
             int[] buildings = (int[])world.Me.Buildings.Clone();
             float[] hp = (float[])world.Me.Hp.Clone();
-            int uid = 0;
             using (var b = new SecondPlayer(_game))
             try
             {
-                uid = b.SignInAsNewGuest();
-                OpenFriends();
-                _game.Type(Friends + "_searchInput", uid.ToString());
-                _game.Click(Friends + "_searchButton");
-                Assert.True(_game.RunUntil(() => _game.Find(Friends + "List/Search(Clone)/_btnAdd") is var add && add != null && add.activeInHierarchy, 10));
-                _game.Click(Friends + "List/Search(Clone)/_btnAdd");
-                _game.Click(Friends + "_cleanSearchButton");
-
-                b.Do("click UI_FriendsEnter(Clone)/_btnEnter", "wait 2", "click UI_MyFriends(Clone)/Tabs/InGame", "wait 2",
-                    "type " + Friends + "_searchInput " + Global.userData.uid, "click " + Friends + "_searchButton");
-                b.WaitFor(Friends + "List/Search(Clone)/_btnAdd");
-                b.Do("click " + Friends + "List/Search(Clone)/_btnAdd", "wait 2", "click " + Friends + "_cleanSearchButton", "wait 2");
-                Assert.StartsWith(Friends + "List/Friend(Clone)/_rectNick  \"Play", b.WaitFor(Friends + "List/Friend(Clone)/_rectNick"));
-                _game.Click("UI_MyFriends(Clone)/Close");
-                OpenFriends();
-                Assert.True(_game.RunUntil(() => Row("Guest") != null, 10), "the guest is not in the friends list");
-
-                // Each sends his gift, then taps again until the other's gift has come and is taken.
-                Program.Click(Row("Guest").Find("Spin").gameObject);
-                b.Do("click " + Friends + "List/Friend(Clone)/Spin", "wait 1");
-                long energy = Global.userData.Energy.Value;
-                var clock = System.Diagnostics.Stopwatch.StartNew();
-                while (Global.userData.Energy.Value == energy && clock.Elapsed.TotalSeconds < 60)
-                {
-                    _game.Run(1);
-                    System.Threading.Thread.Sleep(500);
-                    if (Row("Guest") != null)
-                        Program.Click(Row("Guest").Find("Spin").gameObject);
-                }
-                Assert.Equal(energy + GameServer.Server.GiftEnergy, Global.userData.Energy.Value);
-                string spins = null;
-                for (int i = 0; i < 60 && !(spins = b.WaitFor("Wheel/wheelCanvas/energy")).Contains("\"1/"); i++)
-                    b.Do("click " + Friends + "List/Friend(Clone)/Spin", "wait 1");
-                Assert.Contains("\"1/", spins);
-                b.Do("click UI_MyFriends(Clone)/Close", "wait 2");
-                _game.Click("UI_MyFriends(Clone)/Close");
+                int uid = b.SignInAsNewGuest();
+                b.BecomeFriends();
+                b.TradeEnergyGifts();
 
                 // The first player's island has a building to hit; the guest's spin is aimed at the attack.
                 _game.CloseWindows();
@@ -167,18 +114,8 @@ namespace Tests.Core
             }
             finally
             {
-                // The world is left as the other tests found it: the guest ends the friendship, as his client would, and is gone.
-                if (uid != 0)
-                {
-                    var form = new System.Collections.Generic.Dictionary<string, string> { ["_uid"] = uid.ToString(), ["fuid"] = world.Me.Uid.ToString() };
-                    new System.Net.Http.HttpClient().PostAsync(_game.Server.Root + "relation/del", new System.Net.Http.FormUrlEncodedContent(form)).Wait();
-                    _game.RunUntil(() => !MonoSingleton<FriendMgr>.Instance.HasFriendExceptUnion(uid), 10);
-                }
                 lock (world)
                 {
-                    world.Players.RemoveAll(p => p.Uid == uid);
-                    foreach (string account in world.Accounts.Where(a => a.Value == uid).Select(a => a.Key).ToList())
-                        world.Accounts.Remove(account);
                     buildings.CopyTo(world.Me.Buildings, 0);
                     hp.CopyTo(world.Me.Hp, 0);
                 }
