@@ -173,6 +173,20 @@ namespace GameServer
             return (long)Math.Ceiling(BuildPrice(p, building, p.Buildings[building] - 1) * (1f - p.Hp[building]));
         }
 
+        // A damaged building (0 < hp < 1) is repaired for its lost share; a standing or destroyed one (hp 1 or 0) is raised a level
+        // (the build panel's Repair and Buy cells, UIBuildItem); -1: nothing to pay for.
+        static bool Repairable(Player p, int building)
+        {
+            return p.Buildings[building] > 0 && p.Hp[building] > 0 && p.Hp[building] < 1;
+        }
+
+        public static long Price(Player p, int building)
+        {
+            if (Repairable(p, building))
+                return RepairPrice(p, building);
+            return p.Buildings[building] < Tables.MaxLevel ? BuildPrice(p, building, p.Buildings[building]) : -1;
+        }
+
         public static bool Completed(Player p)
         {
             return Enumerable.Range(0, Tables.BuildingNum).All(b => p.Buildings[b] >= Tables.MaxLevel && p.Hp[b] >= 1);
@@ -188,7 +202,7 @@ namespace GameServer
         {
             for (int b = 0; b < Tables.BuildingNum; b++)
             {
-                long price = p.Buildings[b] > 0 && p.Hp[b] < 1 ? RepairPrice(p, b) : p.Buildings[b] < Tables.MaxLevel ? BuildPrice(p, b, p.Buildings[b]) : -1;
+                long price = Price(p, b);
                 if (price >= 0 && price <= p.Money)
                     return false;
             }
@@ -200,25 +214,21 @@ namespace GameServer
             return p.Island > 1 && Broke(p) && p.Buildings.All(lv => lv == 0);
         }
 
-        // userplanet/buy/ and userplanet/repair/: id is the building's index + 1; a build raises it a level and the stars by one.
+        // userplanet/buy/ and userplanet/repair/: id is the building's index + 1; a build raises it a level (a destroyed one stands again) and the stars by one.
         private object Build(Request r, bool repair)
         {
             Player p = r.Player;
             int b = r.GetInt("id") - 1;
             if (b < 0 || b >= Tables.BuildingNum)
                 return Fail((int)pb.CALVOTEC_ERR.E_PARAM_VALIDITY, "no such building");
-            bool damaged = p.Buildings[b] > 0 && p.Hp[b] < 1;
-            if (repair != damaged || !repair && p.Buildings[b] >= Tables.MaxLevel)
+            long price = Price(p, b);
+            if (repair != Repairable(p, b) || price < 0)
                 return Fail((int)pb.CALVOTEC_ERR.E_PARAM_VALIDITY, repair ? "building not damaged" : "building can't be raised");
-            long price = repair ? RepairPrice(p, b) : BuildPrice(p, b, p.Buildings[b]);
             if (price > p.Money)
                 return Fail((int)pb.CALVOTEC_ERR.E_LESS_MONEY, "not enough money");
             p.Money -= price;
-            if (repair)
-            {
-                p.Hp[b] = 1;
-            }
-            else
+            p.Hp[b] = 1;
+            if (!repair)
             {
                 p.Buildings[b]++;
                 p.Stars++;

@@ -65,37 +65,66 @@ namespace Tests.Island
             Assert.True(_game.RunUntil(() => Hud("moneyDisplay") == me.Money.ToString() && Hud("starsDisplay") == me.Stars.ToString(), 10));
         }
 
-        // A damaged building (as the server's attack push tells it) is repaired for its lost share of the level's price; a buy the
-        // server refuses (coins gone meanwhile) puts the level and the coins the panel took back.
-        [Fact]
-        public void RepairPaysTheLostShareAndARefusedBuyIsUndone()
+        private string Cell(int building, int level)
+        {
+            return _game.Find("UI_IslandUpgrade(Clone)/Item" + building + (level > 1 ? "_" + level : "") + "/t").GetComponent<Text>().text;
+        }
+
+        private void Damage(int building, int level, float hp)
         {
             Player me = W.Me;
             lock (W)
             {
-                me.Buildings[4] = 2;
-                me.Hp[4] = 0.5f;
+                me.Buildings[building] = level;
+                me.Hp[building] = hp;
                 Global.islandData.ParseBuildings(JsonMapper.ToObject(Server.Planet(me).ToJsonString()), false);
                 Global.userData.Money.Value = me.Money;
             }
+            EventCenter.Invoke("BuildUpdate", null);
+        }
+
+        // The panel has a cell a level: a damaged level-2 building (as the server's attack push tells it) shows its repair price on
+        // its second cell and is repaired for the lost share of the level's price; then the third cell shows the next level's price.
+        // A destroyed one is raised by that cell for that price on both sides. A buy the server refuses (coins gone meanwhile) puts
+        // the level and the coins the panel took back.
+        [Fact]
+        public void EachLevelHasACellAndOnePriceRuleHolds()
+        {
+            Player me = W.Me;
+            int before = me.Buildings[4];
             OpenPanel();
+            Damage(4, 2, 0.5f);
             long money = me.Money, price = Server.RepairPrice(me, 4);
+            Assert.Equal(Utils.FormatNum(price), Cell(4, 2));
             Build(4);
             Assert.Equal(1f, me.Hp[4]);
             Assert.Equal(2, me.Buildings[4]);
             Assert.Equal(money - price, me.Money);
             Assert.Equal(1f, Global.islandData.buildingHps[4]);
             Assert.Equal(0, Global.islandData.GetBuildingStatus(4));
+            Assert.Equal(Utils.FormatNum(Server.BuildPrice(me, 4, 2)), Cell(4, 3));
+
+            Damage(4, 2, 0);
+            money = me.Money;
+            price = Server.BuildPrice(me, 4, 2);
+            Assert.Equal(Utils.FormatNum(price), Cell(4, 3));
+            _game.Click("UI_IslandUpgrade(Clone)/Item4_3");
+            Assert.True(_game.RunUntil(() => !UIIslandUpgrade.IsRequesting, 10));
+            Assert.Equal(3, me.Buildings[4]);
+            Assert.Equal(1f, me.Hp[4]);
+            Assert.Equal(money - price, me.Money);
+            Assert.Equal(me.Money, Global.userData.Money.Value);
 
             money = me.Money;
             lock (W)
                 me.Money = 0;
             Build(4);
-            Assert.Equal(2, me.Buildings[4]);
-            Assert.Equal(2, Global.islandData.buildings[4]);
+            Assert.Equal(3, me.Buildings[4]);
+            Assert.Equal(3, Global.islandData.buildings[4]);
             Assert.Equal(money, Global.userData.Money.Value);
             lock (W)
                 me.Money = money;
+            Damage(4, before, 1);
             Close();
         }
     }

@@ -117,6 +117,7 @@ public class UIIslandUpgrade : MonoBehaviour
         CanBuildNum = num;
     }
 
+    // The price of the building's next step, as its cells show it (UIBuildItem): a damaged one's repair, else (standing or destroyed) its next level; -1 at the top.
     private static long GetPrice(IslandData data, int index)
     {
         int level = data.buildings[index];
@@ -153,7 +154,7 @@ public class UIIslandUpgrade : MonoBehaviour
             TopTip.Show(Language.GetText("Toptip.moneyNotEnough"), 2f);
             yield break;
         }
-        bool isRepair = data.buildings[index] > 0 && data.buildingHps[index] < 1f;
+        bool isRepair = data.buildings[index] > 0 && data.buildingHps[index] > 0f && data.buildingHps[index] < 1f;
         int level = data.buildings[index];
         float hp = data.buildingHps[index];
         int status = data.GetBuildingStatus(index);
