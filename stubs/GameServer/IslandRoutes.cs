@@ -50,8 +50,11 @@ namespace GameServer
         public const int CurseLevels = 5, CurseDay = 86400, CurseBaseRate = 100, CurseRateStep = 20;
         public const int PetCount = 7, FirstPet = 4, PetMaxLevel = 30, PetLevelsPerIsland = 5, PetSocketStar = 50, PetRecover = 3600;
         public const int PicCount = 9, PicRewardLimit = 5, BankruptRepairs = 3, HandbookBuilding = Tables.BuildingNum - 1;
-        // Initiative pets and their skill (PetData's typeToUseScene); the others are passive.
-        static readonly Dictionary<int, string> PetSkills = new Dictionary<int, string> { [3] = "shield", [4] = "fire", [6] = "steal", [7] = "decShield" };
+        public const int PetSp = 1;
+        // Initiative pets and their skill (PetData's typeToUseScene): in attacks the eel's shot goes through a shield, the shark's
+        // earns more, the manta breaks the shields; in steals the goldfish takes more, the octopus finds the cash king. The turtle
+        // and the starfish are passive: carried, they guard their owner's island.
+        static readonly Dictionary<int, string> PetSkills = new Dictionary<int, string> { [1] = "steal", [2] = "shield", [4] = "cashKing", [6] = "fire", [7] = "decShield" };
 
         partial void AddIslandRoutes()
         {
@@ -244,7 +247,7 @@ namespace GameServer
             return Ok(new JsonObject { ["money"] = p.Money, ["planet"] = Planet(p) });
         }
 
-        // A finished island sails on to the next, which starts empty; the reward comes now, the share reward (the one the login's
+        // A finished island sails on to the next, which starts empty; the reward (coins, and the first pet's patches for a level) comes now, the share reward (the one the login's
         // nextShareReward showed) on userplanet/shareReward; shareReward is the one for finding the island after.
         private object NextIsland(Request r)
         {
@@ -259,7 +262,7 @@ namespace GameServer
             p.Buildings = new int[Tables.BuildingNum];
             p.Hp = Enumerable.Repeat(1f, Tables.BuildingNum).ToArray();
             p.ShareReward = new[] { FindReward(p.Island) };
-            JsonObject data = Reward(p, ("money", Tables.Price(p.Island, 0, 0) * Tables.BuildingNum));
+            JsonObject data = Reward(p, ("money", Tables.Price(p.Island, 0, 0) * Tables.BuildingNum), ("pet" + FirstPet, PetUpCost(p.Pets[FirstPet].Level)));
             data["uid"] = p.Uid;
             data["name"] = p.Name;
             data["cur_pic"] = p.Head;
@@ -330,6 +333,7 @@ namespace GameServer
 
         static void RecoverPet(Pet pet)
         {
+           
             long periods = (World.Now - pet.MpAt) / PetRecover;
             if (pet.Mp >= PetMp(pet.Level))
                 pet.MpAt = World.Now;
@@ -357,8 +361,8 @@ namespace GameServer
                 ["mp"] = pet.Mp,
                 ["maxMP"] = PetMp(pet.Level),
                 ["nextMaxMP"] = PetMp(pet.Level + 1),
-                ["sp"] = 1,
-                ["nextSp"] = 1,
+                ["sp"] = PetSp,
+                ["nextSp"] = PetSp,
                 ["rate"] = 10 * pet.Level,
                 ["nextRate"] = 10 * (pet.Level + 1),
                 ["petMaxLv"] = PetMaxLevel,
@@ -367,6 +371,109 @@ namespace GameServer
             };
             info["pet" + id] = p.Get("pet" + id);
             return info;
+        }
+
+        // A carried pet with the energy for its skill spends it.
+        static bool SpendPet(Player p, int id)
+        {
+            Pet pet;
+            if (!p.Pets.TryGetValue(id, out pet) || pet.Level == 0 || pet.Status > 2)
+                return false;
+            RecoverPet(pet);
+           
+            if (pet.Mp < PetSp)
+                return false;
+            pet.Mp -= PetSp;
+            return true;
+        }
+
+        // The pet (pid) sent with an attack or a steal, if its skill is of that scene and it has the energy; 0: none.
+        static int SentPet(Request r, string scene)
+        {
+            int id = r.GetInt("pid");
+            string skill;
+            if (!PetSkills.TryGetValue(id, out skill) || (skill == "fire" || skill == "shield" || skill == "decShield") != (scene == "attack"))
+                return 0;
+            return SpendPet(r.Player, id) ? id : 0;
+        }
+
+        static long PetExtra(Player p, int id, long money, int level)
+        {
+            return money * 10 * Math.Min(level, p.Pets[id].Level) / 100;
+        }
+
+        // userweapon/attack/, before the shot lands: the eel's shot breaks a shield and goes on, the manta breaks all of them
+        // (decShield), and a target without a shield is guarded by his turtle (shield 2).
+        public static JsonObject AttackPets(Request r, Player t, int b, ref int defend, long reward)
+        {
+            var pets = new JsonObject { ["hp"] = t.Hp[b] };
+            int id = SentPet(r, "attack");
+            if (id > 0)
+                pets["pid"] = id;
+            if (id == PetID.electricEel && defend == 1)
+            {
+                t.Shields--;
+                defend = 0;
+                pets["via"] = new JsonObject { ["t"] = "pet", ["petId"] = id };
+            }
+            if (id == PetID.manta && t.Shields > 0)
+            {
+                pets["decShield"] = t.Shields;
+                pets["decShieldMoney"] = t.Shields * reward / 2;
+                t.Shields = 0;
+                defend = defend == 1 ? 0 : defend;
+            }
+            if (defend == 0 && SpendPet(t, PetID.turtle))
+                defend = 2;
+            return pets;
+        }
+
+        // userweapon/attack/, after it: the shark's extra coins, the manta's coins for the shields, the pet's energy; the target's
+        // starfish mends the building the shot damaged ("repair": id -> [hp, mended]).
+        public void AttackPetsDone(JsonObject pets, Player p, Player t, int b, JsonObject reply)
+        {
+            float hp = pets["hp"].GetValue<float>();
+            int id = pets["pid"]?.GetValue<int>() ?? 0;
+            long extra = id == PetID.shark ? PetExtra(p, id, reply["reward"].GetValue<long>(), PetMaxLevel) : 0;
+            if (extra > 0)
+                pets["via"] = new JsonObject { ["t"] = "pet", ["petId"] = id, ["extra"] = extra };
+            p.Money += extra + (pets["decShieldMoney"]?.GetValue<long>() ?? 0);
+            reply["money"] = p.Money;
+            reply["extReward"] = extra;
+            if (pets["via"] != null)
+                reply["via"] = reply["via"] is JsonArray via ? via : new JsonArray();
+            foreach (var kv in pets.ToList())
+            {
+                pets.Remove(kv.Key);
+                if (kv.Key == "via")
+                    ((JsonArray)reply["via"]).Add(kv.Value);
+                else if (kv.Key != "pid" && kv.Key != "hp")
+                    reply[kv.Key] = kv.Value;
+            }
+            if (id > 0)
+                reply["pet"] = PetInfo(p, id);
+            if (t.Hp[b] < hp && SpendPet(t, PetID.starFish))
+            {
+                reply["repair"] = new JsonObject { [(b + 1).ToString()] = new JsonArray(t.Hp[b], hp) };
+                t.Hp[b] = hp;
+                Push(t, new JsonObject { ["msgType"] = "Architecture", ["message"] = Planet(t) });
+            }
+        }
+
+        // userweapon/steal/, after it: the goldfish takes a share more from the target, the octopus (of the level petLv) as much from
+        // the cash king.
+        public static void StealPets(Request r, Player t, bool king, long stolen, JsonObject data)
+        {
+            Player p = r.Player;
+            int id = SentPet(r, "steal");
+            if (id == 0)
+                return;
+            long extra = id == PetID.goldFish || king ? Math.Min(t.Money, PetExtra(p, id, stolen, r.GetInt("petLv", PetMaxLevel))) : 0;
+            t.Money -= extra;
+            p.Money += extra;
+            data["money"] = p.Money;
+            data["pet"] = PetInfo(p, id);
+            data["via"] = new JsonArray(new JsonObject { ["t"] = "pet", ["petId"] = id, ["extra"] = extra });
         }
 
         static JsonObject PetList(Player p)

@@ -207,6 +207,7 @@ namespace GameServer
                 return Fail((int)E.E_USER_WEAPON_ATTACK_TARGET_BUILD_FINISH, "building already destroyed");
             long reward = AttackReward(t, b, p.WheelMultiple), wanted = 0;
             int defend = t.MiniProtected.Remove(id) ? 3 : t.Shields > 0 ? 1 : 0;
+            JsonObject pets = AttackPets(r, t, b, ref defend, reward);
             string result;
             if (defend > 0)
             {
@@ -244,6 +245,7 @@ namespace GameServer
             reply["friSrc"] = friend;
             reply["multiple"] = p.WheelMultiple;
             reply["tongjiReward"] = wanted;
+            AttackPetsDone(pets, p, t, b, reply);
             return Ok(reply);
         }
 
@@ -278,6 +280,7 @@ namespace GameServer
             }
             Player next = King(p);
             var data = new JsonObject { ["stealInfo"] = info, ["money"] = p.Money, ["king"] = t == king, ["isChanged"] = next != king ? 1 : 0, ["friSrc"] = friend };
+            StealPets(r, t, t == king, stolen - caught, data);
             if (next != null)
                 data["nextTarget"] = new JsonObject { ["name"] = next.Name, ["cur_pic"] = next.Head, ["fbpic"] = next.HeadUrl, ["money"] = next.Money };
             return Ok(new JsonObject { ["data"] = data });

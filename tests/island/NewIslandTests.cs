@@ -22,11 +22,14 @@ namespace Tests.Island
         {
             Player me = W.Me;
             int island = me.Island;
+            long patches = me.Get("pet4");
             RewardDetailData shared = Global.islandData.shareReward.GetRewardByIndex(0);
             IslandPlay.BuildTheLast(_game);
             Assert.True(_game.RunUntil(() => UnityEngine.Object.FindObjectOfType<UIFindNewIsland>() != null, 30), IslandPlay.State());
             Assert.Equal(island + 1, me.Island);
             Assert.True(me.Buildings.All(lv => lv == 0));
+            // The find pays the first pet's patches for its next level, which the game counts.
+            Assert.True(me.Get("pet4") > patches);
             // Sharing the find gives what the panel showed.
             Assert.Equal((shared.propertyKey, shared.Num), me.ShareReward[0]);
             Assert.True(_game.RunUntil(() => _game.Find("UINewIsland(Clone)/Confirm") != null && _game.Find("UINewIsland(Clone)/Confirm").activeInHierarchy, 20), IslandPlay.State());
@@ -37,6 +40,7 @@ namespace Tests.Island
             Assert.Equal(Server.BuildPrice(me, 0, 0), Global.islandData.config.GetBuildingPrice(0, 0));
             Assert.Equal(me.Stars, Global.userData.stars);
             Assert.True(_game.RunUntil(() => !Global.isFindingNewIsland, 30));
+            Assert.Equal(me.Get("pet4"), Global.userData.GetUserPropertyData("pet4").Value);
         }
     }
 }

@@ -236,7 +236,9 @@ public class PetMgr : MonoBehaviour
         PetData data = GetData(id);
         if (id != PetID.manta)
         {
-            EventCenter.Invoke("PetUseSkill", Utils.Hash("ret", data != null && data.CanUseSkill ? 0 : -1));
+            // The octopus swims to the steal island of the cash king (Octopus reads its index).
+            int king = id == PetID.octopus ? CashKingIndex() : 0;
+            EventCenter.Invoke("PetUseSkill", Utils.Hash("ret", data != null && data.CanUseSkill && king >= 0 ? 0 : -1, "index", king));
             yield break;
         }
         if (!MonoSingleton<AttackMgr>.Instance.PreCheckBeforeAttack(() => UseSkill(id)))
@@ -260,6 +262,18 @@ public class PetMgr : MonoBehaviour
             AttackController.Instance.OnAttackFail(ret);
         }
         EventCenter.Invoke("PetUseSkill", ht);
+    }
+
+    private int CashKingIndex()
+    {
+        for (int i = 0; Global.stealIslands != null && i < Global.stealIslands.Length; i++)
+        {
+            if (Global.stealIslands[i].data != null && Global.stealIslands[i].data.nick == Global.wheelData.cashKing.name)
+            {
+                return i;
+            }
+        }
+        return -1;
     }
 
     public IEnumerator RepairSelfIsland(JsonData json)
