@@ -34,6 +34,14 @@ namespace Tests.Island
             Assert.True(_game.RunUntil(() => map.IsShipDataGot() && Global.Camera.Status == CameraStatus.DisableCamera, 30), IslandPlay.State());
             foreach (Player friend in W.Me.Friends.Select(W.Find))
                 Assert.Contains(map.GetFriendData(friend.Island), f => f.uid == friend.Uid && f.star == friend.Stars);
+            // Each sea's islands, named; a head over each other island of the player's sea where friends are.
+            const string Islands = "UIMapAerialView(Clone)/_objIslandIconsRoot/IslandGroup#";
+            Assert.True(_game.RunUntil(() => _game.Find(Islands + "2/_sceneName") != null, 10));
+            Assert.Equal("Sea 2", _game.Find(Islands + "2/_sceneName").GetComponent<UnityEngine.UI.Text>().text);
+            for (int island = 1; island <= Tables.IslandsPerScene; island++)
+                Assert.Equal("Island " + island, _game.Find(Islands + "1/Island" + island + "/_textName").GetComponent<UnityEngine.UI.Text>().text);
+            int heads = W.Me.Friends.Select(W.Find).Select(f => f.Island).Where(i => i != W.Me.Island && i <= Tables.IslandsPerScene).Distinct().Count();
+            Assert.True(_game.RunUntil(() => UnityEngine.Object.FindObjectsOfType<UIMapAerialViewFriendHead>().Count(h => h.gameObject.activeInHierarchy) == heads, 10));
             // The map's go-back button is wired in its Awake, which stops at the prefab's material (not in the outline): its call is made here.
             CoroutineProxy.Start(UIMapAerialView.GoBackAndDestroy());
             Assert.True(_game.RunUntil(() => UnityEngine.Object.FindObjectOfType<UIMapAerialView>() == null, 10));
