@@ -66,6 +66,16 @@ namespace Tests.Island
             game.Click("UI_IslandUpgrade(Clone)/Item0");
         }
 
+        // The news of a raid on the player (its push comes on the socket) is closed by its confirm button once it shows.
+        public static void CloseNews(GameFixture game)
+        {
+            for (float wait = 10; game.RunUntil(() => UnityEngine.Object.FindObjectOfType<UIInform>() != null, wait); wait = 3)
+            {
+                Program.Click(UnityEngine.Object.FindObjectOfType<UIInform>().confirmButton.gameObject);
+                game.Run(1);
+            }
+        }
+
         // A tap on the island takes the camera from the wheel to it.
         public static void ToIsland(GameFixture game)
         {

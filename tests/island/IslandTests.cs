@@ -42,8 +42,7 @@ namespace Tests.Island
                 Assert.Equal("Island " + island, _game.Find(Islands + "1/Island" + island + "/_textName").GetComponent<UnityEngine.UI.Text>().text);
             int heads = W.Me.Friends.Select(W.Find).Select(f => f.Island).Where(i => i != W.Me.Island && i <= Tables.IslandsPerScene).Distinct().Count();
             Assert.True(_game.RunUntil(() => UnityEngine.Object.FindObjectsOfType<UIMapAerialViewFriendHead>().Count(h => h.gameObject.activeInHierarchy) == heads, 10));
-            // The map's go-back button is wired in its Awake, which stops at the prefab's material (not in the outline): its call is made here.
-            CoroutineProxy.Start(UIMapAerialView.GoBackAndDestroy());
+            _game.Click("UIMapAerialView(Clone)/_buttonGoBack");
             Assert.True(_game.RunUntil(() => UnityEngine.Object.FindObjectOfType<UIMapAerialView>() == null, 10));
             IslandPlay.BackToWheel(_game);
         }
@@ -146,10 +145,21 @@ namespace Tests.Island
             Player me = W.Me;
             long money = me.Money;
             int b;
+            Player bruno = W.Find(10003);
             lock (W)
             {
                 me.Buildings[1] = System.Math.Max(1, me.Buildings[1]);
-                me.Hp[1] = 0.3f;
+                me.Hp[1] = 1;
+                me.Shields = 0;
+                bruno.WheelStatus = "fire";
+                bruno.FireTarget = me.Uid;
+            }
+            // Bruno's attack, posted as his client would, damages the building.
+            Tests.Raid.RaidJobTests.Post(_game, bruno, "userweapon/attack/", ("puid", me.Uid), ("id", 2), ("type", 0));
+            Assert.Equal(0.5f, me.Hp[1]);
+            IslandPlay.CloseNews(_game);
+            lock (W)
+            {
                 b = new[] { 0, 2, 3, 4 }.First(i => me.Buildings[i] < Tables.MaxLevel);
                 me.Money = Server.BuildPrice(me, b, me.Buildings[b]);
                 Global.islandData.ParseBuildings(Json(Server.Planet(me)), false);

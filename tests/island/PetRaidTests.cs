@@ -68,7 +68,9 @@ namespace Tests.Island
                 from.WheelStatus = "fire";
                 from.FireTarget = to.Uid;
             }
-            return Tests.Raid.RaidJobTests.Post(_game, from, "userweapon/attack/", ("puid", to.Uid), ("id", building + 1), ("type", 0), ("pid", pet));
+            JsonNode reply = Tests.Raid.RaidJobTests.Post(_game, from, "userweapon/attack/", ("puid", to.Uid), ("id", building + 1), ("type", 0), ("pid", pet));
+            IslandPlay.CloseNews(_game);
+            return reply;
         }
 
         // Pets' skills in an attack: the eel's shot breaks the target's shield and damages the building; the target's turtle
@@ -126,11 +128,6 @@ namespace Tests.Island
                 me.Shields = shields;
                 pets[0].Status = pets[1].Status = pets[2].Status = 4;
                 pets[0].Level = pets[1].Level = pets[2].Level = 0;
-            }
-            while (_game.RunUntil(() => UnityEngine.Object.FindObjectOfType<UIInform>() != null, 3))
-            {
-                Program.Click(UnityEngine.Object.FindObjectOfType<UIInform>().confirmButton.gameObject);
-                _game.Run(1);
             }
         }
     }
