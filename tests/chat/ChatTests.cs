@@ -26,7 +26,8 @@ namespace Tests.Chat
         }
 
         // Job 40 by clicks: the chat tip over the main screen (a Horn.Guide line or the last line said) opens the world chat; the horn
-        // tip confirmed, a typed line sent uses a horn, reaches the world room's history, comes back into the list and then into the tip.
+        // tip (shown until the player confirms it) closed by its button, a typed line sent uses a horn, reaches the world room's
+        // history, comes back into the list and then into the tip.
         [Fact]
         public void WorldChatFromTheChatTip()
         {
@@ -37,9 +38,14 @@ namespace Tests.Chat
             _game.CloseStartPopupsAsTheyCome();
             _game.CloseWindows();
             Assert.True(_game.RunUntil(() => _game.Find(Tip)?.activeInHierarchy == true && _game.Find(Tip + "/Msg/Cur").GetComponent<Text>().text != "", 10));
+            bool hornTip = MyChatMgr.Instance.canShowSpeakerTip;
             OpenChatFromTip();
-            Assert.True(_game.RunUntil(() => _game.Find("UI_SpeakerTip(Clone)/Confirm") != null, 5));
-            _game.Click("UI_SpeakerTip(Clone)/Confirm");
+            if (hornTip)
+            {
+                Assert.True(_game.RunUntil(() => _game.Find("UI_SpeakerTip(Clone)/Confirm")?.activeInHierarchy == true, 5));
+                _game.Click("UI_SpeakerTip(Clone)/Confirm");
+                Assert.True(_game.RunUntil(() => _game.Find("UI_SpeakerTip(Clone)")?.activeSelf != true, 5));
+            }
             _game.Type("UI_ChatCenter(Clone)/_chatFoot/chatInput", "hello islands");
             _game.Click("UI_ChatCenter(Clone)/_chatFoot/_btnEnter");
             Assert.True(_game.RunUntil(() => RoomHas("hello islands"), 10));
