@@ -25,6 +25,8 @@ namespace GameServer
         public long Time;
         public byte[] Spec;
         public (string Type, long Num)[] Rewards;
+        // The name of who put the wanted order an attack message speaks of.
+        public string TName;
 
         public bool Handled { get { return Rewards != null || Type == MessageDataType.Ask; } }
     }
@@ -114,6 +116,45 @@ namespace GameServer
             return msg;
         }
 
+        // What a raid did to its target, in his message center (the raid routes call these). tj: he may put a wanted order on the raider.
+        static uint MayWant(Player raider)
+        {
+            return raider.WantedUntil > World.Now && !raider.WantedDone ? 0u : 1u;
+        }
+
+        // An attack (type 1 revenge, 3 on a wanted player, else from the wheel) that the building's shield took, damaged or destroyed it.
+        public void AttackMessage(Player to, Player from, string result, int building, int type)
+        {
+            MessageDataType kind = result == "defense" ? MessageDataType.AttackDefense : result == "damage" ? MessageDataType.AttackDamage : MessageDataType.AttackDestroy;
+            Player wanter = type == 3 ? World.Find(to.WantedBy) : null;
+            var spec = new MessageCenterMessageItemAttackCommon { buildingId = (uint)building, tj = MayWant(from), attackSrc = type == 1 ? 1u : type == 3 ? 3u : 2u, attackerWanted = wanter == from ? 1u : 0u };
+            AddMessage(to, kind, from, spec).TName = wanter != null ? wanter.Name : null;
+        }
+
+        // A steal; what his police caught back is a message of its own.
+        public void StealMessage(Player to, Player from, long stolen, long caught)
+        {
+            AddMessage(to, MessageDataType.Steal, from, new MessageCenterMessageItemSteal { stealMoney = stolen, tj = MayWant(from) });
+            if (caught > 0)
+                AddMessage(to, MessageDataType.PoliceProp, from, new MessageCenterMessageItemPoliceProp { money = caught });
+        }
+
+        // Props used on the player: a wanted order on him, a friend's umbrella over his island, the mercy money an attacker took instead.
+        public void WantedMessage(Player to, Player from)
+        {
+            AddMessage(to, MessageDataType.WantedByOthers, from, new MessageCenterMessageItemWantedByOthers { tj = 0 });
+        }
+
+        public void ProtectMessage(Player to, Player from)
+        {
+            AddMessage(to, MessageDataType.ProtectProp, from, new MessageCenterMessageItemProtectProp { subType = 1 });
+        }
+
+        public void MercyMessage(Player to, Player from, long money)
+        {
+            AddMessage(to, MessageDataType.MercyProp, from, new MessageCenterMessageItemMercyProp { money = money });
+        }
+
         // Uses one of the player's props (the chat's horn: type "speaker"); a player banned from speaking gets 126050.
         private object UseProp(Request r)
         {
@@ -131,14 +172,15 @@ namespace GameServer
             return rewards.Select(x => new CommonRewardItem { type = x.Type, num = x.Num }).ToArray();
         }
 
-        // Messages newest first with their sender as he is now; mails not yet expired, time and expire as the client reads them.
+        // Messages newest first with their sender as he is now; mails not yet expired, time and expire as the client reads them,
+        // a mail's rewards only while they are still to be taken.
         private MessageCenterRsp CenterList(Player p)
         {
             long now = World.Now;
             var rsp = new MessageCenterRsp { ret = 0, serverTime = (uint)now };
             foreach (CenterMessage m in Enumerable.Reverse(p.CenterMessages))
             {
-                var item = new MessageCenterMessageItem { type = (uint)m.Type, time = (uint)m.Time, id = m.Id, uid = (uint)m.From, isReward = m.Rewards != null ? 1 : 0, specData = m.Spec };
+                var item = new MessageCenterMessageItem { type = (uint)m.Type, time = (uint)m.Time, id = m.Id, uid = (uint)m.From, isReward = m.Rewards != null ? 1 : 0, specData = m.Spec, tName = m.TName };
                 Player from = World.Find(m.From);
                 if (from != null)
                 {
@@ -154,7 +196,7 @@ namespace GameServer
             foreach (Mail mail in p.Mails.Where(x => x.Expire > now))
             {
                 var item = new MessageCenterMailItem { id = (uint)mail.Id, time = (uint)mail.Time, status = mail.Read ? 1u : 0u, isReward = mail.Rewarded ? 1u : 0u, expire = (uint)(mail.Expire - now), mainTitle = mail.Title, subTitle = mail.SubTitle, content = mail.Content };
-                if (mail.Rewards.Length > 0)
+                if (mail.Rewards.Length > 0 && !mail.Rewarded)
                 {
                     item.reward = new MessageCenterMailItemReward();
                     item.reward.reward.AddRange(RewardItems(mail.Rewards));

@@ -236,6 +236,7 @@ namespace GameServer
                 ["msgType"] = "UserAttack", ["uid"] = p.Uid, ["name"] = p.Name, ["result"] = result, ["dfType"] = defend, ["id"] = id,
                 ["shield"] = t.Shields, ["planet"] = Planet(t), ["friSrc"] = friend, ["attackSrc"] = type == 1 ? 1 : 0,
             });
+            AttackMessage(t, p, result, id, type);
             reply["money"] = p.Money;
             reply["reward"] = reward;
             reply["hp"] = t.Hp[b];
@@ -271,6 +272,7 @@ namespace GameServer
             t.Raids.Add(new Raid { Uid = p.Uid, Type = "steal", Money = stolen - caught, Time = World.Now });
             int friend = p.Friends.Contains(t.Uid) ? 1 : 0;
             Push(t, new JsonObject { ["msgType"] = "UserSteal", ["uid"] = p.Uid, ["name"] = p.Name, ["stealMoney"] = stolen - caught, ["totalMoney"] = before, ["friSrc"] = friend });
+            StealMessage(t, p, stolen - caught, caught);
             if (caught > 0)
             {
                 t.PoliceTimes--;
@@ -358,6 +360,7 @@ namespace GameServer
             t.WantedUntil = World.Now + WantedSeconds;
             t.WantedDone = false;
             Push(t, new JsonObject { ["msgType"] = "BeenWanted", ["uid"] = p.Uid, ["name"] = p.Name });
+            WantedMessage(t, p);
             return Ok(new JsonObject { ["tongjiling"] = p.Get("tongjiling") });
         }
 
@@ -457,6 +460,7 @@ namespace GameServer
             f.SosFrom.Remove(p.Uid);
             p.SosFrom.Remove(f.Uid);
             Push(f, new JsonObject { ["msgType"] = "Umbrella", ["type"] = "beProtect", ["uid"] = p.Uid, ["expire"] = UmbrellaSeconds });
+            ProtectMessage(f, p);
             return FunWay(p, Ok(new JsonObject { ["data"] = new JsonObject { ["time"] = UmbrellaSeconds, ["num"] = p.Get("umbrella") } }));
         }
 
@@ -509,6 +513,7 @@ namespace GameServer
             t.MercyTimes--;
             p.WheelStatus = "";
             Push(t, new JsonObject { ["msgType"] = "Mercy", ["name"] = p.Name, ["money"] = money, ["times"] = t.MercyTimes, ["expire"] = t.MercyUntil - World.Now });
+            MercyMessage(t, p, money);
             return Ok(new JsonObject { ["data"] = new JsonObject { ["money"] = p.Money } });
         }
 

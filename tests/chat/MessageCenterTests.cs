@@ -69,6 +69,53 @@ namespace Tests.Chat
             Assert.True(_game.RunUntil(() => !MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UIMessageCenter), 5));
         }
 
+        // Job 41 by clicks: a friend's client attacks the player's island and steals from him (posted as that client would); the news
+        // button's message tab lists both, newest first, with what happened and the wanted button on each.
+        [Fact]
+        public void RaidsByAFriendAreListedInTheMessageTab()
+        {
+            const string Win = "UIMessageCenter(Clone)/Container/Context/";
+            Assert.True(_game.RunUntil(() => !Mgr.IsRequestingData && Global.gameStatus == GameStatus.Playing && UIMenu.Instance != null, 30));
+            Player friend = W.Me.Friends.Select(W.Find).First(f => f.Friends.Contains(W.Me.Uid));
+            int b;
+            lock (W)
+            {
+                b = System.Math.Max(0, System.Array.FindIndex(W.Me.Buildings, l => l > 0));
+                W.Me.Buildings[b] = System.Math.Max(1, W.Me.Buildings[b]);
+                W.Me.Hp[b] = 1;
+                W.Me.Shields = 0;
+                W.Me.MiniProtected.Clear();
+                foreach (Player guard in W.Players.Where(g => g.Protecting == W.Me.Uid))
+                    guard.Protecting = 0;
+                friend.WantedUntil = 0;
+                friend.WheelStatus = "fire";
+            }
+            Assert.Equal(0, (int)Tests.Raid.RaidJobTests.Post(_game, friend, "userweapon/attack/", ("puid", W.Me.Uid), ("type", 2), ("id", b + 1))["ret"]);
+            lock (W)
+            {
+                W.Me.PoliceTimes = 0;
+                friend.WheelStatus = "steal";
+                friend.StealTargets = new[] { W.Me.Uid, W.Me.Uid, W.Me.Uid };
+            }
+            long money = W.Me.Money;
+            Assert.Equal(0, (int)Tests.Raid.RaidJobTests.Post(_game, friend, "userweapon/steal/", ("id", 0))["ret"]);
+            long stolen = money - W.Me.Money;
+            _game.CloseWindows();
+
+            if (!UIMenu.Instance.HasPopup)
+                _game.Click("UI_Menu/Switch");
+            _game.Click("UI_Menu/Normal/news/Info");
+            Assert.True(_game.RunUntil(() => Mgr.IsDataBack && !Mgr.IsRequestingData, 10));
+            _game.Click(Win + "Head/TabGroup/Message");
+            string rows = Win + "BodyMask/Body/Message/Content/";
+            Assert.True(_game.RunUntil(() => _game.Find(rows + "1/Container/LeftContent/Content/Msg")?.GetComponent<Text>().text == ("Your friend stole " + stolen + " coins from you").Replace(" ", "\u00A0"), 5));
+            Assert.Equal("Your friend damaged one of your buildings".Replace(" ", "\u00A0"), _game.Find(rows + "2/Container/LeftContent/Content/Msg").GetComponent<Text>().text);
+            Assert.StartsWith(friend.Name, _game.Find(rows + "1/Container/LeftContent/Content/Name").GetComponent<Text>().text);
+            Assert.True(_game.Find(rows + "1/Container/WantedButton").activeSelf);
+            _game.Click(Win + "BodyMask/Body/Footer");
+            Assert.True(_game.RunUntil(() => !MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UIMessageCenter), 5));
+        }
+
         // A mail sent while online is counted at once (NewMessage 800); its reading is reported when the window closes;
         // a reward is paid once; a deleted mail is gone.
         [Fact]
