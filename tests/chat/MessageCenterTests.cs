@@ -148,6 +148,40 @@ namespace Tests.Chat
             _game.CloseReward();
         }
 
+        // "Get all" when every listed mail's gift was taken: the list carries no gift, so the game says so (UI.msg.Tips.NoMailCanGet)
+        // without asking the server.
+        [Fact]
+        public void GetAllWithNoGiftLeftSaysSo()
+        {
+            const string Win = "UIMessageCenter(Clone)/Container/Context/";
+            List<Mail> kept;
+            Mail taken;
+            lock (W)
+            {
+                kept = W.Me.Mails.ToList();
+                W.Me.Mails.Clear();
+                taken = _game.Server.SendMail(W.Me, "Old gift", "", "", ("money", 5));
+                taken.Rewarded = taken.Read = true;
+            }
+            Assert.True(_game.RunUntil(() => !Mgr.IsRequestingData && Global.gameStatus == GameStatus.Playing && UIMenu.Instance != null, 30));
+            if (!UIMenu.Instance.HasPopup)
+                _game.Click("UI_Menu/Switch");
+            _game.Click("UI_Menu/Normal/news/Info");
+            Assert.True(_game.RunUntil(() => Mgr.IsDataBack && !Mgr.IsRequestingData, 10));
+            _game.Click(Win + "Head/TabGroup/Mail");
+            Assert.Equal(0, Mgr.mailDataList.Single().rewardData.RewardCount);
+            _game.Click(Win + "BodyMask/Body/Mail/GetAll");
+            Assert.True(_game.RunUntil(() => UnityEngine.Object.FindObjectsOfType<Text>().Any(t => t.text == "No mail has a gift to take"), 5));
+            Assert.False(Mgr.IsRequestingData);
+            _game.Click(Win + "BodyMask/Body/Footer");
+            Assert.True(_game.RunUntil(() => !MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UIMessageCenter), 5));
+            lock (W)
+            {
+                W.Me.Mails.Remove(taken);
+                W.Me.Mails.AddRange(kept);
+            }
+        }
+
         // A reward message is announced (NewMessage) and paid by its handle button (an invite's through userinvite/eachReward/),
         // an Ask is answered by msgcenter/report; a report without a reward is refused.
         [Fact]
