@@ -36,6 +36,15 @@ namespace GameServer
         public string Title, Desc, Img;
     }
 
+    // A news window the game shows at its start (pb.IslandNewsConfig): for one version of the game, between two times, its pages
+    // (one a day, "\n/n\n" between a page's paragraphs).
+    public class News
+    {
+        public string Version, Img;
+        public long Start, End;
+        public string[] Pages;
+    }
+
     public partial class Player
     {
         public readonly List<Mail> Mails = new List<Mail>();
@@ -49,8 +58,10 @@ namespace GameServer
     public partial class World
     {
         public int NextMessageId = 1;
-        // The notice board the game shows after login (UINoticeBoard), kept until an operator takes a notice down.
+        // The operator's notices: the notice board the game shows after login (UINoticeBoard), kept until he takes a notice down,
+        // and the news windows (IslandNews config) shown before it.
         public readonly List<Notice> Notices = new List<Notice>();
+        public readonly List<News> News = new List<News>();
     }
 
     public partial class Server
@@ -80,6 +91,27 @@ namespace GameServer
                 return Ok();
             });
             Route("userinvite/eachReward", InviteReward);
+            // The server started with the setting NOTICES=1 has its operator's notices posted: this version's news and a maintenance notice.
+            if (Environment.GetEnvironmentVariable("NOTICES") == "1")
+            {
+                World.News.Add(new News
+                {
+                    Version = "1.0.0", Img = "news.png", Start = World.Now - 86400, End = World.Now + 30 * 86400,
+                    Pages = new[] { "Welcome to the islands!\n/n\nSpin the wheel, build your island and visit your friends.", "Chat with the world: every line there costs a horn." },
+                });
+                World.Notices.Add(new Notice { Title = "Server maintenance", Desc = "The islands rest on Monday from 2:00 to 3:00 (UTC) for maintenance.", Img = "maintenance.png" });
+            }
+            Configs[ConfigKeys.IslandNewsConfig] = () =>
+            {
+                var news = new IslandNewsConfigAry();
+                foreach (News n in World.News)
+                {
+                    var config = new IslandNewsConfig { version = n.Version, img = n.Img, startTime = (uint)n.Start, endTime = (uint)n.End };
+                    config.msg.AddRange(n.Pages.Select(page => new IslandNewsMsg { lang = "English", desc = page, image = n.Img }));
+                    news.ary.Add(config);
+                }
+                return news;
+            };
             Route("notice/get", r => Ok(new JsonObject { ["list"] = new JsonArray(World.Notices.Select(n => (JsonNode)new JsonObject { ["title"] = n.Title, ["desc"] = n.Desc, ["img"] = n.Img }).ToArray()) }));
         }
 

@@ -60,7 +60,7 @@ namespace Tests.Chat
             Assert.True(_game.RunUntil(() => Object.FindObjectsOfType<UINoticeBoardItem>().Any(i => i.GetComponentsInChildren<Text>(true).Any(t => t.text == "Island festival")), 10));
             lock (W)
                 W.Notices.Remove(notice);
-            _game.Click("UINoticeBoard(Clone)/_closeBtn");
+            _game.Click("UINoticeBoard(Clone)/Close");
             Assert.True(_game.RunUntil(() => done, 10));
         }
 
