@@ -1,0 +1,115 @@
+using System.Linq;
+using GameServer;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests.Chat
+{
+    // Job 40 with a second player: a new guest on another device says his lines to the player.
+    [Collection("game")]
+    public class TwoPlayerTests
+    {
+        private readonly GameFixture _game;
+        private World W { get { return _game.Server.World; } }
+
+        public TwoPlayerTests(GameFixture game)
+        {
+            _game = game;
+            Assert.True(_game.RunUntil(() => MyChatMgr.Instance != null && MyChatMgr.Instance.IsJoinRoomSucc(MyChatMgr.RoomType.Global), 30));
+        }
+
+        // Job 40: the second player's line in the world chat, typed into his chat center, is listed in the player's; made friends by
+        // their searches, his line typed into the private chat with the player is listed in the player's private chat with him.
+        [Fact]
+        public void ASecondPlayersLinesReachThePlayer()
+        {
+            const string Win = "UI_ChatCenter(Clone)/";
+            using var b = new SecondPlayer(_game);
+            Player bob = W.Find(b.SignInAsNewGuest());
+            b.Tap("UI_ChatTip(Clone)/Tip");
+            b.WaitFor(Win + "_chatFoot/chatInput");
+            if (SecondPlayer.Line(b.Show(), "UI_SpeakerTip(Clone)/Confirm") != null)
+                b.Do("click UI_SpeakerTip(Clone)/Confirm", "wait 1");
+            b.Do("type " + Win + "_chatFoot/chatInput ahoy from the new island", "click " + Win + "_chatFoot/_btnEnter", "wait 2");
+
+            _game.CloseStartPopupsAsTheyCome();
+            _game.CloseWindows();
+            bool hornTip = MyChatMgr.Instance.canShowSpeakerTip;
+            OpenChatFromTip();
+            if (hornTip)
+            {
+                Assert.True(_game.RunUntil(() => _game.Find("UI_SpeakerTip(Clone)/Confirm")?.activeInHierarchy == true, 5));
+                _game.Click("UI_SpeakerTip(Clone)/Confirm");
+            }
+            Assert.True(_game.RunUntil(() => Listed(Win, "Other(Clone)", "ahoy from the new island"), 30));
+            _game.Click(Win + "_btnClose");
+            Assert.True(_game.RunUntil(() => !MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.ChatCenter), 5));
+
+            // Friends, then his private line.
+            const string Friends = "UI_MyFriends(Clone)/";
+            MakeFriends(b, bob);
+            b.Tap("UI_FriendsEnter(Clone)/_btnEnter");
+            b.Tap(Friends + "Tabs/InGame");
+            b.Tap(Friends + "InGame/List/Friend(Clone)/_headClick");
+            b.Tap("HeadMoreOption(Clone)/Options/common");
+            b.WaitFor("UI_PrivateChat(Clone)/_chatFoot/chatInput");
+            b.Do("type UI_PrivateChat(Clone)/_chatFoot/chatInput come and see my island", "click UI_PrivateChat(Clone)/_chatFoot/_btnEnter", "wait 2");
+
+            const string Chat = "UI_PrivateChat(Clone)/";
+            _game.Click("UI_FriendsEnter(Clone)/_btnEnter");
+            Assert.True(_game.RunUntil(() => _game.Find(Friends + "Tabs/InGame") != null, 5));
+            _game.Click(Friends + "Tabs/InGame");
+            UnityEngine.Transform row = null;
+            Assert.True(_game.RunUntil(() => (row = _game.Find(Friends + "InGame/List").transform.Cast<UnityEngine.Transform>()
+                .FirstOrDefault(r => r.name == "Friend(Clone)" && r.Find("_rectNick").GetComponent<Text>().text.StartsWith(bob.Name.ShortenNick(4) + "<"))) != null, 10));
+            Program.Click(row.Find("_headClick").gameObject);
+            Assert.True(_game.RunUntil(() => _game.Find("HeadMoreOption(Clone)/Options/common") != null, 5));
+            _game.Click("HeadMoreOption(Clone)/Options/common");
+            Assert.True(_game.RunUntil(() => Listed(Chat, "Other(Clone)", "come and see my island"), 30));
+            _game.Click(Chat + "_btnClose");
+            _game.Click(Friends + "Close");
+            Assert.True(_game.RunUntil(() => !MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.PrivateChat) && _game.Find(Friends + "Close") == null, 5));
+        }
+
+        // Each one searches the other's id in the friends panel's in-game tab and asks him: the second ask makes the friendship.
+        private void MakeFriends(SecondPlayer b, Player bob)
+        {
+            const string Friends = "UI_MyFriends(Clone)/";
+            _game.CloseStartPopupsAsTheyCome();
+            _game.CloseWindows();
+            Assert.True(_game.RunUntil(() => _game.Find("UI_FriendsEnter(Clone)/_btnEnter")?.activeInHierarchy == true, 10));
+            _game.Click("UI_FriendsEnter(Clone)/_btnEnter");
+            Assert.True(_game.RunUntil(() => _game.Find(Friends + "Tabs/InGame") != null, 5));
+            _game.Click(Friends + "Tabs/InGame");
+            _game.Type(Friends + "InGame/_searchInput", bob.Uid.ToString());
+            _game.Click(Friends + "InGame/_searchButton");
+            Assert.True(_game.RunUntil(() => _game.Find(Friends + "InGame/List/Search(Clone)")?.activeInHierarchy == true, 10));
+            _game.Click(Friends + "InGame/List/Search(Clone)/_btnAdd");
+            Assert.True(_game.RunUntil(() => { lock (W) return bob.Applies.Contains(W.Me.Uid); }, 10));
+            _game.Click(Friends + "InGame/_cleanSearchButton");
+            _game.Click(Friends + "Close");
+            b.Tap("UI_FriendsEnter(Clone)/_btnEnter");
+            b.Tap(Friends + "Tabs/InGame");
+            b.Do("type " + Friends + "InGame/_searchInput " + W.Me.Uid, "click " + Friends + "InGame/_searchButton", "wait 2");
+            b.Tap(Friends + "InGame/List/Search(Clone)/_btnAdd");
+            Assert.True(_game.RunUntil(() => { lock (W) return bob.Friends.Contains(W.Me.Uid); }, 10));
+            b.Do("click " + Friends + "InGame/_cleanSearchButton", "click " + Friends + "Close", "wait 2");
+        }
+
+        // The tip takes a tap only while it shows a line (not while it scrolls to the next): the player taps until the chat opens.
+        private void OpenChatFromTip()
+        {
+            Assert.True(_game.RunUntil(() =>
+            {
+                if (!MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.ChatCenter) && _game.Find("UI_ChatTip(Clone)/Tip")?.activeInHierarchy == true)
+                    _game.Click("UI_ChatTip(Clone)/Tip");
+                return MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.ChatCenter);
+            }, 15));
+        }
+
+        private bool Listed(string win, string item, string text)
+        {
+            return _game.Find(win + "Chat/List").transform.Cast<UnityEngine.Transform>().Any(r => r.name == item && r.Find("_content")?.GetComponent<Text>().text == text);
+        }
+    }
+}
