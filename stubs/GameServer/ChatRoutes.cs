@@ -25,6 +25,8 @@ namespace GameServer
         public long Time;
         public byte[] Spec;
         public (string Type, long Num)[] Rewards;
+        // The name of who put the wanted order an attack message speaks of.
+        public string TName;
 
         public bool Handled { get { return Rewards != null || Type == MessageDataType.Ask; } }
     }
@@ -32,6 +34,15 @@ namespace GameServer
     public class Notice
     {
         public string Title, Desc, Img;
+    }
+
+    // A news window the game shows at its start (pb.IslandNewsConfig): for one version of the game, between two times, its pages
+    // (one a day, "\n/n\n" between a page's paragraphs).
+    public class News
+    {
+        public string Version, Img;
+        public long Start, End;
+        public string[] Pages;
     }
 
     public partial class Player
@@ -47,8 +58,10 @@ namespace GameServer
     public partial class World
     {
         public int NextMessageId = 1;
-        // The notice board the game shows after login (UINoticeBoard), kept until an operator takes a notice down.
+        // The operator's notices: the notice board the game shows after login (UINoticeBoard), kept until he takes a notice down,
+        // and the news windows (IslandNews config) shown before it.
         public readonly List<Notice> Notices = new List<Notice>();
+        public readonly List<News> News = new List<News>();
     }
 
     public partial class Server
@@ -78,6 +91,27 @@ namespace GameServer
                 return Ok();
             });
             Route("userinvite/eachReward", InviteReward);
+            // The server started with the setting NOTICES=1 has its operator's notices posted: this version's news and a maintenance notice.
+            if (Environment.GetEnvironmentVariable("NOTICES") == "1")
+            {
+                World.News.Add(new News
+                {
+                    Version = "1.0.0", Img = "news.png", Start = World.Now - 86400, End = World.Now + 30 * 86400,
+                    Pages = new[] { "Welcome to the islands!\n/n\nSpin the wheel, build your island and visit your friends.", "Chat with the world: every line there costs a horn." },
+                });
+                World.Notices.Add(new Notice { Title = "Server maintenance", Desc = "The islands rest on Monday from 2:00 to 3:00 (UTC) for maintenance.", Img = "maintenance.png" });
+            }
+            Configs[ConfigKeys.IslandNewsConfig] = () =>
+            {
+                var news = new IslandNewsConfigAry();
+                foreach (News n in World.News)
+                {
+                    var config = new IslandNewsConfig { version = n.Version, img = n.Img, startTime = (uint)n.Start, endTime = (uint)n.End };
+                    config.msg.AddRange(n.Pages.Select(page => new IslandNewsMsg { lang = "English", desc = page, image = n.Img }));
+                    news.ary.Add(config);
+                }
+                return news;
+            };
             Route("notice/get", r => Ok(new JsonObject { ["list"] = new JsonArray(World.Notices.Select(n => (JsonNode)new JsonObject { ["title"] = n.Title, ["desc"] = n.Desc, ["img"] = n.Img }).ToArray()) }));
         }
 
@@ -114,6 +148,45 @@ namespace GameServer
             return msg;
         }
 
+        // What a raid did to its target, in his message center (the raid routes call these). tj: he may put a wanted order on the raider.
+        static uint MayWant(Player raider)
+        {
+            return raider.WantedUntil > World.Now && !raider.WantedDone ? 0u : 1u;
+        }
+
+        // An attack (type 1 revenge, 3 on a wanted player, else from the wheel) that the building's shield took, damaged or destroyed it.
+        public void AttackMessage(Player to, Player from, string result, int building, int type)
+        {
+            MessageDataType kind = result == "defense" ? MessageDataType.AttackDefense : result == "damage" ? MessageDataType.AttackDamage : MessageDataType.AttackDestroy;
+            Player wanter = type == 3 ? World.Find(to.WantedBy) : null;
+            var spec = new MessageCenterMessageItemAttackCommon { buildingId = (uint)building, tj = MayWant(from), attackSrc = type == 1 ? 1u : type == 3 ? 3u : 2u, attackerWanted = wanter == from ? 1u : 0u };
+            AddMessage(to, kind, from, spec).TName = wanter != null ? wanter.Name : null;
+        }
+
+        // A steal; what his police caught back is a message of its own.
+        public void StealMessage(Player to, Player from, long stolen, long caught)
+        {
+            AddMessage(to, MessageDataType.Steal, from, new MessageCenterMessageItemSteal { stealMoney = stolen, tj = MayWant(from) });
+            if (caught > 0)
+                AddMessage(to, MessageDataType.PoliceProp, from, new MessageCenterMessageItemPoliceProp { money = caught });
+        }
+
+        // Props used on the player: a wanted order on him, a friend's umbrella over his island, the mercy money an attacker took instead.
+        public void WantedMessage(Player to, Player from)
+        {
+            AddMessage(to, MessageDataType.WantedByOthers, from, new MessageCenterMessageItemWantedByOthers { tj = 0 });
+        }
+
+        public void ProtectMessage(Player to, Player from)
+        {
+            AddMessage(to, MessageDataType.ProtectProp, from, new MessageCenterMessageItemProtectProp { subType = 1 });
+        }
+
+        public void MercyMessage(Player to, Player from, long money)
+        {
+            AddMessage(to, MessageDataType.MercyProp, from, new MessageCenterMessageItemMercyProp { money = money });
+        }
+
         // Uses one of the player's props (the chat's horn: type "speaker"); a player banned from speaking gets 126050.
         private object UseProp(Request r)
         {
@@ -131,14 +204,15 @@ namespace GameServer
             return rewards.Select(x => new CommonRewardItem { type = x.Type, num = x.Num }).ToArray();
         }
 
-        // Messages newest first with their sender as he is now; mails not yet expired, time and expire as the client reads them.
+        // Messages newest first with their sender as he is now; mails not yet expired, time and expire as the client reads them,
+        // a mail's rewards only while they are still to be taken.
         private MessageCenterRsp CenterList(Player p)
         {
             long now = World.Now;
             var rsp = new MessageCenterRsp { ret = 0, serverTime = (uint)now };
             foreach (CenterMessage m in Enumerable.Reverse(p.CenterMessages))
             {
-                var item = new MessageCenterMessageItem { type = (uint)m.Type, time = (uint)m.Time, id = m.Id, uid = (uint)m.From, isReward = m.Rewards != null ? 1 : 0, specData = m.Spec };
+                var item = new MessageCenterMessageItem { type = (uint)m.Type, time = (uint)m.Time, id = m.Id, uid = (uint)m.From, isReward = m.Rewards != null ? 1 : 0, specData = m.Spec, tName = m.TName };
                 Player from = World.Find(m.From);
                 if (from != null)
                 {
@@ -154,7 +228,7 @@ namespace GameServer
             foreach (Mail mail in p.Mails.Where(x => x.Expire > now))
             {
                 var item = new MessageCenterMailItem { id = (uint)mail.Id, time = (uint)mail.Time, status = mail.Read ? 1u : 0u, isReward = mail.Rewarded ? 1u : 0u, expire = (uint)(mail.Expire - now), mainTitle = mail.Title, subTitle = mail.SubTitle, content = mail.Content };
-                if (mail.Rewards.Length > 0)
+                if (mail.Rewards.Length > 0 && !mail.Rewarded)
                 {
                     item.reward = new MessageCenterMailItemReward();
                     item.reward.reward.AddRange(RewardItems(mail.Rewards));
