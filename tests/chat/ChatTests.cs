@@ -152,7 +152,8 @@ namespace Tests.Chat
             }
             if (founding)
             {
-                _game.Run(1);
+                // The panel is closed once it has settled (the camera off behind it), as its opening ends by turning it off.
+                Assert.True(_game.RunUntil(() => Global.Camera.Status == CameraStatus.DisableCamera, 10));
                 _game.Click("UI_UnionPanel(Clone)/_CloseBtn");
                 Assert.True(_game.RunUntil(() => !UnionManager.Instance.IsUnionPanel && Global.Camera.Status == CameraStatus.Play, 10));
             }
