@@ -72,22 +72,33 @@ namespace Tests.Social
             _game.Click("UI_MyFriends(Clone)/Tabs/InGame");
         }
 
-        // Job 28: the friends button lists the server's friends; an id typed in the search finds the player, whose add button sends the request.
+        private List<UnityEngine.Transform> FriendRows(string name)
+        {
+            UnityEngine.Transform list = _game.Find("UI_MyFriends(Clone)/InGame/List").transform;
+            return Enumerable.Range(0, list.childCount).Select(list.GetChild).Where(t => t.name == name && t.gameObject.activeSelf).ToList();
+        }
+
+        // Job 28: the friends button lists the server's friends, then the recommended players under their caption, whose add
+        // button sends the request; an id typed in the search finds the player, whose add button counts the request as sent.
         [Fact]
         public void FriendsPanelListsFriendsAndAddsATypedId()
         {
             Player fay = Named("Fay");
             OpenInGameFriends();
             _game.Run(2);
-            UnityEngine.Transform list = _game.Find("UI_MyFriends(Clone)/InGame/List").transform;
-            var stars = Enumerable.Range(0, list.childCount).Select(list.GetChild).Where(t => t.name == "Friend(Clone)" && t.gameObject.activeSelf).Select(t => t.Find("_lv").GetComponent<UnityEngine.UI.Text>().text);
+            var stars = FriendRows("Friend(Clone)").Select(t => t.Find("_lv").GetComponent<UnityEngine.UI.Text>().text);
             Assert.Equal(Me.Friends.Select(u => W.Find(u).Stars.ToString()).OrderBy(s => s), stars.OrderBy(s => s));
+            Assert.Equal(Language.GetText("UI.MyFriends.newFriends.recommend"), FriendRows("Title(Clone)").Single().Find("Text").GetComponent<UnityEngine.UI.Text>().text);
+            UnityEngine.Transform recommended = FriendRows("Recommend(Clone)").Single(t => t.Find("_nick").GetComponent<UnityEngine.UI.Text>().text.StartsWith("Fay"));
+            Program.Click(recommended.Find("_btnAdd").gameObject);
+            Assert.True(_game.RunUntil(() => { lock (W) return fay.Applies.Contains(Me.Uid); }, 10));
             _game.Type("UI_MyFriends(Clone)/InGame/_searchInput", fay.Uid.ToString());
             _game.Click("UI_MyFriends(Clone)/InGame/_searchButton");
             Assert.True(_game.RunUntil(() => _game.Find("UI_MyFriends(Clone)/InGame/List/Search(Clone)") is var row && row != null && row.activeInHierarchy, 10));
             Assert.Equal("3", _game.Find("UI_MyFriends(Clone)/InGame/List/Search(Clone)/_lv").GetComponent<UnityEngine.UI.Text>().text);
             _game.Click("UI_MyFriends(Clone)/InGame/List/Search(Clone)/_btnAdd");
-            Assert.True(_game.RunUntil(() => { lock (W) return fay.Applies.Contains(Me.Uid); }, 10));
+            _game.Run(1);
+            Assert.Equal(1, fay.Applies.Count(u => u == Me.Uid));
             _game.Click("UI_MyFriends(Clone)/InGame/_cleanSearchButton");
             Back();
             Assert.Null(_game.Find("UI_MyFriends(Clone)"));
