@@ -109,6 +109,7 @@ namespace GameServer
             ("miniShield_1", "item", ShopType.Prop, "15", new[] { ("miniShield", 1L) }),
             ("diamond_1", "diamond", ShopType.Diamond, "0.99", new[] { ("diamond", 20L) }), ("diamond_2", "diamond", ShopType.Diamond, "4.99", new[] { ("diamond", 120L) }),
             ("vip_30", "diamond", ShopType.VIP, "9.99", new[] { ("vip", 30 * 86400L) }),
+            ("broken_1", "item", ShopType.Prop, "10", new[] { ("broken", 1L) }),
             ("bigItem_1", null, ShopType.SuperGiftBagDiamond, "30", new[] { ("money", 300000L), ("tili", 100L), ("miniShield", 1L) }),
             ("firstPay_1", null, ShopType.FirstPay, "4.99", new[] { ("diamond", 100L), ("money", 500000L) }),
         };

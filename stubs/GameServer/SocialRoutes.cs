@@ -83,6 +83,8 @@ namespace GameServer
                 World.Players.Add(new Player { Uid = World.Players.Max(o => o.Uid) + 1, Name = name, Money = 20000, Energy = 50, Stars = 3, Island = 1 });
             World.Me.Applies.Add(World.Players[World.Players.Count - 2].Uid);
             World.Me.NewApplies = 1;
+            // A friendship breaker (login props), which deleting a friend spends; the shop sells more.
+            World.Me.Props["broken"] = 1;
             Player anna = World.Find(World.Me.Friends[0]);
             anna.SentDay[World.Me.Uid] = World.Me.GiftFrom[anna.Uid] = Today;
             World.Me.GiftedBy[anna.Uid] = 1;
@@ -367,11 +369,15 @@ namespace GameServer
             return Ok();
         }
 
+        // relation/del/: ends a friendship both ways; it spends a friendship breaker (broken), whose count the reply gives.
         private object DeleteFriend(Request r)
         {
             Player p = r.Player, f = World.Find(r.GetInt("fuid"));
             if (f == null || !p.Friends.Contains(f.Uid))
                 return Fail((int)pb.CALVOTEC_ERR.E_RELATIONSHIP_DEL_FRIEND, "not a friend");
+            if (p.Get("broken") < 1)
+                return Fail((int)pb.CALVOTEC_ERR.E_RELATIONSHIP_DEL_FRIEND, "no friendship breaker");
+            p.Add("broken", -1);
             foreach (var (x, y) in new[] { (p, f), (f, p) })
             {
                 x.Friends.Remove(y.Uid);
@@ -380,7 +386,7 @@ namespace GameServer
                 x.GiftFrom.Remove(y.Uid);
             }
             Push(f, new JsonObject { ["msgType"] = "AddFriend", ["action"] = "del", ["uid"] = p.Uid });
-            return Ok();
+            return Ok(new JsonObject { ["broken"] = p.Get("broken") });
         }
 
         static void NewDay(Player p)

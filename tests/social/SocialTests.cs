@@ -105,7 +105,8 @@ namespace Tests.Social
         }
 
         // The list comes from relation/list at login; the new-friends panel (JumpType.AddFriends) clears the notice and its
-        // accept-all button makes the waiting request a friendship; the friend is then deleted.
+        // accept-all button makes the waiting request a friendship; the friend's head in the friends list then deletes him, spending the
+        // player's friendship breaker; with none left, the delete offers one in the quick-buy window.
         [Fact]
         public void FriendListRequestAcceptAndDelete()
         {
@@ -116,20 +117,45 @@ namespace Tests.Social
             Friends.StartCoroutine(JumpInfoHelper.Jump(JumpType.AddFriends));
             UIMyNewFriends panel = null;
             Assert.True(_game.RunUntil(() => (panel = UnityEngine.Object.FindObjectOfType<UIMyNewFriends>()) != null && Me.NewApplies == 0, 10));
-            Assert.Equal(emil.Uid, Friends.GetApplyDataByIndex(0).uid);
+            Assert.True(_game.RunUntil(() => panel.transform.Find("List/Item(Clone)") is var row && row != null && row.gameObject.activeSelf, 5));
+            Assert.StartsWith(emil.Name, panel.transform.Find("List/Item(Clone)/_nick").GetComponent<UnityEngine.UI.Text>().text);
             _game.Click(PathOf(panel.transform.Find("_btnAcceptAll")));
             Assert.True(_game.RunUntil(() => Friends.HasFriendExceptUnion(emil.Uid), 10));
             Assert.Contains(emil.Uid, Me.Friends);
             Assert.Contains(Me.Uid, emil.Friends);
             Assert.Equal(0, Friends.ApplyListCount);
             MonoSingleton<UIManager>.Instance.CloseWin(WinID.UIMyNewFriends);
-            bool? deleted = null;
-            Friends.DeleteFriend(emil.Uid, ok => deleted = ok);
-            Assert.True(_game.RunUntil(() => deleted != null, 10));
-            Assert.True(deleted);
+            // The friend row's head offers the delete; confirmed, it spends the breaker the player holds.
+            Assert.Equal(1, Me.Get("broken"));
+            OpenInGameFriends();
+            _game.Run(2);
+            DeleteByClicks(emil);
+            Assert.True(_game.RunUntil(() => !Friends.HasFriendExceptUnion(emil.Uid), 10));
             Assert.DoesNotContain(emil.Uid, Me.Friends);
             Assert.DoesNotContain(Me.Uid, emil.Friends);
-            Assert.False(Friends.HasFriendExceptUnion(emil.Uid));
+            Assert.Equal(0, Me.Get("broken"));
+            Assert.Equal(0, Global.userData.Broken.Value);
+            // With none left, the delete offers the breaker for sale instead.
+            _game.Run(1);
+            DeleteByClicks(W.Find(Me.Friends[0]));
+            Assert.True(_game.RunUntil(() => QuickBuyProp.Active && GameStateMgr.Instance.InputEnabled.Value, 10));
+            _game.Click("QuickBuyProp(Clone)/closeButton");
+            Assert.True(_game.RunUntil(() => !QuickBuyProp.Active, 5));
+            _game.Click("UI_MyFriends(Clone)/Close");
+            Assert.True(_game.RunUntil(() => _game.Find("UI_MyFriends(Clone)") == null, 5));
+            lock (W)
+                Me.Props["broken"] = 1;
+        }
+
+        private void DeleteByClicks(Player friend)
+        {
+            UnityEngine.Transform row = FriendRows("Friend(Clone)").Single(t => t.Find("_rectNick").GetComponent<UnityEngine.UI.Text>().text.StartsWith(friend.Name));
+            Program.Click(row.Find("_headClick").gameObject);
+            Assert.True(_game.RunUntil(() => UIMyFriendMoreOption.Visible, 5));
+            _game.Run(1);
+            _game.Click("HeadMoreOption(Clone)/Options/_delete");
+            Assert.True(_game.RunUntil(() => _game.Find("TipsPanel(Clone)/_okBtn") is var ok && ok != null && ok.activeInHierarchy, 5));
+            _game.Click("TipsPanel(Clone)/_okBtn");
         }
 
         // ApplyAddFriend: no request to oneself or to a friend; a stranger gets the request, a second ask (124010) counts as sent;
@@ -153,6 +179,8 @@ namespace Tests.Social
             Assert.Equal(1, fay.Applies.Count(u => u == Me.Uid));
             Assert.Equal(1, (int)As(fay, "relation/add/", ("fuid", Me.Uid))["autoAgree"]);
             Assert.True(_game.RunUntil(() => Friends.HasFriendExceptUnion(fay.Uid), 10));
+            lock (W)
+                Me.Add("broken", 1);
             bool? deleted = null;
             Friends.DeleteFriend(fay.Uid, ok => deleted = ok);
             Assert.True(_game.RunUntil(() => deleted != null, 10));
@@ -600,6 +628,8 @@ namespace Tests.Social
                 Assert.Contains(W.Reports.Skip(reports), r => r.Route.StartsWith("report/share") && r.Get("subType") == "BeyondFriend");
                 Assert.Equal(money + Server.ShareReward, Me.Money);
             });
+            lock (W)
+                Me.Add("broken", 1);
             bool? deleted = null;
             Friends.DeleteFriend(emil.Uid, ok => deleted = ok);
             Assert.True(_game.RunUntil(() => deleted != null, 10));

@@ -50,11 +50,19 @@ public class UIMyFriendsSpins : MonoBehaviour
         isActive = true;
         UpdateSpinNotice();
         StartCoroutine(_content.ShowContent(null));
+        EventCenter.AddListener("OnRefreshFriendList", OnRefreshFriendList);
     }
 
     private void OnDisable()
     {
         isActive = false;
+        EventCenter.RemoveListener("OnRefreshFriendList", OnRefreshFriendList);
+    }
+
+    // The friends changed (one deleted, one added): the list shows them again once their spins are back.
+    private void OnRefreshFriendList(object args)
+    {
+        StartCoroutine(_content.ShowContent(null));
     }
 
     public void RebuildVirtualList(int count)
