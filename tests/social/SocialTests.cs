@@ -371,7 +371,8 @@ namespace Tests.Social
 
         // Job 31 by clicks, as a Facebook player: the task center's Recall tab (activity callBack) lists the friends away a week; its
         // button calls them all back by a Facebook request (paying the day's call-all reward); a called friend who logs in is
-        // listed (after the server's message) with his return reward, paid by his row's button, and the first stage's box pays.
+        // listed (after the server's message) with his return reward, paid by his row's button, and the first stage's box pays;
+        // the next stage's box shows what it holds.
         [Fact]
         public void FacebookPlayerRecallsFriendsFromTheTaskCenter()
         {
@@ -408,6 +409,10 @@ namespace Tests.Social
                 Assert.True(_game.RunUntil(() => Me.RecallTaken == 1, 10));
                 _game.CloseReward();
                 Assert.Equal(energy + Server.RecallStep(0).Num, Me.Energy);
+                // A stage not yet reached shows what its box holds.
+                _game.Click(RecallPage + "/Top/Process/Rewards/1");
+                Assert.True(_game.RunUntil(() => _game.Find(RecallPage + "/Top/Process/Rewards/1/RecallStageReward(Clone)/Rewards/Item") is var item && item != null && item.activeInHierarchy, 5));
+                Assert.Contains(Server.RecallStep(1).Num.ToString(), _game.Find(RecallPage + "/Top/Process/Rewards/1/RecallStageReward(Clone)/Rewards/Item/_numText").GetComponent<UnityEngine.UI.Text>().text);
                 _game.Click("UITaskCenter(Clone)/Container/Close");
             });
         }
