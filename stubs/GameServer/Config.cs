@@ -19,7 +19,8 @@ namespace GameServer
         public static readonly int[] FunctionStars = { 5, 10, 15, 20, 25, 30, 40 };
         static readonly (string Type, long Value)[] Segments =
         {
-            ("money", 5000), ("tili", 5), ("fire", 1), ("money", 20000), ("shield", 1), ("steal", 1), ("money", 50000), ("tili", 10), ("destiny", 10000)
+            // The wheel has ten segments: coins for each star of the player (starMutiple); a help card for a friend (the social routes deal it).
+            ("money", 5000), ("tili", 5), ("fire", 1), ("money", 20000), ("shield", 1), ("steal", 1), ("money", 50000), ("starMutiple", 1000), ("destiny", 10000), ("help", 1)
         };
 
         public static int Scenes { get { return (Islands + IslandsPerScene - 1) / IslandsPerScene; } }

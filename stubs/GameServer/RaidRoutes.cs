@@ -154,7 +154,7 @@ namespace GameServer
         // The island wheel's "fire" gets the full target lists (revenge, wanted, mercy, umbrella).
         object WithTargets(Player p, object reply)
         {
-            if (reply is JsonObject json && json["data"] is JsonObject data && data["fireTarget"] != null)
+            if (p.WheelStatus == "fire" && reply is JsonObject json && json["data"] is JsonObject data && data["fireTarget"] != null)
                 data["fireTarget"] = FireTarget(p, World.Find(p.FireTarget));
             return reply;
         }

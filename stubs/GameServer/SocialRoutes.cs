@@ -33,6 +33,9 @@ namespace GameServer
         public long ClaimDay;
         public readonly List<HelpGift> HelpGifts = new List<HelpGift>();
         public bool FriendHelpGuided;
+        // The help card the last spin dealt and its reply, kept while it is unplayed (WheelStatus "help"); the next card's type, 0 for a random one.
+        public int HelpType, NextHelpType;
+        public JsonObject HelpData;
         // Who interacted with this player and how often (helps, energy gifts), for the relation net.
         public readonly Dictionary<int, int> HelpedBy = new Dictionary<int, int>();
         public readonly Dictionary<int, int> GiftedBy = new Dictionary<int, int>();
@@ -147,7 +150,15 @@ namespace GameServer
             Route("friendHelp/helpInfo", r => Proto(new pb.FriendHelpInfoRsp { ret = 0, next = NextHelp(r.Player), isFull = r.Player.HelpGifts.Count >= HelpGiftLimit ? 1 : 0 }));
             Route("friendHelp/reward", OpenHelpGift);
             Route("friendHelp/help", Help);
-            Route("friendHelp/getTarget", r => Fail((int)pb.CALVOTEC_ERR.E_FRIEND_HELP_DEFAULT_TARGET_ISLAND_NOT_FOUND, "no help pending"));
+            Route("friendHelp/getTarget", r =>
+            {
+                if (r.Player.WheelStatus != "help")
+                    return Fail((int)pb.CALVOTEC_ERR.E_FRIEND_HELP_DEFAULT_TARGET_ISLAND_NOT_FOUND, "no help pending");
+                JsonObject reply = (JsonObject)r.Player.HelpData.DeepClone();
+                reply["ret"] = 0;
+                reply["multiple"] = r.Player.WheelMultiple;
+                return reply;
+            });
             Route("friendHelp/guide", r =>
             {
                 if (r.Player.FriendHelpGuided)
@@ -234,6 +245,8 @@ namespace GameServer
             Configs[ConfigKeys.CallbackConfig] = RecallConfigs;
             LoginParts.Add((p, reply) =>
             {
+                if (p.WheelStatus == "help")
+                    reply["helpData"] = 1;
                 reply["invite_limit"] = InviteLimit;
                 reply["inviteNum"] = InviteNum(p);
                 reply["nextShareReward"] = Items(FindReward(p.Island + 1));
@@ -495,28 +508,73 @@ namespace GameServer
             return Proto(new pb.FriendHelpRewardRsp { ret = 0, data = ProtoReward(p, HelpGiftReward(g.Type)), name = from != null ? from.Name : "", type = g.Type, next = NextHelp(p) });
         }
 
-        // friendHelp/help: plays a help card on a friend's island (a repair mends the building), leaves him a gift and pays the helper.
+        static bool CanRepair(Player f)
+        {
+            return Enumerable.Range(0, f.Buildings.Length).Any(i => f.Buildings[i] > 0 && f.Hp[i] < 1);
+        }
+
+        // The wheel's help segment deals a card of a random type to play on a friend's island: the reply (FriendHelpInfoData) names
+        // a friend it can help (fireTarget) and every friend with whether the card can go to him. With nobody to help (limitType:
+        // 1 no friend, 2 no building to mend, 3 every friend's gifts full) the card turns into coins at once.
+        void DealHelpCard(Player p, JsonObject data, int multiple)
+        {
+            int type = p.NextHelpType > 0 ? p.NextHelpType : World.Random.Next((int)FriendHelpType.Spin, (int)FriendHelpType.Repair + 1);
+            p.NextHelpType = 0;
+            var friends = p.Friends.Select(World.Find).Where(f => f != null).ToList();
+            Func<Player, bool> full = f => f.HelpGifts.Count >= HelpGiftLimit;
+            var helpable = friends.Where(f => !full(f) && (type != (int)FriendHelpType.Repair || CanRepair(f))).ToList();
+            data["type"] = type;
+            if (helpable.Count == 0)
+            {
+                data["limitType"] = friends.Count == 0 ? 1 : friends.All(full) ? 3 : 2;
+                data["data"] = Reward(p, ("money", (long)HelpReward * multiple));
+                return;
+            }
+            JsonObject target = Target(helpable[World.Random.Next(helpable.Count)]);
+            target["friend"] = new JsonArray(friends.Select(f =>
+            {
+                JsonObject o = Target(f);
+                o["canRepair"] = CanRepair(f) ? 1 : 0;
+                o["limit"] = full(f) ? 1 : 0;
+                o["helpType"] = p.HelpGifts.Where(g => g.From == f.Uid).Select(g => g.Type).LastOrDefault();
+                return (JsonNode)o;
+            }).ToArray());
+            data["fireTarget"] = target;
+            p.WheelStatus = "help";
+            p.WheelMultiple = multiple;
+            p.HelpType = type;
+            p.HelpData = (JsonObject)data.DeepClone();
+        }
+
+        // friendHelp/help: plays the dealt help card on a friend's island (a repair mends the building), leaves him a gift and pays the helper.
         private object Help(Request r)
         {
             Player p = r.Player, f = World.Find(r.GetInt("fUid"));
             int type = r.GetInt("type");
-            if (type < (int)FriendHelpType.Spin || type > (int)FriendHelpType.Repair)
+            if (p.WheelStatus != "help" || type != p.HelpType)
                 return Proto(new pb.FriendHelpRsp { ret = (int)pb.CALVOTEC_ERR.E_FRIEND_HELP_TYPE_ERROR });
             if (f == null || !p.Friends.Contains(f.Uid))
                 return Proto(new pb.FriendHelpRsp { ret = (int)pb.CALVOTEC_ERR.E_FRIEND_HELP_NOT_FRIEND });
-            if (f.HelpGifts.Count >= HelpGiftLimit)
-                return Proto(new pb.FriendHelpRsp { ret = (int)pb.CALVOTEC_ERR.E_FREIND_HELP_HELP_LIMIT, limitType = (int)FriendHelpFailType.HelpLimit });
-            if (type == (int)FriendHelpType.Repair)
+            int index = r.GetInt("index") - 1;
+            bool limit = f.HelpGifts.Count >= HelpGiftLimit, mend = type == (int)FriendHelpType.Repair;
+            if (limit || mend && (index < 0 || index >= f.Hp.Length || f.Hp[index] >= 1))
             {
-                int index = r.GetInt("index") - 1;
-                if (index < 0 || index >= f.Hp.Length || f.Hp[index] >= 1)
-                    return Proto(new pb.FriendHelpRsp { ret = (int)pb.CALVOTEC_ERR.E_FRIEND_HELP_HELP_BUILDING_CAN_NOT_REPAIR, limitType = (int)FriendHelpFailType.NobuildingFix });
-                f.Hp[index] = 1;
+                // The card can't go to him: it is spent, and pays its coins to the player.
+                p.WheelStatus = "";
+                return Proto(new pb.FriendHelpRsp
+                {
+                    ret = limit ? (int)pb.CALVOTEC_ERR.E_FREIND_HELP_HELP_LIMIT : (int)pb.CALVOTEC_ERR.E_FRIEND_HELP_HELP_BUILDING_CAN_NOT_REPAIR,
+                    limitType = (int)(limit ? FriendHelpFailType.HelpLimit : FriendHelpFailType.NobuildingFix),
+                    data = ProtoReward(p, ("money", (long)HelpReward * p.WheelMultiple)),
+                });
             }
+            if (mend)
+                f.Hp[index] = 1;
+            p.WheelStatus = "";
             f.HelpGifts.Add(new HelpGift { From = p.Uid, Type = type, Time = World.Now });
             f.HelpedBy[p.Uid] = f.HelpedBy.GetValueOrDefault(p.Uid) + 1;
             Push(f, new JsonObject { ["msgType"] = "frdHelp", ["uid"] = p.Uid, ["helpType"] = type, ["fbpic"] = p.HeadUrl, ["name"] = p.Name, ["isFull"] = f.HelpGifts.Count >= HelpGiftLimit ? 1 : 0, ["planet"] = Planet(f) });
-            return Proto(new pb.FriendHelpRsp { ret = 0, data = ProtoReward(p, ("money", (long)HelpReward)), multiple = 1, friSrc = 1 });
+            return Proto(new pb.FriendHelpRsp { ret = 0, data = ProtoReward(p, ("money", (long)HelpReward * p.WheelMultiple)), multiple = p.WheelMultiple, friSrc = 1 });
         }
 
         static int Step(Player p, int i)

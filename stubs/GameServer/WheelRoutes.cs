@@ -186,6 +186,9 @@ namespace GameServer
                     p.StealTargets = Enumerable.Range(0, 3).Select(i => rich[i % rich.Count].Uid).ToArray();
                     data["stealTarget"] = new JsonArray(p.StealTargets.Select(uid => (JsonNode)Target(World.Find(uid))).ToArray());
                     break;
+                case "help":
+                    DealHelpCard(p, data, multiple);
+                    break;
                 case "destiny":
                     string destiny = Destinies[World.Random.Next(Destinies.Length)];
                     long reward = (destiny == "xiaoFuShen" ? DestinyEnergy : value) * multiple;

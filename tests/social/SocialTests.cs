@@ -256,12 +256,27 @@ namespace Tests.Social
             return help;
         }
 
+        private static int HelpSegment { get { return Enumerable.Range(0, Tables.SegmentCount).First(i => Tables.Segment(1, i).Type == "help"); } }
+
+        // A player's spin (his client's) lands on the help segment and deals him a card of the type given.
+        private void DealHelp(Player p, FriendHelpType type)
+        {
+            lock (W)
+            {
+                p.NextSegment = HelpSegment;
+                p.NextHelpType = (int)type;
+                p.Energy = Math.Max(p.Energy, 1);
+            }
+            Assert.Equal(0, (int)As(p, "zhuanpan/play/", ("multiple", 1))["ret"]);
+        }
+
         // Job 32: a friend's help card leaves a gift (frdHelp push); opening it pays its coins.
         [Fact]
         public void FriendHelpGiftIsOpened()
         {
             Player friend = W.Find(Me.Friends[0]);
             FriendHelpMgr help = NoHelpGifts();
+            DealHelp(friend, FriendHelpType.Money);
             Assert.Equal(0, HelpAs(friend, ("type", (int)FriendHelpType.Money), ("fUid", Me.Uid)));
             Assert.True(_game.RunUntil(() => _game.Find("UI_Island(Clone)/Right/HelpGift").activeSelf, 10));
             long money = Me.Money;
@@ -270,6 +285,106 @@ namespace Tests.Social
             Assert.False(help.HasGift);
             Assert.Equal(money + Server.HelpReward, Me.Money);
             Assert.Empty(Me.HelpGifts);
+        }
+
+        // A quick flick of the finger up from the lower screen: a swipe (LeanTouch: 50 px within 0.3 s), too fast for the start's drag.
+        private void SwipeUp()
+        {
+            var at = new UnityEngine.Vector2(UnityEngine.Screen.width / 2, UnityEngine.Screen.height / 5);
+            for (int i = 0; i < 4; i++)
+            {
+                UnityEngine.Input.AddTouch(new UnityEngine.Touch { position = at + new UnityEngine.Vector2(0, 100 * i), phase = i == 0 ? UnityEngine.TouchPhase.Began : i == 3 ? UnityEngine.TouchPhase.Ended : UnityEngine.TouchPhase.Moved });
+                _game.Run(UnityEngine.PlayerLoop.FrameTime);
+            }
+            _game.Run(1);
+        }
+
+        // The player's help card, dealt and shown, is played: it flies to the friend's island, where a swipe up uses it; the result's
+        // button goes back to the wheel. Returns the friend helped.
+        private Player PlayHelpCard(bool tap)
+        {
+            if (tap)
+            {
+                Assert.True(_game.RunUntil(() => _game.Find("FriendHelpCardContainer(Clone)/Main/Card1/Raycast") is var card && card != null && card.GetComponents<UnityEngine.BoxCollider>().Length > 0, 30), "no help cards");
+                _game.Click("FriendHelpCardContainer(Clone)/Main/Card1/Raycast");
+            }
+            Assert.True(_game.RunUntil(() => Global.Camera.Status == CameraStatus.Help && AttackTargetPanel.Instance != null && AttackTargetPanel.Instance.Visible, 60), "the card does not fly to an island");
+            Player friend = W.Find(MonoSingleton<AttackIslandMgr>.Instance.currentIslandData.uid);
+            _game.Run(1);
+            SwipeUp();
+            Assert.True(_game.RunUntil(() => ConfirmPanel.Visible, 30), "no result");
+            _game.Click("ConfirmPanel(Clone)/confirmButton");
+            Assert.True(_game.RunUntil(() => Global.Camera.Status == CameraStatus.Play && !ConfirmPanel.Visible, 30), "not back on the wheel");
+            return friend;
+        }
+
+        // Job 32 by clicks: the wheel's help segment deals four cards; the one tapped (a repair) flies to the friend whose building
+        // lies broken, where a swipe up plays it: the building is mended, the friend gets a repair gift and the player the help's coins.
+        [Fact]
+        public void HelpSegmentPlaysACardOnAFriendsIsland()
+        {
+            _game.CloseWindows();
+            Player broken = W.Find(Me.Friends[0]);
+            lock (W)
+            {
+                broken.Hp[0] = 0.5f;
+                Me.NextSegment = HelpSegment;
+                Me.NextHelpType = (int)FriendHelpType.Repair;
+                Me.Energy = Math.Max(Me.Energy, 1);
+            }
+            Global.userData.Energy.realValue = Me.Energy;
+            long money = Me.Money;
+            _game.Click("Wheel/buttonContainer/WheelButton");
+            Assert.Same(broken, PlayHelpCard(true));
+            Assert.Equal(1, broken.Hp[0]);
+            Assert.Equal((int)FriendHelpType.Repair, broken.HelpGifts.Single().Type);
+            Assert.Equal(money + Server.HelpReward, Me.Money);
+            lock (W)
+                broken.HelpGifts.Clear();
+        }
+
+        // A help card dealt before the game was left is played after the next login (friendHelp/getTarget): its cards show again.
+        [Fact]
+        public void HelpCardLeftUnplayedResumesAtLogin()
+        {
+            DealHelp(Me, FriendHelpType.Money);
+            AsFacebook(() =>
+            {
+                Player friend = PlayHelpCard(false);
+                Assert.Equal((int)FriendHelpType.Money, friend.HelpGifts.Single().Type);
+                Assert.Equal("", Me.WheelStatus);
+                lock (W)
+                    friend.HelpGifts.Clear();
+            });
+        }
+
+        // With every friend's gifts full, the help card has nobody to go to: it pays its coins at once and leaves nothing to resume.
+        [Fact]
+        public void HelpCardWithNobodyToHelpPaysCoins()
+        {
+            _game.CloseWindows();
+            var friends = Me.Friends.Select(W.Find).ToList();
+            lock (W)
+            {
+                foreach (Player f in friends)
+                    while (f.HelpGifts.Count < Server.HelpGiftLimit)
+                        f.HelpGifts.Add(new HelpGift { From = 1, Type = (int)FriendHelpType.Spin });
+                Me.NextSegment = HelpSegment;
+                Me.NextHelpType = (int)FriendHelpType.Money;
+                Me.Energy = Math.Max(Me.Energy, 1);
+            }
+            Global.userData.Energy.realValue = Me.Energy;
+            long money = Me.Money;
+            _game.Click("Wheel/buttonContainer/WheelButton");
+            Assert.True(_game.RunUntil(() => _game.Find("FriendHelpCardContainer(Clone)/Main/Card0/Raycast") is var card && card != null && card.GetComponents<UnityEngine.BoxCollider>().Length > 0, 30), "no help cards");
+            _game.Click("FriendHelpCardContainer(Clone)/Main/Card0/Raycast");
+            _game.CloseReward();
+            Assert.Equal(money + Server.HelpReward, Me.Money);
+            Assert.NotEqual(0, (int)As(Me, "friendHelp/getTarget")["ret"]);
+            Assert.Equal(Global.userData.Money.realValue, Me.Money);
+            lock (W)
+                foreach (Player f in friends)
+                    f.HelpGifts.Clear();
         }
 
         // helpInfo (protobuf) shows a gift left while away; Reward with nothing left on the server (144908) empties the gift.

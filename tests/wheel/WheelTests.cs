@@ -195,7 +195,7 @@ namespace Tests.Wheel
         public void DestinyChangesCoinsOrEnergyAsTheServerSays()
         {
             long money = W.Me.Money;
-            Spin(Tables.SegmentCount - 1);
+            Spin(Enumerable.Range(0, Tables.SegmentCount).First(i => Tables.Segment(1, i).Type == "destiny"));
             WheelDestinyType type = MonoSingleton<WheelDestinyMgr>.Instance.GetDestinyType();
             long reward = MonoSingleton<WheelDestinyMgr>.Instance.GetRewardNum();
             Assert.NotEqual(WheelDestinyType.None, type);
