@@ -358,6 +358,25 @@ namespace Tests.Social
             });
         }
 
+        // The wheel's star segment pays its coins for each of the player's stars.
+        [Fact]
+        public void StarSegmentPaysCoinsForEachStar()
+        {
+            _game.CloseWindows();
+            int star = Enumerable.Range(0, Tables.SegmentCount).First(i => Tables.Segment(1, i).Type == "starMutiple");
+            lock (W)
+            {
+                Me.NextSegment = star;
+                Me.Energy = Math.Max(Me.Energy, 1);
+            }
+            Global.userData.Energy.realValue = Me.Energy;
+            long money = Me.Money;
+            _game.Click("Wheel/buttonContainer/WheelButton");
+            Assert.True(_game.RunUntil(() => Me.NextSegment < 0 && !global::Wheel.Instance.IsPlaying, 30));
+            Assert.Equal(money + Me.Stars * Tables.Segment(Me.Island, star).Value, Me.Money);
+            Assert.True(_game.RunUntil(() => Global.userData.Money.Value == Me.Money, 10));
+        }
+
         // With every friend's gifts full, the help card has nobody to go to: it pays its coins at once and leaves nothing to resume.
         [Fact]
         public void HelpCardWithNobodyToHelpPaysCoins()
