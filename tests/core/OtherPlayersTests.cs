@@ -27,7 +27,7 @@ namespace Tests.Core
                 for (int i = 0; i < 5; i++)
                 {
                     start.WaitFor("Wheel/buttonContainer/WheelButton");
-                    start.Do("click Wheel/buttonContainer/WheelButton", "wait 10");
+                    start.Do("click Wheel/buttonContainer/WheelButton", "wait 20");
                     List<string> shown = start.Show();
                     hud.Add(SecondPlayer.Line(shown, "UI_Main/moneyDisplay") + " " + SecondPlayer.Line(shown, "Wheel/wheelCanvas/energy"));
                 }
