@@ -435,6 +435,48 @@ namespace Tests.Social
 
 
 
+        private const string CronyPanel = "UI_CronyWhithBoxPanel(Clone)/";
+
+        // Job 33: crony opens only on the game's own two server hosts (CronyMgr's gate), so its entrances stay shut here. Behind the
+        // gate, with the activity closeFriend/list gives: its window (the box panel the quick pay opens) lists as many friends as are
+        // left to invite; select-all and the confirm window invite them (closeFriend/sendMsg pays for each), and the first box, now
+        // reached, pays its coins (closeFriend/reward) and then shows what it held.
+        [Fact]
+        public void CronyInvitesFriendsAndOpensABoxBehindItsGate()
+        {
+            CronyMgr crony = CSharpSingleton<CronyMgr>.Instance;
+            Assert.False(crony.CanInviteByType(CronyType.Normal));
+            Assert.False(crony.HaveCrony(CronyType.Normal));
+            _game.CloseWindows();
+            crony.InitData(CronyType.Normal, LitJson.JsonMapper.ToObject(As(Me, "closeFriend/list", ("type", "common")).ToJsonString()));
+            Friends.StartCoroutine(MonoSingleton<UIManager>.Instance.OpenWin(WinID.UICronyWithBoxPanel, null, CronyType.Normal));
+            UnityEngine.Transform list = null;
+            Assert.True(_game.RunUntil(() => _game.Find(CronyPanel + "List/Content") is var content && content != null && (list = content.transform).childCount == Server.CronyMax, 10));
+            Assert.Subset(Me.Friends.Select(u => W.Find(u).Name).ToHashSet(), Enumerable.Range(0, list.childCount).Select(i => list.GetChild(i).Find("_nickText").GetComponent<UnityEngine.UI.Text>().text).ToHashSet());
+            int energy = Me.Energy;
+            _game.Click(CronyPanel + "List/InviteAll");
+            Assert.True(_game.RunUntil(() => _game.Find("UI_CronyConfirm(Clone)/_sureBtn") is var sure && sure != null && sure.activeInHierarchy, 10));
+            _game.Click("UI_CronyConfirm(Clone)/_sureBtn");
+            _game.CloseReward();
+            Assert.Equal(Server.CronyMax, Me.CronyInvited["common"].Count);
+            Assert.Equal(energy + 2 * Server.CronyMax, Me.Energy);
+            Assert.True(_game.RunUntil(() => _game.Find(CronyPanel + "Boxes/SliderText").GetComponent<UnityEngine.UI.Text>().text == Server.CronyMax + "/" + Server.CronyMax, 10));
+            long money = Me.Money;
+            _game.Click(CronyPanel + "Boxes/Box1");
+            _game.CloseReward();
+            Assert.Equal(money + Server.ShareReward, Me.Money);
+            Assert.Contains(1, Me.CronyBoxes["common"]);
+            _game.Click(CronyPanel + "Boxes/Box1");
+            Assert.True(_game.RunUntil(() => _game.Find(CronyPanel + "Boxes/Box1/RecallStageReward(Clone)/Rewards/Item") is var item && item != null && item.activeInHierarchy, 5));
+            _game.Click(CronyPanel + "Close");
+            Assert.True(_game.RunUntil(() => !MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UICronyWithBoxPanel), 5));
+            lock (W)
+            {
+                Me.CronyInvited.Clear();
+                Me.CronyBoxes.Clear();
+            }
+        }
+
         // The guest plays a job the game hides from guests as a Facebook player (the settings' Facebook button binds his account and
         // logs in with it); a logout and the guest button bring the guest back.
         private void AsFacebook(Action job)
