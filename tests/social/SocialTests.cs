@@ -72,29 +72,41 @@ namespace Tests.Social
             _game.Click("UI_MyFriends(Clone)/Tabs/InGame");
         }
 
-        // Job 28: the friends button lists the server's friends; an id typed in the search finds the player, whose add button sends the request.
+        private List<UnityEngine.Transform> FriendRows(string name)
+        {
+            UnityEngine.Transform list = _game.Find("UI_MyFriends(Clone)/InGame/List").transform;
+            return Enumerable.Range(0, list.childCount).Select(list.GetChild).Where(t => t.name == name && t.gameObject.activeSelf).ToList();
+        }
+
+        // Job 28: the friends button lists the server's friends, then the recommended players under their caption, whose add
+        // button sends the request; an id typed in the search finds the player, whose add button counts the request as sent.
         [Fact]
         public void FriendsPanelListsFriendsAndAddsATypedId()
         {
             Player fay = Named("Fay");
             OpenInGameFriends();
             _game.Run(2);
-            UnityEngine.Transform list = _game.Find("UI_MyFriends(Clone)/InGame/List").transform;
-            var stars = Enumerable.Range(0, list.childCount).Select(list.GetChild).Where(t => t.name == "Friend(Clone)" && t.gameObject.activeSelf).Select(t => t.Find("_lv").GetComponent<UnityEngine.UI.Text>().text);
+            var stars = FriendRows("Friend(Clone)").Select(t => t.Find("_lv").GetComponent<UnityEngine.UI.Text>().text);
             Assert.Equal(Me.Friends.Select(u => W.Find(u).Stars.ToString()).OrderBy(s => s), stars.OrderBy(s => s));
+            Assert.Equal(Language.GetText("UI.MyFriends.newFriends.recommend"), FriendRows("Title(Clone)").Single().Find("Text").GetComponent<UnityEngine.UI.Text>().text);
+            UnityEngine.Transform recommended = FriendRows("Recommend(Clone)").Single(t => t.Find("_nick").GetComponent<UnityEngine.UI.Text>().text.StartsWith("Fay"));
+            Program.Click(recommended.Find("_btnAdd").gameObject);
+            Assert.True(_game.RunUntil(() => { lock (W) return fay.Applies.Contains(Me.Uid); }, 10));
             _game.Type("UI_MyFriends(Clone)/InGame/_searchInput", fay.Uid.ToString());
             _game.Click("UI_MyFriends(Clone)/InGame/_searchButton");
             Assert.True(_game.RunUntil(() => _game.Find("UI_MyFriends(Clone)/InGame/List/Search(Clone)") is var row && row != null && row.activeInHierarchy, 10));
             Assert.Equal("3", _game.Find("UI_MyFriends(Clone)/InGame/List/Search(Clone)/_lv").GetComponent<UnityEngine.UI.Text>().text);
             _game.Click("UI_MyFriends(Clone)/InGame/List/Search(Clone)/_btnAdd");
-            Assert.True(_game.RunUntil(() => { lock (W) return fay.Applies.Contains(Me.Uid); }, 10));
+            _game.Run(1);
+            Assert.Equal(1, fay.Applies.Count(u => u == Me.Uid));
             _game.Click("UI_MyFriends(Clone)/InGame/_cleanSearchButton");
             Back();
             Assert.Null(_game.Find("UI_MyFriends(Clone)"));
         }
 
         // The list comes from relation/list at login; the new-friends panel (JumpType.AddFriends) clears the notice and its
-        // accept-all button makes the waiting request a friendship; the friend is then deleted.
+        // accept-all button makes the waiting request a friendship; the friend's head in the friends list then deletes him, spending the
+        // player's friendship breaker; with none left, the delete offers one in the quick-buy window.
         [Fact]
         public void FriendListRequestAcceptAndDelete()
         {
@@ -105,20 +117,45 @@ namespace Tests.Social
             Friends.StartCoroutine(JumpInfoHelper.Jump(JumpType.AddFriends));
             UIMyNewFriends panel = null;
             Assert.True(_game.RunUntil(() => (panel = UnityEngine.Object.FindObjectOfType<UIMyNewFriends>()) != null && Me.NewApplies == 0, 10));
-            Assert.Equal(emil.Uid, Friends.GetApplyDataByIndex(0).uid);
+            Assert.True(_game.RunUntil(() => panel.transform.Find("List/Item(Clone)") is var row && row != null && row.gameObject.activeSelf, 5));
+            Assert.StartsWith(emil.Name, panel.transform.Find("List/Item(Clone)/_nick").GetComponent<UnityEngine.UI.Text>().text);
             _game.Click(PathOf(panel.transform.Find("_btnAcceptAll")));
             Assert.True(_game.RunUntil(() => Friends.HasFriendExceptUnion(emil.Uid), 10));
             Assert.Contains(emil.Uid, Me.Friends);
             Assert.Contains(Me.Uid, emil.Friends);
             Assert.Equal(0, Friends.ApplyListCount);
             MonoSingleton<UIManager>.Instance.CloseWin(WinID.UIMyNewFriends);
-            bool? deleted = null;
-            Friends.DeleteFriend(emil.Uid, ok => deleted = ok);
-            Assert.True(_game.RunUntil(() => deleted != null, 10));
-            Assert.True(deleted);
+            // The friend row's head offers the delete; confirmed, it spends the breaker the player holds.
+            Assert.Equal(1, Me.Get("broken"));
+            OpenInGameFriends();
+            _game.Run(2);
+            DeleteByClicks(emil);
+            Assert.True(_game.RunUntil(() => !Friends.HasFriendExceptUnion(emil.Uid), 10));
             Assert.DoesNotContain(emil.Uid, Me.Friends);
             Assert.DoesNotContain(Me.Uid, emil.Friends);
-            Assert.False(Friends.HasFriendExceptUnion(emil.Uid));
+            Assert.Equal(0, Me.Get("broken"));
+            Assert.Equal(0, Global.userData.Broken.Value);
+            // With none left, the delete offers the breaker for sale instead.
+            _game.Run(1);
+            DeleteByClicks(W.Find(Me.Friends[0]));
+            Assert.True(_game.RunUntil(() => QuickBuyProp.Active && GameStateMgr.Instance.InputEnabled.Value, 10));
+            _game.Click("QuickBuyProp(Clone)/closeButton");
+            Assert.True(_game.RunUntil(() => !QuickBuyProp.Active, 5));
+            _game.Click("UI_MyFriends(Clone)/Close");
+            Assert.True(_game.RunUntil(() => _game.Find("UI_MyFriends(Clone)") == null, 5));
+            lock (W)
+                Me.Props["broken"] = 1;
+        }
+
+        private void DeleteByClicks(Player friend)
+        {
+            UnityEngine.Transform row = FriendRows("Friend(Clone)").Single(t => t.Find("_rectNick").GetComponent<UnityEngine.UI.Text>().text.StartsWith(friend.Name));
+            Program.Click(row.Find("_headClick").gameObject);
+            Assert.True(_game.RunUntil(() => UIMyFriendMoreOption.Visible, 5));
+            _game.Run(1);
+            _game.Click("HeadMoreOption(Clone)/Options/_delete");
+            Assert.True(_game.RunUntil(() => _game.Find("TipsPanel(Clone)/_okBtn") is var ok && ok != null && ok.activeInHierarchy, 5));
+            _game.Click("TipsPanel(Clone)/_okBtn");
         }
 
         // ApplyAddFriend: no request to oneself or to a friend; a stranger gets the request, a second ask (124010) counts as sent;
@@ -142,6 +179,8 @@ namespace Tests.Social
             Assert.Equal(1, fay.Applies.Count(u => u == Me.Uid));
             Assert.Equal(1, (int)As(fay, "relation/add/", ("fuid", Me.Uid))["autoAgree"]);
             Assert.True(_game.RunUntil(() => Friends.HasFriendExceptUnion(fay.Uid), 10));
+            lock (W)
+                Me.Add("broken", 1);
             bool? deleted = null;
             Friends.DeleteFriend(fay.Uid, ok => deleted = ok);
             Assert.True(_game.RunUntil(() => deleted != null, 10));
@@ -217,12 +256,27 @@ namespace Tests.Social
             return help;
         }
 
+        private static int HelpSegment { get { return Enumerable.Range(0, Tables.SegmentCount).First(i => Tables.Segment(1, i).Type == "help"); } }
+
+        // A player's spin (his client's) lands on the help segment and deals him a card of the type given.
+        private void DealHelp(Player p, FriendHelpType type)
+        {
+            lock (W)
+            {
+                p.NextSegment = HelpSegment;
+                p.NextHelpType = (int)type;
+                p.Energy = Math.Max(p.Energy, 1);
+            }
+            Assert.Equal(0, (int)As(p, "zhuanpan/play/", ("multiple", 1))["ret"]);
+        }
+
         // Job 32: a friend's help card leaves a gift (frdHelp push); opening it pays its coins.
         [Fact]
         public void FriendHelpGiftIsOpened()
         {
             Player friend = W.Find(Me.Friends[0]);
             FriendHelpMgr help = NoHelpGifts();
+            DealHelp(friend, FriendHelpType.Money);
             Assert.Equal(0, HelpAs(friend, ("type", (int)FriendHelpType.Money), ("fUid", Me.Uid)));
             Assert.True(_game.RunUntil(() => _game.Find("UI_Island(Clone)/Right/HelpGift").activeSelf, 10));
             long money = Me.Money;
@@ -231,6 +285,125 @@ namespace Tests.Social
             Assert.False(help.HasGift);
             Assert.Equal(money + Server.HelpReward, Me.Money);
             Assert.Empty(Me.HelpGifts);
+        }
+
+        // A quick flick of the finger up from the lower screen: a swipe (LeanTouch: 50 px within 0.3 s), too fast for the start's drag.
+        private void SwipeUp()
+        {
+            var at = new UnityEngine.Vector2(UnityEngine.Screen.width / 2, UnityEngine.Screen.height / 5);
+            for (int i = 0; i < 4; i++)
+            {
+                UnityEngine.Input.AddTouch(new UnityEngine.Touch { position = at + new UnityEngine.Vector2(0, 100 * i), phase = i == 0 ? UnityEngine.TouchPhase.Began : i == 3 ? UnityEngine.TouchPhase.Ended : UnityEngine.TouchPhase.Moved });
+                _game.Run(UnityEngine.PlayerLoop.FrameTime);
+            }
+            _game.Run(1);
+        }
+
+        // The player's help card, dealt and shown, is played: it flies to the friend's island, where a swipe up uses it; the result's
+        // button goes back to the wheel. Returns the friend helped.
+        private Player PlayHelpCard(bool tap)
+        {
+            if (tap)
+            {
+                Assert.True(_game.RunUntil(() => _game.Find("FriendHelpCardContainer(Clone)/Main/Card1/Raycast") is var card && card != null && card.GetComponents<UnityEngine.BoxCollider>().Length > 0, 30), "no help cards");
+                _game.Click("FriendHelpCardContainer(Clone)/Main/Card1/Raycast");
+            }
+            Assert.True(_game.RunUntil(() => Global.Camera.Status == CameraStatus.Help && AttackTargetPanel.Instance != null && AttackTargetPanel.Instance.Visible, 60), "the card does not fly to an island");
+            Player friend = W.Find(MonoSingleton<AttackIslandMgr>.Instance.currentIslandData.uid);
+            _game.Run(1);
+            SwipeUp();
+            Assert.True(_game.RunUntil(() => ConfirmPanel.Visible, 30), "no result");
+            _game.Click("ConfirmPanel(Clone)/confirmButton");
+            Assert.True(_game.RunUntil(() => Global.Camera.Status == CameraStatus.Play && !ConfirmPanel.Visible, 30), "not back on the wheel");
+            return friend;
+        }
+
+        // Job 32 by clicks: the wheel's help segment deals four cards; the one tapped (a repair) flies to the friend whose building
+        // lies broken, where a swipe up plays it: the building is mended, the friend gets a repair gift and the player the help's coins.
+        [Fact]
+        public void HelpSegmentPlaysACardOnAFriendsIsland()
+        {
+            _game.CloseWindows();
+            Player broken = W.Find(Me.Friends[0]);
+            lock (W)
+            {
+                broken.Hp[0] = 0.5f;
+                Me.NextSegment = HelpSegment;
+                Me.NextHelpType = (int)FriendHelpType.Repair;
+                Me.Energy = Math.Max(Me.Energy, 1);
+            }
+            Global.userData.Energy.realValue = Me.Energy;
+            long money = Me.Money;
+            _game.Click("Wheel/buttonContainer/WheelButton");
+            Assert.Same(broken, PlayHelpCard(true));
+            Assert.Equal(1, broken.Hp[0]);
+            Assert.Equal((int)FriendHelpType.Repair, broken.HelpGifts.Single().Type);
+            Assert.Equal(money + Server.HelpReward, Me.Money);
+            lock (W)
+                broken.HelpGifts.Clear();
+        }
+
+        // A help card dealt before the game was left is played after the next login (friendHelp/getTarget): its cards show again.
+        [Fact]
+        public void HelpCardLeftUnplayedResumesAtLogin()
+        {
+            DealHelp(Me, FriendHelpType.Money);
+            AsFacebook(() =>
+            {
+                Player friend = PlayHelpCard(false);
+                Assert.Equal((int)FriendHelpType.Money, friend.HelpGifts.Single().Type);
+                Assert.Equal("", Me.WheelStatus);
+                lock (W)
+                    friend.HelpGifts.Clear();
+            });
+        }
+
+        // The wheel's star segment pays its coins for each of the player's stars.
+        [Fact]
+        public void StarSegmentPaysCoinsForEachStar()
+        {
+            _game.CloseWindows();
+            int star = Enumerable.Range(0, Tables.SegmentCount).First(i => Tables.Segment(1, i).Type == "starMutiple");
+            lock (W)
+            {
+                Me.NextSegment = star;
+                Me.Energy = Math.Max(Me.Energy, 1);
+            }
+            Global.userData.Energy.realValue = Me.Energy;
+            long money = Me.Money;
+            _game.Click("Wheel/buttonContainer/WheelButton");
+            Assert.True(_game.RunUntil(() => Me.NextSegment < 0 && !global::Wheel.Instance.IsPlaying, 30));
+            Assert.Equal(money + Me.Stars * Tables.Segment(Me.Island, star).Value, Me.Money);
+            Assert.True(_game.RunUntil(() => Global.userData.Money.Value == Me.Money, 10));
+        }
+
+        // With every friend's gifts full, the help card has nobody to go to: it pays its coins at once and leaves nothing to resume.
+        [Fact]
+        public void HelpCardWithNobodyToHelpPaysCoins()
+        {
+            _game.CloseWindows();
+            var friends = Me.Friends.Select(W.Find).ToList();
+            lock (W)
+            {
+                foreach (Player f in friends)
+                    while (f.HelpGifts.Count < Server.HelpGiftLimit)
+                        f.HelpGifts.Add(new HelpGift { From = 1, Type = (int)FriendHelpType.Spin });
+                Me.NextSegment = HelpSegment;
+                Me.NextHelpType = (int)FriendHelpType.Money;
+                Me.Energy = Math.Max(Me.Energy, 1);
+            }
+            Global.userData.Energy.realValue = Me.Energy;
+            long money = Me.Money;
+            _game.Click("Wheel/buttonContainer/WheelButton");
+            Assert.True(_game.RunUntil(() => _game.Find("FriendHelpCardContainer(Clone)/Main/Card0/Raycast") is var card && card != null && card.GetComponents<UnityEngine.BoxCollider>().Length > 0, 30), "no help cards");
+            _game.Click("FriendHelpCardContainer(Clone)/Main/Card0/Raycast");
+            _game.CloseReward();
+            Assert.Equal(money + Server.HelpReward, Me.Money);
+            Assert.NotEqual(0, (int)As(Me, "friendHelp/getTarget")["ret"]);
+            Assert.Equal(Global.userData.Money.realValue, Me.Money);
+            lock (W)
+                foreach (Player f in friends)
+                    f.HelpGifts.Clear();
         }
 
         // helpInfo (protobuf) shows a gift left while away; Reward with nothing left on the server (144908) empties the gift.
@@ -261,6 +434,48 @@ namespace Tests.Social
         }
 
 
+
+        private const string CronyPanel = "UI_CronyWhithBoxPanel(Clone)/";
+
+        // Job 33: crony opens only on the game's own two server hosts (CronyMgr's gate), so its entrances stay shut here. Behind the
+        // gate, with the activity closeFriend/list gives: its window (the box panel the quick pay opens) lists as many friends as are
+        // left to invite; select-all and the confirm window invite them (closeFriend/sendMsg pays for each), and the first box, now
+        // reached, pays its coins (closeFriend/reward) and then shows what it held.
+        [Fact]
+        public void CronyInvitesFriendsAndOpensABoxBehindItsGate()
+        {
+            CronyMgr crony = CSharpSingleton<CronyMgr>.Instance;
+            Assert.False(crony.CanInviteByType(CronyType.Normal));
+            Assert.False(crony.HaveCrony(CronyType.Normal));
+            _game.CloseWindows();
+            crony.InitData(CronyType.Normal, LitJson.JsonMapper.ToObject(As(Me, "closeFriend/list", ("type", "common")).ToJsonString()));
+            Friends.StartCoroutine(MonoSingleton<UIManager>.Instance.OpenWin(WinID.UICronyWithBoxPanel, null, CronyType.Normal));
+            UnityEngine.Transform list = null;
+            Assert.True(_game.RunUntil(() => _game.Find(CronyPanel + "List/Content") is var content && content != null && (list = content.transform).childCount == Server.CronyMax, 10));
+            Assert.Subset(Me.Friends.Select(u => W.Find(u).Name).ToHashSet(), Enumerable.Range(0, list.childCount).Select(i => list.GetChild(i).Find("_nickText").GetComponent<UnityEngine.UI.Text>().text).ToHashSet());
+            int energy = Me.Energy;
+            _game.Click(CronyPanel + "List/InviteAll");
+            Assert.True(_game.RunUntil(() => _game.Find("UI_CronyConfirm(Clone)/_sureBtn") is var sure && sure != null && sure.activeInHierarchy, 10));
+            _game.Click("UI_CronyConfirm(Clone)/_sureBtn");
+            _game.CloseReward();
+            Assert.Equal(Server.CronyMax, Me.CronyInvited["common"].Count);
+            Assert.Equal(energy + 2 * Server.CronyMax, Me.Energy);
+            Assert.True(_game.RunUntil(() => _game.Find(CronyPanel + "Boxes/SliderText").GetComponent<UnityEngine.UI.Text>().text == Server.CronyMax + "/" + Server.CronyMax, 10));
+            long money = Me.Money;
+            _game.Click(CronyPanel + "Boxes/Box1");
+            _game.CloseReward();
+            Assert.Equal(money + Server.ShareReward, Me.Money);
+            Assert.Contains(1, Me.CronyBoxes["common"]);
+            _game.Click(CronyPanel + "Boxes/Box1");
+            Assert.True(_game.RunUntil(() => _game.Find(CronyPanel + "Boxes/Box1/RecallStageReward(Clone)/Rewards/Item") is var item && item != null && item.activeInHierarchy, 5));
+            _game.Click(CronyPanel + "Close");
+            Assert.True(_game.RunUntil(() => !MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UICronyWithBoxPanel), 5));
+            lock (W)
+            {
+                Me.CronyInvited.Clear();
+                Me.CronyBoxes.Clear();
+            }
+        }
 
         // The guest plays a job the game hides from guests as a Facebook player (the settings' Facebook button binds his account and
         // logs in with it); a logout and the guest button bring the guest back.
@@ -332,7 +547,8 @@ namespace Tests.Social
 
         // Job 31 by clicks, as a Facebook player: the task center's Recall tab (activity callBack) lists the friends away a week; its
         // button calls them all back by a Facebook request (paying the day's call-all reward); a called friend who logs in is
-        // listed (after the server's message) with his return reward, paid by his row's button, and the first stage's box pays.
+        // listed (after the server's message) with his return reward, paid by his row's button, and the first stage's box pays;
+        // the next stage's box shows what it holds.
         [Fact]
         public void FacebookPlayerRecallsFriendsFromTheTaskCenter()
         {
@@ -369,6 +585,10 @@ namespace Tests.Social
                 Assert.True(_game.RunUntil(() => Me.RecallTaken == 1, 10));
                 _game.CloseReward();
                 Assert.Equal(energy + Server.RecallStep(0).Num, Me.Energy);
+                // A stage not yet reached shows what its box holds.
+                _game.Click(RecallPage + "/Top/Process/Rewards/1");
+                Assert.True(_game.RunUntil(() => _game.Find(RecallPage + "/Top/Process/Rewards/1/RecallStageReward(Clone)/Rewards/Item") is var item && item != null && item.activeInHierarchy, 5));
+                Assert.Contains(Server.RecallStep(1).Num.ToString(), _game.Find(RecallPage + "/Top/Process/Rewards/1/RecallStageReward(Clone)/Rewards/Item/_numText").GetComponent<UnityEngine.UI.Text>().text);
                 _game.Click("UITaskCenter(Clone)/Container/Close");
             });
         }
@@ -404,7 +624,7 @@ namespace Tests.Social
 
         private string HeadOf(Player p)
         {
-            return Enumerable.Range(0, 3).Select(i => "UI_FriendsEnter(Clone)/Head" + i).FirstOrDefault(h => _game.Find(h + "/_uiInfo").GetComponent<UnityEngine.UI.Text>().text.StartsWith(p.Name));
+            return Enumerable.Range(0, 3).Select(i => "UI_FriendsEnter(Clone)/Head" + i).FirstOrDefault(h => _game.Find(h + "/_uiInfo").GetComponent<UnityEngine.UI.Text>().text.StartsWith(p.Name.Substring(0, Math.Min(4, p.Name.Length))));
         }
 
         // Job 38: a friend's game socket logging in puts his head beside the friends button, and a click on it opens the
@@ -427,6 +647,73 @@ namespace Tests.Social
                 socket.CloseAsync(WebSocketCloseStatus.NormalClosure, "", CancellationToken.None).Wait();
             }
             Assert.True(_game.RunUntil(() => !Friends.GetFriendByUid(friend.Uid).isOnline && HeadOf(friend) == null, 10));
+        }
+
+        // Runs the game at the pace of real time until done (the other player's start plays on meanwhile).
+        private bool RunUntilReal(Func<bool> done, float seconds)
+        {
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            while (!done() && clock.Elapsed.TotalSeconds < seconds)
+            {
+                _game.Run(UnityEngine.PlayerLoop.FrameTime);
+                Thread.Sleep((int)(UnityEngine.PlayerLoop.FrameTime * 1000));
+            }
+            return done();
+        }
+
+        // The path of the row in a friends list that shows a player's name, as the start names same-named rows.
+        private static string RowOf(List<string> shown, string list, string name)
+        {
+            string line = shown.First(l => l.StartsWith(list + "Friend(Clone)") && l.Contains("/_rectNick  \"" + name.Substring(0, Math.Min(4, name.Length))));
+            return line.Substring(0, line.IndexOf("/_rectNick"));
+        }
+
+        // Job 29 with two players: a second player (a new guest through the novice guide) asks the player, found by his id, to be
+        // friends; the player's own search and add makes them friends at once. The friend sends the player energy from his friends
+        // list and the player claims it from his.
+        [Fact]
+        public void ASecondPlayerBecomesAFriendAndSendsEnergy()
+        {
+            const string List = "UI_MyFriends(Clone)/InGame/List/";
+            int uid;
+            using (var second = new SecondPlayer(_game))
+            {
+                uid = second.SignInAsNewGuest();
+                Player friend = W.Find(uid);
+                second.Tap("UI_FriendsEnter(Clone)/_btnEnter");
+                second.Tap("UI_MyFriends(Clone)/Tabs/InGame");
+                second.Do("type UI_MyFriends(Clone)/InGame/_searchInput " + Me.Uid, "click UI_MyFriends(Clone)/InGame/_searchButton");
+                second.Tap(List + "Search(Clone)/_btnAdd");
+                Assert.True(RunUntilReal(() => { lock (W) return Me.Applies.Contains(uid); }, 30));
+                OpenInGameFriends();
+                _game.Type("UI_MyFriends(Clone)/InGame/_searchInput", uid.ToString());
+                _game.Click("UI_MyFriends(Clone)/InGame/_searchButton");
+                Assert.True(_game.RunUntil(() => _game.Find(List + "Search(Clone)") is var row && row != null && row.activeInHierarchy, 10));
+                _game.Click(List + "Search(Clone)/_btnAdd");
+                Assert.True(_game.RunUntil(() => Friends.HasFriendExceptUnion(uid), 10));
+                _game.Click("UI_MyFriends(Clone)/InGame/_cleanSearchButton");
+                Back();
+                // The friend, his search cleared, sends energy from his friends list (nicks show their first four letters).
+                second.Do("click UI_MyFriends(Clone)/InGame/_cleanSearchButton", "wait 2");
+                second.WaitFor(List + "Friend(Clone)");
+                second.Do("click " + RowOf(second.Show(), List, Me.Name) + "/Spin", "wait 2");
+                Assert.True(RunUntilReal(() => { lock (W) return Me.GiftFrom.ContainsKey(uid); }, 30));
+                FriendSendEnergyMgr energy = FriendSendEnergyMgr.Instance;
+                energy.LoadSpinsData();
+                OpenInGameFriends();
+                Assert.True(_game.RunUntil(() => energy.GetFriendByUid(uid) != null && energy.GetFriendByUid(uid).canClaim, 10));
+                _game.Run(1);
+                int before = Me.Energy;
+                Program.Click(FriendRows("Friend(Clone)").Single(t => t.Find("_rectNick").GetComponent<UnityEngine.UI.Text>().text.StartsWith(friend.Name.Substring(0, Math.Min(4, friend.Name.Length)))).Find("Spin").gameObject);
+                Assert.True(_game.RunUntil(() => !energy.GetFriendByUid(uid).canClaim, 10));
+                Assert.Equal(before + Server.GiftEnergy, Me.Energy);
+                Back();
+            }
+            bool? deleted = null;
+            lock (W)
+                Me.Add("broken", 1);
+            Friends.DeleteFriend(uid, ok => deleted = ok);
+            Assert.True(_game.RunUntil(() => deleted != null, 10));
         }
 
         // The active rows of the puzzle's message window, in order.
@@ -589,6 +876,8 @@ namespace Tests.Social
                 Assert.Contains(W.Reports.Skip(reports), r => r.Route.StartsWith("report/share") && r.Get("subType") == "BeyondFriend");
                 Assert.Equal(money + Server.ShareReward, Me.Money);
             });
+            lock (W)
+                Me.Add("broken", 1);
             bool? deleted = null;
             Friends.DeleteFriend(emil.Uid, ok => deleted = ok);
             Assert.True(_game.RunUntil(() => deleted != null, 10));
