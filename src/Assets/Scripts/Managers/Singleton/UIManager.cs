@@ -265,7 +265,7 @@ public class UIManager : MonoSingleton<UIManager>
     /// </summary>
     public IEnumerator OpenWin(WinID id, Action<object> onWinClose, params object[] openParams)
     {
-        return OpenWin(id, onWinClose, openParams.Length == 1 ? openParams[0] : openParams);
+        return OpenWin(id, onWinClose, openParams != null && openParams.Length == 1 ? openParams[0] : openParams);
     }
 
     /// <summary>
