@@ -123,7 +123,7 @@ namespace Tests.Union
             Click(Info + "MessageButton");
             Assert.True(Wait(() => (row = Row("UI_UnionMessagePanel(Clone)/Vlist", "NameLabel", "Fay")) != null));
             Program.Click(row.Find("AgreeBtn").gameObject);
-            Assert.True(Wait(() => union.Members.ContainsKey(fay.Uid)));
+            Assert.True(Wait(() => union.Members.ContainsKey(fay.Uid) && _game.Find(My + "MemberLabel").GetComponent<Text>().text.StartsWith("2/")));
             _game.Click("UI_UnionMessagePanel(Clone)/CloseBtn");
             _game.Click(Info + "CloseButton");
             Handle("PostButton");

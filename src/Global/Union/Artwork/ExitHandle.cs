@@ -36,6 +36,7 @@ public class ExitHandle : UnionHandleBase
 
     public override void SysProcessData()
     {
+        EventCenter.Invoke("UnionMemberExit", _handleData.UId);
         CSharpSingleton<UnionData>.Instance.MyData.RemvoeMemberItemById(_handleData.UId);
     }
 

@@ -34,6 +34,8 @@ public class FireHandle : UnionHandleBase
             EventCenter.Invoke("UnionQuit", true);
             return;
         }
+        // The member left: the union's data and panels drop him (UnionData, the info and member panels, FriendMgr listen).
+        EventCenter.Invoke("UnionMemberExit", _handleData.UId);
         CSharpSingleton<UnionData>.Instance.MyData.RemvoeMemberItemById(_handleData.UId);
     }
 

@@ -11,4 +11,13 @@ public class JoinHandle : UnionHandleBase
         _desc = _handleData.Name;
         _msg = _handleData.Name + CSharpSingleton<UnionManager>.Instance.UUtils.GetMessageAboutUnion("AgreeJoin", string.Empty);
     }
+
+    // Another member joined: the union's data and panels count him (UnionData, FriendMgr listen).
+    public override void SysProcessData()
+    {
+        if (!IsMySelf)
+        {
+            EventCenter.Invoke("UnionMemberJoin", _handleData.UId);
+        }
+    }
 }

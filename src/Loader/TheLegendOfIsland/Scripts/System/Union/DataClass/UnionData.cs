@@ -189,6 +189,7 @@ public class UnionData : CSharpSingleton<UnionData>
         RankData = new UnionRankData();
         TaskData = new UnionTaskData();
         SelfData = new UnionMemberData(UnionMemberType.Member);
+        AddListener();
     }
 
     private void RemoveListener()

@@ -256,6 +256,8 @@ public class UIUnionMyPanel : TabSelectItem
 
     private void OnUnionModify(object obj)
     {
+        // A modify hands UnionData a new info object: show that one, not the one cached at the panel's first show.
+        _unionData = CSharpSingleton<UnionData>.Instance.MyData;
         ShowUnionInfo();
     }
 
