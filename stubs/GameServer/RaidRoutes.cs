@@ -971,7 +971,8 @@ namespace GameServer
         {
             ("money", 3000), ("carnival", 1), ("tili", 5), (Piece, 1), ("money", 10000), ("carnival", 1), (Piece, 2), ("tili", 10)
         };
-        static readonly (int Id, int Need, long Money, int Limit)[] CarnivalExchanges = { (1, 3, 30000, 3), (2, 10, 150000, 1) };
+        // Coins, or a wheel skin (the exchange UICarnivalExchangeItem checks the player doesn't own yet).
+        static readonly (int Id, int Need, long Money, int Limit, int Skin)[] CarnivalExchanges = { (1, 3, 30000, 3, 0), (2, 10, 150000, 1, 0), (3, 6, 0, 1, 2) };
         // Collect coins: three launchers drop for 5 s (ms, ms between drops), and what they drop (fall seconds, scale %, drop rate).
         static readonly (int Time, int Frequency)[] GainCoinLaunches = { (3000, 1000), (2000, 700) };
         static readonly (uint Id, string Type, int Num, int Speed, int Scale, int Rate)[] GainCoinItems =
@@ -1013,7 +1014,7 @@ namespace GameServer
                 ["exchange"] = new JsonArray(CarnivalExchanges.Select(x => (JsonNode)new JsonObject
                 {
                     ["id"] = x.Id, ["limit"] = x.Limit, ["hasExchange"] = Exchanged(r.Player, x.Id), ["type"] = Piece, ["num"] = r.Player.Get(Piece), ["needNum"] = x.Need,
-                    ["reward"] = Items(("money", x.Money)),
+                    ["reward"] = x.Skin > 0 ? SkinItems(x.Skin) : Items(("money", x.Money)),
                 }).ToArray()),
             });
             Route("carnival/reward", r =>
@@ -1028,7 +1029,7 @@ namespace GameServer
                     return Fail((int)E.E_CARNIVAL_BOOM_REWARD_PIECE_NOT_ENOUGH, "not enough pieces");
                 p.Add(Piece, -x.Need);
                 p.Exchanged[x.Id] = Exchanged(p, x.Id) + 1;
-                return Ok(new JsonObject { ["data"] = Reward(p, ("money", x.Money)) });
+                return Ok(new JsonObject { ["data"] = x.Skin > 0 ? SkinReward(p, x.Skin) : Reward(p, ("money", x.Money)) });
             });
             Route("carnival/boomGuide", r =>
             {

@@ -88,6 +88,18 @@ namespace GameServer
         // WheelFiles.bytes: skin id and its kind (0 every player owns, 1 won in play; 10000 the skins' icon bundle, kind 3).
         static readonly (int, uint)[] SkinFiles = { (1, 0), (2, 1), (3, 1), (10000, 3) };
 
+        // A skin won in play is the player's for good; the reward list names it as the game's RewardMgr reads it (type wheelSkin, its id as param).
+        public static JsonObject SkinReward(Player p, int id)
+        {
+            p.WheelSkins[id] = -1;
+            return new JsonObject { ["reward"] = SkinItems(id) };
+        }
+
+        public static JsonArray SkinItems(int id)
+        {
+            return new JsonArray(new JsonObject { ["type"] = "wheelSkin", ["param"] = id, ["num"] = 1 });
+        }
+
         static bool Open(Player p, string function)
         {
             return (p.UnlockBits & (1 << Array.IndexOf(Tables.Functions, function))) != 0;

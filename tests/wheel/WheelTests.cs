@@ -207,27 +207,37 @@ namespace Tests.Wheel
             Assert.Equal(W.Me.Energy, Global.userData.Energy.realValue);
         }
 
-        // Job 10: the profile's skin button (HUD head, then profile) opens the skin window, which lists the server's skins: the one the
-        // player owns unlocked, the one he has not locked; choosing the owned one puts it on the wheel and closes both windows.
+        // Job 10: a skin is won where the game gets one, the carnival's piece exchange (its skin row): the profile's skin button (HUD head,
+        // then profile) opens the skin window, which lists it unlocked beside the one every player owns, the other still locked;
+        // choosing it puts it on the wheel and closes both windows.
         [Fact]
-        public void SkinWindowListsTheServersSkins()
+        public void SkinWonAtTheCarnivalExchangeIsUnlockedAndUsed()
         {
             lock (W)
             {
-                W.Me.WheelSkins.Remove(2);
-                W.Me.WheelSkins[3] = -1;
+                W.Me.WheelSkins.Clear();
+                W.Me.Exchanged.Remove(3);
+                W.Me.Props["carnivalPiece"] = 6;
             }
             WheelSkinMgr skins = MonoSingleton<WheelSkinMgr>.Instance;
             bool Shown(string path) => _game.Find(path) is var win && win != null && win.activeInHierarchy;
+            Tests.Meta.Activities.Open(_game, "Limit", "carnival");
+            UnityEngine.Transform row = null;
+            Assert.True(_game.RunUntil(() => (row = _game.Find("UICarnival(Clone)/List")?.transform.Cast<UnityEngine.Transform>().Where(t => t.name == "Item(Clone)").ElementAtOrDefault(2))
+                ?.Find("_expendTxt").GetComponent<UnityEngine.UI.Text>().text == "6/6", 10), "no skin row");
+            Program.Click(row.Find("_exchangeBtn").gameObject);
+            _game.CloseReward();
+            Tests.Meta.Activities.Close(_game, WinID.UICarnival);
+            Assert.Equal(0, W.Me.Get("carnivalPiece"));
             _game.Click("UI_Main/Head");
             Assert.True(_game.RunUntil(() => Shown("UI_Profile(Clone)"), 10), "no profile");
             _game.Click("UI_Profile(Clone)/WheelSkin");
             Assert.True(_game.RunUntil(() => Shown("UI_WheelSkinChange(Clone)"), 30), "no skin window");
-            Assert.Equal(new[] { 0, 1, 3 }, skins.skinData.unlockList.Select(s => s.Id));
-            Assert.Equal(new[] { 2 }, skins.skinData.lockList);
+            Assert.Equal(new[] { 0, 1, 2 }, skins.skinData.unlockList.Select(s => s.Id));
+            Assert.Equal(new[] { 3 }, skins.skinData.lockList);
             Program.Execute("click UI_WheelSkinChange(Clone)/Container/List/Item(Clone)#2/Icon");
             _game.Click("UI_WheelSkinChange(Clone)/Container/Use");
-            Assert.True(_game.RunUntil(() => skins.GetCurrentId() == 3 && !Shown("UI_WheelSkinChange(Clone)") && !Shown("UI_Profile(Clone)"), 30), "the skin is not put on");
+            Assert.True(_game.RunUntil(() => skins.GetCurrentId() == 2 && !Shown("UI_WheelSkinChange(Clone)") && !Shown("UI_Profile(Clone)"), 30), "the skin is not put on");
             _game.Run(5);
         }
     }
