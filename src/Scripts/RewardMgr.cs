@@ -105,7 +105,9 @@ public class RewardMgr : MonoSingleton<RewardMgr> {
             yield return new WaitForSeconds(displayParams.delay);
         }
 
-        if (IsDisplayingReward()) {
+        // A window already hiding has handed out its queue (UIDisplayReward.HandleCloseClick): the reward opens it again.
+        UIDisplayReward win = FindObjectOfType<UIDisplayReward>();
+        if (IsDisplayingReward() && (win == null || win.GetComponent<Popup>()?.visible != false)) {
             _rewardDisplayQueue.Enqueue(displayParams);
         } else {
             StartCoroutine(MonoSingleton<UIManager>.Instance.OpenWin(WinID.UIDisplayReward, null, displayParams));
