@@ -16,15 +16,18 @@ namespace GameServer
         public readonly List<int> Applies = new List<int>();
         public readonly List<int> History = new List<int>();
         public readonly HashSet<int> Signed = new HashSet<int>();
-        // aftEnergy, goodMood, seasoning put in by the members' tasks.
-        public readonly int[] Food = new int[3];
+        // aftEnergy, goodMood, seasoning put in by the members' tasks today (Day), and yesterday.
+        public readonly int[] Food = new int[3], YesterdayFood = new int[3];
+        public long Day;
     }
 
     public partial class Player
     {
         public int UnionId;
         public long UnionJoined;
-        public int UnionCtbToday, UnionCtbWeek, DinnerLevel;
+        // The dinner levels taken today (UnionDay); yesterday's levels the union's dinner reached for him and those he took.
+        public int UnionCtbToday, UnionCtbWeek, DinnerLevel, YesterdayDinner, YesterdayTaken;
+        public long UnionDay;
         public readonly int[] UnionTaskTimes = new int[Server.UnionTasks.Length];
         public readonly bool[] UnionTaskRewarded = new bool[Server.UnionTasks.Length];
         public readonly int[] UnionFood = new int[3];
@@ -50,9 +53,11 @@ namespace GameServer
         {
             ("union.task.sign", 1, "sign", 0, 1000), ("union.task.spin", 20, "spin", 1, 5000), ("union.task.attack", 3, "attack", 2, 5000),
         };
-        // Food (by Foods) the union needs for each dinner level (a member must have given some), and each level's coins.
-        static readonly int[][] DinnerFood = { new[] { 1, 0, 0 }, new[] { 2, 1, 1 }, new[] { 4, 3, 3 } };
-        public static readonly long[] DinnerMoney = { 10000, 30000, 60000 };
+        // Food (by Foods) the union needs for each dinner level (a member must have given some); the first levels pay coins, the
+        // last one a fun prop the member chooses.
+        static readonly int[][] DinnerFood = { new[] { 1, 0, 0 }, new[] { 1, 1, 0 }, new[] { 1, 1, 1 } };
+        public static readonly long[] DinnerMoney = { 10000, 30000 };
+        public static readonly string[] DinnerProps = { "mercy", "police", "umbrella" };
 
         partial void AddUnionRoutes()
         {
@@ -105,6 +110,7 @@ namespace GameServer
             Route("family/info", r =>
             {
                 Union u = World.Unions.FirstOrDefault(o => o.Id == r.GetInt("familyId"));
+                RollUnionDay(r.Player);
                 return u == null ? Fail((int)pb.CALVOTEC_ERR.E_FAMILY_NOT_FOUND, "no union") : Ok(new JsonObject { ["data"] = UnionInfo(u, r.Player) });
             });
             Route("family/familyList", r =>
@@ -166,6 +172,7 @@ namespace GameServer
                 Union u = World.UnionOf(r.Player);
                 if (u == null)
                     return Fail((int)pb.CALVOTEC_ERR.E_FAMILY_TASK_CHECK_TASK_NO_FAMILY_ID, "no union");
+                RollUnionDay(r.Player);
                 if (!u.Signed.Add(r.Player.Uid))
                     return Fail((int)pb.CALVOTEC_ERR.E_FAMILY_SAVE, "signed today");
                 AddUnionCtb(u, r.Player, UnionSignCtb);
@@ -175,11 +182,12 @@ namespace GameServer
                 reply["contribution"] = u.Contribution;
                 return reply;
             });
-            Route("family/userCtb", r => World.UnionOf(r.Player) == null ? Fail((int)pb.CALVOTEC_ERR.E_FAMILY_TASK_CHECK_TASK_NO_FAMILY_ID, "no union") : Ok(UnionTaskInfo(r.Player)));
+            Route("family/userCtb", r => World.UnionOf(r.Player) == null ? Fail((int)pb.CALVOTEC_ERR.E_FAMILY_TASK_CHECK_TASK_NO_FAMILY_ID, "no union") : Ok(UnionTaskInfo(RollUnionDay(r.Player))));
             Route("family/refresh", r =>
             {
                 if (World.UnionOf(r.Player) == null)
                     return Fail((int)pb.CALVOTEC_ERR.E_FAMILY_TASK_CHECK_TASK_NO_FAMILY_ID, "no union");
+                RollUnionDay(r.Player);
                 if (r.Player.Diamonds < UnionRefreshCost)
                     return Fail((int)pb.CALVOTEC_ERR.E_FAMILY_DIAMOND_LESS, "not enough diamonds");
                 r.Player.Diamonds -= UnionRefreshCost;
@@ -195,6 +203,7 @@ namespace GameServer
                 int i = r.GetInt("index") - 1;
                 if (u == null || i < 0 || i >= UnionTasks.Length)
                     return Fail((int)pb.CALVOTEC_ERR.E_FAMILY_PARAMS, "no such task");
+                RollUnionDay(r.Player);
                 if (r.Player.UnionTaskTimes[i] < UnionTasks[i].Times || r.Player.UnionTaskRewarded[i])
                     return Fail((int)pb.CALVOTEC_ERR.E_FAMILY_PARAMS, "task not done or taken");
                 r.Player.UnionTaskRewarded[i] = true;
@@ -204,27 +213,61 @@ namespace GameServer
                 var reply = Ok(new JsonObject { ["data"] = Reward(r.Player, ("money", UnionTasks[i].Money)) });
                 reply["list"] = new JsonArray(new JsonObject { ["reward"] = new JsonObject { [Foods[UnionTasks[i].Food]] = 1 } });
                 foreach (int uid in u.Members.Keys)
-                    if (UnionDinnerReady(u, World.Find(uid)))
+                    if (UnionDinnerReady(u, RollUnionDay(World.Find(uid))))
                         Push(World.Find(uid), new JsonObject { ["msgType"] = "fyDinner", ["canReward"] = true });
                 return reply;
             });
             Route("family/dinnerReward", r =>
             {
-                Union u = World.UnionOf(r.Player);
-                if (u == null)
+                Player p = r.Player;
+                if (World.UnionOf(p) == null)
                     return Fail((int)pb.CALVOTEC_ERR.E_FAMILY_TASK_CHECK_TASK_NO_FAMILY_ID, "no union");
-                if (r.GetInt("yestoday") == 1 || r.Player.DinnerLevel >= DinnerFood.Length)
+                var (taken, reached, yesterday) = Dinner(r);
+                if (taken >= DinnerFood.Length)
                     return Fail((int)pb.CALVOTEC_ERR.E_FAMILY_DINNER_REWARD_MAX_OVER, "no dinner left");
-                if (!UnionDinnerReady(u, r.Player))
+                if (taken >= reached)
                     return Fail((int)pb.CALVOTEC_ERR.E_FAMILY_DINNER_REWARD_CTB, "dinner not ready");
-                long money = DinnerMoney[r.Player.DinnerLevel++];
-                var reply = Ok(new JsonObject { ["data"] = Reward(r.Player, ("money", money)) });
-                reply["dnLevel"] = r.Player.DinnerLevel;
-                reply["level"] = u.Level;
+                JsonObject reply;
+                if (taken == DinnerMoney.Length)
+                {
+                    // The last level's props are chosen first (family/reward).
+                    reply = Ok(new JsonObject { ["props"] = new JsonArray(DinnerProps.Select(x => (JsonNode)new JsonObject { ["type"] = x, ["num"] = 1 }).ToArray()) });
+                }
+                else
+                {
+                    reply = Ok(new JsonObject { ["data"] = Reward(p, ("money", DinnerMoney[taken])) });
+                    taken = TakeDinner(p, yesterday);
+                }
+                reply["dnLevel"] = taken;
+                reply["level"] = reached;
                 return reply;
             });
-            Route("family/yestodayDinner", r => Ok(new JsonObject { ["dnLevel"] = 0, ["level"] = 0 }));
-            Route("family/reward", r => Fail((int)pb.CALVOTEC_ERR.E_FAMILY_DINNER_REWARD_PROPS_EMPTY, "no optional reward"));
+            Route("family/yestodayDinner", r =>
+            {
+                RollUnionDay(r.Player);
+                var rewards = new JsonObject();
+                for (int i = 0; i < DinnerFood.Length; i++)
+                    rewards[(i + 1).ToString()] = new JsonArray(i < DinnerMoney.Length ? "money" : "prop");
+                return Ok(new JsonObject { ["dnLevel"] = r.Player.YesterdayDinner, ["level"] = r.Player.YesterdayTaken, ["rewards"] = rewards });
+            });
+            // The chosen prop of a dinner's last level (today's or yesterday's).
+            Route("family/reward", r =>
+            {
+                Player p = r.Player;
+                if (World.UnionOf(p) == null)
+                    return Fail((int)pb.CALVOTEC_ERR.E_FAMILY_TASK_CHECK_TASK_NO_FAMILY_ID, "no union");
+                var (taken, reached, yesterday) = Dinner(r);
+                if (r.Get("props") == "")
+                    return Fail((int)pb.CALVOTEC_ERR.E_FAMILY_DINNER_REWARD_PROPS_EMPTY, "no prop chosen");
+                if (!DinnerProps.Contains(r.Get("props")))
+                    return Fail((int)pb.CALVOTEC_ERR.E_FAMILY_DINNER_REWARD_PROPS_NOT_FOUND, "no such prop");
+                if (taken != DinnerMoney.Length || taken >= reached)
+                    return Fail((int)pb.CALVOTEC_ERR.E_FAMILY_DINNER_REWARD_CTB, "no prop dinner ready");
+                var reply = Ok(new JsonObject { ["data"] = Reward(p, (r.Get("props"), 1)) });
+                reply["dnLevel"] = TakeDinner(p, yesterday);
+                reply["level"] = reached;
+                return reply;
+            });
             Route("family/ctbRank", r => UnionRankList(r.Player, u => u.Contribution));
             Route("family/starRank", r => UnionRankList(r.Player, UnionStars));
             Route("family/pastRank", r =>
@@ -423,8 +466,9 @@ namespace GameServer
             p.UnionCtbWeek += ctb;
         }
 
-        public static void UnionProgress(Player p, string type)
+        public void UnionProgress(Player p, string type)
         {
+            RollUnionDay(p);
             for (int i = 0; i < UnionTasks.Length; i++)
                 if (p.UnionId != 0 && UnionTasks[i].Type == type && p.UnionTaskTimes[i] < UnionTasks[i].Times)
                     p.UnionTaskTimes[i]++;
@@ -432,7 +476,53 @@ namespace GameServer
 
         static bool UnionDinnerReady(Union u, Player p)
         {
-            return p.DinnerLevel < DinnerFood.Length && p.UnionFood.Any(f => f > 0) && u.Food.Select((f, i) => f >= DinnerFood[p.DinnerLevel][i]).All(b => b);
+            return p.DinnerLevel < DinnerReached(u.Food, p.UnionFood);
+        }
+
+        // The dinner levels a union's food covers for a member, none if he gave no food.
+        static int DinnerReached(int[] food, int[] given)
+        {
+            return given.Any(f => f > 0) ? DinnerFood.Count(need => need.Select((n, i) => food[i] >= n).All(b => b)) : 0;
+        }
+
+        // A new day starts a new dinner: the union keeps yesterday's food, the member what it reached for him and what he took; his
+        // tasks, food and today's contribution start again, as do the union's sign-ins.
+        Player RollUnionDay(Player p)
+        {
+            long today = World.Now / 86400;
+            Union u = World.UnionOf(p);
+            if (u != null && u.Day != today)
+            {
+                for (int i = 0; i < u.Food.Length; i++)
+                    u.YesterdayFood[i] = u.Day == today - 1 ? u.Food[i] : 0;
+                Array.Clear(u.Food);
+                u.Signed.Clear();
+                u.Day = today;
+            }
+            if (p.UnionDay != today)
+            {
+                bool yesterday = u != null && p.UnionDay == today - 1;
+                p.YesterdayDinner = yesterday ? DinnerReached(u.YesterdayFood, p.UnionFood) : 0;
+                p.YesterdayTaken = yesterday ? p.DinnerLevel : 0;
+                p.DinnerLevel = p.UnionCtbToday = 0;
+                Array.Clear(p.UnionFood);
+                Array.Clear(p.UnionTaskTimes);
+                Array.Clear(p.UnionTaskRewarded);
+                p.UnionDay = today;
+            }
+            return p;
+        }
+
+        // A dinner reward's request: the levels taken and reached, today's or yesterday's (yestoday=1).
+        (int Taken, int Reached, bool Yesterday) Dinner(Request r)
+        {
+            Player p = RollUnionDay(r.Player);
+            return r.GetInt("yestoday") == 1 ? (p.YesterdayTaken, p.YesterdayDinner, true) : (p.DinnerLevel, DinnerReached(World.UnionOf(p).Food, p.UnionFood), false);
+        }
+
+        static int TakeDinner(Player p, bool yesterday)
+        {
+            return yesterday ? ++p.YesterdayTaken : ++p.DinnerLevel;
         }
 
         static JsonObject UnionFood(Func<int, int> num)
@@ -468,7 +558,7 @@ namespace GameServer
             {
                 int[] need = DinnerFood[i];
                 cfg[(i + 1).ToString()] = UnionFood(f => need[f]);
-                rewards[(i + 1).ToString()] = new JsonObject { ["max"] = u.Members.Count, ["num"] = World.Players.Count(o => o.UnionId == u.Id && o.DinnerLevel > i), ["must"] = new JsonObject { ["money"] = DinnerMoney[i] } };
+                rewards[(i + 1).ToString()] = new JsonObject { ["max"] = u.Members.Count, ["num"] = World.Players.Count(o => o.UnionId == u.Id && o.DinnerLevel > i), ["must"] = i < DinnerMoney.Length ? Items(("money", DinnerMoney[i])) : new JsonArray() };
             }
             return new JsonObject
             {

@@ -165,6 +165,97 @@ namespace Tests.Union
             Assert.True(Wait(() => !MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.LeaderboardPanel)));
         }
 
+        // The player's union dinner as the server's day left it: the union's food covers every level (or none: food 0), the player gave
+        // some and took `taken` levels (yesterday's dinner, or today's).
+        void DinnerDay(bool yesterday, int taken, int food = 1)
+        {
+            GameServer.World world = _game.Server.World;
+            GameServer.Player me = world.Me;
+            GameServer.Union union = world.UnionOf(me);
+            long today = GameServer.World.Now / 86400;
+            lock (world)
+            {
+                me.UnionDay = union.Day = yesterday ? today - 1 : today;
+                for (int i = 0; i < 3; i++)
+                {
+                    union.Food[i] = food;
+                    me.UnionFood[i] = i == 0 ? food : 0;
+                }
+                me.DinnerLevel = taken;
+                me.YesterdayDinner = me.YesterdayTaken = 0;
+            }
+        }
+
+        // The player, in a union, opens it from the profile (HUD head).
+        void OpenUnion()
+        {
+            Assert.True(_game.RunUntil(() => Global.gameStatus == GameStatus.Playing && UIMenu.Instance != null, 60));
+            EnsureOwnUnion(_game);
+            _game.CloseStartPopupsAsTheyCome();
+            _game.CloseWindows();
+            _game.Click("UI_Main/Head");
+            Assert.True(_game.RunUntil(() => _game.Find("UI_Profile(Clone)")?.activeInHierarchy == true, 10), "no profile");
+            _game.Click("UI_Profile(Clone)/JoinUnionButton");
+            Assert.True(_game.RunUntil(() => UnionManager.Instance.IsUnionPanel, 10), "no union panel");
+        }
+
+        // The last dinner level's reward window offers the fun props; the player taps one and confirms.
+        void ChooseProp(string prop)
+        {
+            RewardItem_Bubble item = null;
+            Assert.True(_game.RunUntil(() => (item = UnityEngine.Object.FindObjectsOfType<RewardItem_Bubble>().FirstOrDefault(b => b.PropertyKey == prop && b.gameObject.activeInHierarchy)) != null, 10), "no props to choose");
+            _game.Run(2);
+            Program.Click(item.transform.Find("Root/Button").gameObject);
+            _game.Click(UnityEngine.Object.FindObjectOfType<UIDisplayReward>().name + "/Buttons/Close");
+        }
+
+        // Yesterday's union dinner reached every level and the player took the first: the union panel offers the rest in its back-reward
+        // window, whose button takes the second level's coins, then the last level's props are offered and the one tapped is given.
+        [Fact]
+        public void YesterdaysDinnerIsOfferedAndTakenWithAChosenProp()
+        {
+            const string Win = "UnionBackRewardPanel(Clone)/";
+            GameServer.Player me = _game.Server.World.Me;
+            OpenUnion();
+            _game.Click("UI_UnionPanel(Clone)/_CloseBtn");
+            DinnerDay(true, 1);
+            long money = me.Money, police = me.Get("police");
+            OpenUnion();
+            Assert.True(_game.RunUntil(() => _game.Find(Win + "SureBtn")?.activeInHierarchy == true, 10), "no back reward");
+            Assert.Equal(new[] { "ui.union.backreward.finish", "ui.union.backreward.canreward", "ui.union.backreward.canreward" }.Select(k => Language.GetText(k)),
+                Enumerable.Range(0, 3).Select(i => _game.Find(Win + "Levels/" + i + "/State/Text").GetComponent<Text>().text));
+            _game.Click(Win + "SureBtn");
+            _game.CloseReward();
+            Assert.Equal(money + GameServer.Server.DinnerMoney[1], me.Money);
+            ChooseProp("police");
+            Assert.True(_game.RunUntil(() => me.YesterdayTaken == 3, 10), "the prop is not given");
+            Assert.Equal(police + 1, me.Get("police"));
+            _game.Run(3);
+            _game.Click("UI_UnionPanel(Clone)/_CloseBtn");
+            DinnerDay(false, 0, 0);
+        }
+
+        // Today's last dinner level: the dinner's button offers the fun props, the one tapped is given and the dinner is done.
+        [Fact]
+        public void TodaysLastDinnerLevelGivesTheChosenProp()
+        {
+            GameServer.Player me = _game.Server.World.Me;
+            OpenUnion();
+            _game.Click("UI_UnionPanel(Clone)/_CloseBtn");
+            DinnerDay(false, 2);
+            long mercy = me.Get("mercy");
+            OpenUnion();
+            _game.Click("UI_UnionPanel(Clone)/Union/Tabs/Buttons/Task");
+            Assert.True(_game.RunUntil(() => UnionManager.Instance.CanReward, 10), "the dinner is not offered");
+            _game.Click("UI_UnionPanel(Clone)/Union/Tabs/Task/Dinner/_rewardBtn");
+            ChooseProp("mercy");
+            Assert.True(_game.RunUntil(() => me.DinnerLevel == 3 && CSharpSingleton<UnionData>.Instance.TaskData.CurrentDinnerIndex == 3, 10), "the prop is not given");
+            Assert.Equal(mercy + 1, me.Get("mercy"));
+            _game.Run(3);
+            _game.Click("UI_UnionPanel(Clone)/_CloseBtn");
+            DinnerDay(false, 0, 0);
+        }
+
         // The dinner can be taken by a member who gave food once the union's food covers the next level's needs, never past the third level.
         [Fact]
         public void DinnerRewardNeedsTheNextLevelsFoodAndOwnFood()
