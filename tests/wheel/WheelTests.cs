@@ -131,7 +131,8 @@ namespace Tests.Wheel
         }
 
         // Job 8: from island 3 (DynamicConfig WheelAutoPlayUnlockIslandId) a finger held on the spin button turns auto-play on: the
-        // wheel goes on spinning after the finger lifts, until a tap stops it. Below that island a hold spins only while held.
+        // wheel goes on spinning after the finger lifts, through a steal the player settles, until a tap stops it. Below that island
+        // a hold spins only while held.
         [Fact]
         public void HoldingTheSpinButtonTurnsAutoPlayOnFromIslandThree()
         {
@@ -155,6 +156,24 @@ namespace Tests.Wheel
                 Assert.True(button.IsAutoPlay, "auto-play stays off");
                 int energy = W.Me.Energy;
                 Assert.True(_game.RunUntil(() => W.Me.Energy <= energy - 2, 60), "auto-play stops");
+                // It lands on a steal: the player digs an island, and auto-play goes on from the result.
+                lock (W)
+                {
+                    W.Me.KeepSegment = false;
+                    W.Me.NextSegment = 5;
+                }
+                Assert.True(_game.RunUntil(() => _game.Find("StealSelect/Island1")?.GetComponent<UnityEngine.UI.Button>().interactable == true, 60), "no steal");
+                lock (W)
+                {
+                    W.Me.NextSegment = 0;
+                    W.Me.KeepSegment = true;
+                }
+                long money = W.Me.Money;
+                _game.Click("StealSelect/Island1");
+                Assert.True(_game.RunUntil(() => W.Me.Money > money && W.Me.WheelStatus == "", 30), "the steal is not settled");
+                energy = W.Me.Energy;
+                Assert.True(_game.RunUntil(() => W.Me.Energy <= energy - 2 && Global.Camera.Status == CameraStatus.Play, 60), "auto-play doesn't go on after the steal");
+                Assert.True(button.IsAutoPlay);
                 _game.Click("Wheel/buttonContainer/WheelButton");
                 Assert.False(button.IsAutoPlay);
                 Assert.True(_game.RunUntil(() => !global::Wheel.Instance.IsPlaying, 30));
