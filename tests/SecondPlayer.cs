@@ -154,6 +154,17 @@ namespace Tests
                 && t.Find("_rectNick").GetComponent<UnityEngine.UI.Text>().text.StartsWith("Gues"));
         }
 
+        // The row of the first player in this player's friends list, once it shows (its nick cut to four letters).
+        private string FirstPlayersRow()
+        {
+            string nick = null;
+            List<string> shown = null;
+            for (int i = 0; i < 30 && (nick = (shown = Show()).FirstOrDefault(l => Regex.IsMatch(l, "^" + Regex.Escape(Friends) + "List/Friend\\(Clone\\)(#\\d+)?/_rectNick  \"" + Global.userData.nick.Substring(0, Math.Min(4, Global.userData.nick.Length))))) == null; i++)
+                Do("wait 1");
+            Assert.True(nick != null, "the second player doesn't list the first: " + string.Join(" | ", shown.Where(l => l.Contains("UI_MyFriends") && l.Contains("\""))));
+            return nick.Substring(0, nick.IndexOf("/_rectNick"));
+        }
+
         // The first player adds this new guest by his id in the friends window's search, and the guest adds him back by his, which
         // makes them friends; each then sees the other in his friends list.
         public void BecomeFriends()
@@ -163,12 +174,16 @@ namespace Tests
             _game.Click(Friends + "_searchButton");
             Assert.True(_game.RunUntil(() => _game.Find(Friends + "List/Search(Clone)/_btnAdd") is var add && add != null && add.activeInHierarchy, 10));
             _game.Click(Friends + "List/Search(Clone)/_btnAdd");
+            GameServer.World world = _game.Server.World;
+            Assert.True(_game.RunUntil(() => { lock (world) return world.Find(Uid).Applies.Contains(world.Me.Uid); }, 10), "the first player's request doesn't reach the guest");
             _game.Click(Friends + "_cleanSearchButton");
             Do("click UI_FriendsEnter(Clone)/_btnEnter", "wait 2", "click UI_MyFriends(Clone)/Tabs/InGame", "wait 2",
                 "type " + Friends + "_searchInput " + Global.userData.uid, "click " + Friends + "_searchButton");
             WaitFor(Friends + "List/Search(Clone)/_btnAdd");
             Do("click " + Friends + "List/Search(Clone)/_btnAdd", "wait 2", "click " + Friends + "_cleanSearchButton", "wait 2");
-            Assert.StartsWith(Friends + "List/Friend(Clone)/_rectNick  \"Play", WaitFor(Friends + "List/Friend(Clone)/_rectNick"));
+            Show();
+            Assert.True(_game.RunUntil(() => { lock (world) return world.Me.Friends.Contains(Uid); }, 10), "the guest's add doesn't make them friends");
+            Assert.NotNull(FirstPlayersRow());
             Do("click UI_MyFriends(Clone)/Close", "wait 1");
             _game.Click("UI_MyFriends(Clone)/Close");
             OpenFriends();
@@ -182,7 +197,9 @@ namespace Tests
         {
             OpenFriends();
             Program.Click(Row().Find("Spin").gameObject);
-            Do("click UI_FriendsEnter(Clone)/_btnEnter", "wait 2", "click UI_MyFriends(Clone)/Tabs/InGame", "wait 2", "click " + Friends + "List/Friend(Clone)/Spin", "wait 1");
+            Do("click UI_FriendsEnter(Clone)/_btnEnter", "wait 2", "click UI_MyFriends(Clone)/Tabs/InGame", "wait 2");
+            string row = FirstPlayersRow();
+            Do("click " + row + "/Spin", "wait 1");
             long energy = Global.userData.Energy.Value;
             for (var clock = Stopwatch.StartNew(); Global.userData.Energy.Value == energy && clock.Elapsed.TotalSeconds < 60; System.Threading.Thread.Sleep(500))
             {
@@ -193,30 +210,28 @@ namespace Tests
             Assert.Equal(energy + GameServer.Server.GiftEnergy, Global.userData.Energy.Value);
             string spins = null;
             for (int i = 0; i < 60 && !(spins = WaitFor("Wheel/wheelCanvas/energy")).Contains("\"" + GameServer.Server.GiftEnergy + "/"); i++)
-                Do("click " + Friends + "List/Friend(Clone)/Spin", "wait 1");
+                Do("click " + row + "/Spin", "wait 1");
             Assert.Contains("\"" + GameServer.Server.GiftEnergy + "/", spins);
             Do("click UI_MyFriends(Clone)/Close", "wait 2");
             _game.Click("UI_MyFriends(Clone)/Close");
         }
 
-        // The guest leaves: his start quits; his friendships end as his client would end them, and he is gone from the world.
+        // The guest leaves: his start quits and his friendships end as his client would end them, with a breaker each (he stays in the world: a new
+        // account never takes an id that the game may still know).
         public void Dispose()
         {
             GameServer.World world = _game.Server.World;
             if (Uid != 0 && world.Find(Uid) is GameServer.Player me)
             {
+                // A breaker a friendship, which his client spends.
+                lock (world)
+                    me.Add("broken", me.Friends.Count);
                 foreach (int friend in me.Friends.ToList())
                 {
                     var form = new Dictionary<string, string> { ["_uid"] = Uid.ToString(), ["fuid"] = friend.ToString() };
                     new System.Net.Http.HttpClient().PostAsync(_game.Server.Root + "relation/del", new System.Net.Http.FormUrlEncodedContent(form)).Wait();
                 }
                 _game.RunUntil(() => !MonoSingleton<FriendMgr>.Instance.HasFriendExceptUnion(Uid), 10);
-                lock (world)
-                {
-                    world.Players.Remove(me);
-                    foreach (string account in world.Accounts.Where(a => a.Value == Uid).Select(a => a.Key).ToList())
-                        world.Accounts.Remove(account);
-                }
             }
             try
             {

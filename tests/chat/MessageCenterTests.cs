@@ -100,6 +100,12 @@ namespace Tests.Chat
             long money = W.Me.Money;
             Assert.Equal(0, (int)Tests.Raid.RaidJobTests.Post(_game, friend, "userweapon/steal/", ("id", 0))["ret"]);
             long stolen = money - W.Me.Money;
+            // The raids' news pops up as it comes; each is closed by its button.
+            while (_game.RunUntil(() => UnityEngine.Object.FindObjectOfType<UIInform>() != null, 3))
+            {
+                Program.Click(UnityEngine.Object.FindObjectOfType<UIInform>().confirmButton.gameObject);
+                _game.Run(1);
+            }
             _game.CloseWindows();
 
             if (!UIMenu.Instance.HasPopup)

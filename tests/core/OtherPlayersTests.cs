@@ -69,7 +69,7 @@ namespace Tests.Core
             }
         }
 
-        // The issue's two players: the first player (this run) adds a new guest on another device by his id, who adds him back, so
+        // Jobs 28, 29 and 42 with two players: the first player (this run) adds a new guest on another device by his id, who adds him back, so
         // they are friends; each sends the other an energy gift from the friends list and takes the other's once the list shows
         // it; the guest's spin lands on attack and he hits the first player's island from the target panel, whose news pops up.
         [Fact]
@@ -103,14 +103,21 @@ namespace Tests.Core
                 const string Panel = "AttackTargetPanel/Container/";
                 b.Tap("Wheel/buttonContainer/WheelButton");
                 b.Tap(Panel + "Head/Tab/TabGroup/TabButton_1");
-                b.Do("wait 2");
-                string nick = b.Show().First(l => l.StartsWith(Panel + "PanelMask/Panel/InnerBg/ScrollRect/Item(Clone)") && l.Contains("/Nick  \"Play"));
+                string nick = null;
+                for (int i = 0; i < 30 && (nick = b.Show().FirstOrDefault(l => l.StartsWith(Panel + "PanelMask/Panel/InnerBg/ScrollRect/Item(Clone)") && l.Contains("/Nick  \"Play"))) == null; i++)
+                    b.Do("wait 1");
+                Assert.True(nick != null, "the first player is not on the target panel");
                 b.Do("click " + nick.Substring(0, nick.IndexOf("/Nick")) + "/AttackButton", "wait 3");
                 b.Tap("AttackSelect/Building0");
                 Assert.True(_game.RunUntil(() => UnityEngine.Object.FindObjectOfType<UIInform>() != null, 30), "no news of the attack");
                 Assert.True(world.Me.Hp[0] < 1);
                 Program.Click(UnityEngine.Object.FindObjectOfType<UIInform>().confirmButton.gameObject);
                 b.Tap("ConfirmPanel(Clone)/confirmButton");
+                // The news shows the damage on the island; its back button returns to the wheel.
+                _game.Run(3);
+                if (Global.Camera.Status == CameraStatus.Island)
+                    _game.Click("UI_Island(Clone)/BackContainer/BackBtn");
+                Assert.True(_game.RunUntil(() => Global.Camera.Status == CameraStatus.Play && GameStateMgr.Instance.WheelButonEnabled.Value, 30), "not back on the wheel");
             }
             finally
             {

@@ -394,16 +394,22 @@ namespace Tests.Social
             }
             Global.userData.Energy.realValue = Me.Energy;
             long money = Me.Money;
-            _game.Click("Wheel/buttonContainer/WheelButton");
-            Assert.True(_game.RunUntil(() => _game.Find("FriendHelpCardContainer(Clone)/Main/Card0/Raycast") is var card && card != null && card.GetComponents<UnityEngine.BoxCollider>().Length > 0, 30), "no help cards");
-            _game.Click("FriendHelpCardContainer(Clone)/Main/Card0/Raycast");
-            _game.CloseReward();
-            Assert.Equal(money + Server.HelpReward, Me.Money);
-            Assert.NotEqual(0, (int)As(Me, "friendHelp/getTarget")["ret"]);
-            Assert.Equal(Global.userData.Money.realValue, Me.Money);
-            lock (W)
-                foreach (Player f in friends)
-                    f.HelpGifts.Clear();
+            try
+            {
+                _game.Click("Wheel/buttonContainer/WheelButton");
+                Assert.True(_game.RunUntil(() => _game.Find("FriendHelpCardContainer(Clone)/Main/Card0/Raycast") is var card && card != null && card.GetComponents<UnityEngine.BoxCollider>().Length > 0, 30), "no help cards");
+                _game.Click("FriendHelpCardContainer(Clone)/Main/Card0/Raycast");
+                _game.CloseReward();
+                Assert.Equal(money + Server.HelpReward, Me.Money);
+                Assert.NotEqual(0, (int)As(Me, "friendHelp/getTarget")["ret"]);
+                Assert.Equal(Global.userData.Money.realValue, Me.Money);
+            }
+            finally
+            {
+                lock (W)
+                    foreach (Player f in friends)
+                        f.HelpGifts.Clear();
+            }
         }
 
         // helpInfo (protobuf) shows a gift left while away; Reward with nothing left on the server (144908) empties the gift.
@@ -647,73 +653,6 @@ namespace Tests.Social
                 socket.CloseAsync(WebSocketCloseStatus.NormalClosure, "", CancellationToken.None).Wait();
             }
             Assert.True(_game.RunUntil(() => !Friends.GetFriendByUid(friend.Uid).isOnline && HeadOf(friend) == null, 10));
-        }
-
-        // Runs the game at the pace of real time until done (the other player's start plays on meanwhile).
-        private bool RunUntilReal(Func<bool> done, float seconds)
-        {
-            var clock = System.Diagnostics.Stopwatch.StartNew();
-            while (!done() && clock.Elapsed.TotalSeconds < seconds)
-            {
-                _game.Run(UnityEngine.PlayerLoop.FrameTime);
-                Thread.Sleep((int)(UnityEngine.PlayerLoop.FrameTime * 1000));
-            }
-            return done();
-        }
-
-        // The path of the row in a friends list that shows a player's name, as the start names same-named rows.
-        private static string RowOf(List<string> shown, string list, string name)
-        {
-            string line = shown.First(l => l.StartsWith(list + "Friend(Clone)") && l.Contains("/_rectNick  \"" + name.Substring(0, Math.Min(4, name.Length))));
-            return line.Substring(0, line.IndexOf("/_rectNick"));
-        }
-
-        // Job 29 with two players: a second player (a new guest through the novice guide) asks the player, found by his id, to be
-        // friends; the player's own search and add makes them friends at once. The friend sends the player energy from his friends
-        // list and the player claims it from his.
-        [Fact]
-        public void ASecondPlayerBecomesAFriendAndSendsEnergy()
-        {
-            const string List = "UI_MyFriends(Clone)/InGame/List/";
-            int uid;
-            using (var second = new SecondPlayer(_game))
-            {
-                uid = second.SignInAsNewGuest();
-                Player friend = W.Find(uid);
-                second.Tap("UI_FriendsEnter(Clone)/_btnEnter");
-                second.Tap("UI_MyFriends(Clone)/Tabs/InGame");
-                second.Do("type UI_MyFriends(Clone)/InGame/_searchInput " + Me.Uid, "click UI_MyFriends(Clone)/InGame/_searchButton");
-                second.Tap(List + "Search(Clone)/_btnAdd");
-                Assert.True(RunUntilReal(() => { lock (W) return Me.Applies.Contains(uid); }, 30));
-                OpenInGameFriends();
-                _game.Type("UI_MyFriends(Clone)/InGame/_searchInput", uid.ToString());
-                _game.Click("UI_MyFriends(Clone)/InGame/_searchButton");
-                Assert.True(_game.RunUntil(() => _game.Find(List + "Search(Clone)") is var row && row != null && row.activeInHierarchy, 10));
-                _game.Click(List + "Search(Clone)/_btnAdd");
-                Assert.True(_game.RunUntil(() => Friends.HasFriendExceptUnion(uid), 10));
-                _game.Click("UI_MyFriends(Clone)/InGame/_cleanSearchButton");
-                Back();
-                // The friend, his search cleared, sends energy from his friends list (nicks show their first four letters).
-                second.Do("click UI_MyFriends(Clone)/InGame/_cleanSearchButton", "wait 2");
-                second.WaitFor(List + "Friend(Clone)");
-                second.Do("click " + RowOf(second.Show(), List, Me.Name) + "/Spin", "wait 2");
-                Assert.True(RunUntilReal(() => { lock (W) return Me.GiftFrom.ContainsKey(uid); }, 30));
-                FriendSendEnergyMgr energy = FriendSendEnergyMgr.Instance;
-                energy.LoadSpinsData();
-                OpenInGameFriends();
-                Assert.True(_game.RunUntil(() => energy.GetFriendByUid(uid) != null && energy.GetFriendByUid(uid).canClaim, 10));
-                _game.Run(1);
-                int before = Me.Energy;
-                Program.Click(FriendRows("Friend(Clone)").Single(t => t.Find("_rectNick").GetComponent<UnityEngine.UI.Text>().text.StartsWith(friend.Name.Substring(0, Math.Min(4, friend.Name.Length)))).Find("Spin").gameObject);
-                Assert.True(_game.RunUntil(() => !energy.GetFriendByUid(uid).canClaim, 10));
-                Assert.Equal(before + Server.GiftEnergy, Me.Energy);
-                Back();
-            }
-            bool? deleted = null;
-            lock (W)
-                Me.Add("broken", 1);
-            Friends.DeleteFriend(uid, ok => deleted = ok);
-            Assert.True(_game.RunUntil(() => deleted != null, 10));
         }
 
         // The active rows of the puzzle's message window, in order.
