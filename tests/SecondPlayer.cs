@@ -17,6 +17,7 @@ namespace Tests
         private static readonly string[] Popups = { "UINewbieLogin(Clone)/_closeBtn", "UIGiftBag(Clone)/Close", "ConnectFBReward(Clone)/_closeBtn" };
         private readonly GameFixture _game;
         private readonly Process _start;
+        private readonly string _folder;
         private readonly List<string> _out = new List<string>();
         private int _shows;
 
@@ -27,11 +28,11 @@ namespace Tests
         public SecondPlayer(GameFixture game, string settings = null)
         {
             _game = game;
-            string folder = Path.Combine(Path.GetTempPath(), "game-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
+            _folder = Path.Combine(Path.GetTempPath(), "game-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(_folder);
             var start = new ProcessStartInfo("dotnet", "\"" + typeof(Program).Assembly.Location + "\"")
             {
-                WorkingDirectory = folder,
+                WorkingDirectory = _folder,
                 RedirectStandardInput = true,
                 RedirectStandardOutput = true,
                 UseShellExecute = false,
@@ -238,6 +239,7 @@ namespace Tests
                 Do("quit");
                 if (!_start.WaitForExit(20000))
                     _start.Kill(true);
+                Directory.Delete(_folder, true);
             }
             catch (Exception)
             {
