@@ -62,6 +62,58 @@ namespace Tests.Chat
             return _game.Find("UI_ChatCenter(Clone)/Chat/List").GetComponentsInChildren<Text>().Any(t => t.text == text);
         }
 
+        // Job 40 by clicks, out of horns: the player says lines until his horns are spent; the next line opens the horn's quick-buy
+        // (its description, count and price in diamonds), whose buy button trades diamonds for horns; the line typed again is said.
+        [Fact]
+        public void AHornIsBoughtFromTheChat()
+        {
+            const string Win = "UI_ChatCenter(Clone)/", Buy = "QuickBuyProp(Clone)/";
+            Assert.True(_game.RunUntil(() => Global.gameStatus == GameStatus.Playing && PaymentData.IsDataBack("official"), 60));
+            long horns = W.Me.Get("speaker");
+            int diamonds = W.Me.Diamonds, price = int.Parse(PaymentData.GetPropItem("speaker").price);
+            lock (W)
+                W.Me.Diamonds = System.Math.Max(diamonds, price);
+            Global.userData.Diamond.Value = W.Me.Diamonds;
+            _game.CloseStartPopupsAsTheyCome();
+            _game.CloseWindows();
+            bool hornTip = MyChatMgr.Instance.canShowSpeakerTip;
+            OpenChatFromTip();
+            if (hornTip)
+            {
+                Assert.True(_game.RunUntil(() => _game.Find("UI_SpeakerTip(Clone)/Confirm")?.activeInHierarchy == true, 5));
+                _game.Click("UI_SpeakerTip(Clone)/Confirm");
+            }
+            for (long left = horns; left > 0; left--)
+            {
+                _game.Type(Win + "_chatFoot/chatInput", "line " + left);
+                _game.Click(Win + "_chatFoot/_btnEnter");
+                Assert.True(_game.RunUntil(() => _game.Find(Win + "_chatFoot/_speakerNum").GetComponent<Text>().text == (left - 1).ToString(), 10));
+            }
+            _game.Type(Win + "_chatFoot/chatInput", "a bought horn");
+            _game.Click(Win + "_chatFoot/_btnEnter");
+            Assert.True(_game.RunUntil(() => QuickBuyProp.Active && _game.Find(Buy + "price").GetComponent<Text>().text == price.ToString(), 10));
+            Assert.Equal("A horn lets you speak to every island in the world chat.", _game.Find(Buy + "content").GetComponent<Text>().text);
+            Assert.False(RoomHas("a bought horn"));
+            _game.Click(Buy + "buyButton");
+            _game.CloseReward();
+            Assert.True(_game.RunUntil(() => !QuickBuyProp.Active && _game.Find(Win + "_chatFoot/_speakerNum").GetComponent<Text>().text == "5", 10));
+            Assert.Equal(W.Me.Diamonds, Global.userData.Diamond.Value);
+            Assert.Equal(System.Math.Max(diamonds, price) - price, W.Me.Diamonds);
+            _game.Type(Win + "_chatFoot/chatInput", "a bought horn");
+            _game.Click(Win + "_chatFoot/_btnEnter");
+            Assert.True(_game.RunUntil(() => RoomHas("a bought horn") && Shown("a bought horn"), 10));
+            Assert.Equal(4, W.Me.Get("speaker"));
+            _game.Click(Win + "_btnClose");
+            Assert.True(_game.RunUntil(() => !MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.ChatCenter), 5));
+            lock (W)
+            {
+                W.Me.Props["speaker"] = horns;
+                W.Me.Diamonds = diamonds;
+            }
+            Global.userData.Speaker.Value = horns;
+            Global.userData.Diamond.Value = diamonds;
+        }
+
         // UseSpeaker's failure branches: a speaking ban (126050) and an empty horn stock keep the line out of the room.
         [Fact]
         public void NoHornNoWorldLine()

@@ -47,7 +47,7 @@ namespace Tests.Chat
 
             // Friends, then his private line.
             const string Friends = "UI_MyFriends(Clone)/";
-            MakeFriends(b, bob);
+            b.BecomeFriends();
             b.Tap("UI_FriendsEnter(Clone)/_btnEnter");
             b.Tap(Friends + "Tabs/InGame");
             b.Tap(Friends + "InGame/List/Friend(Clone)/_headClick");
@@ -69,31 +69,6 @@ namespace Tests.Chat
             _game.Click(Chat + "_btnClose");
             _game.Click(Friends + "Close");
             Assert.True(_game.RunUntil(() => !MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.PrivateChat) && _game.Find(Friends + "Close") == null, 5));
-        }
-
-        // Each one searches the other's id in the friends panel's in-game tab and asks him: the second ask makes the friendship.
-        private void MakeFriends(SecondPlayer b, Player bob)
-        {
-            const string Friends = "UI_MyFriends(Clone)/";
-            _game.CloseStartPopupsAsTheyCome();
-            _game.CloseWindows();
-            Assert.True(_game.RunUntil(() => _game.Find("UI_FriendsEnter(Clone)/_btnEnter")?.activeInHierarchy == true, 10));
-            _game.Click("UI_FriendsEnter(Clone)/_btnEnter");
-            Assert.True(_game.RunUntil(() => _game.Find(Friends + "Tabs/InGame") != null, 5));
-            _game.Click(Friends + "Tabs/InGame");
-            _game.Type(Friends + "InGame/_searchInput", bob.Uid.ToString());
-            _game.Click(Friends + "InGame/_searchButton");
-            Assert.True(_game.RunUntil(() => _game.Find(Friends + "InGame/List/Search(Clone)")?.activeInHierarchy == true, 10));
-            _game.Click(Friends + "InGame/List/Search(Clone)/_btnAdd");
-            Assert.True(_game.RunUntil(() => { lock (W) return bob.Applies.Contains(W.Me.Uid); }, 10));
-            _game.Click(Friends + "InGame/_cleanSearchButton");
-            _game.Click(Friends + "Close");
-            b.Tap("UI_FriendsEnter(Clone)/_btnEnter");
-            b.Tap(Friends + "Tabs/InGame");
-            b.Do("type " + Friends + "InGame/_searchInput " + W.Me.Uid, "click " + Friends + "InGame/_searchButton", "wait 2");
-            b.Tap(Friends + "InGame/List/Search(Clone)/_btnAdd");
-            Assert.True(_game.RunUntil(() => { lock (W) return bob.Friends.Contains(W.Me.Uid); }, 10));
-            b.Do("click " + Friends + "InGame/_cleanSearchButton", "click " + Friends + "Close", "wait 2");
         }
 
         // The tip takes a tap only while it shows a line (not while it scrolls to the next): the player taps until the chat opens.
