@@ -71,6 +71,48 @@ namespace Tests.Chat
             Assert.True(_game.RunUntil(() => !MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.PrivateChat) && _game.Find(Friends + "Close") == null, 5));
         }
 
+        // Job 42 with a second player: friends, they trade energy gifts; the guest's spin lands on a steal and he taps the first player's
+        // island (the richest) in the steal select; the first player, online, sees the notice of the theft pop up, naming his friend and
+        // the coins, and his coins go down by them; its button closes it.
+        [Fact]
+        public void ASecondPlayersStealPopsTheNotice()
+        {
+            long money = W.Me.Money;
+            using var b = new SecondPlayer(_game);
+            try
+            {
+                Player guest = W.Find(b.SignInAsNewGuest());
+                b.BecomeFriends();
+                b.TradeEnergyGifts();
+                _game.CloseWindows();
+                lock (W)
+                {
+                    W.Me.Money = W.Others(W.Me).Max(o => o.Money) + 100000;
+                    guest.NextSegment = 5;
+                }
+                long rich = W.Me.Money;
+                b.Tap("Wheel/buttonContainer/WheelButton");
+                b.WaitFor("StealSelect/Island0/button");
+                b.Do("wait 3");
+                b.Tap("StealSelect/Island" + System.Array.IndexOf(guest.StealTargets, W.Me.Uid));
+                UIInform inform = null;
+                Assert.True(_game.RunUntil(() => (inform = UnityEngine.Object.FindObjectOfType<UIInform>()) != null, 30), "no notice of the steal");
+                GameServer.Raid steal = W.Me.Raids.Last(r => r.Uid == guest.Uid && r.Type == "steal");
+                Assert.Equal("Your friend " + guest.Name.ShortenNick(6) + " stole $" + Utils.FormatNum(steal.Money) + " from you!", string.Concat(inform.content.GetComponentsInChildren<Text>().Select(t => t.text)));
+                Assert.Equal(rich - steal.Money, Global.userData.Money.Value);
+                _game.Click(inform.name + "/confirmButton");
+                Assert.True(_game.RunUntil(() => UnityEngine.Object.FindObjectOfType<UIInform>() == null, 10));
+                b.Tap("ConfirmPanel(Clone)/confirmButton");
+            }
+            finally
+            {
+                lock (W)
+                    W.Me.Money = money;
+                Global.userData.Money.Value = money;
+                _game.CloseWindows();
+            }
+        }
+
         // The tip takes a tap only while it shows a line (not while it scrolls to the next): the player taps until the chat opens.
         private void OpenChatFromTip()
         {
