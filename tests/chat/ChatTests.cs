@@ -91,7 +91,7 @@ namespace Tests.Chat
             }
             _game.Type(Win + "_chatFoot/chatInput", "a bought horn");
             _game.Click(Win + "_chatFoot/_btnEnter");
-            Assert.True(_game.RunUntil(() => QuickBuyProp.Active && _game.Find(Buy + "price").GetComponent<Text>().text == price.ToString(), 10));
+            Assert.True(_game.RunUntil(() => QuickBuyProp.Active && GameStateMgr.Instance.InputEnabled.Value && _game.Find(Buy + "price").GetComponent<Text>().text == price.ToString(), 10));
             Assert.Equal("A horn lets you speak to every island in the world chat.", _game.Find(Buy + "content").GetComponent<Text>().text);
             Assert.False(RoomHas("a bought horn"));
             _game.Click(Buy + "buyButton");
