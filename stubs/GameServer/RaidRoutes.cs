@@ -1129,8 +1129,11 @@ namespace GameServer
                 p.WheelStatus = "gainCoin";
             else if (s.Type == "carnival")
             {
-                // A friend with a building standing and no bomb on it, if any.
-                Player[] aims = p.Friends.Select(World.Find).Where(f => f != null && f.Buildings.Where((l, i) => l > 0 && f.Hp[i] > 0 && LiveBomb(f, i + 1) == null).Any()).DefaultIfEmpty(World.Others(p).First()).ToArray();
+                // A friend with a building standing and no bomb on it, else (a new player has no friends) another player with one, if any.
+                Func<Player, bool> open = f => f.Buildings.Where((l, i) => l > 0 && f.Hp[i] > 0 && LiveBomb(f, i + 1) == null).Any();
+                Player[] aims = p.Friends.Select(World.Find).Where(f => f != null && open(f)).ToArray();
+                if (aims.Length == 0)
+                    aims = World.Others(p).Where(open).DefaultIfEmpty(World.Others(p).First()).ToArray();
                 Player target = aims[World.Random.Next(aims.Length)];
                 p.WheelStatus = "boom";
                 p.FireTarget = target.Uid;

@@ -393,6 +393,23 @@ namespace Tests.Raid
             }
             Assert.Equal(1, (int)Post(_bruno, "userweapon/boom/", ("puid", _chen.Uid), ("id", 2), ("type", 0))["shield"]);
             Assert.Empty(_chen.Bombs);
+
+            // A player without friends (a new guest) gets a bomb for an island with a building standing, not the first player's empty one:
+            // there the carnival's guide would wait for a building to point at forever.
+            Player me = _world.Me;
+            lock (_world)
+            {
+                foreach (int friend in _bruno.Friends.ToList())
+                    Friends(_bruno, _world.Find(friend), false);
+                System.Array.Clear(me.Buildings, 0, me.Buildings.Length);
+                _bruno.Energy = 1;
+                _bruno.NextSegment = 1;
+            }
+            Assert.Equal("carnival", (string)Post(_bruno, "zhuanpan/play/", ("type", _world.Carnival.Id), ("multiple", 1))["data"]["rewardType"]);
+            Assert.Equal("boom", _bruno.WheelStatus);
+            Player aim = _world.Find(_bruno.FireTarget);
+            Assert.Contains(Enumerable.Range(0, 5), i => aim.Buildings[i] > 0 && aim.Hp[i] > 0);
+            _bruno.WheelStatus = "";
         }
 
         // A carnival exchange row affords only with the pieces it needs and stops at its limit; the server refuses the same.
