@@ -354,6 +354,59 @@ namespace Tests.Raid
             }
         }
 
+        // Jobs 13 and 14 with two players: the player's spin lands on a shield; a new guest on another device, his friend, spins an attack,
+        // chooses him on the target panel's friends tab and taps his building: the shield blocks the shell, the player keeps his building
+        // and loses the shield. The player's bad guys list then shows the guest, the one who really attacked him.
+        [Fact]
+        public void AGuestsAttackOnTheShieldedPlayerIsBlockedAndListsHimAsABadGuy()
+        {
+            const string Panel = "AttackTargetPanel/Container/", Win = "UI_Badman(Clone)/";
+            lock (_world)
+            {
+                Me.Shields = 0;
+                Me.MiniProtected.Clear();
+                Me.Buildings[0] = System.Math.Max(1, Me.Buildings[0]);
+                Me.Hp[0] = 1;
+            }
+            Spin(4);
+            Image shield = _game.Find("UI_Main/Left/Shield1").GetComponent<Image>();
+            Assert.True(_game.RunUntil(() => shield.enabled && !global::Wheel.Instance.IsPlaying, 30), "no shield on the HUD");
+            Assert.Equal(1, Me.Shields);
+            using (var b = new SecondPlayer(_game))
+            {
+                int uid = b.SignInAsNewGuest();
+                b.BecomeFriends();
+                // The novice guide spends all his energy: his friend's gift gives him a spin.
+                b.TradeEnergyGifts();
+                lock (_world)
+                    _world.Find(uid).NextSegment = 2;
+                b.Tap("Wheel/buttonContainer/WheelButton");
+                b.Tap(Panel + "Head/Tab/TabGroup/TabButton_1");
+                string nick = null;
+                for (int i = 0; i < 30 && (nick = b.Show().FirstOrDefault(l => l.StartsWith(Panel + "PanelMask/Panel/InnerBg/ScrollRect/Item(Clone)") && l.Contains("/Nick  \"" + Me.Name.Substring(0, 4)))) == null; i++)
+                    b.Do("wait 1");
+                Assert.True(nick != null, "the player is not on the guest's target panel");
+                b.Do("click " + nick.Substring(0, nick.IndexOf("/Nick")) + "/AttackButton", "wait 3");
+                b.Tap("AttackSelect/Building0");
+                b.Tap("ConfirmPanel(Clone)/confirmButton");
+                Assert.True(_game.RunUntil(() => !shield.enabled, 30), "the shield stays on the HUD");
+                Assert.Equal(0, Me.Shields);
+                Assert.Equal(1f, Me.Hp[0]);
+                CloseNews();
+                Assert.True(_game.RunUntil(() => Global.Camera.Status == CameraStatus.Play && GameStateMgr.Instance.WheelButonEnabled.Value, 30), "not back on the wheel");
+
+                _game.CloseWindows();
+                if (!UIMenu.Instance.HasPopup)
+                    _game.Click("UI_Menu/Switch");
+                _game.Click("UI_Menu/Normal/badguys/Info");
+                BadmanListItem row = null;
+                Assert.True(_game.RunUntil(() => (row = _game.Find(Win + "AttackList/Content")?.GetComponentsInChildren<BadmanListItem>().FirstOrDefault(r => r.uid == uid.ToString())) != null, 10), "the guest is not among the bad guys");
+                Assert.Equal("1", row.attack.text);
+                _game.Click(Win + "closeBtn");
+                Assert.True(_game.RunUntil(() => _game.Find(Win + "TabGroup") == null, 5), "the list stays open");
+            }
+        }
+
         // Job 15 by clicks: the island's mercy button, then the use button of its panel; the server counts its times and the
         // button shows it in use.
         [Fact]
