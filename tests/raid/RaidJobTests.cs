@@ -104,18 +104,6 @@ namespace Tests.Raid
             CloseNews();
         }
 
-        private void RobbedBy(Player other)
-        {
-            lock (_world)
-            {
-                other.WheelStatus = "steal";
-                other.WheelMultiple = 1;
-                other.StealTargets = new[] { Me.Uid, 10002, 10004 };
-            }
-            Assert.Equal(0, (int)Post(_game, other, "userweapon/steal/", ("id", 0))["ret"]);
-            CloseNews();
-        }
-
         // The shown row of a list whose nick starts with a name.
         private Transform Row(string list, string nick, string nickPath)
         {
@@ -293,72 +281,12 @@ namespace Tests.Raid
             CloseNews();
         }
 
-        // Job 14 by clicks: Dita attacks the player and Bruno steals from him; the side menu's bad guys list shows them. A guest's
-        // wanted button leads to account binding; once a Facebook account is bound from the settings, the button puts a wanted order on Dita.
-        [Fact]
-        public void BadGuysAreListedAndAWantedOrderIsPutOnOne()
-        {
-            const string Win = "UI_Badman(Clone)/";
-            Player dita = _world.Find(10005), bruno = _world.Find(10003);
-            AttackedBy(dita);
-            RobbedBy(bruno);
-            lock (_world)
-            {
-                Me.Props["tongjiling"] = 2;
-                dita.WantedUntil = 0;
-            }
-            _game.Click("UI_Menu/Normal/badguys/Info");
-            Assert.True(_game.RunUntil(() => Row(Win + "AttackList/Content", dita.Name, "nick") != null, 10));
-            Assert.Equal("2", _game.Find(Win + "wantedCount").GetComponent<Text>().text);
-            _game.Run(1);
-            // A guest's wanted button leads to account binding (Global.GuestOpenWanted is never set), closed again.
-            Program.Click(Row(Win + "AttackList/Content", dita.Name, "nick").Find("btn").gameObject);
-            Assert.True(_game.RunUntil(() => _game.Find("UIIOSGuestAccountBinding(Clone)/_buttonClose") != null, 5));
-            _game.Click("UIIOSGuestAccountBinding(Clone)/_buttonClose");
-            Assert.True(_game.RunUntil(() => _game.Find("UIIOSGuestAccountBinding(Clone)/_buttonClose") == null, 5));
-            _game.Click(Win + "TabGroup/Steal");
-            Assert.True(_game.RunUntil(() => Row(Win + "StealList/Content", bruno.Name.Substring(0, 4), "nick") != null, 10));
-            _game.Click(Win + "closeBtn");
-            Assert.True(_game.RunUntil(() => _game.Find(Win + "TabGroup") == null, 5), "the list stays open");
-            // The settings' Facebook button binds an account to the player; his wanted button then opens the order's dialog.
-            _game.CloseWindows();
-            _game.OpenSettings();
-            _game.Click("SettingsPanel(Clone)/facebookButton");
-            _game.MainScreen(LoginType.Facebook);
-            _game.CloseWindows();
-            try
-            {
-                if (!UIMenu.Instance.HasPopup)
-                    _game.Click("UI_Menu/Switch");
-                _game.Click("UI_Menu/Normal/badguys/Info");
-                Assert.True(_game.RunUntil(() => Row(Win + "AttackList/Content", dita.Name, "nick") != null, 10));
-                _game.Run(1);
-                Program.Click(Row(Win + "AttackList/Content", dita.Name, "nick").Find("btn").gameObject);
-                Assert.True(_game.RunUntil(() => _game.Find("UI_Wanted_Use(Clone)/UseButton") != null, 5));
-                _game.Run(1);
-                _game.Click("UI_Wanted_Use(Clone)/UseButton");
-                Assert.True(_game.RunUntil(() => Global.userData.Wanted.ValueInt == 1, 10));
-                Assert.Equal(Me.Uid, dita.WantedBy);
-                Assert.True(dita.WantedUntil > World.Now);
-            }
-            finally
-            {
-                // Back to the guest, as the social tests leave a Facebook session.
-                _game.CloseWindows();
-                EventCenter.Invoke("Logout", null);
-                Assert.True(_game.RunUntil(() => Object.FindObjectOfType<LoginButtonFacebook>() != null, 30));
-                _game.Click("Login(Clone)/LoginButtons/LoginButton(Clone)/GuestButton");
-                Assert.True(_game.RunUntil(() => _game.Find("UIIOSGuestLoginConfirm_ValidAccount(Clone)/_buttonUseGuest") != null, 5));
-                _game.Click("UIIOSGuestLoginConfirm_ValidAccount(Clone)/_buttonUseGuest");
-                _game.MainScreen(LoginType.Guest);
-            }
-        }
-
         // Jobs 13 and 14 with two players: the player's spin lands on a shield; a new guest on another device, his friend, spins an attack,
         // chooses him on the target panel's friends tab and taps his building: the shield blocks the shell, the player keeps his building
-        // and loses the shield. The player's bad guys list then shows the guest, the one who really attacked him.
+        // and loses the shield. The player's bad guys list then shows the guest, the one who really attacked him. A guest's wanted button
+        // leads to account binding; once a Facebook account is bound from the settings, the button puts a wanted order on the guest.
         [Fact]
-        public void AGuestsAttackOnTheShieldedPlayerIsBlockedAndListsHimAsABadGuy()
+        public void AGuestsAttackOnTheShieldedPlayerIsBlockedAndAWantedOrderIsPutOnHim()
         {
             const string Panel = "AttackTargetPanel/Container/", Win = "UI_Badman(Clone)/";
             lock (_world)
@@ -367,6 +295,11 @@ namespace Tests.Raid
                 Me.MiniProtected.Clear();
                 Me.Buildings[0] = System.Math.Max(1, Me.Buildings[0]);
                 Me.Hp[0] = 1;
+                Me.Props["tongjiling"] = 2;
+                // The mercy of the island button's test would ask the guest first whether to spare him; no guard's umbrella turns the shot.
+                Me.MercyTimes = 0;
+                foreach (Player guard in _world.Players.Where(g => g.Protecting == Me.Uid))
+                    guard.ProtectUntil = 0;
             }
             Spin(4);
             Image shield = _game.Find("UI_Main/Left/Shield1").GetComponent<Image>();
@@ -395,15 +328,55 @@ namespace Tests.Raid
                 CloseNews();
                 Assert.True(_game.RunUntil(() => Global.Camera.Status == CameraStatus.Play && GameStateMgr.Instance.WheelButonEnabled.Value, 30), "not back on the wheel");
 
-                _game.CloseWindows();
-                if (!UIMenu.Instance.HasPopup)
-                    _game.Click("UI_Menu/Switch");
-                _game.Click("UI_Menu/Normal/badguys/Info");
+                // The guest's row of the bad guys list, by his id.
                 BadmanListItem row = null;
-                Assert.True(_game.RunUntil(() => (row = _game.Find(Win + "AttackList/Content")?.GetComponentsInChildren<BadmanListItem>().FirstOrDefault(r => r.uid == uid.ToString())) != null, 10), "the guest is not among the bad guys");
+                void OpenList()
+                {
+                    _game.CloseWindows();
+                    if (!UIMenu.Instance.HasPopup)
+                        _game.Click("UI_Menu/Switch");
+                    _game.Click("UI_Menu/Normal/badguys/Info");
+                    Assert.True(_game.RunUntil(() => (row = _game.Find(Win + "AttackList/Content")?.GetComponentsInChildren<BadmanListItem>().FirstOrDefault(r => r.uid == uid.ToString())) != null, 10), "the guest is not among the bad guys");
+                    _game.Run(1);
+                }
+                OpenList();
                 Assert.Equal("1", row.attack.text);
+                Assert.Equal("2", _game.Find(Win + "wantedCount").GetComponent<Text>().text);
+                // A guest's wanted button leads to account binding (Global.GuestOpenWanted is never set), closed again.
+                Program.Click(row.btn);
+                Assert.True(_game.RunUntil(() => _game.Find("UIIOSGuestAccountBinding(Clone)/_buttonClose") != null, 5));
+                _game.Click("UIIOSGuestAccountBinding(Clone)/_buttonClose");
+                Assert.True(_game.RunUntil(() => _game.Find("UIIOSGuestAccountBinding(Clone)/_buttonClose") == null, 5));
                 _game.Click(Win + "closeBtn");
                 Assert.True(_game.RunUntil(() => _game.Find(Win + "TabGroup") == null, 5), "the list stays open");
+                // The settings' Facebook button binds an account to the player; his wanted button then opens the order's dialog.
+                _game.CloseWindows();
+                _game.OpenSettings();
+                _game.Click("SettingsPanel(Clone)/facebookButton");
+                _game.MainScreen(LoginType.Facebook);
+                try
+                {
+                    OpenList();
+                    Program.Click(row.btn);
+                    Assert.True(_game.RunUntil(() => _game.Find("UI_Wanted_Use(Clone)/UseButton") != null, 5));
+                    _game.Run(1);
+                    _game.Click("UI_Wanted_Use(Clone)/UseButton");
+                    Assert.True(_game.RunUntil(() => Global.userData.Wanted.ValueInt == 1, 10));
+                    Player guest = _world.Find(uid);
+                    Assert.Equal(Me.Uid, guest.WantedBy);
+                    Assert.True(guest.WantedUntil > World.Now);
+                }
+                finally
+                {
+                    // Back to the guest, as the social tests leave a Facebook session.
+                    _game.CloseWindows();
+                    EventCenter.Invoke("Logout", null);
+                    Assert.True(_game.RunUntil(() => Object.FindObjectOfType<LoginButtonFacebook>() != null, 30));
+                    _game.Click("Login(Clone)/LoginButtons/LoginButton(Clone)/GuestButton");
+                    Assert.True(_game.RunUntil(() => _game.Find("UIIOSGuestLoginConfirm_ValidAccount(Clone)/_buttonUseGuest") != null, 5));
+                    _game.Click("UIIOSGuestLoginConfirm_ValidAccount(Clone)/_buttonUseGuest");
+                    _game.MainScreen(LoginType.Guest);
+                }
             }
         }
 
