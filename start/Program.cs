@@ -98,8 +98,20 @@ public static class Program
                 Press(Find(string.Join(" ", args, 1, args.Length - 1 - k)), frames, move / frames);
                 Run(1);
                 break;
+            // A quick flick (touches only, over 3 frames) from the middle of the screen's lower fifth, by DX, DY pixels.
+            case "swipe":
+                string[] by = line.Split(' ');
+                Vector2 flick = new Vector2(float.Parse(by[1], System.Globalization.CultureInfo.InvariantCulture), float.Parse(by[2], System.Globalization.CultureInfo.InvariantCulture));
+                Vector2 from = new Vector2(Screen.width / 2, Screen.height / 5);
+                for (int i = 0; i <= 3; i++)
+                {
+                    Input.AddTouch(new Touch { position = from + flick * i / 3, deltaPosition = i == 0 ? Vector2.zero : flick / 3, deltaTime = PlayerLoop.FrameTime, phase = i == 0 ? TouchPhase.Began : i == 3 ? TouchPhase.Ended : TouchPhase.Moved });
+                    Run(1);
+                }
+                Run(1);
+                break;
             default:
-                Console.WriteLine("commands: click PATH | type PATH TEXT | drag PATH DX DY | hold PATH SECONDS | back | wait SECONDS | pause SECONDS | show | quit");
+                Console.WriteLine("commands: click PATH | type PATH TEXT | drag PATH DX DY | hold PATH SECONDS | swipe DX DY | back | wait SECONDS | pause SECONDS | show | quit");
                 break;
         }
         return true;
