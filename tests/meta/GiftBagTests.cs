@@ -40,5 +40,24 @@ namespace Tests.Meta
             Assert.Equal(bag.realPrice, me.Diamonds);
             Activities.Close(_game, WinID.UIGiftBag);
         }
+    
+
+        // The first purchase's button on the main screen opens its gift bag at the store's price, with its two rewards.
+        [Fact]
+        public void FirstPayButtonOpensTheFirstPurchaseBag()
+        {
+            _game.CloseStartPopupsAsTheyCome();
+            _game.CloseWindows();
+            Assert.True(_game.RunUntil(() => ActivityCenterUI.Instance != null && ActivityCenterUI.Instance.isInit, 30));
+            _game.Click("UI_ActivityCenter/Switch/Outer/firstPay");
+            Assert.True(_game.RunUntil(() => MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UIGiftBag), 5), "no first purchase bag");
+            Assert.Equal("$4.99", _game.Find("UIGiftBag(Clone)/Buy/RealPrice").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.True(_game.Find("UIGiftBag(Clone)/TwoReward").activeSelf);
+            Assert.False(_game.Find("UIGiftBag(Clone)/ThreeReward").activeSelf);
+            Assert.True(CSharpSingleton<FirstPayModel>.Instance.opened);
+            _game.Run(1);
+            _game.Click("UIGiftBag(Clone)/Close");
+            Assert.True(_game.RunUntil(() => !MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UIGiftBag), 5), "the gift bag stays open");
+        }
     }
 }

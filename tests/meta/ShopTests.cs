@@ -70,5 +70,43 @@ namespace Tests.Meta
             _game.Click("UI_Shop(Clone)/close");
             Assert.True(_game.RunUntil(() => !UIShop.active, 5));
         }
+    
+
+        // Quick pay by clicks: raising the gold mine with too few coins offers the coins the store sells for diamonds in the
+        // quick pay window, whose button buys them.
+        [Fact]
+        public void QuickPayOffersCoinsForDiamondsWhenTheMineCostsMore()
+        {
+            GameServer.World world = _game.Server.World;
+            GameServer.Player me = world.Me;
+            _game.CloseStartPopupsAsTheyCome();
+            _game.CloseWindows();
+            if (!UIMenu.Instance.HasPopup)
+                _game.Click("UI_Menu/Switch");
+            _game.Click("UI_Menu/Upper/Gold/Info");
+            Assert.True(_game.RunUntil(() => UISavingPot.Instance != null && UISavingPot.Instance.IsShow, 10), "no gold mine panel");
+            long cost = SavingPotMgr.Data.GetLevelUpCost();
+            lock (world)
+            {
+                me.Money = cost - 1;
+                me.Diamonds = 10;
+            }
+            Global.userData.Money.Value = me.Money;
+            Global.userData.Diamond.Value = me.Diamonds;
+            _game.Click(UISavingPot.Instance.name + "/levelUpgrade");
+            _game.Run(1);
+            _game.Click(UISavingPot.Instance.name + "/Detail/levelUpgrade_ensure");
+            Assert.True(_game.RunUntil(() => MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UIQuickPay), 10), "no quick pay");
+            Assert.True(_game.RunUntil(() => _game.Find("UI_QuickPayment(Clone)/_buy/price").GetComponent<UnityEngine.UI.Text>().text == "10", 10), "quick pay has no price");
+            Assert.Equal("Out of coins", _game.Find("UI_QuickPayment(Clone)/_title").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal("100,000", _game.Find("UI_QuickPayment(Clone)/_num").GetComponent<UnityEngine.UI.Text>().text);
+            _game.Run(1);
+            _game.Click("UI_QuickPayment(Clone)/_buy");
+            Assert.True(_game.RunUntil(() => me.Diamonds == 0, 10));
+            Assert.Equal(cost - 1 + 100000, me.Money);
+            _game.CloseReward();
+            Assert.True(_game.RunUntil(() => !MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UIQuickPay), 10), "quick pay stays open");
+            Assert.True(_game.RunUntil(() => Global.userData.Money.Value == me.Money, 10));
+        }
     }
 }

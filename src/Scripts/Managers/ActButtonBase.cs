@@ -107,6 +107,9 @@ public class ActButtonBase : MonoBehaviour
             case "slingshot":
                 yield return JumpInfoHelper.Jump(JumpType.AngryBird, JumpFormType.None);
                 break;
+            case "firstPay":
+                yield return MonoSingleton<GiftBagMgr>.Instance.OpenWin(GiftBagType.FirstPay);
+                break;
             default:
                 yield return JumpInfoHelper.Jump(actData.jump, JumpFormType.None);
                 break;
