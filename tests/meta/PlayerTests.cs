@@ -70,11 +70,6 @@ namespace Tests.Meta
             Assert.Equal(1, data.Level);
             Assert.Equal(stars + 1, me.Stars);
             Assert.Equal(money - cost, me.Money);
-            lock (_game.Server.World)
-            {
-                me.MineAt -= 3600;
-                me.MineCoins = 0;
-            }
             UISavingPot.Instance.Exit();
             Assert.True(_game.RunUntil(() => UISavingPot.Instance == null, 10));
             // A star that passes a friend (as the stars earlier tests left may) shows the friends' ranking; the player closes it.
@@ -84,11 +79,15 @@ namespace Tests.Meta
                 Program.Execute("back");
                 Assert.True(_game.RunUntil(() => !MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.BeyondFriendPanel), 5));
             }
-            _game.Click("UI_Menu/Switch");
+            // Ten minutes of the game's (and the server's) clock pass before the player comes back to the mine.
+            _game.Run(600);
+            _game.CloseWindows();
+            if (!UIMenu.Instance.HasPopup)
+                _game.Click("UI_Menu/Switch");
             _game.Click("UI_Menu/Upper/Gold/Info");
             Assert.True(_game.RunUntil(() => UISavingPot.Instance != null && UISavingPot.Instance.IsShow, 10), "no gold mine panel");
             _game.Click(UISavingPot.Instance.name + "/claim");
-            long made = SavingPotMgr.Data.GetOutputPerDay(1) / 24;
+            long made = SavingPotMgr.Data.GetOutputPerDay(1) * 600 / 86400;
             Assert.True(_game.RunUntil(() => me.Money > money - cost && Global.userData.Money.realValue == me.Money, 10));
             Assert.InRange(me.Money - (money - cost), made - 10, made + 10);
             UISavingPot.Instance.Exit();
