@@ -36,5 +36,21 @@ namespace Tests.Meta
             MonoSingleton<UIManager>.Instance.CloseWin(WinID.UIActivityPanel);
             game.Run(1);
         }
+
+        // The logout the settings' quit window sends (a guest has none), and the guest's login again up to the main screen.
+        public static void Relogin(GameFixture game)
+        {
+            Assert.True(game.RunUntil(() => Global.gameStatus == GameStatus.Playing && UIMenu.Instance != null, 60));
+            game.Run(5);
+            EventCenter.Invoke("Logout", null);
+            Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectOfType<LoginButtonFacebook>() != null, 30));
+            game.Run(1);
+            game.Click("Login(Clone)/LoginButtons/LoginButton(Clone)/GuestButton");
+            game.Run(2);
+            foreach (string confirm in new[] { "UIIOSGuestLoginConfirm_ValidAccount(Clone)/_buttonUseGuest", "UIIOSGuestLoginConfirm_NoAccount(Clone)/_buttonGuestLogin" })
+                if (game.Find(confirm) != null)
+                    game.Click(confirm);
+            Assert.True(game.RunUntil(() => Global.gameStatus == GameStatus.Playing && UIMenu.Instance != null, 60));
+        }
     }
 }

@@ -135,22 +135,6 @@ namespace Tests.Meta
             }
         }
 
-        // The logout the settings' quit window sends (a guest has none), and the guest's login again up to the main screen.
-        private void Relogin()
-        {
-            Assert.True(_game.RunUntil(() => Global.gameStatus == GameStatus.Playing && UIMenu.Instance != null, 60));
-            _game.Run(5);
-            EventCenter.Invoke("Logout", null);
-            Assert.True(_game.RunUntil(() => UnityEngine.Object.FindObjectOfType<LoginButtonFacebook>() != null, 30));
-            _game.Run(1);
-            _game.Click("Login(Clone)/LoginButtons/LoginButton(Clone)/GuestButton");
-            _game.Run(2);
-            foreach (string confirm in new[] { "UIIOSGuestLoginConfirm_ValidAccount(Clone)/_buttonUseGuest", "UIIOSGuestLoginConfirm_NoAccount(Clone)/_buttonGuestLogin" })
-                if (_game.Find(confirm) != null)
-                    _game.Click(confirm);
-            Assert.True(_game.RunUntil(() => Global.gameStatus == GameStatus.Playing && UIMenu.Instance != null, 60));
-        }
-
         // Job 59 by clicks: a player who comes back with the stars of his next locked function (the union here) gets the forced
         // unlock guide; he taps the unlock button it points at and the unlock window's button: the server opens the function.
         [Fact]
@@ -163,7 +147,7 @@ namespace Tests.Meta
             me.Stars = System.Math.Max(stars, GameServer.Tables.FunctionStars[family]);
             try
             {
-                Relogin();
+                Activities.Relogin(_game);
                 GuideFinger finger = null;
                 Assert.True(_game.RunUntil(() =>
                 {
@@ -185,7 +169,7 @@ namespace Tests.Meta
                 me.UnlockBits = bits;
                 me.Stars = stars;
                 _game.CloseWindows();
-                Relogin();
+                Activities.Relogin(_game);
                 _game.CloseStartPopupsAsTheyCome();
                 _game.CloseWindows();
             }

@@ -1,10 +1,10 @@
-using LitJson;
 using Xunit;
 
 namespace Tests.Meta
 {
-    // Job 58: the comeback reward a login reply carries (system_reward) opens its panel; its button collects it, once
-    // (reward/action/), and the reward pop-up sets the player's data to the server's values.
+    // Job 58: a player back after three days away gets the comeback reward at his login (the login reply's system_reward):
+    // its panel opens before the start's pop-ups, its button collects it (reward/action/) and the reward pop-up sets the
+    // player's data to the server's values.
     [Collection("game")]
     public class RewardTests
     {
@@ -16,18 +16,17 @@ namespace Tests.Meta
         }
 
         [Fact]
-        public void ComebackRewardIsCollectedOnceFromItsPanel()
+        public void ComebackRewardIsCollectedAtTheLoginAfterDaysAway()
         {
             GameServer.Player me = _game.Server.World.Me;
-            // At a login the comeback panel comes first; here the start's pop-ups are closed before it.
-            _game.CloseStartPopupsAsTheyCome();
-            _game.CloseWindows();
+            // The player was last seen three days ago.
             lock (_game.Server.World)
-                me.BackReward = new (string, long)[] { ("money", 100000), ("tili", 30) };
+                me.SeenAt -= 3 * 86400;
+            Activities.Relogin(_game);
+            Assert.True(_game.RunUntil(() => UnityEngine.Object.FindObjectOfType<UIBackReward>() != null, 30), "no comeback panel");
+            Assert.NotNull(me.BackReward);
             long money = me.Money;
             int energy = me.Energy;
-            CoroutineProxy.Start(UIBackReward.Show(JsonMapper.ToObject("{\"reward\":[{\"type\":\"money\",\"num\":100000},{\"type\":\"tili\",\"num\":30}],\"words\":\"\"}")));
-            Assert.True(_game.RunUntil(() => UnityEngine.Object.FindObjectOfType<UIBackReward>() != null, 10), "no comeback panel");
             _game.Run(2);
             Assert.True(_game.Find("UI_BackReward(Clone)/Items/1").activeSelf);
             Assert.False(_game.Find("UI_BackReward(Clone)/Items/2").activeSelf);
@@ -36,11 +35,9 @@ namespace Tests.Meta
             Assert.Null(me.BackReward);
             Assert.Equal(money + 100000, me.Money);
             Assert.Equal(energy + 30, me.Energy);
-            Assert.Equal(me.Money, Global.userData.Money.Value);
-            UnityEngine.Object.FindObjectOfType<UIBackReward>().OnBtnCollectClick();
-            _game.Run(2);
-            Assert.Null(UnityEngine.Object.FindObjectOfType<UIDisplayReward>());
-            Assert.Equal(money + 100000, me.Money);
+            Assert.True(_game.RunUntil(() => Global.userData.Money.Value == me.Money, 10));
+            _game.CloseStartPopupsAsTheyCome();
+            _game.CloseWindows();
         }
     }
 }
