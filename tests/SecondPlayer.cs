@@ -44,6 +44,40 @@ namespace Tests
             _start.BeginOutputReadLine();
         }
 
+        // A start on a device of its own joining the fixture's server: the device of a player whose start has quit (he plays
+        // again on his phone; his friendships end with the first start's Dispose), or a new one whose Facebook account (the Facebook
+        // stand-in's FB.LocalUserId) is facebookId.
+        public SecondPlayer(GameFixture game, SecondPlayer device, string facebookId = null)
+        {
+            _game = game;
+            string folder = device?._start.StartInfo.WorkingDirectory ?? Path.Combine(Path.GetTempPath(), "game-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(folder, "PersistentData"));
+            if (facebookId != null)
+                File.WriteAllText(Path.Combine(folder, "PersistentData", "PlayerPrefs.json"), "{\"FB.LocalUserId\":[\"s\",\"" + facebookId + "\"]}");
+            var start = new ProcessStartInfo("dotnet", "\"" + typeof(Program).Assembly.Location + "\"")
+                { WorkingDirectory = folder, RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false };
+            start.Environment["GAME_SERVER"] = game.Server.Host;
+            _start = Process.Start(start);
+            _start.OutputDataReceived += (sender, line) => { if (line.Data != null) lock (_out) _out.Add(line.Data); };
+            _start.BeginOutputReadLine();
+        }
+
+        // The player quits his game: his start ends, and with it his device's connections.
+        public void Quit()
+        {
+            Do("quit");
+            Assert.True(_start.WaitForExit(30000), "the second player's start doesn't quit");
+        }
+
+        // The player signs in from the login screen, as the device's guest or with its Facebook account, and waits for the main screen.
+        public void SignIn(bool facebook = false)
+        {
+            Do("wait 10", "click Login(Clone)/LoginButtons/LoginButton(Clone)/" + (facebook ? "FacebookButton" : "GuestButton"), "wait 1");
+            if (!facebook)
+                Do("click UIIOSGuestLoginConfirm_NoAccount(Clone)/_buttonGuestLogin");
+            WaitFor("UI_Main/moneyDisplay");
+        }
+
         public void Do(params string[] commands)
         {
             foreach (string command in commands)

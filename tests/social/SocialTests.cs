@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
-using System.Net.WebSockets;
 using System.Text;
 using System.Text.Json.Nodes;
 using System.Threading;
@@ -628,31 +627,49 @@ namespace Tests.Social
             Assert.Equal(Server.InviteGroupLimit, Me.InviteGroup);
         }
 
-        private string HeadOf(Player p)
+        // The friends-online strip's head of the player, or null.
+        private string HeadOf(int uid)
         {
-            return Enumerable.Range(0, 3).Select(i => "UI_FriendsEnter(Clone)/Head" + i).FirstOrDefault(h => _game.Find(h + "/_uiInfo").GetComponent<UnityEngine.UI.Text>().text.StartsWith(p.Name.Substring(0, Math.Min(4, p.Name.Length))));
+            return Enumerable.Range(0, 3).Select(i => "UI_FriendsEnter(Clone)/Head" + i).FirstOrDefault(h => _game.Find(h).GetComponent<UIFriendsEnterHead>().Uid == uid);
         }
 
-        // Job 38: a friend's game socket logging in puts his head beside the friends button, and a click on it opens the
-        // in-game friends list; when he logs out he is shown away and his head goes.
+        // Waits up to SECONDS of real time, the game running at the real pace, as a second player's start answers in real time.
+        private bool WithinReal(Func<bool> done, int seconds)
+        {
+            for (var clock = System.Diagnostics.Stopwatch.StartNew(); !done() && clock.Elapsed.TotalSeconds < seconds; Thread.Sleep(100))
+                _game.Run(0.1f);
+            return done();
+        }
+
+        // Job 38 with two players: a new guest on another device becomes a friend and quits his game, so he is shown away; when he
+        // signs in again on his phone he is shown online, and when he quits, his head beside the friends button goes; when he signs
+        // in once more his head comes, and a click on it opens the in-game friends list.
         [Fact]
         public void FriendComesOnlineAndLeaves()
         {
-            Player friend = W.Find(Me.Friends[3]);
-            Assert.False(Friends.GetFriendByUid(friend.Uid).isOnline);
-            using (var socket = new ClientWebSocket())
+            using (var b = new SecondPlayer(_game))
             {
-                socket.ConnectAsync(new Uri("ws://" + _game.Server.Host + "/ws"), CancellationToken.None).Wait();
-                byte[] login = Encoding.UTF8.GetBytes(new JsonObject { ["msgType"] = "login", ["uid"] = friend.Uid, ["mtkey"] = friend.MtKey }.ToJsonString());
-                socket.SendAsync(new ArraySegment<byte>(login), WebSocketMessageType.Text, true, CancellationToken.None).Wait();
-                Assert.True(_game.RunUntil(() => Friends.GetFriendByUid(friend.Uid).isOnline && HeadOf(friend) != null, 10));
-                _game.Click(HeadOf(friend) + "/_head");
-                Assert.True(_game.RunUntil(() => _game.Find("UI_MyFriends(Clone)/InGame") is var page && page != null && page.activeInHierarchy, 10));
-                Assert.False(_game.Find("UI_MyFriends(Clone)/Platform").activeSelf);
-                Back();
-                socket.CloseAsync(WebSocketCloseStatus.NormalClosure, "", CancellationToken.None).Wait();
+                int uid = b.SignInAsNewGuest();
+                b.BecomeFriends();
+                b.Quit();
+                Assert.True(WithinReal(() => !Friends.GetFriendByUid(uid).isOnline, 10), "the friend is not shown away");
+                using (var again = new SecondPlayer(_game, b))
+                {
+                    again.SignIn();
+                    Assert.True(WithinReal(() => Friends.GetFriendByUid(uid).isOnline, 20), "the friend is not shown online");
+                    again.Quit();
+                    Assert.True(WithinReal(() => !Friends.GetFriendByUid(uid).isOnline && HeadOf(uid) == null, 10), "the friend's head doesn't go");
+                }
+                using (var again = new SecondPlayer(_game, b))
+                {
+                    again.SignIn();
+                    Assert.True(WithinReal(() => Friends.GetFriendByUid(uid).isOnline && HeadOf(uid) != null, 20), "the friend's head doesn't come");
+                    _game.Click(HeadOf(uid) + "/_head");
+                    Assert.True(WithinReal(() => _game.Find("UI_MyFriends(Clone)/InGame") is var page && page != null && page.activeInHierarchy, 10));
+                    Assert.False(_game.Find("UI_MyFriends(Clone)/Platform").activeSelf);
+                    Back();
+                }
             }
-            Assert.True(_game.RunUntil(() => !Friends.GetFriendByUid(friend.Uid).isOnline && HeadOf(friend) == null, 10));
         }
 
         // The active rows of the puzzle's message window, in order.
