@@ -679,67 +679,115 @@ namespace Tests.Social
             return Enumerable.Range(0, list.childCount).Select(list.GetChild).Where(t => t.name == "Item(Clone)" && t.gameObject.activeSelf).ToList();
         }
 
-        private void OpenTrade(int row)
+        // The puzzle window, from the activity center's inner list.
+        private void OpenPuzzle()
         {
-            Assert.True(_game.RunUntil(() => _game.Find("UI_PuzzleMsg(Clone)/vlist") != null && Messages().Count > row, 10));
-            Program.Click(Messages()[row].Find("_lookTradeBtn").gameObject);
-            Assert.True(_game.RunUntil(() => _game.Find("UITradePanel(Clone)") != null, 10));
+            _game.CloseWindows();
+            Assert.True(_game.RunUntil(() => ActivityCenterUI.Instance != null && ActivityCenterUI.Instance.GetActBtnRectTrans("pic") != null, 20));
+            if (!ActivityCenterUI.Instance.IsInnerActShow)
+                _game.Click("UI_ActivityCenter/Switch/_actSwitchBtn");
+            Assert.True(_game.RunUntil(() => ActivityCenterUI.Instance.IsInnerActShow && GameStateMgr.Instance.InputEnabled.Value, 10));
+            _game.Click("UI_ActivityCenter/Switch/Inner/pic");
+            Assert.True(_game.RunUntil(() => _game.Find("UI_Puzzle(Clone)/msg") != null, 10));
         }
 
-        // Job 36 by clicks, as a Facebook player: the puzzle's message button lists the friends (platFriend: every kind); a friend's
-        // trade button, a piece of ours and one of his offer the trade (ours held back); the message window that opens lists it
-        // with the friend's own offer, which is accepted (the pieces swap), and ours is then cancelled (ours comes back).
+        // The second player's puzzle window, from his activity center's inner list.
+        private static void OpenPuzzle(SecondPlayer b)
+        {
+            b.WaitFor("UI_ActivityCenter/Switch/_actSwitchBtn");
+            if (SecondPlayer.Line(b.Show(), "UI_ActivityCenter/Switch/Inner/pic") == null)
+                b.Do("click UI_ActivityCenter/Switch/_actSwitchBtn", "wait 2");
+            b.Tap("UI_ActivityCenter/Switch/Inner/pic");
+        }
+
+        // The second player's row of a trade still to be answered in his puzzle's message window.
+        private static string TradeRow(SecondPlayer b)
+        {
+            string button = null;
+            for (int i = 0; i < 20 && (button = b.Show().FirstOrDefault(l => System.Text.RegularExpressions.Regex.IsMatch(l, @"^UI_PuzzleMsg\(Clone\)/vlist/Item\(Clone\)(#\d+)?/_lookTradeBtn$"))) == null; i++)
+                b.Do("wait 1");
+            Assert.True(button != null, "the second player's message window lists no trade to answer");
+            return button;
+        }
+
+        // Job 36 by clicks on both sides, with two players: a new guest on another device becomes a friend and binds Facebook in his
+        // settings (a guest may not trade); the player, on Facebook too, picks him in the puzzle's friends list, a piece of his own and
+        // one of the friend's, and offers the trade (his piece held back); the friend opens it from his puzzle's message window and
+        // accepts (the pieces swap). The friend then offers the player a trade the same way, which the player refuses from his
+        // message window (the friend's piece comes back).
         [Fact]
         public void PuzzleTradeWithAFriendByClicks()
         {
-            lock (W)
+            using (var b = new SecondPlayer(_game))
             {
-                Me.Pics[0] = Math.Max(Me.Pics[0], 2);
-                foreach (Player f in Me.Friends.Select(W.Find))
+                int uid = b.SignInAsNewGuest();
+                b.BecomeFriends();
+                Player friend = W.Find(uid);
+                b.Do("click UI_Menu/Switch", "wait 1");
+                b.Tap("UI_Menu/Normal/settings/Info");
+                b.Tap("SettingsPanel(Clone)/facebookButton");
+                Assert.True(WithinReal(() => W.Accounts.Any(a => a.Key.StartsWith((int)LoginType.Facebook + ":") && a.Value == uid), 30), "the friend's Facebook isn't bound");
+                b.WaitFor("UI_Main/moneyDisplay");
+                lock (W)
+                    Me.Pics[0] = Math.Max(Me.Pics[0], 2);
+                int[] mine = (int[])Me.Pics.Clone(), his = (int[])friend.Pics.Clone();
+                AsFacebook(() =>
                 {
-                    f.Pics[1] = Math.Max(f.Pics[1], 1);
-                    f.Pics[2] = Math.Max(f.Pics[2], 1);
-                }
+                    OpenPuzzle();
+                    _game.Click("UI_Puzzle(Clone)/msg");
+                    UnityEngine.Transform row = null;
+                    Assert.True(_game.RunUntil(() => (row = _game.Find("UITradeFriendList(Clone)/Friends/FriendsList(Clone)/List")?.transform.Cast<UnityEngine.Transform>()
+                        .FirstOrDefault(t => t.name == "Item(Clone)" && t.gameObject.activeSelf && t.Find("nick").GetComponent<UnityEngine.UI.Text>().text.StartsWith(friend.Name.Substring(0, 3)))) != null, 10), "the friend is not in the trade list");
+                    Program.Click(row.Find("Trade").gameObject);
+                    Assert.True(_game.RunUntil(() => _game.Find("UITradePanel(Clone)/Friend/Name") is var name && name != null && name.GetComponent<UnityEngine.UI.Text>().text != "", 10));
+                    _game.Click("UITradePanel(Clone)/Self");
+                    _game.Run(1);
+                    Program.Click(_game.Find("UITradePanel(Clone)/Choose/Content").transform.GetChild(0).Find("Prop").gameObject);
+                    _game.Click("UITradePanel(Clone)/Friend");
+                    _game.Run(1);
+                    Program.Click(_game.Find("UITradePanel(Clone)/Choose/Content").transform.GetChild(1).Find("Prop").gameObject);
+                    _game.Run(1);
+                    _game.Click("UITradePanel(Clone)/Trade");
+                    Assert.True(_game.RunUntil(() => { lock (W) return W.Trades.Any(t => t.From == Me.Uid && t.To == uid && t.Id == 1 && t.ExpId == 2); }, 10));
+                    Assert.Equal(mine[0] - 1, Me.Pics[0]);
+                    Assert.True(_game.RunUntil(() => _game.Find("UI_PuzzleMsg(Clone)/vlist") != null, 10));
+                    _game.CloseWindows();
+
+                    // The friend accepts from his puzzle's message window: the pieces swap, and the player's puzzle has the friend's piece.
+                    OpenPuzzle(b);
+                    b.Tap("UI_Puzzle(Clone)/Container/Body/Frame/Share");
+                    b.Do("click " + TradeRow(b), "wait 1");
+                    b.Tap("UITradePanel(Clone)/Accept");
+                    Assert.True(WithinReal(() => UIPuzzle.Data.totalPuzzleList[1] == mine[1] + 1, 30), "the friend's piece doesn't come");
+                    Assert.Equal(new[] { mine[0] - 1, mine[1] + 1 }, new[] { Me.Pics[0], Me.Pics[1] });
+                    Assert.Equal(new[] { his[0] + 1, his[1] - 1 }, new[] { friend.Pics[0], friend.Pics[1] });
+                    _game.CloseWindows();
+
+                    // The friend offers his piece 3 for the player's piece 1 from his friends list; the player refuses it from his message window.
+                    b.Do("back", "wait 1", "back", "wait 1");
+                    OpenPuzzle(b);
+                    b.Tap("UI_Puzzle(Clone)/msg");
+                    b.Tap("UITradeFriendList(Clone)/Friends/FriendsList(Clone)/List/Item(Clone)/Trade");
+                    b.Tap("UITradePanel(Clone)/Self");
+                    b.Tap("UITradePanel(Clone)/Choose/Content/Item(Clone)#2/Prop");
+                    b.Tap("UITradePanel(Clone)/Friend");
+                    b.Tap("UITradePanel(Clone)/Choose/Content/Item(Clone)/Prop");
+                    b.Tap("UITradePanel(Clone)/Trade");
+                    Assert.True(WithinReal(() => { lock (W) return W.Trades.Any(t => t.From == uid && t.To == Me.Uid && t.Id == 3 && t.ExpId == 1); }, 30), "the friend's offer doesn't reach the server");
+                    Assert.Equal(his[2] - 1, friend.Pics[2]);
+                    OpenPuzzle();
+                    _game.Click("UI_Puzzle(Clone)/Container/Body/Frame/Share");
+                    UnityEngine.Transform offer = null;
+                    Assert.True(_game.RunUntil(() => _game.Find("UI_PuzzleMsg(Clone)/vlist") != null && (offer = Messages().FirstOrDefault(m => m.Find("_lookTradeBtn").gameObject.activeSelf)) != null, 10));
+                    Program.Click(offer.Find("_lookTradeBtn").gameObject);
+                    Assert.True(_game.RunUntil(() => _game.Find("UITradePanel(Clone)/Refuse") != null, 10));
+                    _game.Click("UITradePanel(Clone)/Refuse");
+                    Assert.True(_game.RunUntil(() => { lock (W) return W.Trades.Count == 0; }, 10));
+                    Assert.Equal(his[2], friend.Pics[2]);
+                    Assert.Equal(mine[0] - 1, Me.Pics[0]);
+                    _game.CloseWindows();
+                });
             }
-            int[] mine = (int[])Me.Pics.Clone();
-            AsFacebook(() =>
-            {
-                Assert.True(_game.RunUntil(() => ActivityCenterUI.Instance != null && ActivityCenterUI.Instance.GetActBtnRectTrans("pic") != null, 20));
-                if (!ActivityCenterUI.Instance.IsInnerActShow)
-                    _game.Click("UI_ActivityCenter/Switch/_actSwitchBtn");
-                Assert.True(_game.RunUntil(() => ActivityCenterUI.Instance.IsInnerActShow && GameStateMgr.Instance.InputEnabled.Value, 10));
-                _game.Click("UI_ActivityCenter/Switch/Inner/pic");
-                Assert.True(_game.RunUntil(() => _game.Find("UI_Puzzle(Clone)/msg") != null, 10));
-                _game.Click("UI_Puzzle(Clone)/msg");
-                Assert.True(_game.RunUntil(() => _game.Find("UITradeFriendList(Clone)/Friends/FriendsList(Clone)/List/Item(Clone)") != null, 10));
-                _game.Click("UITradeFriendList(Clone)/Friends/FriendsList(Clone)/List/Item(Clone)/Trade");
-                Assert.True(_game.RunUntil(() => _game.Find("UITradePanel(Clone)/Friend/Name") is var name && name != null && name.GetComponent<UnityEngine.UI.Text>().text != "", 10));
-                Player friend = Named(_game.Find("UITradePanel(Clone)/Friend/Name").GetComponent<UnityEngine.UI.Text>().text);
-                int[] his = (int[])friend.Pics.Clone();
-                Assert.Equal(0, (int)As(friend, "pic/change/", ("fuid", Me.Uid), ("id", 3), ("expId", 1))["ret"]);
-                _game.Click("UITradePanel(Clone)/Self");
-                _game.Run(1);
-                Program.Click(_game.Find("UITradePanel(Clone)/Choose/Content").transform.GetChild(0).Find("Prop").gameObject);
-                _game.Click("UITradePanel(Clone)/Friend");
-                _game.Run(1);
-                Program.Click(_game.Find("UITradePanel(Clone)/Choose/Content").transform.GetChild(1).Find("Prop").gameObject);
-                _game.Run(1);
-                _game.Click("UITradePanel(Clone)/Trade");
-                Assert.True(_game.RunUntil(() => { lock (W) return W.Trades.Any(t => t.From == Me.Uid && t.To == friend.Uid && t.Id == 1 && t.ExpId == 2); }, 10));
-                Assert.Equal(mine[0] - 1, Me.Pics[0]);
-                OpenTrade(1);
-                _game.Click("UITradePanel(Clone)/Accept");
-                Assert.True(_game.RunUntil(() => UIPuzzle.Data.totalPuzzleList[2] == mine[2] + 1, 10));
-                Assert.Equal(new[] { mine[0] - 2, mine[2] + 1 }, new[] { Me.Pics[0], Me.Pics[2] });
-                Assert.Equal(new[] { his[0] + 1, his[2] - 1 }, new[] { friend.Pics[0], friend.Pics[2] });
-                Assert.Equal(mine[0] - 2, UIPuzzle.Data.totalPuzzleList[0]);
-                _game.Run(1);
-                OpenTrade(0);
-                _game.Click("UITradePanel(Clone)/Cancel");
-                Assert.True(_game.RunUntil(() => UIPuzzle.Data.totalPuzzleList[0] == mine[0] - 1, 10));
-                Assert.Equal(mine[0] - 1, Me.Pics[0]);
-                Assert.Empty(W.Trades);
-            });
         }
 
         // ChangTradeStatus: refusing a friend's offer (state 1) gives his piece back.
