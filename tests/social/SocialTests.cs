@@ -503,8 +503,9 @@ namespace Tests.Social
         }
 
         // Job 30 by clicks: the side menu's invite button opens the invite panel, whose Facebook button sends the app request; the
-        // friends it went to are counted on the server (userinvite/send) and the day's invite reward is paid; one who signs in is a
-        // friend, and the task center's Invite tab (action/detail/ id invite) pays his step.
+        // friends it went to are counted on the server (userinvite/send) and the day's invite reward is paid; the invited account,
+        // signing in on another device (a second player whose Facebook account the invite went to), is a friend, and the task
+        // center's Invite tab (action/detail/ id invite) pays his step.
         [Fact]
         public void FacebookPlayerInvitesFromTheMenu()
         {
@@ -525,11 +526,14 @@ namespace Tests.Social
                 Assert.Equal(1, Me.InviteGroup);
                 Assert.Equal(energy + 2, Me.Energy);
                 _game.Click("UIInviteFriend(Clone)/Container/Top/Close");
-                // The invited account signs in: it joins as a friend, and the task center's Invite tab pays the first step.
+                // The invited Facebook account signs in on his phone, a second player: it joins as a friend, and the task center's
+                // Invite tab pays the first step.
                 string id;
                 lock (W)
                     id = W.Invites.First(i => i.Value == Me.Uid).Key;
-                Assert.Equal(0, (int)As(W.Others(Me).First(), "game/login/", ("loginType", (int)LoginType.Facebook), ("siteuid", id))["ret"]);
+                using (var b = new SecondPlayer(_game, null, id))
+                    b.SignIn(true);
+                Assert.True(W.Accounts.TryGetValue((int)LoginType.Facebook + ":" + id, out int uid) && Me.Friends.Contains(uid) && !W.Invites.ContainsKey(id));
                 _game.Click("UI_ActivityCenter/Switch/Outer/task");
                 Assert.True(_game.RunUntil(() => _game.Find("UITaskCenter(Clone)/Container/Tab/Group/Invite") is var tab && tab != null && tab.activeSelf, 10));
                 _game.Click("UITaskCenter(Clone)/Container/Tab/Group/Invite");
@@ -551,8 +555,8 @@ namespace Tests.Social
         private const string RecallPage = "UITaskCenter(Clone)/Container/Content/Recall";
 
         // Job 31 by clicks, as a Facebook player: the task center's Recall tab (activity callBack) lists the friends away a week; its
-        // button calls them all back by a Facebook request (paying the day's call-all reward); a called friend who logs in is
-        // listed (after the server's message) with his return reward, paid by his row's button, and the first stage's box pays;
+        // button calls them all back by a Facebook request (paying the day's call-all reward); a called friend who signs in on his
+        // phone (a second player with his Facebook account) is listed (after the server's message) with his return reward, paid by his row's button, and the first stage's box pays;
         // the next stage's box shows what it holds.
         [Fact]
         public void FacebookPlayerRecallsFriendsFromTheTaskCenter()
@@ -572,7 +576,9 @@ namespace Tests.Social
                 Assert.Empty(RecallRows("Item(Clone)"));
                 Player back = away[0];
                 int returned = Me.RecallSucc;
-                Assert.Equal(0, (int)As(back, "game/login/", ("loginType", (int)LoginType.Facebook), ("siteuid", 200000000000000L + back.Uid))["ret"]);
+                // The friend signs in on his phone, a second player with his Facebook account.
+                using (var b = new SecondPlayer(_game, null, (200000000000000L + back.Uid).ToString()))
+                    b.SignIn(true);
                 Assert.True(_game.RunUntil(() => !MonoSingleton<RecallMgr>.Instance.data.IsDataBack, 10));
                 _game.Click("UITaskCenter(Clone)/Container/Tab/Group/Task");
                 _game.Click("UITaskCenter(Clone)/Container/Tab/Group/Recall");
