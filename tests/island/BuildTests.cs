@@ -65,6 +65,39 @@ namespace Tests.Island
             Assert.True(_game.RunUntil(() => Hud("moneyDisplay") == me.Money.ToString() && Hud("starsDisplay") == me.Stars.ToString(), 10));
         }
 
+        // A building that another player's attack damaged shows a repair button over it on the island, whose tap repairs it for the
+        // lost share of its level's price; the button goes.
+        [Fact]
+        public void TheIslandsRepairButtonMendsWhatAnotherPlayerDamaged()
+        {
+            Player me = W.Me, bruno = W.Find(10003);
+            int shields = me.Shields, b = IslandPlay.Standing(_game);
+            lock (W)
+            {
+                me.Shields = 0;
+                bruno.WheelStatus = "fire";
+                bruno.FireTarget = me.Uid;
+            }
+            // Bruno's attack, posted as his client would, damages the building.
+            Tests.Raid.RaidJobTests.Post(_game, bruno, "userweapon/attack/", ("puid", me.Uid), ("id", b + 1), ("type", 0));
+            lock (W)
+                me.Shields = shields;
+            Assert.Equal(0.5f, me.Hp[b]);
+            IslandPlay.CloseNews(_game);
+            IslandPlay.Settle(_game);
+            long money = me.Money, price = Server.RepairPrice(me, b);
+            IslandPlay.ToIsland(_game);
+            string repair = "Island/canvas/RepairPanel(Clone)/Repair" + b;
+            Assert.True(_game.RunUntil(() => _game.Find(repair) is var button && button != null && button.activeInHierarchy, 10), IslandPlay.State());
+            _game.Click(repair);
+            Assert.True(_game.RunUntil(() => me.Hp[b] >= 1 && !UIIslandUpgrade.IsRequesting, 10), IslandPlay.State());
+            Assert.Equal(money - price, me.Money);
+            Assert.Equal(me.Money, Global.userData.Money.Value);
+            Assert.Equal(1f, Global.islandData.buildingHps[b]);
+            Assert.True(_game.RunUntil(() => !_game.Find(repair).activeInHierarchy, 5));
+            IslandPlay.BackToWheel(_game);
+        }
+
         private string Cell(int building, int level)
         {
             return _game.Find("UI_IslandUpgrade(Clone)/Item" + building + (level > 1 ? "_" + level : "") + "/t").GetComponent<Text>().text;

@@ -1,3 +1,4 @@
+using System.Linq;
 using GameServer;
 using Xunit;
 
@@ -74,6 +75,35 @@ namespace Tests.Island
                 Program.Click(UnityEngine.Object.FindObjectOfType<UIInform>().confirmButton.gameObject);
                 game.Run(1);
             }
+        }
+
+        // A building of the player's that stands; the build menu raises an unbuilt one if none does.
+        public static int Standing(GameFixture game)
+        {
+            Player me = game.Server.World.Me;
+            int b = Enumerable.Range(0, Tables.BuildingNum).Where(i => me.Buildings[i] > 0 && me.Hp[i] >= 1).DefaultIfEmpty(-1).First();
+            if (b >= 0)
+                return b;
+            b = System.Array.IndexOf(me.Buildings, 0);
+            if (!UIMenu.Instance.HasPopup)
+                game.Click("UI_Menu/Switch");
+            game.Click("UI_Menu/Upper/build/Info");
+            Assert.True(game.RunUntil(() => UIIslandUpgrade.Visible, 20), State());
+            game.Click("UI_IslandUpgrade(Clone)/Item" + b);
+            Assert.True(game.RunUntil(() => me.Buildings[b] > 0 && !UIIslandUpgrade.IsRequesting && GameStateMgr.Instance.InputEnabled.Value && !Global.Camera.AniMoving, 10), State());
+            UnityEngine.Input.PressKey(UnityEngine.KeyCode.Escape);
+            Assert.True(game.RunUntil(() => !UIIslandUpgrade.Visible, 5));
+            BackToWheel(game);
+            return b;
+        }
+
+        // The news of a raid shows the damage on the island, whose back button returns to the wheel.
+        public static void Settle(GameFixture game)
+        {
+            game.Run(3);
+            if (Global.Camera.Status == CameraStatus.Island)
+                BackToWheel(game);
+            Assert.True(game.RunUntil(() => Global.Camera.Status == CameraStatus.Play && !Global.Camera.AniMoving && GameStateMgr.Instance.InputEnabled.Value, 30), State());
         }
 
         // A tap on the island takes the camera from the wheel to it.

@@ -61,7 +61,18 @@ public class UIIslandUpgrade : MonoBehaviour
             s_instance = Instantiate(s_request.asset as GameObject).GetComponent<UIIslandUpgrade>();
             s_instance.gameObject.SetActive(false);
         }
+        EventCenter.RemoveListener("RequestRepair", OnRequestRepair);
+        EventCenter.AddListener("RequestRepair", OnRequestRepair);
         CalculateBuildNum(null);
+    }
+
+    // A repair button over a damaged building on the island (RepairButton) repairs it as the panel's cell does, the panel shown or not.
+    private static void OnRequestRepair(object index)
+    {
+        if (!IsRequesting)
+        {
+            CoroutineProxy.Start(Build((int)index));
+        }
     }
 
     public static void Show()
@@ -141,7 +152,7 @@ public class UIIslandUpgrade : MonoBehaviour
         }
     }
 
-    private IEnumerator Build(int index)
+    private static IEnumerator Build(int index)
     {
         IslandData data = Global.islandData;
         long price = GetPrice(data, index);
