@@ -39,7 +39,7 @@ namespace Tests.Chat
             _game.CloseWindows();
             Assert.True(_game.RunUntil(() => _game.Find(Tip)?.activeInHierarchy == true && _game.Find(Tip + "/Msg/Cur").GetComponent<Text>().text != "", 10));
             bool hornTip = MyChatMgr.Instance.canShowSpeakerTip;
-            OpenChatFromTip();
+            OpenChatFromTip(_game);
             if (hornTip)
             {
                 Assert.True(_game.RunUntil(() => _game.Find("UI_SpeakerTip(Clone)/Confirm")?.activeInHierarchy == true, 5));
@@ -74,15 +74,7 @@ namespace Tests.Chat
             lock (W)
                 W.Me.Diamonds = System.Math.Max(diamonds, price);
             Global.userData.Diamond.Value = W.Me.Diamonds;
-            _game.CloseStartPopupsAsTheyCome();
-            _game.CloseWindows();
-            bool hornTip = MyChatMgr.Instance.canShowSpeakerTip;
-            OpenChatFromTip();
-            if (hornTip)
-            {
-                Assert.True(_game.RunUntil(() => _game.Find("UI_SpeakerTip(Clone)/Confirm")?.activeInHierarchy == true, 5));
-                _game.Click("UI_SpeakerTip(Clone)/Confirm");
-            }
+            OpenChatPastTheHornTip(_game);
             for (long left = horns; left > 0; left--)
             {
                 _game.Type(Win + "_chatFoot/chatInput", "line " + left);
@@ -165,7 +157,7 @@ namespace Tests.Chat
             _game.Type(Win + "_chatFoot/chatInput", "see you on my island");
             _game.Click(Win + "_chatFoot/_btnEnter");
             Assert.True(_game.RunUntil(() => { lock (W) return W.ImInbox.TryGetValue(friend.Uid, out var kept) && kept.Any(m => Encoding.UTF8.GetString(m.Content) == "see you on my island"); }, 10));
-            Assert.True(_game.RunUntil(() => Listed(Win, "Mine(Clone)", "see you on my island"), 5));
+            Assert.True(_game.RunUntil(() => Listed(_game, Win, "Mine(Clone)", "see you on my island"), 5));
             _game.Click(Win + "_btnClose");
             _game.Click("UI_MyFriends(Clone)/Close");
             Assert.True(_game.RunUntil(() => !MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.PrivateChat) && _game.Find("UI_MyFriends(Clone)/Close") == null, 5));
@@ -175,7 +167,7 @@ namespace Tests.Chat
             Assert.True(_game.RunUntil(() => (head = UnityEngine.Object.FindObjectsOfType<UIFriendsEnterHead>().FirstOrDefault(h => h.Uid == friend.Uid && h.transform.Find("_btnChat").gameObject.activeSelf)) != null, 10));
             Assert.Equal("on my wa..", head.transform.Find("_btnChat").GetComponentInChildren<Text>().text);
             Program.Click(head.transform.Find("_btnChat").gameObject);
-            Assert.True(_game.RunUntil(() => Listed(Win, "Other(Clone)", "on my way") && Listed(Win, "Mine(Clone)", "see you on my island"), 10));
+            Assert.True(_game.RunUntil(() => Listed(_game, Win, "Other(Clone)", "on my way") && Listed(_game, Win, "Mine(Clone)", "see you on my island"), 10));
             _game.Click(Win + "_btnClose");
             Assert.True(_game.RunUntil(() => !MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.PrivateChat), 5));
 
@@ -212,7 +204,7 @@ namespace Tests.Chat
             _game.CloseStartPopupsAsTheyCome();
             _game.CloseWindows();
             bool hornTip = MyChatMgr.Instance.canShowSpeakerTip;
-            OpenChatFromTip();
+            OpenChatFromTip(_game);
             Assert.True(_game.RunUntil(() => _game.Find(Win + "Tabs/Union")?.activeSelf == true, 5));
             if (hornTip)
             {
@@ -226,7 +218,7 @@ namespace Tests.Chat
             Assert.True(_game.Server.ImSay(mate, pb.FORWARD_TYPE.FORWARD_TYPE_ROOM, room, "ahoy mates"));
             var help = new System.Text.Json.Nodes.JsonObject { ["ExtraChatType"] = (int)ExtraChatType.DungeonHelp, ["dungeonId"] = "7", ["friendId"] = mate.Uid, ["remainHp"] = 50, ["totalHp"] = 100 };
             Assert.True(_game.Server.ImSay(mate, pb.FORWARD_TYPE.FORWARD_TYPE_ROOM, room, "Help me beat my dungeon boss!", help));
-            Assert.True(_game.RunUntil(() => Listed(Win, "Other(Clone)", "ahoy mates"), 10));
+            Assert.True(_game.RunUntil(() => Listed(_game, Win, "Other(Clone)", "ahoy mates"), 10));
             Assert.True(_game.RunUntil(() => _game.Find(Win + "Chat/List/DungeonOther(Clone)/_desc")?.GetComponent<Text>().text == "Tap to help in the dungeon", 5));
             lock (W)
             {
@@ -238,19 +230,33 @@ namespace Tests.Chat
         }
 
         // The tip takes a tap only while it shows a line (not while it scrolls to the next): the player taps until the chat opens.
-        private void OpenChatFromTip()
+        internal static void OpenChatFromTip(GameFixture game)
         {
-            Assert.True(_game.RunUntil(() =>
+            Assert.True(game.RunUntil(() =>
             {
-                if (!MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.ChatCenter) && _game.Find("UI_ChatTip(Clone)/Tip")?.activeInHierarchy == true)
-                    _game.Click("UI_ChatTip(Clone)/Tip");
+                if (!MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.ChatCenter) && game.Find("UI_ChatTip(Clone)/Tip")?.activeInHierarchy == true)
+                    game.Click("UI_ChatTip(Clone)/Tip");
                 return MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.ChatCenter);
             }, 15));
         }
 
-        private bool Listed(string win, string item, string text)
+        // The chat opened from the tip over a clear main screen; the horn's tip, shown the first time, is confirmed.
+        internal static void OpenChatPastTheHornTip(GameFixture game)
         {
-            return _game.Find(win + "Chat/List").transform.Cast<UnityEngine.Transform>().Any(r => r.name == item && r.Find("_content")?.GetComponent<Text>().text == text);
+            game.CloseStartPopupsAsTheyCome();
+            game.CloseWindows();
+            bool hornTip = MyChatMgr.Instance.canShowSpeakerTip;
+            OpenChatFromTip(game);
+            if (hornTip)
+            {
+                Assert.True(game.RunUntil(() => game.Find("UI_SpeakerTip(Clone)/Confirm")?.activeInHierarchy == true, 5));
+                game.Click("UI_SpeakerTip(Clone)/Confirm");
+            }
+        }
+
+        internal static bool Listed(GameFixture game, string win, string item, string text)
+        {
+            return game.Find(win + "Chat/List").transform.Cast<UnityEngine.Transform>().Any(r => r.name == item && r.Find("_content")?.GetComponent<Text>().text == text);
         }
     }
 }

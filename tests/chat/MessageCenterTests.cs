@@ -47,11 +47,7 @@ namespace Tests.Chat
         {
             const string Win = "UIMessageCenter(Clone)/Container/Context/";
             Assert.True(_game.RunUntil(() => !Mgr.IsRequestingData && Global.gameStatus == GameStatus.Playing && UIMenu.Instance != null, 30));
-            if (!UIMenu.Instance.HasPopup)
-                _game.Click("UI_Menu/Switch");
-            _game.Click("UI_Menu/Normal/news/Info");
-            Assert.True(_game.RunUntil(() => Mgr.IsDataBack && !Mgr.IsRequestingData, 10));
-            _game.Click(Win + "Head/TabGroup/Mail");
+            OpenTab("Mail");
             MailData mail = Mgr.mailDataList.Single(m => m.title == "Welcome");
             string row = Win + "BodyMask/Body/Mail/Content/" + (Mgr.mailDataList.IndexOf(mail) + 1);
             Assert.True(_game.RunUntil(() => _game.Find(row + "/Cover/Title")?.GetComponent<Text>().text == "Welcome", 5));
@@ -77,19 +73,9 @@ namespace Tests.Chat
             const string Win = "UIMessageCenter(Clone)/Container/Context/";
             Assert.True(_game.RunUntil(() => !Mgr.IsRequestingData && Global.gameStatus == GameStatus.Playing && UIMenu.Instance != null, 30));
             Player friend = W.Me.Friends.Select(W.Find).First(f => f.Friends.Contains(W.Me.Uid));
-            int b;
+            int b = NoticeTests.OpenTo(W, friend);
             lock (W)
-            {
-                b = System.Math.Max(0, System.Array.FindIndex(W.Me.Buildings, l => l > 0));
-                W.Me.Buildings[b] = System.Math.Max(1, W.Me.Buildings[b]);
-                W.Me.Hp[b] = 1;
-                W.Me.Shields = 0;
-                W.Me.MiniProtected.Clear();
-                foreach (Player guard in W.Players.Where(g => g.Protecting == W.Me.Uid))
-                    guard.Protecting = 0;
                 friend.WantedUntil = 0;
-                friend.WheelStatus = "fire";
-            }
             Assert.Equal(0, (int)Tests.Raid.RaidJobTests.Post(_game, friend, "userweapon/attack/", ("puid", W.Me.Uid), ("type", 2), ("id", b + 1))["ret"]);
             lock (W)
             {
@@ -108,11 +94,7 @@ namespace Tests.Chat
             }
             _game.CloseWindows();
 
-            if (!UIMenu.Instance.HasPopup)
-                _game.Click("UI_Menu/Switch");
-            _game.Click("UI_Menu/Normal/news/Info");
-            Assert.True(_game.RunUntil(() => Mgr.IsDataBack && !Mgr.IsRequestingData, 10));
-            _game.Click(Win + "Head/TabGroup/Message");
+            OpenTab("Message");
             string rows = Win + "BodyMask/Body/Message/Content/";
             Assert.True(_game.RunUntil(() => _game.Find(rows + "1/Container/LeftContent/Content/Msg")?.GetComponent<Text>().text == ("Your friend stole " + stolen + " coins from you").Replace(" ", "\u00A0"), 5));
             Assert.Equal("Your friend damaged one of your buildings".Replace(" ", "\u00A0"), _game.Find(rows + "2/Container/LeftContent/Content/Msg").GetComponent<Text>().text);
@@ -170,11 +152,7 @@ namespace Tests.Chat
                 taken.Rewarded = taken.Read = true;
             }
             Assert.True(_game.RunUntil(() => !Mgr.IsRequestingData && Global.gameStatus == GameStatus.Playing && UIMenu.Instance != null, 30));
-            if (!UIMenu.Instance.HasPopup)
-                _game.Click("UI_Menu/Switch");
-            _game.Click("UI_Menu/Normal/news/Info");
-            Assert.True(_game.RunUntil(() => Mgr.IsDataBack && !Mgr.IsRequestingData, 10));
-            _game.Click(Win + "Head/TabGroup/Mail");
+            OpenTab("Mail");
             Assert.Equal(0, Mgr.mailDataList.Single().rewardData.RewardCount);
             _game.Click(Win + "BodyMask/Body/Mail/GetAll");
             Assert.True(_game.RunUntil(() => UnityEngine.Object.FindObjectsOfType<Text>().Any(t => t.text == "No mail has a gift to take"), 5));
@@ -234,6 +212,16 @@ namespace Tests.Chat
             Assert.DoesNotContain(ask, W.Me.CenterMessages);
             _game.CloseReward();
             _game.CloseReward();
+        }
+
+        // The message center from the side menu, once its data is back, on the tab named.
+        private void OpenTab(string tab)
+        {
+            if (!UIMenu.Instance.HasPopup)
+                _game.Click("UI_Menu/Switch");
+            _game.Click("UI_Menu/Normal/news/Info");
+            Assert.True(_game.RunUntil(() => Mgr.IsDataBack && !Mgr.IsRequestingData, 10));
+            _game.Click("UIMessageCenter(Clone)/Container/Context/Head/TabGroup/" + tab);
         }
     }
 }

@@ -25,18 +25,7 @@ namespace Tests.Chat
         {
             Assert.True(_game.RunUntil(() => _game.Server.Online(W.Me) && Global.gameStatus == GameStatus.Playing, 60));
             Player friend = W.Me.Friends.Select(W.Find).First(f => f.Friends.Contains(W.Me.Uid));
-            int b;
-            lock (W)
-            {
-                b = System.Math.Max(0, System.Array.FindIndex(W.Me.Buildings, l => l > 0));
-                W.Me.Buildings[b] = System.Math.Max(1, W.Me.Buildings[b]);
-                W.Me.Hp[b] = 1;
-                W.Me.Shields = 0;
-                W.Me.MiniProtected.Clear();
-                foreach (Player guard in W.Players.Where(g => g.Protecting == W.Me.Uid))
-                    guard.Protecting = 0;
-                friend.WheelStatus = "fire";
-            }
+            int b = OpenTo(W, friend);
             Assert.Equal(0, (int)Tests.Raid.RaidJobTests.Post(_game, friend, "userweapon/attack/", ("puid", W.Me.Uid), ("type", 2), ("id", b + 1))["ret"]);
             Assert.Equal(0.5f, W.Me.Hp[b]);
             Assert.Contains(W.Me.Raids, r => r.Uid == friend.Uid && r.Type == "attack");
@@ -83,6 +72,25 @@ namespace Tests.Chat
             Assert.NotNull(result);
             Assert.False(result.IsSucc);
             Assert.DoesNotContain(W.Reports.Skip(reports), r => r.Route == "report/share");
+        }
+    
+
+        // The player's island lies open to the friend's raid: a standing building at full health, no shield, no guard; the friend may
+        // fire. The building's index.
+        internal static int OpenTo(World W, Player friend)
+        {
+            lock (W)
+            {
+                int b = System.Math.Max(0, System.Array.FindIndex(W.Me.Buildings, l => l > 0));
+                W.Me.Buildings[b] = System.Math.Max(1, W.Me.Buildings[b]);
+                W.Me.Hp[b] = 1;
+                W.Me.Shields = 0;
+                W.Me.MiniProtected.Clear();
+                foreach (Player guard in W.Players.Where(g => g.Protecting == W.Me.Uid))
+                    guard.Protecting = 0;
+                friend.WheelStatus = "fire";
+                return b;
+            }
         }
     }
 }

@@ -32,16 +32,8 @@ namespace Tests.Chat
                 b.Do("click UI_SpeakerTip(Clone)/Confirm", "wait 1");
             b.Do("type " + Win + "_chatFoot/chatInput ahoy from the new island", "click " + Win + "_chatFoot/_btnEnter", "wait 2");
 
-            _game.CloseStartPopupsAsTheyCome();
-            _game.CloseWindows();
-            bool hornTip = MyChatMgr.Instance.canShowSpeakerTip;
-            OpenChatFromTip();
-            if (hornTip)
-            {
-                Assert.True(_game.RunUntil(() => _game.Find("UI_SpeakerTip(Clone)/Confirm")?.activeInHierarchy == true, 5));
-                _game.Click("UI_SpeakerTip(Clone)/Confirm");
-            }
-            Assert.True(_game.RunUntil(() => Listed(Win, "Other(Clone)", "ahoy from the new island"), 30));
+            ChatTests.OpenChatPastTheHornTip(_game);
+            Assert.True(_game.RunUntil(() => ChatTests.Listed(_game, Win, "Other(Clone)", "ahoy from the new island"), 30));
             _game.Click(Win + "_btnClose");
             Assert.True(_game.RunUntil(() => !MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.ChatCenter), 5));
 
@@ -65,7 +57,7 @@ namespace Tests.Chat
             Program.Click(row.Find("_headClick").gameObject);
             Assert.True(_game.RunUntil(() => _game.Find("HeadMoreOption(Clone)/Options/common") != null, 5));
             _game.Click("HeadMoreOption(Clone)/Options/common");
-            Assert.True(_game.RunUntil(() => Listed(Chat, "Other(Clone)", "come and see my island"), 30));
+            Assert.True(_game.RunUntil(() => ChatTests.Listed(_game, Chat, "Other(Clone)", "come and see my island"), 30));
             _game.Click(Chat + "_btnClose");
             _game.Click(Friends + "Close");
             Assert.True(_game.RunUntil(() => !MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.PrivateChat) && _game.Find(Friends + "Close") == null, 5));
@@ -111,22 +103,6 @@ namespace Tests.Chat
                 Global.userData.Money.Value = money;
                 _game.CloseWindows();
             }
-        }
-
-        // The tip takes a tap only while it shows a line (not while it scrolls to the next): the player taps until the chat opens.
-        private void OpenChatFromTip()
-        {
-            Assert.True(_game.RunUntil(() =>
-            {
-                if (!MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.ChatCenter) && _game.Find("UI_ChatTip(Clone)/Tip")?.activeInHierarchy == true)
-                    _game.Click("UI_ChatTip(Clone)/Tip");
-                return MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.ChatCenter);
-            }, 15));
-        }
-
-        private bool Listed(string win, string item, string text)
-        {
-            return _game.Find(win + "Chat/List").transform.Cast<UnityEngine.Transform>().Any(r => r.name == item && r.Find("_content")?.GetComponent<Text>().text == text);
         }
     }
 }
