@@ -13,6 +13,12 @@ public static class Program
 {
     public static int Main(string[] args)
     {
+        string shim = System.IO.Path.Combine(AppContext.BaseDirectory, "deviceclock.so");
+        string clock = Environment.GetEnvironmentVariable("DEVICE_CLOCK");
+        if (clock == null && System.IO.File.Exists(shim))
+            return OnDeviceClock(shim, args);
+        if (clock != null)
+            _deviceClock = System.IO.MemoryMappedFiles.MemoryMappedFile.CreateFromFile(clock, System.IO.FileMode.Open, null, 8).CreateViewAccessor();
         string joined = Environment.GetEnvironmentVariable("GAME_SERVER");
         using (var server = string.IsNullOrEmpty(joined) ? GameServer.Server.Start() : null)
         {
@@ -53,7 +59,40 @@ public static class Program
     private static void Run(int frames)
     {
         for (int i = 0; i < frames && !Application.IsQuitting; i++)
+        {
             PlayerLoop.RunFrame();
+            SetDeviceClock();
+        }
+    }
+
+    // The device's clock (DateTime.Now, which the game's own countdowns read) moves with the game's time, as the server's clock
+    // does: the start runs itself again with the device clock's stand-in (stubs/DeviceClock) preloaded, and keeps in a shared
+    // 8-byte file how far the game's time is ahead of the real time (by the monotonic clock, which the stand-in leaves alone).
+    private static readonly System.Diagnostics.Stopwatch RealTime = System.Diagnostics.Stopwatch.StartNew();
+    private static System.IO.MemoryMappedFiles.MemoryMappedViewAccessor _deviceClock;
+
+    private static int OnDeviceClock(string shim, string[] args)
+    {
+        var start = new System.Diagnostics.ProcessStartInfo(Environment.ProcessPath);
+        if (System.IO.Path.GetFileNameWithoutExtension(Environment.ProcessPath) == "dotnet")
+            start.ArgumentList.Add(typeof(Program).Assembly.Location);
+        foreach (string arg in args)
+            start.ArgumentList.Add(arg);
+        string clock = System.IO.Path.GetFullPath("device-clock");
+        System.IO.File.WriteAllBytes(clock, new byte[8]);
+        start.Environment["LD_PRELOAD"] = shim;
+        start.Environment["DEVICE_CLOCK"] = clock;
+        using (var device = System.Diagnostics.Process.Start(start))
+        {
+            device.WaitForExit();
+            return device.ExitCode;
+        }
+    }
+
+    private static void SetDeviceClock()
+    {
+        if (_deviceClock != null)
+            _deviceClock.Write(0, (long)((Time.realtimeSinceStartup - RealTime.Elapsed.TotalSeconds) * 1e9));
     }
 
     public static bool Execute(string line)

@@ -234,10 +234,13 @@ namespace Tests
             Program.Click(Row().Find("Spin").gameObject);
             Do("click UI_FriendsEnter(Clone)/_btnEnter", "wait 2", "click UI_MyFriends(Clone)/Tabs/InGame", "wait 2");
             string row = FirstPlayersRow();
-            Do("click " + row + "/Spin", "wait 1");
             long energy = Global.userData.Energy.Value;
-            for (var clock = Stopwatch.StartNew(); Global.userData.Energy.Value == energy && clock.Elapsed.TotalSeconds < 60; System.Threading.Thread.Sleep(500))
+            // His tap does nothing while his client asks for its friends again (it does every friendInterval of his device's clock): he taps again.
+            var clock = Stopwatch.StartNew();
+            for (int i = 0; Global.userData.Energy.Value == energy && clock.Elapsed.TotalSeconds < 60; i++, System.Threading.Thread.Sleep(500))
             {
+                if (i % 10 == 0)
+                    Do("click " + row + "/Spin", "wait 1");
                 _game.Run(1);
                 if (Row() != null)
                     Program.Click(Row().Find("Spin").gameObject);

@@ -46,6 +46,26 @@ namespace Tests.Core
             Assert.NotEqual(first[0], first[4]);
         }
 
+        // Job 53 with time passing: in a start that runs its own server, `wait 610` moves the device's clock with the server's, so after
+        // the first online box the second comes due (its red point) and opens.
+        [Fact]
+        public void WaitingTenMinutesBringsTheSecondOnlineBox()
+        {
+            using (var start = new SecondPlayer(_game, "SEED=7"))
+            {
+                start.SignIn();
+                start.Do("wait 10", "click UINewbieLogin(Clone)/_closeBtn", "click UI_Island(Clone)/BackContainer/BackBtn", "click UIGiftBag(Clone)/Close", "wait 2",
+                    "click UI_ActivityCenter/Switch/Outer/box");
+                start.WaitFor("UIDisplayReward(Clone)/Buttons/Close");
+                start.Do("click UIDisplayReward(Clone)/Buttons/Close", "wait 60");
+                Assert.Null(SecondPlayer.Line(start.Show(), "UI_ActivityCenter/Switch/Outer/box/RedPoint"));
+                start.Do("wait 550");
+                start.WaitFor("UI_ActivityCenter/Switch/Outer/box/RedPoint");
+                start.Do("click UI_ActivityCenter/Switch/Outer/box");
+                start.WaitFor("UIDisplayReward(Clone)/RewardRoot/RewardBottom/0/Anchor/StarItem(Clone)/Num");
+            }
+        }
+
         // Job 1: a server offering a newer version shows the upgrade window before the login, with both versions and the news;
         // "later" goes on to the login. A forced update offers no "later".
         [Fact]
