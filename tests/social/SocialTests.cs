@@ -491,15 +491,22 @@ namespace Tests.Social
             _game.Click("SettingsPanel(Clone)/facebookButton");
             _game.MainScreen(LoginType.Facebook);
             _game.CloseWindows();
-            job();
-            _game.CloseWindows();
-            // The logout the settings' quit window sends (it offers one only while the island has something to build).
-            EventCenter.Invoke("Logout", null);
-            Assert.True(_game.RunUntil(() => UnityEngine.Object.FindObjectOfType<LoginButtonFacebook>() != null, 30));
-            _game.Click("Login(Clone)/LoginButtons/LoginButton(Clone)/GuestButton");
-            Assert.True(_game.RunUntil(() => _game.Find("UIIOSGuestLoginConfirm_ValidAccount(Clone)/_buttonUseGuest") != null, 5));
-            _game.Click("UIIOSGuestLoginConfirm_ValidAccount(Clone)/_buttonUseGuest");
-            _game.MainScreen(LoginType.Guest);
+            try
+            {
+                job();
+            }
+            finally
+            {
+                // Back as the guest even when the job failed, so the tests after it start from the guest's main screen.
+                _game.CloseWindows();
+                // The logout the settings' quit window sends (it offers one only while the island has something to build).
+                EventCenter.Invoke("Logout", null);
+                Assert.True(_game.RunUntil(() => UnityEngine.Object.FindObjectOfType<LoginButtonFacebook>() != null, 30));
+                _game.Click("Login(Clone)/LoginButtons/LoginButton(Clone)/GuestButton");
+                Assert.True(_game.RunUntil(() => _game.Find("UIIOSGuestLoginConfirm_ValidAccount(Clone)/_buttonUseGuest") != null, 5));
+                _game.Click("UIIOSGuestLoginConfirm_ValidAccount(Clone)/_buttonUseGuest");
+                _game.MainScreen(LoginType.Guest);
+            }
         }
 
         // Job 30 by clicks: the side menu's invite button opens the invite panel, whose Facebook button sends the app request; the
@@ -701,7 +708,8 @@ namespace Tests.Social
         private static void OpenPuzzle(SecondPlayer b)
         {
             b.WaitFor("UI_ActivityCenter/Switch/_actSwitchBtn");
-            if (SecondPlayer.Line(b.Show(), "UI_ActivityCenter/Switch/Inner/pic") == null)
+            // A tap that came as his activity center was made anew (a login's activities) leaves the list shut: he taps again.
+            for (int i = 0; i < 5 && SecondPlayer.Line(b.Show(), "UI_ActivityCenter/Switch/Inner/pic") == null; i++)
                 b.Do("click UI_ActivityCenter/Switch/_actSwitchBtn", "wait 2");
             b.Tap("UI_ActivityCenter/Switch/Inner/pic");
         }
@@ -733,7 +741,8 @@ namespace Tests.Social
                 b.Tap("UI_Menu/Normal/settings/Info");
                 b.Tap("SettingsPanel(Clone)/facebookButton");
                 Assert.True(WithinReal(() => W.Accounts.Any(a => a.Key.StartsWith((int)LoginType.Facebook + ":") && a.Value == uid), 30), "the friend's Facebook isn't bound");
-                b.WaitFor("UI_Main/moneyDisplay");
+                // His game signs in again with Facebook: back on his main screen, it offers the connect reward (which he closes).
+                b.WaitFor("ConnectFBReward(Clone)");
                 lock (W)
                     Me.Pics[0] = Math.Max(Me.Pics[0], 2);
                 int[] mine = (int[])Me.Pics.Clone(), his = (int[])friend.Pics.Clone();
