@@ -130,62 +130,70 @@ namespace Tests.Wheel
             Assert.Equal(0, Global.wheelData.superWheelData.remainSpinCount);
         }
 
-        // Job 8: from island 3 (DynamicConfig WheelAutoPlayUnlockIslandId) a finger held on the spin button turns auto-play on: the
-        // wheel goes on spinning after the finger lifts, through a steal the player settles, until a tap stops it. Below that island
-        // a hold spins only while held.
+        // Job 8: from island 3 (DynamicConfig WheelAutoPlayUnlockIslandId) a finger held on the spin button turns auto-play on and
+        // shows its tip; with the finger lifted the wheel goes on spinning (the energy on the wheel falls), through a steal the
+        // player digs, until a tap on the button stops it and hides the tip. Below that island a hold spins only while held.
         [Fact]
         public void HoldingTheSpinButtonTurnsAutoPlayOnFromIslandThree()
         {
-            WheelButton button = WheelButton.Instance;
-            lock (W)
+            const string Tips = "Wheel/buttonContainer/WheelButton/_autoPlayTips";
+            bool Shown(string path) => _game.Find(path) is var go && go != null && go.activeInHierarchy;
+            // The spins seen: the energy the wheel shows falls by two, no finger down.
+            void SpinsGoOn(string what)
             {
-                W.Me.NextSegment = 0;
-                W.Me.KeepSegment = true;
+                int shown = EnergyShown();
+                Assert.True(_game.RunUntil(() => EnergyShown() <= shown - 2 && Global.Camera.Status == CameraStatus.Play, 60), what);
+                Assert.False(UnityEngine.Input.GetMouseButton(0));
+                Assert.True(Shown(Tips));
             }
+            void Next(int segment, bool keep)
+            {
+                lock (W)
+                {
+                    W.Me.NextSegment = segment;
+                    W.Me.KeepSegment = keep;
+                }
+            }
+            Next(0, true);
             try
             {
                 if (Global.islandData.islandId < WheelAutoPlay.UnlockIslandId)
                 {
                     Hold();
-                    Assert.False(button.IsAutoPlay);
+                    Assert.False(Shown(Tips));
                     while (Global.islandData.islandId < WheelAutoPlay.UnlockIslandId)
                         SailOn();
                 }
-                for (int i = 0; i < 3 && !button.IsAutoPlay; i++)
+                for (int i = 0; i < 3 && !Shown(Tips); i++)
                     Hold();
-                Assert.True(button.IsAutoPlay, "auto-play stays off");
-                int energy = W.Me.Energy;
-                Assert.True(_game.RunUntil(() => W.Me.Energy <= energy - 2, 60), "auto-play stops");
+                Assert.True(Shown(Tips), "no auto-play tip");
+                SpinsGoOn("auto-play stops");
+
                 // It lands on a steal: the player digs an island, and auto-play goes on from the result.
-                lock (W)
-                {
-                    W.Me.KeepSegment = false;
-                    W.Me.NextSegment = 5;
-                }
+                Next(5, false);
                 Assert.True(_game.RunUntil(() => _game.Find("StealSelect/Island1")?.GetComponent<UnityEngine.UI.Button>().interactable == true, 60), "no steal");
-                lock (W)
-                {
-                    W.Me.NextSegment = 0;
-                    W.Me.KeepSegment = true;
-                }
+                Next(0, true);
                 long money = W.Me.Money;
                 _game.Click("StealSelect/Island1");
                 Assert.True(_game.RunUntil(() => W.Me.Money > money && W.Me.WheelStatus == "", 30), "the steal is not settled");
-                energy = W.Me.Energy;
-                Assert.True(_game.RunUntil(() => W.Me.Energy <= energy - 2 && Global.Camera.Status == CameraStatus.Play, 60), "auto-play doesn't go on after the steal");
-                Assert.True(button.IsAutoPlay);
+                SpinsGoOn("auto-play doesn't go on after the steal");
+
                 _game.Click("Wheel/buttonContainer/WheelButton");
-                Assert.False(button.IsAutoPlay);
-                Assert.True(_game.RunUntil(() => !global::Wheel.Instance.IsPlaying, 30));
+                Assert.False(Shown(Tips), "the tap leaves the tip");
+                Assert.True(_game.RunUntil(() => !global::Wheel.Instance.IsPlaying && Global.Camera.Status == CameraStatus.Play, 30));
+                int stopped = EnergyShown();
+                _game.Run(10);
+                Assert.Equal(stopped, EnergyShown());
             }
             finally
             {
-                lock (W)
-                {
-                    W.Me.KeepSegment = false;
-                    W.Me.NextSegment = -1;
-                }
+                Next(-1, false);
             }
+        }
+
+        private int EnergyShown()
+        {
+            return int.Parse(_game.Find("Wheel/wheelCanvas/energy").GetComponent<UnityEngine.UI.Text>().text.Split('/')[0]);
         }
 
         // The player holds a finger on the spin button for 4 seconds; the wheel spins.
