@@ -163,6 +163,9 @@ namespace Tests.Wheel
                     Assert.False(Shown(Tips));
                     while (Global.islandData.islandId < WheelAutoPlay.UnlockIslandId)
                         SailOn();
+                    // The new island opens a bet multiple: its window is closed by its button.
+                    if (_game.RunUntil(() => Shown("UIBetUnlockMultiple(Clone)/CloseButton"), 10))
+                        _game.Click("UIBetUnlockMultiple(Clone)/CloseButton");
                 }
                 for (int i = 0; i < 3 && !Shown(Tips); i++)
                     Hold();
