@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 
@@ -135,43 +136,40 @@ namespace Tests.Meta
             }
         }
 
-        // Job 59 by clicks: a player who comes back with the stars of his next locked function (the union here) gets the forced
-        // unlock guide; he taps the unlock button it points at and the unlock window's button: the server opens the function.
+        // Job 59 by clicks, with two players: a new guest on another device leaves the novice guide a star short of the first
+        // function (the bet), builds that star and quits; when he signs in again on his phone the forced unlock guide points at
+        // the unlock button, whose window's button opens the function on the server; the button then shows the next function's stars.
         [Fact]
-        public void UnlockGuideOpensTheNextFunctionAtLogin()
+        public void UnlockGuideOpensTheFirstFunctionAtTheNextLogin()
         {
-            GameServer.Player me = _game.Server.World.Me;
-            int family = System.Array.IndexOf(GameServer.Tables.Functions, "family");
-            int bits = me.UnlockBits, stars = me.Stars;
-            me.UnlockBits &= ~(1 << family);
-            me.Stars = System.Math.Max(stars, GameServer.Tables.FunctionStars[family]);
-            try
+            const string Unlock = "UI_ActivityCenter/Switch/Outer/unlock", Stars = Unlock + "/Content/AniController/Unlock/StarNum";
+            GameServer.World world = _game.Server.World;
+            using (var b = new SecondPlayer(_game))
             {
-                Activities.Relogin(_game);
-                GuideFinger finger = null;
-                Assert.True(_game.RunUntil(() =>
+                GameServer.Player guest = world.Find(b.SignInAsNewGuest());
+                Assert.Equal(GameServer.Tables.FunctionStars[0] - 1, guest.Stars);
+                b.Tap("UI_Menu/Upper/build/Info");
+                b.Tap("UI_IslandUpgrade(Clone)/Item0");
+                Assert.Equal("UI_Main/starsDisplay  \"" + GameServer.Tables.FunctionStars[0] + "\"", b.WaitFor("UI_Main/starsDisplay"));
+                b.Quit();
+                Assert.Equal(0, guest.UnlockBits);
+                using (var again = new SecondPlayer(_game, b))
                 {
-                    _game.CloseStartPopups();
-                    finger = UIGuide.Instance == null ? null : UIGuide.Instance.GetComponentInChildren<GuideFinger>(true);
-                    return GuideMgr.Instance.IsGuideingById(GuideID.FucUnlock) && finger != null && !finger.hidden;
-                }, 90), "no unlock guide");
-                Assert.Equal(_game.Find("UI_ActivityCenter/Switch/Outer/unlock").transform, finger.target.transform);
-                _game.Click("UI_ActivityCenter/Switch/Outer/unlock");
-                Assert.True(_game.RunUntil(() => _game.Find("UIFucUnlockAni(Clone)/_starUnlockBtn") != null, 10), "no unlock window");
-                _game.Run(1);
-                _game.Click("UIFucUnlockAni(Clone)/_starUnlockBtn");
-                Assert.True(_game.RunUntil(() => me.UnlockBits == bits && !GuideMgr.Instance.IsGuideing && _game.Find("UIFucUnlockAni(Clone)") == null, 30), "the unlock does not finish");
-                Assert.True(MonoSingleton<FucUnlockMgr>.Instance.AllUnlock());
-                Assert.True(MonoSingleton<FucUnlockMgr>.Instance.IsActOpen("family"));
-            }
-            finally
-            {
-                me.UnlockBits = bits;
-                me.Stars = stars;
-                _game.CloseWindows();
-                Activities.Relogin(_game);
-                _game.CloseStartPopupsAsTheyCome();
-                _game.CloseWindows();
+                    again.SignIn();
+                    Assert.Equal(Unlock + "  <- finger", again.WaitFor(Unlock, true));
+                    Assert.Equal(Stars + "  \"" + GameServer.Tables.FunctionStars[0] + "\"", SecondPlayer.Line(again.Show(), Stars));
+                    again.Do("click " + Unlock, "wait 1");
+                    again.Tap("UIFucUnlockAni(Clone)/_starUnlockBtn");
+                    List<string> shown = again.Show();
+                    for (int i = 0; i < 30 && SecondPlayer.Line(shown, "UIFucUnlockAni(Clone)") != null; i++)
+                    {
+                        again.Do("wait 1");
+                        shown = again.Show();
+                    }
+                    Assert.Null(SecondPlayer.Line(shown, "UIFucUnlockAni(Clone)"));
+                    Assert.Equal(1 << 0, guest.UnlockBits);
+                    Assert.Equal(Stars + "  \"" + GameServer.Tables.FunctionStars[1] + "\"", SecondPlayer.Line(shown, Stars));
+                }
             }
         }
     }
