@@ -232,6 +232,15 @@ namespace GameServer
                 return Ok(new JsonObject { ["data"] = Reward(p, ("diamond", 5)) });
             });
             Route("funcUnLock/unlock", Unlock);
+            // A new island asks a player who has the stars and has not rated the game yet to rate it (isMark).
+            var next = _routes["userplanet/next"];
+            Route("userplanet/next", r =>
+            {
+                object reply = next(r);
+                if (reply is JsonObject json && json["data"] is JsonObject data && data["uid"] != null)
+                    data["isMark"] = r.Player.Mark == 0 && r.Player.Stars >= MarkStars;
+                return reply;
+            });
             Configs[ConfigKeys.GoldMineConfig] = () =>
             {
                 var configs = new pb.ShellConfigAry();

@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 namespace Tests.Meta
@@ -38,6 +39,66 @@ namespace Tests.Meta
             Assert.True(_game.RunUntil(() => Global.userData.Money.Value == me.Money, 10));
             _game.CloseStartPopupsAsTheyCome();
             _game.CloseWindows();
+        }
+
+        // Job 58: the island found next asks a player with the stars who has not rated the game to rate it (isMark); five stars and
+        // the sure button pay the rating reward (markReward/reward/), shown once the player is back from the store's page. The
+        // panel's task holds the game's other tasks (the wheel's rewards) until the panel is closed. The player is then put back on
+        // the island he was on, so that no later test meets the new island's curse.
+        [Fact]
+        public void RatingIsAskedAtTheNextIslandAndPaysFiveStars()
+        {
+            GameServer.World world = _game.Server.World;
+            GameServer.Player me = world.Me;
+            Tests.Island.IslandPlay.Ready(_game);
+            int stars = me.Stars, island = me.Island;
+            int[] buildings = (int[])me.Buildings.Clone();
+            float[] hp = (float[])me.Hp.Clone();
+            lock (world)
+                me.Stars = System.Math.Max(stars, GameServer.Server.MarkStars);
+            Global.userData.__stars = me.Stars;
+            int diamonds = me.Diamonds;
+            try
+            {
+                Tests.Island.IslandPlay.BuildTheLast(_game);
+                Assert.True(_game.RunUntil(() => _game.Find("UINewIsland(Clone)/Confirm") != null && _game.Find("UINewIsland(Clone)/Confirm").activeInHierarchy, 60), Tests.Island.IslandPlay.State());
+                _game.Click("UINewIsland(Clone)/Confirm");
+                // The find's reward and the notices before the rating are closed as they come.
+                for (int i = 0; i < 90 && !MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UIRatingPanel); i++)
+                {
+                    if (UnityEngine.Object.FindObjectsOfType<Popup>().Any(p => p.visible && p.name != "UI_Island(Clone)" && p.name != "UI_FriendsEnter(Clone)"))
+                        Program.Execute("back");
+                    _game.Run(1);
+                }
+                Assert.True(MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UIRatingPanel), "no rating panel: " + Tests.Island.IslandPlay.State());
+                _game.Run(1);
+                _game.Click("UI_RatingPanel(Clone)/Stars/5");
+                _game.Click("UI_RatingPanel(Clone)/SureBtn");
+                Assert.True(_game.RunUntil(() => me.Mark == 5, 10), "no rating sent");
+                Assert.Equal(diamonds + 5, me.Diamonds);
+                Program.Execute("pause 1");
+                Assert.True(_game.RunUntil(() => MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UIRatingReward), 10), "no rating reward");
+                Assert.Equal("x5", _game.Find("UI_RatingReward(Clone)/RewardText").GetComponent<UnityEngine.UI.Text>().text);
+                _game.Run(1);
+                _game.Click("UI_RatingReward(Clone)/SureBtn");
+                _game.CloseReward();
+                Assert.True(_game.RunUntil(() => Global.userData.Diamond.Value == me.Diamonds, 10));
+                Assert.False(MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UIRatingPanel));
+            }
+            finally
+            {
+                lock (world)
+                {
+                    me.Stars = stars;
+                    me.Island = island;
+                    me.Buildings = buildings;
+                    me.Hp = hp;
+                }
+                _game.CloseWindows();
+                Activities.Relogin(_game);
+                _game.CloseStartPopupsAsTheyCome();
+                _game.CloseWindows();
+            }
         }
     }
 }

@@ -16,6 +16,7 @@ public class RatingController : CSharpSingleton<RatingController>
     public void ShowRatePanel()
     {
         _task = null;
+        (_task = new GameTask(ShowCoroutine, TaskPredicate.IsAlmostPlayOrIsland)).Invoke();
     }
 
     private void TaskComple(object obj)
