@@ -242,9 +242,16 @@ namespace GameServer
                 curse.Light = CurseLevel(p, p.Island);
                 curse.Status = (int)RewardStatus.CanGet;
             }
+            PushBankrupt(p);
+            return Ok(new JsonObject { ["money"] = p.Money, ["planet"] = Planet(p) });
+        }
+
+        // A player left broke with a broken building (by his last coins spent, an attack or a theft) is told the rescue is due, as
+        // his login would tell it (bkLevel): the game's BrokeProtect shows it at his next look at his island.
+        void PushBankrupt(Player p)
+        {
             if (Broke(p) && Damaged(p).Any())
                 Push(p, new JsonObject { ["msgType"] = "bankrupt", ["bkLevel"] = Math.Min(BankruptRepairs, Damaged(p).Count()) });
-            return Ok(new JsonObject { ["money"] = p.Money, ["planet"] = Planet(p) });
         }
 
         // A finished island sails on to the next, which starts empty; the reward (coins, and the first pet's patches for a level) comes now, the share reward (the one the login's
@@ -458,22 +465,27 @@ namespace GameServer
                 t.Hp[b] = hp;
                 Push(t, new JsonObject { ["msgType"] = "Architecture", ["message"] = Planet(t) });
             }
+            PushBankrupt(t);
         }
 
         // userweapon/steal/, after it: the goldfish takes a share more from the target, the octopus (of the level petLv) as much from
         // the cash king.
-        public static void StealPets(Request r, Player t, bool king, long stolen, JsonObject data)
+        public void StealPets(Request r, Player t, bool king, long stolen, JsonObject data)
         {
             Player p = r.Player;
             int id = SentPet(r, "steal");
             if (id == 0)
+            {
+                PushBankrupt(t);
                 return;
+            }
             long extra = id == PetID.goldFish || king ? Math.Min(t.Money, PetExtra(p, id, stolen, r.GetInt("petLv", PetMaxLevel))) : 0;
             t.Money -= extra;
             p.Money += extra;
             data["money"] = p.Money;
             data["pet"] = PetInfo(p, id);
             data["via"] = new JsonArray(new JsonObject { ["t"] = "pet", ["petId"] = id, ["extra"] = extra });
+            PushBankrupt(t);
         }
 
         static JsonObject PetList(Player p)

@@ -137,58 +137,90 @@ namespace Tests.Island
             Assert.Equal(Tables.Price(me.Island, 2, 1), Global.islandData.config.GetBuildingPrice(2, 1));
         }
 
-        // The player spends his last coins on a building while another lies broken: the server pushes the bankruptcy rescue, and at
-        // his next visit to the island the NPC mends the broken building; no rescue is due twice.
+        // A broke player whose building another player's attack damaged gets the rescue: the player spends his last coins on a
+        // building; a new guest, his friend, spins an attack and shoots the player's other building from the target panel's friends
+        // tab. The attack's news tells it, and at the player's next look at his island the NPC mends the broken building; no rescue
+        // is due twice.
         [Fact]
-        public void LastCoinsSpentWithABrokenBuildingBringTheRescue()
+        public void ABrokePlayersBuildingDamagedByAnotherPlayerBringsTheRescue()
         {
+            const string Panel = "AttackTargetPanel/Container/";
             Player me = W.Me;
             long money = me.Money;
-            int b;
-            Player bruno = W.Find(10003);
+            int shields = me.Shields, mercy = me.MercyTimes, b = new[] { 0, 2, 3, 4 }.First(i => me.Buildings[i] < Tables.MaxLevel);
             lock (W)
             {
                 me.Buildings[1] = System.Math.Max(1, me.Buildings[1]);
                 me.Hp[1] = 1;
                 me.Shields = 0;
-                bruno.WheelStatus = "fire";
-                bruno.FireTarget = me.Uid;
+                me.MiniProtected.Clear();
+                // No mercy asked of the guest, no guard's umbrella turning his shot.
+                me.MercyTimes = 0;
+                foreach (Player guard in W.Players.Where(g => g.Protecting == me.Uid))
+                    guard.ProtectUntil = 0;
             }
-            // Bruno's attack, posted as his client would, damages the building.
-            Tests.Raid.RaidJobTests.Post(_game, bruno, "userweapon/attack/", ("puid", me.Uid), ("id", 2), ("type", 0));
-            Assert.Equal(0.5f, me.Hp[1]);
-            IslandPlay.CloseNews(_game);
-            lock (W)
+            var guest = new SecondPlayer(_game);
+            try
             {
-                b = new[] { 0, 2, 3, 4 }.First(i => me.Buildings[i] < Tables.MaxLevel);
-                me.Money = Server.BuildPrice(me, b, me.Buildings[b]);
-                Global.islandData.ParseBuildings(Json(Server.Planet(me)), false);
-                Global.userData.Money.Value = me.Money;
+                int uid = guest.SignInAsNewGuest();
+                guest.BecomeFriends();
+                // The novice guide spends all his energy: his friend's gift gives him a spin.
+                guest.TradeEnergyGifts();
+                lock (W)
+                {
+                    me.Money = Server.BuildPrice(me, b, me.Buildings[b]);
+                    Global.islandData.ParseBuildings(Json(Server.Planet(me)), false);
+                    Global.userData.Money.Value = me.Money;
+                }
+                if (!UIMenu.Instance.HasPopup)
+                    _game.Click("UI_Menu/Switch");
+                _game.Click("UI_Menu/Upper/build/Info");
+                Assert.True(_game.RunUntil(() => UIIslandUpgrade.Visible, 20));
+                _game.Click("UI_IslandUpgrade(Clone)/Item" + b);
+                Assert.True(_game.RunUntil(() => me.Money == 0 && !UIIslandUpgrade.IsRequesting && GameStateMgr.Instance.InputEnabled.Value && !Global.Camera.AniMoving, 10));
+                UnityEngine.Input.PressKey(UnityEngine.KeyCode.Escape);
+                Assert.True(_game.RunUntil(() => !UIIslandUpgrade.Visible, 5));
+                IslandPlay.BackToWheel(_game);
+
+                lock (W)
+                    W.Find(uid).NextSegment = 2;
+                guest.Tap("Wheel/buttonContainer/WheelButton");
+                guest.Tap(Panel + "Head/Tab/TabGroup/TabButton_1");
+                string nick = null;
+                for (int i = 0; i < 30 && (nick = guest.Show().FirstOrDefault(l => l.StartsWith(Panel + "PanelMask/Panel/InnerBg/ScrollRect/Item(Clone)") && l.Contains("/Nick  \"" + me.Name.Substring(0, 4)))) == null; i++)
+                    guest.Do("wait 1");
+                Assert.True(nick != null, "the player is not on the guest's target panel");
+                guest.Do("click " + nick.Substring(0, nick.IndexOf("/Nick")) + "/AttackButton", "wait 3");
+                guest.Tap("AttackSelect/Building1");
+                guest.Tap("ConfirmPanel(Clone)/confirmButton");
+                Assert.True(_game.RunUntil(() => me.Hp[1] < 1, 30), "the guest's shot doesn't land");
+                IslandPlay.CloseNews(_game);
+                IslandPlay.Settle(_game);
+                Program.Click(Global.selfIsland.gameObject);
+                Assert.True(_game.RunUntil(() => me.Hp[1] >= 1, 20), IslandPlay.State());
+                Assert.True(_game.RunUntil(() => Global.islandData.buildingHps[1] >= 1, 5));
+                lock (W)
+                {
+                    var again = new JsonObject();
+                    Server.IslandLogin(me, again);
+                    Assert.False(again.ContainsKey("bkLevel"));
+                }
+                // The rescue's show ends (its last animation event) with the island's role telling what was mended.
+                Assert.True(_game.RunUntil(() => GuideMgr.Instance.IsGuideingById(GuideID.BrokeProtect), 20), IslandPlay.State());
+                Assert.True(_game.RunUntil(() => !GuideMgr.Instance.IsGuideing && GameStateMgr.Instance.InputEnabled.Value && GameStateMgr.Instance.UIMainVisible.Value, 30), IslandPlay.State());
+                IslandPlay.BackToWheel(_game);
             }
-            if (!UIMenu.Instance.HasPopup)
-                _game.Click("UI_Menu/Switch");
-            _game.Click("UI_Menu/Upper/build/Info");
-            Assert.True(_game.RunUntil(() => UIIslandUpgrade.Visible, 20));
-            _game.Click("UI_IslandUpgrade(Clone)/Item" + b);
-            Assert.True(_game.RunUntil(() => me.Money == 0 && !UIIslandUpgrade.IsRequesting && GameStateMgr.Instance.InputEnabled.Value && !Global.Camera.AniMoving, 10));
-            UnityEngine.Input.PressKey(UnityEngine.KeyCode.Escape);
-            Assert.True(_game.RunUntil(() => !UIIslandUpgrade.Visible, 5));
-            IslandPlay.BackToWheel(_game);
-            Assert.True(me.Hp[1] < 1);
-            Program.Click(Global.selfIsland.gameObject);
-            Assert.True(_game.RunUntil(() => me.Hp[1] >= 1, 20), IslandPlay.State());
-            Assert.True(_game.RunUntil(() => Global.islandData.buildingHps[1] >= 1, 5));
-            lock (W)
+            finally
             {
-                var again = new JsonObject();
-                Server.IslandLogin(me, again);
-                Assert.False(again.ContainsKey("bkLevel"));
-                me.Money = money;
+                guest.Dispose();
+                lock (W)
+                {
+                    me.Money = money;
+                    me.Shields = shields;
+                    me.MercyTimes = mercy;
+                }
+                Global.userData.Money.Value = money;
             }
-            // The rescue's show ends (its last animation event) with the island's role telling what was mended.
-            Assert.True(_game.RunUntil(() => GuideMgr.Instance.IsGuideingById(GuideID.BrokeProtect), 20), IslandPlay.State());
-            Assert.True(_game.RunUntil(() => !GuideMgr.Instance.IsGuideing && GameStateMgr.Instance.InputEnabled.Value && GameStateMgr.Instance.UIMainVisible.Value, 30), IslandPlay.State());
-            IslandPlay.BackToWheel(_game);
         }
     }
 }
