@@ -148,6 +148,8 @@ namespace Tests.Island
             Player me = W.Me;
             long money = me.Money;
             int shields = me.Shields, mercy = me.MercyTimes, b = new[] { 0, 2, 3, 4 }.First(i => me.Buildings[i] < Tables.MaxLevel);
+            // The guest's attack is news in the player's message center, which would open by itself at his next login.
+            var messages = me.CenterMessages.ToList();
             lock (W)
             {
                 me.Buildings[1] = System.Math.Max(1, me.Buildings[1]);
@@ -218,6 +220,8 @@ namespace Tests.Island
                     me.Money = money;
                     me.Shields = shields;
                     me.MercyTimes = mercy;
+                    me.CenterMessages.Clear();
+                    me.CenterMessages.AddRange(messages);
                 }
                 Global.userData.Money.Value = money;
             }
