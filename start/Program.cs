@@ -174,7 +174,7 @@ public static class Program
     // The object the guide's finger points at, while it shows (`show` marks it).
     private static Transform Finger()
     {
-        GuideFinger finger = UIGuide.Instance == null ? null : UIGuide.Instance.GetComponentInChildren<GuideFinger>();
+        GuideFinger finger = UIGuide.Instance == null ? null : UIGuide.Instance.GetComponentInChildren<GuideFinger>(true);
         return finger != null && !finger.hidden && finger.target != null ? finger.target.transform : null;
     }
 

@@ -8,10 +8,12 @@ namespace UnityEngine
 
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledTime { get; private set; }
+        // Kept in a double, so that a wait of days still moves it by whole frames.
+        static double unscaled;
+        public static float unscaledTime => (float)unscaled;
         public static float unscaledDeltaTime { get; private set; }
         // Real time also runs while the player is in the background (PlayerLoop.Background), when no frame runs.
-        public static float realtimeSinceStartup => unscaledTime + background;
+        public static float realtimeSinceStartup => (float)(unscaled + background);
         internal static float background;
         public static float timeSinceLevelLoad => time - levelLoadTime;
         public static int frameCount { get; private set; }
@@ -23,7 +25,7 @@ namespace UnityEngine
         {
             frameCount++;
             unscaledDeltaTime = step;
-            unscaledTime += step;
+            unscaled += step;
             deltaTime = step * scale;
             time += deltaTime;
         }
