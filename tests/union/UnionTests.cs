@@ -165,6 +165,49 @@ namespace Tests.Union
             Assert.True(Wait(() => !MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.LeaderboardPanel)));
         }
 
+        // The player applies by the search box to a union that asks approval; its chief approves from his device: the player's client takes
+        // in his membership, his union panel then shows that union and its chat room lets him in.
+        [Fact]
+        public void AnApprovedApplicationMakesThePlayerAMember()
+        {
+            const string Panel = "UI_UnionPanel(Clone)/";
+            GameServer.World world = _game.Server.World;
+            Assert.True(_game.RunUntil(() => Global.gameStatus == GameStatus.Playing && UIMenu.Instance != null, 60));
+            if (CSharpSingleton<UnionData>.Instance.UnionId != 0)
+                Quit(_game);
+            GameServer.Union asking = world.Unions.First(u => u.JoinOption == 1 && u.NeedStar <= world.Me.Stars);
+            _game.CloseStartPopupsAsTheyCome();
+            _game.CloseWindows();
+            _game.Click("UI_Main/Head");
+            Assert.True(_game.RunUntil(() => _game.Find("UI_Profile(Clone)")?.activeInHierarchy == true, 10));
+            _game.Click("UI_Profile(Clone)/JoinUnionButton");
+            Assert.True(_game.RunUntil(() => _game.Find(Panel + "NonUnion/_queryInput")?.activeInHierarchy == true, 10));
+            _game.Type(Panel + "NonUnion/_queryInput", asking.Name.Substring(0, 4));
+            _game.Click(Panel + "NonUnion/_queryBtn");
+            UnityEngine.Transform row = null;
+            Assert.True(_game.RunUntil(() => (row = Row(Panel + "NonUnion/List", "_nameLabel", asking.Name.Substring(0, 4))) != null, 10));
+            Program.Click(row.Find("_applyBtn").gameObject);
+            Assert.True(_game.RunUntil(() => asking.Applies.Contains(world.Me.Uid), 10));
+            _game.Click(Panel + "_CloseBtn");
+            Assert.True(_game.RunUntil(() => !UnionManager.Instance.IsUnionPanel, 10));
+
+            var form = new System.Collections.Generic.Dictionary<string, string>
+                { ["_uid"] = asking.Members.First(m => m.Value == 1).Key.ToString(), ["familyId"] = asking.Id.ToString(), ["uidList"] = world.Me.Uid.ToString() };
+            new System.Net.Http.HttpClient().PostAsync(_game.Server.Root + "family/agreeJoin", new System.Net.Http.FormUrlEncodedContent(form)).Wait();
+            Assert.True(_game.RunUntil(() => CSharpSingleton<UnionData>.Instance.UnionId == asking.Id, 10));
+            Assert.True(_game.RunUntil(() => MyChatMgr.Instance.GetRoomId(MyChatMgr.RoomType.Union) == Utils.GetMD5RoomId(asking.Id.ToString()), 10));
+            _game.CloseWindows();
+            _game.Click("UI_Main/Head");
+            Assert.True(_game.RunUntil(() => _game.Find("UI_Profile(Clone)")?.activeInHierarchy == true, 10));
+            _game.Click("UI_Profile(Clone)/JoinUnionButton");
+            Assert.True(_game.RunUntil(() => _game.Find(Panel + "Union/Tabs/My/NameLabel")?.GetComponent<Text>().text == asking.Name, 10));
+            Assert.True(_game.RunUntil(() => Global.Camera.Status == CameraStatus.DisableCamera, 10));
+            _game.Click(Panel + "_CloseBtn");
+            Assert.True(_game.RunUntil(() => !UnionManager.Instance.IsUnionPanel, 10));
+            _game.CloseWindows();
+            Quit(_game);
+        }
+
         // The player's union dinner as the server's day left it: the union's food covers every level (or none: food 0), the player gave
         // some and took `taken` levels (yesterday's dinner, or today's).
         void DinnerDay(bool yesterday, int taken, int food = 1)

@@ -7,6 +7,7 @@ public class HandleData
     public string Name;
     public UnionMemberType MemberType;
     public UnionMemberType NewMemberType;
+    public int FamilyId;
 
     public void PareMemberData(UnionMemberData memberData)
     {
@@ -22,6 +23,7 @@ public class HandleData
         Name = JsonUtils.GetString(json, "name", string.Empty);
         MemberType = (UnionMemberType)JsonUtils.GetInt(json, "oldPosition", 0);
         NewMemberType = (UnionMemberType)JsonUtils.GetInt(json, "position", 0);
+        FamilyId = JsonUtils.GetInt(json, "familyId", 0);
         switch (JsonUtils.GetString(json, "type", string.Empty))
         {
             case "AgreeJoin":

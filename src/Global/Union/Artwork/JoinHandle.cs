@@ -12,12 +12,17 @@ public class JoinHandle : UnionHandleBase
         _msg = _handleData.Name + CSharpSingleton<UnionManager>.Instance.UUtils.GetMessageAboutUnion("AgreeJoin", string.Empty);
     }
 
-    // Another member joined: the union's data and panels count him (UnionData, FriendMgr listen).
+    // Another member joined: the union's data and panels count him (UnionData, FriendMgr listen); the player's own approved
+    // application makes him a member, as a direct join's answer does (UnionApply); his union panel shows it when next opened.
     public override void SysProcessData()
     {
         if (!IsMySelf)
         {
             EventCenter.Invoke("UnionMemberJoin", _handleData.UId);
+        }
+        else if (CSharpSingleton<UnionData>.Instance.UnionId == 0)
+        {
+            EventCenter.Invoke("UnionJoin", _handleData.FamilyId);
         }
     }
 }
