@@ -144,7 +144,7 @@ namespace GameServer
                 o["srcname"] = World.Find(w.WantedBy).Name;
                 wanted.Add(o);
             }
-            fire["revenge"] = new JsonObject { ["list"] = revenge, ["tongji"] = wanted, ["tongji_reward"] = new JsonObject { ["type"] = "money", ["num"] = AttackReward(t, 0, p.WheelMultiple) } };
+            fire["revenge"] = new JsonObject { ["list"] = revenge, ["tongji"] = wanted, ["tongji_reward"] = new JsonArray(new JsonObject { ["type"] = "money", ["num"] = AttackReward(t, 0, p.WheelMultiple) }) };
             return fire;
         }
 

@@ -285,6 +285,7 @@ namespace Tests.Raid
         // chooses him on the target panel's friends tab and taps his building: the shield blocks the shell, the player keeps his building
         // and loses the shield. The player's bad guys list then shows the guest, the one who really attacked him. A guest's wanted button
         // leads to account binding; once a Facebook account is bound from the settings, the button puts a wanted order on the guest.
+        // The next attack spin's target panel shows its bounty on the friends tab, where the guest heads the list; the attack on him pays it.
         [Fact]
         public void AGuestsAttackOnTheShieldedPlayerIsBlockedAndAWantedOrderIsPutOnHim()
         {
@@ -365,6 +366,28 @@ namespace Tests.Raid
                     Player guest = _world.Find(uid);
                     Assert.Equal(Me.Uid, guest.WantedBy);
                     Assert.True(guest.WantedUntil > World.Now);
+                    _game.CloseWindows();
+                    if (UIMenu.Instance.HasPopup)
+                        _game.Click("UI_Menu/Switch");
+                    Assert.True(_game.RunUntil(() => Global.Camera.Status == CameraStatus.Play && GameStateMgr.Instance.WheelButonEnabled.Value, 30), Tests.Island.IslandPlay.State());
+                    Spin(2);
+                    Assert.True(_game.RunUntil(() => AttackController.Instance.Status == AttackStatus.Ready && AttackTargetPanel.Instance.Visible, 30), "no target panel");
+                    Assert.NotEqual("+0", _game.Find(Panel + "Head/Tab/TabGroup/TabButton_1/Flag/Text").GetComponent<Text>().text);
+                    _game.Click(Panel + "Head/Tab/TabGroup/TabButton_1");
+                    Transform target = null;
+                    Assert.True(_game.RunUntil(() => (target = Row(Panel + "PanelMask/Panel/InnerBg/ScrollRect", guest.Name, "Nick")) != null && target.Find("AttackButton/WantedFlag").gameObject.activeSelf, 10), "the wanted guest is not on the friends tab");
+                    _game.Run(1);
+                    Program.Click(target.Find("AttackButton").gameObject);
+                    Assert.True(_game.RunUntil(() => AttackController.Instance.currentIslandData?.uid == uid, 10));
+                    int n = Enumerable.Range(0, guest.Buildings.Length).First(i => guest.Buildings[i] > 0 && guest.Hp[i] > 0);
+                    float hp = guest.Hp[n];
+                    long before = Me.Money, price = GameServer.Tables.Price(guest.Island, n, 0);
+                    Assert.True(_game.RunUntil(() => _game.Find("AttackSelect/Building" + n)?.GetComponent<Button>().interactable == true, 10));
+                    _game.Click("AttackSelect/Building" + n);
+                    Confirm();
+                    Assert.True(guest.WantedDone);
+                    // The reward and as much again for the order (halves of them when his shield blocks the shell).
+                    Assert.Equal(before + (guest.Hp[n] < hp ? 2 * price : price), Me.Money);
                 }
                 finally
                 {
