@@ -385,9 +385,11 @@ namespace Tests.Raid
                     Assert.True(_game.RunUntil(() => _game.Find("AttackSelect/Building" + n)?.GetComponent<Button>().interactable == true, 10));
                     _game.Click("AttackSelect/Building" + n);
                     Confirm();
-                    Assert.True(guest.WantedDone);
-                    // The reward and as much again for the order (halves of them when his shield blocks the shell).
-                    Assert.Equal(before + (guest.Hp[n] < hp ? 2 * price : price), Me.Money);
+                    // The reward and as much again for the order (halves of them when his shield blocks the shell); the game attacks
+                    // the spin's own target as such, even from his wanted row, with no bounty.
+                    bool wanted = Me.FireTarget != uid;
+                    Assert.Equal(wanted, guest.WantedDone);
+                    Assert.Equal(before + (guest.Hp[n] < hp ? 2 : 1) * price / (wanted ? 1 : 2), Me.Money);
                 }
                 finally
                 {
