@@ -123,11 +123,7 @@ namespace Tests.Core
                 const string Panel = "AttackTargetPanel/Container/";
                 b.Tap("Wheel/buttonContainer/WheelButton");
                 b.Tap(Panel + "Head/Tab/TabGroup/TabButton_1");
-                string nick = null;
-                for (int i = 0; i < 30 && (nick = b.Show().FirstOrDefault(l => l.StartsWith(Panel + "PanelMask/Panel/InnerBg/ScrollRect/Item(Clone)") && l.Contains("/Nick  \"Play"))) == null; i++)
-                    b.Do("wait 1");
-                Assert.True(nick != null, "the first player is not on the target panel");
-                b.Do("click " + nick.Substring(0, nick.IndexOf("/Nick")) + "/AttackButton", "wait 3");
+                b.Do("click " + b.TargetRow("Play") + "/AttackButton", "wait 3");
                 b.Tap("AttackSelect/Building0");
                 Assert.True(_game.RunUntil(() => UnityEngine.Object.FindObjectOfType<UIInform>() != null, 30), "no news of the attack");
                 Assert.True(world.Me.Hp[0] < 1);

@@ -188,11 +188,7 @@ namespace Tests.Island
                     W.Find(uid).NextSegment = 2;
                 guest.Tap("Wheel/buttonContainer/WheelButton");
                 guest.Tap(Panel + "Head/Tab/TabGroup/TabButton_1");
-                string nick = null;
-                for (int i = 0; i < 30 && (nick = guest.Show().FirstOrDefault(l => l.StartsWith(Panel + "PanelMask/Panel/InnerBg/ScrollRect/Item(Clone)") && l.Contains("/Nick  \"" + me.Name.Substring(0, 4)))) == null; i++)
-                    guest.Do("wait 1");
-                Assert.True(nick != null, "the player is not on the guest's target panel");
-                guest.Do("click " + nick.Substring(0, nick.IndexOf("/Nick")) + "/AttackButton", "wait 3");
+                guest.Do("click " + guest.TargetRow(me.Name.Substring(0, 4)) + "/AttackButton", "wait 3");
                 guest.Tap("AttackSelect/Building1");
                 guest.Tap("ConfirmPanel(Clone)/confirmButton");
                 Assert.True(_game.RunUntil(() => me.Hp[1] < 1, 30), "the guest's shot doesn't land");

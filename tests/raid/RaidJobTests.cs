@@ -316,11 +316,7 @@ namespace Tests.Raid
                     _world.Find(uid).NextSegment = 2;
                 b.Tap("Wheel/buttonContainer/WheelButton");
                 b.Tap(Panel + "Head/Tab/TabGroup/TabButton_1");
-                string nick = null;
-                for (int i = 0; i < 30 && (nick = b.Show().FirstOrDefault(l => l.StartsWith(Panel + "PanelMask/Panel/InnerBg/ScrollRect/Item(Clone)") && l.Contains("/Nick  \"" + Me.Name.Substring(0, 4)))) == null; i++)
-                    b.Do("wait 1");
-                Assert.True(nick != null, "the player is not on the guest's target panel");
-                b.Do("click " + nick.Substring(0, nick.IndexOf("/Nick")) + "/AttackButton", "wait 3");
+                b.Do("click " + b.TargetRow(Me.Name.Substring(0, 4)) + "/AttackButton", "wait 3");
                 b.Tap("AttackSelect/Building0");
                 b.Tap("ConfirmPanel(Clone)/confirmButton");
                 Assert.True(_game.RunUntil(() => !shield.enabled, 30), "the shield stays on the HUD");
