@@ -138,16 +138,19 @@ namespace Tests
             Do("click " + path, "wait 1");
         }
 
-        // The row of the player whose name starts so on the friends tab of his target panel, once he has tapped the tab; he taps
-        // it again while it lists nobody so (a reload of his friends may leave it empty).
-        public string TargetRow(string name)
+        // His spin (aimed at the attack) opens his target panel; on its friends tab he attacks the player whose name starts so and
+        // taps the building. He taps the tab again while it lists nobody so (a reload of his friends may leave it empty).
+        public void AttackFromFriendsTab(string name, string building)
         {
             const string Tab = "AttackTargetPanel/Container/Head/Tab/TabGroup/TabButton_1", Rows = "AttackTargetPanel/Container/PanelMask/Panel/InnerBg/ScrollRect/Item(Clone)";
+            Tap("Wheel/buttonContainer/WheelButton");
+            Tap(Tab);
             string nick = null;
             for (int i = 0; i < 30 && (nick = Show().FirstOrDefault(l => l.StartsWith(Rows) && l.Contains("/Nick  \"" + name))) == null; i++)
                 Do(i % 5 == 4 ? "click " + Tab : "wait 1");
             Assert.True(nick != null, "the player is not on the guest's target panel");
-            return nick.Substring(0, nick.IndexOf("/Nick"));
+            Do("click " + nick.Substring(0, nick.IndexOf("/Nick")) + "/AttackButton", "wait 3");
+            Tap(building);
         }
 
         // A new guest on this device: the login, then the forced novice guide, each tap once the guide's finger is on it (closing

@@ -120,11 +120,7 @@ namespace Tests.Core
                     world.Find(uid).NextSegment = 2;
                     world.Me.Shields = 0;
                 }
-                const string Panel = "AttackTargetPanel/Container/";
-                b.Tap("Wheel/buttonContainer/WheelButton");
-                b.Tap(Panel + "Head/Tab/TabGroup/TabButton_1");
-                b.Do("click " + b.TargetRow("Play") + "/AttackButton", "wait 3");
-                b.Tap("AttackSelect/Building0");
+                b.AttackFromFriendsTab("Play", "AttackSelect/Building0");
                 Assert.True(_game.RunUntil(() => UnityEngine.Object.FindObjectOfType<UIInform>() != null, 30), "no news of the attack");
                 Assert.True(world.Me.Hp[0] < 1);
                 Program.Click(UnityEngine.Object.FindObjectOfType<UIInform>().confirmButton.gameObject);

@@ -144,7 +144,6 @@ namespace Tests.Island
         [Fact]
         public void ABrokePlayersBuildingDamagedByAnotherPlayerBringsTheRescue()
         {
-            const string Panel = "AttackTargetPanel/Container/";
             Player me = W.Me;
             long money = me.Money;
             int shields = me.Shields, mercy = me.MercyTimes, b = new[] { 0, 2, 3, 4 }.First(i => me.Buildings[i] < Tables.MaxLevel);
@@ -186,10 +185,7 @@ namespace Tests.Island
 
                 lock (W)
                     W.Find(uid).NextSegment = 2;
-                guest.Tap("Wheel/buttonContainer/WheelButton");
-                guest.Tap(Panel + "Head/Tab/TabGroup/TabButton_1");
-                guest.Do("click " + guest.TargetRow(me.Name.Substring(0, 4)) + "/AttackButton", "wait 3");
-                guest.Tap("AttackSelect/Building1");
+                guest.AttackFromFriendsTab(me.Name.Substring(0, 4), "AttackSelect/Building1");
                 guest.Tap("ConfirmPanel(Clone)/confirmButton");
                 Assert.True(_game.RunUntil(() => me.Hp[1] < 1, 30), "the guest's shot doesn't land");
                 IslandPlay.CloseNews(_game);

@@ -314,10 +314,7 @@ namespace Tests.Raid
                 b.TradeEnergyGifts();
                 lock (_world)
                     _world.Find(uid).NextSegment = 2;
-                b.Tap("Wheel/buttonContainer/WheelButton");
-                b.Tap(Panel + "Head/Tab/TabGroup/TabButton_1");
-                b.Do("click " + b.TargetRow(Me.Name.Substring(0, 4)) + "/AttackButton", "wait 3");
-                b.Tap("AttackSelect/Building0");
+                b.AttackFromFriendsTab(Me.Name.Substring(0, 4), "AttackSelect/Building0");
                 b.Tap("ConfirmPanel(Clone)/confirmButton");
                 Assert.True(_game.RunUntil(() => !shield.enabled, 30), "the shield stays on the HUD");
                 Assert.Equal(0, Me.Shields);
