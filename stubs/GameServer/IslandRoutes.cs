@@ -470,22 +470,18 @@ namespace GameServer
 
         // userweapon/steal/, after it: the goldfish takes a share more from the target, the octopus (of the level petLv) as much from
         // the cash king.
-        public void StealPets(Request r, Player t, bool king, long stolen, JsonObject data)
+        public static void StealPets(Request r, Player t, bool king, long stolen, JsonObject data)
         {
             Player p = r.Player;
             int id = SentPet(r, "steal");
             if (id == 0)
-            {
-                PushBankrupt(t);
                 return;
-            }
             long extra = id == PetID.goldFish || king ? Math.Min(t.Money, PetExtra(p, id, stolen, r.GetInt("petLv", PetMaxLevel))) : 0;
             t.Money -= extra;
             p.Money += extra;
             data["money"] = p.Money;
             data["pet"] = PetInfo(p, id);
             data["via"] = new JsonArray(new JsonObject { ["t"] = "pet", ["petId"] = id, ["extra"] = extra });
-            PushBankrupt(t);
         }
 
         static JsonObject PetList(Player p)

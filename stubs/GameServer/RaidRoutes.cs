@@ -280,6 +280,7 @@ namespace GameServer
             Player next = King(p);
             var data = new JsonObject { ["stealInfo"] = info, ["money"] = p.Money, ["king"] = t == king, ["isChanged"] = next != king ? 1 : 0, ["friSrc"] = friend };
             StealPets(r, t, t == king, stolen - caught, data);
+            PushBankrupt(t);
             if (next != null)
                 data["nextTarget"] = new JsonObject { ["name"] = next.Name, ["cur_pic"] = next.Head, ["fbpic"] = next.HeadUrl, ["money"] = next.Money };
             return Ok(new JsonObject { ["data"] = data });
