@@ -119,6 +119,7 @@ public static class Program
                     Console.WriteLine(shown);
                 break;
             case "click":
+                if (words.Length < 2) goto default;
                 Click(Find(line.Substring(6).Trim()));
                 Run(1);
                 break;
