@@ -68,7 +68,11 @@ namespace Tests.Island
             Assert.Equal(friend.Island, seen.islandId);
             Assert.Equal(friend.Buildings, seen.buildings);
             Assert.True(_game.RunUntil(() => Global.Camera.Status == CameraStatus.Friend && GameStateMgr.Instance.InputEnabled.Value && !Global.Camera.AniMoving, 20), IslandPlay.State());
-            UnityEngine.Input.PressKey(UnityEngine.KeyCode.Escape);
+            // His island rises with its land and his buildings at their levels; the back button takes it away with the view.
+            Func<int, bool> standing = i => seen.buildings[i] == 0 || _game.Find("FriendIsland/" + global::Island.GetBuildingName(i, seen.buildings[i], seen.GetBuildingStatus(i))) != null;
+            Assert.True(_game.RunUntil(() => _game.Find("FriendIsland/Land(Clone)") != null && Enumerable.Range(0, Tables.BuildingNum).All(standing), 20));
+            _game.Click("UI_CheckIsland(Clone)/_btnBack");
+            Assert.True(_game.RunUntil(() => _game.Find("UI_CheckIsland(Clone)")?.activeInHierarchy != true && _game.Find("FriendIsland/Land(Clone)") == null, 10));
             Func<bool> friends = () => _game.Find("UI_MyFriends(Clone)/Tabs") != null && _game.Find("UI_MyFriends(Clone)/Tabs").activeInHierarchy;
             Assert.True(_game.RunUntil(() => friends() && GameStateMgr.Instance.InputEnabled.Value, 20), IslandPlay.State());
             UnityEngine.Input.PressKey(UnityEngine.KeyCode.Escape);

@@ -245,6 +245,7 @@ namespace UnityEngine
             if (liveSet.Remove(mb)) live.Remove(mb);
         }
 
+        // A coroutine that ends in its first run is no coroutine: StartCoroutine gives null, as the engine does.
         internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string method)
         {
             Coroutine c = new Coroutine { owner = owner, root = routine, method = method };
@@ -252,7 +253,7 @@ namespace UnityEngine
             owner.routines.Add(c);
             routines.Add(c);
             Step(c);
-            return c;
+            return c.done ? null : c;
         }
 
         internal static void Stop(Coroutine c)
