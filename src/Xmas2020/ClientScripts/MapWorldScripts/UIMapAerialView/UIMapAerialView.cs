@@ -637,7 +637,7 @@ public class UIMapAerialView : MonoBehaviour
         info.CheckJumpInfo.SetOpenPanel(OnCheckIslandInfoPanelBack);
         info.CheckJumpInfo.SetClosePanel(OnCheckIslandInfoPanelEnter);
 
-        UICheckIsland.CheckIsland(info);
+        UICheckIsland.CheckIsland(info, true);
 
         SlideShowOrHide(false);
 
