@@ -58,6 +58,12 @@ namespace Tests.Island
             Assert.True(_game.RunUntil(() => panel.Is1stActive && !panel.Is2ndActive && !panel.SwitchingLock, 10), IslandPlay.State());
             _game.Click("UI_PetBG(Clone)/_btnBack");
             Assert.True(_game.RunUntil(() => !panel.SwitchingLock && GameStateMgr.Instance.UIMainVisible.Value && Global.Camera.Status == CameraStatus.Play && GameStateMgr.Instance.InputEnabled.Value, 20), IslandPlay.State());
+            // The panel opens again, its pets shown as before, and closes.
+            OpenActivity("pet");
+            Assert.True(_game.RunUntil(() => panel.Is1stActive && !panel.SwitchingLock && GameStateMgr.Instance.InputEnabled.Value, 30), IslandPlay.State());
+            Assert.Contains(UnityEngine.Object.FindObjectsOfType<UIPetCard>(), c => c.Data != null && c.id == Server.FirstPet);
+            _game.Click("UI_PetBG(Clone)/_btnBack");
+            Assert.True(_game.RunUntil(() => !panel.SwitchingLock && GameStateMgr.Instance.UIMainVisible.Value && Global.Camera.Status == CameraStatus.Play && GameStateMgr.Instance.InputEnabled.Value, 20), IslandPlay.State());
         }
 
         // Feeding spends a heart for one energy; with no patches the level-up is refused; a socket the player's stars don't open

@@ -20,7 +20,9 @@ public class PetMgr : MonoBehaviour
     private Dictionary<PetStatus, int> _carrys = new Dictionary<PetStatus, int>();
     private Dictionary<int, GameObject> _models = new Dictionary<int, GameObject>();
     private Dictionary<int, GameObject> _effects = new Dictionary<int, GameObject>();
+    private List<int> _ids = new List<int>();
 
+    // The pets whose models the last LoadModelPrefabs loaded, whose shows PetCameraController.InitAll makes (once a pet).
     public List<int> PetIDList { get; private set; }
 
     public bool IsLoading { get; private set; }
@@ -66,12 +68,12 @@ public class PetMgr : MonoBehaviour
         SocketUnlockStarNum = JsonUtils.GetInt(json, "socketStar", SocketUnlockStarNum);
         _datas.Clear();
         _carrys.Clear();
-        PetIDList.Clear();
+        _ids.Clear();
         foreach (JsonData item in JsonUtils.GetArray(json, "list"))
         {
             PetData data = new PetData(item);
             _datas[data.id] = data;
-            PetIDList.Add(data.id);
+            _ids.Add(data.id);
             PetStatus status = (PetStatus)JsonUtils.GetInt(item, "status", (int)PetStatus.notOwn);
             if (status <= PetStatus.carryStar)
             {
@@ -82,7 +84,7 @@ public class PetMgr : MonoBehaviour
 
     public List<int> GetAllIDs()
     {
-        return PetIDList;
+        return _ids;
     }
 
     public bool CheckID(int id)
@@ -297,13 +299,15 @@ public class PetMgr : MonoBehaviour
 
     public IEnumerator LoadModelPrefabs()
     {
-        foreach (int id in PetIDList)
+        PetIDList.Clear();
+        foreach (int id in _ids)
         {
             if (!_models.ContainsKey(id))
             {
                 GameAssetRequest request = GameAssets.LoadAsync<GameObject>(string.Format(ModelPath, id));
                 yield return request;
                 _models[id] = request.asset as GameObject;
+                PetIDList.Add(id);
             }
             if (!_effects.ContainsKey(id))
             {
