@@ -58,6 +58,7 @@ namespace Tests.Island
             _game.Click("StealSelect/Island" + king);
             Confirm();
             Assert.Equal(mp - Server.PetSp, octopus.Mp);
+            Assert.Equal(octopus.Mp, PetMgr.Instance.GetData(PetID.octopus).mp);
             long stolen = his - target.Money;
             Assert.Equal(mine + stolen, me.Money);
         }
