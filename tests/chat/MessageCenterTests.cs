@@ -100,7 +100,7 @@ namespace Tests.Chat
             Assert.Equal("Your friend damaged one of your buildings".Replace(" ", "\u00A0"), _game.Find(rows + "2/Container/LeftContent/Content/Msg").GetComponent<Text>().text);
             Assert.StartsWith(friend.Name, _game.Find(rows + "1/Container/LeftContent/Content/Name").GetComponent<Text>().text);
             Assert.True(_game.Find(rows + "1/Container/WantedButton").activeSelf);
-            _game.Click(Win + "BodyMask/Body/Footer");
+            _game.Click(Win + "BodyMask/Body/Footer/Close");
             Assert.True(_game.RunUntil(() => !MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UIMessageCenter), 5));
         }
 
@@ -157,7 +157,7 @@ namespace Tests.Chat
             _game.Click(Win + "BodyMask/Body/Mail/GetAll");
             Assert.True(_game.RunUntil(() => UnityEngine.Object.FindObjectsOfType<Text>().Any(t => t.text == "No mail has a gift to take"), 5));
             Assert.False(Mgr.IsRequestingData);
-            _game.Click(Win + "BodyMask/Body/Footer");
+            _game.Click(Win + "BodyMask/Body/Footer/Close");
             Assert.True(_game.RunUntil(() => !MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UIMessageCenter), 5));
             lock (W)
             {
