@@ -106,7 +106,7 @@ namespace Tests
                 }
                 if (MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UIMessageCenter))
                 {
-                    Click("UIMessageCenter(Clone)/Container/Context/BodyMask/Body/Footer");
+                    Click("UIMessageCenter(Clone)/Container/Context/BodyMask/Body/Footer/Close");
                     quiet = 0;
                 }
             }
