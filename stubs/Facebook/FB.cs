@@ -1,4 +1,4 @@
-// Stand-in for the Facebook SDK for Unity: sign-in answers for a local player (a stable local user id and token); graph calls answer that the service is not available here; the dialogs answer on the next frame: an app request is sent to the recipients passed in (without any, to one new local id, as no friend picker shows here), a share is posted; app events record nothing.
+// Stand-in for the Facebook SDK for Unity: sign-in answers for a local player (a stable local user id and token); graph calls answer that the service is not available here, but a notification to a user (a quiet message) is sent to him; the dialogs answer on the next frame: an app request is sent to the recipients passed in (without any, to one new local id, as no friend picker shows here), a share is posted; app events record nothing.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -84,8 +84,18 @@ namespace Facebook.Unity
 
         public static void LogAppEvent(string logEvent, float? valueToSum = null, Dictionary<string, object> parameters = null) { }
 
+        // A notification posted to a user (POST /ID/notifications, a quiet message) is sent to him, a frame later; other graph calls are not available here.
         public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null, IDictionary<string, string> formData = null)
-            => callback?.Invoke(Result.Unavailable);
+        {
+            if (method != HttpMethod.POST || !query.EndsWith("/notifications"))
+            {
+                callback?.Invoke(Result.Unavailable);
+                return;
+            }
+            var r = new Result { RawResult = "{\"success\":true,\"to\":\"" + query.Split('/')[1] + "\"}" };
+            r.ResultDictionary["success"] = true;
+            PlayerLoop.Post(() => callback?.Invoke(r));
+        }
 
         static long _sent;
 

@@ -306,12 +306,19 @@ namespace GameServer
             return new JsonObject { ["uid"] = u.Uid, ["name"] = u.Name, ["cur_pic"] = u.Head, ["fbpic"] = u.HeadUrl, ["sex"] = u.Sex, ["star"] = u.Stars, ["vip"] = 0 };
         }
 
+        // The player's Facebook id, where he plays on Facebook (what recall and quiet messages are sent to), else "".
+        string SiteUid(Player p)
+        {
+            return World.Accounts.Where(a => a.Value == p.Uid && a.Key.StartsWith((int)LoginType.Facebook + ":")).Select(a => a.Key.Substring(a.Key.IndexOf(':') + 1)).FirstOrDefault() ?? "";
+        }
+
         JsonObject Friend(Player p, Player f)
         {
             JsonObject item = User(f);
-            item["frdSrc"] = (p.FriendSrc.TryGetValue(f.Uid, out int src) ? src : (int)FriendType.Search).ToString();
+            // A friendship the world began with is a Facebook one once both play on Facebook (a Facebook friend can't be deleted).
+            item["frdSrc"] = (p.FriendSrc.TryGetValue(f.Uid, out int src) ? src : SiteUid(p) != "" && SiteUid(f) != "" ? (int)FriendType.FBandTencent : (int)FriendType.Search).ToString();
             item["online"] = Online(f) ? 1 : 0;
-            item["siteuid"] = World.Accounts.Where(a => a.Value == f.Uid && a.Key.StartsWith((int)LoginType.Facebook + ":")).Select(a => a.Key.Substring(a.Key.IndexOf(':') + 1)).FirstOrDefault() ?? "";
+            item["siteuid"] = SiteUid(f);
             item["bit2"] = f.UnlockBits;
             item["createtime"] = f.CreateTime;
             item["ssShot"] = Refill(f).Boxes.Any(b => b) ? 2 : f.BoxesEmptyAt + SlingshotRefill;
