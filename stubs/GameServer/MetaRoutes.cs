@@ -98,9 +98,11 @@ namespace GameServer
             ("daiyBouns", 1, "money", 20000), ("boxReward", 3, "tili", 10), ("collectMine", 10000, "money", 30000), ("buyShell", 1, "diamond", 2), ("useBetPlay", 5, "tili", 5),
         };
         static readonly (string Type, long Num) DayAward = ("diamond", 5);
-        static readonly (string Id, string Type, long Target, string Reward, long Num)[] MainTasks =
+        // Main tasks, in turn: id, type, target, reward and where the task's button jumps (go).
+        static readonly (string Id, string Type, long Target, string Reward, long Num, JumpType Go)[] MainTasks =
         {
-            ("1", "getStar", 5, "money", 20000), ("2", "buyMiner", 1, "diamond", 5), ("3", "getStar", 15, "tili", 30),
+            ("1", "getStar", 5, "money", 20000, JumpType.BuildIsland), ("4", "addFriend", 5, "tili", 10, JumpType.AddFriends),
+            ("2", "buyMiner", 1, "diamond", 5, JumpType.GoldIsland), ("3", "getStar", 15, "tili", 30, JumpType.BuildIsland),
         };
         // Shop rows: pid, tab (none for an activity's product), buyType, price (diamonds, or money for buyType 100 and up), what it gives.
         static readonly (string Pid, string Tab, ShopType Type, string Price, (string Type, long Num)[] Items)[] Shop =
@@ -562,8 +564,8 @@ namespace GameServer
         JsonObject MainTask(Player p)
         {
             var t = MainTasks[p.MainTask];
-            long real = t.Type == "buyMiner" ? p.MineLevel : p.Stars;
-            return new JsonObject { ["id"] = t.Id, ["type"] = t.Type, ["condition"] = "", ["real"] = real, ["target"] = t.Target, ["go"] = 0, ["reward"] = Items((t.Reward, t.Num)) };
+            long real = t.Type == "buyMiner" ? p.MineLevel : t.Type == "addFriend" ? p.Friends.Count : p.Stars;
+            return new JsonObject { ["id"] = t.Id, ["type"] = t.Type, ["condition"] = "", ["real"] = real, ["target"] = t.Target, ["go"] = (int)t.Go, ["reward"] = Items((t.Reward, t.Num)) };
         }
 
         JsonObject TaskList(Player p)

@@ -48,10 +48,10 @@ namespace GameServer
         public const int UnionCreateCost = 5, UnionMaxMembers = 30, UnionDeputies = 2, UnionMaxKicks = 5, UnionRefreshCost = 5, UnionSignCtb = 10;
         public const int UnionLevels = 5, UnionLevelCtb = 500, UnionSignMoney = 2000;
         public static readonly string[] Foods = { "aftEnergy", "goodMood", "seasoning" };
-        // content, times, type, food it brings (index into Foods), coins.
-        public static readonly (string Content, int Times, string Type, int Food, long Money)[] UnionTasks =
+        // content, times, type, food it brings (index into Foods), coins, where its skip button jumps (scenes).
+        public static readonly (string Content, int Times, string Type, int Food, long Money, JumpType Scenes)[] UnionTasks =
         {
-            ("union.task.sign", 1, "sign", 0, 1000), ("union.task.spin", 20, "spin", 1, 5000), ("union.task.attack", 3, "attack", 2, 5000),
+            ("union.task.sign", 1, "sign", 0, 1000, JumpType.Union), ("union.task.spin", 20, "spin", 1, 5000, JumpType.Wheel), ("union.task.attack", 3, "attack", 2, 5000, JumpType.Wheel),
         };
         // Food (by Foods) the union needs for each dinner level (a member must have given some); the first levels pay coins, the
         // last one a fun prop the member chooses.
@@ -541,7 +541,7 @@ namespace GameServer
                 var t = UnionTasks[i];
                 tasks.Add(new JsonObject
                 {
-                    ["content"] = t.Content, ["times"] = t.Times, ["realTimes"] = p.UnionTaskTimes[i], ["type"] = t.Type, ["condition"] = t.Type, ["scenes"] = 0,
+                    ["content"] = t.Content, ["times"] = t.Times, ["realTimes"] = p.UnionTaskTimes[i], ["type"] = t.Type, ["condition"] = t.Type, ["scenes"] = (int)t.Scenes,
                     ["foodReward"] = UnionFood(f => f == t.Food ? 1 : 0), ["propReward"] = new JsonObject { ["money"] = t.Money }, ["reward"] = p.UnionTaskRewarded[i] ? 1 : 0,
                 });
             }

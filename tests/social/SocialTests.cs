@@ -49,11 +49,6 @@ namespace Tests.Social
             return W.Players.First(p => p.Name == name);
         }
 
-        private static string PathOf(UnityEngine.Transform t)
-        {
-            return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
-        }
-
         // The back key closes the window on top.
         private void Back()
         {
@@ -103,52 +98,103 @@ namespace Tests.Social
             Assert.Null(_game.Find("UI_MyFriends(Clone)"));
         }
 
-        // The list comes from relation/list at login; the new-friends panel (JumpType.AddFriends) clears the notice and its
-        // accept-all button makes the waiting request a friendship; the friend's head in the friends list then deletes him, spending the
-        // player's friendship breaker; with none left, the delete offers one in the quick-buy window.
+        // Job 28 by clicks, with two players: a new guest's main task after his first five stars is the friends task, whose button
+        // (go: JumpType.AddFriends) opens his new-friends window; the player asked him by id in the friends window, and Emil (as his
+        // client asks) too. The guest ignores Emil's request and accepts the player's: the player lists him, and Emil may ask again.
+        // The friend's head in the player's friends list then deletes him, spending the player's friendship breaker; with none left
+        // (the guest asked again and the player's add made them friends at once), the delete offers one in the quick-buy window.
         [Fact]
         public void FriendListRequestAcceptAndDelete()
         {
-            foreach (int uid in Me.Friends)
-                Assert.True(Friends.HasFriendExceptUnion(uid));
+            const string Task = "UITaskCenter(Clone)/Container/Content/Task/MainMission/Content/", Requests = "UI_MyNewFriends(Clone)/List/";
             Player emil = Named("Emil");
-            Assert.Equal(1, Me.NewApplies);
-            Friends.StartCoroutine(JumpInfoHelper.Jump(JumpType.AddFriends));
-            UIMyNewFriends panel = null;
-            Assert.True(_game.RunUntil(() => (panel = UnityEngine.Object.FindObjectOfType<UIMyNewFriends>()) != null && Me.NewApplies == 0, 10));
-            Assert.True(_game.RunUntil(() => panel.transform.Find("List/Item(Clone)") is var row && row != null && row.gameObject.activeSelf, 5));
-            Assert.StartsWith(emil.Name, panel.transform.Find("List/Item(Clone)/_nick").GetComponent<UnityEngine.UI.Text>().text);
-            _game.Click(PathOf(panel.transform.Find("_btnAcceptAll")));
-            Assert.True(_game.RunUntil(() => Friends.HasFriendExceptUnion(emil.Uid), 10));
-            Assert.Contains(emil.Uid, Me.Friends);
-            Assert.Contains(Me.Uid, emil.Friends);
-            Assert.Equal(0, Friends.ApplyListCount);
-            MonoSingleton<UIManager>.Instance.CloseWin(WinID.UIMyNewFriends);
-            // The friend row's head offers the delete; confirmed, it spends the breaker the player holds.
-            Assert.Equal(1, Me.Get("broken"));
-            OpenInGameFriends();
-            _game.Run(2);
-            DeleteByClicks(emil);
-            Assert.True(_game.RunUntil(() => !Friends.HasFriendExceptUnion(emil.Uid), 10));
-            Assert.DoesNotContain(emil.Uid, Me.Friends);
-            Assert.DoesNotContain(Me.Uid, emil.Friends);
-            Assert.Equal(0, Me.Get("broken"));
-            Assert.Equal(0, Global.userData.Broken.Value);
-            // With none left, the delete offers the breaker for sale instead.
+            using (var b = new SecondPlayer(_game))
+            {
+                int uid = b.SignInAsNewGuest();
+                Player guest = W.Find(uid);
+                // His fifth star; his game counts his main task at login, so he signs in again and takes the first one's reward.
+                b.Tap("UI_Menu/Upper/build/Info");
+                b.Tap("UI_IslandUpgrade(Clone)/Item0");
+                Assert.True(WithinReal(() => guest.Stars == 5, 20), "the guest's build gives no star");
+                b.Quit();
+                using (var again = new SecondPlayer(_game, b))
+                {
+                    again.SignIn();
+                    again.Tap("UI_ActivityCenter/Switch/Outer/task");
+                    again.Tap(Task + "Button");
+                    again.Tap("UIDisplayReward(Clone)/Buttons/Close");
+                    Assert.Equal(1, guest.MainTask);
+                    Assert.Equal(0, (int)As(emil, "relation/add/", ("fuid", uid))["autoAgree"]);
+                    OpenInGameFriends();
+                    AddById(uid);
+                    Assert.True(_game.RunUntil(() => { lock (W) return guest.Applies.Contains(Me.Uid); }, 10));
+                    Back();
+                    // The friends task's button, then a row's ignore and the other's accept.
+                    again.Tap(Task + "Button");
+                    again.WaitFor(Requests + "Item(Clone)");
+                    Assert.True(WithinReal(() => guest.NewApplies == 0, 10));
+                    again.Tap(RequestRow(again, emil.Name) + "/_btnIgnore");
+                    Assert.True(WithinReal(() => { lock (W) return !guest.Applies.Contains(emil.Uid); }, 10), "the guest's ignore doesn't reach the server");
+                    again.Tap(RequestRow(again, Global.userData.nick) + "/_btnAccept");
+                    Assert.True(WithinReal(() => Friends.HasFriendExceptUnion(uid), 20), "the player doesn't list the guest");
+                    again.WaitFor("UI_MyNewFriends(Clone)/NoRelations");
+                    Assert.Equal(0, (int)As(emil, "relation/add/", ("fuid", uid))["autoAgree"]);
+                    // The player deletes his new friend from his friends list, spending his friendship breaker.
+                    Assert.Equal(1, Me.Get("broken"));
+                    OpenInGameFriends();
+                    _game.Run(2);
+                    DeleteByClicks(guest);
+                    Assert.True(_game.RunUntil(() => !Friends.HasFriendExceptUnion(uid), 10));
+                    Assert.DoesNotContain(uid, Me.Friends);
+                    Assert.DoesNotContain(Me.Uid, guest.Friends);
+                    Assert.Equal(0, Me.Get("broken"));
+                    Assert.Equal(0, Global.userData.Broken.Value);
+                    // The guest asks again by the player's id, and the player's add makes them friends at once; with no breaker left,
+                    // the player's delete offers one in the quick-buy window.
+                    again.Do("click UI_FriendsEnter(Clone)/_btnEnter", "wait 2", "click UI_MyFriends(Clone)/Tabs/InGame", "wait 2",
+                        "type UI_MyFriends(Clone)/InGame/_searchInput " + Me.Uid, "click UI_MyFriends(Clone)/InGame/_searchButton");
+                    again.Tap("UI_MyFriends(Clone)/InGame/List/Search(Clone)/_btnAdd");
+                    Assert.True(WithinReal(() => { lock (W) return Me.Applies.Contains(uid); }, 10), "the guest's request doesn't reach the player");
+                    AddById(uid);
+                    Assert.True(_game.RunUntil(() => Friends.HasFriendExceptUnion(uid), 10));
+                    _game.Run(2);
+                    DeleteByClicks(guest);
+                    Assert.True(_game.RunUntil(() => QuickBuyProp.Active && GameStateMgr.Instance.InputEnabled.Value, 10));
+                    _game.Click("QuickBuyProp(Clone)/closeButton");
+                    Assert.True(_game.RunUntil(() => !QuickBuyProp.Active, 5));
+                    _game.Click("UI_MyFriends(Clone)/Close");
+                    Assert.True(_game.RunUntil(() => _game.Find("UI_MyFriends(Clone)") == null, 5));
+                }
+                lock (W)
+                {
+                    Me.Props["broken"] = 1;
+                    guest.Applies.Remove(emil.Uid);
+                }
+            }
+        }
+
+        // The friends window's search finds the player by id, and its add button asks him (or makes them friends if he asked first).
+        private void AddById(int uid)
+        {
+            _game.Type("UI_MyFriends(Clone)/InGame/_searchInput", uid.ToString());
+            _game.Click("UI_MyFriends(Clone)/InGame/_searchButton");
+            Assert.True(_game.RunUntil(() => _game.Find("UI_MyFriends(Clone)/InGame/List/Search(Clone)/_btnAdd") is var add && add != null && add.activeInHierarchy, 10));
+            _game.Click("UI_MyFriends(Clone)/InGame/List/Search(Clone)/_btnAdd");
             _game.Run(1);
-            DeleteByClicks(W.Find(Me.Friends[0]));
-            Assert.True(_game.RunUntil(() => QuickBuyProp.Active && GameStateMgr.Instance.InputEnabled.Value, 10));
-            _game.Click("QuickBuyProp(Clone)/closeButton");
-            Assert.True(_game.RunUntil(() => !QuickBuyProp.Active, 5));
-            _game.Click("UI_MyFriends(Clone)/Close");
-            Assert.True(_game.RunUntil(() => _game.Find("UI_MyFriends(Clone)") == null, 5));
-            lock (W)
-                Me.Props["broken"] = 1;
+            _game.Click("UI_MyFriends(Clone)/InGame/_cleanSearchButton");
+        }
+
+        // The second player's row of the request from the player so named in his new-friends window (its nick cut to four letters).
+        private static string RequestRow(SecondPlayer b, string name)
+        {
+            string nick = b.Show().FirstOrDefault(l => System.Text.RegularExpressions.Regex.IsMatch(l, @"^UI_MyNewFriends\(Clone\)/List/Item\(Clone\)(#\d+)?/_nick  """ + name.Substring(0, Math.Min(4, name.Length))));
+            Assert.True(nick != null, "no request from " + name);
+            return nick.Substring(0, nick.IndexOf("/_nick"));
         }
 
         private void DeleteByClicks(Player friend)
         {
-            UnityEngine.Transform row = FriendRows("Friend(Clone)").Single(t => t.Find("_rectNick").GetComponent<UnityEngine.UI.Text>().text.StartsWith(friend.Name));
+            UnityEngine.Transform row = FriendRows("Friend(Clone)").Single(t => t.Find("_rectNick").GetComponent<UnityEngine.UI.Text>().text.StartsWith(friend.Name.Substring(0, Math.Min(4, friend.Name.Length))));
             Program.Click(row.Find("_headClick").gameObject);
             Assert.True(_game.RunUntil(() => UIMyFriendMoreOption.Visible, 5));
             _game.Run(1);

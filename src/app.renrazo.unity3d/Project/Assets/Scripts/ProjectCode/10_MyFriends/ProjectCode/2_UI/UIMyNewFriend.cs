@@ -57,11 +57,20 @@ public class UIMyNewFriend : MonoBehaviour
 
     void OnBtnAcceptClick()
     {
-        StartCoroutine(MonoSingleton<FriendMgr>.Instance.AcceptFriendApply(null, _data.uid.ToString()));
+        StartCoroutine(MonoSingleton<FriendMgr>.Instance.AcceptFriendApply(OnAnswered, _data.uid.ToString()));
     }
 
     void OnBtnIgnoreClick()
     {
-        StartCoroutine(MonoSingleton<FriendMgr>.Instance.IgnoreFriendApplication(null, _data.uid.ToString()));
+        StartCoroutine(MonoSingleton<FriendMgr>.Instance.IgnoreFriendApplication(OnAnswered, _data.uid.ToString()));
+    }
+
+    // The window lists the requests left, as its accept-all and ignore-all buttons do.
+    void OnAnswered(bool succ)
+    {
+        if (succ)
+        {
+            EventCenter.Invoke("OnRefreshFriendApplyList", null);
+        }
     }
 }
