@@ -673,7 +673,8 @@ namespace GameServer
             return new JsonArray(new JsonObject { ["type"] = "money", ["num"] = money });
         }
 
-        // slingshot/shot/: a snowball at a gift box (1-12) of the player's or a friend's windbell, or at the dragon (100) which bursts them all.
+        // slingshot/shot/: a snowball at a gift box (1-12) of the player's or a friend's windbell, or at the dragon (100) which bursts them all;
+        // a miss (no box) spends its snowball too.
         private object Shot(Request r)
         {
             Player p = r.Player, t = World.Find(r.GetInt("target"));
@@ -697,12 +698,12 @@ namespace GameServer
             }
             else if (box >= 1 && box <= t.Boxes.Length && t.Boxes[box - 1])
                 data["reward"] = Gift(p, t, box - 1);
-            else
+            else if (box > 0)
                 return Fail((int)E.E_SLINGSHOT_SHOT_BOX, "no gift there");
             p.Add("snowBall", -1);
             if (t.Boxes.All(b => !b))
                 t.BoxesEmptyAt = World.Now;
-            if (t != p)
+            if (t != p && box > 0)
             {
                 t.Slingshots.Add((p.Uid, box, World.Now, 0));
                 Push(t, new JsonObject { ["msgType"] = "slingshot", ["type"] = "steal", ["uid"] = p.Uid, ["fuid"] = t.Uid, ["id"] = box, ["nextMagicTime"] = Windbell(t)["nextMagicTime"]?.DeepClone() });
