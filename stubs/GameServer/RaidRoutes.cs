@@ -635,6 +635,8 @@ namespace GameServer
             data["magicBottle"] = p.Get("magicBottle");
             data["hasMsg"] = p.Slingshots.Count > 0 ? 1 : 0;
             data["endTime"] = 7 * 86400;
+            // The pieces are exchanged as long as the activity runs.
+            data["rewardEndTime"] = 7 * 86400;
             data["magicTime"] = data["nextMagicTime"]?.DeepClone();
             data["recoverTime"] = SlingshotRefill;
             data["rewardInfo"] = rewards;
