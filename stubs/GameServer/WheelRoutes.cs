@@ -182,8 +182,8 @@ namespace GameServer
                     data["fullShield"] = shields - p.Shields;
                     break;
                 case "fire":
-                    // An island with a building standing, if any is left.
-                    Player[] aims = World.Others(p).Where(o => o.Buildings.Where((l, i) => l > 0 && o.Hp[i] > 0).Any()).DefaultIfEmpty(World.Others(p).First()).ToArray();
+                    // An island with a building standing, if any is left; not a friend the player guards with his own umbrella.
+                    Player[] aims = World.Others(p).Where(o => Guard(o) != p && o.Buildings.Where((l, i) => l > 0 && o.Hp[i] > 0).Any()).DefaultIfEmpty(World.Others(p).First(o => Guard(o) != p)).ToArray();
                     Player target = aims[World.Random.Next(aims.Length)];
                     var friends = new JsonArray();
                     foreach (Player f in p.Friends.Select(World.Find).Where(f => f != null))
