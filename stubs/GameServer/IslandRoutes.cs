@@ -76,7 +76,7 @@ namespace GameServer
                 Player target = World.Find(r.GetInt("puid"));
                 if (target == null)
                     return Fail((int)pb.CALVOTEC_ERR.E_USER_NOT_EXSIT, "no such player");
-                return Ok(new JsonObject { ["uid"] = target.Uid, ["name"] = target.Name, ["cur_pic"] = target.Head, ["fbpic"] = target.HeadUrl, ["curseLv"] = CurseMedal(target, target.Island), ["planet"] = Planet(target) });
+                return Ok(new JsonObject { ["uid"] = target.Uid, ["name"] = target.Name, ["cur_pic"] = target.Head, ["fbpic"] = target.HeadUrl, ["curseLv"] = CurseMedal(target, target.Island), ["planet"] = Planet(target), ["mercy"] = Mercy(target) });
             });
             Route("bigMap/getData", r =>
             {
