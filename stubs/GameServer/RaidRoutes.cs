@@ -333,7 +333,7 @@ namespace GameServer
                     bool wanted = Active(o.WantedUntil);
                     int status = !wanted ? 0 : o.WantedBy == p.Uid ? (o.WantedDone ? 12 : 11) : 31;
                     if (status == 0 && p.WantedBy == o.Uid && Active(p.WantedUntil))
-                        status = 21;
+                        status = p.WantedDone ? 12 : 21;
                     list.Add(new JsonObject
                     {
                         ["uid"] = o.Uid, ["name"] = o.Name, ["cur_pic"] = o.Head, ["fbpic"] = o.HeadUrl, ["sex"] = o.Sex, ["star"] = o.Stars,
