@@ -122,8 +122,9 @@ namespace Tests.Raid
             return JsonNode.Parse(body);
         }
 
-        // Job 11 by clicks: a spin lands on attack, a friend is chosen on the target panel's friend tab, his first standing
-        // building is hit, the result confirmed; his building is damaged and the coins are in the HUD.
+        // Job 11 by clicks: a spin lands on attack, a friend other than the spin's own target is chosen on the target panel's
+        // friend tab and his first standing building tapped; his mercy is in use, so he asks to be spared (job 15), which the
+        // player refuses. The result is confirmed; his building is damaged and the coins are in the HUD.
         [Fact]
         public void AttackOnAFriendChosenOnTheTargetPanel()
         {
@@ -136,9 +137,14 @@ namespace Tests.Raid
             _game.Click(Panel + "Head/Tab/TabGroup/TabButton_1");
             Player target = null;
             Transform row = null;
-            Assert.True(_game.RunUntil(() => (row = Me.Friends.Select(_world.Find).Where(f => f.Buildings.Where((l, i) => l > 0 && f.Hp[i] > 0).Any()).Select(f => Row(Panel + "PanelMask/Panel/InnerBg/ScrollRect", (target = f).Name, "Nick"))
+            Assert.True(_game.RunUntil(() => (row = Me.Friends.Select(_world.Find).Where(f => f.Uid != Me.FireTarget && f.Buildings.Where((l, i) => l > 0 && f.Hp[i] > 0).Any()).Select(f => Row(Panel + "PanelMask/Panel/InnerBg/ScrollRect", (target = f).Name, "Nick"))
                 .FirstOrDefault(r => r != null && r.Find("AttackButton").GetComponent<Button>().interactable)) != null, 10));
             _game.Run(1);
+            lock (_world)
+            {
+                target.MercyTimes = GameServer.Server.FunPropTimes;
+                target.MercyUntil = World.Now + GameServer.Server.FunPropSeconds;
+            }
             Program.Click(row.Find("AttackButton").gameObject);
             Assert.True(_game.RunUntil(() => AttackController.Instance.currentIslandData?.uid == target.Uid, 10));
             int b = Enumerable.Range(0, target.Buildings.Length).First(i => target.Buildings[i] > 0 && target.Hp[i] > 0);
@@ -146,7 +152,12 @@ namespace Tests.Raid
             long before = Me.Money;
             Assert.True(_game.RunUntil(() => _game.Find("AttackSelect/Building" + b)?.GetComponent<Button>().interactable == true, 10));
             _game.Click("AttackSelect/Building" + b);
+            Assert.True(_game.RunUntil(() => _game.Find("UI_MercyConfirm(Clone)/cancelButton")?.activeInHierarchy == true, 10), "the friend asks no mercy");
+            _game.Run(1);
+            _game.Click("UI_MercyConfirm(Clone)/cancelButton");
             Confirm();
+            lock (_world)
+                target.MercyTimes = 0;
 
             Assert.Equal(hp >= 1 ? 0.5f : 0, target.Hp[b]);
             Assert.Equal(before + GameServer.Tables.Price(target.Island, b, 0), Me.Money);
@@ -236,7 +247,8 @@ namespace Tests.Raid
             CloseNews();
         }
 
-        // Job 13: a mini shield put on the second building from the build panel's mini-shield button, the building's icon and the OK button; Chen's attack on it is then blocked by it.
+        // Job 13: a mini shield put on the second building from the build panel's mini-shield button, the building's icon and the OK button;
+        // one more, refused, is closed by the window's close button. Chen's attack on the second building is then blocked by its mini shield.
         [Fact]
         public void MiniShieldProtectsABuildingFromOneAttack()
         {
@@ -244,6 +256,7 @@ namespace Tests.Raid
             lock (_world)
             {
                 Me.MiniProtected.Clear();
+                Me.Buildings[0] = System.Math.Max(1, Me.Buildings[0]);
                 Me.Buildings[1] = System.Math.Max(1, Me.Buildings[1]);
                 Me.Props["miniShield"] = 1;
                 Me.Hp[1] = 1;
@@ -264,6 +277,16 @@ namespace Tests.Raid
             Assert.Equal(0, Global.userData.MiniShield.ValueInt);
             Assert.Equal(new[] { 2 }, Me.MiniProtected);
             Assert.True(_game.RunUntil(() => GameStateMgr.Instance.InputEnabled.Value && !Global.Camera.AniMoving, 10));
+            // With none left, a mini shield on the first building is refused: the window stays until its close button closes it.
+            _game.Click("UI_IslandUpgrade(Clone)/miniShield");
+            _game.Click("UI_IslandUpgrade(Clone)/Item0/raycast");
+            Assert.True(_game.RunUntil(() => UIUseMiniShield.visible, 5));
+            _game.Click("UI_UseMiniShield(Clone)/okButton");
+            _game.Run(3);
+            Assert.True(UIUseMiniShield.visible);
+            Assert.Equal(new[] { 2 }, Me.MiniProtected);
+            _game.Click("UI_UseMiniShield(Clone)/closeButton");
+            Assert.True(_game.RunUntil(() => !UIUseMiniShield.visible && GameStateMgr.Instance.InputEnabled.Value, 5), "the mini shield window stays open");
             Input.PressKey(KeyCode.Escape);
             Assert.True(_game.RunUntil(() => !UIIslandUpgrade.Visible, 5));
             Tests.Island.IslandPlay.BackToWheel(_game);
@@ -285,7 +308,8 @@ namespace Tests.Raid
         // chooses him on the target panel's friends tab and taps his building: the shield blocks the shell, the player keeps his building
         // and loses the shield. The player's bad guys list then shows the guest, the one who really attacked him. A guest's wanted button
         // leads to account binding; once a Facebook account is bound from the settings, the button puts a wanted order on the guest.
-        // The next attack spin's target panel shows its bounty on the friends tab, where the guest heads the list; the attack on him pays it.
+        // The next attack spin's target panel shows its bounty on the friends tab, where the guest heads the list; the attack on him pays it,
+        // and the guest's own bad guys list shows the order as done.
         [Fact]
         public void AGuestsAttackOnTheShieldedPlayerIsBlockedAndAWantedOrderIsPutOnHim()
         {
@@ -383,6 +407,9 @@ namespace Tests.Raid
                     bool wanted = Me.FireTarget != uid;
                     Assert.Equal(wanted, guest.WantedDone);
                     Assert.Equal(before + (guest.Hp[n] < hp ? 2 : 1) * price / (wanted ? 1 : 2), Me.Money);
+                    // The guest closes the news of the order and of the attack; his own bad guys list shows the order done once carried out.
+                    b.Do("click UI_Inform(Clone)/confirmButton", "wait 1", "click UI_Inform(Clone)/confirmButton", "wait 1", "click UI_Menu/Switch", "click UI_Menu/Normal/badguys/Info", "wait 3");
+                    Assert.Contains(wanted ? "\"Done\"" : "\"Wants you\"", b.WaitFor(Win + "AttackList/Content/Item(Clone)/text"));
                 }
                 finally
                 {
@@ -431,20 +458,27 @@ namespace Tests.Raid
 
         // Job 16 by clicks: Anna's slingshot button (her windbell has gifts, ssShot) opens her windbell, loaded from the server
         // with the player's snowballs; the sling pulled full down and let go hits her top gift: it is gone from her windbell, a
-        // snowball is spent and the gift's coins are the player's; the exit button leads back.
+        // snowball is spent and the gift's coins are the player's. A miss spends its snowball too; out of snowballs, the sling opens
+        // the quick-buy window, which buys them for diamonds. The exchange window's first row opens its set's reward window, whose
+        // button gives the set of pieces for coins; the exit button leads back.
         [Fact]
         public void AngryBirdShotHitsAGiftOnAFriendsWindbell()
         {
             Player anna = _world.Players.First(p => p.Name == "Anna");
+            int diamonds = Me.Diamonds;
             lock (_world)
             {
-                Me.Props["snowBall"] = 4;
+                Me.Props["snowBall"] = 2;
                 System.Array.Fill(anna.Boxes, true);
+                System.Array.Fill(Me.SlingshotPics, 0);
+                Me.SlingshotPics[0] = Me.SlingshotPics[1] = Me.SlingshotPics[2] = 1;
+                Me.Diamonds = 10;
             }
+            Global.userData.Diamond.Value = 10;
             Transform btn = FriendRow("Anna").Find("_btnSlingshot");
             Assert.True(btn.GetComponent<Button>().interactable);
             Program.Click(btn.gameObject);
-            Assert.True(_game.RunUntil(() => _game.Find("AngryBirdView(Clone)/_nick")?.GetComponent<Text>().text?.StartsWith("Anna") == true && AngryBirdContext.Instance.data.ShotBirdCount == 4, 15));
+            Assert.True(_game.RunUntil(() => _game.Find("AngryBirdView(Clone)/_nick")?.GetComponent<Text>().text?.StartsWith("Anna") == true && AngryBirdContext.Instance.data.ShotBirdCount == 2, 15));
             Assert.Equal(anna.Uid, Me.SlingshotTarget);
             Assert.True(AngryBirdContext.Instance.data.windbellData.windbellGifts.All(g => g));
             long mine = Me.Money, shown = Global.userData.Money.Value;
@@ -452,12 +486,40 @@ namespace Tests.Raid
             Program.Execute("drag AngryBirdView(Clone)/sling 0 -300");
             Assert.True(_game.RunUntil(() => Global.userData.Money.Value > shown, 10), "no gift hit");
             Assert.False(anna.Boxes[0]);
-            Assert.Equal(3, Me.Get("snowBall"));
+            Assert.Equal(1, Me.Get("snowBall"));
             Assert.False(_game.Find("AngryBirdView(Clone)/Gift0").activeSelf);
-            Assert.Equal("3", _game.Find("AngryBirdView(Clone)/birdCount").GetComponent<Text>().text);
+            Assert.Equal("1", _game.Find("AngryBirdView(Clone)/birdCount").GetComponent<Text>().text);
             Assert.Equal(Me.Money - mine, Global.userData.Money.Value - shown);
+            _game.Run(3);
+            Program.Execute("drag AngryBirdView(Clone)/sling 300 -40");
+            Assert.True(_game.RunUntil(() => _game.Find("AngryBirdView(Clone)/birdCount").GetComponent<Text>().text == "0", 10), "the miss spends no snowball");
+            Assert.Equal(0, Me.Get("snowBall"));
+            Assert.Equal(11, anna.Boxes.Count(b => b));
+            _game.Run(3);
+            Program.Execute("drag AngryBirdView(Clone)/sling 0 -300");
+            Assert.True(_game.RunUntil(() => QuickBuyProp.Active && _game.Find("QuickBuyProp(Clone)/price").GetComponent<Text>().text == "10", 10), "no quick-buy window");
+            _game.Click("QuickBuyProp(Clone)/buyButton");
+            _game.CloseReward();
+            Assert.Equal(5, Me.Get("snowBall"));
+            Assert.Equal(0, Me.Diamonds);
+            Assert.True(_game.RunUntil(() => _game.Find("AngryBirdView(Clone)/birdCount").GetComponent<Text>().text == "5", 10));
+            mine = Me.Money;
+            _game.Click("AngryBirdView(Clone)/exchangeBtn");
+            Assert.True(_game.RunUntil(() => _game.Find("AngryBirdExchangePanel(Clone)/list/itemPrefab(Clone)/exchangeBtn") != null, 10), "no exchange window");
+            _game.Click("AngryBirdExchangePanel(Clone)/list/itemPrefab(Clone)/exchangeBtn");
+            Assert.True(_game.RunUntil(() => _game.Find("AngryBirdRewardPanel(Clone)/_exchangeBtn")?.GetComponent<Button>().interactable == true, 10), "the row's set can't be exchanged");
+            _game.Click("AngryBirdRewardPanel(Clone)/_exchangeBtn");
+            _game.CloseReward();
+            Assert.True(Me.Money > mine);
+            Assert.Equal(1, Me.SlingshotPics.Sum());
+            Assert.Equal(Me.Money, Global.userData.Money.Value);
+            Assert.Equal(1, Enumerable.Range(1, 6).Sum(i => int.Parse(_game.Find("AngryBirdExchangePanel(Clone)/prop" + i + "/count").GetComponent<Text>().text)));
+            _game.Click("AngryBirdExchangePanel(Clone)/_closeBtn");
             _game.Click("AngryBirdView(Clone)/exitBtn");
             Assert.True(_game.RunUntil(() => _game.Find("AngryBirdView(Clone)") == null && Global.Camera.Status == CameraStatus.Play && !Global.Camera.Busy, 15));
+            lock (_world)
+                Me.Diamonds = diamonds;
+            Global.userData.Diamond.Value = diamonds;
         }
 
         // Job 17 by clicks: Dita's dungeon button (she has a boss, dungeonExpire) leads to the dungeon's friend list, where her
@@ -501,6 +563,13 @@ namespace Tests.Raid
             // Out of the fight by the exit button; the player's own boss, summoned with his free summon.
             _game.Click("UI_DungeonExit(Clone)/Container/Exit");
             Assert.True(_game.RunUntil(() => MonoSingleton<DungeonMgr>.Instance.IsStage(DungeonStage.NotInBattle), 10));
+            // The summon window is closed by its close button, then opened again.
+            _game.Click("UI_DungeonMain(Clone)/_summonBtn");
+            Assert.True(_game.RunUntil(() => _game.Find("UI_DungeonUseSummon(Clone)/_closeBtn") != null, 10));
+            // The player waits for it to slide in: closed while it slides, its showing is cut short with the screen's input still held.
+            _game.Run(1);
+            _game.Click("UI_DungeonUseSummon(Clone)/_closeBtn");
+            Assert.True(_game.RunUntil(() => _game.Find("UI_DungeonUseSummon(Clone)") == null, 10), "the summon window stays open");
             _game.Click("UI_DungeonMain(Clone)/_summonBtn");
             Assert.True(_game.RunUntil(() => _game.Find("UI_DungeonUseSummon(Clone)/_guideClickTarget") != null, 10));
             _game.Click("UI_DungeonUseSummon(Clone)/_guideClickTarget");

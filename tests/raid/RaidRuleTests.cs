@@ -138,7 +138,8 @@ namespace Tests.Raid
             Assert.Equal(0f, _chen.Hp[0]);
         }
 
-        // A friend's umbrella turns the shot to the guard's island; a mercy spares the target for coins he pays.
+        // A friend's umbrella turns the shot to the guard's island, and the guard's own spin never aims at him; a mercy spares the
+        // target for coins he pays.
         [Fact]
         public void UmbrellaTurnsTheShotAndMercySparesTheTarget()
         {
@@ -157,6 +158,20 @@ namespace Tests.Raid
             Friends(_chen, _bruno, true);
             Assert.Equal(0, Ret(Post(_anna, "funWay/useUmbrella/", ("fuid", _bruno.Uid))));
             Assert.Equal((int)E.E_FUNWAY_HAD_BEEN_PROTECT, Ret(Post(_chen, "funWay/useUmbrella/", ("fuid", _bruno.Uid))));
+            // Her own attack spins never aim her at the friend she guards: the shot would be turned on herself.
+            for (int i = 0; i < 12; i++)
+            {
+                lock (_world)
+                {
+                    _anna.NextSegment = 2;
+                    _anna.Energy = _anna.MaxEnergy;
+                }
+                Assert.Equal(0, Ret(Post(_anna, "zhuanpan/play/", ("multiple", 1))));
+                Assert.Equal("fire", _anna.WheelStatus);
+                Assert.NotEqual(_bruno.Uid, _anna.FireTarget);
+            }
+            lock (_world)
+                _anna.WheelStatus = "";
             Fire(_chen, _bruno);
             JsonNode turned = Post(_chen, "userweapon/attack/", ("puid", _bruno.Uid), ("id", 2), ("type", 0));
             Assert.Equal(_anna.Uid, (int)turned["fireTarget"]["uid"]);
