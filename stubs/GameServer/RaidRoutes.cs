@@ -333,7 +333,7 @@ namespace GameServer
                     bool wanted = Active(o.WantedUntil);
                     int status = !wanted ? 0 : o.WantedBy == p.Uid ? (o.WantedDone ? 12 : 11) : 31;
                     if (status == 0 && p.WantedBy == o.Uid && Active(p.WantedUntil))
-                        status = 21;
+                        status = p.WantedDone ? 12 : 21;
                     list.Add(new JsonObject
                     {
                         ["uid"] = o.Uid, ["name"] = o.Name, ["cur_pic"] = o.Head, ["fbpic"] = o.HeadUrl, ["sex"] = o.Sex, ["star"] = o.Stars,
@@ -635,6 +635,8 @@ namespace GameServer
             data["magicBottle"] = p.Get("magicBottle");
             data["hasMsg"] = p.Slingshots.Count > 0 ? 1 : 0;
             data["endTime"] = 7 * 86400;
+            // The pieces are exchanged as long as the activity runs.
+            data["rewardEndTime"] = 7 * 86400;
             data["magicTime"] = data["nextMagicTime"]?.DeepClone();
             data["recoverTime"] = SlingshotRefill;
             data["rewardInfo"] = rewards;
@@ -673,7 +675,8 @@ namespace GameServer
             return new JsonArray(new JsonObject { ["type"] = "money", ["num"] = money });
         }
 
-        // slingshot/shot/: a snowball at a gift box (1-12) of the player's or a friend's windbell, or at the dragon (100) which bursts them all.
+        // slingshot/shot/: a snowball at a gift box (1-12) of the player's or a friend's windbell, or at the dragon (100) which bursts them all;
+        // a miss (no box) spends its snowball too.
         private object Shot(Request r)
         {
             Player p = r.Player, t = World.Find(r.GetInt("target"));
@@ -697,12 +700,12 @@ namespace GameServer
             }
             else if (box >= 1 && box <= t.Boxes.Length && t.Boxes[box - 1])
                 data["reward"] = Gift(p, t, box - 1);
-            else
+            else if (box > 0)
                 return Fail((int)E.E_SLINGSHOT_SHOT_BOX, "no gift there");
             p.Add("snowBall", -1);
             if (t.Boxes.All(b => !b))
                 t.BoxesEmptyAt = World.Now;
-            if (t != p)
+            if (t != p && box > 0)
             {
                 t.Slingshots.Add((p.Uid, box, World.Now, 0));
                 Push(t, new JsonObject { ["msgType"] = "slingshot", ["type"] = "steal", ["uid"] = p.Uid, ["fuid"] = t.Uid, ["id"] = box, ["nextMagicTime"] = Windbell(t)["nextMagicTime"]?.DeepClone() });
