@@ -4,7 +4,7 @@ using Xunit;
 namespace Tests.Meta
 {
     // Job 49 by clicks: the super gift bag of the activity center's limited tab sells once for diamonds, and the tab no
-    // longer lists it.
+    // longer lists it; short of diamonds, its button offers the diamonds the store sells, whose purchase stays unpaid.
     [Collection("game")]
     public class GiftBagTests
     {
@@ -23,11 +23,29 @@ namespace Tests.Meta
             GiftBagData bag = MonoSingleton<GiftBagMgr>.Instance.GetGiftBagData(GiftBagType.Super);
             Assert.True(bag.IsBuyByDiamond());
             Assert.NotNull(MonoSingleton<GiftBagMgr>.Instance.GetGiftBagData(GiftBagType.FirstPay));
-            me.Diamonds = bag.realPrice * 2;
+            GameServer.World world = _game.Server.World;
+            lock (world)
+                me.Diamonds = bag.realPrice - 1;
             Global.userData.Diamond.Value = me.Diamonds;
-            long money = me.Money;
             Activities.Open(_game, "Limit", "bigItem");
             Assert.True(_game.RunUntil(() => UnityEngine.Object.FindObjectOfType<UIGiftBag>() != null, 5), "no gift bag window");
+            _game.Click(UnityEngine.Object.FindObjectOfType<UIGiftBag>().name + "/Buy");
+            Assert.True(_game.RunUntil(() => _game.Find("UIPayVerify(Clone)")?.activeInHierarchy == true, 5), "no short-of-diamonds window");
+            Assert.Equal("$0.99", _game.Find("UIPayVerify(Clone)/buy/price").GetComponent<UnityEngine.UI.Text>().text);
+            int orders = world.Orders.Count;
+            _game.Click("UIPayVerify(Clone)/buy");
+            Assert.True(_game.RunUntil(() => world.Orders.Count == orders + 1, 10));
+            GameServer.Order order = world.Orders.Values.Last();
+            Assert.True(_game.RunUntil(() => UnityEngine.AndroidStore.Unpaid.ContainsKey(order.Id), 5), "no store purchase");
+            _game.Click("UIPayVerify(Clone)/close");
+            Assert.True(_game.RunUntil(() => _game.Find("UIPayVerify(Clone)")?.activeInHierarchy != true, 5), "the short-of-diamonds window stays open");
+            // Nobody pays in the store's sheet: the game gives up after its wait.
+            _game.Run(10);
+            Assert.False(order.Paid || order.Delivered || me.GiftBagBought);
+            lock (world)
+                me.Diamonds = bag.realPrice * 2;
+            Global.userData.Diamond.Value = me.Diamonds;
+            long money = me.Money;
             _game.Click(UnityEngine.Object.FindObjectOfType<UIGiftBag>().name + "/Buy");
             Assert.True(_game.RunUntil(() => me.GiftBagBought, 10));
             Assert.Equal(bag.realPrice, me.Diamonds);

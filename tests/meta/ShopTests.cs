@@ -3,8 +3,8 @@ using Xunit;
 
 namespace Tests.Meta
 {
-    // Job 47 by clicks: the shop from the side menu lists the server's rows at the store's prices; energy bought for
-    // diamonds is delivered; diamonds bought with money make an order and a store purchase that stay unpaid, so the pay
+    // Job 47 by clicks: the shop from the side menu lists the server's rows at the store's prices; a mini shield bought for
+    // diamonds in its trade window is delivered; diamonds bought with money make an order and a store purchase that stay unpaid, so the pay
     // times out and nothing is delivered.
     [Collection("game")]
     public class ShopTests
@@ -35,21 +35,23 @@ namespace Tests.Meta
         }
 
         [Fact]
-        public void EnergyIsBoughtForDiamondsAndADiamondPurchaseStaysUnpaid()
+        public void AMiniShieldIsBoughtForDiamondsAndADiamondPurchaseStaysUnpaid()
         {
             GameServer.World world = _game.Server.World;
             GameServer.Player me = world.Me;
             lock (world)
-                me.Diamonds = 10;
+                me.Diamonds = 15;
             Global.userData.Diamond.Value = me.Diamonds;
             OpenShop(_game);
-            _game.Click("UI_Shop(Clone)/_tabGroup/tili/button");
-            UIShopListItem energy = Row(_game, "tili_1");
-            Assert.Equal("10", energy.transform.Find("buy/price").GetComponent<UnityEngine.UI.Text>().text);
-            int tili = me.Energy;
-            Program.Click(energy.transform.Find("buy").gameObject);
+            _game.Click("UI_Shop(Clone)/_tabGroup/item/button");
+            UIShopListItem shield = Row(_game, "miniShield_1");
+            long shields = me.Get("miniShield");
+            Program.Click(shield.transform.Find("buy").gameObject);
+            Assert.True(_game.RunUntil(() => _game.Find("UI_ShopTrade(Clone)")?.activeInHierarchy == true, 5), "no trade window");
+            Assert.Equal("15", _game.Find("UI_ShopTrade(Clone)/trade/price").GetComponent<UnityEngine.UI.Text>().text);
+            _game.Click("UI_ShopTrade(Clone)/trade");
             Assert.True(_game.RunUntil(() => me.Diamonds == 0, 10));
-            Assert.Equal(tili + energy.Prop.BuyNum, me.Energy);
+            Assert.Equal(shields + 1, me.Get("miniShield"));
             _game.CloseReward();
             Assert.True(_game.RunUntil(() => Global.userData.Diamond.Value == 0, 10));
 
