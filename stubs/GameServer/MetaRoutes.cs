@@ -25,7 +25,8 @@ namespace GameServer
         public long VipUntil, VipAt, VipRewardDay = -1;
         public double VipCoins;
         public int MineLevel;
-        public long MineAt;
+        // The mine makes coins from the player's start, or from its unlock.
+        public long MineAt = World.Now;
         public double MineCoins;
         public long PaperShareWeek = -1;
         public int Mark;
@@ -714,7 +715,7 @@ namespace GameServer
             return Ok(new JsonObject { ["output"] = (long)p.VipCoins, ["max"] = VipMax, ["perHour"] = VipPerHour, ["downTime"] = full ? -1 : (long)((VipMax - p.VipCoins) * 3600 / VipPerHour), ["money"] = p.Money });
         }
 
-        // Gold mine rows (Shell.bytes): raising grade g costs MineRate times its product; grade g yields the products of grades 1..g a day, and holds a day's worth.
+        // Gold mine rows (Shell.bytes): raising grade g costs MineRate times its product; grade g yields the products of grades 0..g a day, and holds a day's worth.
         const float MineRate = 2f;
 
         static long MineProduct(int grade)
@@ -729,8 +730,7 @@ namespace GameServer
 
         static void MineGrow(Player p)
         {
-            if (p.MineLevel > 0)
-                p.MineCoins = Math.Min(MinePerDay(p.MineLevel), p.MineCoins + (World.Now - p.MineAt) * MinePerDay(p.MineLevel) / 86400.0);
+            p.MineCoins = Math.Min(MinePerDay(p.MineLevel), p.MineCoins + (World.Now - p.MineAt) * MinePerDay(p.MineLevel) / 86400.0);
             p.MineAt = World.Now;
         }
 
@@ -822,6 +822,8 @@ namespace GameServer
             if (p.Stars < Tables.FunctionStars[index])
                 return Fail((int)pb.CALVOTEC_ERR.E_FUNC_UNLOCK_STAR_NOT_ENOUGH, "not enough stars");
             p.UnlockBits |= 1 << index;
+            if (Tables.Functions[index] == "mineShell")
+                p.MineAt = World.Now;
             return Ok(new JsonObject { ["bit2"] = p.UnlockBits });
         }
     }

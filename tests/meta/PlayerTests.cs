@@ -50,18 +50,35 @@ namespace Tests.Meta
             Assert.True(_game.RunUntil(() => !MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.LeaderboardPanel), 5));
         }
 
+        // The side menu's gold mine panel.
+        private void OpenMine()
+        {
+            _game.CloseWindows();
+            if (!UIMenu.Instance.HasPopup)
+                _game.Click("UI_Menu/Switch");
+            _game.Click("UI_Menu/Upper/Gold/Info");
+            Assert.True(_game.RunUntil(() => UISavingPot.Instance != null && UISavingPot.Instance.IsShow, 10), "no gold mine panel");
+        }
+
         [Fact]
-        public void GoldMineUpgradesForCoinsAndPaysOutWhatItMade()
+        public void GoldMinePaysOutWhatItMadeAndUpgradesForCoins()
         {
             GameServer.Player me = _game.Server.World.Me;
             _game.CloseStartPopupsAsTheyCome();
-            _game.CloseWindows();
-            _game.Click("UI_Menu/Switch");
-            _game.Click("UI_Menu/Upper/Gold/Info");
-            Assert.True(_game.RunUntil(() => UISavingPot.Instance != null && UISavingPot.Instance.IsShow, 10), "no gold mine panel");
+            // Ten minutes of the game's (and the server's) clock pass before the player comes to the mine, still at level 0: its
+            // claim pays what the panel counts.
+            _game.Run(600);
+            OpenMine();
             SavingPotData data = SavingPotMgr.Data;
+            Assert.Equal(0, data.Level);
+            long shown = (long)System.Math.Ceiling(data.Money), money = me.Money;
+            Assert.True(shown >= data.GetOutputPerDay(0) * 600 / 86400, "the level-0 mine counts " + shown);
+            _game.Click(UISavingPot.Instance.name + "/claim");
+            Assert.True(_game.RunUntil(() => me.Money > money && Global.userData.Money.realValue == me.Money, 10), "the claim paid nothing");
+            Assert.InRange(me.Money - money, shown - 2, shown + 2);
+
             long cost = data.GetLevelUpCost();
-            long money = me.Money = Global.userData.Money.Value = cost + 1000;
+            money = me.Money = Global.userData.Money.Value = cost + 1000;
             int stars = me.Stars;
             _game.Click(UISavingPot.Instance.name + "/levelUpgrade");
             _game.Run(1);
@@ -80,19 +97,6 @@ namespace Tests.Meta
                 Program.Execute("back");
                 Assert.True(_game.RunUntil(() => !MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.BeyondFriendPanel), 5));
             }
-            // Ten minutes of the game's (and the server's) clock pass before the player comes back to the mine.
-            _game.Run(600);
-            _game.CloseWindows();
-            if (!UIMenu.Instance.HasPopup)
-                _game.Click("UI_Menu/Switch");
-            _game.Click("UI_Menu/Upper/Gold/Info");
-            Assert.True(_game.RunUntil(() => UISavingPot.Instance != null && UISavingPot.Instance.IsShow, 10), "no gold mine panel");
-            _game.Click(UISavingPot.Instance.name + "/claim");
-            long made = SavingPotMgr.Data.GetOutputPerDay(1) * 600 / 86400;
-            Assert.True(_game.RunUntil(() => me.Money > money - cost && Global.userData.Money.realValue == me.Money, 10));
-            Assert.InRange(me.Money - (money - cost), made - 10, made + 10);
-            UISavingPot.Instance.Exit();
-            Assert.True(_game.RunUntil(() => UISavingPot.Instance == null, 10));
         }
 
         [Fact]
