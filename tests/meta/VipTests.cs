@@ -6,7 +6,7 @@ namespace Tests.Meta
     // Jobs 48 and 54 by clicks: a noble card bought from the shop's VIP window (the test pays the purchase in the device's
     // store) makes the player a VIP whose card piles up coins to collect from its activity, and a new card pays out the old
     // one's coins; diamonds bought in the shop count for the cumulative recharge, whose window gives the reached tier; the
-    // seven-day star panel's first box opens with its stars.
+    // seven-day star panel shows a box's rewards, and its first box opens with its stars.
     [Collection("game")]
     public class VipTests
     {
@@ -142,6 +142,10 @@ namespace Tests.Meta
             Assert.True(_game.RunUntil(() => MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.SevenDaysStarPanel), 10), "no star panel");
             _game.Run(1);
             Assert.Equal((int)StarUpRewardStatus.No, days.starBoxData[1].status);
+            // A box not reached yet shows its rewards.
+            _game.Click("SevenDaysStarPanel(Clone)/Boxes/Box2");
+            Assert.True(_game.Find("SevenDaysStarPanel(Clone)/RewardShow/Rewards/0")?.activeInHierarchy == true, "no reward preview");
+            Assert.Equal("x" + days.starBoxData[1].rewards.GetRewardByIndex(0).Num, _game.Find("SevenDaysStarPanel(Clone)/RewardShow/Rewards/0/Num").GetComponent<UnityEngine.UI.Text>().text);
             Assert.Equal(first.ToString(), _game.Find("SevenDaysStarPanel(Clone)/Boxes/Box1/starNum").GetComponent<UnityEngine.UI.Text>().text);
             _game.Click("SevenDaysStarPanel(Clone)/Boxes/Box1");
             _game.CloseReward();
