@@ -16,6 +16,8 @@ namespace GameServer
         public readonly int[] NewbieChoice = Enumerable.Repeat(-1, Server.NewbieDays).ToArray();
         public int BoxStep;
         public long BoxDay, BoxReadyAt;
+        public int OnlineDraws;
+        public long OnlineDay = -1;
         public long TaskDay = -1;
         public readonly Dictionary<string, long> TaskDone = new Dictionary<string, long>();
         public readonly HashSet<string> TaskTaken = new HashSet<string>();
@@ -63,6 +65,7 @@ namespace GameServer
             ("CumuReward", ActivityType.LongTimeActList, 1, JumpType.DailySign, "Sign in every day and collect a bigger reward each day."),
             ("newerSignIn", ActivityType.InnerActList, 3, JumpType.NewbieLogin, "A gift for each of your first days, and you pick tomorrow's."),
             ("box", ActivityType.OuterExtList, 4, JumpType.Lottery, "Stay online to open the boxes one after another."),
+            ("olTime", ActivityType.OuterExtList, 5, JumpType.Lottery, "Draw a prize of the online gift's ten, three times a day."),
             ("weeklyPaper", ActivityType.LongTimeActList, 5, JumpType.WeeklyPaper, "Your week: stars, coins and your friends' battles."),
             ("dailyTask", ActivityType.TaskList, 6, JumpType.DailyTask, "Finish the day's tasks for rewards."),
             ("vip", ActivityType.LongTimeActList, 7, JumpType.Vip, "The noble card piles up coins for you every hour."),
@@ -84,6 +87,12 @@ namespace GameServer
         static readonly Dictionary<int, int> HappyPrices = new Dictionary<int, int> { [1] = 10, [10] = 90 };
         static readonly (string Type, long Num, bool Rare)[] HappyPool = { ("money", 20000, false), ("tili", 5, false), ("miniShield", 1, false), ("diamond", 50, true) };
         static readonly (int Times, string Type, long Num)[] HappyTiers = { (10, "money", 100000), (30, "tili", 50), (50, "diamond", 30) };
+        // The online gift (olTime): OnlineDrawsADay draws a day, each on one of its ten prizes; the tenth is the one worth most.
+        const int OnlineDrawsADay = 3;
+        static readonly (string Type, long Num)[] OnlinePrizes =
+        {
+            ("money", 5000), ("tili", 5), ("money", 10000), ("miniShield", 1), ("money", 20000), ("tili", 10), ("speaker", 1), ("money", 50000), ("tili", 20), ("diamond", 10),
+        };
         // A player back after BackDays away is owed the comeback reward.
         const int BackDays = 3;
         static readonly (string Type, long Num)[] BackItems = { ("money", 100000), ("tili", 30) };
@@ -128,6 +137,8 @@ namespace GameServer
             ActionRewards["newerSignIn"] = NewbieReward;
             ActionDetails["box"] = r => Ok(Box(r.Player, new JsonObject()));
             ActionRewards["box"] = BoxReward;
+            ActionDetails["olTime"] = r => Ok(new JsonObject { ["data"] = new JsonObject { ["reward"] = Items(OnlinePrizes), ["worth"] = OnlinePrizes.Length, ["userData"] = OnlineGift(r.Player) } });
+            ActionRewards["olTime"] = OnlineDraw;
             ActionDetails["starUp"] = r => Ok(new JsonObject { ["data"] = StarUp(r.Player) });
             ActionRewards["starUp"] = StarUpReward;
             ActionDetails["cumuRecharge"] = r => Ok(new JsonObject { ["data"] = Recharge(r.Player) });
@@ -302,6 +313,7 @@ namespace GameServer
                 case "CumuReward": notice = p.SignDay != Day; break;
                 case "newerSignIn": json["data"] = Newbie(p); break;
                 case "box": Box(p, json); break;
+                case "olTime": json["actStart"] = DateTimeOffset.FromUnixTimeSeconds(p.CreateTime).ToString("MM/dd"); json["actEnd"] = DateTimeOffset.FromUnixTimeSeconds(World.Now + ActivityDays * 86400).ToString("MM/dd"); notice = OnlineGift(p)["leftCount"].GetValue<int>() > 0; break;
                 case "dailyTask": notice = DailyTasks.Any(t => TaskReady(p, t.Id, t.Max)); break;
                 case "vip": notice = p.VipUntil > World.Now && p.VipRewardDay != Day; break;
                 case "bigItem": json["showTime"] = 1; json["remainSec"] = (Day + 1) * 86400 - World.Now; json["product"] = Product("bigItem_1"); break;
@@ -416,6 +428,28 @@ namespace GameServer
             p.BoxReadyAt = World.Now + BoxWait * p.BoxStep;
             Progress(p, "boxReward", 1);
             return Ok(Box(p, new JsonObject { ["data"] = Reward(p, item) }));
+        }
+
+        // The day's draws of the online gift: left, and todayEnd once all are made (no energy is asked for one).
+        JsonObject OnlineGift(Player p)
+        {
+            if (p.OnlineDay != Day)
+            {
+                p.OnlineDay = Day;
+                p.OnlineDraws = 0;
+            }
+            return new JsonObject { ["leftCount"] = OnlineDrawsADay - p.OnlineDraws, ["needTili"] = 0, ["todayEnd"] = p.OnlineDraws >= OnlineDrawsADay ? 1 : 0, ["maxPlayCount"] = OnlineDrawsADay };
+        }
+
+        // rewardIndex counts the prizes from 1.
+        JsonObject OnlineDraw(Request r)
+        {
+            Player p = r.Player;
+            if (OnlineGift(p)["todayEnd"].GetValue<int>() == 1)
+                return Fail((int)pb.CALVOTEC_ERR.E_REWARD_CONDITION, "no draw left today");
+            p.OnlineDraws++;
+            int index = World.Random.Next(OnlinePrizes.Length);
+            return Ok(new JsonObject { ["rewardIndex"] = index + 1, ["todayEnd"] = OnlineGift(p)["todayEnd"].DeepClone(), ["data"] = Reward(p, OnlinePrizes[index]) });
         }
 
         // status: 0 not reached, 1 reached, 2 taken (StarUpRewardStatus); a box's star is counted from the stars at the start.

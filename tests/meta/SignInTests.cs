@@ -2,7 +2,8 @@ using Xunit;
 
 namespace Tests.Meta
 {
-    // Jobs 51-53: the daily sign-in, the newbie login calendar and the online box, played by clicks from the main screen.
+    // Jobs 51-53: the daily sign-in, the newbie login calendar and the online box, played by clicks from the main screen; the
+    // online box's recommendation page opens the online gift.
     [Collection("game")]
     public class SignInTests
     {
@@ -82,6 +83,18 @@ namespace Tests.Meta
             Assert.InRange(System.TimeSpan.Parse(left).TotalSeconds, me.BoxReadyAt - GameServer.World.Now - 3, me.BoxReadyAt - GameServer.World.Now + 3);
             MonoSingleton<UIManager>.Instance.CloseWin(WinID.UIDisplayReward);
             Assert.True(_game.RunUntil(() => !MonoSingleton<RewardMgr>.Instance.IsDisplayingReward(), 5));
+
+            // The online box's recommendation page opens the online gift: its ten prizes, and the day's draws, one taken.
+            Activities.Recommend(_game, JumpType.Lottery);
+            Assert.True(_game.RunUntil(() => _game.Find("UI_Online(Clone)/Items/9/Item(Clone)") != null, 5), "no online gift");
+            Assert.Equal("Draws left today: 3/3", _game.Find("UI_Online(Clone)/_leftCountArea/_leftCountText").GetComponent<UnityEngine.UI.Text>().text);
+            _game.Click("UI_Online(Clone)/_lotteryBtn");
+            Assert.True(_game.RunUntil(() => me.OnlineDraws == 1, 10));
+            Assert.True(_game.RunUntil(() => UnityEngine.Object.FindObjectOfType<UIDisplayReward>() != null, 20), "no prize");
+            _game.CloseReward();
+            Assert.Equal("Draws left today: 2/3", _game.Find("UI_Online(Clone)/_leftCountArea/_leftCountText").GetComponent<UnityEngine.UI.Text>().text);
+            _game.Click("UI_Online(Clone)/_closeBtn");
+            Assert.True(_game.RunUntil(() => !MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UIOnline), 5));
         }
     }
 }
