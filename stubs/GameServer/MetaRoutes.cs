@@ -18,6 +18,8 @@ namespace GameServer
         public long BoxDay, BoxReadyAt;
         public int OnlineDraws;
         public long OnlineDay = -1;
+        // Energy spun toward the next wheel card and the next carnival piece.
+        public int CardEnergy, PieceEnergy;
         public long TaskDay = -1;
         public readonly Dictionary<string, long> TaskDone = new Dictionary<string, long>();
         public readonly HashSet<string> TaskTaken = new HashSet<string>();
@@ -56,6 +58,7 @@ namespace GameServer
 
     public partial class Server
     {
+        public const int WheelCardEnergy = 10, CarnivalPieceEnergy = 20;
         public const int NewbieDays = 8, BoxSteps = 5, BoxWait = 600, MineMaxLevel = 5, VipPerHour = 5000, VipMax = 60000, MarkStars = 10, ActivityDays = 30;
         // action/reward/ answers by the activity's "id" (as action/detail/ does): each part may add the activity it owns.
         public readonly Dictionary<string, Func<Request, JsonObject>> ActionRewards = new Dictionary<string, Func<Request, JsonObject>>();
@@ -146,6 +149,14 @@ namespace GameServer
             ActionDetails["happy"] = r => Ok(new JsonObject { ["data"] = Happy(r.Player) });
             ActionRewards["happy"] = HappyReward;
             Route("happy/lottery", HappyLottery);
+            var spin = _routes["zhuanpan/play"];
+            Route("zhuanpan/play", r =>
+            {
+                object reply = spin(r);
+                if (reply is JsonObject json && json["ret"].GetValue<int>() == 0)
+                    PushRewards(r.Player, r.GetInt("multiple", 1));
+                return reply;
+            });
             Route("reward/action", r =>
             {
                 Player p = r.Player;
@@ -326,6 +337,24 @@ namespace GameServer
             }
             json["notice"] = notice ? 1 : 0;
             return json;
+        }
+
+        // The energy a spin spends brings a wheel card every WheelCardEnergy: a puzzle piece of the kind the player has fewest of, while
+        // he has fewer than a set's limit of it; and while the carnival runs for him, a carnival piece every CarnivalPieceEnergy (its
+        // detail's tiliSend). Both come as the game's push rewards.
+        void PushRewards(Player p, int energy)
+        {
+            for (p.CardEnergy += energy; p.CardEnergy >= WheelCardEnergy && p.Pics.Min() < PicRewardLimit; p.CardEnergy -= WheelCardEnergy)
+            {
+                int kind = Array.IndexOf(p.Pics, p.Pics.Min());
+                p.Pics[kind]++;
+                Push(p, new JsonObject { ["msgType"] = "wheelCard", ["data"] = new JsonObject { ["reward"] = new JsonArray(new JsonObject { ["type"] = "piece", ["param"] = kind + 1, ["num"] = 1 }) } });
+            }
+            Carnival c = World.Carnival;
+            if (c == null || !Active(c.End) || Active(c.Start) || p.Handbook.Count < c.Planet)
+                return;
+            for (p.PieceEnergy += energy; p.PieceEnergy >= CarnivalPieceEnergy; p.PieceEnergy -= CarnivalPieceEnergy)
+                Push(p, new JsonObject { ["msgType"] = "CarnivalPiece", ["data"] = Reward(p, ("carnivalPiece", 1)) });
         }
 
         // Daily sign-in: count is the index of today's reward, isReward whether it is taken.

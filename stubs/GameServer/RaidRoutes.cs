@@ -1016,7 +1016,7 @@ namespace GameServer
             };
             ActionDetails["carnival"] = r => World.Carnival == null ? Fail((int)E.E_PARAM_VALIDITY, "no carnival") : Ok(new JsonObject
             {
-                ["tiliSend"] = 0,
+                ["tiliSend"] = CarnivalPieceEnergy,
                 ["exchange"] = new JsonArray(CarnivalExchanges.Select(x => (JsonNode)new JsonObject
                 {
                     ["id"] = x.Id, ["limit"] = x.Limit, ["hasExchange"] = Exchanged(r.Player, x.Id), ["type"] = Piece, ["num"] = r.Player.Get(Piece), ["needNum"] = x.Need,

@@ -18,15 +18,17 @@ namespace Tests.Meta
             game.Run(1);
         }
 
-        // Clicks the recommendation page that jumps to the given place.
+        // Clicks the recommendation page that jumps to the given place, found by its picture (the panel may lay two on a page).
         public static void Recommend(GameFixture game, JumpType jump)
         {
             Assert.True(game.RunUntil(() => MonoSingleton<ActivityCenterMgr>.Instance.isRecommendDataBack, 30));
             game.Click("UI_ActivityCenter/Switch/Outer/Action");
             Assert.True(game.RunUntil(() => MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UIActivityPanel), 5));
-            game.Run(1);
-            var pages = game.Find("UIActivityPanel(Clone)/Recommend/Scroll/Viewport/Content").GetComponentsInChildren<ActivityRecommendItem>();
-            Program.Click(pages[MonoSingleton<ActivityCenterMgr>.Instance.recommedActList.FindIndex(r => r.jumpType == jump)].transform.Find("_recommendActBtn").gameObject);
+            string picture = "img/changeLog/" + MonoSingleton<ActivityCenterMgr>.Instance.recommedActList.First(r => r.jumpType == jump).imgUrl;
+            ActivityRecommendItem page = null;
+            Assert.True(game.RunUntil(() => (page = game.Find("UIActivityPanel(Clone)/Recommend/Scroll/Viewport/Content").GetComponentsInChildren<ActivityRecommendItem>()
+                .FirstOrDefault(p => p.GetComponentInChildren<UICdnImage>(true).url == picture)) != null, 5), "no page " + picture);
+            Program.Click(page.transform.Find("_recommendActBtn").gameObject);
             game.Run(1);
         }
 

@@ -41,6 +41,45 @@ namespace Tests.Meta
             _game.CloseWindows();
         }
 
+        // Job 58: the wheel's spins bring push rewards: every WheelCardEnergy spun a wheel card, a puzzle piece of the kind the
+        // player has fewest of, and while the carnival runs every CarnivalPieceEnergy a carnival piece; each shows in the push
+        // reward window once the wheel is still, and its button takes it.
+        [Fact]
+        public void SpinsBringAWheelCardAndACarnivalPiece()
+        {
+            GameServer.World world = _game.Server.World;
+            GameServer.Player me = world.Me;
+            _game.CloseStartPopupsAsTheyCome();
+            _game.CloseWindows();
+            var titles = new System.Collections.Generic.List<string>();
+            // The player takes the push rewards as their window comes up between his spins.
+            bool Take()
+            {
+                UnityEngine.GameObject title = _game.Find("UIGainPushReward(Clone)/Title");
+                if (title == null || !title.activeInHierarchy)
+                    return false;
+                titles.Add(title.GetComponent<UnityEngine.UI.Text>().text);
+                _game.Click("UIGainPushReward(Clone)/Get");
+                Assert.True(_game.RunUntil(() => !MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UIGainPushReward), 5));
+                return true;
+            }
+            for (int i = 0; i < GameServer.Server.CarnivalPieceEnergy + 2 && !(titles.Any(t => t.StartsWith("You got: Puzzle piece")) && titles.Contains("You got: Carnival piece x1")); i++)
+            {
+                lock (world)
+                {
+                    me.NextSegment = 0;
+                    me.Energy = me.MaxEnergy;
+                }
+                Assert.True(_game.RunUntil(() => !Take() && GameStateMgr.Instance.WheelButonEnabled && !global::Wheel.Instance.IsPlaying && Global.Camera.Status == CameraStatus.Play, 30), "the spin button stays off");
+                _game.Click("Wheel/buttonContainer/WheelButton");
+                Assert.True(_game.RunUntil(() => me.NextSegment < 0, 30), "the spin button sends no spin");
+                _game.Run(2);
+            }
+            Assert.Contains(titles, t => t.StartsWith("You got: Puzzle piece"));
+            Assert.Contains("You got: Carnival piece x1", titles);
+            Assert.Equal(me.Pics, UIPuzzle.Data.totalPuzzleList);
+        }
+
         // Job 58: the island found next asks a player with the stars who has not rated the game to rate it (isMark); five stars and
         // the sure button pay the rating reward (markReward/reward/), shown once the player is back from the store's page. The
         // panel's task holds the game's other tasks (the wheel's rewards) until the panel is closed. The player is then put back on
