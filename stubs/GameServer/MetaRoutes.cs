@@ -16,6 +16,10 @@ namespace GameServer
         public readonly int[] NewbieChoice = Enumerable.Repeat(-1, Server.NewbieDays).ToArray();
         public int BoxStep;
         public long BoxDay, BoxReadyAt;
+        public int OnlineDraws;
+        public long OnlineDay = -1;
+        // Energy spun toward the next wheel card and the next carnival piece.
+        public int CardEnergy, PieceEnergy;
         public long TaskDay = -1;
         public readonly Dictionary<string, long> TaskDone = new Dictionary<string, long>();
         public readonly HashSet<string> TaskTaken = new HashSet<string>();
@@ -25,7 +29,8 @@ namespace GameServer
         public long VipUntil, VipAt, VipRewardDay = -1;
         public double VipCoins;
         public int MineLevel;
-        public long MineAt;
+        // The mine makes coins from the player's start, or from its unlock.
+        public long MineAt = World.Now;
         public double MineCoins;
         public long PaperShareWeek = -1;
         public int Mark;
@@ -53,6 +58,7 @@ namespace GameServer
 
     public partial class Server
     {
+        public const int WheelCardEnergy = 10, CarnivalPieceEnergy = 20;
         public const int NewbieDays = 8, BoxSteps = 5, BoxWait = 600, MineMaxLevel = 5, VipPerHour = 5000, VipMax = 60000, MarkStars = 10, ActivityDays = 30;
         // action/reward/ answers by the activity's "id" (as action/detail/ does): each part may add the activity it owns.
         public readonly Dictionary<string, Func<Request, JsonObject>> ActionRewards = new Dictionary<string, Func<Request, JsonObject>>();
@@ -62,6 +68,7 @@ namespace GameServer
             ("CumuReward", ActivityType.LongTimeActList, 1, JumpType.DailySign, "Sign in every day and collect a bigger reward each day."),
             ("newerSignIn", ActivityType.InnerActList, 3, JumpType.NewbieLogin, "A gift for each of your first days, and you pick tomorrow's."),
             ("box", ActivityType.OuterExtList, 4, JumpType.Lottery, "Stay online to open the boxes one after another."),
+            ("olTime", ActivityType.OuterExtList, 5, JumpType.Lottery, "Draw a prize of the online gift's ten, three times a day."),
             ("weeklyPaper", ActivityType.LongTimeActList, 5, JumpType.WeeklyPaper, "Your week: stars, coins and your friends' battles."),
             ("dailyTask", ActivityType.TaskList, 6, JumpType.DailyTask, "Finish the day's tasks for rewards."),
             ("vip", ActivityType.LongTimeActList, 7, JumpType.Vip, "The noble card piles up coins for you every hour."),
@@ -83,6 +90,12 @@ namespace GameServer
         static readonly Dictionary<int, int> HappyPrices = new Dictionary<int, int> { [1] = 10, [10] = 90 };
         static readonly (string Type, long Num, bool Rare)[] HappyPool = { ("money", 20000, false), ("tili", 5, false), ("miniShield", 1, false), ("diamond", 50, true) };
         static readonly (int Times, string Type, long Num)[] HappyTiers = { (10, "money", 100000), (30, "tili", 50), (50, "diamond", 30) };
+        // The online gift (olTime): OnlineDrawsADay draws a day, each on one of its ten prizes; the tenth is the one worth most.
+        const int OnlineDrawsADay = 3;
+        static readonly (string Type, long Num)[] OnlinePrizes =
+        {
+            ("money", 5000), ("tili", 5), ("money", 10000), ("miniShield", 1), ("money", 20000), ("tili", 10), ("speaker", 1), ("money", 50000), ("tili", 20), ("diamond", 10),
+        };
         // A player back after BackDays away is owed the comeback reward.
         const int BackDays = 3;
         static readonly (string Type, long Num)[] BackItems = { ("money", 100000), ("tili", 30) };
@@ -130,6 +143,8 @@ namespace GameServer
             ActionRewards["newerSignIn"] = NewbieReward;
             ActionDetails["box"] = r => Ok(Box(r.Player, new JsonObject()));
             ActionRewards["box"] = BoxReward;
+            ActionDetails["olTime"] = r => Ok(new JsonObject { ["data"] = new JsonObject { ["reward"] = Items(OnlinePrizes), ["worth"] = OnlinePrizes.Length, ["userData"] = OnlineGift(r.Player) } });
+            ActionRewards["olTime"] = OnlineDraw;
             ActionDetails["starUp"] = r => Ok(new JsonObject { ["data"] = StarUp(r.Player) });
             ActionRewards["starUp"] = StarUpReward;
             ActionDetails["cumuRecharge"] = r => Ok(new JsonObject { ["data"] = Recharge(r.Player) });
@@ -137,6 +152,14 @@ namespace GameServer
             ActionDetails["happy"] = r => Ok(new JsonObject { ["data"] = Happy(r.Player) });
             ActionRewards["happy"] = HappyReward;
             Route("happy/lottery", HappyLottery);
+            var spin = _routes["zhuanpan/play"];
+            Route("zhuanpan/play", r =>
+            {
+                object reply = spin(r);
+                if (reply is JsonObject json && json["ret"].GetValue<int>() == 0)
+                    PushRewards(r.Player, r.GetInt("multiple", 1));
+                return reply;
+            });
             Route("reward/action", r =>
             {
                 Player p = r.Player;
@@ -304,6 +327,7 @@ namespace GameServer
                 case "CumuReward": notice = p.SignDay != Day; break;
                 case "newerSignIn": json["data"] = Newbie(p); break;
                 case "box": Box(p, json); break;
+                case "olTime": json["actStart"] = DateTimeOffset.FromUnixTimeSeconds(p.CreateTime).ToString("MM/dd"); json["actEnd"] = DateTimeOffset.FromUnixTimeSeconds(World.Now + ActivityDays * 86400).ToString("MM/dd"); notice = OnlineGift(p)["leftCount"].GetValue<int>() > 0; break;
                 case "dailyTask": notice = DailyTasks.Any(t => TaskReady(p, t.Id, t.Max)); break;
                 case "vip": notice = p.VipUntil > World.Now && p.VipRewardDay != Day; break;
                 case "bigItem": json["showTime"] = 1; json["remainSec"] = (Day + 1) * 86400 - World.Now; json["product"] = Product("bigItem_1"); break;
@@ -316,6 +340,24 @@ namespace GameServer
             }
             json["notice"] = notice ? 1 : 0;
             return json;
+        }
+
+        // The energy a spin spends brings a wheel card every WheelCardEnergy: a puzzle piece of the kind the player has fewest of, while
+        // he has fewer than a set's limit of it; and while the carnival runs for him, a carnival piece every CarnivalPieceEnergy (its
+        // detail's tiliSend). Both come as the game's push rewards.
+        void PushRewards(Player p, int energy)
+        {
+            for (p.CardEnergy += energy; p.CardEnergy >= WheelCardEnergy && p.Pics.Min() < PicRewardLimit; p.CardEnergy -= WheelCardEnergy)
+            {
+                int kind = Array.IndexOf(p.Pics, p.Pics.Min());
+                p.Pics[kind]++;
+                Push(p, new JsonObject { ["msgType"] = "wheelCard", ["data"] = new JsonObject { ["reward"] = new JsonArray(new JsonObject { ["type"] = "piece", ["param"] = kind + 1, ["num"] = 1 }) } });
+            }
+            Carnival c = World.Carnival;
+            if (c == null || !Active(c.End) || Active(c.Start) || p.Handbook.Count < c.Planet)
+                return;
+            for (p.PieceEnergy += energy; p.PieceEnergy >= CarnivalPieceEnergy; p.PieceEnergy -= CarnivalPieceEnergy)
+                Push(p, new JsonObject { ["msgType"] = "CarnivalPiece", ["data"] = Reward(p, ("carnivalPiece", 1)) });
         }
 
         // Daily sign-in: count is the index of today's reward, isReward whether it is taken.
@@ -418,6 +460,28 @@ namespace GameServer
             p.BoxReadyAt = World.Now + BoxWait * p.BoxStep;
             Progress(p, "boxReward", 1);
             return Ok(Box(p, new JsonObject { ["data"] = Reward(p, item) }));
+        }
+
+        // The day's draws of the online gift: left, and todayEnd once all are made (no energy is asked for one).
+        JsonObject OnlineGift(Player p)
+        {
+            if (p.OnlineDay != Day)
+            {
+                p.OnlineDay = Day;
+                p.OnlineDraws = 0;
+            }
+            return new JsonObject { ["leftCount"] = OnlineDrawsADay - p.OnlineDraws, ["needTili"] = 0, ["todayEnd"] = p.OnlineDraws >= OnlineDrawsADay ? 1 : 0, ["maxPlayCount"] = OnlineDrawsADay };
+        }
+
+        // rewardIndex counts the prizes from 1.
+        JsonObject OnlineDraw(Request r)
+        {
+            Player p = r.Player;
+            if (OnlineGift(p)["todayEnd"].GetValue<int>() == 1)
+                return Fail((int)pb.CALVOTEC_ERR.E_REWARD_CONDITION, "no draw left today");
+            p.OnlineDraws++;
+            int index = World.Random.Next(OnlinePrizes.Length);
+            return Ok(new JsonObject { ["rewardIndex"] = index + 1, ["todayEnd"] = OnlineGift(p)["todayEnd"].DeepClone(), ["data"] = Reward(p, OnlinePrizes[index]) });
         }
 
         // status: 0 not reached, 1 reached, 2 taken (StarUpRewardStatus); a box's star is counted from the stars at the start.
@@ -717,7 +781,7 @@ namespace GameServer
             return Ok(new JsonObject { ["output"] = (long)p.VipCoins, ["max"] = VipMax, ["perHour"] = VipPerHour, ["downTime"] = full ? -1 : (long)((VipMax - p.VipCoins) * 3600 / VipPerHour), ["money"] = p.Money });
         }
 
-        // Gold mine rows (Shell.bytes): raising grade g costs MineRate times its product; grade g yields the products of grades 1..g a day, and holds a day's worth.
+        // Gold mine rows (Shell.bytes): raising grade g costs MineRate times its product; grade g yields the products of grades 0..g a day, and holds a day's worth.
         const float MineRate = 2f;
 
         static long MineProduct(int grade)
@@ -732,8 +796,7 @@ namespace GameServer
 
         static void MineGrow(Player p)
         {
-            if (p.MineLevel > 0)
-                p.MineCoins = Math.Min(MinePerDay(p.MineLevel), p.MineCoins + (World.Now - p.MineAt) * MinePerDay(p.MineLevel) / 86400.0);
+            p.MineCoins = Math.Min(MinePerDay(p.MineLevel), p.MineCoins + (World.Now - p.MineAt) * MinePerDay(p.MineLevel) / 86400.0);
             p.MineAt = World.Now;
         }
 
@@ -825,6 +888,8 @@ namespace GameServer
             if (p.Stars < Tables.FunctionStars[index])
                 return Fail((int)pb.CALVOTEC_ERR.E_FUNC_UNLOCK_STAR_NOT_ENOUGH, "not enough stars");
             p.UnlockBits |= 1 << index;
+            if (Tables.Functions[index] == "mineShell")
+                p.MineAt = World.Now;
             return Ok(new JsonObject { ["bit2"] = p.UnlockBits });
         }
     }
