@@ -561,6 +561,8 @@ namespace Tests.Raid
             Confirm();
             Assert.Equal(Me.Uid, friend.Bombs[b + 1].Attacker);
             Assert.Equal(money + GameServer.Tables.Price(friend.Island, b, 0), Me.Money);
+            // The guide's last dialog (the bomb is planted) is read before the entrance takes a tap again.
+            Assert.True(_game.RunUntil(() => !GuideMgr.Instance.IsGuideingById(GuideID.CarnivalBombAttackGuide), 20), "the bomb guide doesn't end");
             _game.Click(Entrance);
             Assert.True(_game.RunUntil(() => global::Wheel.IsNormalWheel && GameStateMgr.Instance.WheelButonEnabled.Value, 20), "not back on the island's wheel");
             lock (_world)
