@@ -39,8 +39,14 @@ namespace Lean
             return Fingers.Count > 0 ? sum / Fingers.Count : Vector2.zero;
         }
 
+        // Only the first enabled LeanTouch of the scene reads the input, as Lean Touch does when a scene holds more than one.
+        static readonly List<LeanTouch> Instances = new List<LeanTouch>();
+        void OnEnable() { Instances.Add(this); }
+        void OnDisable() { Instances.Remove(this); }
+
         void Update()
         {
+            if (Instances[0] != this) return;
             var points = new Dictionary<int, Vector2>();
             for (int i = 0; i < Input.touchCount; i++) points[Input.GetTouch(i).fingerId] = Input.GetTouch(i).position;
             if (points.Count == 0 && Input.GetMouseButton(0)) points[-1] = Input.mousePosition;

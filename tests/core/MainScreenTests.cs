@@ -7,7 +7,8 @@ namespace Tests.Core
 {
     // Job 4: after the login the start-up reaches GameStart and the main screen: the HUD shows the server's coins (again
     // after the game comes back from the background), its buy, diamond and star buttons open the shop at its coins and
-    // diamonds pages and the stars' help, the side menu opens its windows and the back key closes them.
+    // diamonds pages and the stars' help, the side menu opens its windows and the back key closes them, and a swipe moves the
+    // camera from the wheel to the island and back.
     [Collection("game")]
     public class MainScreenTests
     {
@@ -63,6 +64,21 @@ namespace Tests.Core
             _game.Run(1);
             Input.PressKey(KeyCode.Escape);
             Assert.True(_game.RunUntil(() => _game.Find("SettingsPanel(Clone)") == null, 5));
+
+            // The message center the start-up opens once the screen is free closed, the camera swipes.
+            for (float quiet = 0; quiet < 3; quiet += 0.5f)
+            {
+                _game.Run(0.5f);
+                if (MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UIMessageCenter))
+                {
+                    _game.Click("UIMessageCenter(Clone)/Container/Context/BodyMask/Body/Footer");
+                    quiet = 0;
+                }
+            }
+            Program.Execute("swipe -350 0");
+            Assert.True(_game.RunUntil(() => Global.Camera.Status == CameraStatus.Island, 10), "the swipe left leaves the camera at the wheel");
+            Program.Execute("swipe 350 0");
+            Assert.True(_game.RunUntil(() => Global.Camera.Status == CameraStatus.Play, 10), "the swipe right leaves the camera at the island");
         }
     }
 }

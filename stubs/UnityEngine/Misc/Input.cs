@@ -21,7 +21,14 @@ namespace UnityEngine
         static readonly Dictionary<KeyCode, (int From, int To)> pressed = new Dictionary<KeyCode, (int, int)>();
         static readonly List<KeyValuePair<int, Touch>> touches = new List<KeyValuePair<int, Touch>>();
         public static bool multiTouchEnabled { get; set; } = true;
-        public static Vector3 mousePosition { get; set; }
+        // On a touch screen the mouse is where the last touch was (Unity's mouse simulation), unless set since.
+        static Vector3 mouse;
+        static int mouseFrame;
+        public static Vector3 mousePosition
+        {
+            get { var t = touches.LastOrDefault(k => k.Key <= Time.frameCount && k.Key > mouseFrame); return t.Key > 0 ? (Vector3)t.Value.position : mouse; }
+            set { mouse = value; mouseFrame = Time.frameCount; }
+        }
         public static bool anyKey => pressed.Keys.Any(GetKey);
         public static bool anyKeyDown => anyKey;
         public static int touchCount => touches.FindAll(t => t.Key == Time.frameCount).Count;
