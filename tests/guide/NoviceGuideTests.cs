@@ -7,7 +7,8 @@ using Xunit;
 namespace Tests.Guide
 {
     // Job 60 by clicks: a new Facebook player plays the forced novice guide from its first step to its last, tapping what the
-    // guide points at; the server ends his guide and takes over the island and coins the guide played on the client.
+    // guide points at and swiping where it hints a swipe to the wheel; the server ends his guide and takes over the island and
+    // coins the guide played on the client.
     [Collection("game")]
     public class NoviceGuideTests
     {
@@ -47,12 +48,16 @@ namespace Tests.Guide
             _game.Run(1);
         }
 
-        // The player follows the guide's swipe hint (or the notice it waits on) with the button that moves the camera the same way.
+        // The player follows the guide's hint (or the notice it waits on) with the button it asks for: to the island, the build
+        // button, whose panel the guide waits on; to the wheel, a swipe to the right (path null).
         private void Follow(string hint, string path)
         {
             Assert.True(_game.RunUntil(() => _game.Find(hint) != null && _game.Find(hint).activeInHierarchy, 60), "no " + hint + " at step " + Global.userData.Guide);
             _game.Run(0.5f);
-            _game.Click(path);
+            if (path == null)
+                Program.Execute("swipe 350 0");
+            else
+                _game.Click(path);
             _game.Run(1);
         }
 
@@ -100,7 +105,7 @@ namespace Tests.Guide
                 Tap(Build);
                 Tap(Buy);
             }
-            Follow("UI_Guide/_swipeRight", Back);
+            Follow("UI_Guide/_swipeRight", null);
             Tap(Spin);
             Tap(Spin);
             Tap(Spin);
@@ -109,7 +114,7 @@ namespace Tests.Guide
             Tap(Buy);
             Follow("UI_Inform(Clone)/confirmButton", "UI_Inform(Clone)/confirmButton");
             Tap("Island/canvas/RepairPanel(Clone)/Repair2");
-            Follow("UI_Guide/_swipeRight", Back);
+            Follow("UI_Guide/_swipeRight", null);
             Tap(Spin);
             Tap("AttackTargetPanel/Container/Head/Tab/TabGroup/TabButton_0");
             Tap();

@@ -190,9 +190,11 @@ public class UIGuide : MonoBehaviour
         _dialog.Hide();
     }
 
+    // A swipe hint lets the camera be swiped (a forced guide holds it again after).
     public void ShowSwipe(bool isLeft, float delay)
     {
         gameObject.SetActive(true);
+        GameStateMgr.Instance.CameraSwipEnabled.SetValue(true, GameStateChannel.Guide);
         StartCoroutine(ShowSwipeDelay(isLeft, delay));
     }
 
@@ -207,6 +209,7 @@ public class UIGuide : MonoBehaviour
     {
         _swipeLeft.SetActive(false);
         _swipeRight.SetActive(false);
+        GameStateMgr.Instance.CameraSwipEnabled.SetValue(!GuideMgr.Instance.IsGuideing, GameStateChannel.Guide);
     }
 
     public void ShowDrag(Vector2 startAnchorPos, Vector2 endAnchorPos, float delay)
