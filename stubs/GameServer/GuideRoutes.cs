@@ -93,16 +93,18 @@ namespace GameServer
         }
 
         // The guide's raids are played on the world's players (GuideLocalData.CombineData merges them into the guide's
-        // script): one attacks the player at step 8, steps 10 and 13 attack, step 18 steals from three and names the richest as the cash king.
+        // script): one attacks the player at step 8 and is the revenge row of the attacks at steps 10 and 13 (step 10's
+        // revenge goes to his island), step 18 steals from three and names the richest as the cash king.
         JsonArray GuideInfo(Player p)
         {
             Player[] others = World.Others(p).Where(o => o.Guide == 0).OrderByDescending(o => o.Money).ToArray();
-            var info = new JsonArray(new JsonObject { ["id"] = 8, ["d"] = new JsonObject { ["name"] = others[8 % others.Length].Name } });
+            Player attacker = others[8 % others.Length];
+            var info = new JsonArray(new JsonObject { ["id"] = 8, ["d"] = new JsonObject { ["name"] = attacker.Name } });
             foreach (int id in new[] { 10, 13 })
             {
                 Player t = others[id % others.Length];
                 JsonObject fire = Target(t);
-                JsonObject revenge = Target(others[(id + 1) % others.Length]);
+                JsonObject revenge = Target(attacker);
                 fire["vip"] = 0;
                 revenge["vip"] = 0;
                 fire["revenge"] = new JsonObject { ["list"] = new JsonArray(revenge) };
@@ -110,7 +112,7 @@ namespace GameServer
                 {
                     ["id"] = id,
                     ["d"] = new JsonObject { ["fireTarget"] = fire, ["tili"] = p.Energy, ["uid"] = t.Uid },
-                    ["userplanet_get"] = new JsonObject { ["planet"] = Planet(t) },
+                    ["userplanet_get"] = new JsonObject { ["planet"] = Planet(attacker) },
                 });
             }
             Player[] rich = Enumerable.Range(0, 3).Select(i => others[i % others.Length]).ToArray();

@@ -7,8 +7,8 @@ using Xunit;
 namespace Tests.Guide
 {
     // Job 60 by clicks: a new Facebook player plays the forced novice guide from its first step to its last, tapping what the
-    // guide points at and swiping where it hints a swipe to the wheel; the server ends his guide and takes over the island and
-    // coins the guide played on the client.
+    // guide points at and swiping where it hints a swipe to the wheel; the revenge row names the player who attacked him; the
+    // server ends his guide and takes over the island and coins the guide played on the client.
     [Collection("game")]
     public class NoviceGuideTests
     {
@@ -112,11 +112,15 @@ namespace Tests.Guide
             Follow("UI_Guide/_swipeLeft", Build);
             Tap(Build);
             Tap(Buy);
+            Assert.True(_game.RunUntil(() => _game.Find("UI_Inform(Clone)/content/defaultText(Clone)") != null, 60), "no attack at step " + Global.userData.Guide);
+            string attacker = _game.Find("UI_Inform(Clone)/content/defaultText(Clone)").GetComponent<Text>().text.Split(' ')[0];
             Follow("UI_Inform(Clone)/confirmButton", "UI_Inform(Clone)/confirmButton");
             Tap("Island/canvas/RepairPanel(Clone)/Repair2");
             Follow("UI_Guide/_swipeRight", null);
             Tap(Spin);
             Tap("AttackTargetPanel/Container/Head/Tab/TabGroup/TabButton_0");
+            Assert.True(_game.RunUntil(() => Finger != null && !Finger.hidden && Finger.target?.transform?.name == "AttackButton", 60), "no revenge row");
+            Assert.StartsWith(attacker + "<", Finger.target.transform.parent.Find("Nick").GetComponent<Text>().text);
             Tap();
             Attack();
             Tap(Spin);
