@@ -93,7 +93,7 @@ public class ActButtonBase : MonoBehaviour
                 yield return MonoSingleton<UIManager>.Instance.OpenWin(WinID.UIActivityPanel);
                 break;
             case "unlock":
-                yield return MonoSingleton<UIManager>.Instance.OpenWin(WinID.UIFucUnlock);
+                yield return MonoSingleton<UIManager>.Instance.OpenWin(FucUnlockMgr.Instance.IsCanUnlock() ? WinID.UIFucUnlockAni : WinID.UIFucUnlock);
                 break;
             case "pet":
                 yield return JumpInfoHelper.Jump(JumpType.Pet, JumpFormType.None);

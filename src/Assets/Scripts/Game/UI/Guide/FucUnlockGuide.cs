@@ -9,7 +9,7 @@ public class FucUnlockGuide : ForceGuideBase
         yield return base.MainGuide();
         yield return WaitForCanAtiveGuide();
         GuideMgr.Instance.SetTarget(GuideTargetID.ActivityUnlockBtn, ActivityCenterUI.Instance.GetActBtnRectTrans("unlock"), GuideTargetType.UI);
+        // The button's click opens the unlock window.
         yield return ShowFingerWithMask(GuideTargetID.ActivityUnlockBtn, string.Empty);
-        yield return MonoSingleton<UIManager>.Instance.OpenWin(WinID.UIFucUnlockAni);
     }
 }
