@@ -132,7 +132,8 @@ namespace Tests.Wheel
 
         // Job 8: from island 3 (DynamicConfig WheelAutoPlayUnlockIslandId) a finger held on the spin button turns auto-play on and
         // shows its tip; with the finger lifted the wheel goes on spinning (the energy on the wheel falls), through a steal the
-        // player digs, until a tap on the button stops it and hides the tip. Below that island a hold spins only while held.
+        // player digs and help cards (the wheel waits while they are out; the one the countdown picks is played on a friend's
+        // island by a swipe up, and pays), until a tap on the button stops it and hides the tip. Below that island a hold spins only while held.
         [Fact]
         public void HoldingTheSpinButtonTurnsAutoPlayOnFromIslandThree()
         {
@@ -180,6 +181,26 @@ namespace Tests.Wheel
                 _game.Click("StealSelect/Island1");
                 Assert.True(_game.RunUntil(() => W.Me.Money > money && W.Me.WheelStatus == "", 30), "the steal is not settled");
                 SpinsGoOn("auto-play doesn't go on after the steal");
+
+                // It deals help cards: no spin while they are out; the card flies to a friend's island, a swipe up plays it.
+                lock (W)
+                    W.Me.NextHelpType = (int)FriendHelpType.Money;
+                Next(Enumerable.Range(0, Tables.SegmentCount).First(i => Tables.Segment(W.Me.Island, i).Type == "help"), false);
+                Assert.True(_game.RunUntil(() => _game.Find("FriendHelpCardContainer(Clone)") != null, 60), "no help cards");
+                Next(0, true);
+                int energy = W.Me.Energy;
+                Assert.True(_game.RunUntil(() => Global.Camera.Status == CameraStatus.Help && AttackTargetPanel.Instance != null && AttackTargetPanel.Instance.Visible, 60), "the card does not fly to an island");
+                Assert.Equal(energy, W.Me.Energy);
+                money = W.Me.Money;
+                _game.Run(1);
+                Program.Execute("swipe 0 300");
+                Assert.True(_game.RunUntil(() => ConfirmPanel.Visible, 30), "the card is not played");
+                Assert.Equal(money + Server.HelpReward, W.Me.Money);
+                _game.Click("ConfirmPanel(Clone)/confirmButton");
+                SpinsGoOn("auto-play doesn't go on after the help card");
+                lock (W)
+                    foreach (Player f in W.Me.Friends.Select(W.Find))
+                        f.HelpGifts.RemoveAll(g => g.From == W.Me.Uid);
 
                 _game.Click("Wheel/buttonContainer/WheelButton");
                 Assert.False(Shown(Tips), "the tap leaves the tip");
