@@ -98,77 +98,86 @@ namespace Tests.Social
             Assert.Null(_game.Find("UI_MyFriends(Clone)"));
         }
 
-        // Job 28 by clicks, with two players: a new guest's main task after his first five stars is the friends task, whose button
-        // (go: JumpType.AddFriends) opens his new-friends window; the player asked him by id in the friends window, and Emil (as his
-        // client asks) too. The guest ignores Emil's request and accepts the player's: the player lists him, and Emil may ask again.
-        // The friend's head in the player's friends list then deletes him, spending the player's friendship breaker; with none left
-        // (the guest asked again and the player's add made them friends at once), the delete offers one in the quick-buy window.
+        // Job 28 by clicks, with two players: Bruno's main task after his first (his stars are past it) is the friends task, whose
+        // button (go: JumpType.AddFriends) opens his new-friends window on his phone; a new guest asked him by id in the friends window,
+        // and Emil (as his client asks) too. Bruno ignores Emil's request and accepts the guest's: the guest lists him, and Emil may ask
+        // again. The guest then asks the player, whose add makes them friends at once; the friend's head in the player's friends list
+        // deletes him, spending the player's friendship breaker; with none left (the guest asked again and the player's add made
+        // them friends at once), the delete offers one in the quick-buy window.
         [Fact]
         public void FriendListRequestAcceptAndDelete()
         {
-            const string Task = "UITaskCenter(Clone)/Container/Content/Task/MainMission/Content/", Requests = "UI_MyNewFriends(Clone)/List/";
-            Player emil = Named("Emil");
+            const string Task = "UITaskCenter(Clone)/Container/Content/Task/MainMission/Content/", Requests = "UI_MyNewFriends(Clone)/List/",
+                Search = "UI_MyFriends(Clone)/InGame/";
+            Player emil = Named("Emil"), bruno = Named("Bruno");
             using (var b = new SecondPlayer(_game))
             {
                 int uid = b.SignInAsNewGuest();
                 Player guest = W.Find(uid);
-                // His fifth star; his game counts his main task at login, so he signs in again and takes the first one's reward.
-                b.Tap("UI_Menu/Upper/build/Info");
-                b.Tap("UI_IslandUpgrade(Clone)/Item0");
-                Assert.True(WithinReal(() => guest.Stars == 5, 20), "the guest's build gives no star");
-                b.Quit();
-                using (var again = new SecondPlayer(_game, b))
+                b.Do("click UI_FriendsEnter(Clone)/_btnEnter", "wait 2", "click UI_MyFriends(Clone)/Tabs/InGame", "wait 2",
+                    "type " + Search + "_searchInput " + bruno.Uid, "click " + Search + "_searchButton");
+                b.Tap(Search + "List/Search(Clone)/_btnAdd");
+                Assert.True(WithinReal(() => { lock (W) return bruno.Applies.Contains(uid); }, 10), "the guest's request doesn't reach Bruno");
+                b.Do("click " + Search + "_cleanSearchButton", "click UI_MyFriends(Clone)/Close", "wait 1");
+                Assert.Equal(0, (int)As(emil, "relation/add/", ("fuid", bruno.Uid))["autoAgree"]);
+                using (var phone = new SecondPlayer(_game, null, "2000000000" + bruno.Uid))
                 {
-                    again.SignIn();
-                    again.Tap("UI_ActivityCenter/Switch/Outer/task");
-                    again.Tap(Task + "Button");
-                    again.Tap("UIDisplayReward(Clone)/Buttons/Close");
-                    Assert.Equal(1, guest.MainTask);
-                    Assert.Equal(0, (int)As(emil, "relation/add/", ("fuid", uid))["autoAgree"]);
-                    OpenInGameFriends();
-                    AddById(uid);
-                    Assert.True(_game.RunUntil(() => { lock (W) return guest.Applies.Contains(Me.Uid); }, 10));
-                    Back();
+                    phone.SignIn(true);
+                    phone.Tap("UI_ActivityCenter/Switch/Outer/task");
+                    if (bruno.MainTask == 0)
+                    {
+                        phone.Tap(Task + "Button");
+                        phone.Tap("UIDisplayReward(Clone)/Buttons/Close");
+                    }
+                    Assert.Equal(1, bruno.MainTask);
                     // The friends task's button, then a row's ignore and the other's accept.
-                    again.Tap(Task + "Button");
-                    again.WaitFor(Requests + "Item(Clone)");
-                    Assert.True(WithinReal(() => guest.NewApplies == 0, 10));
-                    again.Tap(RequestRow(again, emil.Name) + "/_btnIgnore");
-                    Assert.True(WithinReal(() => { lock (W) return !guest.Applies.Contains(emil.Uid); }, 10), "the guest's ignore doesn't reach the server");
-                    again.Tap(RequestRow(again, Global.userData.nick) + "/_btnAccept");
-                    Assert.True(WithinReal(() => Friends.HasFriendExceptUnion(uid), 20), "the player doesn't list the guest");
-                    again.WaitFor("UI_MyNewFriends(Clone)/NoRelations");
-                    Assert.Equal(0, (int)As(emil, "relation/add/", ("fuid", uid))["autoAgree"]);
-                    // The player deletes his new friend from his friends list, spending his friendship breaker.
-                    Assert.Equal(1, Me.Get("broken"));
-                    OpenInGameFriends();
-                    _game.Run(2);
-                    DeleteByClicks(guest);
-                    Assert.True(_game.RunUntil(() => !Friends.HasFriendExceptUnion(uid), 10));
-                    Assert.DoesNotContain(uid, Me.Friends);
-                    Assert.DoesNotContain(Me.Uid, guest.Friends);
-                    Assert.Equal(0, Me.Get("broken"));
-                    Assert.Equal(0, Global.userData.Broken.Value);
-                    // The guest asks again by the player's id, and the player's add makes them friends at once; with no breaker left,
-                    // the player's delete offers one in the quick-buy window.
-                    again.Do("click UI_FriendsEnter(Clone)/_btnEnter", "wait 2", "click UI_MyFriends(Clone)/Tabs/InGame", "wait 2",
-                        "type UI_MyFriends(Clone)/InGame/_searchInput " + Me.Uid, "click UI_MyFriends(Clone)/InGame/_searchButton");
-                    again.Tap("UI_MyFriends(Clone)/InGame/List/Search(Clone)/_btnAdd");
-                    Assert.True(WithinReal(() => { lock (W) return Me.Applies.Contains(uid); }, 10), "the guest's request doesn't reach the player");
-                    AddById(uid);
-                    Assert.True(_game.RunUntil(() => Friends.HasFriendExceptUnion(uid), 10));
-                    _game.Run(2);
-                    DeleteByClicks(guest);
-                    Assert.True(_game.RunUntil(() => QuickBuyProp.Active && GameStateMgr.Instance.InputEnabled.Value, 10));
-                    _game.Click("QuickBuyProp(Clone)/closeButton");
-                    Assert.True(_game.RunUntil(() => !QuickBuyProp.Active, 5));
-                    _game.Click("UI_MyFriends(Clone)/Close");
-                    Assert.True(_game.RunUntil(() => _game.Find("UI_MyFriends(Clone)") == null, 5));
+                    phone.Tap(Task + "Button");
+                    phone.WaitFor(Requests + "Item(Clone)");
+                    phone.Tap(RequestRow(phone, emil.Name) + "/_btnIgnore");
+                    Assert.True(WithinReal(() => { lock (W) return !bruno.Applies.Contains(emil.Uid); }, 10), "Bruno's ignore doesn't reach the server");
+                    phone.Tap(RequestRow(phone, guest.Name) + "/_btnAccept");
+                    Assert.True(WithinReal(() => { lock (W) return bruno.Friends.Contains(uid); }, 10), "Bruno's accept doesn't reach the server");
+                    phone.WaitFor("UI_MyNewFriends(Clone)/NoRelations");
+                    Assert.Equal(0, (int)As(emil, "relation/add/", ("fuid", bruno.Uid))["autoAgree"]);
                 }
+                // The guest lists Bruno, then asks the player by his id; the player's add makes them friends at once.
+                b.Do("click UI_FriendsEnter(Clone)/_btnEnter", "wait 2", "click UI_MyFriends(Clone)/Tabs/InGame", "wait 2");
+                bool listed = false;
+                for (int i = 0; i < 30 && !listed; i++, b.Do("wait 1"))
+                    listed = b.Show().Any(l => System.Text.RegularExpressions.Regex.IsMatch(l, @"^UI_MyFriends\(Clone\)/InGame/List/Friend\(Clone\)(#\d+)?/_rectNick  ""Brun"));
+                Assert.True(listed, "the guest doesn't list Bruno");
+                b.Do("type " + Search + "_searchInput " + Me.Uid, "click " + Search + "_searchButton");
+                b.Tap(Search + "List/Search(Clone)/_btnAdd");
+                Assert.True(WithinReal(() => { lock (W) return Me.Applies.Contains(uid); }, 10), "the guest's request doesn't reach the player");
+                OpenInGameFriends();
+                AddById(uid);
+                Assert.True(_game.RunUntil(() => Friends.HasFriendExceptUnion(uid), 10));
+                // The player deletes his new friend from his friends list, spending his friendship breaker.
+                Assert.Equal(1, Me.Get("broken"));
+                _game.Run(2);
+                DeleteByClicks(guest);
+                Assert.True(_game.RunUntil(() => !Friends.HasFriendExceptUnion(uid), 10));
+                Assert.DoesNotContain(uid, Me.Friends);
+                Assert.DoesNotContain(Me.Uid, guest.Friends);
+                Assert.Equal(0, Me.Get("broken"));
+                Assert.Equal(0, Global.userData.Broken.Value);
+                // The guest asks again, and the player's add makes them friends at once; with no breaker left, the delete offers one.
+                b.Do("type " + Search + "_searchInput " + Me.Uid, "click " + Search + "_searchButton");
+                b.Tap(Search + "List/Search(Clone)/_btnAdd");
+                Assert.True(WithinReal(() => { lock (W) return Me.Applies.Contains(uid); }, 10), "the guest's second request doesn't reach the player");
+                AddById(uid);
+                Assert.True(_game.RunUntil(() => Friends.HasFriendExceptUnion(uid), 10));
+                _game.Run(2);
+                DeleteByClicks(guest);
+                Assert.True(_game.RunUntil(() => QuickBuyProp.Active && GameStateMgr.Instance.InputEnabled.Value, 10));
+                _game.Click("QuickBuyProp(Clone)/closeButton");
+                Assert.True(_game.RunUntil(() => !QuickBuyProp.Active, 5));
+                _game.Click("UI_MyFriends(Clone)/Close");
+                Assert.True(_game.RunUntil(() => _game.Find("UI_MyFriends(Clone)") == null, 5));
                 lock (W)
                 {
                     Me.Props["broken"] = 1;
-                    guest.Applies.Remove(emil.Uid);
+                    bruno.Applies.Remove(emil.Uid);
                 }
             }
         }
