@@ -149,6 +149,7 @@ namespace Tests.Social
                 b.Do("type " + Search + "_searchInput " + Me.Uid, "click " + Search + "_searchButton");
                 b.Tap(Search + "List/Search(Clone)/_btnAdd");
                 Assert.True(WithinReal(() => { lock (W) return Me.Applies.Contains(uid); }, 10), "the guest's request doesn't reach the player");
+                b.Do("click " + Search + "_cleanSearchButton", "click UI_MyFriends(Clone)/Close", "wait 1");
                 OpenInGameFriends();
                 AddById(uid);
                 Assert.True(_game.RunUntil(() => Friends.HasFriendExceptUnion(uid), 10));
@@ -162,7 +163,8 @@ namespace Tests.Social
                 Assert.Equal(0, Me.Get("broken"));
                 Assert.Equal(0, Global.userData.Broken.Value);
                 // The guest asks again, and the player's add makes them friends at once; with no breaker left, the delete offers one.
-                b.Do("type " + Search + "_searchInput " + Me.Uid, "click " + Search + "_searchButton");
+                b.Do("click UI_FriendsEnter(Clone)/_btnEnter", "wait 2", "click UI_MyFriends(Clone)/Tabs/InGame", "wait 2",
+                    "type " + Search + "_searchInput " + Me.Uid, "click " + Search + "_searchButton");
                 b.Tap(Search + "List/Search(Clone)/_btnAdd");
                 Assert.True(WithinReal(() => { lock (W) return Me.Applies.Contains(uid); }, 10), "the guest's second request doesn't reach the player");
                 AddById(uid);
