@@ -76,10 +76,10 @@ namespace Tests
             Run(3);
         }
 
-        // The player closes the pop-ups the start opens (the day's newbie login, the gift bag) that are showing.
+        // The player closes the pop-ups the start opens (the day's newbie login, the gift bag) and a reward a spin's push brought, that are showing.
         public void CloseStartPopups()
         {
-            foreach (string close in new[] { "UINewbieLogin(Clone)/_closeBtn", "UIGiftBag(Clone)/Close" })
+            foreach (string close in new[] { "UINewbieLogin(Clone)/_closeBtn", "UIGiftBag(Clone)/Close", "UIGainPushReward(Clone)/Get" })
                 if (Find(close) != null && Find(close).activeInHierarchy)
                     Click(close);
         }
@@ -124,6 +124,7 @@ namespace Tests
         // The player closes the windows earlier tests left open over the main screen: a notice by its button, the others by the back key.
         public void CloseWindows()
         {
+            CloseStartPopups();
             for (int i = 0; i < 12 && UnityEngine.Object.FindObjectsOfType<Popup>().Any(p => p.visible && p.name != "UI_Island(Clone)" && p.name != "UI_FriendsEnter(Clone)"); i++)
             {
                 UIInform inform = UnityEngine.Object.FindObjectsOfType<UIInform>().FirstOrDefault(p => p.gameObject.activeInHierarchy);

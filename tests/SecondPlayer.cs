@@ -14,7 +14,7 @@ namespace Tests
     // Started with server settings, it is a device on a server of its own.
     public sealed class SecondPlayer : IDisposable
     {
-        private static readonly string[] Popups = { "UINewbieLogin(Clone)/_closeBtn", "UIGiftBag(Clone)/Close", "ConnectFBReward(Clone)/_closeBtn" };
+        private static readonly string[] Popups = { "UINewbieLogin(Clone)/_closeBtn", "UIGiftBag(Clone)/Close", "ConnectFBReward(Clone)/_closeBtn", "UIGainPushReward(Clone)/Get" };
         private readonly GameFixture _game;
         private readonly Process _start;
         private readonly string _folder;

@@ -8,13 +8,14 @@ namespace Tests.Island
     public static class IslandPlay
     {
         // The main screen, with the panels that pop up one after another at the start (newbie login, gift bag, friends
-        // online...) closed as the player would, until none has come for 5 seconds.
+        // online, a spin's pushed reward...) closed as the player would, until none has come for 5 seconds.
         public static void Ready(GameFixture game)
         {
             Assert.True(game.RunUntil(() => Global.gameStatus == GameStatus.Playing, 120));
             game.RunUntil(() => GameStateMgr.Instance.InputEnabled.Value, 10);
             for (float t = 0, quiet = 0; t < 60 && quiet < 5; t += 0.5f, quiet += 0.5f)
             {
+                game.CloseStartPopups();
                 foreach (Popup popup in UnityEngine.Object.FindObjectsOfType<Popup>())
                     if (popup.visible && popup.isPopup)
                     {
