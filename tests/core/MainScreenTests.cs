@@ -65,16 +65,8 @@ namespace Tests.Core
             Input.PressKey(KeyCode.Escape);
             Assert.True(_game.RunUntil(() => _game.Find("SettingsPanel(Clone)") == null, 5));
 
-            // The message center the start-up opens once the screen is free closed, the camera swipes.
-            for (float quiet = 0; quiet < 3; quiet += 0.5f)
-            {
-                _game.Run(0.5f);
-                if (MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UIMessageCenter))
-                {
-                    _game.Click("UIMessageCenter(Clone)/Container/Context/BodyMask/Body/Footer");
-                    quiet = 0;
-                }
-            }
+            // The start-up's pop-ups and the message center it opens once the screen is free closed, the camera swipes.
+            _game.MainScreen(Global.loginType);
             Program.Execute("swipe -350 0");
             Assert.True(_game.RunUntil(() => Global.Camera.Status == CameraStatus.Island, 10), "the swipe left leaves the camera at the wheel");
             Program.Execute("swipe 350 0");
