@@ -315,10 +315,11 @@ namespace GameServer
         JsonObject Friend(Player p, Player f)
         {
             JsonObject item = User(f);
+            string site = SiteUid(f);
             // A friendship the world began with is a Facebook one once both play on Facebook (a Facebook friend can't be deleted).
-            item["frdSrc"] = (p.FriendSrc.TryGetValue(f.Uid, out int src) ? src : SiteUid(p) != "" && SiteUid(f) != "" ? (int)FriendType.FBandTencent : (int)FriendType.Search).ToString();
+            item["frdSrc"] = (p.FriendSrc.TryGetValue(f.Uid, out int src) ? src : SiteUid(p) != "" && site != "" ? (int)FriendType.FBandTencent : (int)FriendType.Search).ToString();
             item["online"] = Online(f) ? 1 : 0;
-            item["siteuid"] = SiteUid(f);
+            item["siteuid"] = site;
             item["bit2"] = f.UnlockBits;
             item["createtime"] = f.CreateTime;
             item["ssShot"] = Refill(f).Boxes.Any(b => b) ? 2 : f.BoxesEmptyAt + SlingshotRefill;
