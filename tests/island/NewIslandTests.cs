@@ -25,21 +25,21 @@ namespace Tests.Island
             long patches = me.Get("pet4");
             RewardDetailData shared = Global.islandData.shareReward.GetRewardByIndex(0);
             IslandPlay.BuildTheLast(_game);
-            Assert.True(_game.RunUntil(() => UnityEngine.Object.FindObjectOfType<UIFindNewIsland>() != null, 30), IslandPlay.State());
+            Assert.True(_game.RunUntil(() => { _game.CloseStartPopups(); return UnityEngine.Object.FindObjectOfType<UIFindNewIsland>() != null; }, 30), IslandPlay.State());
             Assert.Equal(island + 1, me.Island);
             Assert.True(me.Buildings.All(lv => lv == 0));
             // The find pays the first pet's patches for its next level, which the game counts.
             Assert.True(me.Get("pet4") > patches);
             // Sharing the find gives what the panel showed.
             Assert.Equal((shared.propertyKey, shared.Num), me.ShareReward[0]);
-            Assert.True(_game.RunUntil(() => _game.Find("UINewIsland(Clone)/Confirm") != null && _game.Find("UINewIsland(Clone)/Confirm").activeInHierarchy, 20), IslandPlay.State());
+            Assert.True(_game.RunUntil(() => { _game.CloseStartPopups(); return _game.Find("UINewIsland(Clone)/Confirm") != null && _game.Find("UINewIsland(Clone)/Confirm").activeInHierarchy; }, 20), IslandPlay.State());
             _game.Click("UINewIsland(Clone)/Confirm");
             Assert.True(_game.RunUntil(() => Global.islandData.islandId == island + 1, 60), IslandPlay.State());
             Assert.True(Global.islandData.buildings.All(lv => lv == 0));
             // The new island's curse begins at the next login, where the client learns it: till then both price it plain.
             Assert.Equal(Server.BuildPrice(me, 0, 0), Global.islandData.config.GetBuildingPrice(0, 0));
             Assert.Equal(me.Stars, Global.userData.stars);
-            Assert.True(_game.RunUntil(() => !Global.isFindingNewIsland, 30));
+            Assert.True(_game.RunUntil(() => { _game.CloseStartPopups(); return !Global.isFindingNewIsland; }, 30));
             Assert.Equal(me.Get("pet4"), Global.userData.GetUserPropertyData("pet4").Value);
         }
     }

@@ -236,9 +236,10 @@ namespace Tests.Wheel
             Tests.Island.IslandPlay.Ready(_game);
             int island = W.Me.Island;
             Tests.Island.IslandPlay.BuildTheLast(_game);
-            Assert.True(_game.RunUntil(() => _game.Find("UINewIsland(Clone)/Confirm") != null && _game.Find("UINewIsland(Clone)/Confirm").activeInHierarchy, 30), Tests.Island.IslandPlay.State());
+            // A spin's pushed reward may show on the way: the player takes it.
+            Assert.True(_game.RunUntil(() => { _game.CloseStartPopups(); return _game.Find("UINewIsland(Clone)/Confirm") != null && _game.Find("UINewIsland(Clone)/Confirm").activeInHierarchy; }, 30), Tests.Island.IslandPlay.State());
             _game.Click("UINewIsland(Clone)/Confirm");
-            Assert.True(_game.RunUntil(() => Global.islandData.islandId == island + 1 && !Global.isFindingNewIsland, 90), Tests.Island.IslandPlay.State());
+            Assert.True(_game.RunUntil(() => { _game.CloseStartPopups(); return Global.islandData.islandId == island + 1 && !Global.isFindingNewIsland; }, 90), Tests.Island.IslandPlay.State());
         }
 
         // Job 9: the destiny segment's god moves coins or energy on the server, and the game follows it.
