@@ -20,6 +20,9 @@ namespace Tests
             string folder = Path.Combine(Path.GetTempPath(), "game-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             Directory.SetCurrentDirectory(folder);
+            // The suite's game time runs about an hour: the server's day is that of a time zone where it is one at night, so no day
+            // turns in the middle of a run.
+            GameServer.World.TimeZone = (37 - DateTime.UtcNow.Hour) % 24 - 12;
             Server = GameServer.Server.Start();
             GameSettings.Instance.SetCustomServerHost(Server.Host);
             new GameObject("StartScene").AddComponent<StartScene>();

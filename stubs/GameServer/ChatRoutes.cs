@@ -310,7 +310,7 @@ namespace GameServer
             CenterMessage msg = p.CenterMessages.FirstOrDefault(m => m.Type == MessageDataType.InviteReward && m.From.ToString() == r.Get("fuid"));
             if (msg == null)
                 return Fail((int)CALVOTEC_ERR.E_INVITE_FRIEND_EMPTY, "no invite reward from " + r.Get("fuid"));
-            int today = (int)(World.Now / 86400);
+            int today = (int)World.Today;
             if (p.InviteRewardDay != today)
             {
                 p.InviteRewardDay = today;

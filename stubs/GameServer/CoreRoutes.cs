@@ -108,7 +108,7 @@ namespace GameServer
             if (r.Get("deviceToken") != "")
                 p.DeviceToken = r.Get("deviceToken");
             long now = World.Now;
-            bool firstToday = p.LastLogin / 86400 != now / 86400;
+            bool firstToday = World.DayOf(p.LastLogin) != World.DayOf(now);
             p.LastLogin = now;
             World.Recover(p);
             var props = new JsonObject();
@@ -126,7 +126,7 @@ namespace GameServer
                 ["skey"] = p.SKey,
                 ["deviceToken"] = p.DeviceToken,
                 ["_t"] = now,
-                ["timezone"] = (int)TimeZoneInfo.Local.BaseUtcOffset.TotalHours,
+                ["timezone"] = World.TimeZone,
                 ["dailyFirstIn"] = firstToday ? 1 : 0,
                 ["guide"] = p.Guide,
                 ["guideMark"] = p.GuideMark,

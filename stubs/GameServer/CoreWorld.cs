@@ -74,6 +74,13 @@ namespace GameServer
         static readonly long StartedAt = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
         public static long Now { get { return StartedAt + (long)UnityEngine.Time.realtimeSinceStartup; } }
 
+        // The server's day begins at midnight in the time zone it tells the client at login (NewDays counts the same), the machine's
+        // unless set.
+        public static int TimeZone = (int)TimeZoneInfo.Local.BaseUtcOffset.TotalHours;
+        public static long DayOf(long time) { return (time + TimeZone * 3600L) / 86400; }
+        public static long Today { get { return DayOf(Now); } }
+        public static long Tomorrow { get { return (Today + 1) * 86400 - TimeZone * 3600L; } }
+
         // Energy comes back by Tables.EnergyRecover every Tables.EnergyTime seconds up to MaxEnergy; a spin should call this before spending.
         public void Recover(Player p)
         {

@@ -590,7 +590,7 @@ namespace GameServer
                 ["pic"] = Ints(p.Pics),
                 ["friendSend"] = Ints(p.PicsFromFriends),
                 ["picSource"] = "puzzle_" + p.Island,
-                ["picDownTime"] = 86400 - World.Now % 86400,
+                ["picDownTime"] = World.Tomorrow - World.Now,
                 ["reward"] = new JsonArray(new JsonObject { ["type"] = "money", ["num"] = PuzzlePrize(p) }),
                 ["isComplete"] = p.PicComplete ? 1 : 0,
                 ["rewardCount"] = p.PicRewards,

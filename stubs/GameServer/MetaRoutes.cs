@@ -133,7 +133,7 @@ namespace GameServer
         };
         const int GiftBagOriginalPrice = 60;
 
-        static long Day { get { return World.Now / 86400; } }
+        static long Day { get { return World.Today; } }
 
         partial void AddMetaRoutes()
         {
@@ -318,7 +318,7 @@ namespace GameServer
             var json = new JsonObject
             {
                 ["id"] = id, ["position"] = (int)a.Position, ["order"] = a.Order, ["desc"] = a.Desc, ["jump"] = (int)a.Jump, ["url"] = "",
-                ["operation"] = (int)ActivityDataOperationType.Jump, ["showTime"] = 0, ["passSec"] = World.Now - p.CreateTime, ["remainSec"] = id == "box" ? (Day + 1) * 86400 - World.Now : ActivityDays * 86400,
+                ["operation"] = (int)ActivityDataOperationType.Jump, ["showTime"] = 0, ["passSec"] = World.Now - p.CreateTime, ["remainSec"] = id == "box" ? World.Tomorrow - World.Now : ActivityDays * 86400,
                 ["reward"] = 0, ["done"] = Done(p, id) ? 1 : 0,
             };
             bool notice = false;
@@ -330,7 +330,7 @@ namespace GameServer
                 case "olTime": json["actStart"] = DateTimeOffset.FromUnixTimeSeconds(p.CreateTime).ToString("MM/dd"); json["actEnd"] = DateTimeOffset.FromUnixTimeSeconds(World.Now + ActivityDays * 86400).ToString("MM/dd"); notice = OnlineGift(p)["leftCount"].GetValue<int>() > 0; break;
                 case "dailyTask": notice = DailyTasks.Any(t => TaskReady(p, t.Id, t.Max)); break;
                 case "vip": notice = p.VipUntil > World.Now && p.VipRewardDay != Day; break;
-                case "bigItem": json["showTime"] = 1; json["remainSec"] = (Day + 1) * 86400 - World.Now; json["product"] = Product("bigItem_1"); break;
+                case "bigItem": json["showTime"] = 1; json["remainSec"] = World.Tomorrow - World.Now; json["product"] = Product("bigItem_1"); break;
                 case "userRelation": json["reward"] = RelationReportDue(p) ? 1 : 0; break;
                 case "attackShare": json["showLimit"] = 1; break;
                 case "carnival": json["conf"] = CarnivalConf(); break;
@@ -382,7 +382,7 @@ namespace GameServer
         // Newbie login: day n of the player's life (1-8); each day has a default reward, and may be swapped for one of two choices picked the day before.
         int NewbieIndex(Player p)
         {
-            return (int)Math.Min(NewbieDays, Day - p.CreateTime / 86400 + 1);
+            return (int)Math.Min(NewbieDays, Day - World.DayOf(p.CreateTime) + 1);
         }
 
         (string Type, long Num) NewbieDefault(int day)
@@ -443,7 +443,7 @@ namespace GameServer
             json["step"] = p.BoxStep;
             json["maxStep"] = BoxSteps - 1;
             json["boxDownTime"] = p.BoxStep >= BoxSteps ? -1 : Math.Max(0, p.BoxReadyAt - World.Now);
-            json["midSeconds"] = (Day + 1) * 86400 - World.Now;
+            json["midSeconds"] = World.Tomorrow - World.Now;
             return json;
         }
 
@@ -702,7 +702,7 @@ namespace GameServer
         static JsonObject Product(string pid)
         {
             var row = Shop.First(s => s.Pid == pid);
-            return new JsonObject { ["pid"] = row.Pid, ["buyType"] = (int)row.Type, ["price"] = row.Price, ["originalPrice"] = GiftBagOriginalPrice, ["buyItem"] = Items(row.Items), ["endTime"] = (Day + 1) * 86400 - World.Now };
+            return new JsonObject { ["pid"] = row.Pid, ["buyType"] = (int)row.Type, ["price"] = row.Price, ["originalPrice"] = GiftBagOriginalPrice, ["buyItem"] = Items(row.Items), ["endTime"] = World.Tomorrow - World.Now };
         }
 
         // A diamonds purchase: the price in diamonds times num, for what the row gives times num; the gift bag sells once.

@@ -288,9 +288,9 @@ namespace GameServer
 
         static JsonObject MiniData(Player p)
         {
-            if (p.MiniDay != World.Now / 86400)
+            if (p.MiniDay != World.Today)
             {
-                p.MiniDay = World.Now / 86400;
+                p.MiniDay = World.Today;
                 p.MiniUsed = 0;
             }
             return new JsonObject
@@ -478,7 +478,7 @@ namespace GameServer
                 int ask = (p.SosFrom.Contains(f.Uid) ? 1 : 0) | (f.SosFrom.Contains(p.Uid) ? 2 : 0);
                 list[f.Uid.ToString()] = new JsonObject { ["state"] = state > 4 ? 0 : state, ["askProtect"] = ask, ["time"] = until - World.Now };
             }
-            return FunWay(p, Ok(new JsonObject { ["sosLimit"] = p.SosDay == World.Now / 86400 ? 1 : 0, ["list"] = list }));
+            return FunWay(p, Ok(new JsonObject { ["sosLimit"] = p.SosDay == World.Today ? 1 : 0, ["list"] = list }));
         }
 
         // funWay/sendSos/: once a day the player asks a friend to guard him.
@@ -487,13 +487,13 @@ namespace GameServer
             Player p = r.Player, f = World.Find(r.GetInt("fuid"));
             if (f == null || !p.Friends.Contains(f.Uid))
                 return FunWay(p, Fail((int)E.E_FUNWAY_FIRE_PARAMS, "not a friend"));
-            if (p.SosDay == World.Now / 86400)
+            if (p.SosDay == World.Today)
             {
                 JsonObject fail = Fail((int)E.E_FUNWAY_SOS_LIMIT, "already asked today");
                 fail["sosLimit"] = 1;
                 return FunWay(p, fail);
             }
-            p.SosDay = World.Now / 86400;
+            p.SosDay = World.Today;
             f.SosFrom.Add(p.Uid);
             Push(f, new JsonObject { ["msgType"] = "Umbrella", ["type"] = "sos", ["uid"] = p.Uid });
             return FunWay(p, Ok(new JsonObject { ["sosLimit"] = 1 }));
@@ -730,9 +730,9 @@ namespace GameServer
             if (pic < 1 || pic > p.SlingshotPics.Length || p.SlingshotPics[pic - 1] < 1)
                 return Fail((int)E.E_SLINGSHOT_SEND_NO_BABY, "no such piece");
             int sent;
-            if (p.Sent.TryGetValue(f.Uid, out sent) && sent == World.Now / 86400)
+            if (p.Sent.TryGetValue(f.Uid, out sent) && sent == World.Today)
                 return Fail((int)E.E_SLINGSHOT_SEND_OVER_LIMIT, "already sent today");
-            p.Sent[f.Uid] = (int)(World.Now / 86400);
+            p.Sent[f.Uid] = (int)(World.Today);
             p.SlingshotPics[pic - 1]--;
             f.SlingshotPics[pic - 1]++;
             f.Slingshots.Add((p.Uid, pic, World.Now, 1));
@@ -843,9 +843,9 @@ namespace GameServer
         // Each day brings the day's free summon and tops the shells up to DungeonShells.
         JsonObject DungeonEntrance(Player p)
         {
-            if (p.DungeonDay != World.Now / 86400)
+            if (p.DungeonDay != World.Today)
             {
-                p.DungeonDay = World.Now / 86400;
+                p.DungeonDay = World.Today;
                 p.FreeSummons = 1;
                 p.Props["dungeongun"] = Math.Max(p.Get("dungeongun"), DungeonShells);
             }
@@ -854,7 +854,7 @@ namespace GameServer
             {
                 ["dunGuide"] = p.DungeonGuided ? 0 : 1, ["my_dungeon"] = mine?.Id ?? "", ["hp"] = mine?.Hp ?? 0, ["remain_hp"] = mine?.RemainHp ?? 0,
                 ["remain_attack"] = p.Get("dungeongun"), ["summon_num"] = 1, ["props_summon"] = p.Get("summon"), ["call_num"] = p.FreeSummons,
-                ["attack_num"] = DungeonShells, ["call_limit"] = 1, ["get_call_time"] = 86400 - World.Now % 86400, ["downTime"] = mine == null ? 0 : mine.Until - World.Now,
+                ["attack_num"] = DungeonShells, ["call_limit"] = 1, ["get_call_time"] = World.Tomorrow - World.Now, ["downTime"] = mine == null ? 0 : mine.Until - World.Now,
                 ["dungeon_expire"] = DungeonSeconds, ["multiple"] = new JsonObject { ["times"] = 1, ["endTime"] = 0 },
                 ["has_reward"] = World.Dungeons.Values.Any(d => d.RemainHp <= 0 && d.Damage.ContainsKey(p.Uid) && !d.Rewarded.Contains(p.Uid)) ? 1 : 0,
             };

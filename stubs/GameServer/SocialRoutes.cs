@@ -77,7 +77,7 @@ namespace GameServer
         public static (string Type, long Num) RecallStep(int i) { return ("tili", 5L * (i + 1)); }
         public static readonly long[] InviteStepRewards = { 20000, 50000, 100000 };
 
-        static long Today { get { return World.Now / 86400; } }
+        static long Today { get { return World.Today; } }
 
         partial void AddSocialRoutes()
         {

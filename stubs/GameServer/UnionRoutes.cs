@@ -489,7 +489,7 @@ namespace GameServer
         // tasks, food and today's contribution start again, as do the union's sign-ins.
         Player RollUnionDay(Player p)
         {
-            long today = World.Now / 86400;
+            long today = World.Today;
             Union u = World.UnionOf(p);
             if (u != null && u.Day != today)
             {

@@ -273,7 +273,7 @@ namespace Tests.Raid
                 _bruno.Props["miniShield"] = 5;
                 _bruno.MiniProtected.Clear();
                 _bruno.MiniUsed = 0;
-                _bruno.MiniDay = World.Now / 86400;
+                _bruno.MiniDay = World.Today;
                 _bruno.Buildings[3] = 0;
             }
             Assert.Equal((int)E.E_PARAM_VALIDITY, Ret(Post(_bruno, "userplanet/protect/", ("id", 4))));

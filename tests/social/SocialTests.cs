@@ -277,7 +277,7 @@ namespace Tests.Social
             As(friend, "userfriend/send/", ("puid", Me.Uid));
             lock (W)
             {
-                Me.ClaimDay = World.Now / 86400;
+                Me.ClaimDay = World.Today;
                 Me.Claimed = Server.GiftClaimLimit;
             }
             FriendSendEnergyMgr energy = FriendSendEnergyMgr.Instance;
@@ -634,7 +634,7 @@ namespace Tests.Social
                 _game.Click("UITaskCenter(Clone)/Container/Tab/Group/Recall");
                 Assert.True(_game.RunUntil(() => RecallRows("Item(Clone)").Count == away.Count, 10));
                 _game.Click(RecallPage + "/Recall");
-                Assert.True(_game.RunUntil(() => { lock (W) return away.All(f => Me.Recalled.Contains(f.Uid)) && Me.RecallAllDay == World.Now / 86400; }, 10));
+                Assert.True(_game.RunUntil(() => { lock (W) return away.All(f => Me.Recalled.Contains(f.Uid)) && Me.RecallAllDay == World.Today; }, 10));
                 _game.CloseReward();
                 Assert.Equal(energy + Server.RecallAllReward.Num, Me.Energy);
                 Assert.Empty(RecallRows("Item(Clone)"));
@@ -973,7 +973,7 @@ namespace Tests.Social
             _game.CloseWindows();
             Assert.True(_game.RunUntil(() => _game.Find("RelationNetMessageBottle(Clone)") != null, 30));
             _game.Click("RelationNetMessageBottle(Clone)");
-            Assert.True(_game.RunUntil(() => Me.RelationSeenDay == World.Now / 86400 && _game.Find("UIRelationNetReport(Clone)/Heads/Pos#0/UserHead#0") is var head && head != null && head.activeSelf, 10));
+            Assert.True(_game.RunUntil(() => Me.RelationSeenDay == World.Today && _game.Find("UIRelationNetReport(Clone)/Heads/Pos#0/UserHead#0") is var head && head != null && head.activeSelf, 10));
             _game.Run(1);
             var names = Enumerable.Range(0, 6).Select(i => _game.Find("UIRelationNetReport(Clone)/Heads/Pos#" + i + "/UserHead#" + i)).Where(h => h.activeSelf).Select(h => h.transform.Find("_textUserName").GetComponent<UnityEngine.UI.Text>().text);
             Assert.Equal(Me.Friends.Take(6).Select(u => W.Find(u).Name).OrderBy(n => n), names.OrderBy(n => n));
@@ -1001,7 +1001,7 @@ namespace Tests.Social
                 Assert.True(_game.RunUntil(() => shared != null, 10));
                 Assert.True(shared);
                 Assert.Equal(money + 2 * Server.ShareReward, Me.Money);
-                Assert.Equal(World.Now / 86400, Me.SharedDay["share:attackShare"]);
+                Assert.Equal(World.Today, Me.SharedDay["share:attackShare"]);
             });
         }
 

@@ -215,7 +215,7 @@ namespace Tests.Union
             GameServer.World world = _game.Server.World;
             GameServer.Player me = world.Me;
             GameServer.Union union = world.UnionOf(me);
-            long today = GameServer.World.Now / 86400;
+            long today = GameServer.World.Today;
             lock (world)
             {
                 me.UnionDay = union.Day = yesterday ? today - 1 : today;
