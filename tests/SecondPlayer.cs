@@ -205,7 +205,7 @@ namespace Tests
         }
 
         // The row of the first player in this player's friends list, once it shows (its nick cut to four letters).
-        private string FirstPlayersRow()
+        public string FirstPlayersRow()
         {
             string nick = null;
             List<string> shown = null;

@@ -141,16 +141,11 @@ namespace Tests.Social
                     Assert.Equal(0, (int)As(emil, "relation/add/", ("fuid", bruno.Uid))["autoAgree"]);
                 }
                 // The guest lists Bruno, then asks the player by his id; the player's add makes them friends at once.
-                // The guest's friends list, open on its InGame tab, lists the player so nicknamed (his first four letters).
-                bool Lists(string nick)
-                {
-                    for (int i = 0; i < 30; i++, b.Do("wait 1"))
-                        if (b.Show().Any(l => System.Text.RegularExpressions.Regex.IsMatch(l, @"^UI_MyFriends\(Clone\)/InGame/List/Friend\(Clone\)(#\d+)?/_rectNick  """ + nick)))
-                            return true;
-                    return false;
-                }
                 b.Do("click UI_FriendsEnter(Clone)/_btnEnter", "wait 2", "click UI_MyFriends(Clone)/Tabs/InGame", "wait 2");
-                Assert.True(Lists("Brun"), "the guest doesn't list Bruno");
+                bool listed = false;
+                for (int i = 0; i < 30 && !listed; i++, b.Do("wait 1"))
+                    listed = b.Show().Any(l => System.Text.RegularExpressions.Regex.IsMatch(l, @"^UI_MyFriends\(Clone\)/InGame/List/Friend\(Clone\)(#\d+)?/_rectNick  ""Brun"));
+                Assert.True(listed, "the guest doesn't list Bruno");
                 b.Do("type " + Search + "_searchInput " + Me.Uid, "click " + Search + "_searchButton");
                 b.Tap(Search + "List/Search(Clone)/_btnAdd");
                 Assert.True(WithinReal(() => { lock (W) return Me.Applies.Contains(uid); }, 10), "the guest's request doesn't reach the player");
@@ -160,7 +155,7 @@ namespace Tests.Social
                 Assert.True(_game.RunUntil(() => Friends.HasFriendExceptUnion(uid), 10));
                 // The guest sees the player in his friends list before the player deletes him (a delete that comes before the
                 // guest's list is back is not seen by his client).
-                Assert.True(Lists(Me.Name.Substring(0, 4)), "the guest doesn't list the player");
+                b.FirstPlayersRow();
                 b.Do("click UI_MyFriends(Clone)/Close", "wait 1");
                 // The player deletes his new friend from his friends list, spending his friendship breaker.
                 Assert.Equal(1, Me.Get("broken"));
