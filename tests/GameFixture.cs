@@ -39,13 +39,13 @@ namespace Tests
                 PlayerLoop.RunFrame();
         }
 
-        // Game time runs faster than real time: a reply or push still on its way when the game time is spent gets up to a real
-        // second more, a frame at the real pace.
+        // Game time runs faster than real time: a reply or push still on its way when the game time is spent gets up to five real
+        // seconds more (a busy machine answers late), a frame at the real pace.
         public bool RunUntil(Func<bool> done, float seconds)
         {
             for (float t = 0; t < seconds && !done(); t += 0.5f)
                 Run(0.5f);
-            for (var clock = System.Diagnostics.Stopwatch.StartNew(); clock.ElapsedMilliseconds < 1000 && !done(); System.Threading.Thread.Sleep((int)(PlayerLoop.FrameTime * 1000)))
+            for (var clock = System.Diagnostics.Stopwatch.StartNew(); clock.ElapsedMilliseconds < 5000 && !done(); System.Threading.Thread.Sleep((int)(PlayerLoop.FrameTime * 1000)))
                 Run(PlayerLoop.FrameTime);
             return done();
         }

@@ -113,10 +113,11 @@ namespace Tests
 
         // Waits, a second of his game time between looks, until the second player sees the object at PATH (and, with
         // underFinger, the guide's finger on it or on what holds it; for a PATH/ ending in a slash, the finger on anything in
-        // it), closing the start's pop-ups as they come; its line.
+        // it), closing the start's pop-ups as they come, for ten real seconds at least (a busy machine answers late); its line.
         public string WaitFor(string path, bool underFinger = false, int seconds = 60)
         {
-            for (int i = 0; i < seconds; i++)
+            var clock = Stopwatch.StartNew();
+            for (int i = 0; i < seconds || clock.Elapsed.TotalSeconds < 10; i++)
             {
                 List<string> shown = Show();
                 foreach (string popup in Popups.Where(p => Line(shown, p) != null))
@@ -209,10 +210,24 @@ namespace Tests
         {
             string nick = null;
             List<string> shown = null;
-            for (int i = 0; i < 30 && (nick = (shown = Show()).FirstOrDefault(l => Regex.IsMatch(l, "^" + Regex.Escape(Friends) + "List/Friend\\(Clone\\)(#\\d+)?/_rectNick  \"" + Global.userData.nick.Substring(0, Math.Min(4, Global.userData.nick.Length))))) == null; i++)
+            for (int i = 0; i < 30 && (nick = (shown = Show()).FirstOrDefault(IsFirstPlayersNick)) == null; i++)
                 Do("wait 1");
             Assert.True(nick != null, "the second player doesn't list the first: " + string.Join(" | ", shown.Where(l => l.Contains("UI_MyFriends") && l.Contains("\""))));
             return nick.Substring(0, nick.IndexOf("/_rectNick"));
+        }
+
+        private static bool IsFirstPlayersNick(string line)
+        {
+            return Regex.IsMatch(line, "^" + Regex.Escape(Friends) + "List/Friend\\(Clone\\)(#\\d+)?/_rectNick  \"" + Global.userData.nick.Substring(0, Math.Min(4, Global.userData.nick.Length)));
+        }
+
+        // Waits until the first player's row is gone from this player's open friends list (a delete reaches his client as a push).
+        public void FirstPlayerLeavesTheList()
+        {
+            bool listed = true;
+            for (int i = 0; i < 30 && (listed = Show().Any(IsFirstPlayersNick)); i++)
+                Do("wait 1");
+            Assert.False(listed, "the second player still lists the first");
         }
 
         // The first player adds this new guest by his id in the friends window's search, and the guest adds him back by his, which

@@ -166,9 +166,11 @@ namespace Tests.Social
                 Assert.DoesNotContain(Me.Uid, guest.Friends);
                 Assert.Equal(0, Me.Get("broken"));
                 Assert.Equal(0, Global.userData.Broken.Value);
-                // The guest asks again, and the player's add makes them friends at once; with no breaker left, the delete offers one.
-                b.Do("click UI_FriendsEnter(Clone)/_btnEnter", "wait 2", "click UI_MyFriends(Clone)/Tabs/InGame", "wait 2",
-                    "type " + Search + "_searchInput " + Me.Uid, "click " + Search + "_searchButton");
+                // The guest, once the player is gone from his friends list, asks again, and the player's add makes them friends at
+                // once; with no breaker left, the delete offers one.
+                b.Do("click UI_FriendsEnter(Clone)/_btnEnter", "wait 2", "click UI_MyFriends(Clone)/Tabs/InGame", "wait 2");
+                b.FirstPlayerLeavesTheList();
+                b.Do("type " + Search + "_searchInput " + Me.Uid, "click " + Search + "_searchButton");
                 b.Tap(Search + "List/Search(Clone)/_btnAdd");
                 Assert.True(WithinReal(() => { lock (W) return Me.Applies.Contains(uid); }, 10), "the guest's second request doesn't reach the player");
                 AddById(uid);

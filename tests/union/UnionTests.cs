@@ -239,7 +239,9 @@ namespace Tests.Union
             _game.Click("UI_Main/Head");
             Assert.True(_game.RunUntil(() => _game.Find("UI_Profile(Clone)")?.activeInHierarchy == true, 10), "no profile");
             _game.Click("UI_Profile(Clone)/JoinUnionButton");
-            Assert.True(_game.RunUntil(() => UnionManager.Instance.IsUnionPanel, 10), "no union panel");
+            // The panel has settled once the camera is off behind it: its opening turns it off a second after the window is open, so
+            // a close before that leaves it off.
+            Assert.True(_game.RunUntil(() => UnionManager.Instance.IsUnionPanel && Global.Camera.Status == CameraStatus.DisableCamera, 10), "no union panel");
         }
 
         // The last dinner level's reward window offers the fun props; the player taps one and confirms.
