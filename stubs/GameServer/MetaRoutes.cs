@@ -698,11 +698,14 @@ namespace GameServer
             return Ok(reply);
         }
 
-        // A shop row as ShopListItem and GiftBagData read it.
+        // A shop row as ShopListItem and GiftBagData read it: GiftBagData reads an activity's price as a whole number (a money
+        // product's in cents, shown at the store's price), and only the diamond gift bag has an original price beside it.
         static JsonObject Product(string pid)
         {
             var row = Shop.First(s => s.Pid == pid);
-            return new JsonObject { ["pid"] = row.Pid, ["buyType"] = (int)row.Type, ["price"] = row.Price, ["originalPrice"] = GiftBagOriginalPrice, ["buyItem"] = Items(row.Items), ["endTime"] = World.Tomorrow - World.Now };
+            bool money = row.Tab == null && row.Type >= ShopType.Diamond && row.Type != ShopType.SuperGiftBagDiamond;
+            JsonNode price = money ? (int)(decimal.Parse(row.Price, CultureInfo.InvariantCulture) * 100) : row.Price;
+            return new JsonObject { ["pid"] = row.Pid, ["buyType"] = (int)row.Type, ["price"] = price, ["originalPrice"] = row.Type == ShopType.SuperGiftBagDiamond ? GiftBagOriginalPrice : 0, ["buyItem"] = Items(row.Items), ["endTime"] = World.Tomorrow - World.Now };
         }
 
         // A diamonds purchase: the price in diamonds times num, for what the row gives times num; the gift bag sells once.

@@ -60,7 +60,7 @@ namespace Tests.Meta
         }
     
 
-        // The first purchase's button on the main screen opens its gift bag at the store's price, with its two rewards.
+        // The first purchase's button on the main screen opens its gift bag at the store's price, with no original price beside it, and its two rewards.
         [Fact]
         public void FirstPayButtonOpensTheFirstPurchaseBag()
         {
@@ -70,6 +70,7 @@ namespace Tests.Meta
             _game.Click("UI_ActivityCenter/Switch/Outer/firstPay");
             Assert.True(_game.RunUntil(() => MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UIGiftBag), 5), "no first purchase bag");
             Assert.Equal("$4.99", _game.Find("UIGiftBag(Clone)/Buy/RealPrice").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.False(_game.Find("UIGiftBag(Clone)/Buy/FakePrice").activeSelf);
             Assert.True(_game.Find("UIGiftBag(Clone)/TwoReward").activeSelf);
             Assert.False(_game.Find("UIGiftBag(Clone)/ThreeReward").activeSelf);
             Assert.True(CSharpSingleton<FirstPayModel>.Instance.opened);
