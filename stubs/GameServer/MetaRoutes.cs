@@ -326,7 +326,7 @@ namespace GameServer
             {
                 case "CumuReward": notice = p.SignDay != Day; break;
                 case "newerSignIn": json["data"] = Newbie(p); break;
-                case "box": Box(p, json); break;
+                case "box": Box(p, json); json["showTime"] = 1; break;
                 case "olTime": json["actStart"] = DateTimeOffset.FromUnixTimeSeconds(p.CreateTime).ToString("MM/dd"); json["actEnd"] = DateTimeOffset.FromUnixTimeSeconds(World.Now + ActivityDays * 86400).ToString("MM/dd"); notice = OnlineGift(p)["leftCount"].GetValue<int>() > 0; break;
                 case "dailyTask": notice = DailyTasks.Any(t => TaskReady(p, t.Id, t.Max)); break;
                 case "vip": notice = p.VipUntil > World.Now && p.VipRewardDay != Day; break;

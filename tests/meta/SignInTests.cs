@@ -79,6 +79,7 @@ namespace Tests.Meta
             _game.Run(2);
             Assert.False(box.IsNotice);
             Assert.False(_game.Find("UI_ActivityCenter/Switch/Outer/box/RedPoint").activeSelf);
+            Assert.True(_game.Find("UI_ActivityCenter/Switch/Outer/box/Time").activeInHierarchy, "the box's countdown is hidden");
             string left = _game.Find("UI_ActivityCenter/Switch/Outer/box/Time").GetComponent<UnityEngine.UI.Text>().text;
             Assert.InRange(System.TimeSpan.Parse(left).TotalSeconds, me.BoxReadyAt - GameServer.World.Now - 3, me.BoxReadyAt - GameServer.World.Now + 3);
             MonoSingleton<UIManager>.Instance.CloseWin(WinID.UIDisplayReward);
