@@ -109,6 +109,7 @@ namespace Tests.Meta
             Assert.Equal(me.ChargedDiamonds + "/500", _game.Find("UI_PayCumulation(Clone)/_schedule").GetComponent<UnityEngine.UI.Text>().text);
             long money = me.Money;
             var tiers = _game.Find("UI_PayCumulation(Clone)/Scroll").GetComponentsInChildren<UIPayCumulationItem>();
+            Assert.Equal("x200K", tiers[0].transform.Find("Rewards/0/Num").GetComponent<UnityEngine.UI.Text>().text);
             // The second tier is not reached: its button is locked.
             Program.Click(tiers[1].transform.Find("_btnGet").gameObject);
             _game.Run(2);
