@@ -39,6 +39,7 @@ namespace GameServer
         public int ChargedDiamonds, RechargeTaken;
         public int StarUpOrigin = -1, StarUpTaken;
         public int HappyTimes, HappyBit, HappyTaken;
+        public int FightCount, FightTaken;
         public (string Type, long Num)[] BackReward;
         public long SeenAt = World.Now;
     }
@@ -77,6 +78,7 @@ namespace GameServer
             ("cumuRecharge", ActivityType.LimitTimeActList, 10, JumpType.CumuRecharge, "Buy diamonds and collect a reward at each step."),
             ("starUp", ActivityType.LimitTimeActList, 11, JumpType.StarUp, "Gain stars within seven days to open the boxes."),
             ("happy", ActivityType.LimitTimeActList, 12, JumpType.ActivityConsume, "Spend diamonds on draws and collect rewards for the draws made."),
+            ("fightFriend", ActivityType.LimitTimeActList, 14, JumpType.Wheel, "Attack your friends and open a reward after each run of attacks."),
             ("carnival", ActivityType.LimitTimeActList, 13, JumpType.Carnival, "The carnival is on: play its wheel."),
             ("family", ActivityType.InnerActList, 5, JumpType.Union, "Join a union and play with its members."),
             ("pet", ActivityType.InnerActList, 2, JumpType.Pet, "Raise your pets."),
@@ -90,6 +92,8 @@ namespace GameServer
         static readonly Dictionary<int, int> HappyPrices = new Dictionary<int, int> { [1] = 10, [10] = 90 };
         static readonly (string Type, long Num, bool Rare)[] HappyPool = { ("money", 20000, false), ("tili", 5, false), ("miniShield", 1, false), ("diamond", 50, true) };
         static readonly (int Times, string Type, long Num)[] HappyTiers = { (10, "money", 100000), (30, "tili", 50), (50, "diamond", 30) };
+        // Fight friends: the attacks on friends (a bet's multiple counts as so many) each reward asks for after the last, and the reward.
+        static readonly (int Attacks, string Type, long Num)[] FightTiers = { (2, "money", 50000), (3, "tili", 20), (5, "diamond", 10) };
         // The online gift (olTime): OnlineDrawsADay draws a day, each on one of its ten prizes; the tenth is the one worth most.
         const int OnlineDrawsADay = 3;
         static readonly (string Type, long Num)[] OnlinePrizes =
@@ -151,6 +155,17 @@ namespace GameServer
             ActionRewards["cumuRecharge"] = RechargeReward;
             ActionDetails["happy"] = r => Ok(new JsonObject { ["data"] = Happy(r.Player) });
             ActionRewards["happy"] = HappyReward;
+            ActionDetails["fightFriend"] = r => Ok(new JsonObject { ["data"] = Fight(r.Player) });
+            ActionRewards["fightFriend"] = FightReward;
+            // An attack on a friend chosen on the target panel's friends tab (the type the client gives that tab's friends) counts for fight friends.
+            var attack = _routes["userweapon/attack"];
+            Route("userweapon/attack", r =>
+            {
+                object reply = attack(r);
+                if (reply is JsonObject json && json["ret"].GetValue<int>() == 0 && json["friSrc"]?.GetValue<int>() == 1 && r.GetInt("type") == (int)AttackTargetType.EMPTY_ISLAND)
+                    r.Player.FightCount += json["multiple"].GetValue<int>();
+                return reply;
+            });
             Route("happy/lottery", HappyLottery);
             var spin = _routes["zhuanpan/play"];
             Route("zhuanpan/play", r =>
@@ -337,6 +352,7 @@ namespace GameServer
                 case "firstPay": json["planet"] = 2; json["product"] = Product("firstPay_1"); break;
                 case "starUp": foreach (var field in StarUp(p).ToArray()) json[field.Key] = field.Value?.DeepClone(); break;
                 case "cumuRecharge": notice = RechargeTiers.Where((t, i) => p.ChargedDiamonds >= t.Diamonds && (p.RechargeTaken & 1 << i) == 0).Any(); break;
+                case "fightFriend": json["showTime"] = 1; json["remainSec"] = p.CreateTime + ActivityDays * 86400 - World.Now; notice = FightDone(p) != p.FightTaken; break;
             }
             json["notice"] = notice ? 1 : 0;
             return json;
@@ -547,6 +563,39 @@ namespace GameServer
                 return Fail((int)pb.CALVOTEC_ERR.E_CUMU_RECHARGE_REWARD_NONE, "tier not reached");
             p.RechargeTaken |= 1 << i;
             return Ok(new JsonObject { ["data"] = Reward(p, (RechargeTiers[i].Type, RechargeTiers[i].Num)) });
+        }
+
+        // Fight friends: bit i of FightDone once tier i's attacks are made (each tier's after the ones before), of FightTaken once it is taken.
+        static int FightDone(Player p)
+        {
+            int done = 0;
+            for (int i = 0, sum = 0; i < FightTiers.Length; i++)
+                done |= p.FightCount >= (sum += FightTiers[i].Attacks) ? 1 << i : 0;
+            return done;
+        }
+
+        JsonObject Fight(Player p)
+        {
+            return new JsonObject
+            {
+                ["config"] = new JsonArray(FightTiers.Select(t => (JsonNode)new JsonObject { ["param"] = t.Attacks, ["reward"] = Items((t.Type, t.Num)) }).ToArray()),
+                ["db"] = new JsonObject { ["CumuFit"] = p.FightCount, ["bitDone"] = FightDone(p), ["bitecv"] = p.FightTaken },
+            };
+        }
+
+        // Index counts the tiers from 1.
+        JsonObject FightReward(Request r)
+        {
+            Player p = r.Player;
+            int i = r.GetInt("Index") - 1;
+            if (i < 0 || i >= FightTiers.Length)
+                return Fail((int)pb.CALVOTEC_ERR.E_PARAM_VALIDITY, "no tier");
+            if ((p.FightTaken & 1 << i) != 0)
+                return Fail((int)pb.CALVOTEC_ERR.E_REWARD_HAS_BEEN, "tier taken");
+            if ((FightDone(p) & 1 << i) == 0)
+                return Fail((int)pb.CALVOTEC_ERR.E_REWARD_CONDITION, "tier not reached");
+            p.FightTaken |= 1 << i;
+            return Ok(new JsonObject { ["data"] = Reward(p, (FightTiers[i].Type, FightTiers[i].Num)) });
         }
 
         JsonObject Happy(Player p)

@@ -78,7 +78,7 @@ public class AttackTargetUser : MonoBehaviour
 
         if (MonoSingleton<ActivityCenterMgr>.Instance.IsActDataShow("fightFriend")
             && CSharpSingleton<AttackFriendActivityMgr>.Instance.CanAttackFriend()
-            && AttackController.Instance.currentIslandData.attackTargetType == (int) AttackTargetType.FRIEND)
+            && AttackController.Instance.currentIslandData.attackTargetType == (int) AttackTargetType.EMPTY_ISLAND)
         {
             _attackFriendActivityTransform.gameObject.SetActive(true);
             if (_attackFriendActivityTransform.childCount > 0)
