@@ -4,8 +4,8 @@ using Xunit;
 namespace Tests.Meta
 {
     // Job 58: a player back after three days away gets the comeback reward at his login (the login reply's system_reward):
-    // its panel opens before the start's pop-ups, its button collects it (reward/action/) and the reward pop-up sets the
-    // player's data to the server's values.
+    // its panel opens before the start's pop-ups, its button collects it (reward/action/) and closes it, and the reward pop-up
+    // sets the player's data to the server's values.
     [Collection("game")]
     public class RewardTests
     {
@@ -33,6 +33,7 @@ namespace Tests.Meta
             Assert.False(_game.Find("UI_BackReward(Clone)/Items/2").activeSelf);
             _game.Click("UI_BackReward(Clone)/Collect");
             _game.CloseReward();
+            Assert.True(_game.RunUntil(() => _game.Find("UI_BackReward(Clone)")?.activeInHierarchy != true, 5), "the comeback panel stays");
             Assert.Null(me.BackReward);
             Assert.Equal(money + 100000, me.Money);
             Assert.Equal(energy + 30, me.Energy);
