@@ -1,6 +1,7 @@
 // Stand-in for the game's server: the core CGI routes (login, update check, game update, reports, account binding, feedback, gift codes).
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -235,7 +236,9 @@ namespace GameServer
                 return Fail((int)pb.CALVOTEC_ERR.E_CODE_INVALID_CODE, "invalid code");
             if (!r.Player.UsedCodes.Add(code))
                 return Fail((int)pb.CALVOTEC_ERR.E_CODE_HAD_REWARD, "code already used");
-            string desc = string.Join(", ", items.Select(i => i.Num + " " + i.Type));
+            // The tip names the reward in the words of the language bundle the server serves (PropName.*): "20,000 Coins, 10 Energy".
+            string[] bundle = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "GameServer", "Language.txt"));
+            string desc = string.Join(", ", items.Select(i => i.Num.ToString("N0", CultureInfo.InvariantCulture) + " " + bundle.First(l => l.StartsWith("PropName." + i.Type + " = ")).Split(" = ")[1]));
             return Ok(new JsonObject { ["rewardDesc"] = desc, ["data"] = Reward(r.Player, items) });
         }
     }
