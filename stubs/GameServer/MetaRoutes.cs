@@ -55,6 +55,8 @@ namespace GameServer
     public partial class World
     {
         public readonly Dictionary<string, Order> Orders = new Dictionary<string, Order>();
+        // The next version's preview the operator has posted (its picture), if any.
+        public string Preview;
     }
 
     public partial class Server
@@ -87,6 +89,7 @@ namespace GameServer
             ("invite", ActivityType.TaskList, 14, JumpType.InviteReward, "Invite friends for rewards."),
             ("attackShare", ActivityType.SocialShareList, 0, JumpType.None, "Share your attacks."),
             ("userRelation", ActivityType.None, 0, JumpType.None, "Your relations."),
+            ("preview", ActivityType.None, 0, JumpType.None, "A look at the next version."),
         };
         // Diamond lottery: the diamonds a draw of 1 or 10 costs, what a draw may give (rare or not), and the rewards for the draws made.
         static readonly Dictionary<int, int> HappyPrices = new Dictionary<int, int> { [1] = 10, [10] = 90 };
@@ -273,6 +276,9 @@ namespace GameServer
                 return Ok(new JsonObject { ["data"] = Reward(p, ("diamond", 5)) });
             });
             Route("funcUnLock/unlock", Unlock);
+            // The operator's notices (the setting NOTICES=1) include the next version's preview, shown to a player with every function open.
+            if (Environment.GetEnvironmentVariable("NOTICES") == "1")
+                World.Preview = "preview.png";
             // A new island asks a player who has the stars and has not rated the game yet to rate it (isMark).
             var next = _routes["userplanet/next"];
             Route("userplanet/next", r =>
@@ -307,10 +313,11 @@ namespace GameServer
             return new JsonArray(items.Select(i => (JsonNode)new JsonObject { ["type"] = i.Type, ["num"] = i.Num }).ToArray());
         }
 
-        // A function the player unlocks (FucUnlockData) is listed once it is open, as the client adds it on unlocking.
-        static bool Listed(Player p, string id)
+        // A function the player unlocks (FucUnlockData) is listed once it is open, as the client adds it on unlocking; the next
+        // version's preview once the operator has posted it.
+        bool Listed(Player p, string id)
         {
-            return id != "family" && id != "pet" || Open(p, id);
+            return id == "preview" ? World.Preview != null : id != "family" && id != "pet" || Open(p, id);
         }
 
         bool Done(Player p, string id)
@@ -348,6 +355,7 @@ namespace GameServer
                 case "bigItem": json["showTime"] = 1; json["remainSec"] = World.Tomorrow - World.Now; json["product"] = Product("bigItem_1"); break;
                 case "userRelation": json["reward"] = RelationReportDue(p) ? 1 : 0; break;
                 case "attackShare": json["showLimit"] = 1; break;
+                case "preview": json["content"] = World.Preview; break;
                 case "carnival": json["conf"] = CarnivalConf(); break;
                 case "firstPay": json["planet"] = 2; json["product"] = Product("firstPay_1"); break;
                 case "starUp": foreach (var field in StarUp(p).ToArray()) json[field.Key] = field.Value?.DeepClone(); break;
