@@ -23,8 +23,9 @@ public class TabGroup : MonoBehaviour
             for (int i = 0; i < Buttons.Length; i++)
             {
                 Buttons[i].selectedImage.gameObject.SetActive(i == value);
-                // A tab's button hidden while it was shown (UIShopTabShower) can be tapped again once another is chosen.
-                if (i != value)
+                // A tab's own button hidden while the tab was shown (UIShopTabShower) can be tapped again once another is chosen; a
+                // whole tab its panel hides stays hidden.
+                if (i != value && Buttons[i].button.gameObject != Buttons[i].gameObject)
                     Buttons[i].button.gameObject.SetActive(true);
             }
             if (onChanged != null)
