@@ -1,4 +1,4 @@
-// Stand-in for the game's server: the meta routes (activity center, sign-ins, online box, tasks, shop and payment, VIP, gold mine, ranks, weekly paper, rating, function unlock).
+// Stand-in for the game's server: the meta routes (activity center, sign-ins, online box, tasks, shop and payment, VIP, gold mine, ranks, weekly paper, rating, function unlock, fight friends, the next version's preview).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
