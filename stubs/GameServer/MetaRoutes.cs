@@ -1,4 +1,4 @@
-// Stand-in for the game's server: the meta routes (activity center, sign-ins, online box, tasks, shop and payment, VIP, gold mine, ranks, weekly paper, rating, function unlock).
+// Stand-in for the game's server: the meta routes (activity center, sign-ins, online box, tasks, shop and payment, VIP, gold mine, ranks, weekly paper, rating, function unlock, fight friends, the next version's preview).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -39,6 +39,7 @@ namespace GameServer
         public int ChargedDiamonds, RechargeTaken;
         public int StarUpOrigin = -1, StarUpTaken;
         public int HappyTimes, HappyBit, HappyTaken;
+        public int FightCount, FightTaken;
         public (string Type, long Num)[] BackReward;
         public long SeenAt = World.Now;
     }
@@ -54,6 +55,8 @@ namespace GameServer
     public partial class World
     {
         public readonly Dictionary<string, Order> Orders = new Dictionary<string, Order>();
+        // The next version's preview the operator has posted (its picture), if any.
+        public string Preview;
     }
 
     public partial class Server
@@ -77,6 +80,7 @@ namespace GameServer
             ("cumuRecharge", ActivityType.LimitTimeActList, 10, JumpType.CumuRecharge, "Buy diamonds and collect a reward at each step."),
             ("starUp", ActivityType.LimitTimeActList, 11, JumpType.StarUp, "Gain stars within seven days to open the boxes."),
             ("happy", ActivityType.LimitTimeActList, 12, JumpType.ActivityConsume, "Spend diamonds on draws and collect rewards for the draws made."),
+            ("fightFriend", ActivityType.LimitTimeActList, 14, JumpType.Wheel, "Attack your friends and open a reward after each run of attacks."),
             ("carnival", ActivityType.LimitTimeActList, 13, JumpType.Carnival, "The carnival is on: play its wheel."),
             ("family", ActivityType.InnerActList, 5, JumpType.Union, "Join a union and play with its members."),
             ("pet", ActivityType.InnerActList, 2, JumpType.Pet, "Raise your pets."),
@@ -85,11 +89,14 @@ namespace GameServer
             ("invite", ActivityType.TaskList, 14, JumpType.InviteReward, "Invite friends for rewards."),
             ("attackShare", ActivityType.SocialShareList, 0, JumpType.None, "Share your attacks."),
             ("userRelation", ActivityType.None, 0, JumpType.None, "Your relations."),
+            ("preview", ActivityType.None, 0, JumpType.None, "A look at the next version."),
         };
         // Diamond lottery: the diamonds a draw of 1 or 10 costs, what a draw may give (rare or not), and the rewards for the draws made.
         static readonly Dictionary<int, int> HappyPrices = new Dictionary<int, int> { [1] = 10, [10] = 90 };
         static readonly (string Type, long Num, bool Rare)[] HappyPool = { ("money", 20000, false), ("tili", 5, false), ("miniShield", 1, false), ("diamond", 50, true) };
         static readonly (int Times, string Type, long Num)[] HappyTiers = { (10, "money", 100000), (30, "tili", 50), (50, "diamond", 30) };
+        // Fight friends: the attacks on friends (a bet's multiple counts as so many) each reward asks for after the last, and the reward.
+        static readonly (int Attacks, string Type, long Num)[] FightTiers = { (2, "money", 50000), (3, "tili", 20), (5, "diamond", 10) };
         // The online gift (olTime): OnlineDrawsADay draws a day, each on one of its ten prizes; the tenth is the one worth most.
         const int OnlineDrawsADay = 3;
         static readonly (string Type, long Num)[] OnlinePrizes =
@@ -151,6 +158,17 @@ namespace GameServer
             ActionRewards["cumuRecharge"] = RechargeReward;
             ActionDetails["happy"] = r => Ok(new JsonObject { ["data"] = Happy(r.Player) });
             ActionRewards["happy"] = HappyReward;
+            ActionDetails["fightFriend"] = r => Ok(new JsonObject { ["data"] = Fight(r.Player) });
+            ActionRewards["fightFriend"] = FightReward;
+            // An attack on a friend chosen on the target panel's friends tab (the type the client gives that tab's friends) counts for fight friends.
+            var attack = _routes["userweapon/attack"];
+            Route("userweapon/attack", r =>
+            {
+                object reply = attack(r);
+                if (reply is JsonObject json && json["ret"].GetValue<int>() == 0 && json["friSrc"]?.GetValue<int>() == 1 && r.GetInt("type") == (int)AttackTargetType.EMPTY_ISLAND)
+                    r.Player.FightCount += json["multiple"].GetValue<int>();
+                return reply;
+            });
             Route("happy/lottery", HappyLottery);
             var spin = _routes["zhuanpan/play"];
             Route("zhuanpan/play", r =>
@@ -258,6 +276,9 @@ namespace GameServer
                 return Ok(new JsonObject { ["data"] = Reward(p, ("diamond", 5)) });
             });
             Route("funcUnLock/unlock", Unlock);
+            // The operator's notices (the setting NOTICES=1) include the next version's preview, shown to a player with every function open.
+            if (Environment.GetEnvironmentVariable("NOTICES") == "1")
+                World.Preview = "preview.png";
             // A new island asks a player who has the stars and has not rated the game yet to rate it (isMark).
             var next = _routes["userplanet/next"];
             Route("userplanet/next", r =>
@@ -292,10 +313,11 @@ namespace GameServer
             return new JsonArray(items.Select(i => (JsonNode)new JsonObject { ["type"] = i.Type, ["num"] = i.Num }).ToArray());
         }
 
-        // A function the player unlocks (FucUnlockData) is listed once it is open, as the client adds it on unlocking.
-        static bool Listed(Player p, string id)
+        // A function the player unlocks (FucUnlockData) is listed once it is open, as the client adds it on unlocking; the next
+        // version's preview once the operator has posted it.
+        bool Listed(Player p, string id)
         {
-            return id != "family" && id != "pet" || Open(p, id);
+            return id == "preview" ? World.Preview != null : id != "family" && id != "pet" || Open(p, id);
         }
 
         bool Done(Player p, string id)
@@ -326,17 +348,19 @@ namespace GameServer
             {
                 case "CumuReward": notice = p.SignDay != Day; break;
                 case "newerSignIn": json["data"] = Newbie(p); break;
-                case "box": Box(p, json); break;
+                case "box": Box(p, json); json["showTime"] = 1; break;
                 case "olTime": json["actStart"] = DateTimeOffset.FromUnixTimeSeconds(p.CreateTime).ToString("MM/dd"); json["actEnd"] = DateTimeOffset.FromUnixTimeSeconds(World.Now + ActivityDays * 86400).ToString("MM/dd"); notice = OnlineGift(p)["leftCount"].GetValue<int>() > 0; break;
                 case "dailyTask": notice = DailyTasks.Any(t => TaskReady(p, t.Id, t.Max)); break;
                 case "vip": notice = p.VipUntil > World.Now && p.VipRewardDay != Day; break;
                 case "bigItem": json["showTime"] = 1; json["remainSec"] = World.Tomorrow - World.Now; json["product"] = Product("bigItem_1"); break;
                 case "userRelation": json["reward"] = RelationReportDue(p) ? 1 : 0; break;
                 case "attackShare": json["showLimit"] = 1; break;
+                case "preview": json["content"] = World.Preview; break;
                 case "carnival": json["conf"] = CarnivalConf(); break;
                 case "firstPay": json["planet"] = 2; json["product"] = Product("firstPay_1"); break;
                 case "starUp": foreach (var field in StarUp(p).ToArray()) json[field.Key] = field.Value?.DeepClone(); break;
                 case "cumuRecharge": notice = RechargeTiers.Where((t, i) => p.ChargedDiamonds >= t.Diamonds && (p.RechargeTaken & 1 << i) == 0).Any(); break;
+                case "fightFriend": json["showTime"] = 1; json["remainSec"] = p.CreateTime + ActivityDays * 86400 - World.Now; notice = FightDone(p) != p.FightTaken; break;
             }
             json["notice"] = notice ? 1 : 0;
             return json;
@@ -549,6 +573,39 @@ namespace GameServer
             return Ok(new JsonObject { ["data"] = Reward(p, (RechargeTiers[i].Type, RechargeTiers[i].Num)) });
         }
 
+        // Fight friends: bit i of FightDone once tier i's attacks are made (each tier's after the ones before), of FightTaken once it is taken.
+        static int FightDone(Player p)
+        {
+            int done = 0;
+            for (int i = 0, sum = 0; i < FightTiers.Length; i++)
+                done |= p.FightCount >= (sum += FightTiers[i].Attacks) ? 1 << i : 0;
+            return done;
+        }
+
+        JsonObject Fight(Player p)
+        {
+            return new JsonObject
+            {
+                ["config"] = new JsonArray(FightTiers.Select(t => (JsonNode)new JsonObject { ["param"] = t.Attacks, ["reward"] = Items((t.Type, t.Num)) }).ToArray()),
+                ["db"] = new JsonObject { ["CumuFit"] = p.FightCount, ["bitDone"] = FightDone(p), ["bitecv"] = p.FightTaken },
+            };
+        }
+
+        // Index counts the tiers from 1.
+        JsonObject FightReward(Request r)
+        {
+            Player p = r.Player;
+            int i = r.GetInt("Index") - 1;
+            if (i < 0 || i >= FightTiers.Length)
+                return Fail((int)pb.CALVOTEC_ERR.E_PARAM_VALIDITY, "no tier");
+            if ((p.FightTaken & 1 << i) != 0)
+                return Fail((int)pb.CALVOTEC_ERR.E_REWARD_HAS_BEEN, "tier taken");
+            if ((FightDone(p) & 1 << i) == 0)
+                return Fail((int)pb.CALVOTEC_ERR.E_REWARD_CONDITION, "tier not reached");
+            p.FightTaken |= 1 << i;
+            return Ok(new JsonObject { ["data"] = Reward(p, (FightTiers[i].Type, FightTiers[i].Num)) });
+        }
+
         JsonObject Happy(Player p)
         {
             DateTime start = DateTimeOffset.FromUnixTimeSeconds(p.CreateTime).UtcDateTime;
@@ -698,11 +755,14 @@ namespace GameServer
             return Ok(reply);
         }
 
-        // A shop row as ShopListItem and GiftBagData read it.
+        // A shop row as ShopListItem and GiftBagData read it: GiftBagData reads an activity's price as a whole number (a money
+        // product's in cents, shown at the store's price), and only the diamond gift bag has an original price beside it.
         static JsonObject Product(string pid)
         {
             var row = Shop.First(s => s.Pid == pid);
-            return new JsonObject { ["pid"] = row.Pid, ["buyType"] = (int)row.Type, ["price"] = row.Price, ["originalPrice"] = GiftBagOriginalPrice, ["buyItem"] = Items(row.Items), ["endTime"] = World.Tomorrow - World.Now };
+            bool money = row.Tab == null && row.Type >= ShopType.Diamond && row.Type != ShopType.SuperGiftBagDiamond;
+            JsonNode price = money ? (int)(decimal.Parse(row.Price, CultureInfo.InvariantCulture) * 100) : row.Price;
+            return new JsonObject { ["pid"] = row.Pid, ["buyType"] = (int)row.Type, ["price"] = price, ["originalPrice"] = row.Type == ShopType.SuperGiftBagDiamond ? GiftBagOriginalPrice : 0, ["buyItem"] = Items(row.Items), ["endTime"] = World.Tomorrow - World.Now };
         }
 
         // A diamonds purchase: the price in diamonds times num, for what the row gives times num; the gift bag sells once.
