@@ -443,6 +443,32 @@ namespace Tests.Raid
             Assert.Null(_game.Find("UI_FunPropUse(Clone)"));
         }
 
+        // Job 15, buying: the buy button of the umbrella's friend list opens the umbrella's buy window, priced as the shop sells it;
+        // its button buys one for diamonds.
+        [Fact]
+        public void UmbrellaIsBoughtFromItsFriendList()
+        {
+            const string Protect = "UI_Island(Clone)/EntranceContainer/FunPropEntrance/Protect/", List = "UIProtectFriendList(Clone)/Content/";
+            int diamonds = Me.Diamonds;
+            long umbrellas = Me.Get("umbrella");
+            lock (_world)
+                Me.Diamonds = 10;
+            Global.userData.Diamond.Value = 10;
+            _game.Click(Protect + "Icon");
+            Assert.True(_game.RunUntil(() => _game.Find(List + "Inner/BuyBtn") != null, 5));
+            _game.Click(List + "Inner/BuyBtn");
+            Assert.True(_game.RunUntil(() => _game.Find("UI_FunPropBuy(Clone)/text_greenBtn")?.GetComponent<Text>().text == "10", 5), "no price on the buy button");
+            _game.Click("UI_FunPropBuy(Clone)/ensureBtn");
+            _game.CloseReward();
+            Assert.Equal(umbrellas + 1, Me.Get("umbrella"));
+            Assert.Equal(0, Me.Diamonds);
+            Assert.True(_game.RunUntil(() => _game.Find(Protect + "Num").GetComponent<Text>().text == (umbrellas + 1).ToString(), 5));
+            _game.Click(List + "Close");
+            lock (_world)
+                Me.Diamonds = diamonds;
+            Global.userData.Diamond.Value = diamonds;
+        }
+
         // A friend's row on the in-game tab of the friend list, opened from the main screen.
         private Transform FriendRow(string nick)
         {
