@@ -278,7 +278,7 @@ namespace GameServer
                 Push(t, new JsonObject { ["msgType"] = "Police", ["name"] = p.Name, ["money"] = caught, ["times"] = t.PoliceTimes, ["expire"] = t.PoliceUntil - World.Now });
             }
             Player next = King(p);
-            var data = new JsonObject { ["stealInfo"] = info, ["money"] = p.Money, ["king"] = t == king, ["isChanged"] = next != king ? 1 : 0, ["friSrc"] = friend, ["siteuid"] = SiteUid(t) };
+            var data = new JsonObject { ["stealInfo"] = info, ["money"] = p.Money, ["king"] = t == king, ["isChanged"] = next != king ? 1 : 0, ["friSrc"] = friend, ["siteuid"] = SiteUid(t), ["police"] = caught > 0 ? 1 : 0 };
             StealPets(r, t, t == king, stolen - caught, data);
             PushBankrupt(t);
             if (next != null)

@@ -70,12 +70,14 @@ namespace Tests.Raid
             Assert.True(_game.RunUntil(() => Me.NextSegment < 0, 30), "the spin button does not spin");
         }
 
-        // The result's confirm button, then the camera is back on the wheel.
-        private void Confirm()
+        // The result's confirm button, then the camera is back on the wheel; the result's text.
+        private string Confirm()
         {
             Assert.True(_game.RunUntil(() => ConfirmPanel.Visible, 30), "no result");
+            string shown = string.Concat(_game.Find("ConfirmPanel(Clone)/content").GetComponentsInChildren<Text>().Select(t => t.text));
             _game.Click("ConfirmPanel(Clone)/confirmButton");
             Assert.True(_game.RunUntil(() => Global.Camera.Status == CameraStatus.Play && !ConfirmPanel.Visible, 30), "not back on the wheel");
+            return shown;
         }
 
         // The news pop-ups a raid on the player opened are closed by their confirm button.
@@ -206,16 +208,24 @@ namespace Tests.Raid
             Assert.Equal(Me.Money, Global.userData.Money.Value);
         }
 
-        // Job 12 by clicks: a spin lands on steal, the second island is dug and the result confirmed.
+        // Job 12 by clicks: a spin lands on steal, the second island is dug and the result confirmed; its owner's police keeps half
+        // of the coins, and the thief is told.
         [Fact]
         public void StealDigsTheChosenIslandAndTakesItsCoins()
         {
             Spin(5);
             Assert.True(_game.RunUntil(() => _game.Find("StealSelect/Island1")?.GetComponent<Button>().interactable == true, 30));
             Player target = _world.Find(Me.StealTargets[1]);
-            long mine = Me.Money, his = target.Money;
+            long mine = Me.Money, his;
+            lock (_world)
+            {
+                target.PoliceTimes = 1;
+                target.PoliceUntil = World.Now + GameServer.Server.FunPropSeconds;
+                his = target.Money;
+            }
             _game.Click("StealSelect/Island1");
-            Confirm();
+            Assert.Equal(Language.GetText("Island.stealFail.police"), Confirm());
+            Assert.Equal(0, target.PoliceTimes);
 
             long stolen = Me.Money - mine;
             Assert.True(stolen > 0);
