@@ -630,7 +630,7 @@ namespace GameServer
             JsonObject data = Windbell(p);
             var rewards = new JsonObject();
             for (int i = 0; i < PicSets.Length; i++)
-                rewards[string.Join("_", PicSets[i])] = new JsonObject { ["type"] = "money", ["num"] = PicReward(p, i) };
+                rewards[string.Join("_", PicSets[i])] = new JsonArray(new JsonObject { ["type"] = "money", ["num"] = PicReward(p, i) });
             data["snowBall"] = p.Get("snowBall");
             data["magicBottle"] = p.Get("magicBottle");
             data["hasMsg"] = p.Slingshots.Count > 0 ? 1 : 0;

@@ -544,9 +544,12 @@ namespace Tests.Raid
             Assert.True(_game.RunUntil(() => _game.Find("AngryBirdExchangePanel(Clone)/list/itemPrefab(Clone)/exchangeBtn") != null, 10), "no exchange window");
             _game.Click("AngryBirdExchangePanel(Clone)/list/itemPrefab(Clone)/exchangeBtn");
             Assert.True(_game.RunUntil(() => _game.Find("AngryBirdRewardPanel(Clone)/_exchangeBtn")?.GetComponent<Button>().interactable == true, 10), "the row's set can't be exchanged");
+            // The window shows what the set gives before it is exchanged.
+            string preview = _game.Find("AngryBirdRewardPanel(Clone)/_rewardList/_rewardItemPrefab(Clone)/Num")?.GetComponent<Text>().text;
             _game.Click("AngryBirdRewardPanel(Clone)/_exchangeBtn");
             _game.CloseReward();
             Assert.True(Me.Money > mine);
+            Assert.Equal(Utils.ShortenMoney(Me.Money - mine, false), preview);
             Assert.Equal(1, Me.SlingshotPics.Sum());
             Assert.Equal(Me.Money, Global.userData.Money.Value);
             Assert.Equal(1, Enumerable.Range(1, 6).Sum(i => int.Parse(_game.Find("AngryBirdExchangePanel(Clone)/prop" + i + "/count").GetComponent<Text>().text)));
