@@ -541,7 +541,7 @@ namespace GameServer
 
     public partial class Server
     {
-        public const int SlingshotRefill = 3600, DungeonSeconds = 28800, DungeonShells = 5, BombSeconds = 14400;
+        public const int SlingshotRefill = 3600, DungeonSeconds = 28800, DungeonShells = 5, DungeonDamageCoins = 1000, BombSeconds = 14400;
         public const string DungeonSalt = "SIGN_SALT_PLACEHOLDER";
         static readonly int[][] PicSets = { new[] { 1, 2, 3 }, new[] { 1, 2, 3, 4 }, new[] { 1, 2, 3, 5 }, new[] { 1, 2, 3, 4, 5 }, new[] { 1, 2, 3, 4, 5, 6 } };
 
@@ -822,7 +822,7 @@ namespace GameServer
         {
             int damage;
             d.Damage.TryGetValue(p.Uid, out damage);
-            return 1000L * damage;
+            return (long)DungeonDamageCoins * damage;
         }
 
         // What a killed boss owes one of its hitters (DungeonRewardInfo): his damage and rank, the reward by prop name.
@@ -857,6 +857,8 @@ namespace GameServer
                 ["attack_num"] = DungeonShells, ["call_limit"] = 1, ["get_call_time"] = World.Tomorrow - World.Now, ["downTime"] = mine == null ? 0 : mine.Until - World.Now,
                 ["dungeon_expire"] = DungeonSeconds, ["multiple"] = new JsonObject { ["times"] = 1, ["endTime"] = 0 },
                 ["has_reward"] = World.Dungeons.Values.Any(d => d.RemainHp <= 0 && d.Damage.ContainsKey(p.Uid) && !d.Rewarded.Contains(p.Uid)) ? 1 : 0,
+                // The rule window's: what a point of damage pays, and the least damage that is paid (DungeonRewardRules).
+                ["reward_tips"] = new JsonObject { ["baseRate"] = DungeonDamageCoins, ["minDamage"] = 1 },
             };
             return data;
         }

@@ -579,8 +579,9 @@ namespace Tests.Raid
             Transform btn = FriendRow("Dita").Find("_btnDungeon");
             Assert.True(btn.GetComponent<Button>().interactable);
             Program.Click(btn.gameObject);
-            // The rules shown on the first entry are closed by their close button.
+            // The rules shown on the first entry, with what a point of damage pays, are closed by their close button.
             Assert.True(_game.RunUntil(() => _game.Find("UI_DungeonRule(Clone)/_closeBtn") != null, 10));
+            Assert.Contains(_game.Find("UI_DungeonRule(Clone)/_contentGo").GetComponentsInChildren<Text>(), t => t.text.Contains(" " + GameServer.Server.DungeonDamageCoins + " coins"));
             _game.Click("UI_DungeonRule(Clone)/_closeBtn");
             const string Item = "UI_DungeonFriendList(Clone)/_content/_itemPrefab(Clone)/";
             Assert.True(_game.RunUntil(() => _game.Find(Item + "btn") != null, 10));
