@@ -126,7 +126,7 @@ namespace Tests.Raid
 
         // Job 11 by clicks: a spin lands on attack, a friend other than the spin's own target is chosen on the target panel's
         // friend tab and his first standing building tapped; his mercy is in use, so he asks to be spared (job 15), which the
-        // player refuses. The result is confirmed; his building is damaged and the coins are in the HUD.
+        // player refuses. The result, damaged (or destroyed, if it was damaged before), is confirmed; the coins are in the HUD.
         [Fact]
         public void AttackOnAFriendChosenOnTheTargetPanel()
         {
@@ -157,9 +157,10 @@ namespace Tests.Raid
             Assert.True(_game.RunUntil(() => _game.Find("UI_MercyConfirm(Clone)/cancelButton")?.activeInHierarchy == true, 10), "the friend asks no mercy");
             _game.Run(1);
             _game.Click("UI_MercyConfirm(Clone)/cancelButton");
-            Confirm();
+            string shown = Confirm();
             lock (_world)
                 target.MercyTimes = 0;
+            Assert.StartsWith(Language.GetText(hp >= 1 ? "Island.damage" : "Island.destory").Split('{')[0], shown);
 
             Assert.Equal(hp >= 1 ? 0.5f : 0, target.Hp[b]);
             Assert.Equal(before + GameServer.Tables.Price(target.Island, b, 0), Me.Money);

@@ -106,9 +106,14 @@ public class IslandData
         }
     }
 
+    // An attack's result writes the hit building's hp and level (AttackResultData): shot to nothing it is gone (2), else damaged (1).
     public int GetBuildingStatus(int index)
     {
-        return index < _buildingStatus.Length ? _buildingStatus[index] : 0;
+        if (index >= _buildingStatus.Length)
+        {
+            return 0;
+        }
+        return buildings[index] == 0 && buildingHps[index] <= 0f ? 2 : buildingHps[index] < 1f ? 1 : _buildingStatus[index];
     }
 
     public void SetBuildingStatus(int index, int level, int status)
