@@ -70,12 +70,14 @@ namespace Tests.Raid
             Assert.True(_game.RunUntil(() => Me.NextSegment < 0, 30), "the spin button does not spin");
         }
 
-        // The result's confirm button, then the camera is back on the wheel.
-        private void Confirm()
+        // The result's confirm button, then the camera is back on the wheel; the result's text.
+        private string Confirm()
         {
             Assert.True(_game.RunUntil(() => ConfirmPanel.Visible, 30), "no result");
+            string shown = string.Concat(_game.Find("ConfirmPanel(Clone)/content").GetComponentsInChildren<Text>().Select(t => t.text));
             _game.Click("ConfirmPanel(Clone)/confirmButton");
             Assert.True(_game.RunUntil(() => Global.Camera.Status == CameraStatus.Play && !ConfirmPanel.Visible, 30), "not back on the wheel");
+            return shown;
         }
 
         // The news pop-ups a raid on the player opened are closed by their confirm button.
@@ -124,7 +126,7 @@ namespace Tests.Raid
 
         // Job 11 by clicks: a spin lands on attack, a friend other than the spin's own target is chosen on the target panel's
         // friend tab and his first standing building tapped; his mercy is in use, so he asks to be spared (job 15), which the
-        // player refuses. The result is confirmed; his building is damaged and the coins are in the HUD.
+        // player refuses. The result, damaged (or destroyed, if it was damaged before), is confirmed; the coins are in the HUD.
         [Fact]
         public void AttackOnAFriendChosenOnTheTargetPanel()
         {
@@ -155,9 +157,10 @@ namespace Tests.Raid
             Assert.True(_game.RunUntil(() => _game.Find("UI_MercyConfirm(Clone)/cancelButton")?.activeInHierarchy == true, 10), "the friend asks no mercy");
             _game.Run(1);
             _game.Click("UI_MercyConfirm(Clone)/cancelButton");
-            Confirm();
+            string shown = Confirm();
             lock (_world)
                 target.MercyTimes = 0;
+            Assert.StartsWith(Language.GetText(hp >= 1 ? "Island.damage" : "Island.destory").Split('{')[0], shown);
 
             Assert.Equal(hp >= 1 ? 0.5f : 0, target.Hp[b]);
             Assert.Equal(before + GameServer.Tables.Price(target.Island, b, 0), Me.Money);
@@ -206,16 +209,24 @@ namespace Tests.Raid
             Assert.Equal(Me.Money, Global.userData.Money.Value);
         }
 
-        // Job 12 by clicks: a spin lands on steal, the second island is dug and the result confirmed.
+        // Job 12 by clicks: a spin lands on steal, the second island is dug and the result confirmed; its owner's police keeps half
+        // of the coins, and the thief is told.
         [Fact]
         public void StealDigsTheChosenIslandAndTakesItsCoins()
         {
             Spin(5);
             Assert.True(_game.RunUntil(() => _game.Find("StealSelect/Island1")?.GetComponent<Button>().interactable == true, 30));
             Player target = _world.Find(Me.StealTargets[1]);
-            long mine = Me.Money, his = target.Money;
+            long mine = Me.Money, his;
+            lock (_world)
+            {
+                target.PoliceTimes = 1;
+                target.PoliceUntil = World.Now + GameServer.Server.FunPropSeconds;
+                his = target.Money;
+            }
             _game.Click("StealSelect/Island1");
-            Confirm();
+            Assert.Equal(Language.GetText("Island.stealFail.police"), Confirm());
+            Assert.Equal(0, target.PoliceTimes);
 
             long stolen = Me.Money - mine;
             Assert.True(stolen > 0);
@@ -443,6 +454,32 @@ namespace Tests.Raid
             Assert.Null(_game.Find("UI_FunPropUse(Clone)"));
         }
 
+        // Job 15, buying: the buy button of the umbrella's friend list opens the umbrella's buy window, priced as the shop sells it;
+        // its button buys one for diamonds.
+        [Fact]
+        public void UmbrellaIsBoughtFromItsFriendList()
+        {
+            const string Protect = "UI_Island(Clone)/EntranceContainer/FunPropEntrance/Protect/", List = "UIProtectFriendList(Clone)/Content/";
+            int diamonds = Me.Diamonds;
+            long umbrellas = Me.Get("umbrella");
+            lock (_world)
+                Me.Diamonds = 10;
+            Global.userData.Diamond.Value = 10;
+            _game.Click(Protect + "Icon");
+            Assert.True(_game.RunUntil(() => _game.Find(List + "Inner/BuyBtn") != null, 5));
+            _game.Click(List + "Inner/BuyBtn");
+            Assert.True(_game.RunUntil(() => _game.Find("UI_FunPropBuy(Clone)/text_greenBtn")?.GetComponent<Text>().text == "10", 5), "no price on the buy button");
+            _game.Click("UI_FunPropBuy(Clone)/ensureBtn");
+            _game.CloseReward();
+            Assert.Equal(umbrellas + 1, Me.Get("umbrella"));
+            Assert.Equal(0, Me.Diamonds);
+            Assert.True(_game.RunUntil(() => _game.Find(Protect + "Num").GetComponent<Text>().text == (umbrellas + 1).ToString(), 5));
+            _game.Click(List + "Close");
+            lock (_world)
+                Me.Diamonds = diamonds;
+            Global.userData.Diamond.Value = diamonds;
+        }
+
         // A friend's row on the in-game tab of the friend list, opened from the main screen.
         private Transform FriendRow(string nick)
         {
@@ -508,9 +545,12 @@ namespace Tests.Raid
             Assert.True(_game.RunUntil(() => _game.Find("AngryBirdExchangePanel(Clone)/list/itemPrefab(Clone)/exchangeBtn") != null, 10), "no exchange window");
             _game.Click("AngryBirdExchangePanel(Clone)/list/itemPrefab(Clone)/exchangeBtn");
             Assert.True(_game.RunUntil(() => _game.Find("AngryBirdRewardPanel(Clone)/_exchangeBtn")?.GetComponent<Button>().interactable == true, 10), "the row's set can't be exchanged");
+            // The window shows what the set gives before it is exchanged.
+            string preview = _game.Find("AngryBirdRewardPanel(Clone)/_rewardList/_rewardItemPrefab(Clone)/Num")?.GetComponent<Text>().text;
             _game.Click("AngryBirdRewardPanel(Clone)/_exchangeBtn");
             _game.CloseReward();
             Assert.True(Me.Money > mine);
+            Assert.Equal(Utils.ShortenMoney(Me.Money - mine, false), preview);
             Assert.Equal(1, Me.SlingshotPics.Sum());
             Assert.Equal(Me.Money, Global.userData.Money.Value);
             Assert.Equal(1, Enumerable.Range(1, 6).Sum(i => int.Parse(_game.Find("AngryBirdExchangePanel(Clone)/prop" + i + "/count").GetComponent<Text>().text)));
@@ -540,8 +580,9 @@ namespace Tests.Raid
             Transform btn = FriendRow("Dita").Find("_btnDungeon");
             Assert.True(btn.GetComponent<Button>().interactable);
             Program.Click(btn.gameObject);
-            // The rules shown on the first entry are closed by their close button.
+            // The rules shown on the first entry, with what a point of damage pays, are closed by their close button.
             Assert.True(_game.RunUntil(() => _game.Find("UI_DungeonRule(Clone)/_closeBtn") != null, 10));
+            Assert.Contains(_game.Find("UI_DungeonRule(Clone)/_contentGo").GetComponentsInChildren<Text>(), t => t.text.Contains(" " + GameServer.Server.DungeonDamageCoins + " coins"));
             _game.Click("UI_DungeonRule(Clone)/_closeBtn");
             const string Item = "UI_DungeonFriendList(Clone)/_content/_itemPrefab(Clone)/";
             Assert.True(_game.RunUntil(() => _game.Find(Item + "btn") != null, 10));
