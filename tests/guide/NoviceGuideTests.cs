@@ -48,14 +48,14 @@ namespace Tests.Guide
             _game.Run(1);
         }
 
-        // The player follows the guide's hint (or the notice it waits on) with the button it asks for: to the island, the build
-        // button, whose panel the guide waits on; to the wheel, a swipe to the right (path null).
+        // The player follows the guide's hint (or the notice it waits on) with the button it asks for, or (path null) the swipe
+        // its hint shows: to the left, to the island; to the right, to the wheel.
         private void Follow(string hint, string path)
         {
             Assert.True(_game.RunUntil(() => _game.Find(hint) != null && _game.Find(hint).activeInHierarchy, 60), "no " + hint + " at step " + Global.userData.Guide);
             _game.Run(0.5f);
             if (path == null)
-                Program.Execute("swipe 350 0");
+                Program.Execute(hint.EndsWith("Left") ? "swipe -350 0" : "swipe 350 0");
             else
                 _game.Click(path);
             _game.Run(1);
@@ -109,7 +109,7 @@ namespace Tests.Guide
             Tap(Spin);
             Tap(Spin);
             Tap(Spin);
-            Follow("UI_Guide/_swipeLeft", Build);
+            Follow("UI_Guide/_swipeLeft", null);
             Tap(Build);
             Tap(Buy);
             Assert.True(_game.RunUntil(() => _game.Find("UI_Inform(Clone)/content/defaultText(Clone)") != null, 60), "no attack at step " + Global.userData.Guide);

@@ -63,7 +63,15 @@ public class UIIslandUpgrade : MonoBehaviour
         }
         EventCenter.RemoveListener("RequestRepair", OnRequestRepair);
         EventCenter.AddListener("RequestRepair", OnRequestRepair);
+        EventCenter.RemoveListener("BuildCloseActive", OnBuildCloseActive);
+        EventCenter.AddListener("BuildCloseActive", OnBuildCloseActive);
         CalculateBuildNum(null);
+    }
+
+    // The novice guide's build after its swipe to the island opens the panel (false), whose showing its finger waits on; its end closes it (true).
+    private static void OnBuildCloseActive(object closed)
+    {
+        if ((bool)closed) Hide(); else Show();
     }
 
     // A repair button over a damaged building on the island (RepairButton) repairs it as the panel's cell does, the panel shown or not.
