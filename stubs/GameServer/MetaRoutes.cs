@@ -890,6 +890,9 @@ namespace GameServer
             p.UnlockBits |= 1 << index;
             if (Tables.Functions[index] == "mineShell")
                 p.MineAt = World.Now;
+            // The pet guide's spin lands on a steal, where the new octopus's skill is chosen.
+            if (Tables.Functions[index] == "pet")
+                p.NextSegment = Enumerable.Range(0, Tables.SegmentCount).First(i => Tables.Segment(p.Island, i).Type == "steal");
             return Ok(new JsonObject { ["bit2"] = p.UnlockBits });
         }
     }
