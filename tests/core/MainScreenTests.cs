@@ -7,8 +7,8 @@ namespace Tests.Core
 {
     // Job 4: after the login the start-up reaches GameStart and the main screen: the HUD shows the server's coins (again
     // after the game comes back from the background), its buy, diamond and star buttons open the shop at its coins and
-    // diamonds pages and the stars' help, the side menu opens its windows and the back key closes them, and a swipe moves the
-    // camera from the wheel to the island and back.
+    // diamonds pages and the stars' help, the side menu opens its windows and the back key closes them, a swipe moves the
+    // camera from the wheel to the island and back, and with no window open the back key asks to quit.
     [Collection("game")]
     public class MainScreenTests
     {
@@ -71,6 +71,16 @@ namespace Tests.Core
             Assert.True(_game.RunUntil(() => Global.Camera.Status == CameraStatus.Island, 10), "the swipe left leaves the camera at the wheel");
             Program.Execute("swipe 350 0");
             Assert.True(_game.RunUntil(() => Global.Camera.Status == CameraStatus.Play, 10), "the swipe right leaves the camera at the island");
+
+            // With no window open the back key asks to quit (the quit panel, or the one that first shows what is left to do) and
+            // closes that panel again; the friends bar and the island's UI stay.
+            string[] quit = { "UI_Quit(Clone)", "UI_QuitPreEvent(Clone)" };
+            Input.PressKey(KeyCode.Escape);
+            Assert.True(_game.RunUntil(() => quit.Any(q => _game.Find(q)?.activeInHierarchy == true), 5), "the back key opens no quit panel");
+            _game.Run(1);
+            Input.PressKey(KeyCode.Escape);
+            Assert.True(_game.RunUntil(() => !quit.Any(q => _game.Find(q)?.activeInHierarchy == true), 5));
+            Assert.True(_game.Find("UI_FriendsEnter(Clone)").activeInHierarchy && _game.Find("UI_Island(Clone)").activeInHierarchy);
         }
     }
 }
