@@ -42,6 +42,8 @@ namespace Tests.Meta
             _game.Click("LeaderboardPanel(Clone)/StarRank/Tabs/Global/button");
             Assert.True(_game.RunUntil(() => board.GetStarItemDataList(0).Count == world.Players.Count, 10), "rank/getNew/ not loaded");
             _game.Run(1);
+            // The board's slider panel has dropped to its full height.
+            Assert.Equal(1f, _game.Find("LeaderboardPanel(Clone)").GetComponentInChildren<SliderPanel>().transform.localScale.y);
             var rows = _game.Find("LeaderboardPanel(Clone)/StarRank/Global").GetComponentsInChildren<LeaderboardListItem>().Where(i => i.data != null).ToList();
             Assert.Equal(world.Players.Count, rows.Count);
             Assert.Equal(world.Players.Max(p => p.Stars).ToString(), rows[0].valueText.text);
