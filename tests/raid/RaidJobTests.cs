@@ -600,8 +600,8 @@ namespace Tests.Raid
         }
 
         // Job 18 by clicks: the wheel's carnival entrance turns it into the carnival wheel, whose bomb lands on a friend's building;
-        // Anna's bomb on the player's first building (boom push) is defused on the right line from its bubble; the carnival panel of
-        // the activity center exchanges the pieces for coins.
+        // Anna's bomb on the player's first building (boom push) is defused on the right line from its bubble, after a request to Anna,
+        // online on her phone, to help; the carnival panel of the activity center exchanges the pieces for coins.
         [Fact]
         public void CarnivalBombIsPlantedDefusedAndItsPiecesExchanged()
         {
@@ -653,6 +653,18 @@ namespace Tests.Raid
             _game.Run(2);
             _game.Click(Bubble + "/Bubble");
             Assert.True(_game.RunUntil(() => _game.Find(Win + "Defuse/Lines") != null, 10), "no defuse window");
+            // Anna signs in on her phone: the player asks her to help, and the confirm window of the request shows until its cancel.
+            using (var phone = new SecondPlayer(_game, null, "2000000000" + anna.Uid))
+            {
+                phone.SignIn(true);
+                Assert.True(_game.RunUntil(() => MonoSingleton<FriendMgr>.Instance.GetFriendByUid(anna.Uid).isOnline, 10), "Anna isn't online");
+                _game.Click(Win + "AskHelp");
+                Assert.True(_game.RunUntil(() => _game.Find("UIAskForHelp(Clone)/Container/AskHelp")?.activeInHierarchy == true, 10), "no ask-help window");
+                _game.Click("UIAskForHelp(Clone)/Container/AskHelp");
+                Assert.True(_game.RunUntil(() => _game.Find("UIConfirmOption(Clone)/Container/Cancel")?.activeInHierarchy == true, 10), "no confirm window");
+                _game.Click("UIConfirmOption(Clone)/Container/Cancel");
+                Assert.True(_game.RunUntil(() => _game.Find("UIConfirmOption(Clone)")?.activeInHierarchy != true, 10));
+            }
             Assert.Equal(Me.Bombs[1].Id, Global.islandData.bombDataDict[0].BombId);
             _game.Click(Win + "Defuse/Lines/" + Me.Bombs[1].RightLine + "/Button");
             Assert.True(_game.RunUntil(() => Me.Bombs.Count == 0, 10));

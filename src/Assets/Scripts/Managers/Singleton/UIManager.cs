@@ -228,7 +228,7 @@ public class UIManager : MonoSingleton<UIManager>
         {
             _commonWinDict[id].isLoadingAsset = true;
             
-            request = GameAssets.LoadAsync<GameObject>(id.ToString());
+            request = GameAssets.LoadAsync<GameObject>(WinConfig.WinPrefabPathDict[id]);
             yield return request;
             _commonWinDict[id].request = request;
         }
