@@ -361,8 +361,9 @@ namespace Tests.Social
             _game.Run(1);
         }
 
-        // The player's help card, dealt and shown, is played: it flies to the friend's island, where a swipe up uses it; the result's
-        // button goes back to the wheel. Returns the friend helped.
+        // The player's help card, dealt and shown, is played: it flies to the friend's island (a tapped card: where the attack panel's
+        // tab opens its list over the card and the back key closes it), where a swipe up uses it; the result's button goes back to the
+        // wheel. Returns the friend helped.
         private Player PlayHelpCard(bool tap)
         {
             if (tap)
@@ -373,6 +374,16 @@ namespace Tests.Social
             Assert.True(_game.RunUntil(() => Global.Camera.Status == CameraStatus.Help && AttackTargetPanel.Instance != null && AttackTargetPanel.Instance.Visible, 60), "the card does not fly to an island");
             Player friend = W.Find(MonoSingleton<AttackIslandMgr>.Instance.currentIslandData.uid);
             _game.Run(1);
+            if (tap)
+            {
+                // The attack panel's tab opens its list over the cards (the camera above the UI goes under it); the back key closes it.
+                SliderPanel list = _game.Find("AttackTargetPanel/Container/PanelMask/Panel").GetComponent<SliderPanel>();
+                _game.Click("AttackTargetPanel/Container/Head/Tab/TabGroup/TabButton_1");
+                Assert.True(_game.RunUntil(() => list.visible && Global.aboveUICamera.depth == 0f, 5), "the tab opens no list over the cards");
+                Program.Execute("back");
+                Assert.True(_game.RunUntil(() => !list.visible && Global.aboveUICamera.depth == 3f, 5), "the back key leaves the list open");
+                _game.Run(1);
+            }
             SwipeUp();
             Assert.True(_game.RunUntil(() => ConfirmPanel.Visible, 30), "no result");
             _game.Click("ConfirmPanel(Clone)/confirmButton");

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Lean.Touch;
+using Lean;
 
 public static class Global
 {
