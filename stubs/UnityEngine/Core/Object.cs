@@ -233,11 +233,18 @@ namespace UnityEngine
         }
     }
 
+    public class MissingReferenceException : SystemException
+    {
+        public MissingReferenceException(string message) : base(message) { }
+    }
+
     public class Component : Object
     {
         internal GameObject go;
-        public GameObject gameObject => go;
-        public Transform transform => go?.transform;
+        // A destroyed component's gameObject and transform throw, as the engine's do (its C# fields stay readable).
+        public GameObject gameObject => destroyed ? throw Missing() : go;
+        public Transform transform => destroyed ? throw Missing() : go?.transform;
+        Exception Missing() => new MissingReferenceException("The object of type '" + GetType().Name + "' has been destroyed but you are still trying to access it.");
         public override string name { get => go?.name; set { if (go != null) go.name = value; } }
         public string tag { get => go.tag; set => go.tag = value; }
         public bool CompareTag(string tag) => go.CompareTag(tag);
