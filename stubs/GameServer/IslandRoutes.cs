@@ -254,8 +254,9 @@ namespace GameServer
                 Push(p, new JsonObject { ["msgType"] = "bankrupt", ["bkLevel"] = Math.Min(BankruptRepairs, Damaged(p).Count()) });
         }
 
-        // A finished island sails on to the next, which starts empty; the reward (coins, and the first pet's patches for a level) comes now, the share reward (the one the login's
-        // nextShareReward showed) on userplanet/shareReward; shareReward is the one for finding the island after.
+        // A finished island sails on to the next, which starts empty; the reward (the first pet's patches for a level) comes now, the share reward (the one the login's
+        // nextShareReward showed) on userplanet/shareReward; shareReward is the one for finding the island after. The game asks this before sharing and takes
+        // its reply after the share's coins (userplanet/shareReward, report/share), so it pays no coins: its coin count would undo theirs.
         private object NextIsland(Request r)
         {
             Player p = r.Player;
@@ -269,7 +270,7 @@ namespace GameServer
             p.Buildings = new int[Tables.BuildingNum];
             p.Hp = Enumerable.Repeat(1f, Tables.BuildingNum).ToArray();
             p.ShareReward = new[] { FindReward(p.Island) };
-            JsonObject data = Reward(p, ("money", Tables.Price(p.Island, 0, 0) * Tables.BuildingNum), ("pet" + FirstPet, PetUpCost(p.Pets[FirstPet].Level)));
+            JsonObject data = Reward(p, ("pet" + FirstPet, PetUpCost(p.Pets[FirstPet].Level)));
             data["uid"] = p.Uid;
             data["name"] = p.Name;
             data["cur_pic"] = p.Head;
