@@ -123,6 +123,7 @@ namespace GameServer
             ("tili_1", "tili", ShopType.Energy, "10", new[] { ("tili", 50L) }), ("tili_2", "tili", ShopType.Energy, "30", new[] { ("tili", 160L) }),
             ("money_1", "money", ShopType.Money, "10", new[] { ("money", 100000L) }), ("money_2", "money", ShopType.Money, "40", new[] { ("money", 450000L) }),
             ("miniShield_1", "item", ShopType.Prop, "15", new[] { ("miniShield", 1L) }),
+            ("heart_1", "item", ShopType.Prop, "5", new[] { ("heart", 5L) }),
             ("speaker_1", "item", ShopType.Prop, "5", new[] { ("speaker", 5L) }),
             ("snowBall_1", "item", ShopType.Prop, "10", new[] { ("snowBall", 5L) }),
             ("diamond_1", "diamond", ShopType.Diamond, "0.99", new[] { ("diamond", 20L) }), ("diamond_2", "diamond", ShopType.Diamond, "4.99", new[] { ("diamond", 120L) }),
