@@ -693,7 +693,6 @@ public partial class FriendMgr : MonoSingleton<FriendMgr>
 			if (list.Contains(this._applicationList[i].uid.ToString()))
 			{
 				this._applicationList.RemoveAt(i);
-				break;
 			}
 		}
 		resultHandler(true);
