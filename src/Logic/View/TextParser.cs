@@ -24,7 +24,9 @@ public static class TextParser
             {
                 continue;
             }
-            string value = line.Substring(index + 1).Trim();
+            // "key = value": the separator's space goes; a space the value begins with after it stays (a text put after a name).
+            string value = line.Substring(index + 1);
+            value = value.StartsWith(" ") ? value.Substring(1) : value.TrimStart();
             if (unescape)
             {
                 value = value.Replace("\\n", "\n").Replace("\\t", "\t");
