@@ -66,33 +66,57 @@ namespace Tests.Island
             Assert.True(_game.RunUntil(() => !panel.SwitchingLock && GameStateMgr.Instance.UIMainVisible.Value && Global.Camera.Status == CameraStatus.Play && GameStateMgr.Instance.InputEnabled.Value, 20), IslandPlay.State());
         }
 
-        // Feeding spends a heart for one energy; with no patches the level-up is refused; a socket the player's stars don't open
+        // Feeding with no heart opens the quick buy on the shop's heart row, whose hearts then feed the pet one energy each; with no
+        // patches the level-up is refused and the patch tip says where to find them; a socket the player's stars don't open
         // is refused and the panel reloads the pets as the server has them.
         [Fact]
         public void PetFeedLevelAndCarryRules()
         {
+            const string Pet2nd = "UI_PetBG(Clone)/container/UI_Pet2nd(Clone)/";
             PetMgr pets = Pets();
+            UIPetMgr panel = CSharpSingleton<UIPetMgr>.Instance;
             Player me = W.Me;
             Pet pet = me.Pets[Server.FirstPet];
             lock (W)
             {
                 pet.Mp = 0;
                 pet.MpAt = World.Now;
-                me.Props["heart"] = 2;
+                me.Props["heart"] = 0;
                 me.Props["pet4"] = 0;
+                me.Diamonds = System.Math.Max(me.Diamonds, 5);
             }
+            Global.userData.Diamond.Value = me.Diamonds;
+            Global.userData.Heart.Value = 0;
+            Global.userData.GetUserPropertyData("pet4").Value = 0;
             pets.LoadDatas();
             Assert.True(_game.RunUntil(() => !pets.IsLoading && pets.GetData(4).mp == 0, 10));
-            pets.Feed(4);
+            OpenActivity("pet");
+            Assert.True(_game.RunUntil(() => panel.Is1stActive && !panel.SwitchingLock && GameStateMgr.Instance.InputEnabled.Value, 30), IslandPlay.State());
+            Program.Click(UnityEngine.Object.FindObjectsOfType<UIPetCard>().First(c => c.Data != null && c.id == Server.FirstPet).gameObject);
+            Assert.True(_game.RunUntil(() => panel.UI2ndShowingId == Server.FirstPet && !panel.SwitchingLock && GameStateMgr.Instance.InputEnabled.Value, 10), IslandPlay.State());
+            _game.Click(Pet2nd + "energy/btnFeed");
+            Assert.True(_game.RunUntil(() => QuickBuyProp.Active && GameStateMgr.Instance.InputEnabled.Value && _game.Find("QuickBuyProp(Clone)/price").GetComponent<UnityEngine.UI.Text>().text == "5", 10), "no heart to buy");
+            Assert.Equal("5", _game.Find("QuickBuyProp(Clone)/count").GetComponent<UnityEngine.UI.Text>().text);
+            _game.Click("QuickBuyProp(Clone)/buyButton");
+            _game.CloseReward();
+            Assert.Equal(5, me.Get("heart"));
+            Assert.True(_game.RunUntil(() => Global.userData.Heart.Value == 5, 10));
+            _game.Click(Pet2nd + "energy/btnFeed");
             Assert.True(_game.RunUntil(() => pets.GetData(4).mp == 1, 10));
-            Assert.Equal(1, me.Get("heart"));
-            Assert.Equal(1, Global.userData.Heart.Value);
+            Assert.Equal(4, me.Get("heart"));
+            Assert.Equal(4, Global.userData.Heart.Value);
 
             int level = pet.Level;
-            pets.LevelUp(4);
-            _game.Run(3);
+            _game.Click(Pet2nd + "btnLvUp");
+            Assert.True(_game.RunUntil(() => _game.Find("UI_PetChipTip(Clone)/Content")?.GetComponent<UnityEngine.UI.Text>().text == Language.GetText("UI.Pet.chipTip4", true) && GameStateMgr.Instance.InputEnabled.Value, 10), "no patch tip");
             Assert.Equal(level, pet.Level);
             Assert.Equal(level, pets.GetData(4).level);
+            Program.Execute("back");
+            Assert.True(_game.RunUntil(() => !MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UIPetPatchTip) && GameStateMgr.Instance.InputEnabled.Value, 10), IslandPlay.State());
+            _game.Click("UI_PetBG(Clone)/_btnBack");
+            Assert.True(_game.RunUntil(() => panel.Is1stActive && !panel.Is2ndActive && !panel.SwitchingLock, 10), IslandPlay.State());
+            _game.Click("UI_PetBG(Clone)/_btnBack");
+            Assert.True(_game.RunUntil(() => !panel.SwitchingLock && GameStateMgr.Instance.UIMainVisible.Value && Global.Camera.Status == CameraStatus.Play && GameStateMgr.Instance.InputEnabled.Value, 20), IslandPlay.State());
 
             Assert.True(me.Stars < Server.PetSocketStar);
             pets.SetCarryStatus(4, PetStatus.carryStar);
