@@ -130,6 +130,7 @@ namespace GameServer
             ("tili_1", "tili", ShopType.Energy, "10", new[] { ("tili", 50L) }), ("tili_2", "tili", ShopType.Energy, "30", new[] { ("tili", 160L) }),
             ("money_1", "money", ShopType.Money, "10", new[] { ("money", 100000L) }), ("money_2", "money", ShopType.Money, "40", new[] { ("money", 450000L) }),
             ("miniShield_1", "item", ShopType.Prop, "15", new[] { ("miniShield", 1L) }),
+            ("heart_1", "item", ShopType.Prop, "5", new[] { ("heart", 5L) }),
             ("speaker_1", "item", ShopType.Prop, "5", new[] { ("speaker", 5L) }),
             ("snowBall_1", "item", ShopType.Prop, "10", new[] { ("snowBall", 5L) }),
             ("mercy_1", "item", ShopType.Prop, "10", new[] { ("mercy", 1L) }), ("police_1", "item", ShopType.Prop, "10", new[] { ("police", 1L) }), ("umbrella_1", "item", ShopType.Prop, "10", new[] { ("umbrella", 1L) }),
