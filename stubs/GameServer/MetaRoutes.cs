@@ -951,9 +951,13 @@ namespace GameServer
             p.UnlockBits |= 1 << index;
             if (Tables.Functions[index] == "mineShell")
                 p.MineAt = World.Now;
-            // The pet guide's spin lands on a steal, where the new octopus's skill is chosen.
+            // The pet guide's spin lands on a steal, where the new octopus's skill is chosen; the new pet comes with the hearts that fill
+            // its energy (the guide feeds it), pushed as assets the game shows before the guide goes on.
             if (Tables.Functions[index] == "pet")
+            {
                 p.NextSegment = Enumerable.Range(0, Tables.SegmentCount).First(i => Tables.Segment(p.Island, i).Type == "steal");
+                Push(p, new JsonObject { ["msgType"] = "AddAsset", ["data"] = Reward(p, ("heart", PetMp(p.Pets[FirstPet].Level))) });
+            }
             return Ok(new JsonObject { ["bit2"] = p.UnlockBits });
         }
     }
