@@ -77,6 +77,7 @@ public class UIMenu : MonoBehaviour
         bool open = !_menuGo.activeSelf;
         _menuGo.SetActive(open);
         AudioPlayer.Play(open ? "PanelShow.mp3" : "PanelHide.mp3");
+        GuideMgr.Instance.InvokeEvent(GuideEvent.MainMenuShow, open);
         if (open)
         {
             RefreshNotice();
