@@ -84,6 +84,7 @@ namespace GameServer
             ("carnival", ActivityType.LimitTimeActList, 13, JumpType.Carnival, "The carnival is on: play its wheel."),
             ("family", ActivityType.InnerActList, 5, JumpType.Union, "Join a union and play with its members."),
             ("pet", ActivityType.InnerActList, 2, JumpType.Pet, "Raise your pets."),
+            ("dungeon", ActivityType.InnerActList, 4, JumpType.Dungeon, "Summon a boss and fight it with your friends."),
             ("pic", ActivityType.InnerActList, 8, JumpType.Puzzle, "Collect the puzzle pieces."),
             ("callBack", ActivityType.TaskList, 13, JumpType.CallBack, "Call your friends back to the game."),
             ("invite", ActivityType.TaskList, 14, JumpType.InviteReward, "Invite friends for rewards."),
@@ -318,7 +319,7 @@ namespace GameServer
         // version's preview once the operator has posted it.
         bool Listed(Player p, string id)
         {
-            return id == "preview" ? World.Preview != null : id != "family" && id != "pet" || Open(p, id);
+            return id == "preview" ? World.Preview != null : id != "family" && id != "pet" && id != "dungeon" || Open(p, id);
         }
 
         bool Done(Player p, string id)
