@@ -50,6 +50,17 @@ public class UIIslandUpgrade : MonoBehaviour
     {
         _popup = GetComponent<Popup>();
         _maskMiniShieldSelect.gameObject.SetActive(false);
+        EventCenter.AddListener("HideMiniShieldUseUI", OnHideMiniShieldUseUI);
+    }
+
+    // The mini shield's use window closing ends the choice of a building; with its inset data (a shield used) the shield is set in the building.
+    private void OnHideMiniShieldUseUI(object inset)
+    {
+        OnMaskClick();
+        if (inset != null)
+        {
+            EventCenter.Invoke("InsetMiniShield", inset);
+        }
     }
 
     public static IEnumerator Initialize()
@@ -235,6 +246,7 @@ public class UIIslandUpgrade : MonoBehaviour
 
     private void OnDestroy()
     {
+        EventCenter.RemoveListener("HideMiniShieldUseUI", OnHideMiniShieldUseUI);
         s_request.Unload();
     }
 }
