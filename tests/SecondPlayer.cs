@@ -155,7 +155,7 @@ namespace Tests
         }
 
         // A new guest on this device: the login, then the forced novice guide, each tap once the guide's finger is on it (closing
-        // the pop-ups that come), following its swipe hints and notices, back on the wheel at its end. His id from his profile.
+        // the pop-ups that come), following its swipe hints and notices, and the main task guide after it. His id from his profile.
         public int SignInAsNewGuest()
         {
             const string Spin = "Wheel/buttonContainer/WheelButton", Build = "UI_Menu/Upper/build/Info", Buy = "UI_IslandUpgrade(Clone)/Item2",
@@ -168,7 +168,8 @@ namespace Tests
                 "UI_Inform(Clone)/confirmButton>UI_Inform(Clone)/confirmButton", "Island/canvas/RepairPanel(Clone)/Repair2", "UI_Guide/_swipeRight>" + Back,
                 Spin, "AttackTargetPanel/Container/Head/Tab/TabGroup/TabButton_0", "@AttackTargetPanel/Container/PanelMask/",
                 Attack, Confirm, Spin, Spin, Spin, Attack, Confirm, Spin, Spin, "StealSelect/Island0>StealSelect/Island0", Confirm, Spin,
-                "UI_GuideConsume(Clone)/Go>UI_GuideConsume(Clone)/Go",
+                "UI_ActivityCenter/Switch/Outer/task/AttachingPoint/MainMissionTips(Clone)", "UITaskCenter(Clone)/Container/Content/Task/MainMission/Content/Button",
+                "UIDisplayReward(Clone)/Buttons/Close>UIDisplayReward(Clone)/Buttons/Close", "UITaskCenter(Clone)/Container/Close",
             };
             // A step: the object to tap under the finger; "@ROW/" the finger's own object in a list; "HINT>PATH" PATH once HINT shows.
             foreach (string step in steps)

@@ -13,12 +13,12 @@ namespace GameServer
     public partial class World
     {
         // An account the world has not seen: the first guest account signs in to the world's local player (this device's
-        // guest, past the guide); any other is a new player at the novice guide's first step, as the real server makes one.
+        // guest, past the guide); any other is a new player at the novice guide's first step, and its main task, as the real server makes one.
         public Player NewAccount(Player asking, string loginType)
         {
             if (loginType == LoginType.Guest.ToString() && !Accounts.ContainsValue(asking.Uid))
                 return asking;
-            var p = new Player { Uid = Players.Max(o => o.Uid) + 1, Name = "Guest", Energy = Tables.EnergyMax, Guide = 1, GuideMark = 0, UnlockBits = 0 };
+            var p = new Player { Uid = Players.Max(o => o.Uid) + 1, Name = "Guest", Energy = Tables.EnergyMax, Guide = 1, GuideMark = 0, UnlockBits = 0, MainTask = -1 };
             Players.Add(p);
             return p;
         }

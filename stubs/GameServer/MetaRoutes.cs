@@ -125,6 +125,8 @@ namespace GameServer
             ("1", "getStar", 5, "money", 20000, JumpType.BuildIsland), ("4", "addFriend", 5, "tili", 10, JumpType.AddFriends),
             ("2", "buyMiner", 1, "diamond", 5, JumpType.GoldIsland), ("3", "getStar", 15, "tili", 30, JumpType.BuildIsland),
         };
+        // A new account's main task before these (MainTask -1) is the novice guide's, done once the guide is; the main task guide plays on it.
+        static readonly (string Id, string Type, long Target, string Reward, long Num, JumpType Go) GuideTask = ("0", "finishGuide", 1, "diamond", 5, JumpType.None);
         // Shop rows: pid, tab (none for an activity's product), buyType, price (diamonds, or money for buyType 100 and up), what it gives.
         static readonly (string Pid, string Tab, ShopType Type, string Price, (string Type, long Num)[] Items)[] Shop =
         {
@@ -685,10 +687,15 @@ namespace GameServer
             return p.TaskDay == Day && p.TaskDone.TryGetValue(id, out done) && done >= max && !p.TaskTaken.Contains(id);
         }
 
+        static (string Id, string Type, long Target, string Reward, long Num, JumpType Go) Main(Player p)
+        {
+            return p.MainTask < 0 ? GuideTask : MainTasks[p.MainTask];
+        }
+
         JsonObject MainTask(Player p)
         {
-            var t = MainTasks[p.MainTask];
-            long real = t.Type == "buyMiner" ? p.MineLevel : t.Type == "addFriend" ? p.Friends.Count : p.Stars;
+            var t = Main(p);
+            long real = t.Type == "buyMiner" ? p.MineLevel : t.Type == "addFriend" ? p.Friends.Count : t.Type == "finishGuide" ? (p.Guide == 0 ? 1 : 0) : p.Stars;
             return new JsonObject { ["id"] = t.Id, ["type"] = t.Type, ["condition"] = "", ["real"] = real, ["target"] = t.Target, ["go"] = (int)t.Go, ["reward"] = Items((t.Reward, t.Num)) };
         }
 
@@ -740,10 +747,10 @@ namespace GameServer
         object MainReward(Request r)
         {
             Player p = r.Player;
-            if (p.MainTask >= MainTasks.Length || r.Get("id") != MainTasks[p.MainTask].Id)
+            if (p.MainTask >= MainTasks.Length || r.Get("id") != Main(p).Id)
                 return Fail((int)pb.CALVOTEC_ERR.E_PARAM_VALIDITY, "not the current main task");
             JsonObject task = MainTask(p);
-            var t = MainTasks[p.MainTask];
+            var t = Main(p);
             if (task["real"].GetValue<long>() < t.Target)
             {
                 JsonObject fail = Fail(122101, "main task not done");

@@ -8,12 +8,12 @@ namespace Tests.Guide
 {
     // Job 60 by clicks: a new Facebook player plays the forced novice guide from its first step to its last, tapping what the
     // guide points at and swiping where it hints a swipe to the wheel; the revenge row names the player who attacked him; the
-    // server ends his guide and takes over the island and coins the guide played on the client.
+    // server ends his guide and takes over the island and coins the guide played on the client; the main task guide follows.
     [Collection("game")]
     public class NoviceGuideTests
     {
         private const string Spin = "Wheel/buttonContainer/WheelButton", Build = "UI_Menu/Upper/build/Info", Buy = "UI_IslandUpgrade(Clone)/Item2",
-            Back = "UI_Island(Clone)/BackContainer/BackBtn", Confirm = "ConfirmPanel(Clone)/confirmButton", Login = "Login(Clone)/LoginButtons/LoginButton(Clone)/";
+            Confirm = "ConfirmPanel(Clone)/confirmButton", Login = "Login(Clone)/LoginButtons/LoginButton(Clone)/";
         private readonly GameFixture _game;
         private GameObject _tapped;
 
@@ -134,15 +134,17 @@ namespace Tests.Guide
             Tap(Confirm);
             Tap(Spin);
 
-            Assert.True(_game.RunUntil(() => Global.userData.Guide == 0 && p.Guide == 0 && !GuideMgr.Instance.IsGuideing, 30));
+            Assert.True(_game.RunUntil(() => Global.userData.Guide == 0 && p.Guide == 0 && GuideMgr.Instance.IsGuideingById(GuideID.NoviceMainTask), 30));
             Assert.NotEqual(0, p.GuideMark & (1L << ((int)GuideID.Novice - 1)));
             Assert.Equal(Global.islandData.buildings, p.Buildings);
             Assert.Equal(p.Stars, Global.userData.stars);
             Assert.Equal(p.Money, Global.userData.Money.Value);
-            Follow("UI_GuideConsume(Clone)/Go", "UI_GuideConsume(Clone)/Go");
-            Assert.True(_game.RunUntil(() => Global.Camera.Status == CameraStatus.Island, 10));
-            _game.Click(Back);
-            Assert.True(_game.RunUntil(() => Global.Camera.Status == CameraStatus.Play, 10));
+            // The main task guide follows on his first main task, the guide's own: the task's tip, its claim, the task center's close.
+            Tap("UI_ActivityCenter/Switch/Outer/task/AttachingPoint/MainMissionTips(Clone)");
+            Tap("UITaskCenter(Clone)/Container/Content/Task/MainMission/Content/Button");
+            _game.CloseReward();
+            Tap("UITaskCenter(Clone)/Container/Close");
+            Assert.True(_game.RunUntil(() => !GuideMgr.Instance.IsGuideing && p.MainTask == 0, 10));
 
             _game.Click("UI_Menu/Switch");
             _game.Click("UI_Menu/Normal/settings/Info");
