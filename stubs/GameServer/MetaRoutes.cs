@@ -84,6 +84,7 @@ namespace GameServer
             ("carnival", ActivityType.LimitTimeActList, 13, JumpType.Carnival, "The carnival is on: play its wheel."),
             ("family", ActivityType.InnerActList, 5, JumpType.Union, "Join a union and play with its members."),
             ("pet", ActivityType.InnerActList, 2, JumpType.Pet, "Raise your pets."),
+            ("dungeon", ActivityType.InnerActList, 4, JumpType.Dungeon, "Summon a boss and fight it with your friends."),
             ("pic", ActivityType.InnerActList, 8, JumpType.Puzzle, "Collect the puzzle pieces."),
             ("callBack", ActivityType.TaskList, 13, JumpType.CallBack, "Call your friends back to the game."),
             ("invite", ActivityType.TaskList, 14, JumpType.InviteReward, "Invite friends for rewards."),
@@ -124,6 +125,8 @@ namespace GameServer
             ("1", "getStar", 5, "money", 20000, JumpType.BuildIsland), ("4", "addFriend", 5, "tili", 10, JumpType.AddFriends),
             ("2", "buyMiner", 1, "diamond", 5, JumpType.GoldIsland), ("3", "getStar", 15, "tili", 30, JumpType.BuildIsland),
         };
+        // A new account's main task before these (MainTask -1) is the novice guide's, done once the guide is; the main task guide plays on it.
+        static readonly (string Id, string Type, long Target, string Reward, long Num, JumpType Go) GuideTask = ("0", "finishGuide", 1, "diamond", 5, JumpType.None);
         // Shop rows: pid, tab (none for an activity's product), buyType, price (diamonds, or money for buyType 100 and up), what it gives.
         static readonly (string Pid, string Tab, ShopType Type, string Price, (string Type, long Num)[] Items)[] Shop =
         {
@@ -319,7 +322,7 @@ namespace GameServer
         // version's preview once the operator has posted it.
         bool Listed(Player p, string id)
         {
-            return id == "preview" ? World.Preview != null : id != "family" && id != "pet" || Open(p, id);
+            return id == "preview" ? World.Preview != null : id != "family" && id != "pet" && id != "dungeon" || Open(p, id);
         }
 
         bool Done(Player p, string id)
@@ -685,10 +688,15 @@ namespace GameServer
             return p.TaskDay == Day && p.TaskDone.TryGetValue(id, out done) && done >= max && !p.TaskTaken.Contains(id);
         }
 
+        static (string Id, string Type, long Target, string Reward, long Num, JumpType Go) Main(Player p)
+        {
+            return p.MainTask < 0 ? GuideTask : MainTasks[p.MainTask];
+        }
+
         JsonObject MainTask(Player p)
         {
-            var t = MainTasks[p.MainTask];
-            long real = t.Type == "buyMiner" ? p.MineLevel : t.Type == "addFriend" ? p.Friends.Count : p.Stars;
+            var t = Main(p);
+            long real = t.Type == "buyMiner" ? p.MineLevel : t.Type == "addFriend" ? p.Friends.Count : t.Type == "finishGuide" ? (p.Guide == 0 ? 1 : 0) : p.Stars;
             return new JsonObject { ["id"] = t.Id, ["type"] = t.Type, ["condition"] = "", ["real"] = real, ["target"] = t.Target, ["go"] = (int)t.Go, ["reward"] = Items((t.Reward, t.Num)) };
         }
 
@@ -740,10 +748,10 @@ namespace GameServer
         object MainReward(Request r)
         {
             Player p = r.Player;
-            if (p.MainTask >= MainTasks.Length || r.Get("id") != MainTasks[p.MainTask].Id)
+            if (p.MainTask >= MainTasks.Length || r.Get("id") != Main(p).Id)
                 return Fail((int)pb.CALVOTEC_ERR.E_PARAM_VALIDITY, "not the current main task");
             JsonObject task = MainTask(p);
-            var t = MainTasks[p.MainTask];
+            var t = Main(p);
             if (task["real"].GetValue<long>() < t.Target)
             {
                 JsonObject fail = Fail(122101, "main task not done");
@@ -952,9 +960,13 @@ namespace GameServer
             p.UnlockBits |= 1 << index;
             if (Tables.Functions[index] == "mineShell")
                 p.MineAt = World.Now;
-            // The pet guide's spin lands on a steal, where the new octopus's skill is chosen.
+            // The pet guide's spin lands on a steal, where the new octopus's skill is chosen; the new pet comes with the hearts that fill
+            // its energy (the guide feeds it), pushed as assets the game shows before the guide goes on.
             if (Tables.Functions[index] == "pet")
+            {
                 p.NextSegment = Enumerable.Range(0, Tables.SegmentCount).First(i => Tables.Segment(p.Island, i).Type == "steal");
+                Push(p, new JsonObject { ["msgType"] = "AddAsset", ["data"] = Reward(p, ("heart", PetMp(p.Pets[FirstPet].Level))) });
+            }
             return Ok(new JsonObject { ["bit2"] = p.UnlockBits });
         }
     }
