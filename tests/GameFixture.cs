@@ -85,6 +85,26 @@ namespace Tests
             foreach (string close in new[] { "UINewbieLogin(Clone)/_closeBtn", "UIGiftBag(Clone)/Close", "UIGainPushReward(Clone)/Get" })
                 if (Find(close) != null && Find(close).activeInHierarchy)
                     Click(close);
+            FollowPuzzleGuide();
+        }
+
+        // The puzzle guide that the first pushed piece starts holds the wheel until it is followed: the player taps what its finger
+        // points at (the activity switch's button, the puzzle button), reads its lines in the puzzle window and closes the window.
+        public void FollowPuzzleGuide()
+        {
+            if (!GuideMgr.Instance.IsGuideingById(GuideID.Puzzle))
+                return;
+            for (int i = 0; i < 60 && GuideMgr.Instance.IsGuideingById(GuideID.Puzzle); i++)
+            {
+                GuideFinger finger = UIGuide.Instance == null ? null : UIGuide.Instance.GetComponentInChildren<GuideFinger>(true);
+                Button button = finger == null || finger.hidden || finger.target == null || finger.target.transform == null ? null : finger.target.transform.GetComponentInChildren<Button>();
+                if (button != null && button.gameObject.activeInHierarchy)
+                    Program.Click(button.gameObject);
+                Run(1);
+            }
+            if (UIPuzzle.Instance != null && UIPuzzle.Instance.gameObject.activeInHierarchy)
+                Program.Execute("back");
+            Run(1);
         }
 
         // The player closes the start's pop-ups as they come, for eight seconds.
