@@ -165,6 +165,8 @@ namespace GameServer
                     return Fail((int)pb.CALVOTEC_ERR.E_FRIEND_HELP_GUIDE_HAD_DONE, "help guide done");
                 r.Player.FriendHelpGuided = true;
                 r.Player.Energy += GiftEnergy;
+                // The guide's spin deals a help card.
+                r.Player.NextSegment = Enumerable.Range(0, Tables.SegmentCount).First(i => Tables.Segment(r.Player.Island, i).Type == "help");
                 return Ok(new JsonObject { ["tili"] = r.Player.Energy, ["time"] = World.NextEnergy(r.Player) });
             });
 

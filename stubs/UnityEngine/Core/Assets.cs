@@ -131,8 +131,8 @@ namespace UnityEngine
             if (t == typeof(AnimationCurve))
                 return new AnimationCurve(v.EnumerateArray().Select(k => k.GetArrayLength() > 2 ? new Keyframe(k[0].GetSingle(), k[1].GetSingle(), k[2].GetSingle(), k[3].GetSingle()) : new Keyframe(k[0].GetSingle(), k[1].GetSingle())).ToArray());
             if (t == typeof(string)) return v.GetString();
-            // A sprite, texture or material given by a name (or {}) is a blank asset of that name.
-            if (t == typeof(Sprite) || t == typeof(Material) || typeof(Texture).IsAssignableFrom(t)) return Blank(t, v.ValueKind == JsonValueKind.String ? v.GetString() : t.Name, null);
+            // A sprite, texture, material or scriptable asset (a skeleton's data) given by a name (or {}) is a blank asset of that name.
+            if (t == typeof(Sprite) || t == typeof(Material) || typeof(Texture).IsAssignableFrom(t) || typeof(ScriptableObject).IsAssignableFrom(t)) return Blank(t, v.ValueKind == JsonValueKind.String ? v.GetString() : t.Name, null);
             // An untyped asset field given as {"Sprite": "bet"} is a blank asset of that type and name.
             if (t == typeof(Object) && v.ValueKind == JsonValueKind.Object) { JsonProperty a = v.EnumerateObject().First(); return Blank(typeof(Object).Assembly.GetType("UnityEngine." + a.Name), a.Value.GetString(), null); }
             if (v.ValueKind == JsonValueKind.Object)
