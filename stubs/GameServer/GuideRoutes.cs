@@ -8,6 +8,8 @@ namespace GameServer
     public partial class Player
     {
         public bool ConnectRewarded;
+        // The wanted guide's bad guy, whom the attacks after tongji/guide offer until one hits him (-1: asked, none offered yet).
+        public int WantedGuideTarget;
     }
 
     public partial class World
@@ -26,7 +28,7 @@ namespace GameServer
 
     public partial class Server
     {
-        public const int GuideFinalStep = 19, GuideBuildingStars = 25, ConnectReward = 10;
+        public const int GuideFinalStep = 19, GuideBuildingStars = 25, ConnectReward = 10, WantedGuideEnergy = 20;
 
         partial void AddGuideRoutes()
         {
@@ -51,6 +53,9 @@ namespace GameServer
                 reply["connectFbReward"] = ConnectRewardDue(p) ? 1 : 0;
                 if (p.Guide > 0)
                     reply["guideInfo"] = GuideInfo(p);
+                // The energy a new player spins from his login before the wanted guide asks for its attack (tongji/guide).
+                if (!p.WantedGuided)
+                    reply["wantGuide"] = new JsonObject { ["tili"] = WantedGuideEnergy };
             });
         }
 

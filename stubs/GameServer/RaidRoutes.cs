@@ -25,6 +25,8 @@ namespace GameServer
                 p.Props["dungeongun"] = 5;
                 p.Dragon = true;
                 Array.Fill(p.Boxes, true);
+                // The world's players are past the wanted guide.
+                p.WantedGuided = true;
             }
             // Dita has summoned a boss her friends can fight.
             World.Find(10005).FreeSummons = 0;
@@ -50,6 +52,8 @@ namespace GameServer
                 if (r.Player.WantedGuided)
                     return Fail((int)E.E_TONGJI_GUIDE_TIMES, "wanted guide done");
                 r.Player.WantedGuided = true;
+                // The guide's attack is the next one the wheel gives: its target list leads with the guide's own bad guy.
+                r.Player.WantedGuideTarget = -1;
                 return Ok();
             });
             Route("funWay/detail", r => FunWay(r.Player, Ok(new JsonObject { ["mercy"] = FunProp(r.Player, "mercy"), ["police"] = FunProp(r.Player, "police"), ["umbrella"] = FunProp(r.Player, "umbrella") })));
@@ -144,6 +148,14 @@ namespace GameServer
                 o["srcname"] = World.Find(w.WantedBy).Name;
                 wanted.Add(o);
             }
+            // The wanted guide's bad guy leads an attack's lists: another island than the spin's, built, with the fewest buildings
+            // destroyed (the guide's finger points at its first).
+            Player guided = World.Others(p).Where(o => o != t && o.Buildings.Any(l => l > 0)).OrderBy(o => o.Hp.Count(h => h <= 0)).FirstOrDefault();
+            if (p.WantedGuideTarget != 0 && p.WheelStatus == "fire" && guided != null)
+            {
+                p.WantedGuideTarget = guided.Uid;
+                fire["wantGuide"] = Target(guided);
+            }
             fire["revenge"] = new JsonObject { ["list"] = revenge, ["tongji"] = wanted, ["tongji_reward"] = new JsonArray(new JsonObject { ["type"] = "money", ["num"] = AttackReward(t, 0, p.WheelMultiple) }) };
             return fire;
         }
@@ -168,6 +180,8 @@ namespace GameServer
                 case 2:
                     return p.Friends.Contains(t.Uid) ? 0 : (int)E.E_USER_WEAPON_ATTACK_TYPE_FRIEND;
                 case 3:
+                    if (r.GetInt("wantGuide") == 1)
+                        return t.Uid == p.WantedGuideTarget ? 0 : (int)E.E_USER_WEAPON_ATTACK_TYPE_WANT;
                     if (!Active(t.WantedUntil) || t.WantedDone)
                         return (int)E.E_USER_WEAPON_ATTACK_WANT_FINISHED;
                     return t.WantedBy == p.Uid || p.Friends.Contains(t.WantedBy) ? 0 : (int)E.E_USER_WEAPON_ATTACK_TYPE_WANT;
@@ -218,7 +232,12 @@ namespace GameServer
                 result = t.Hp[b] > 0 ? "damage" : "destroy";
             }
             var reply = new JsonObject();
-            if (type == 3)
+            if (type == 3 && aimed.Uid == p.WantedGuideTarget)
+            {
+                p.WantedGuideTarget = 0;
+                wanted = reward;
+            }
+            else if (type == 3)
             {
                 aimed.WantedDone = true;
                 wanted = reward;
