@@ -253,7 +253,8 @@ namespace Tests
             Do("click UI_MyFriends(Clone)/Close", "wait 1");
             _game.Click("UI_MyFriends(Clone)/Close");
             OpenFriends();
-            Assert.True(_game.RunUntil(() => Row() != null, 10), "the guest is not in the friends list");
+            // A push that comes while the list is being asked for waits for the next asking (every 20 s).
+            Assert.True(_game.RunUntil(() => Row() != null, 25), "the guest is not in the friends list");
             _game.Click("UI_MyFriends(Clone)/Close");
         }
 

@@ -70,7 +70,8 @@ namespace Tests.Core
             Program.Execute("swipe -350 0");
             Assert.True(_game.RunUntil(() => Global.Camera.Status == CameraStatus.Island, 10), "the swipe left leaves the camera at the wheel");
             Program.Execute("swipe 350 0");
-            Assert.True(_game.RunUntil(() => Global.Camera.Status == CameraStatus.Play, 10), "the swipe right leaves the camera at the island");
+            Assert.True(_game.RunUntil(() => Global.Camera.Status == CameraStatus.Play && !Global.Camera.AniMoving, 10), "the swipe right leaves the camera at the island");
+            _game.Run(1);
 
             // With no window open the back key asks to quit (the quit panel, or the one that first shows what is left to do) and
             // closes that panel again; the friends bar and the island's UI stay.
