@@ -253,8 +253,10 @@ namespace Tests
             Do("click UI_MyFriends(Clone)/Close", "wait 1");
             _game.Click("UI_MyFriends(Clone)/Close");
             OpenFriends();
-            // A push that comes while the list is being asked for waits for the next asking (every 20 s).
-            Assert.True(_game.RunUntil(() => Row() != null, 25), "the guest is not in the friends list");
+            // A push that comes while the list is being asked for waits for the next asking (every 20 s of the device's clock).
+            for (var clock = Stopwatch.StartNew(); Row() == null && clock.Elapsed.TotalSeconds < 30; System.Threading.Thread.Sleep(500))
+                _game.Run(0.5f);
+            Assert.True(Row() != null, "the guest is not in the friends list");
             _game.Click("UI_MyFriends(Clone)/Close");
         }
 
