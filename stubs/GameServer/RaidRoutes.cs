@@ -150,8 +150,9 @@ namespace GameServer
             }
             // The wanted guide's bad guy leads an attack's lists: another island than the spin's, built, with the fewest buildings
             // destroyed (the guide's finger points at its first).
-            Player guided = World.Others(p).Where(o => o != t && o.Buildings.Any(l => l > 0)).OrderBy(o => o.Hp.Count(h => h <= 0)).FirstOrDefault();
-            if (p.WantedGuideTarget != 0 && p.WheelStatus == "fire" && guided != null)
+            Player guided = p.WantedGuideTarget != 0 && p.WheelStatus == "fire"
+                ? World.Others(p).Where(o => o != t && o.Buildings.Any(l => l > 0)).OrderBy(o => o.Hp.Count(h => h <= 0)).FirstOrDefault() : null;
+            if (guided != null)
             {
                 p.WantedGuideTarget = guided.Uid;
                 fire["wantGuide"] = Target(guided);
