@@ -654,6 +654,9 @@ namespace Tests.Raid
                     // A friend's mercy (a rule test's) would ask first whether to spare him.
                     o.Shields = 0;
                     o.MercyTimes = 0;
+                    // Another's bomb holds the first building: the guide's finger goes to the first one a bomb can take.
+                    if (o.Buildings[0] > 0)
+                        o.Bombs[1] = new Bomb { Attacker = anna.Uid, Until = World.Now + Server.BombSeconds };
                 }
             _game.CloseStartPopupsAsTheyCome();
             _game.Click(Entrance);
@@ -678,6 +681,8 @@ namespace Tests.Raid
             lock (_world)
             {
                 friend.Bombs.Remove(b + 1);
+                foreach (Player o in _world.Others(Me))
+                    o.Bombs.Remove(1);
                 Me.Bombs.Clear();
                 Me.Buildings[0] = System.Math.Max(1, Me.Buildings[0]);
                 Me.Hp[0] = 1;

@@ -107,7 +107,7 @@ public class AttackSelect : MonoBehaviour
         {
             if (islandData.buildings[i] > 0 && islandData.GetBuildingStatus(i) != 2)
             {
-                if (firstVisibleIndex < 0)
+                if (firstVisibleIndex < 0 && _IShowHandle.ClickEnable(i))
                 {
                     firstVisibleIndex = i;
                 }
