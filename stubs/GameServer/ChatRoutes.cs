@@ -209,6 +209,8 @@ namespace GameServer
         private MessageCenterRsp CenterList(Player p)
         {
             long now = World.Now;
+            // His bombs that ran out go off first.
+            p.Bombs.Keys.ToList().ForEach(b => LiveBomb(p, b));
             var rsp = new MessageCenterRsp { ret = 0, serverTime = (uint)now };
             foreach (CenterMessage m in Enumerable.Reverse(p.CenterMessages))
             {

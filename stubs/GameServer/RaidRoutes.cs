@@ -1106,8 +1106,8 @@ namespace GameServer
             return p.Exchanged.TryGetValue(id, out n) ? n : 0;
         }
 
-        // A bomb that ran out blows its building up.
-        static Bomb LiveBomb(Player owner, int building)
+        // A bomb that ran out blows its building up; the owner's message center tells him it went off, at its time.
+        Bomb LiveBomb(Player owner, int building)
         {
             Bomb bomb;
             if (!owner.Bombs.TryGetValue(building, out bomb))
@@ -1116,6 +1116,7 @@ namespace GameServer
                 return bomb;
             owner.Hp[building - 1] = 0;
             owner.Bombs.Remove(building);
+            AddMessage(owner, MessageDataType.CarnivalBomb, World.Find(bomb.Attacker), new pb.MessageCenterMessageItemCarnivalBoom { subType = (int)BombMsgType.BombBoom_Victim }).Time = bomb.Until;
             return null;
         }
 
