@@ -381,11 +381,11 @@ namespace GameServer
             return info;
         }
 
-        // A carried pet with the energy for its skill spends it.
-        static bool SpendPet(Player p, int id)
+        // A carried pet (a sent one needn't be) with the energy for its skill spends it.
+        static bool SpendPet(Player p, int id, bool sent = false)
         {
             Pet pet;
-            if (!p.Pets.TryGetValue(id, out pet) || pet.Level == 0 || pet.Status > 2)
+            if (!p.Pets.TryGetValue(id, out pet) || pet.Level == 0 || pet.Status > 2 && !sent)
                 return false;
             RecoverPet(pet);
            
@@ -402,7 +402,7 @@ namespace GameServer
             string skill;
             if (!PetSkills.TryGetValue(id, out skill) || (skill == "fire" || skill == "shield" || skill == "decShield") != (scene == "attack"))
                 return 0;
-            return SpendPet(r.Player, id) ? id : 0;
+            return SpendPet(r.Player, id, true) ? id : 0;
         }
 
         static long PetExtra(Player p, int id, long money, int level)

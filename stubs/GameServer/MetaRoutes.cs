@@ -961,9 +961,11 @@ namespace GameServer
             if (Tables.Functions[index] == "mineShell")
                 p.MineAt = World.Now;
             // The pet guide's spin lands on a steal, where the new octopus's skill is chosen; the new pet comes with the hearts that fill
-            // its energy (the guide feeds it), pushed as assets the game shows before the guide goes on.
+            // its energy (the guide feeds it), pushed as assets the game shows before the guide goes on. It rests: the guide has it
+            // carried in the pet window's empty socket.
             if (Tables.Functions[index] == "pet")
             {
+                p.Pets[FirstPet].Status = 3;
                 p.NextSegment = Enumerable.Range(0, Tables.SegmentCount).First(i => Tables.Segment(p.Island, i).Type == "steal");
                 Push(p, new JsonObject { ["msgType"] = "AddAsset", ["data"] = Reward(p, ("heart", PetMp(p.Pets[FirstPet].Level))) });
             }

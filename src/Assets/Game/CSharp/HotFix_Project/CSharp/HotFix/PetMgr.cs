@@ -171,10 +171,11 @@ public class PetMgr : MonoBehaviour
         get { return GetShows(PetUseScene.steal); }
     }
 
+    // The skill selector's pets: the scene's owned ones, carried or not (the pet guide's octopus steals before the guide carries it).
     private List<int> GetShows(PetUseScene scene)
     {
         List<int> shows = new List<int>();
-        foreach (int id in _carrys.Values)
+        foreach (int id in _ids)
         {
             PetData data = GetData(id);
             if (data != null && data.IsOwn && data.skillType == PetSkillType.initiative && data.useScene == scene)
