@@ -72,14 +72,19 @@ namespace UnityEngine
         // curves ([time, value(, inTangent, outTangent)] keys) or objects of the field's class (their fields by name), or arrays of them.
         // "clips": its Animator's states (RuntimeAnimatorController.Read).
         // A field named "Type.field" is set on that component only.
-        // "position"/"rotation": its local position/euler angles [x, y, z]; "active": false: it starts inactive; "tag": its tag; "onClick": the "Component.Method" its Button calls (a persistent listener), "Component.Method 2" with the int 2; "onValueChanged": the one its Slider calls. "complete": true: the object holds only the children and components listed.
+        // "position"/"rotation": its local position/euler angles [x, y, z]; "active": false: it starts inactive; "tag": its tag; "onClick": the "Component.Method" its Button calls (a persistent listener), "Component.Method 2" with the int 2; "onValueChanged": the one its Slider calls. "complete": true: the object holds only the children and components listed. A field given as ".." is the parent's component of its type.
         // An outline named after the asset's path (bundle or Resources folder and name, '/' as '.': super_money.Wheel) comes before the one named after the asset.
         internal static void Outline(GameObject go, string name, string key = null)
         {
             string p = Path.Combine(AppContext.BaseDirectory, "Prefabs", (key == null ? name : key.Substring(key.IndexOf(':') + 1).Replace('/', '.')) + ".prefab.json");
             if (!File.Exists(p)) p = Path.Combine(AppContext.BaseDirectory, "Prefabs", name + ".prefab.json");
-            if (File.Exists(p)) Build(go, JsonDocument.Parse(File.ReadAllText(p)).RootElement);
+            if (!File.Exists(p)) return;
+            Build(go, JsonDocument.Parse(File.ReadAllText(p)).RootElement);
+            foreach (Action link in parentLinks.ToArray()) link();
+            parentLinks.Clear();
         }
+        // Fields that name the parent (".."), set once the whole outline's components are there.
+        static readonly List<Action> parentLinks = new List<Action>();
         static void Build(GameObject go, JsonElement e)
         {
             if (e.TryGetProperty("children", out JsonElement children))
@@ -111,6 +116,7 @@ namespace UnityEngine
                         for (Type bt = c.GetType(); fi == null && bt != null; bt = bt.BaseType) fi = bt.GetField(f.Name.Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                         if (fi == null) continue;
                         if (f.Value.ValueKind == JsonValueKind.True || f.Value.ValueKind == JsonValueKind.False) { fi.SetValue(c, f.Value.GetBoolean()); continue; }
+                        if (f.Value.ValueKind == JsonValueKind.String && f.Value.GetString() == "..") { FieldInfo link = fi; Component owner = c; parentLinks.Add(() => link.SetValue(owner, go.transform.parent.GetComponent(link.FieldType))); continue; }
                         bool list = fi.FieldType.IsGenericType && fi.FieldType.GetGenericTypeDefinition() == typeof(List<>);
                         Type et = fi.FieldType.IsArray ? fi.FieldType.GetElementType() : list ? fi.FieldType.GetGenericArguments()[0] : fi.FieldType;
                         JsonElement[] paths = f.Value.ValueKind == JsonValueKind.Array && fi.FieldType != typeof(AnimationCurve) ? f.Value.EnumerateArray().ToArray() : new[] { f.Value };
