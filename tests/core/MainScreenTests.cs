@@ -77,7 +77,7 @@ namespace Tests.Core
             // closes that panel again; the friends bar and the island's UI stay.
             string[] quit = { "UI_Quit(Clone)", "UI_QuitPreEvent(Clone)" };
             Input.PressKey(KeyCode.Escape);
-            Assert.True(_game.RunUntil(() => quit.Any(q => _game.Find(q)?.activeInHierarchy == true), 5), "the back key opens no quit panel");
+            Assert.True(_game.RunUntil(() => quit.Any(q => _game.Find(q)?.activeInHierarchy == true), 5), "the back key opens no quit panel: " + Tests.Island.IslandPlay.State());
             _game.Run(1);
             Input.PressKey(KeyCode.Escape);
             Assert.True(_game.RunUntil(() => !quit.Any(q => _game.Find(q)?.activeInHierarchy == true), 5));
