@@ -66,6 +66,29 @@ namespace Tests.Island
             Assert.True(_game.RunUntil(() => !panel.SwitchingLock && GameStateMgr.Instance.UIMainVisible.Value && Global.Camera.Status == CameraStatus.Play && GameStateMgr.Instance.InputEnabled.Value, 20), IslandPlay.State());
         }
 
+        // A resting pet is carried as the pet guide shows it: the free socket's tap masks the window, the pet's card flies it
+        // into the socket, and the window's close sends the socket to the server.
+        [Fact]
+        public void ARestingPetIsCarriedFromItsCardIntoTheSocket()
+        {
+            PetMgr pets = Pets();
+            UIPetMgr panel = CSharpSingleton<UIPetMgr>.Instance;
+            Pet pet = W.Me.Pets[Server.FirstPet];
+            lock (W)
+                pet.Status = 3;
+            pets.LoadDatas();
+            Assert.True(_game.RunUntil(() => !pets.IsLoading && !pets.IsCarried(Server.FirstPet), 10));
+            OpenActivity("pet");
+            Assert.True(_game.RunUntil(() => panel.Is1stActive && !panel.SwitchingLock && GameStateMgr.Instance.InputEnabled.Value, 30), IslandPlay.State());
+            _game.Click("UI_PetBG(Clone)/container/UI_Pet1st(Clone)/carryArea/_");
+            Assert.True(panel.IsCarryMasking);
+            Program.Click(UnityEngine.Object.FindObjectsOfType<UIPetCard>().First(c => c.Data != null && c.id == Server.FirstPet).gameObject);
+            Assert.True(_game.RunUntil(() => !panel.IsCarryMasking && GameStateMgr.Instance.InputEnabled.Value, 60), IslandPlay.State());
+            Assert.Equal(Server.FirstPet, pets.GetData(PetStatus.carryFree).id);
+            _game.Click("UI_PetBG(Clone)/_btnBack");
+            Assert.True(_game.RunUntil(() => pet.Status == 0 && GameStateMgr.Instance.UIMainVisible.Value && GameStateMgr.Instance.InputEnabled.Value, 20), IslandPlay.State());
+        }
+
         // Feeding with no heart opens the quick buy on the shop's heart row, whose hearts then feed the pet one energy each; with no
         // patches the level-up is refused and the patch tip says where to find them; a socket the player's stars don't open
         // is refused and the panel reloads the pets as the server has them.
