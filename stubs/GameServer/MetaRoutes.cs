@@ -137,6 +137,7 @@ namespace GameServer
             ("speaker_1", "item", ShopType.Prop, "5", new[] { ("speaker", 5L) }),
             ("snowBall_1", "item", ShopType.Prop, "10", new[] { ("snowBall", 5L) }),
             ("mercy_1", "item", ShopType.Prop, "10", new[] { ("mercy", 1L) }), ("police_1", "item", ShopType.Prop, "10", new[] { ("police", 1L) }), ("umbrella_1", "item", ShopType.Prop, "10", new[] { ("umbrella", 1L) }),
+            ("tongjiling_1", "item", ShopType.Prop, "10", new[] { ("tongjiling", 1L) }), ("dungeongun_1", "item", ShopType.Prop, "10", new[] { ("dungeongun", 5L) }), ("magicBottle_1", "item", ShopType.Prop, "10", new[] { ("magicBottle", 1L) }),
             ("diamond_1", "diamond", ShopType.Diamond, "0.99", new[] { ("diamond", 20L) }), ("diamond_2", "diamond", ShopType.Diamond, "4.99", new[] { ("diamond", 120L) }),
             ("vip_30", "diamond", ShopType.VIP, "9.99", new[] { ("vip", 30 * 86400L) }),
             ("broken_1", "item", ShopType.Prop, "10", new[] { ("broken", 1L) }),

@@ -318,7 +318,8 @@ namespace Tests.Raid
         // Jobs 13 and 14 with two players: the player's spin lands on a shield; a new guest on another device, his friend, spins an attack,
         // chooses him on the target panel's friends tab and taps his building: the shield blocks the shell, the player keeps his building
         // and loses the shield. The player's bad guys list then shows the guest, the one who really attacked him. A guest's wanted button
-        // leads to account binding; once a Facebook account is bound from the settings, the button puts a wanted order on the guest.
+        // leads to account binding; once a Facebook account is bound from the settings, the button puts his one wanted order on the guest,
+        // and with none left the count's button opens the buy window, priced as the shop sells the order, whose button buys one.
         // The next attack spin's target panel shows its bounty on the friends tab, where the guest heads the list; the attack on him pays it,
         // and the guest's own bad guys list shows the order as done.
         [Fact]
@@ -331,7 +332,7 @@ namespace Tests.Raid
                 Me.MiniProtected.Clear();
                 Me.Buildings[0] = System.Math.Max(1, Me.Buildings[0]);
                 Me.Hp[0] = 1;
-                Me.Props["tongjiling"] = 2;
+                Me.Props["tongjiling"] = 1;
                 // The mercy of the island button's test would ask the guest first whether to spare him; no guard's umbrella turns the shot.
                 Me.MercyTimes = 0;
                 foreach (Player guard in _world.Players.Where(g => g.Protecting == Me.Uid))
@@ -370,7 +371,7 @@ namespace Tests.Raid
                 }
                 OpenList();
                 Assert.Equal("1", row.attack.text);
-                Assert.Equal("2", _game.Find(Win + "wantedCount").GetComponent<Text>().text);
+                Assert.Equal("1", _game.Find(Win + "wantedCount").GetComponent<Text>().text);
                 // A guest's wanted button leads to account binding (Global.GuestOpenWanted is never set), closed again.
                 Program.Click(row.btn);
                 Assert.True(_game.RunUntil(() => _game.Find("UIIOSGuestAccountBinding(Clone)/_buttonClose") != null, 5));
@@ -390,10 +391,25 @@ namespace Tests.Raid
                     Assert.True(_game.RunUntil(() => _game.Find("UI_Wanted_Use(Clone)/UseButton") != null, 5));
                     _game.Run(1);
                     _game.Click("UI_Wanted_Use(Clone)/UseButton");
-                    Assert.True(_game.RunUntil(() => Global.userData.Wanted.ValueInt == 1, 10));
+                    Assert.True(_game.RunUntil(() => Global.userData.Wanted.ValueInt == 0, 10));
                     Player guest = _world.Find(uid);
                     Assert.Equal(Me.Uid, guest.WantedBy);
                     Assert.True(guest.WantedUntil > World.Now);
+                    int diamonds = Me.Diamonds;
+                    lock (_world)
+                        Me.Diamonds = 10;
+                    Global.userData.Diamond.Value = 10;
+                    OpenList();
+                    _game.Click(Win + "wantedCount");
+                    Assert.True(_game.RunUntil(() => _game.Find("UI_Wanted_Buy(Clone)/priceText")?.GetComponent<Text>().text == "10", 10), "no price in the buy window");
+                    _game.Click("UI_Wanted_Buy(Clone)/buyButton");
+                    _game.CloseReward();
+                    Assert.Equal(1, Me.Get("tongjiling"));
+                    Assert.Equal(0, Me.Diamonds);
+                    Assert.True(_game.RunUntil(() => Global.userData.Wanted.ValueInt == 1 && _game.Find("UI_Wanted_Buy(Clone)") == null, 10));
+                    lock (_world)
+                        Me.Diamonds = diamonds;
+                    Global.userData.Diamond.Value = diamonds;
                     _game.CloseWindows();
                     if (UIMenu.Instance.HasPopup)
                         _game.Click("UI_Menu/Switch");
