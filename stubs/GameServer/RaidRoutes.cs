@@ -25,8 +25,9 @@ namespace GameServer
                 p.Props["dungeongun"] = 5;
                 p.Dragon = true;
                 Array.Fill(p.Boxes, true);
-                // The world's players are past the wanted guide.
-                p.WantedGuided = true;
+                // The world's players are past the wanted guide, and past the dungeon's: their dungeon is open from the start, so its unlock
+                // never leads them to a training boss, and no training (dunGuide) holds back the cannon's quick buy on a friend's boss.
+                p.WantedGuided = p.DungeonGuided = true;
             }
             // Dita has summoned a boss her friends can fight.
             World.Find(10005).FreeSummons = 0;

@@ -579,7 +579,8 @@ namespace Tests.Raid
         }
 
         // Job 17 by clicks: Dita's dungeon button (she has a boss, dungeonExpire) leads to the dungeon's friend list, where her
-        // boss is joined and shot twice with the cannon; the server takes a shell and the boss's HP falls each time. Then the
+        // boss is joined and shot twice with the cannon; the server takes a shell and the boss's HP falls each time. Out of shells,
+        // the cannon opens the quick buy, which sells five for diamonds. Then the
         // player summons his own boss, shoots it and invites his friends, whose shells finish it; the ranking is shown and the
         // reward taken into the HUD and the world.
         [Fact]
@@ -588,7 +589,9 @@ namespace Tests.Raid
             Player dita = _world.Find(10005);
             lock (_world)
             {
-                Me.Props["dungeongun"] = 5;
+                // Two shells left of the day's, which were given.
+                Me.Props["dungeongun"] = 2;
+                Me.DungeonDay = World.Today;
                 Me.FreeSummons = 1;
                 foreach (Player f in _world.Others(Me))
                     f.Props["dungeongun"] = 5;
@@ -607,7 +610,7 @@ namespace Tests.Raid
             Assert.True(_game.RunUntil(() => MonoSingleton<DungeonMgr>.Instance.IsInBattle() && _game.Find("Dungeon(Clone)/cannon") != null, 15));
             Assert.Equal(dita.Dungeon.Id, MonoSingleton<DungeonMgr>.Instance.Data.joinId);
             // The cannon is let go within the dial's swing, before its press ends (a longer hold never fires).
-            for (int shells = 4; shells >= 3; shells--)
+            for (int shells = 1; shells >= 0; shells--)
             {
                 int hp = dita.Dungeon.RemainHp;
                 Program.Execute("hold Dungeon(Clone)/cannon 0.5");
@@ -617,6 +620,21 @@ namespace Tests.Raid
                 Assert.Equal(shells + "/5", _game.Find("UI_DungeonBattle(Clone)/shellNum").GetComponent<Text>().text);
                 _game.Run(3);
             }
+            int diamonds = Me.Diamonds;
+            lock (_world)
+                Me.Diamonds = 10;
+            Global.userData.Diamond.Value = 10;
+            Program.Execute("hold Dungeon(Clone)/cannon 0.5");
+            Assert.True(_game.RunUntil(() => QuickBuyProp.Active && _game.Find("QuickBuyProp(Clone)/price").GetComponent<Text>().text == "10", 10), "no quick-buy window");
+            Assert.Equal("5", _game.Find("QuickBuyProp(Clone)/count").GetComponent<Text>().text);
+            _game.Click("QuickBuyProp(Clone)/buyButton");
+            _game.CloseReward();
+            Assert.Equal(5, Me.Get("dungeongun"));
+            Assert.Equal(0, Me.Diamonds);
+            Assert.True(_game.RunUntil(() => _game.Find("UI_DungeonBattle(Clone)/shellNum").GetComponent<Text>().text == "5/5", 10));
+            lock (_world)
+                Me.Diamonds = diamonds;
+            Global.userData.Diamond.Value = diamonds;
             // Out of the fight by the exit button; the player's own boss, summoned with his free summon.
             _game.Click("UI_DungeonExit(Clone)/Container/Exit");
             Assert.True(_game.RunUntil(() => MonoSingleton<DungeonMgr>.Instance.IsStage(DungeonStage.NotInBattle), 10));
