@@ -75,7 +75,8 @@ namespace Tests.Meta
     
 
         // Quick pay by clicks: raising the gold mine with too few coins offers the coins the store sells for diamonds in the
-        // quick pay window, whose button buys them.
+        // quick pay window, whose button buys them; the gold mine's window, hidden behind it for longer than a hidden pop-up is
+        // kept, comes back after it.
         [Fact]
         public void QuickPayOffersCoinsForDiamondsWhenTheMineCostsMore()
         {
@@ -102,13 +103,14 @@ namespace Tests.Meta
             Assert.True(_game.RunUntil(() => _game.Find("UI_QuickPayment(Clone)/_buy/price").GetComponent<UnityEngine.UI.Text>().text == "10", 10), "quick pay has no price");
             Assert.Equal("Out of coins", _game.Find("UI_QuickPayment(Clone)/_title").GetComponent<UnityEngine.UI.Text>().text);
             Assert.Equal("100,000", _game.Find("UI_QuickPayment(Clone)/_num").GetComponent<UnityEngine.UI.Text>().text);
-            _game.Run(1);
+            _game.Run(21);
             _game.Click("UI_QuickPayment(Clone)/_buy");
             Assert.True(_game.RunUntil(() => me.Diamonds == 0, 10));
             Assert.Equal(cost - 1 + 100000, me.Money);
             _game.CloseReward();
             Assert.True(_game.RunUntil(() => !MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UIQuickPay), 10), "quick pay stays open");
             Assert.True(_game.RunUntil(() => Global.userData.Money.Value == me.Money, 10));
+            Assert.True(_game.RunUntil(() => UISavingPot.Instance.IsShow && _game.Find(UISavingPot.Instance.name + "/Panel") != null && _game.Find(UISavingPot.Instance.name + "/Panel").activeInHierarchy, 10), "the gold mine's window is gone");
         }
     }
 }
