@@ -27,14 +27,13 @@ namespace GameServer
                 return Ok(new JsonObject { ["money"] = r.Player.Money, ["zhuanpan"] = Wheel(r.Player), ["planet"] = Planet(r.Player) });
             });
             // The newest version is the setting NEW_VERSION (else the asking client's own), which FORCE_UPDATE=1 makes the least one too.
-            // The operator's pages where it is got and where the game is rated are the settings UPDATE_URL and COMMENT_URL (else this server's own).
+            // The operator's pages where it is got and where the game is rated are this server's own.
             Route("appUpdate/check", r =>
             {
                 string version = r.Get("_version"), newest = Environment.GetEnvironmentVariable("NEW_VERSION") ?? version;
                 string least = Environment.GetEnvironmentVariable("FORCE_UPDATE") == "1" ? newest : version;
                 string news = newest == version ? "" : "Version " + newest + " is out|New islands to build|Bug fixes";
-                string update = Environment.GetEnvironmentVariable("UPDATE_URL") ?? Root + "update.html", rate = Environment.GetEnvironmentVariable("COMMENT_URL") ?? Root + "rate.html";
-                return Ok(new JsonObject { ["version"] = newest, ["minVersion"] = least, ["update_url"] = update, ["comment_url"] = rate, ["update_msg"] = news, ["enableEn"] = false, ["isReview"] = 0 });
+                return Ok(new JsonObject { ["version"] = newest, ["minVersion"] = least, ["update_url"] = Root + "update.html", ["comment_url"] = Root + "rate.html", ["update_msg"] = news, ["enableEn"] = false, ["isReview"] = 0 });
             });
             Route("report", Report);
             Route("game/bind", Bind);
