@@ -602,13 +602,13 @@ namespace GameServer
             Route("slingshot/getShotMsg", r =>
             {
                 var rsp = new pb.SlingshotStealMsgRsp { ret = 0 };
-                foreach (var m in r.Player.Slingshots.Where(m => m.Type == 0))
-                    rsp.list.Add(new pb.SlingshotMsg { fuid = (ulong)m.Uid, id = (uint)m.Id, time = (uint)m.Time, type = 0 });
+                foreach (var m in r.Player.Slingshots.Where(m => m.Type == (int)AngryBirdMsgType.GiftSteal))
+                    rsp.list.Add(new pb.SlingshotMsg { fuid = (ulong)m.Uid, id = (uint)m.Id, time = (uint)(World.Now - m.Time), type = (uint)m.Type });
                 return Proto(rsp);
             });
             Route("slingshot/msgcenter", r => Ok(new JsonObject
             {
-                ["data"] = new JsonArray(r.Player.Slingshots.Where(m => m.Type != 0).Select(m => (JsonNode)new JsonObject { ["fuid"] = m.Uid, ["id"] = m.Id, ["time"] = m.Time, ["type"] = m.Type, ["remainTime"] = m.Time + 86400 - World.Now }).ToArray()),
+                ["data"] = new JsonArray(r.Player.Slingshots.Where(m => m.Type != (int)AngryBirdMsgType.GiftSteal).Select(m => (JsonNode)new JsonObject { ["fuid"] = m.Uid, ["id"] = m.Id, ["time"] = World.Now - m.Time, ["type"] = m.Type, ["remainTime"] = m.Time + 86400 - World.Now }).ToArray()),
             }));
         }
 
@@ -727,7 +727,7 @@ namespace GameServer
                 t.BoxesEmptyAt = World.Now;
             if (t != p && box > 0)
             {
-                t.Slingshots.Add((p.Uid, box, World.Now, 0));
+                t.Slingshots.Add((p.Uid, box, World.Now, (int)AngryBirdMsgType.GiftSteal));
                 Push(t, new JsonObject { ["msgType"] = "slingshot", ["type"] = "steal", ["uid"] = p.Uid, ["fuid"] = t.Uid, ["id"] = box, ["nextMagicTime"] = Windbell(t)["nextMagicTime"]?.DeepClone() });
             }
             foreach (var field in Windbell(t))
@@ -755,7 +755,7 @@ namespace GameServer
             p.Sent[f.Uid] = (int)(World.Today);
             p.SlingshotPics[pic - 1]--;
             f.SlingshotPics[pic - 1]++;
-            f.Slingshots.Add((p.Uid, pic, World.Now, 1));
+            f.Slingshots.Add((p.Uid, pic, World.Now, (int)AngryBirdMsgType.Send));
             Push(f, new JsonObject { ["msgType"] = "slingshot", ["type"] = "receive", ["uid"] = p.Uid, ["id"] = pic, ["pic"] = SlingshotPics(f) });
             return Ok(new JsonObject { ["data"] = new JsonObject { ["pic"] = SlingshotPics(p) } });
         }
@@ -1244,9 +1244,10 @@ namespace GameServer
                 }
             }
             rsp.line.AddRange(Lines(bomb));
-            rsp.planet = new pb.PlanetData { curPlanet = owner.Island, star = owner.Stars, shield = owner.Shields };
-            for (int i = 0; i < owner.Buildings.Length; i++)
-                rsp.planet.building.Add(new pb.BuildingData { lv = owner.Buildings[i], hp = owner.Hp[i], bombLeftSecond = owner.Bombs.TryGetValue(i + 1, out Bomb b) ? (int)(b.Until - World.Now) : 0 });
+            // The reply's planet is the cutter's own island, as the client writes it on his; the owner hears of his in the push.
+            rsp.planet = new pb.PlanetData { curPlanet = p.Island, star = p.Stars, shield = p.Shields };
+            for (int i = 0; i < p.Buildings.Length; i++)
+                rsp.planet.building.Add(new pb.BuildingData { lv = p.Buildings[i], hp = p.Hp[i], bombLeftSecond = p.Bombs.TryGetValue(i + 1, out Bomb b) ? (int)(b.Until - World.Now) : 0 });
             if (rsp.ret == 0)
                 Push(owner, new JsonObject
                 {

@@ -69,7 +69,7 @@ namespace GameServer
         public readonly int[] SlingshotPics = new int[6];
         public readonly Dictionary<int, int> Sent = new Dictionary<int, int>();
         public int SlingshotTarget;
-        // Slingshot news: a friend's shot at a box (type 0) or a piece he sent (type 1).
+        // Slingshot news, typed as the client's AngryBirdMsgType: a friend's shot at a box (GiftSteal) or a piece he sent (Send).
         public readonly List<(int Uid, int Id, long Time, int Type)> Slingshots = new List<(int, int, long, int)>();
         // Dungeon: the boss this player summoned, the ones he fights in, his daily free summons, the day his shells and summon were last given.
         public Dungeon Dungeon;

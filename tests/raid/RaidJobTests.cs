@@ -515,7 +515,7 @@ namespace Tests.Raid
             Transform btn = FriendRow("Anna").Find("_btnSlingshot");
             Assert.True(btn.GetComponent<Button>().interactable);
             Program.Click(btn.gameObject);
-            Assert.True(_game.RunUntil(() => _game.Find("AngryBirdView(Clone)/_nick")?.GetComponent<Text>().text?.StartsWith("Anna") == true && AngryBirdContext.Instance.data.ShotBirdCount == 2, 15));
+            Assert.True(_game.RunUntil(() => _game.Find("AngryBirdView(Clone)/friendHead/_nick")?.GetComponent<Text>().text?.StartsWith("Anna") == true && AngryBirdContext.Instance.data.ShotBirdCount == 2, 15));
             Assert.Equal(anna.Uid, Me.SlingshotTarget);
             Assert.True(AngryBirdContext.Instance.data.windbellData.windbellGifts.All(g => g));
             long mine = Me.Money, shown = Global.userData.Money.Value;
@@ -560,6 +560,59 @@ namespace Tests.Raid
             lock (_world)
                 Me.Diamonds = diamonds;
             Global.userData.Diamond.Value = diamonds;
+        }
+
+        // Job 16's buttons by clicks: in Anna's windbell, opened from her row, the friends button lists the windbells to visit and its
+        // messages button the shots at the player's own (Anna's, posted as her phone would); a visit to Bruno's shows the way back,
+        // which leads to the player's own windbell, without the gift Anna shot. The messages, rules and snowball buttons open their
+        // windows; the magic stick, confirmed in its dialog, spends the player's magic bottle and fills his windbell again.
+        [Fact]
+        public void AngryBirdButtonsLeadToTheirWindowsAndTheMagicStickFillsTheWindbell()
+        {
+            const string View = "AngryBirdView(Clone)/", Panel = "AngryBirdFriendPanel(Clone)/";
+            Player anna = _world.Find(10002);
+            lock (_world)
+            {
+                Me.Props["magicBottle"] = 1;
+                anna.Props["snowBall"] = 1;
+                System.Array.Fill(Me.Boxes, true);
+            }
+            Assert.Equal(0, (int)Post(_game, anna, "slingshot/shot/", ("target", Me.Uid), ("boxId", 1))["ret"]);
+            Program.Click(FriendRow("Anna").Find("_btnSlingshot").gameObject);
+            Assert.True(_game.RunUntil(() => _game.Find(View + "friendHead/_nick")?.GetComponent<Text>().text?.StartsWith("Anna") == true, 15));
+            _game.Run(1);
+            _game.Click(View + "friend");
+            Transform bruno = null;
+            Assert.True(_game.RunUntil(() => (bruno = _game.Find(Panel + "friendList/FriendsList(Clone)/List")?.transform.Cast<Transform>()
+                .FirstOrDefault(r => r.gameObject.activeSelf && r.Find("nick").GetComponent<Text>().text.StartsWith("Bruno"))) != null, 10), "no windbells to visit");
+            _game.Click(Panel + "msgBtn");
+            Assert.True(_game.RunUntil(() => _game.Find("AngryBirdMessagePanel(Clone)/scroll/list/Item(Clone)/_giftContent")?.GetComponent<Text>().text == "Anna shot a gift from your windbells", 10), "no shot message");
+            _game.Click("AngryBirdMessagePanel(Clone)/closeBtn");
+            Program.Click(bruno.Find("enterBtn").gameObject);
+            Assert.True(_game.RunUntil(() => _game.Find(View + "friendHead/_nick")?.GetComponent<Text>().text?.StartsWith("Brun") == true && _game.Find(View + "returnBtn").activeSelf, 15), "not in Bruno's windbell");
+            _game.Click(View + "returnBtn");
+            Assert.True(_game.RunUntil(() => _game.Find(View + "magicStick")?.activeSelf == true && !_game.Find(View + "friendHead").activeSelf, 15), "not back in the own windbell");
+            Assert.False(_game.Find(View + "Gift0").activeSelf);
+            _game.Click(View + "message");
+            Assert.True(_game.RunUntil(() => _game.Find("AngryBirdMessagePanel(Clone)/noTradeMsg")?.activeSelf == true, 10), "no messages window");
+            _game.Click("AngryBirdMessagePanel(Clone)/closeBtn");
+            _game.Click(View + "helpBtn");
+            Assert.True(_game.RunUntil(() => _game.Find("AngryBirdHelpPanel(Clone)/content/detailItem(Clone)/detail")?.GetComponent<Text>().text == "Shoot", 10), "no rules");
+            _game.Click("AngryBirdHelpPanel(Clone)/closeBtn");
+            _game.Click(View + "bird");
+            Assert.True(_game.RunUntil(() => QuickBuyProp.Active && _game.Find("QuickBuyProp(Clone)/price").GetComponent<Text>().text == "10", 10), "no snowball quick-buy");
+            _game.Run(1);
+            _game.Click("QuickBuyProp(Clone)/closeButton");
+            _game.Click(View + "magicStick");
+            Assert.True(_game.RunUntil(() => _game.Find("PropertyDialogPanel(Clone)/confirmButton")?.activeInHierarchy == true, 10), "no magic stick dialog");
+            _game.Run(1);
+            _game.Click("PropertyDialogPanel(Clone)/confirmButton");
+            Assert.True(_game.RunUntil(() => _game.Find(View + "Gift0").activeSelf && _game.Find(View + "magicStickCount").GetComponent<Text>().text == "0", 10), "the windbell isn't filled");
+            Assert.Equal(0, Me.Get("magicBottle"));
+            Assert.True(Me.Boxes.All(b => b));
+            _game.Run(6);
+            _game.Click(View + "exitBtn");
+            Assert.True(_game.RunUntil(() => _game.Find("AngryBirdView(Clone)") == null && Global.Camera.Status == CameraStatus.Play && !Global.Camera.Busy, 15));
         }
 
         // Job 17 by clicks: Dita's dungeon button (she has a boss, dungeonExpire) leads to the dungeon's friend list, where her

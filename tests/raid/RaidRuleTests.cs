@@ -368,7 +368,8 @@ namespace Tests.Raid
             return JsonUtils.GetArray(LitJson.JsonMapper.ToObject(Post(_anna, "dungeon/rewards").ToJsonString()), "data").Select(j => new DungeonRewardInfoItem(j)).Single(i => i.id == id);
         }
 
-        // Only the owner and his friends may cut; two wrong lines blow the building up; a shield keeps the bomb off.
+        // Only the owner and his friends may cut, a friend's cut answering with his own island; two wrong lines blow the building up;
+        // a shield keeps the bomb off.
         [Fact]
         public void CarnivalBombRules()
         {
@@ -393,7 +394,10 @@ namespace Tests.Raid
                 return ProtoBuf.Serializer.Deserialize<pb.CarinvalBoomDownRsp>(new System.IO.MemoryStream(bytes));
             }
             Assert.Equal((int)E.E_CARNIVAL_BOOM_DOWN_NOT_IN_ROOM, Cut(_bruno, wrong[0]).ret);
-            Assert.Equal(0, Cut(_chen, wrong[0]).boom);
+            // A friend's cut answers with the cutter's own island, which his game writes on his own (CarnivalMgr.DefuseBomb).
+            Friends(_bruno, _chen, true);
+            pb.CarinvalBoomDownRsp cut = Cut(_bruno, wrong[0]);
+            Assert.Equal((0, _bruno.Stars, _bruno.Island), (cut.boom, cut.planet.star, cut.planet.curPlanet));
             Assert.Equal((int)E.E_CARNIVAL_BOOM_DOWN_HAD_CUT, Cut(_chen, wrong[0]).ret);
             pb.CarinvalBoomDownRsp blown = Cut(_chen, wrong[1]);
             Assert.Equal(BombDefuseStatus.CutBoom, (BombDefuseStatus)blown.boom);

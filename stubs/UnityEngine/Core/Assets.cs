@@ -95,6 +95,7 @@ namespace UnityEngine
                     Build(child, c.Value);
                 }
             List<Component> added = new List<Component>();
+            var linked = new HashSet<(Component, string)>();
             go.placeholder = false;
             if (e.TryGetProperty("components", out JsonElement components))
                 foreach (JsonElement c in components.EnumerateArray()) added.Add(go.AddComponent(typeof(Assets).Assembly.GetType(c.GetString(), true)));
@@ -116,7 +117,7 @@ namespace UnityEngine
                         for (Type bt = c.GetType(); fi == null && bt != null; bt = bt.BaseType) fi = bt.GetField(f.Name.Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                         if (fi == null) continue;
                         if (f.Value.ValueKind == JsonValueKind.True || f.Value.ValueKind == JsonValueKind.False) { fi.SetValue(c, f.Value.GetBoolean()); continue; }
-                        if (f.Value.ValueKind == JsonValueKind.String && f.Value.GetString() == "..") { FieldInfo link = fi; Component owner = c; parentLinks.Add(() => link.SetValue(owner, go.transform.parent.GetComponent(link.FieldType))); continue; }
+                        if (f.Value.ValueKind == JsonValueKind.String && f.Value.GetString() == "..") { FieldInfo link = fi; Component owner = c; linked.Add((c, fi.Name)); parentLinks.Add(() => link.SetValue(owner, go.transform.parent.GetComponent(link.FieldType))); continue; }
                         bool list = fi.FieldType.IsGenericType && fi.FieldType.GetGenericTypeDefinition() == typeof(List<>);
                         Type et = fi.FieldType.IsArray ? fi.FieldType.GetElementType() : list ? fi.FieldType.GetGenericArguments()[0] : fi.FieldType;
                         JsonElement[] paths = f.Value.ValueKind == JsonValueKind.Array && fi.FieldType != typeof(AnimationCurve) ? f.Value.EnumerateArray().ToArray() : new[] { f.Value };
@@ -124,7 +125,7 @@ namespace UnityEngine
                         for (int k = 0; k < paths.Length; k++) a.SetValue(Value(go, paths[k], et), k);
                         fi.SetValue(c, fi.FieldType.IsArray ? a : list ? Activator.CreateInstance(fi.FieldType, a) : a.GetValue(0));
                     }
-            foreach (Component c in added) FillPlaceholderFields(c);
+            foreach (Component c in added) FillPlaceholderFields(c, linked);
             if (e.TryGetProperty("complete", out _)) go.placeholder = false;
         }
         static void Wire(Events.UnityEventBase ev, Component target, string call)
@@ -171,8 +172,8 @@ namespace UnityEngine
             return n.EndsWith("panel") ? n.Substring(0, n.Length - 5) : n;
         }
 
-        // Fills the null serialized fields of a component added to a placeholder: GameObject/Transform/component ones with blank children, sprites/materials blank, arrays/lists empty.
-        internal static void FillPlaceholderFields(Component c)
+        // Fills the null serialized fields of a component added to a placeholder: GameObject/Transform/component ones with blank children, sprites/materials blank, arrays/lists empty; not those its outline links to the parent ("..").
+        internal static void FillPlaceholderFields(Component c, HashSet<(Component, string)> linked = null)
         {
             GameObject owner = c.gameObject;
             if (owner.fillDepth >= 4 || Object.Copier.IsEngineType(c.GetType())) return;
@@ -180,7 +181,7 @@ namespace UnityEngine
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     Type ft = f.FieldType;
-                    if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), true)) || f.IsInitOnly || f.IsNotSerialized) continue;
+                    if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), true)) || f.IsInitOnly || f.IsNotSerialized || linked != null && linked.Contains((c, f.Name))) continue;
                     if (f.GetValue(c) == null && (ft.IsArray || ft == typeof(string) || ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)))
                     {
                         f.SetValue(c, ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0) : ft == typeof(string) ? "" : Activator.CreateInstance(ft));
