@@ -60,6 +60,11 @@ namespace GameServer
         {
             Configs[ConfigKeys.IslandCurseConfig] = CurseConfigs;
             LoginParts.Add(IslandLogin);
+            // Dita carries the turtle and the starfish, which guard her island; her octopus rests.
+            Player dita = World.Find(10005);
+            dita.Pets[PetID.turtle] = new Pet { Level = 1, Mp = PetMp(1), Status = 0 };
+            dita.Pets[PetID.starFish] = new Pet { Level = 1, Mp = PetMp(1), Status = 1 };
+            dita.Pets[FirstPet].Status = 3;
             Route("userplanet/buy", r => Build(r, false));
             Route("userplanet/repair", r => Build(r, true));
             Route("userplanet/next", NextIsland);
@@ -539,7 +544,7 @@ namespace GameServer
             Player p = r.Player;
             Pet pet;
             int id = r.GetInt("id");
-            if (!p.Pets.TryGetValue(id, out pet) || pet.Level == 0)
+            if (!p.Pets.TryGetValue(id, out pet))
                 return Fail((int)pb.CALVOTEC_ERR.E_PET_NOT_EXIST, "no such pet");
             if (pet.Level >= PetMax(p))
                 return Fail((int)pb.CALVOTEC_ERR.E_PET_UP_OVER_MAX_GRADE, "pet at its top level");
@@ -547,6 +552,9 @@ namespace GameServer
                 return Fail((int)pb.CALVOTEC_ERR.E_PET_PUZZLE_LESS, "not enough patches");
             p.Add("pet" + id, -PetUpCost(pet.Level));
             pet.Level++;
+            // Level 0 -> 1 unlocks the pet: it rests until carried.
+            if (pet.Status == 4)
+                pet.Status = 3;
             pet.Mp = PetMp(pet.Level);
             return Ok(PetInfo(p, id));
         }

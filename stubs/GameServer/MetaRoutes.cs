@@ -107,9 +107,10 @@ namespace GameServer
         // A player back after BackDays away is owed the comeback reward.
         const int BackDays = 3;
         static readonly (string Type, long Num)[] BackItems = { ("money", 100000), ("tili", 30) };
-        // Seven-day stars: three boxes for reaching the stars the player had when it began plus these, within StarUpDays.
+        // Seven-day stars: three boxes for reaching the stars the player had when it began plus these, within StarUpDays; the second
+        // holds the goldfish's patches for its unlock and its next level.
         const int StarUpDays = 7;
-        static readonly (int Stars, string Type, long Num)[] StarUpBoxes = { (5, "money", 50000), (15, "tili", 50), (30, "diamond", 20) };
+        static readonly (int Stars, string Type, long Num)[] StarUpBoxes = { (5, "money", 50000), (15, "pet1", 15), (30, "diamond", 20) };
         // Cumulative recharge tiers: diamonds bought with money, and the reward.
         static readonly (int Diamonds, string Type, long Num)[] RechargeTiers = { (100, "money", 200000), (500, "tili", 200), (1000, "diamond", 100) };
         static readonly (string Type, long Num)[] SignRewards = { ("money", 10000), ("tili", 10), ("money", 30000), ("miniShield", 1), ("tili", 20), ("money", 80000), ("diamond", 5) };

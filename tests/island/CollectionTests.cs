@@ -89,6 +89,48 @@ namespace Tests.Island
             Assert.True(_game.RunUntil(() => pet.Status == 0 && GameStateMgr.Instance.UIMainVisible.Value && GameStateMgr.Instance.InputEnabled.Value, 20), IslandPlay.State());
         }
 
+        // A pet whose patches reach its unlock count becomes the player's own: once the window of a gift code's reward of the eel's
+        // patches closes, the eel is unlocked (the server's level-up from 0 to 1) and shown as new; it rests, owned, in the pet data.
+        [Fact]
+        public void PatchesReachingTheUnlockCountUnlockThePet()
+        {
+            PetMgr pets = Pets();
+            Player me = W.Me;
+            Pet eel = me.Pets[PetID.electricEel];
+            lock (W)
+                W.GiftCodes["EEL"] = new[] { ("pet2", 5L) };
+            try
+            {
+                _game.OpenSettings();
+                _game.Click("SettingsPanel(Clone)/bonusExchangeButton");
+                Assert.True(_game.RunUntil(() => _game.Find("BonusExchangePanel(Clone)/inputField") != null && GameStateMgr.Instance.InputEnabled.Value, 10), "no gift code window");
+                Program.Execute("type BonusExchangePanel(Clone)/inputField EEL");
+                _game.Click("BonusExchangePanel(Clone)/exchangButton");
+                _game.CloseReward();
+                Assert.True(_game.RunUntil(() => UINewPet.isShowing && _game.Find("UI_NewPet(Clone)/petName")?.GetComponent<UnityEngine.UI.Text>().text == "Electric eel", 10), "no new pet " + IslandPlay.State());
+                Assert.Equal(1, eel.Level);
+                Assert.Equal((int)PetStatus.rest, eel.Status);
+                Assert.Equal(0, me.Get("pet2"));
+                _game.Click("UI_NewPet(Clone)/OK");
+                Assert.True(_game.RunUntil(() => !UINewPet.isShowing && !pets.IsLoading && GameStateMgr.Instance.InputEnabled.Value, 10), IslandPlay.State());
+                Assert.True(pets.OwnPet(PetID.electricEel));
+                Assert.True(pets.GetData(PetID.electricEel).HasNewTag);
+            }
+            finally
+            {
+                lock (W)
+                {
+                    W.GiftCodes.Remove("EEL");
+                    me.UsedCodes.Remove("EEL");
+                    eel.Level = 0;
+                    eel.Status = (int)PetStatus.notOwn;
+                    me.Props["pet2"] = 0;
+                }
+                pets.LoadDatas();
+                Assert.True(_game.RunUntil(() => !pets.IsLoading && !pets.OwnPet(PetID.electricEel), 10));
+            }
+        }
+
         // Feeding with no heart opens the quick buy on the shop's heart row, whose hearts then feed the pet one energy each; with no
         // patches the level-up is refused and the patch tip says where to find them; a socket the player's stars don't open
         // is refused and the panel reloads the pets as the server has them.

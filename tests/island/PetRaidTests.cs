@@ -62,6 +62,54 @@ namespace Tests.Island
             long stolen = his - target.Money;
             Assert.Equal(mine + stolen, me.Money);
         }
+        // A world player's carried turtle guards her island: the player's shot at Dita, who has no shield, chosen on the target
+        // panel's friends tab, meets her turtle; the defend result shows, her building stands and the turtle spends its energy.
+        [Fact]
+        public void DitasCarriedTurtleStopsTheShot()
+        {
+            const string Panel = "AttackTargetPanel/Container/";
+            Player me = W.Me, dita = W.Find(10005);
+            Pet turtle = dita.Pets[PetID.turtle];
+            int shields = dita.Shields;
+            lock (W)
+            {
+                dita.Shields = 0;
+                dita.MiniProtected.Clear();
+                dita.MercyTimes = 0;
+            }
+            try
+            {
+                Spin(2);
+                Assert.True(_game.RunUntil(() => AttackController.Instance.Status == AttackStatus.Ready && AttackTargetPanel.Instance.Visible, 30), IslandPlay.State());
+                if (me.FireTarget != dita.Uid)
+                {
+                    _game.Click(Panel + "Head/Tab/TabGroup/TabButton_1");
+                    UnityEngine.Transform row = null;
+                    Assert.True(_game.RunUntil(() => (row = _game.Find(Panel + "PanelMask/Panel/InnerBg/ScrollRect")?.transform.Cast<UnityEngine.Transform>()
+                        .FirstOrDefault(r => r.name == "Item(Clone)" && r.gameObject.activeSelf && r.Find("Nick").GetComponent<Text>().text.StartsWith(dita.Name))) != null, 10), "no row of Dita");
+                    _game.Run(1);
+                    Program.Click(row.Find("AttackButton").gameObject);
+                    Assert.True(_game.RunUntil(() => AttackController.Instance.currentIslandData?.uid == dita.Uid, 10));
+                }
+                int b = Enumerable.Range(0, dita.Buildings.Length).First(i => dita.Buildings[i] > 0 && dita.Hp[i] > 0);
+                float hp = dita.Hp[b];
+                int mp = turtle.Mp;
+                Assert.True(_game.RunUntil(() => _game.Find("AttackSelect/Building" + b)?.GetComponent<Button>().interactable == true, 10));
+                _game.Click("AttackSelect/Building" + b);
+                Assert.True(_game.RunUntil(() => _game.Find("AttackIsland/Pet3(Clone)") != null, 10), "no turtle on her island");
+                Assert.True(_game.RunUntil(() => ConfirmPanel.Visible, 30), "the shell never met the turtle");
+                Assert.True(AttackController.Instance.attackResultData.IsTurtleDefend);
+                Confirm();
+                Assert.Equal(hp, dita.Hp[b]);
+                Assert.Equal(mp - Server.PetSp, turtle.Mp);
+            }
+            finally
+            {
+                lock (W)
+                    dita.Shields = shields;
+            }
+        }
+
         private JsonNode Attack(Player from, Player to, int building, int pet)
         {
             lock (W)

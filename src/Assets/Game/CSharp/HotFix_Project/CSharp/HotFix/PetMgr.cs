@@ -21,6 +21,7 @@ public class PetMgr : MonoBehaviour
     private Dictionary<int, GameObject> _models = new Dictionary<int, GameObject>();
     private Dictionary<int, GameObject> _effects = new Dictionary<int, GameObject>();
     private List<int> _ids = new List<int>();
+    private HashSet<int> _unlocking = new HashSet<int>();
 
     // The pets whose models the last LoadModelPrefabs loaded, whose shows PetCameraController.InitAll makes (once a pet).
     public List<int> PetIDList { get; private set; }
@@ -42,6 +43,19 @@ public class PetMgr : MonoBehaviour
     {
         Instance = this;
         PetIDList = new List<int>();
+        EventCenter.AddListener("PetPatchChanged", OnPetPatchChanged);
+    }
+
+    // A pet not owned whose patches reach its unlock count (PetData.CanUnlock) is unlocked: the server's level-up takes it from level 0 to 1.
+    private void OnPetPatchChanged(object value)
+    {
+        foreach (int id in new List<int>(_ids))
+        {
+            if (GetData(id).CanUnlock && _unlocking.Add(id))
+            {
+                LevelUp(id);
+            }
+        }
     }
 
     public void LoadDatas(Action<bool> callBack = null)
@@ -212,10 +226,19 @@ public class PetMgr : MonoBehaviour
         form.AddField("id", id);
         HTTP.Submit("pet/levelUp/", form, delegate (JsonData json, object protoData)
         {
+            _unlocking.Remove(id);
             int ret = JsonUtils.GetRequestRet(json);
             if (ret != 0)
             {
                 ErrorCodeHelper.ProcessErrorCodeGenerally(ret);
+                return;
+            }
+            if (!GetData(id).IsOwn)
+            {
+                // The unlock: the pet is the player's own and shown as new, as the pet guide shows the octopus.
+                GetData(id).Unlock(json);
+                GainPet(id);
+                StartCoroutine(UINewPet.Show(id, null));
                 return;
             }
             GetData(id).LevelUp(json);
