@@ -26,6 +26,22 @@ namespace Tests.Island
             }
         }
 
+        // The fire spin's target panel is up: the player aims at the target from its tab (0: revenge, 1: friends), unless the spin
+        // aimed at him already.
+        public static void AimAt(GameFixture game, Player target, int tab)
+        {
+            const string Panel = "AttackTargetPanel/Container/";
+            if (game.Server.World.Me.FireTarget == target.Uid)
+                return;
+            game.Click(Panel + "Head/Tab/TabGroup/TabButton_" + tab);
+            UnityEngine.Transform row = null;
+            Assert.True(game.RunUntil(() => (row = game.Find(Panel + "PanelMask/Panel/InnerBg/ScrollRect")?.transform.Cast<UnityEngine.Transform>()
+                .FirstOrDefault(r => r.name == "Item(Clone)" && r.gameObject.activeSelf && r.Find("Nick").GetComponent<UnityEngine.UI.Text>().text?.StartsWith(target.Name) == true)) != null, 10), "no row of " + target.Name);
+            game.Run(1);
+            Program.Click(row.Find("AttackButton").gameObject);
+            Assert.True(game.RunUntil(() => AttackController.Instance.currentIslandData?.uid == target.Uid, 10));
+        }
+
         // What holds the game up when a wait runs out: the panels open and the content and camera state.
         public static string State()
         {

@@ -67,8 +67,7 @@ namespace Tests.Island
         [Fact]
         public void DitasCarriedTurtleStopsTheShot()
         {
-            const string Panel = "AttackTargetPanel/Container/";
-            Player me = W.Me, dita = W.Find(10005);
+            Player dita = W.Find(10005);
             Pet turtle = dita.Pets[PetID.turtle];
             int shields = dita.Shields;
             lock (W)
@@ -81,16 +80,7 @@ namespace Tests.Island
             {
                 Spin(2);
                 Assert.True(_game.RunUntil(() => AttackController.Instance.Status == AttackStatus.Ready && AttackTargetPanel.Instance.Visible, 30), IslandPlay.State());
-                if (me.FireTarget != dita.Uid)
-                {
-                    _game.Click(Panel + "Head/Tab/TabGroup/TabButton_1");
-                    UnityEngine.Transform row = null;
-                    Assert.True(_game.RunUntil(() => (row = _game.Find(Panel + "PanelMask/Panel/InnerBg/ScrollRect")?.transform.Cast<UnityEngine.Transform>()
-                        .FirstOrDefault(r => r.name == "Item(Clone)" && r.gameObject.activeSelf && r.Find("Nick").GetComponent<Text>().text.StartsWith(dita.Name))) != null, 10), "no row of Dita");
-                    _game.Run(1);
-                    Program.Click(row.Find("AttackButton").gameObject);
-                    Assert.True(_game.RunUntil(() => AttackController.Instance.currentIslandData?.uid == dita.Uid, 10));
-                }
+                IslandPlay.AimAt(_game, dita, 1);
                 int b = Enumerable.Range(0, dita.Buildings.Length).First(i => dita.Buildings[i] > 0 && dita.Hp[i] > 0);
                 float hp = dita.Hp[b];
                 int mp = turtle.Mp;

@@ -175,7 +175,6 @@ namespace Tests.Raid
         [Fact]
         public void RevengeOnAShieldedIslandIsBlocked()
         {
-            const string Panel = "AttackTargetPanel/Container/";
             Player dita = _world.Find(10005);
             AttackedBy(dita);
             lock (_world)
@@ -185,15 +184,7 @@ namespace Tests.Raid
             }
             Spin(2);
             Assert.True(_game.RunUntil(() => AttackController.Instance.Status == AttackStatus.Ready && AttackTargetPanel.Instance.Visible, 30));
-            if (Me.FireTarget != dita.Uid)
-            {
-                _game.Click(Panel + "Head/Tab/TabGroup/TabButton_0");
-                Transform row = null;
-                Assert.True(_game.RunUntil(() => (row = Row(Panel + "PanelMask/Panel/InnerBg/ScrollRect", dita.Name, "Nick")) != null, 10));
-                _game.Run(1);
-                Program.Click(row.Find("AttackButton").gameObject);
-                Assert.True(_game.RunUntil(() => AttackController.Instance.currentIslandData?.uid == dita.Uid, 10));
-            }
+            Tests.Island.IslandPlay.AimAt(_game, dita, 0);
             int b = Enumerable.Range(0, dita.Buildings.Length).First(i => dita.Buildings[i] > 0 && dita.Hp[i] > 0);
             float hp = dita.Hp[b];
             long before = Me.Money;

@@ -49,7 +49,7 @@ public class PetMgr : MonoBehaviour
     // A pet not owned whose patches reach its unlock count (PetData.CanUnlock) is unlocked: the server's level-up takes it from level 0 to 1.
     private void OnPetPatchChanged(object value)
     {
-        foreach (int id in new List<int>(_ids))
+        foreach (int id in _ids)
         {
             if (GetData(id).CanUnlock && _unlocking.Add(id))
             {
