@@ -129,7 +129,8 @@ namespace Tests
                     return line;
                 Do("wait 1");
             }
-            Assert.Fail("the second player doesn't see " + path + (underFinger ? " under the guide's finger" : ""));
+            Assert.Fail("the second player doesn't see " + path + (underFinger ? " under the guide's finger" : "") + "; he sees: " + string.Join(" ", Show().Select(l => l.Split('/', ' ')[0]).Distinct())
+                + " " + Line(Show(), "Wheel/wheelCanvas/energy"));
             return null;
         }
 
@@ -145,6 +146,15 @@ namespace Tests
         {
             const string Tab = "AttackTargetPanel/Container/Head/Tab/TabGroup/TabButton_1", Rows = "AttackTargetPanel/Container/PanelMask/Panel/InnerBg/ScrollRect/Item(Clone)";
             Tap("Wheel/buttonContainer/WheelButton");
+            // A tap while his wheel is still held (a window closing) does nothing: he taps again while his spin stays on it.
+            for (int i = 0; i < 10; i++)
+            {
+                Do("wait 2");
+                List<string> shown = Show();
+                if (Line(shown, Tab) != null || Line(shown, "Wheel/wheelCanvas/energy")?.Contains("\"" + GameServer.Server.GiftEnergy + "/") != true)
+                    break;
+                Do("click Wheel/buttonContainer/WheelButton", "wait 1");
+            }
             Tap(Tab);
             string nick = null;
             for (int i = 0; i < 30 && (nick = Show().FirstOrDefault(l => l.StartsWith(Rows) && l.Contains("/Nick  \"" + name))) == null; i++)
@@ -183,7 +193,9 @@ namespace Tests
             Do("wait 5", "click " + Back, "wait 3", "click UI_Main/Head");
             WaitFor("UI_Profile(Clone)");
             string label = Show().First(l => l.Contains("(UID："));
-            Do("back", "wait 1");
+            // A back key before the profile has opened goes nowhere: he presses it again while the profile shows.
+            for (int i = 0; i < 5 && Line(Show(), "UI_Profile(Clone)") != null; i++)
+                Do("back", "wait 1");
             return Uid = int.Parse(Regex.Match(label, @"UID：(\d+)").Groups[1].Value);
         }
 

@@ -152,6 +152,8 @@ namespace Tests.Chat
                 .FirstOrDefault(r => r.name == "Friend(Clone)" && r.Find("_rectNick").GetComponent<Text>().text.StartsWith(friend.Name.ShortenNick(4) + "<"))) != null, 10));
             Program.Click(row.Find("_headClick").gameObject);
             Assert.True(_game.RunUntil(() => _game.Find("HeadMoreOption(Clone)/Options/common") != null, 5));
+            // A tap while the option grows leaves it on the back key's list: the player taps it once it is open.
+            _game.Run(1);
             _game.Click("HeadMoreOption(Clone)/Options/common");
             Assert.True(_game.RunUntil(() => _game.Find(Win + "_nick")?.GetComponent<Text>().text == friend.Name, 5));
             _game.Type(Win + "_chatFoot/chatInput", "see you on my island");

@@ -56,6 +56,8 @@ namespace Tests.Chat
                 .FirstOrDefault(r => r.name == "Friend(Clone)" && r.Find("_rectNick").GetComponent<Text>().text.StartsWith(bob.Name.ShortenNick(4) + "<"))) != null, 10));
             Program.Click(row.Find("_headClick").gameObject);
             Assert.True(_game.RunUntil(() => _game.Find("HeadMoreOption(Clone)/Options/common") != null, 5));
+            // A tap while the option grows leaves it on the back key's list: the player taps it once it is open.
+            _game.Run(1);
             _game.Click("HeadMoreOption(Clone)/Options/common");
             Assert.True(_game.RunUntil(() => ChatTests.Listed(_game, Chat, "Other(Clone)", "come and see my island"), 30));
             _game.Click(Chat + "_btnClose");

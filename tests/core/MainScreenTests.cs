@@ -41,10 +41,13 @@ namespace Tests.Core
 
             _game.Click("UI_Main/leftBuyArea/Buy");
             Assert.True(_game.RunUntil(() => UIShop.active && ShopPage() == 1, 5));
+            // The back key while a window is still opening is lost: the player presses it once the window is up.
+            _game.Run(1);
             Input.PressKey(KeyCode.Escape);
             Assert.True(_game.RunUntil(() => !UIShop.active, 5));
             _game.Click("UI_Main/rightBuyArea/Diamond");
             Assert.True(_game.RunUntil(() => UIShop.active && ShopPage() == 3, 5));
+            _game.Run(1);
             Input.PressKey(KeyCode.Escape);
             Assert.True(_game.RunUntil(() => !UIShop.active, 5));
             _game.Click("UI_Main/Star");
@@ -52,6 +55,7 @@ namespace Tests.Core
             Text[] tips = _game.Find("UI_Assistant(Clone)/listRect").GetComponentsInChildren<UIAssistantListItem>().Select(i => i.title).ToArray();
             Assert.Equal(2, tips.Length);
             Assert.All(tips, t => Assert.NotEmpty(t.text));
+            _game.Run(1);
             Input.PressKey(KeyCode.Escape);
             Assert.True(_game.RunUntil(() => _game.Find("UI_Assistant(Clone)") == null, 5));
 
@@ -76,8 +80,11 @@ namespace Tests.Core
             // With no window open the back key asks to quit (the quit panel, or the one that first shows what is left to do) and
             // closes that panel again; the friends bar and the island's UI stay.
             string[] quit = { "UI_Quit(Clone)", "UI_QuitPreEvent(Clone)" };
+            var back = typeof(PhysicalBtnBack).GetField("btnBack", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+            var list = (System.Collections.IList)back.GetType().GetField("list", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(back);
+            string before = Tests.Island.IslandPlay.State() + ", content " + GameStateMgr.Instance.ContentEnabled.Value + ", back list:" + string.Join("", list.Cast<BackInfo>().Select(b => " " + b.name));
             Input.PressKey(KeyCode.Escape);
-            Assert.True(_game.RunUntil(() => quit.Any(q => _game.Find(q)?.activeInHierarchy == true), 5), "the back key opens no quit panel: " + Tests.Island.IslandPlay.State());
+            Assert.True(_game.RunUntil(() => quit.Any(q => _game.Find(q)?.activeInHierarchy == true), 5), "the back key opens no quit panel: " + Tests.Island.IslandPlay.State() + "; before: " + before);
             _game.Run(1);
             Input.PressKey(KeyCode.Escape);
             Assert.True(_game.RunUntil(() => !quit.Any(q => _game.Find(q)?.activeInHierarchy == true), 5));

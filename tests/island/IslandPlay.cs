@@ -45,7 +45,9 @@ namespace Tests.Island
         // What holds the game up when a wait runs out: the panels open and the content and camera state.
         public static string State()
         {
-            string s = "camera " + Global.Camera.Status + ", content off by" + Off(GameStateMgr.Instance.ContentEnabled) + ", under popups off by" + Off(GameStateMgr.Instance.UnderPopupEnabled) + ", input off by" + Off(GameStateMgr.Instance.InputEnabled) + ", loading by" + Off(GameStateMgr.Instance.LoadingActive) + ", popups:";
+            string s = "camera " + Global.Camera.Status + ", content off by" + Off(GameStateMgr.Instance.ContentEnabled) + ", under popups off by" + Off(GameStateMgr.Instance.UnderPopupEnabled) + ", input off by" + Off(GameStateMgr.Instance.InputEnabled) + ", loading by" + Off(GameStateMgr.Instance.LoadingActive) + ", wheel off by" + Off(GameStateMgr.Instance.WheelButonEnabled)
+                + ", game " + Global.gameStatus + (GuideMgr.Instance.IsGuideing ? ", guide on" : "") + (Global.Camera.AniMoving ? ", camera moving" : "")
+                + (Global.Camera.Cloud.visible ? ", clouds" : "") + (TipsPanel.IsDisableBackbtn ? ", tips hold the back key" : "") + (Global.isFindingNewIsland ? ", finding an island" : "") + ", popups:";
             foreach (Popup popup in UnityEngine.Object.FindObjectsOfType<Popup>())
                 if (popup.visible)
                     s += " " + popup.name;

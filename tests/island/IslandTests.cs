@@ -60,6 +60,8 @@ namespace Tests.Island
             _game.Run(2);
             _game.Click("UI_MyFriends(Clone)/InGame/List/Friend(Clone)/_headClick");
             Assert.True(_game.RunUntil(() => UIMyFriendMoreOption.Visible, 10));
+            // A tap while the option grows leaves it on the back key's list: the player taps it once it is open.
+            _game.Run(1);
             _game.Click("HeadMoreOption(Clone)/Options/Check");
             Assert.True(_game.RunUntil(() => seen != null, 30), IslandPlay.State());
             EventCenter.RemoveListener("FriendIslandDataBack", back);

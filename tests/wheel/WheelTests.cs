@@ -143,7 +143,7 @@ namespace Tests.Wheel
             void SpinsGoOn(string what)
             {
                 int shown = EnergyShown();
-                Assert.True(_game.RunUntil(() => EnergyShown() <= shown - 2 && Global.Camera.Status == CameraStatus.Play, 60), what);
+                Assert.True(_game.RunUntil(() => EnergyShown() <= shown - 2 && Global.Camera.Status == CameraStatus.Play, 60), what + ": energy " + shown + " → " + EnergyShown() + ", auto-play " + WheelButton.Instance.IsAutoPlay + ", " + Tests.Island.IslandPlay.State());
                 Assert.False(UnityEngine.Input.GetMouseButton(0));
                 Assert.True(Shown(Tips));
             }
