@@ -73,7 +73,7 @@ namespace Tests
         // The player closes the reward pop-up a reply opened.
         public void CloseReward()
         {
-            Assert.True(RunUntil(() => UnityEngine.Object.FindObjectOfType<UIDisplayReward>() != null, 10), "no reward pop-up");
+            Assert.True(RunUntil(() => UnityEngine.Object.FindObjectOfType<UIDisplayReward>() != null, 10), "no reward pop-up: " + Tests.Island.IslandPlay.State());
             Run(3);
             Click(UnityEngine.Object.FindObjectOfType<UIDisplayReward>().name + "/Buttons/Close");
             Run(3);
@@ -148,12 +148,15 @@ namespace Tests
         public void CloseWindows()
         {
             CloseStartPopups();
-            for (int i = 0; i < 12 && UnityEngine.Object.FindObjectsOfType<Popup>().Any(p => p.visible && p.name != "UI_Island(Clone)" && p.name != "UI_FriendsEnter(Clone)"); i++)
+            bool Open() => UnityEngine.Object.FindObjectsOfType<Popup>().Any(p => p.visible && p.name != "UI_Island(Clone)" && p.name != "UI_FriendsEnter(Clone)");
+            for (int i = 0; i < 12 && Open(); i++)
             {
+                // A window still opening is not closed by a tap or the back key: the player acts once it is up.
+                Run(1);
                 UIInform inform = UnityEngine.Object.FindObjectsOfType<UIInform>().FirstOrDefault(p => p.gameObject.activeInHierarchy);
                 if (inform != null)
                     Program.Click(inform.transform.Find("confirmButton").gameObject);
-                else
+                else if (Open())
                     Program.Execute("back");
                 Run(1);
             }

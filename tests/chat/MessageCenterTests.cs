@@ -121,6 +121,7 @@ namespace Tests.Chat
             CoroutineProxy.Start(Mgr.ShowByClick(false));
             Assert.True(_game.RunUntil(() => MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UIMessageCenter), 5));
             Mgr.readMailIdSet.Add(letter.Id);
+            _game.Run(1);
             MonoSingleton<UIManager>.Instance.CloseWin(WinID.UIMessageCenter);
             Assert.True(_game.RunUntil(() => letter.Read && Mgr.readMailIdSet.Count == 0, 10));
 

@@ -94,6 +94,7 @@ namespace Tests.Chat
                 GameServer.Raid steal = W.Me.Raids.Last(r => r.Uid == guest.Uid && r.Type == "steal");
                 Assert.Equal("Your friend " + guest.Name.ShortenNick(6) + " stole $" + Utils.FormatNum(steal.Money) + " from you!", string.Concat(inform.content.GetComponentsInChildren<Text>().Select(t => t.text)));
                 Assert.Equal(rich - steal.Money, Global.userData.Money.Value);
+                _game.Run(1);
                 _game.Click(inform.name + "/confirmButton");
                 Assert.True(_game.RunUntil(() => UnityEngine.Object.FindObjectOfType<UIInform>() == null, 10));
                 b.Tap("ConfirmPanel(Clone)/confirmButton");
