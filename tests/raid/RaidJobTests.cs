@@ -784,8 +784,10 @@ namespace Tests.Raid
                 Assert.True(_game.RunUntil(() => MonoSingleton<FriendMgr>.Instance.GetFriendByUid(anna.Uid).isOnline, 10), "Anna isn't online");
                 _game.Click(Win + "AskHelp");
                 Assert.True(_game.RunUntil(() => _game.Find("UIAskForHelp(Clone)/Container/AskHelp")?.activeInHierarchy == true, 10), "no ask-help window");
+                _game.Run(1);
                 _game.Click("UIAskForHelp(Clone)/Container/AskHelp");
                 Assert.True(_game.RunUntil(() => _game.Find("UIConfirmOption(Clone)/Container/Cancel")?.activeInHierarchy == true, 10), "no confirm window");
+                _game.Run(1);
                 _game.Click("UIConfirmOption(Clone)/Container/Cancel");
                 Assert.True(_game.RunUntil(() => _game.Find("UIConfirmOption(Clone)")?.activeInHierarchy != true, 10));
             }
