@@ -129,8 +129,9 @@ namespace Tests
                     return line;
                 Do("wait 1");
             }
-            Assert.Fail("the second player doesn't see " + path + (underFinger ? " under the guide's finger" : "") + "; he sees: " + string.Join(" ", Show().Select(l => l.Split('/', ' ')[0]).Distinct())
-                + " " + Line(Show(), "Wheel/wheelCanvas/energy"));
+            List<string> seen = Show();
+            Assert.Fail("the second player doesn't see " + path + (underFinger ? " under the guide's finger" : "") + "; he sees: " + string.Join(" ", seen.Select(l => l.Split('/', ' ')[0]).Distinct())
+                + " " + Line(seen, "Wheel/wheelCanvas/energy"));
             return null;
         }
 

@@ -80,11 +80,8 @@ namespace Tests.Core
             // With no window open the back key asks to quit (the quit panel, or the one that first shows what is left to do) and
             // closes that panel again; the friends bar and the island's UI stay.
             string[] quit = { "UI_Quit(Clone)", "UI_QuitPreEvent(Clone)" };
-            var back = typeof(PhysicalBtnBack).GetField("btnBack", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
-            var list = (System.Collections.IList)back.GetType().GetField("list", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(back);
-            string before = Tests.Island.IslandPlay.State() + ", content " + GameStateMgr.Instance.ContentEnabled.Value + ", back list:" + string.Join("", list.Cast<BackInfo>().Select(b => " " + b.name));
             Input.PressKey(KeyCode.Escape);
-            Assert.True(_game.RunUntil(() => quit.Any(q => _game.Find(q)?.activeInHierarchy == true), 5), "the back key opens no quit panel: " + Tests.Island.IslandPlay.State() + "; before: " + before);
+            Assert.True(_game.RunUntil(() => quit.Any(q => _game.Find(q)?.activeInHierarchy == true), 5), "the back key opens no quit panel: " + Tests.Island.IslandPlay.State());
             _game.Run(1);
             Input.PressKey(KeyCode.Escape);
             Assert.True(_game.RunUntil(() => !quit.Any(q => _game.Find(q)?.activeInHierarchy == true), 5));

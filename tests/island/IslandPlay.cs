@@ -35,11 +35,16 @@ namespace Tests.Island
                 return;
             game.Click(Panel + "Head/Tab/TabGroup/TabButton_" + tab);
             UnityEngine.Transform row = null;
-            Assert.True(game.RunUntil(() => (row = game.Find(Panel + "PanelMask/Panel/InnerBg/ScrollRect")?.transform.Cast<UnityEngine.Transform>()
-                .FirstOrDefault(r => r.name == "Item(Clone)" && r.gameObject.activeSelf && r.Find("Nick").GetComponent<UnityEngine.UI.Text>().text?.StartsWith(target.Name) == true)) != null, 10), "no row of " + target.Name);
+            Assert.True(game.RunUntil(() => (row = Row(game, Panel + "PanelMask/Panel/InnerBg/ScrollRect", target.Name, "Nick")) != null, 10), "no row of " + target.Name);
             game.Run(1);
             Program.Click(row.Find("AttackButton").gameObject);
             Assert.True(game.RunUntil(() => AttackController.Instance.currentIslandData?.uid == target.Uid, 10));
+        }
+
+        // The shown row (an Item(Clone)) of a list whose name, at NICKPATH, starts so.
+        public static UnityEngine.Transform Row(GameFixture game, string list, string nick, string nickPath)
+        {
+            return game.Find(list)?.transform.Cast<UnityEngine.Transform>().FirstOrDefault(r => r.name == "Item(Clone)" && r.gameObject.activeSelf && r.Find(nickPath).GetComponent<UnityEngine.UI.Text>().text?.StartsWith(nick) == true);
         }
 
         // What holds the game up when a wait runs out: the panels open and the content and camera state.

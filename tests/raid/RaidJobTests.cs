@@ -109,7 +109,7 @@ namespace Tests.Raid
         // The shown row of a list whose nick starts with a name.
         private Transform Row(string list, string nick, string nickPath)
         {
-            return _game.Find(list)?.transform.Cast<Transform>().FirstOrDefault(r => r.name == "Item(Clone)" && r.gameObject.activeSelf && r.Find(nickPath).GetComponent<Text>().text?.StartsWith(nick) == true);
+            return Tests.Island.IslandPlay.Row(_game, list, nick, nickPath);
         }
 
         // Another player's request, as his own client would post it.
