@@ -277,7 +277,7 @@ namespace GameServer
                     return Fail((int)pb.CALVOTEC_ERR.E_PARAM_VALIDITY, "mark 1-5");
                 if (p.Mark > 0)
                     return Fail((int)pb.CALVOTEC_ERR.E_MARK_REWARD_HAD_REWARD, "already rated");
-                if (p.Stars < MarkStars)
+                if (mark < 5)
                     return Fail((int)pb.CALVOTEC_ERR.E_MARK_REWARD_STAR_LESS, "too few stars");
                 p.Mark = mark;
                 return Ok(new JsonObject { ["data"] = Reward(p, ("diamond", 5)) });

@@ -82,11 +82,14 @@ namespace Tests.Meta
         }
 
         // Job 58: the island found next asks a player with the stars who has not rated the game to rate it (isMark); five stars and
-        // the sure button pay the rating reward (markReward/reward/), shown once the player is back from the store's page. The
+        // the sure button pay the rating reward (markReward/reward/), shown once the player is back from the store's page. Fewer
+        // stars bring the feedback window (E_MARK_REWARD_STAR_LESS), which its button closes, and no reward. The
         // panel's task holds the game's other tasks (the wheel's rewards) until the panel is closed. The player is then put back on
         // the island he was on, so that no later test meets the new island's curse.
-        [Fact]
-        public void RatingIsAskedAtTheNextIslandAndPaysFiveStars()
+        [Theory]
+        [InlineData(3)]
+        [InlineData(5)]
+        public void RatingIsAskedAtTheNextIslandAndPaysFiveStars(int mark)
         {
             GameServer.World world = _game.Server.World;
             GameServer.Player me = world.Me;
@@ -95,7 +98,10 @@ namespace Tests.Meta
             int[] buildings = (int[])me.Buildings.Clone();
             float[] hp = (float[])me.Hp.Clone();
             lock (world)
+            {
                 me.Stars = System.Math.Max(stars, GameServer.Server.MarkStars);
+                me.Mark = 0;
+            }
             Global.userData.__stars = me.Stars;
             int diamonds = me.Diamonds;
             try
@@ -112,8 +118,21 @@ namespace Tests.Meta
                 }
                 Assert.True(MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UIRatingPanel), "no rating panel: " + Tests.Island.IslandPlay.State());
                 _game.Run(1);
-                _game.Click("UI_RatingPanel(Clone)/Stars/5");
+                _game.Click("UI_RatingPanel(Clone)/Stars/" + mark);
                 _game.Click("UI_RatingPanel(Clone)/SureBtn");
+                if (mark < 5)
+                {
+                    Assert.True(_game.RunUntil(() => MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UIRatingFeedback), 10), "no feedback window");
+                    Assert.False(MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UIRatingPanel));
+                    _game.Run(1);
+                    _game.Click("UI_RatingFeedback(Clone)/SureBtn");
+                    Assert.True(_game.RunUntil(() => !MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UIRatingFeedback), 5), "the feedback window stays");
+                    Program.Execute("pause 1");
+                    Assert.False(_game.RunUntil(() => MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UIRatingReward), 3), "a rating reward");
+                    Assert.Equal(0, me.Mark);
+                    Assert.Equal(diamonds, me.Diamonds);
+                    return;
+                }
                 Assert.True(_game.RunUntil(() => me.Mark == 5, 10), "no rating sent");
                 Assert.Equal(diamonds + 5, me.Diamonds);
                 Program.Execute("pause 1");
