@@ -86,6 +86,7 @@ namespace GameServer
             ("pet", ActivityType.InnerActList, 2, JumpType.Pet, "Raise your pets."),
             ("dungeon", ActivityType.InnerActList, 4, JumpType.Dungeon, "Summon a boss and fight it with your friends."),
             ("pic", ActivityType.InnerActList, 8, JumpType.Puzzle, "Collect the puzzle pieces."),
+            ("slingshot", ActivityType.InnerActList, 6, JumpType.AngryBird, "Shoot the gifts off your friends' windbells."),
             ("callBack", ActivityType.TaskList, 13, JumpType.CallBack, "Call your friends back to the game."),
             ("invite", ActivityType.TaskList, 14, JumpType.InviteReward, "Invite friends for rewards."),
             ("attackShare", ActivityType.SocialShareList, 0, JumpType.None, "Share your attacks."),
@@ -324,7 +325,7 @@ namespace GameServer
         // version's preview once the operator has posted it.
         bool Listed(Player p, string id)
         {
-            return id == "preview" ? World.Preview != null : id != "family" && id != "pet" && id != "dungeon" || Open(p, id);
+            return id == "preview" ? World.Preview != null : id != "family" && id != "pet" && id != "dungeon" && id != "slingshot" || Open(p, id);
         }
 
         bool Done(Player p, string id)

@@ -18,6 +18,16 @@ namespace Tests.Meta
             game.Run(1);
         }
 
+        // The activity center's switch opens the inner list, whose button of the activity (a function's own entrance) opens it.
+        public static void OpenInner(GameFixture game, string id)
+        {
+            Assert.True(game.RunUntil(() => ActivityCenterUI.Instance != null && ActivityCenterUI.Instance.GetActBtnRectTrans(id) != null, 20));
+            if (!ActivityCenterUI.Instance.IsInnerActShow)
+                game.Click("UI_ActivityCenter/Switch/_actSwitchBtn");
+            Assert.True(game.RunUntil(() => ActivityCenterUI.Instance.IsInnerActShow && GameStateMgr.Instance.InputEnabled.Value, 10));
+            game.Click("UI_ActivityCenter/Switch/Inner/" + id);
+        }
+
         // Clicks the recommendation page that jumps to the given place, found by its picture (the panel may lay two on a page).
         public static void Recommend(GameFixture game, JumpType jump)
         {

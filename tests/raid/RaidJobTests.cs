@@ -572,7 +572,8 @@ namespace Tests.Raid
         // Job 16's buttons by clicks: in Anna's windbell, opened from her row, the friends button lists the windbells to visit and its
         // messages button the shots at the player's own (Anna's, posted as her phone would); a visit to Bruno's shows the way back,
         // which leads to the player's own windbell, without the gift Anna shot. The messages, rules and snowball buttons open their
-        // windows; the magic stick, confirmed in its dialog, spends the player's magic bottle and fills his windbell again.
+        // windows. Out of it, the activity center's slingshot button opens the own windbell again, where the magic stick, confirmed in
+        // its dialog, spends the player's magic bottle and fills his windbell, and a shot at his own gift pays.
         [Fact]
         public void AngryBirdButtonsLeadToTheirWindowsAndTheMagicStickFillsTheWindbell()
         {
@@ -581,6 +582,7 @@ namespace Tests.Raid
             lock (_world)
             {
                 Me.Props["magicBottle"] = 1;
+                Me.Props["snowBall"] = 1;
                 anna.Props["snowBall"] = 1;
                 System.Array.Fill(Me.Boxes, true);
             }
@@ -610,6 +612,12 @@ namespace Tests.Raid
             Assert.True(_game.RunUntil(() => QuickBuyProp.Active && _game.Find("QuickBuyProp(Clone)/price").GetComponent<Text>().text == "10", 10), "no snowball quick-buy");
             _game.Run(1);
             _game.Click("QuickBuyProp(Clone)/closeButton");
+            _game.Run(6);
+            _game.Click(View + "exitBtn");
+            Assert.True(_game.RunUntil(() => _game.Find("AngryBirdView(Clone)") == null && Global.Camera.Status == CameraStatus.Play && !Global.Camera.Busy, 15));
+            Tests.Meta.Activities.OpenInner(_game, "slingshot");
+            Assert.True(_game.RunUntil(() => _game.Find(View + "magicStick")?.activeSelf == true && !_game.Find(View + "friendHead").activeSelf, 15), "the slingshot button doesn't open the own windbell");
+            _game.Run(1);
             _game.Click(View + "magicStick");
             Assert.True(_game.RunUntil(() => _game.Find("PropertyDialogPanel(Clone)/confirmButton")?.activeInHierarchy == true, 10), "no magic stick dialog");
             _game.Run(1);
@@ -617,6 +625,10 @@ namespace Tests.Raid
             Assert.True(_game.RunUntil(() => _game.Find(View + "Gift0").activeSelf && _game.Find(View + "magicStickCount").GetComponent<Text>().text == "0", 10), "the windbell isn't filled");
             Assert.Equal(0, Me.Get("magicBottle"));
             Assert.True(Me.Boxes.All(b => b));
+            long money = Me.Money;
+            _game.Run(3);
+            Program.Execute("drag AngryBirdView(Clone)/sling 0 -300");
+            Assert.True(_game.RunUntil(() => Me.Money > money && Global.userData.Money.Value == Me.Money && !_game.Find(View + "Gift0").activeSelf, 10), "the shot at the own windbell doesn't pay");
             _game.Run(6);
             _game.Click(View + "exitBtn");
             Assert.True(_game.RunUntil(() => _game.Find("AngryBirdView(Clone)") == null && Global.Camera.Status == CameraStatus.Play && !Global.Camera.Busy, 15));
