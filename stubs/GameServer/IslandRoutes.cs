@@ -648,7 +648,7 @@ namespace GameServer
             return Ok(new JsonObject { ["data"] = data });
         }
 
-        // Gives a friend pieces of one kind; he finds them in his pieces, his "from friends" counts and his messages.
+        // Gives a friend pieces of one kind, once a day per friend; he finds them in his pieces, his "from friends" counts and his messages.
         private object SendPic(Request r)
         {
             Player p = r.Player;
@@ -658,6 +658,8 @@ namespace GameServer
                 return Fail((int)pb.CALVOTEC_ERR.E_PIC_SEND_NOT_APP_FRIEND, "not a friend");
             if (id < 1 || id > PicCount || num <= 0 || p.Pics[id - 1] < num)
                 return Fail((int)pb.CALVOTEC_ERR.E_PIC_SEND_PIC_NOT_ENOUGH, "not enough pieces");
+            if (friend.PicMessages.Any(m => m.From == p.Uid && World.DayOf(m.Time) == World.Today))
+                return Fail((int)pb.CALVOTEC_ERR.E_PIC_SEND_PIC_LIMIT, "already sent today");
             p.Pics[id - 1] -= num;
             friend.Pics[id - 1] += num;
             friend.PicsFromFriends[id - 1] += num;

@@ -607,9 +607,11 @@ namespace GameServer
                     rsp.list.Add(new pb.SlingshotMsg { fuid = (ulong)m.Uid, id = (uint)m.Id, time = (uint)(World.Now - m.Time), type = (uint)m.Type });
                 return Proto(rsp);
             });
+            // The pieces sent to the player, and the trades he offered or was offered (AngryBirdMsgItemData): id the offered piece, expId the one asked for.
             Route("slingshot/msgcenter", r => Ok(new JsonObject
             {
-                ["data"] = new JsonArray(r.Player.Slingshots.Where(m => m.Type != (int)AngryBirdMsgType.GiftSteal).Select(m => (JsonNode)new JsonObject { ["fuid"] = m.Uid, ["id"] = m.Id, ["time"] = World.Now - m.Time, ["type"] = m.Type, ["remainTime"] = m.Time + 86400 - World.Now }).ToArray()),
+                ["data"] = new JsonArray(r.Player.Slingshots.Where(m => m.Type != (int)AngryBirdMsgType.GiftSteal).Select(m => (JsonNode)new JsonObject { ["fuid"] = m.Uid, ["id"] = m.Id, ["time"] = World.Now - m.Time, ["type"] = m.Type, ["remainTime"] = m.Time + 86400 - World.Now })
+                    .Concat(World.Trades.Where(t => t.Kind == "slingshot" && (t.From == r.Player.Uid || t.To == r.Player.Uid)).Select(t => (JsonNode)new JsonObject { ["fuid"] = t.From == r.Player.Uid ? t.To : t.From, ["id"] = t.Id, ["expId"] = t.ExpId, ["time"] = World.Now - t.Time, ["type"] = (int)AngryBirdMsgType.Trade, ["changeType"] = (int)(t.From == r.Player.Uid ? TradeType.TradeSend : TradeType.TradeRecv), ["remainTime"] = t.Time + 86400 - World.Now })).ToArray()),
             }));
         }
 
@@ -665,6 +667,8 @@ namespace GameServer
             data["pic"] = SlingshotPics(p);
             data["lock"] = new JsonObject();
             data["changeList"] = new JsonObject();
+            // The friends pieces may be sent to and traded with (TradeFriendsInfo): every kind, as the puzzle's platFriend.
+            data["platFriend_send"] = TradeFriends;
             return data;
         }
 

@@ -770,22 +770,48 @@ namespace Tests.Social
         private void OpenPuzzle()
         {
             _game.CloseWindows();
-            Assert.True(_game.RunUntil(() => ActivityCenterUI.Instance != null && ActivityCenterUI.Instance.GetActBtnRectTrans("pic") != null, 20));
-            if (!ActivityCenterUI.Instance.IsInnerActShow)
-                _game.Click("UI_ActivityCenter/Switch/_actSwitchBtn");
-            Assert.True(_game.RunUntil(() => ActivityCenterUI.Instance.IsInnerActShow && GameStateMgr.Instance.InputEnabled.Value, 10));
-            _game.Click("UI_ActivityCenter/Switch/Inner/pic");
+            Tests.Meta.Activities.OpenInner(_game, "pic");
             Assert.True(_game.RunUntil(() => _game.Find("UI_Puzzle(Clone)/msg") != null, 10));
         }
 
-        // The second player's puzzle window, from his activity center's inner list.
-        private static void OpenPuzzle(SecondPlayer b)
+        // The second player's puzzle window (pic) or windbell (slingshot), from his activity center's inner list.
+        private static void OpenActivity(SecondPlayer b, string id)
         {
             b.WaitFor("UI_ActivityCenter/Switch/_actSwitchBtn");
             // A tap that came as his activity center was made anew (a login's activities) leaves the list shut: he taps again.
-            for (int i = 0; i < 5 && SecondPlayer.Line(b.Show(), "UI_ActivityCenter/Switch/Inner/pic") == null; i++)
+            for (int i = 0; i < 5 && SecondPlayer.Line(b.Show(), "UI_ActivityCenter/Switch/Inner/" + id) == null; i++)
                 b.Do("click UI_ActivityCenter/Switch/_actSwitchBtn", "wait 2");
-            b.Tap("UI_ActivityCenter/Switch/Inner/pic");
+            b.Tap("UI_ActivityCenter/Switch/Inner/" + id);
+        }
+
+        // The friend's row in the trade's friends list, opened from the puzzle or the slingshot's exchange window.
+        private UnityEngine.Transform TradeFriendRow(Player friend)
+        {
+            UnityEngine.Transform row = null;
+            Assert.True(_game.RunUntil(() => (row = _game.Find("UITradeFriendList(Clone)/Friends/FriendsList(Clone)/List")?.transform.Cast<UnityEngine.Transform>()
+                .FirstOrDefault(t => t.name == "Item(Clone)" && t.gameObject.activeSelf && t.Find("nick").GetComponent<UnityEngine.UI.Text>().text.StartsWith(friend.Name.Substring(0, 3)))) != null, 10), "the friend is not in the trade list");
+            return row;
+        }
+
+        // The friend's Send in the trade's friends list, then the panel's Send, which asks for the piece (the index-th), and Send again.
+        private void SendPiece(Player friend, int index)
+        {
+            Program.Click(TradeFriendRow(friend).Find("Send").gameObject);
+            Assert.True(_game.RunUntil(() => _game.Find("UITradePanel(Clone)/Send") is var send && send != null && send.activeInHierarchy, 10), "the panel has no Send");
+            _game.Click("UITradePanel(Clone)/Send");
+            _game.Run(1);
+            Program.Click(_game.Find("UITradePanel(Clone)/Choose/Content").transform.GetChild(index).Find("Prop").gameObject);
+            _game.Run(1);
+            _game.Click("UITradePanel(Clone)/Send");
+        }
+
+        // Waits until the second player sees the text at PATH.
+        private static void SeesText(SecondPlayer b, string path, string text)
+        {
+            string line = null;
+            for (int i = 0; i < 20 && (line = SecondPlayer.Line(b.Show(), path)) != path + "  \"" + text + "\""; i++)
+                b.Do("wait 1");
+            Assert.Equal(path + "  \"" + text + "\"", line);
         }
 
         // The second player's row of a trade still to be answered in his puzzle's message window.
@@ -802,7 +828,8 @@ namespace Tests.Social
         // settings (a guest may not trade); the player, on Facebook too, picks him in the puzzle's friends list, a piece of his own and
         // one of the friend's, and offers the trade (his piece held back); the friend opens it from his puzzle's message window and
         // accepts (the pieces swap). The friend then offers the player a trade the same way, which the player refuses from his
-        // message window (the friend's piece comes back).
+        // message window (the friend's piece comes back). While the friend looks at his puzzle, the player sends him a piece from the
+        // friends list: the player's count goes down, the friend's up on his device; a second send to him that day is refused.
         [Fact]
         public void PuzzleTradeWithAFriendByClicks()
         {
@@ -824,10 +851,7 @@ namespace Tests.Social
                 {
                     OpenPuzzle();
                     _game.Click("UI_Puzzle(Clone)/msg");
-                    UnityEngine.Transform row = null;
-                    Assert.True(_game.RunUntil(() => (row = _game.Find("UITradeFriendList(Clone)/Friends/FriendsList(Clone)/List")?.transform.Cast<UnityEngine.Transform>()
-                        .FirstOrDefault(t => t.name == "Item(Clone)" && t.gameObject.activeSelf && t.Find("nick").GetComponent<UnityEngine.UI.Text>().text.StartsWith(friend.Name.Substring(0, 3)))) != null, 10), "the friend is not in the trade list");
-                    Program.Click(row.Find("Trade").gameObject);
+                    Program.Click(TradeFriendRow(friend).Find("Trade").gameObject);
                     Assert.True(_game.RunUntil(() => _game.Find("UITradePanel(Clone)/Friend/Name") is var name && name != null && name.GetComponent<UnityEngine.UI.Text>().text != "", 10));
                     _game.Click("UITradePanel(Clone)/Self");
                     _game.Run(1);
@@ -843,7 +867,7 @@ namespace Tests.Social
                     _game.CloseWindows();
 
                     // The friend accepts from his puzzle's message window: the pieces swap, and the player's puzzle has the friend's piece.
-                    OpenPuzzle(b);
+                    OpenActivity(b, "pic");
                     b.Tap("UI_Puzzle(Clone)/Container/Body/Frame/Share");
                     b.Do("click " + TradeRow(b), "wait 1");
                     b.Tap("UITradePanel(Clone)/Accept");
@@ -854,7 +878,7 @@ namespace Tests.Social
 
                     // The friend offers his piece 3 for the player's piece 1 from his friends list; the player refuses it from his message window.
                     b.Do("back", "wait 1", "back", "wait 1");
-                    OpenPuzzle(b);
+                    OpenActivity(b, "pic");
                     b.Tap("UI_Puzzle(Clone)/msg");
                     b.Tap("UITradeFriendList(Clone)/Friends/FriendsList(Clone)/List/Item(Clone)/Trade");
                     b.Tap("UITradePanel(Clone)/Self");
@@ -875,6 +899,95 @@ namespace Tests.Social
                     Assert.Equal(his[2], friend.Pics[2]);
                     Assert.Equal(mine[0] - 1, Me.Pics[0]);
                     _game.CloseWindows();
+
+                    b.Do("back", "wait 1", "back", "wait 1");
+                    OpenActivity(b, "pic");
+                    SeesText(b, "UI_Puzzle(Clone)/bottomList/2/codeNumText", "x" + (his[1] - 1));
+                    OpenPuzzle();
+                    _game.Click("UI_Puzzle(Clone)/msg");
+                    SendPiece(friend, 1);
+                    Assert.True(_game.RunUntil(() => UIPuzzle.Data.totalPuzzleList[1] == mine[1] && _game.Find("UITradePanel(Clone)") == null, 10), "the piece isn't sent");
+                    Assert.Equal(new[] { mine[1], his[1] }, new[] { Me.Pics[1], friend.Pics[1] });
+                    SeesText(b, "UI_Puzzle(Clone)/bottomList/2/codeNumText", "x" + his[1]);
+                    SendPiece(friend, 2);
+                    string refusal = ErrorCodeHelper.GetErrorMessage((int)pb.CALVOTEC_ERR.E_PIC_SEND_PIC_LIMIT);
+                    Assert.True(_game.RunUntil(() => UnityEngine.Object.FindObjectsOfType<TopTip>().Any(t => t.GetComponentInChildren<UnityEngine.UI.Text>().text == refusal), 10), "the second send isn't refused");
+                    Assert.Equal(new[] { mine[2], his[2] }, new[] { Me.Pics[2], friend.Pics[2] });
+                    _game.CloseWindows();
+                });
+            }
+        }
+
+        // Jobs 16 and 36 by clicks, with Anna's phone: the player, on Facebook, opens his windbell by the activity center's slingshot
+        // button; its exchange window's trade button lists his friends, whose Send gives Anna a piece while she looks at her exchange
+        // window: his count goes down, hers up; a second send to her that day is refused (the piece comes back). He then offers her
+        // his piece for one of hers, which she accepts from her windbell's messages: the pieces swap.
+        [Fact]
+        public void SlingshotPieceSentAndTradedWithAFriendByClicks()
+        {
+            const string View = "AngryBirdView(Clone)/", Exchange = "AngryBirdExchangePanel(Clone)/";
+            Player anna = Named("Anna");
+            lock (W)
+            {
+                Array.Fill(Me.SlingshotPics, 0);
+                Array.Fill(anna.SlingshotPics, 0);
+                Me.SlingshotPics[0] = 2;
+                anna.SlingshotPics[3] = 1;
+            }
+            using (var phone = new SecondPlayer(_game, null, "2000000000" + anna.Uid))
+            {
+                phone.SignIn(true);
+                OpenActivity(phone, "slingshot");
+                phone.Tap(View + "exchangeBtn");
+                SeesText(phone, Exchange + "prop1/count", "0");
+                AsFacebook(() =>
+                {
+                    Func<int, string> count = i => _game.Find(Exchange + "prop" + i + "/count").GetComponent<UnityEngine.UI.Text>().text;
+                    Tests.Meta.Activities.OpenInner(_game, "slingshot");
+                    Assert.True(_game.RunUntil(() => _game.Find(View + "magicStick")?.activeSelf == true && _game.Find(View + "exchangeBtn") != null, 15), "the own windbell doesn't open");
+                    _game.Run(1);
+                    _game.Click(View + "exchangeBtn");
+                    Assert.True(_game.RunUntil(() => _game.Find(Exchange + "_tradeBtn") != null, 10), "no exchange window");
+                    _game.Click(Exchange + "_tradeBtn");
+                    SendPiece(anna, 0);
+                    Assert.True(_game.RunUntil(() => count(1) == "1" && _game.Find("UITradePanel(Clone)") == null, 10), "the piece isn't sent");
+                    Assert.Equal(new[] { 1, 1 }, new[] { Me.SlingshotPics[0], anna.SlingshotPics[0] });
+                    SeesText(phone, Exchange + "prop1/count", "1");
+                    // The second is refused: the panel stays open and the piece his (a sent piece would close it).
+                    SendPiece(anna, 0);
+                    Assert.False(WithinReal(() => _game.Find("UITradePanel(Clone)") == null, 2), "the second send isn't refused");
+                    Assert.Equal("1", count(1));
+                    Assert.Equal(new[] { 1, 1 }, new[] { Me.SlingshotPics[0], anna.SlingshotPics[0] });
+
+                    _game.Click("UITradePanel(Clone)/Close");
+                    Program.Click(TradeFriendRow(anna).Find("Trade").gameObject);
+                    Assert.True(_game.RunUntil(() => _game.Find("UITradePanel(Clone)/Trade") != null, 10));
+                    _game.Click("UITradePanel(Clone)/Self");
+                    _game.Run(1);
+                    Program.Click(_game.Find("UITradePanel(Clone)/Choose/Content").transform.GetChild(0).Find("Prop").gameObject);
+                    _game.Click("UITradePanel(Clone)/Friend");
+                    _game.Run(1);
+                    Program.Click(_game.Find("UITradePanel(Clone)/Choose/Content").transform.GetChild(3).Find("Prop").gameObject);
+                    _game.Run(1);
+                    _game.Click("UITradePanel(Clone)/Trade");
+                    Assert.True(_game.RunUntil(() => { lock (W) return W.Trades.Any(t => t.Kind == "slingshot" && t.From == Me.Uid && t.To == anna.Uid && t.Id == 1 && t.ExpId == 4); }, 10), "the offer doesn't reach the server");
+                    Assert.Equal(0, Me.SlingshotPics[0]);
+
+                    phone.Tap(Exchange + "_closeBtn");
+                    phone.Tap(View + "message");
+                    string offer = null;
+                    for (int i = 0; i < 20 && (offer = phone.Show().FirstOrDefault(l => l.StartsWith("AngryBirdMessagePanel(Clone)/scroll/list/") && l.EndsWith("/_tradeContent  \"" + Language.GetText("AngryBirdMsg.Trade.recv") + "\""))) == null; i++)
+                        phone.Do("wait 1");
+                    Assert.True(offer != null, "Anna's messages list no trade to answer");
+                    phone.Tap(offer.Substring(0, offer.IndexOf("/_tradeContent")) + "/_lookTradeBtn");
+                    phone.Tap("UITradePanel(Clone)/Accept");
+                    Assert.True(WithinReal(() => { lock (W) return !W.Trades.Any(t => t.Kind == "slingshot"); }, 30), "Anna's accept doesn't reach the server");
+                    Assert.Equal(new[] { 0, 1, 2, 0 }, new[] { Me.SlingshotPics[0], Me.SlingshotPics[3], anna.SlingshotPics[0], anna.SlingshotPics[3] });
+                    Assert.True(_game.RunUntil(() => count(4) == "1", 10), "the friend's piece doesn't come");
+                    _game.CloseWindows();
+                    _game.Run(3);
+                    _game.Click(View + "exitBtn");
+                    Assert.True(_game.RunUntil(() => _game.Find("AngryBirdView(Clone)") == null && Global.Camera.Status == CameraStatus.Play && !Global.Camera.Busy, 15));
                 });
             }
         }

@@ -9,6 +9,8 @@ public class UITradePanel : UIWin
     [SerializeField]
     private Button _tradeBtn;
     [SerializeField]
+    private Button _sendBtn;
+    [SerializeField]
     private Button _acceptBtn;
     [SerializeField]
     private Button _refuseBtn;
@@ -34,10 +36,11 @@ public class UITradePanel : UIWin
         base.OnAwake();
         _closeBtn.onClick.AddListener(() => Close(null));
         _tradeBtn.onClick.AddListener(OnTradeClick);
+        _sendBtn.onClick.AddListener(OnSendClick);
         _acceptBtn.onClick.AddListener(() => MonoSingleton<TradeSystemMgr>.Instance.ChangTradeStatus(_info, true));
         _refuseBtn.onClick.AddListener(() => MonoSingleton<TradeSystemMgr>.Instance.ChangTradeStatus(_info, false));
         _cancelBtn.onClick.AddListener(() => MonoSingleton<TradeSystemMgr>.Instance.ChangTradeStatus(_info, false));
-        _selfPropBtn.onClick.AddListener(() => ChooseProp(PropChooseSource.Self));
+        _selfPropBtn.onClick.AddListener(() => ChooseProp(_info.tradeType == TradeType.SendFriend ? PropChooseSource.Send : PropChooseSource.Self));
         _friendPropBtn.onClick.AddListener(() => ChooseProp(PropChooseSource.Friend));
     }
 
@@ -52,12 +55,13 @@ public class UITradePanel : UIWin
 
     private void Refresh()
     {
-        bool isStart = _info.tradeType == TradeType.TradeStart;
+        bool isStart = _info.tradeType == TradeType.TradeStart, isSend = _info.tradeType == TradeType.SendFriend;
         _tradeBtn.gameObject.SetActive(isStart);
+        _sendBtn.gameObject.SetActive(isSend);
         _acceptBtn.gameObject.SetActive(_info.tradeType == TradeType.TradeRecv);
         _refuseBtn.gameObject.SetActive(_info.tradeType == TradeType.TradeRecv);
         _cancelBtn.gameObject.SetActive(_info.tradeType == TradeType.TradeSend);
-        _selfPropBtn.interactable = isStart;
+        _selfPropBtn.interactable = isStart || isSend;
         _friendPropBtn.interactable = isStart;
         SetPropImage(_selfPropImg, _info.selfPropId);
         SetPropImage(_friendPropImg, _info.friendPropId);
@@ -80,7 +84,7 @@ public class UITradePanel : UIWin
 
     private void ChooseProp(PropChooseSource chooseSrc)
     {
-        bool isSelf = chooseSrc == PropChooseSource.Self;
+        bool isSelf = chooseSrc != PropChooseSource.Friend;
         _propChoose.Show(GetPropList(isSelf), chooseSrc, isSelf ? _info.friendPropId : _info.selfPropId, propId =>
         {
             if (isSelf)
@@ -126,5 +130,15 @@ public class UITradePanel : UIWin
             return;
         }
         MonoSingleton<TradeSystemMgr>.Instance.RequestTrade(_info.friendData.uid, _info.selfPropId, _info.friendPropId);
+    }
+
+    private void OnSendClick()
+    {
+        if (_info.selfPropId <= 0)
+        {
+            ChooseProp(PropChooseSource.Send);
+            return;
+        }
+        MonoSingleton<TradeSystemMgr>.Instance.SendFriendProp(_info.friendData.uid, _info.selfPropId);
     }
 }
