@@ -155,12 +155,13 @@ namespace GameServer
             return Ok(reply);
         }
 
-        // The island as the client parses it (IslandData.ParseBuildings): a broken building (hp < 1) has st 1.
+        // The island as the client parses it (IslandData.ParseBuildings): a damaged building (hp < 1) has st 1, a destroyed one
+        // (level and hp 0, as AttackResultData leaves it) st 2.
         public static JsonObject Planet(Player p)
         {
             var buildings = new JsonArray();
             for (int i = 0; i < p.Buildings.Length; i++)
-                buildings.Add(new JsonObject { ["lv"] = p.Buildings[i], ["hp"] = p.Hp[i], ["st"] = p.Hp[i] < 1 ? 1 : 0 });
+                buildings.Add(new JsonObject { ["lv"] = p.Buildings[i], ["hp"] = p.Hp[i], ["st"] = p.Hp[i] <= 0 ? 2 : p.Hp[i] < 1 ? 1 : 0 });
             return new JsonObject { ["cur_planet"] = p.Island, ["star"] = p.Stars, ["shield"] = p.Shields, ["building"] = buildings };
         }
 

@@ -195,7 +195,8 @@ namespace GameServer
         }
 
         // userweapon/attack/: the pending "fire" of a spin hits a building; a guard's umbrella turns the shot to the guard, a mini
-        // shield on the building or a shield blocks it (half the reward), else the building is damaged, then destroyed.
+        // shield on the building or a shield blocks it (half the reward), else the building is damaged, then destroyed (its level
+        // gone with its hp, as the game's AttackResultData writes it).
         private object Attack(Request r)
         {
             Player p = r.Player, t = World.Find(r.GetInt("puid"));
@@ -231,6 +232,7 @@ namespace GameServer
             else
             {
                 t.Hp[b] = t.Hp[b] >= 1 ? 0.5f : 0;
+                t.Buildings[b] = t.Hp[b] > 0 ? t.Buildings[b] : 0;
                 result = t.Hp[b] > 0 ? "damage" : "destroy";
             }
             var reply = new JsonObject();

@@ -118,8 +118,8 @@ namespace Tests.Island
 
         // The panel has a cell a level: a damaged level-2 building (as the server's attack push tells it) shows its repair price on
         // its second cell and is repaired for the lost share of the level's price; then the third cell shows the next level's price.
-        // A destroyed one is raised by that cell for that price on both sides. A buy the server refuses (coins gone meanwhile) puts
-        // the level and the coins the panel took back.
+        // A destroyed one (its level gone, as the attack leaves it) is raised by its first cell for that price on both sides. A buy the
+        // server refuses (coins gone meanwhile) puts the level and the coins the panel took back.
         [Fact]
         public void EachLevelHasACellAndOnePriceRuleHolds()
         {
@@ -137,13 +137,13 @@ namespace Tests.Island
             Assert.Equal(0, Global.islandData.GetBuildingStatus(4));
             Assert.Equal(Utils.FormatNum(Server.BuildPrice(me, 4, 2)), Cell(4, 3));
 
-            Damage(4, 2, 0);
+            Damage(4, 0, 0);
+            Assert.Equal(2, Global.islandData.GetBuildingStatus(4));
             money = me.Money;
-            price = Server.BuildPrice(me, 4, 2);
-            Assert.Equal(Utils.FormatNum(price), Cell(4, 3));
-            _game.Click("UI_IslandUpgrade(Clone)/Item4_3");
-            Assert.True(_game.RunUntil(() => !UIIslandUpgrade.IsRequesting, 10));
-            Assert.Equal(3, me.Buildings[4]);
+            price = Server.BuildPrice(me, 4, 0);
+            Assert.Equal(Utils.FormatNum(price), Cell(4, 1));
+            Build(4);
+            Assert.Equal(1, me.Buildings[4]);
             Assert.Equal(1f, me.Hp[4]);
             Assert.Equal(money - price, me.Money);
             Assert.Equal(me.Money, Global.userData.Money.Value);
@@ -152,8 +152,8 @@ namespace Tests.Island
             lock (W)
                 me.Money = 0;
             Build(4);
-            Assert.Equal(3, me.Buildings[4]);
-            Assert.Equal(3, Global.islandData.buildings[4]);
+            Assert.Equal(1, me.Buildings[4]);
+            Assert.Equal(1, Global.islandData.buildings[4]);
             Assert.Equal(money, Global.userData.Money.Value);
             lock (W)
                 me.Money = money;

@@ -145,8 +145,8 @@ namespace Tests.Island
 
         // A broke player whose building another player's attack damaged gets the rescue: the player spends his last coins on a
         // building; a new guest, his friend, spins an attack and shoots the player's other building from the target panel's friends
-        // tab. The attack's news tells it, and at the player's next look at his island the NPC mends the broken building; no rescue
-        // is due twice.
+        // tab. The attack's news tells it, and at the player's next look at his island the NPC mends the broken building, whose
+        // mended model stands alone on the island; no rescue is due twice.
         [Fact]
         public void ABrokePlayersBuildingDamagedByAnotherPlayerBringsTheRescue()
         {
@@ -179,6 +179,8 @@ namespace Tests.Island
                     Global.islandData.ParseBuildings(Json(Server.Planet(me)), false);
                     Global.userData.Money.Value = me.Money;
                 }
+                // The island shows the building the world gave it, as a planet push makes it do.
+                CoroutineProxy.Start(Global.selfIsland.UpdateBuildings());
                 if (!UIMenu.Instance.HasPopup)
                     _game.Click("UI_Menu/Switch");
                 _game.Click("UI_Menu/Upper/build/Info");
@@ -208,6 +210,7 @@ namespace Tests.Island
                 // The rescue's show ends (its last animation event) with the island's role telling what was mended.
                 Assert.True(_game.RunUntil(() => GuideMgr.Instance.IsGuideingById(GuideID.BrokeProtect), 20), IslandPlay.State());
                 Assert.True(_game.RunUntil(() => !GuideMgr.Instance.IsGuideing && GameStateMgr.Instance.InputEnabled.Value && GameStateMgr.Instance.UIMainVisible.Value, 30), IslandPlay.State());
+                Assert.Equal(new[] { "2_" + me.Buildings[1] + "_0" }, Global.selfIsland.transform.Cast<UnityEngine.Transform>().Select(t => t.name).Where(n => n.StartsWith("2_")));
                 IslandPlay.BackToWheel(_game);
             }
             finally

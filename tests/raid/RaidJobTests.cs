@@ -16,8 +16,7 @@ namespace Tests.Raid
         private readonly GameFixture _game;
         private readonly World _world;
         private Player Me { get { return _world.Me; } }
-        private readonly int[] _buildings;
-        private readonly Dictionary<Player, (float[] Hp, int Shields)> _islands;
+        private readonly Dictionary<Player, (int[] Buildings, float[] Hp, int Shields)> _islands;
 
         public RaidJobTests(GameFixture game)
         {
@@ -38,8 +37,7 @@ namespace Tests.Raid
             }
             lock (_world)
             {
-                _buildings = (int[])Me.Buildings.Clone();
-                _islands = _world.Players.ToDictionary(p => p, p => ((float[])p.Hp.Clone(), p.Shields));
+                _islands = _world.Players.ToDictionary(p => p, p => ((int[])p.Buildings.Clone(), (float[])p.Hp.Clone(), p.Shields));
             }
         }
 
@@ -48,9 +46,9 @@ namespace Tests.Raid
         {
             lock (_world)
             {
-                _buildings.CopyTo(Me.Buildings, 0);
                 foreach (var island in _islands)
                 {
+                    island.Value.Buildings.CopyTo(island.Key.Buildings, 0);
                     island.Value.Hp.CopyTo(island.Key.Hp, 0);
                     island.Key.Shields = island.Value.Shields;
                 }
@@ -125,8 +123,9 @@ namespace Tests.Raid
         }
 
         // Job 11 by clicks: a spin lands on attack, a friend other than the spin's own target is chosen on the target panel's
-        // friend tab and his first standing building tapped; his mercy is in use, so he asks to be spared (job 15), which the
-        // player refuses. The result, damaged (or destroyed, if it was damaged before), is confirmed; the coins are in the HUD.
+        // friend tab and his first standing building, damaged before, tapped; his mercy is in use, so he asks to be spared (job 15),
+        // which the player refuses. The result, destroyed, is confirmed; the coins are in the HUD. The next attack on him no longer
+        // offers the building.
         [Fact]
         public void AttackOnAFriendChosenOnTheTargetPanel()
         {
@@ -139,18 +138,18 @@ namespace Tests.Raid
             _game.Click(Panel + "Head/Tab/TabGroup/TabButton_1");
             Player target = null;
             Transform row = null;
-            Assert.True(_game.RunUntil(() => (row = Me.Friends.Select(_world.Find).Where(f => f.Uid != Me.FireTarget && f.Buildings.Where((l, i) => l > 0 && f.Hp[i] > 0).Any()).Select(f => Row(Panel + "PanelMask/Panel/InnerBg/ScrollRect", (target = f).Name, "Nick"))
+            Assert.True(_game.RunUntil(() => (row = Me.Friends.Select(_world.Find).Where(f => f.Uid != Me.FireTarget && f.Buildings.Where((l, i) => l > 0 && f.Hp[i] > 0).Count() > 1).Select(f => Row(Panel + "PanelMask/Panel/InnerBg/ScrollRect", (target = f).Name, "Nick"))
                 .FirstOrDefault(r => r != null && r.Find("AttackButton").GetComponent<Button>().interactable)) != null, 10));
             _game.Run(1);
+            int b = Enumerable.Range(0, target.Buildings.Length).First(i => target.Buildings[i] > 0 && target.Hp[i] > 0);
             lock (_world)
             {
                 target.MercyTimes = GameServer.Server.FunPropTimes;
                 target.MercyUntil = World.Now + GameServer.Server.FunPropSeconds;
+                target.Hp[b] = 0.5f;
             }
             Program.Click(row.Find("AttackButton").gameObject);
             Assert.True(_game.RunUntil(() => AttackController.Instance.currentIslandData?.uid == target.Uid, 10));
-            int b = Enumerable.Range(0, target.Buildings.Length).First(i => target.Buildings[i] > 0 && target.Hp[i] > 0);
-            float hp = target.Hp[b];
             long before = Me.Money;
             Assert.True(_game.RunUntil(() => _game.Find("AttackSelect/Building" + b)?.GetComponent<Button>().interactable == true, 10));
             _game.Click("AttackSelect/Building" + b);
@@ -160,14 +159,25 @@ namespace Tests.Raid
             string shown = Confirm();
             lock (_world)
                 target.MercyTimes = 0;
-            Assert.StartsWith(Language.GetText(hp >= 1 ? "Island.damage" : "Island.destory").Split('{')[0], shown);
+            Assert.StartsWith(Language.GetText("Island.destory").Split('{')[0], shown);
 
-            Assert.Equal(hp >= 1 ? 0.5f : 0, target.Hp[b]);
+            Assert.Equal(0f, target.Hp[b]);
+            Assert.Equal(0, target.Buildings[b]);
             Assert.Equal(before + GameServer.Tables.Price(target.Island, b, 0), Me.Money);
             Assert.Contains(target.Raids, x => x.Uid == Me.Uid && x.Type == "attack");
             Assert.Equal("", Me.WheelStatus);
             Assert.Equal(AttackStatus.Inactive, AttackController.Instance.Status);
             Assert.Equal(Me.Money, Global.userData.Money.Value);
+
+            Spin(2);
+            Assert.True(_game.RunUntil(() => AttackController.Instance.Status == AttackStatus.Ready && AttackTargetPanel.Instance.Visible, 30));
+            Tests.Island.IslandPlay.AimAt(_game, target, 1);
+            int other = Enumerable.Range(0, target.Buildings.Length).First(i => target.Buildings[i] > 0 && target.Hp[i] > 0);
+            Assert.True(_game.RunUntil(() => _game.Find("AttackSelect/Building" + other)?.GetComponent<Button>().interactable == true, 10));
+            Assert.Equal(2, AttackController.Instance.currentIslandData.GetBuildingStatus(b));
+            Assert.True(_game.Find("AttackSelect/Building" + b)?.activeInHierarchy != true);
+            _game.Click("AttackSelect/Building" + other);
+            Confirm();
         }
 
         // Job 13 by clicks: Dita attacks the player; revenge on her from the target panel's revenge tab; her shield stops the shell

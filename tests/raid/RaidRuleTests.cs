@@ -108,7 +108,8 @@ namespace Tests.Raid
             Assert.Equal("fire", _bruno.WheelStatus);
         }
 
-        // A shield blocks the shot for half the coins; a damaged building is destroyed by the next one. AttackResultData reads both.
+        // A shield blocks the shot for half the coins; a damaged building is destroyed by the next one, its level gone. AttackResultData
+        // reads both, and the island's data reads the destroyed building so.
         [Fact]
         public void ShieldBlocksThenBuildingsBreakInTwoShots()
         {
@@ -136,6 +137,10 @@ namespace Tests.Raid
             JsonNode destroyed = Post(_bruno, "userweapon/attack/", ("puid", _chen.Uid), ("id", 1), ("type", 0));
             Assert.Equal(0f, (float)destroyed["hp"]);
             Assert.Equal(0f, _chen.Hp[0]);
+            Assert.Equal(0, _chen.Buildings[0]);
+            var island = new IslandData();
+            island.ParseBuildings(LitJson.JsonMapper.ToObject(Server.Planet(_chen).ToJsonString()), false);
+            Assert.Equal(2, island.GetBuildingStatus(0));
         }
 
         // A friend's umbrella turns the shot to the guard's island, and the guard's own spin never aims at him; a mercy spares the

@@ -20,7 +20,7 @@ public class IslandBuildEffect : MonoSingleton<IslandBuildEffect>
         GameObject effect = Instantiate(_request.asset as GameObject);
         effect.transform.position = position;
         AudioPlayer.Play("BuildEffect.mp3");
-        yield return island.CreatBuilding(index, !isRecover);
+        yield return island.CreatBuilding(index);
         if (isShowStar)
         {
             EventCenter.Invoke("StarFly", position);
