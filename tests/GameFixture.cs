@@ -144,7 +144,8 @@ namespace Tests
             Assert.True(RunUntil(() => Find("SettingsPanel(Clone)") != null, 5));
         }
 
-        // The player closes the windows earlier tests left open over the main screen: a notice by its button, the others by the back key.
+        // The player closes the windows earlier tests left open over the main screen: a notice and a reward by their button, the others
+        // by the back key.
         public void CloseWindows()
         {
             CloseStartPopups();
@@ -154,8 +155,11 @@ namespace Tests
                 // A window still opening is not closed by a tap or the back key: the player acts once it is up.
                 Run(1);
                 UIInform inform = UnityEngine.Object.FindObjectsOfType<UIInform>().FirstOrDefault(p => p.gameObject.activeInHierarchy);
+                GameObject reward = Find("UIDisplayReward(Clone)/Buttons/Close");
                 if (inform != null)
                     Program.Click(inform.transform.Find("confirmButton").gameObject);
+                else if (reward != null && reward.activeInHierarchy)
+                    Program.Click(reward);
                 else if (Open())
                     Program.Execute("back");
                 Run(1);

@@ -32,12 +32,18 @@ namespace Tests.Meta
             Assert.True(_game.Find("UI_BackReward(Clone)/Items/1").activeSelf);
             Assert.False(_game.Find("UI_BackReward(Clone)/Items/2").activeSelf);
             _game.Click("UI_BackReward(Clone)/Collect");
+            // The back key leaves the reward pop-up up: its button brings the coins to the HUD.
+            Assert.True(_game.RunUntil(() => UnityEngine.Object.FindObjectOfType<UIDisplayReward>() != null, 10), "no reward pop-up");
+            _game.Run(3);
+            Program.Execute("back");
+            _game.Run(1);
+            Assert.True(UnityEngine.Object.FindObjectOfType<UIDisplayReward>() != null, "the back key closes the reward pop-up");
             _game.CloseReward();
             Assert.True(_game.RunUntil(() => _game.Find("UI_BackReward(Clone)")?.activeInHierarchy != true, 5), "the comeback panel stays");
             Assert.Null(me.BackReward);
             Assert.Equal(money + 100000, me.Money);
             Assert.Equal(energy + 30, me.Energy);
-            Assert.True(_game.RunUntil(() => Global.userData.Money.Value == me.Money, 10));
+            Assert.True(_game.RunUntil(() => _game.Find("UI_Main/moneyDisplay").GetComponent<UnityEngine.UI.Text>().text == Utils.FormatNum(me.Money), 10), "the HUD's coins stay behind");
             _game.CloseStartPopupsAsTheyCome();
             _game.CloseWindows();
         }
@@ -103,10 +109,13 @@ namespace Tests.Meta
                 Tests.Island.IslandPlay.BuildTheLast(_game);
                 Assert.True(_game.RunUntil(() => _game.Find("UINewIsland(Clone)/Confirm") != null && _game.Find("UINewIsland(Clone)/Confirm").activeInHierarchy, 60), Tests.Island.IslandPlay.State());
                 _game.Click("UINewIsland(Clone)/Confirm");
-                // The find's reward and the notices before the rating are closed as they come.
+                // The find's reward (by its button) and the notices before the rating are closed as they come.
                 for (int i = 0; i < 90 && !MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UIRatingPanel); i++)
                 {
-                    if (UnityEngine.Object.FindObjectsOfType<Popup>().Any(p => p.visible && p.name != "UI_Island(Clone)" && p.name != "UI_FriendsEnter(Clone)"))
+                    UnityEngine.GameObject reward = _game.Find("UIDisplayReward(Clone)/Buttons/Close");
+                    if (reward != null && reward.activeInHierarchy)
+                        Program.Click(reward);
+                    else if (UnityEngine.Object.FindObjectsOfType<Popup>().Any(p => p.visible && p.name != "UI_Island(Clone)" && p.name != "UI_FriendsEnter(Clone)"))
                         Program.Execute("back");
                     _game.Run(1);
                 }

@@ -167,7 +167,7 @@ public class UIDisplayReward : UIWin
                     Debug.LogError("No handler for optional reward !");
                     yield return HideRewards();
                     _fadeMask.FadeOut();
-                    Close();
+                    Close(null);
                 }
             }
             yield break;
@@ -188,7 +188,7 @@ public class UIDisplayReward : UIWin
         }
         else
         {
-            Close();
+            Close(null);
         }
     }
 
@@ -226,7 +226,7 @@ public class UIDisplayReward : UIWin
     {
         yield return HideRewards();
         _fadeMask.FadeOut();
-        Close();
+        Close(null);
         VIPMgr.ShowPrivilege();
     }
 
