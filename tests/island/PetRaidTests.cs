@@ -41,16 +41,26 @@ namespace Tests.Island
             Assert.True(_game.RunUntil(() => Global.Camera.Status == CameraStatus.Play && !ConfirmPanel.Visible, 30), IslandPlay.State());
         }
 
-        // The octopus swims to the cash king's island; a steal from him with it spends its energy and takes a share more.
+        // The guide's finger points at the octopus at a steal; a steal taken without it ends the guide unmarked, the wheel spins
+        // again and the finger comes at the next steal. The octopus swims to the cash king's island; a steal from him with it
+        // spends its energy, takes a share more and marks the guide.
         [Fact]
         public void OctopusFindsTheCashKingAndStealsMore()
         {
             Player me = W.Me;
             Pet octopus = me.Pets[PetID.octopus];
-            Spin(5);
-            Assert.True(_game.RunUntil(() => _game.Find(Option) != null && _game.Find("StealSelect/Island0")?.GetComponent<Button>().interactable == true, 30), IslandPlay.State());
-            int king = System.Array.IndexOf(me.StealTargets, W.Others(me).OrderByDescending(o => o.Money).First().Uid);
+            long mark = 1L << ((int)GuideID.Usectopus - 1);
             int mp = octopus.Mp;
+            bool Pointed() => UIGuide.Instance?.GetComponentInChildren<GuideFinger>(true) is GuideFinger finger && !finger.hidden && finger.target?.transform == _game.Find(Option)?.transform;
+            Spin(5);
+            Assert.True(_game.RunUntil(() => _game.Find(Option) != null && _game.Find("StealSelect/Island0")?.GetComponent<Button>().interactable == true && Pointed(), 30), IslandPlay.State());
+            _game.Click("StealSelect/Island0");
+            Confirm();
+            Assert.Equal(mp, octopus.Mp);
+            Spin(5);
+            Assert.Equal(0, me.GuideMark & mark);
+            Assert.True(_game.RunUntil(() => _game.Find(Option) != null && _game.Find("StealSelect/Island0")?.GetComponent<Button>().interactable == true && Pointed(), 30), IslandPlay.State());
+            int king = System.Array.IndexOf(me.StealTargets, W.Others(me).OrderByDescending(o => o.Money).First().Uid);
             _game.Click(Option);
             Assert.True(_game.RunUntil(() => _game.Find("StealIslands/Island" + king + "/Pet4(Clone)") != null && GameStateMgr.Instance.InputEnabled.Value, 10), IslandPlay.State());
             Player target = W.Find(me.StealTargets[king]);
@@ -61,6 +71,7 @@ namespace Tests.Island
             Assert.Equal(octopus.Mp, PetMgr.Instance.GetData(PetID.octopus).mp);
             long stolen = his - target.Money;
             Assert.Equal(mine + stolen, me.Money);
+            Assert.True(_game.RunUntil(() => (me.GuideMark & mark) != 0, 10), "the followed guide is not marked");
         }
         // A world player's carried turtle guards her island: the player's shot at Dita, who has no shield, chosen on the target
         // panel's friends tab, meets her turtle; the defend result shows, her building stands and the turtle spends its energy.

@@ -232,6 +232,12 @@ public class GuideBase
         }
         while (!_clicked)
         {
+            // A target gone before its click (the skill selector hidden at a steal) ends the guide, as one missing at its start does.
+            if (target != null && (target.transform == null || !target.transform.gameObject.activeInHierarchy))
+            {
+                Exit();
+                yield break;
+            }
             yield return null;
         }
         ReleaseButton();
