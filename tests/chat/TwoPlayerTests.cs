@@ -19,7 +19,8 @@ namespace Tests.Chat
         }
 
         // Job 40: the second player's line in the world chat, typed into his chat center, is listed in the player's; made friends by
-        // their searches, his line typed into the private chat with the player is listed in the player's private chat with him.
+        // their searches, his line typed into the private chat with the player is listed in the player's private chat with him,
+        // opened from his row on the friends window's chat tab.
         [Fact]
         public void ASecondPlayersLinesReachThePlayer()
         {
@@ -48,18 +49,18 @@ namespace Tests.Chat
             b.Do("type UI_PrivateChat(Clone)/_chatFoot/chatInput come and see my island", "click UI_PrivateChat(Clone)/_chatFoot/_btnEnter", "wait 2");
 
             const string Chat = "UI_PrivateChat(Clone)/";
+            // The friends window's chat tab lists him first (the newest), with his line and the new mark; his row opens the chat.
             _game.Click("UI_FriendsEnter(Clone)/_btnEnter");
-            Assert.True(_game.RunUntil(() => _game.Find(Friends + "Tabs/InGame") != null, 5));
-            _game.Click(Friends + "Tabs/InGame");
+            Assert.True(_game.RunUntil(() => _game.Find(Friends + "Tabs/Chat") != null, 5));
+            _game.Click(Friends + "Tabs/Chat");
             UnityEngine.Transform row = null;
-            Assert.True(_game.RunUntil(() => (row = _game.Find(Friends + "InGame/List").transform.Cast<UnityEngine.Transform>()
-                .FirstOrDefault(r => r.name == "Friend(Clone)" && r.Find("_rectNick").GetComponent<Text>().text.StartsWith(bob.Name.ShortenNick(4) + "<"))) != null, 10));
-            Program.Click(row.Find("_headClick").gameObject);
-            Assert.True(_game.RunUntil(() => _game.Find("HeadMoreOption(Clone)/Options/common") != null, 5));
-            // A tap while the option grows leaves it on the back key's list: the player taps it once it is open.
-            _game.Run(1);
-            _game.Click("HeadMoreOption(Clone)/Options/common");
-            Assert.True(_game.RunUntil(() => ChatTests.Listed(_game, Chat, "Other(Clone)", "come and see my island"), 30));
+            Assert.True(_game.RunUntil(() => (row = _game.Find(Friends + "Chat/List").transform.Cast<UnityEngine.Transform>().FirstOrDefault()) != null
+                && row.Find("_lastMsg").GetComponent<Text>().text == "come and see my island".ShortenNick(13), 30));
+            Assert.StartsWith(bob.Name.ShortenNick(6) + "<", row.Find("_nick").GetComponent<Text>().text);
+            Assert.True(row.Find("_notice").gameObject.activeSelf);
+            Program.Click(row.Find("Bg").gameObject);
+            Assert.True(_game.RunUntil(() => _game.Find(Chat + "_nick")?.GetComponent<Text>().text == bob.Name && ChatTests.Listed(_game, Chat, "Other(Clone)", "come and see my island"), 10));
+            Assert.False(row.Find("_notice").gameObject.activeSelf);
             _game.Click(Chat + "_btnClose");
             _game.Click(Friends + "Close");
             Assert.True(_game.RunUntil(() => !MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.PrivateChat) && _game.Find(Friends + "Close") == null, 5));
