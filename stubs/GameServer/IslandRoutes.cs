@@ -419,7 +419,7 @@ namespace GameServer
         // (decShield), and a target without a shield is guarded by his turtle (shield 2).
         public static JsonObject AttackPets(Request r, Player t, int b, ref int defend, long reward)
         {
-            var pets = new JsonObject { ["hp"] = t.Hp[b] };
+            var pets = new JsonObject { ["hp"] = t.Hp[b], ["lv"] = t.Buildings[b] };
             int id = SentPet(r, "attack");
             if (id > 0)
                 pets["pid"] = id;
@@ -442,10 +442,11 @@ namespace GameServer
         }
 
         // userweapon/attack/, after it: the shark's extra coins, the manta's coins for the shields, the pet's energy; the target's
-        // starfish mends the building the shot damaged ("repair": id -> [hp, mended]).
+        // starfish mends the building the shot damaged or destroyed ("repair": id -> [hp, mended]).
         public void AttackPetsDone(JsonObject pets, Player p, Player t, int b, JsonObject reply)
         {
             float hp = pets["hp"].GetValue<float>();
+            int lv = pets["lv"].GetValue<int>();
             int id = pets["pid"]?.GetValue<int>() ?? 0;
             long extra = id == PetID.shark ? PetExtra(p, id, reply["reward"].GetValue<long>(), PetMaxLevel) : 0;
             if (extra > 0)
@@ -460,7 +461,7 @@ namespace GameServer
                 pets.Remove(kv.Key);
                 if (kv.Key == "via")
                     ((JsonArray)reply["via"]).Add(kv.Value);
-                else if (kv.Key != "pid" && kv.Key != "hp")
+                else if (kv.Key != "pid" && kv.Key != "hp" && kv.Key != "lv")
                     reply[kv.Key] = kv.Value;
             }
             if (id > 0)
@@ -469,6 +470,7 @@ namespace GameServer
             {
                 reply["repair"] = new JsonObject { [(b + 1).ToString()] = new JsonArray(t.Hp[b], hp) };
                 t.Hp[b] = hp;
+                t.Buildings[b] = lv;
                 Push(t, new JsonObject { ["msgType"] = "Architecture", ["message"] = Planet(t) });
             }
             PushBankrupt(t);

@@ -1121,7 +1121,7 @@ namespace GameServer
                 return null;
             if (Active(bomb.Until))
                 return bomb;
-            owner.Hp[building - 1] = 0;
+            owner.Hp[building - 1] = owner.Buildings[building - 1] = 0;
             owner.Bombs.Remove(building);
             AddMessage(owner, MessageDataType.CarnivalBomb, World.Find(bomb.Attacker), new pb.MessageCenterMessageItemCarnivalBoom { subType = (int)BombMsgType.BombBoom_Victim }).Time = bomb.Until;
             return null;
@@ -1240,7 +1240,7 @@ namespace GameServer
                 bomb.Cut[line] = p.Uid;
                 rsp.boom = line == bomb.RightLine ? 2 : bomb.Cut.Count(x => x.Key != bomb.RightLine) >= 2 ? 1 : 0;
                 if (rsp.boom == 1)
-                    owner.Hp[building - 1] = 0;
+                    owner.Hp[building - 1] = owner.Buildings[building - 1] = 0;
                 if (rsp.boom != 0)
                     owner.Bombs.Remove(building);
                 if (rsp.boom == 2)

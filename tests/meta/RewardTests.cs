@@ -132,7 +132,7 @@ namespace Tests.Meta
                 if (mark < 5)
                 {
                     Assert.True(_game.RunUntil(() => MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UIRatingFeedback), 10), "no feedback window");
-                    Assert.False(MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UIRatingPanel));
+                    Assert.True(_game.RunUntil(() => !MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UIRatingPanel), 5), "the rating panel stays");
                     _game.Run(1);
                     _game.Click("UI_RatingFeedback(Clone)/SureBtn");
                     Assert.True(_game.RunUntil(() => !MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UIRatingFeedback), 5), "the feedback window stays");

@@ -175,6 +175,7 @@ namespace Tests.Raid
             int other = Enumerable.Range(0, target.Buildings.Length).First(i => target.Buildings[i] > 0 && target.Hp[i] > 0);
             Assert.True(_game.RunUntil(() => _game.Find("AttackSelect/Building" + other)?.GetComponent<Button>().interactable == true, 10));
             Assert.Equal(2, AttackController.Instance.currentIslandData.GetBuildingStatus(b));
+            Assert.True(_game.Find("AttackIsland/" + (b + 1) + "_0_2") != null, "no ruin: " + Tests.Island.IslandPlay.State());
             Assert.True(_game.Find("AttackSelect/Building" + b)?.activeInHierarchy != true);
             _game.Click("AttackSelect/Building" + other);
             Confirm();

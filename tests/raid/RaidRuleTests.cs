@@ -406,13 +406,13 @@ namespace Tests.Raid
             Assert.Equal((int)E.E_CARNIVAL_BOOM_DOWN_HAD_CUT, Cut(_chen, wrong[0]).ret);
             pb.CarinvalBoomDownRsp blown = Cut(_chen, wrong[1]);
             Assert.Equal(BombDefuseStatus.CutBoom, (BombDefuseStatus)blown.boom);
-            Assert.Equal(0f, _chen.Hp[1]);
+            Assert.Equal((0f, 0), (_chen.Hp[1], _chen.Buildings[1]));
             Assert.Empty(_chen.Bombs);
 
             lock (_world)
             {
                 _chen.Shields = 1;
-                _chen.Hp[1] = 1;
+                _chen.Hp[1] = _chen.Buildings[1] = 1;
                 _bruno.WheelStatus = "boom";
             }
             Assert.Equal(1, (int)Post(_bruno, "userweapon/boom/", ("puid", _chen.Uid), ("id", 2), ("type", 0))["shield"]);

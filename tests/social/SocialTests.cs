@@ -400,6 +400,7 @@ namespace Tests.Social
             Player broken = W.Find(Me.Friends[0]);
             lock (W)
             {
+                broken.Buildings[0] = Math.Max(broken.Buildings[0], 1);
                 broken.Hp[0] = 0.5f;
                 Me.NextSegment = HelpSegment;
                 Me.NextHelpType = (int)FriendHelpType.Repair;

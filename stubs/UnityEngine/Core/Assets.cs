@@ -46,6 +46,19 @@ namespace UnityEngine
                 if (type.IsAbstract) return null;
                 ScriptableObject so = ScriptableObject.CreateInstance(type);
                 so.name = name;
+                // Its outline gives its fields' values, objects of the field's class or arrays of them (an island's Config: where its ruins stand).
+                string p = OutlinePath(name, key);
+                if (p != null && JsonDocument.Parse(File.ReadAllText(p)).RootElement.TryGetProperty("fields", out JsonElement fields))
+                    foreach (JsonProperty f in fields.EnumerateObject())
+                    {
+                        FieldInfo fi = type.GetField(f.Name);
+                        if (fi == null) continue;
+                        Type et = fi.FieldType.IsArray ? fi.FieldType.GetElementType() : fi.FieldType;
+                        object[] v = (f.Value.ValueKind == JsonValueKind.Array ? f.Value.EnumerateArray().ToArray() : new[] { f.Value }).Select(x => Value(null, x, et)).ToArray();
+                        Array values = Array.CreateInstance(et, v.Length);
+                        Array.Copy(v, values, v.Length);
+                        fi.SetValue(so, fi.FieldType.IsArray ? values : v[0]);
+                    }
                 return so;
             }
             if (type == typeof(TextAsset)) return new TextAsset(ReadResource(key)) { name = name };
@@ -76,12 +89,17 @@ namespace UnityEngine
         // An outline named after the asset's path (bundle or Resources folder and name, '/' as '.': super_money.Wheel) comes before the one named after the asset.
         internal static void Outline(GameObject go, string name, string key = null)
         {
-            string p = Path.Combine(AppContext.BaseDirectory, "Prefabs", (key == null ? name : key.Substring(key.IndexOf(':') + 1).Replace('/', '.')) + ".prefab.json");
-            if (!File.Exists(p)) p = Path.Combine(AppContext.BaseDirectory, "Prefabs", name + ".prefab.json");
-            if (!File.Exists(p)) return;
+            string p = OutlinePath(name, key);
+            if (p == null) return;
             Build(go, JsonDocument.Parse(File.ReadAllText(p)).RootElement);
             foreach (Action link in parentLinks.ToArray()) link();
             parentLinks.Clear();
+        }
+        static string OutlinePath(string name, string key)
+        {
+            string p = Path.Combine(AppContext.BaseDirectory, "Prefabs", (key == null ? name : key.Substring(key.IndexOf(':') + 1).Replace('/', '.')) + ".prefab.json");
+            if (!File.Exists(p)) p = Path.Combine(AppContext.BaseDirectory, "Prefabs", name + ".prefab.json");
+            return File.Exists(p) ? p : null;
         }
         // Fields that name the parent (".."), set once the whole outline's components are there.
         static readonly List<Action> parentLinks = new List<Action>();
