@@ -800,7 +800,8 @@ namespace Tests.Raid
             _game.Run(2);
             _game.Click(Bubble + "/Bubble");
             Assert.True(_game.RunUntil(() => _game.Find(Win + "Defuse/Lines") != null, 10), "no defuse window");
-            // Anna signs in on her phone: the player asks her to help, and the confirm window of the request shows until its cancel.
+            // Anna signs in on her phone: the player asks her to help, and the request's "Go to chat" lands on the friends window's chat
+            // tab, where her row holds the request; the player closes it and opens the bomb again.
             using (var phone = new SecondPlayer(_game, null, "2000000000" + anna.Uid))
             {
                 phone.SignIn(true);
@@ -809,10 +810,16 @@ namespace Tests.Raid
                 Assert.True(_game.RunUntil(() => _game.Find("UIAskForHelp(Clone)/Container/AskHelp")?.activeInHierarchy == true, 10), "no ask-help window");
                 _game.Run(1);
                 _game.Click("UIAskForHelp(Clone)/Container/AskHelp");
-                Assert.True(_game.RunUntil(() => _game.Find("UIConfirmOption(Clone)/Container/Cancel")?.activeInHierarchy == true, 10), "no confirm window");
+                Assert.True(_game.RunUntil(() => _game.Find("UIConfirmOption(Clone)/Container/Confirm")?.activeInHierarchy == true, 10), "no confirm window");
                 _game.Run(1);
-                _game.Click("UIConfirmOption(Clone)/Container/Cancel");
-                Assert.True(_game.RunUntil(() => _game.Find("UIConfirmOption(Clone)")?.activeInHierarchy != true, 10));
+                _game.Click("UIConfirmOption(Clone)/Container/Confirm");
+                Assert.True(_game.RunUntil(() => _game.Find("UI_MyFriends(Clone)/Chat/List")?.activeInHierarchy == true && _game.Find("UI_MyFriends(Clone)/Chat/List").transform.Cast<Transform>()
+                    .Any(r => r.Find("_nick").GetComponent<Text>().text.StartsWith(anna.Name.ShortenNick(6))), 10), "no chat row of Anna's");
+                _game.Run(1);
+                _game.Click("UI_MyFriends(Clone)/Close");
+                Assert.True(_game.RunUntil(() => _game.Find("UI_MyFriends(Clone)/Close") == null && _game.Find(Bubble)?.GetComponent<BombButton>().Visible == true, 10), "the friends window stays");
+                _game.Click(Bubble + "/Bubble");
+                Assert.True(_game.RunUntil(() => _game.Find(Win + "Defuse/Lines") != null, 10), "no defuse window");
             }
             Assert.Equal(Me.Bombs[1].Id, Global.islandData.bombDataDict[0].BombId);
             _game.Click(Win + "Defuse/Lines/" + Me.Bombs[1].RightLine + "/Button");
