@@ -70,6 +70,19 @@ namespace Tests
             Run(PlayerLoop.FrameTime);
         }
 
+        // The help its button opens lists three pages, each with its title and tip; the back key closes it.
+        public void ReadHelp(string button)
+        {
+            Click(button);
+            Assert.True(RunUntil(() => Find("UI_Assistant(Clone)/listRect") != null, 5), "no help");
+            UIAssistantListItem[] pages = Find("UI_Assistant(Clone)/listRect").GetComponentsInChildren<UIAssistantListItem>();
+            Assert.Equal(3, pages.Length);
+            Assert.All(pages, p => Assert.True(p.title.text != "" && p.desc.text != ""));
+            Run(1);
+            Program.Execute("back");
+            Assert.True(RunUntil(() => Find("UI_Assistant(Clone)") == null, 5), "the help stays");
+        }
+
         // The player closes the reward pop-up a reply opened.
         public void CloseReward()
         {

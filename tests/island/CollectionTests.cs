@@ -62,15 +62,9 @@ namespace Tests.Island
             OpenActivity("pet");
             Assert.True(_game.RunUntil(() => panel.Is1stActive && !panel.SwitchingLock && GameStateMgr.Instance.InputEnabled.Value, 30), IslandPlay.State());
             Assert.Contains(UnityEngine.Object.FindObjectsOfType<UIPetCard>(), c => c.Data != null && c.id == Server.FirstPet);
-            // Its help lists the pets' three pages, each with its title and tip; the back key closes it, and the pets stay.
-            _game.Click("UI_PetBG(Clone)/sharkAssistBtn");
-            Assert.True(_game.RunUntil(() => _game.Find("UI_Assistant(Clone)/listRect") != null, 5), "no help");
-            UIAssistantListItem[] pages = _game.Find("UI_Assistant(Clone)/listRect").GetComponentsInChildren<UIAssistantListItem>();
-            Assert.Equal(3, pages.Length);
-            Assert.All(pages, p => Assert.True(p.title.text != "" && p.desc.text != ""));
-            _game.Run(1);
-            Program.Execute("back");
-            Assert.True(_game.RunUntil(() => _game.Find("UI_Assistant(Clone)") == null && panel.Is1stActive, 5), "the help stays");
+            // Its help lists the pets' three pages; the back key closes it, and the pets stay.
+            _game.ReadHelp("UI_PetBG(Clone)/sharkAssistBtn");
+            Assert.True(panel.Is1stActive);
             _game.Click("UI_PetBG(Clone)/_btnBack");
             Assert.True(_game.RunUntil(() => !panel.SwitchingLock && GameStateMgr.Instance.UIMainVisible.Value && Global.Camera.Status == CameraStatus.Play && GameStateMgr.Instance.InputEnabled.Value, 20), IslandPlay.State());
         }

@@ -71,15 +71,8 @@ namespace Tests.Meta
             // claim pays what the panel counts.
             _game.Run(600);
             OpenMine();
-            // The mine's help lists its three pages, each with its title and tip; the back key closes it.
-            _game.Click(UISavingPot.Instance.name + "/sharkAssistBtn");
-            Assert.True(_game.RunUntil(() => _game.Find("UI_Assistant(Clone)/listRect") != null, 5), "no help");
-            UIAssistantListItem[] pages = _game.Find("UI_Assistant(Clone)/listRect").GetComponentsInChildren<UIAssistantListItem>();
-            Assert.Equal(3, pages.Length);
-            Assert.All(pages, p => Assert.True(p.title.text != "" && p.desc.text != ""));
-            _game.Run(1);
-            Program.Execute("back");
-            Assert.True(_game.RunUntil(() => _game.Find("UI_Assistant(Clone)") == null, 5), "the help stays");
+            // The mine's help lists its three pages; the back key closes it.
+            _game.ReadHelp(UISavingPot.Instance.name + "/sharkAssistBtn");
             Assert.True(UISavingPot.Instance.IsShow);
             SavingPotData data = SavingPotMgr.Data;
             Assert.Equal(0, data.Level);

@@ -794,6 +794,19 @@ namespace Tests.Social
             return row;
         }
 
+        // The trade panel's offer: the player's index-th piece for the friend's, and Trade.
+        private void OfferTrade(int self, int friend)
+        {
+            _game.Click("UITradePanel(Clone)/Self");
+            _game.Run(1);
+            Program.Click(_game.Find("UITradePanel(Clone)/Choose/Content").transform.GetChild(self).Find("Prop").gameObject);
+            _game.Click("UITradePanel(Clone)/Friend");
+            _game.Run(1);
+            Program.Click(_game.Find("UITradePanel(Clone)/Choose/Content").transform.GetChild(friend).Find("Prop").gameObject);
+            _game.Run(1);
+            _game.Click("UITradePanel(Clone)/Trade");
+        }
+
         // The friend's Send in the trade's friends list, then the panel's Send, which asks for the piece (the index-th), and Send again.
         private void SendPiece(Player friend, int index)
         {
@@ -854,14 +867,7 @@ namespace Tests.Social
                     _game.Click("UI_Puzzle(Clone)/msg");
                     Program.Click(TradeFriendRow(friend).Find("Trade").gameObject);
                     Assert.True(_game.RunUntil(() => _game.Find("UITradePanel(Clone)/Friend/Name") is var name && name != null && name.GetComponent<UnityEngine.UI.Text>().text != "", 10));
-                    _game.Click("UITradePanel(Clone)/Self");
-                    _game.Run(1);
-                    Program.Click(_game.Find("UITradePanel(Clone)/Choose/Content").transform.GetChild(0).Find("Prop").gameObject);
-                    _game.Click("UITradePanel(Clone)/Friend");
-                    _game.Run(1);
-                    Program.Click(_game.Find("UITradePanel(Clone)/Choose/Content").transform.GetChild(1).Find("Prop").gameObject);
-                    _game.Run(1);
-                    _game.Click("UITradePanel(Clone)/Trade");
+                    OfferTrade(0, 1);
                     Assert.True(_game.RunUntil(() => { lock (W) return W.Trades.Any(t => t.From == Me.Uid && t.To == uid && t.Id == 1 && t.ExpId == 2); }, 10));
                     Assert.Equal(mine[0] - 1, Me.Pics[0]);
                     Assert.True(_game.RunUntil(() => _game.Find("UI_PuzzleMsg(Clone)/vlist") != null, 10));
@@ -963,14 +969,7 @@ namespace Tests.Social
                     _game.Click("UITradePanel(Clone)/Close");
                     Program.Click(TradeFriendRow(anna).Find("Trade").gameObject);
                     Assert.True(_game.RunUntil(() => _game.Find("UITradePanel(Clone)/Trade") != null, 10));
-                    _game.Click("UITradePanel(Clone)/Self");
-                    _game.Run(1);
-                    Program.Click(_game.Find("UITradePanel(Clone)/Choose/Content").transform.GetChild(0).Find("Prop").gameObject);
-                    _game.Click("UITradePanel(Clone)/Friend");
-                    _game.Run(1);
-                    Program.Click(_game.Find("UITradePanel(Clone)/Choose/Content").transform.GetChild(3).Find("Prop").gameObject);
-                    _game.Run(1);
-                    _game.Click("UITradePanel(Clone)/Trade");
+                    OfferTrade(0, 3);
                     Assert.True(_game.RunUntil(() => { lock (W) return W.Trades.Any(t => t.Kind == "slingshot" && t.From == Me.Uid && t.To == anna.Uid && t.Id == 1 && t.ExpId == 4); }, 10), "the offer doesn't reach the server");
                     Assert.Equal(0, Me.SlingshotPics[0]);
 
