@@ -411,6 +411,8 @@ namespace Tests.Social
             _game.Click("Wheel/buttonContainer/WheelButton");
             Assert.Same(broken, PlayHelpCard(true));
             Assert.Equal(1, broken.Hp[0]);
+            // His island, where the card was played, holds the mended building alone.
+            Assert.Equal(new[] { "1_" + broken.Buildings[0] + "_0" }, _game.Find("AttackIsland").transform.Cast<UnityEngine.Transform>().Select(t => t.name).Where(n => n.StartsWith("1_")));
             Assert.Equal((int)FriendHelpType.Repair, broken.HelpGifts.Single().Type);
             Assert.Equal(money + Server.HelpReward, Me.Money);
             lock (W)

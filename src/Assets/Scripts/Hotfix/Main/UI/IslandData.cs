@@ -106,14 +106,15 @@ public class IslandData
         }
     }
 
-    // An attack's result writes the hit building's hp and level (AttackResultData): shot to nothing it is gone (2), else damaged (1).
+    // An attack's result writes the hit building's hp and level (AttackResultData): shot to nothing it is gone (2), else damaged (1);
+    // at full hp it stands (0), also when a repair (a friend's help, a starfish) writes its hp without a new status.
     public int GetBuildingStatus(int index)
     {
         if (index >= _buildingStatus.Length)
         {
             return 0;
         }
-        return buildings[index] == 0 && buildingHps[index] <= 0f ? 2 : buildingHps[index] < 1f ? 1 : _buildingStatus[index];
+        return buildings[index] == 0 && buildingHps[index] <= 0f ? 2 : buildingHps[index] < 1f ? 1 : 0;
     }
 
     public void SetBuildingStatus(int index, int level, int status)
