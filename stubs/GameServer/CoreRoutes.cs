@@ -155,8 +155,8 @@ namespace GameServer
             return Ok(reply);
         }
 
-        // The island as the client parses it (IslandData.ParseBuildings): a damaged building (hp < 1) has st 1, a destroyed one
-        // (level and hp 0, as AttackResultData leaves it) st 2.
+        // The island in the protocol's form (lv, hp, st, as GuideLocalData writes it): a damaged building (hp < 1) has st 1, a
+        // destroyed one (level and hp 0, as AttackResultData leaves it) st 2.
         public static JsonObject Planet(Player p)
         {
             var buildings = new JsonArray();

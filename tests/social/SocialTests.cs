@@ -791,8 +791,7 @@ namespace Tests.Social
         private UnityEngine.Transform TradeFriendRow(Player friend)
         {
             UnityEngine.Transform row = null;
-            Assert.True(_game.RunUntil(() => (row = _game.Find("UITradeFriendList(Clone)/Friends/FriendsList(Clone)/List")?.transform.Cast<UnityEngine.Transform>()
-                .FirstOrDefault(t => t.name == "Item(Clone)" && t.gameObject.activeSelf && t.Find("nick").GetComponent<UnityEngine.UI.Text>().text.StartsWith(friend.Name.Substring(0, 3)))) != null, 10), "the friend is not in the trade list");
+            Assert.True(_game.RunUntil(() => (row = Tests.Island.IslandPlay.Row(_game, "UITradeFriendList(Clone)/Friends/FriendsList(Clone)/List", friend.Name.Substring(0, 3), "nick")) != null, 10), "the friend is not in the trade list");
             return row;
         }
 
@@ -800,13 +799,18 @@ namespace Tests.Social
         private void OfferTrade(int self, int friend)
         {
             _game.Click("UITradePanel(Clone)/Self");
-            _game.Run(1);
-            Program.Click(_game.Find("UITradePanel(Clone)/Choose/Content").transform.GetChild(self).Find("Prop").gameObject);
+            ChoosePiece(self);
             _game.Click("UITradePanel(Clone)/Friend");
-            _game.Run(1);
-            Program.Click(_game.Find("UITradePanel(Clone)/Choose/Content").transform.GetChild(friend).Find("Prop").gameObject);
+            ChoosePiece(friend);
             _game.Run(1);
             _game.Click("UITradePanel(Clone)/Trade");
+        }
+
+        // The index-th piece of the trade panel's choice, once it shows.
+        private void ChoosePiece(int index)
+        {
+            _game.Run(1);
+            Program.Click(_game.Find("UITradePanel(Clone)/Choose/Content").transform.GetChild(index).Find("Prop").gameObject);
         }
 
         // The friend's Send in the trade's friends list, then the panel's Send, which asks for the piece (the index-th), and Send again.
@@ -815,8 +819,7 @@ namespace Tests.Social
             Program.Click(TradeFriendRow(friend).Find("Send").gameObject);
             Assert.True(_game.RunUntil(() => _game.Find("UITradePanel(Clone)/Send") is var send && send != null && send.activeInHierarchy, 10), "the panel has no Send");
             _game.Click("UITradePanel(Clone)/Send");
-            _game.Run(1);
-            Program.Click(_game.Find("UITradePanel(Clone)/Choose/Content").transform.GetChild(index).Find("Prop").gameObject);
+            ChoosePiece(index);
             _game.Run(1);
             _game.Click("UITradePanel(Clone)/Send");
         }

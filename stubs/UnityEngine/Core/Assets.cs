@@ -50,15 +50,8 @@ namespace UnityEngine
                 string p = OutlinePath(name, key);
                 if (p != null && JsonDocument.Parse(File.ReadAllText(p)).RootElement.TryGetProperty("fields", out JsonElement fields))
                     foreach (JsonProperty f in fields.EnumerateObject())
-                    {
-                        FieldInfo fi = type.GetField(f.Name);
-                        if (fi == null) continue;
-                        Type et = fi.FieldType.IsArray ? fi.FieldType.GetElementType() : fi.FieldType;
-                        object[] v = (f.Value.ValueKind == JsonValueKind.Array ? f.Value.EnumerateArray().ToArray() : new[] { f.Value }).Select(x => Value(null, x, et)).ToArray();
-                        Array values = Array.CreateInstance(et, v.Length);
-                        Array.Copy(v, values, v.Length);
-                        fi.SetValue(so, fi.FieldType.IsArray ? values : v[0]);
-                    }
+                        if (type.GetField(f.Name) is FieldInfo fi)
+                            fi.SetValue(so, FieldValue(null, fi, f.Value));
                 return so;
             }
             if (type == typeof(TextAsset)) return new TextAsset(ReadResource(key)) { name = name };
@@ -136,15 +129,20 @@ namespace UnityEngine
                         if (fi == null) continue;
                         if (f.Value.ValueKind == JsonValueKind.True || f.Value.ValueKind == JsonValueKind.False) { fi.SetValue(c, f.Value.GetBoolean()); continue; }
                         if (f.Value.ValueKind == JsonValueKind.String && f.Value.GetString() == "..") { FieldInfo link = fi; Component owner = c; linked.Add((c, fi.Name)); parentLinks.Add(() => link.SetValue(owner, go.transform.parent.GetComponent(link.FieldType))); continue; }
-                        bool list = fi.FieldType.IsGenericType && fi.FieldType.GetGenericTypeDefinition() == typeof(List<>);
-                        Type et = fi.FieldType.IsArray ? fi.FieldType.GetElementType() : list ? fi.FieldType.GetGenericArguments()[0] : fi.FieldType;
-                        JsonElement[] paths = f.Value.ValueKind == JsonValueKind.Array && fi.FieldType != typeof(AnimationCurve) ? f.Value.EnumerateArray().ToArray() : new[] { f.Value };
-                        Array a = Array.CreateInstance(et, paths.Length);
-                        for (int k = 0; k < paths.Length; k++) a.SetValue(Value(go, paths[k], et), k);
-                        fi.SetValue(c, fi.FieldType.IsArray ? a : list ? Activator.CreateInstance(fi.FieldType, a) : a.GetValue(0));
+                        fi.SetValue(c, FieldValue(go, fi, f.Value));
                     }
             foreach (Component c in added) FillPlaceholderFields(c, linked);
             if (e.TryGetProperty("complete", out _)) go.placeholder = false;
+        }
+        // A field's value from its outline: an array or list of values, or one value, of the field's element type.
+        static object FieldValue(GameObject go, FieldInfo fi, JsonElement v)
+        {
+            bool list = fi.FieldType.IsGenericType && fi.FieldType.GetGenericTypeDefinition() == typeof(List<>);
+            Type et = fi.FieldType.IsArray ? fi.FieldType.GetElementType() : list ? fi.FieldType.GetGenericArguments()[0] : fi.FieldType;
+            JsonElement[] paths = v.ValueKind == JsonValueKind.Array && fi.FieldType != typeof(AnimationCurve) ? v.EnumerateArray().ToArray() : new[] { v };
+            Array a = Array.CreateInstance(et, paths.Length);
+            for (int k = 0; k < paths.Length; k++) a.SetValue(Value(go, paths[k], et), k);
+            return fi.FieldType.IsArray ? a : list ? Activator.CreateInstance(fi.FieldType, a) : a.GetValue(0);
         }
         static void Wire(Events.UnityEventBase ev, Component target, string call)
         {

@@ -13,7 +13,6 @@ public class IslandData
     public IslandConfigObject config;
     public int[] buildings = new int[0];
     public float[] buildingHps = new float[0];
-    private int[] _buildingStatus = new int[0];
     public Dictionary<int, CarnivalBombData> bombDataDict = new Dictionary<int, CarnivalBombData>();
     public int shield;
     public int preShield;
@@ -54,7 +53,6 @@ public class IslandData
         {
             buildings[i] = JsonUtils.GetInt(array[i], "lv", 0);
             buildingHps[i] = JsonUtils.GetFloat(array[i], "hp", 1f);
-            _buildingStatus[i] = buildingHps[i] < 1f ? 1 : JsonUtils.GetInt(array[i], "st", 0);
             if (array[i].Keys.Contains("bombLeftSecond"))
             {
                 bombDataDict[i] = new CarnivalBombData(i, JsonUtils.GetInt(array[i], "bombLeftSecond", CarnivalBombData.NoBombTimeFlag));
@@ -74,7 +72,6 @@ public class IslandData
         {
             buildings[i] = planet.building[i].lv;
             buildingHps[i] = planet.building[i].hp;
-            _buildingStatus[i] = planet.building[i].hp < 1f ? 1 : 0;
             bombDataDict[i] = new CarnivalBombData(i, planet.building[i].bombLeftSecond > 0 ? planet.building[i].bombLeftSecond : CarnivalBombData.NoBombTimeFlag);
         }
         if (clearBomb)
@@ -95,7 +92,6 @@ public class IslandData
         {
             buildings = new int[num];
             buildingHps = new float[num];
-            _buildingStatus = new int[num];
         }
         for (int i = 0; i < num; i++)
         {
@@ -110,7 +106,7 @@ public class IslandData
     // at full hp it stands (0), also when a repair (a friend's help, a starfish) writes its hp without a new status.
     public int GetBuildingStatus(int index)
     {
-        if (index >= _buildingStatus.Length)
+        if (index >= buildings.Length)
         {
             return 0;
         }
@@ -119,13 +115,8 @@ public class IslandData
 
     public void SetBuildingStatus(int index, int level, int status)
     {
-        if (_buildingStatus.Length != buildings.Length)
-        {
-            System.Array.Resize(ref _buildingStatus, buildings.Length);
-        }
         buildings[index] = level;
         buildingHps[index] = status == 0 ? 1f : 0f;
-        _buildingStatus[index] = status;
     }
 
     public BombStatus GetBombStatus(int index)
