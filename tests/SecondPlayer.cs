@@ -38,6 +38,8 @@ namespace Tests
                 UseShellExecute = false,
             };
             start.Environment["GAME_SERVER"] = settings == null ? game.Server.Host : "";
+            // A server of its own keeps the suite's day: its time zone is the fixture's, where no day turns in the run.
+            start.Environment["TZ"] = "Etc/GMT" + (-GameServer.World.TimeZone).ToString("+0;-0");
             foreach (string setting in (settings ?? "").Split(' ', StringSplitOptions.RemoveEmptyEntries))
                 start.Environment[setting.Substring(0, setting.IndexOf('='))] = setting.Substring(setting.IndexOf('=') + 1);
             _start = Process.Start(start);
