@@ -824,15 +824,6 @@ namespace Tests.Social
             _game.Click("UITradePanel(Clone)/Send");
         }
 
-        // Waits until the second player sees the text at PATH.
-        private static void SeesText(SecondPlayer b, string path, string text)
-        {
-            string line = null;
-            for (int i = 0; i < 20 && (line = SecondPlayer.Line(b.Show(), path)) != path + "  \"" + text + "\""; i++)
-                b.Do("wait 1");
-            Assert.Equal(path + "  \"" + text + "\"", line);
-        }
-
         // The second player's row of a trade still to be answered in his puzzle's message window.
         private static string TradeRow(SecondPlayer b)
         {
@@ -914,13 +905,13 @@ namespace Tests.Social
 
                     b.Do("back", "wait 1", "back", "wait 1");
                     OpenActivity(b, "pic");
-                    SeesText(b, "UI_Puzzle(Clone)/bottomList/2/codeNumText", "x" + (his[1] - 1));
+                    b.WaitFor("UI_Puzzle(Clone)/bottomList/2/codeNumText  \"x" + (his[1] - 1) + "\"", false, 20);
                     OpenPuzzle();
                     _game.Click("UI_Puzzle(Clone)/msg");
                     SendPiece(friend, 1);
                     Assert.True(_game.RunUntil(() => UIPuzzle.Data.totalPuzzleList[1] == mine[1] && _game.Find("UITradePanel(Clone)") == null, 10), "the piece isn't sent");
                     Assert.Equal(new[] { mine[1], his[1] }, new[] { Me.Pics[1], friend.Pics[1] });
-                    SeesText(b, "UI_Puzzle(Clone)/bottomList/2/codeNumText", "x" + his[1]);
+                    b.WaitFor("UI_Puzzle(Clone)/bottomList/2/codeNumText  \"x" + his[1] + "\"", false, 20);
                     SendPiece(friend, 2);
                     string refusal = ErrorCodeHelper.GetErrorMessage((int)pb.CALVOTEC_ERR.E_PIC_SEND_PIC_LIMIT);
                     Assert.True(_game.RunUntil(() => UnityEngine.Object.FindObjectsOfType<TopTip>().Any(t => t.GetComponentInChildren<UnityEngine.UI.Text>().text == refusal), 10), "the second send isn't refused");
@@ -951,7 +942,7 @@ namespace Tests.Social
                 phone.SignIn(true);
                 OpenActivity(phone, "slingshot");
                 phone.Tap(View + "exchangeBtn");
-                SeesText(phone, Exchange + "prop1/count", "0");
+                phone.WaitFor(Exchange + "prop1/count  \"0\"", false, 20);
                 AsFacebook(() =>
                 {
                     Func<int, string> count = i => _game.Find(Exchange + "prop" + i + "/count").GetComponent<UnityEngine.UI.Text>().text;
@@ -964,7 +955,7 @@ namespace Tests.Social
                     SendPiece(anna, 0);
                     Assert.True(_game.RunUntil(() => count(1) == "1" && _game.Find("UITradePanel(Clone)") == null, 10), "the piece isn't sent");
                     Assert.Equal(new[] { 1, 1 }, new[] { Me.SlingshotPics[0], anna.SlingshotPics[0] });
-                    SeesText(phone, Exchange + "prop1/count", "1");
+                    phone.WaitFor(Exchange + "prop1/count  \"1\"", false, 20);
                     // The second is refused: the panel stays open and the piece his (a sent piece would close it).
                     SendPiece(anna, 0);
                     Assert.False(WithinReal(() => _game.Find("UITradePanel(Clone)") == null, 2), "the second send isn't refused");
