@@ -70,17 +70,21 @@ namespace Tests
             Run(PlayerLoop.FrameTime);
         }
 
-        // The help its button opens lists three pages, each with its title and tip; the back key closes it.
-        public void ReadHelp(string button)
+        // The help its button opens lists the scene's three pages in order, each with its title and tip, and so again when it opens a
+        // second time (its list's items taken back from their pool); the back key closes it.
+        public void ReadHelp(string button, string scene)
         {
-            Click(button);
-            Assert.True(RunUntil(() => Find("UI_Assistant(Clone)/listRect") != null, 5), "no help");
-            UIAssistantListItem[] pages = Find("UI_Assistant(Clone)/listRect").GetComponentsInChildren<UIAssistantListItem>();
-            Assert.Equal(3, pages.Length);
-            Assert.All(pages, p => Assert.True(p.title.text != "" && p.desc.text != ""));
-            Run(1);
-            Program.Execute("back");
-            Assert.True(RunUntil(() => Find("UI_Assistant(Clone)") == null, 5), "the help stays");
+            for (int open = 0; open < 2; open++)
+            {
+                Click(button);
+                Assert.True(RunUntil(() => Find("UI_Assistant(Clone)/listRect") != null, 5), "no help");
+                UIAssistantListItem[] pages = Find("UI_Assistant(Clone)/listRect").GetComponentsInChildren<UIAssistantListItem>();
+                Assert.Equal(Enumerable.Range(0, 3).Select(i => Language.GetText("UI.Assistant." + scene + ".title" + i, true)), pages.Select(p => p.title.text));
+                Assert.All(pages, p => Assert.True(p.title.text != "" && p.desc.text != ""));
+                Run(1);
+                Program.Execute("back");
+                Assert.True(RunUntil(() => Find("UI_Assistant(Clone)") == null, 5), "the help stays");
+            }
         }
 
         // The player closes the reward pop-up a reply opened.

@@ -62,8 +62,8 @@ namespace Tests.Island
             OpenActivity("pet");
             Assert.True(_game.RunUntil(() => panel.Is1stActive && !panel.SwitchingLock && GameStateMgr.Instance.InputEnabled.Value, 30), IslandPlay.State());
             Assert.Contains(UnityEngine.Object.FindObjectsOfType<UIPetCard>(), c => c.Data != null && c.id == Server.FirstPet);
-            // Its help lists the pets' three pages; the back key closes it, and the pets stay.
-            _game.ReadHelp("UI_PetBG(Clone)/sharkAssistBtn");
+            // Its help lists the pets' three pages in order, opened again too; the back key closes it, and the pets stay.
+            _game.ReadHelp("UI_PetBG(Clone)/sharkAssistBtn", "UIPet");
             Assert.True(panel.Is1stActive);
             _game.Click("UI_PetBG(Clone)/_btnBack");
             Assert.True(_game.RunUntil(() => !panel.SwitchingLock && GameStateMgr.Instance.UIMainVisible.Value && Global.Camera.Status == CameraStatus.Play && GameStateMgr.Instance.InputEnabled.Value, 20), IslandPlay.State());

@@ -71,8 +71,8 @@ namespace Tests.Meta
             // claim pays what the panel counts.
             _game.Run(600);
             OpenMine();
-            // The mine's help lists its three pages; the back key closes it.
-            _game.ReadHelp(UISavingPot.Instance.name + "/sharkAssistBtn");
+            // The mine's help lists its three pages in order, opened again too; the back key closes it.
+            _game.ReadHelp(UISavingPot.Instance.name + "/sharkAssistBtn", "mapGold");
             Assert.True(UISavingPot.Instance.IsShow);
             SavingPotData data = SavingPotMgr.Data;
             Assert.Equal(0, data.Level);

@@ -71,9 +71,11 @@ public class ObjectPool
 
     public void Recycle()
     {
-        foreach (GameObject go in _used.ToArray())
+        // The last taken is freed first, so the next takes hand them out again in the order they were taken (their sibling order).
+        GameObject[] used = _used.ToArray();
+        for (int i = used.Length - 1; i >= 0; i--)
         {
-            Recycle(go);
+            Recycle(used[i]);
         }
     }
 
