@@ -24,9 +24,10 @@ namespace GameServer
         public long MpAt = World.Now;
     }
 
+    // A piece one player sent another, in the lists of both.
     public class PicMessage
     {
-        public int From;
+        public int From, To;
         public int PicId;
         public long Time;
     }
@@ -114,8 +115,10 @@ namespace GameServer
                 var list = new JsonArray();
                 foreach (PicMessage m in r.Player.PicMessages)
                 {
-                    Player from = World.Find(m.From);
-                    list.Add(new JsonObject { ["uid"] = m.From, ["star"] = from.Stars, ["picId"] = m.PicId, ["sex"] = from.Sex, ["time"] = m.Time, ["remainTime"] = Math.Max(0, m.Time + 86400 - World.Now), ["type"] = (int)PuzzleMsgType.Send });
+                    // The other player: the friend the piece went to (the player sent it) or came from (he received it).
+                    bool sent = m.From == r.Player.Uid;
+                    Player other = World.Find(sent ? m.To : m.From);
+                    list.Add(new JsonObject { ["uid"] = other.Uid, ["star"] = other.Stars, ["picId"] = m.PicId, ["sex"] = other.Sex, ["time"] = m.Time, ["remainTime"] = Math.Max(0, m.Time + 86400 - World.Now), ["type"] = (int)(sent ? PuzzleMsgType.Send : PuzzleMsgType.Acquire) });
                 }
                 foreach (JsonObject t in TradeMessages(r.Player, "pic"))
                     list.Add(t);
@@ -667,7 +670,9 @@ namespace GameServer
             friend.PicsFromFriends[id - 1] += num;
             for (int i = 0; i < num; i++)
             {
-                friend.PicMessages.Add(new PicMessage { From = p.Uid, PicId = id, Time = World.Now });
+                var message = new PicMessage { From = p.Uid, To = friend.Uid, PicId = id, Time = World.Now };
+                friend.PicMessages.Add(message);
+                p.PicMessages.Add(message);
                 Push(friend, new JsonObject { ["msgType"] = "Action", ["type"] = "pic", ["picId"] = id });
             }
             return Ok(new JsonObject { ["data"] = new JsonObject { [id.ToString()] = num } });

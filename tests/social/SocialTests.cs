@@ -824,14 +824,15 @@ namespace Tests.Social
             _game.Click("UITradePanel(Clone)/Send");
         }
 
-        // The second player's row of a trade still to be answered in his puzzle's message window.
-        private static string TradeRow(SecondPlayer b)
+        // The line of a row's child (with its text) in the second player's puzzle's message window: a trade still to be answered
+        // (_lookTradeBtn) or a message's text.
+        private static string MessageLine(SecondPlayer b, string child)
         {
-            string button = null;
-            for (int i = 0; i < 20 && (button = b.Show().FirstOrDefault(l => System.Text.RegularExpressions.Regex.IsMatch(l, @"^UI_PuzzleMsg\(Clone\)/vlist/Item\(Clone\)(#\d+)?/_lookTradeBtn$"))) == null; i++)
+            string line = null;
+            for (int i = 0; i < 20 && (line = b.Show().FirstOrDefault(l => System.Text.RegularExpressions.Regex.IsMatch(l, @"^UI_PuzzleMsg\(Clone\)/vlist/Item\(Clone\)(#\d+)?/" + System.Text.RegularExpressions.Regex.Escape(child) + "$"))) == null; i++)
                 b.Do("wait 1");
-            Assert.True(button != null, "the second player's message window lists no trade to answer");
-            return button;
+            Assert.True(line != null, "the second player's message window doesn't list " + child);
+            return line;
         }
 
         // Job 36 by clicks on both sides, with two players: a new guest on another device becomes a friend and binds Facebook in his
@@ -839,7 +840,8 @@ namespace Tests.Social
         // one of the friend's, and offers the trade (his piece held back); the friend opens it from his puzzle's message window and
         // accepts (the pieces swap). The friend then offers the player a trade the same way, which the player refuses from his
         // message window (the friend's piece comes back). While the friend looks at his puzzle, the player sends him a piece from the
-        // friends list: the player's count goes down, the friend's up on his device; a second send to him that day is refused.
+        // friends list: the player's count goes down, the friend's up on his device, whose messages read it as the player's gift to him
+        // (and the player's own as sent by him); a second send to him that day is refused.
         [Fact]
         public void PuzzleTradeWithAFriendByClicks()
         {
@@ -872,7 +874,7 @@ namespace Tests.Social
                     // The friend accepts from his puzzle's message window: the pieces swap, and the player's puzzle has the friend's piece.
                     OpenActivity(b, "pic");
                     b.Tap("UI_Puzzle(Clone)/Container/Body/Frame/Share");
-                    b.Do("click " + TradeRow(b), "wait 1");
+                    b.Do("click " + MessageLine(b, "_lookTradeBtn"), "wait 1");
                     b.Tap("UITradePanel(Clone)/Accept");
                     Assert.True(WithinReal(() => UIPuzzle.Data.totalPuzzleList[1] == mine[1] + 1, 30), "the friend's piece doesn't come");
                     Assert.Equal(new[] { mine[0] - 1, mine[1] + 1 }, new[] { Me.Pics[0], Me.Pics[1] });
@@ -912,10 +914,19 @@ namespace Tests.Social
                     Assert.True(_game.RunUntil(() => UIPuzzle.Data.totalPuzzleList[1] == mine[1] && _game.Find("UITradePanel(Clone)") == null, 10), "the piece isn't sent");
                     Assert.Equal(new[] { mine[1], his[1] }, new[] { Me.Pics[1], friend.Pics[1] });
                     b.WaitFor("UI_Puzzle(Clone)/bottomList/2/codeNumText  \"x" + his[1] + "\"", false, 20);
+                    // His messages read it as sent to him, beside the player's head (the nick it comes with).
+                    b.Tap("UI_Puzzle(Clone)/Container/Body/Frame/Share");
+                    string received = MessageLine(b, "_msgDescText  \"" + Me.Name.ShortenNick(5) + " sent you piece 2\"");
+                    Assert.Contains(b.Show(), l => l.StartsWith(received.Substring(0, received.IndexOf("/_msgDescText")) + "/_nickInfo  \"" + Me.Name.ShortenNick(4) + "<"));
                     SendPiece(friend, 2);
                     string refusal = ErrorCodeHelper.GetErrorMessage((int)pb.CALVOTEC_ERR.E_PIC_SEND_PIC_LIMIT);
                     Assert.True(_game.RunUntil(() => UnityEngine.Object.FindObjectsOfType<TopTip>().Any(t => t.GetComponentInChildren<UnityEngine.UI.Text>().text == refusal), 10), "the second send isn't refused");
                     Assert.Equal(new[] { mine[2], his[2] }, new[] { Me.Pics[2], friend.Pics[2] });
+                    // The player's own messages read it as sent by him, beside his head.
+                    OpenPuzzle();
+                    _game.Click("UI_Puzzle(Clone)/Container/Body/Frame/Share");
+                    Assert.True(_game.RunUntil(() => _game.Find("UI_PuzzleMsg(Clone)/vlist") != null && Messages().Any(m => m.Find("_msgDescText").GetComponent<UnityEngine.UI.Text>().text == "You sent " + friend.Name.ShortenNick(5) + " piece 2"
+                        && m.Find("_nickInfo").GetComponent<UnityEngine.UI.Text>().text.StartsWith(Global.userData.nick.ShortenNick(4) + "<")), 10), "the player's messages don't show the piece he sent");
                     _game.CloseWindows();
                 });
             }
