@@ -20,10 +20,14 @@ namespace Tests.Island
         [Fact]
         public void LastBuildSailsToTheNextIsland()
         {
+            const string FirstPay = "UI_ActivityCenter/Switch/Outer/firstPay";
             Player me = W.Me;
             int island = me.Island;
             long patches = me.Get("pet4");
             RewardDetailData shared = Global.islandData.shareReward.GetRewardByIndex(0);
+            // The first purchase's button shows from the second island to a player who never paid.
+            Assert.True(_game.RunUntil(() => ActivityCenterUI.Instance != null && ActivityCenterUI.Instance.isInit, 30));
+            Assert.Equal(island >= 2 && me.Paid == 0, _game.Find(FirstPay).activeSelf);
             IslandPlay.BuildTheLast(_game);
             Assert.True(_game.RunUntil(() => { _game.CloseStartPopups(); return UnityEngine.Object.FindObjectOfType<UIFindNewIsland>() != null; }, 30), IslandPlay.State());
             Assert.Equal(island + 1, me.Island);
@@ -41,6 +45,7 @@ namespace Tests.Island
             Assert.Equal(me.Stars, Global.userData.stars);
             Assert.True(_game.RunUntil(() => { _game.CloseStartPopups(); return !Global.isFindingNewIsland; }, 30));
             Assert.Equal(me.Get("pet4"), Global.userData.GetUserPropertyData("pet4").Value);
+            Assert.Equal(me.Paid == 0, _game.Find(FirstPay).activeSelf);
         }
     }
 }

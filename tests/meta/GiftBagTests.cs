@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 
@@ -60,23 +61,28 @@ namespace Tests.Meta
         }
     
 
-        // The first purchase's button on the main screen opens its gift bag at the store's price, with no original price beside it, and its two rewards.
+        // The first purchase's button shows from the second island to a player who never paid: Bruno, there, taps it on his phone,
+        // and its gift bag opens at the store's price, with no original price beside it, and its two rewards; the button's red point
+        // goes once the bag has been seen.
         [Fact]
         public void FirstPayButtonOpensTheFirstPurchaseBag()
         {
-            _game.CloseStartPopupsAsTheyCome();
-            _game.CloseWindows();
-            Assert.True(_game.RunUntil(() => ActivityCenterUI.Instance != null && ActivityCenterUI.Instance.isInit, 30));
-            _game.Click("UI_ActivityCenter/Switch/Outer/firstPay");
-            Assert.True(_game.RunUntil(() => MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UIGiftBag), 5), "no first purchase bag");
-            Assert.Equal("$4.99", _game.Find("UIGiftBag(Clone)/Buy/RealPrice").GetComponent<UnityEngine.UI.Text>().text);
-            Assert.False(_game.Find("UIGiftBag(Clone)/Buy/FakePrice").activeSelf);
-            Assert.True(_game.Find("UIGiftBag(Clone)/TwoReward").activeSelf);
-            Assert.False(_game.Find("UIGiftBag(Clone)/ThreeReward").activeSelf);
-            Assert.True(CSharpSingleton<FirstPayModel>.Instance.opened);
-            _game.Run(1);
-            _game.Click("UIGiftBag(Clone)/Close");
-            Assert.True(_game.RunUntil(() => !MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UIGiftBag), 5), "the gift bag stays open");
+            const string FirstPay = "UI_ActivityCenter/Switch/Outer/firstPay", Bag = "UIGiftBag(Clone)/";
+            GameServer.Player bruno = _game.Server.World.Players.First(p => p.Name == "Bruno");
+            using (var phone = new SecondPlayer(_game, null, "2000000000" + bruno.Uid))
+            {
+                phone.SignIn(true);
+                phone.Tap(FirstPay);
+                phone.Do("wait 1");
+                List<string> shown = phone.Show();
+                Assert.Equal(Bag + "Buy/RealPrice  \"$4.99\"", SecondPlayer.Line(shown, Bag + "Buy/RealPrice"));
+                Assert.Null(SecondPlayer.Line(shown, Bag + "Buy/FakePrice"));
+                Assert.NotNull(SecondPlayer.Line(shown, Bag + "TwoReward"));
+                Assert.Null(SecondPlayer.Line(shown, Bag + "ThreeReward"));
+                Assert.Null(SecondPlayer.Line(shown, FirstPay + "/RedPoint"));
+                phone.Do("click " + Bag + "Close", "wait 2");
+                Assert.Null(SecondPlayer.Line(phone.Show(), Bag + "Buy"));
+            }
         }
     }
 }

@@ -64,6 +64,8 @@ namespace Tests.Meta
             // The card's first hour passes before the game asks for its coins (when the player closes the reward).
             BuyCard(() => { lock (_game.Server.World) me.VipAt -= 3600; });
             Assert.Equal(VIPStatus.vip, Global.userData.Vip.Status);
+            // A purchase paid ends the first purchase: its button goes.
+            Assert.False(_game.Find("UI_ActivityCenter/Switch/Outer/firstPay").activeSelf);
             Activities.Open(_game, "Long", "vip");
             Assert.True(_game.RunUntil(() => UnityEngine.Object.FindObjectOfType<UIVIPEarning>() != null, 10), "no earnings panel");
             long money = me.Money;

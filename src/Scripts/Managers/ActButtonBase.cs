@@ -121,6 +121,7 @@ public class ActButtonBase : MonoBehaviour
         SetActivityName(actData.id);
         SetActivityIcon(actData.id);
         timeText.gameObject.SetActive(actData.showRemainSecond);
+        gameObject.SetActive(actData.IsShow);
     }
 
     public void SetActivityName(string id)
