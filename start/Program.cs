@@ -184,9 +184,24 @@ public static class Program
         return UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null).Select(t => t.gameObject);
     }
 
+    // While the game holds input off, GameCanvas's full-screen _disableAll takes every tap; only the guide (UI_Guide) draws above it.
+    public static bool InputOff(GameObject go)
+    {
+        return Global.canvas != null && !GameStateMgr.Instance.InputEnabled && !(UIGuide.Instance != null && go.transform.IsChildOf(UIGuide.Instance.transform));
+    }
+
+    private static bool Reaches(GameObject go)
+    {
+        if (go == null || !InputOff(go)) return go != null;
+        string path = go.name;
+        for (Transform t = go.transform.parent; t != null; t = t.parent) path = t.name + "/" + path;
+        Console.WriteLine("input off " + path);
+        return false;
+    }
+
     public static void Click(GameObject go)
     {
-        if (go == null) return;
+        if (!Reaches(go)) return;
         // A tap on an object with a collider: the finger goes down over it for the next frame.
         var collider = go.GetComponents<Collider>().FirstOrDefault();
         Physics.PointAt(collider);
@@ -200,7 +215,7 @@ public static class Program
     // A finger down on the object for some frames, moving by step each frame, as Unity's input module (pointer events) and Input report it.
     private static void Press(GameObject go, int frames, Vector2 step)
     {
-        if (go == null) return;
+        if (!Reaches(go)) return;
         bool drag = step != Vector2.zero;
         Physics.PointAt(go.GetComponents<Collider>().FirstOrDefault());
         Vector2 at = ScreenPoint(go) ?? (Vector2)Input.mousePosition;
