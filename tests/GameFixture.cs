@@ -66,6 +66,14 @@ namespace Tests
         {
             GameObject target = Find(path);
             Assert.True(target != null, "no object " + path);
+            Click(target);
+        }
+
+        // While the game holds input off (a window showing or hiding, the camera moving), a tap reaches nothing: the player waits
+        // for the blocker to go, then taps.
+        public void Click(GameObject target)
+        {
+            Assert.True(RunUntil(() => !Program.InputOff(target), 30), "input stays off for " + target.name);
             Program.Click(target);
             Run(PlayerLoop.FrameTime);
         }
@@ -112,7 +120,7 @@ namespace Tests
                 GuideFinger finger = UIGuide.Instance == null ? null : UIGuide.Instance.GetComponentInChildren<GuideFinger>(true);
                 Button button = finger == null || finger.hidden || finger.target == null || finger.target.transform == null ? null : finger.target.transform.GetComponentInChildren<Button>();
                 if (button != null && button.gameObject.activeInHierarchy)
-                    Program.Click(button.gameObject);
+                    Click(button.gameObject);
                 Run(1);
             }
             if (UIPuzzle.Instance != null && UIPuzzle.Instance.gameObject.activeInHierarchy)
@@ -148,13 +156,13 @@ namespace Tests
             }
         }
 
-        // The side menu's settings window.
+        // The side menu's settings window, once it is up (its show holds input off).
         public void OpenSettings()
         {
             if (!UIMenu.Instance.HasPopup)
                 Click("UI_Menu/Switch");
             Click("UI_Menu/Normal/settings/Info");
-            Assert.True(RunUntil(() => Find("SettingsPanel(Clone)") != null, 5));
+            Assert.True(RunUntil(() => Find("SettingsPanel(Clone)") != null && !Program.InputOff(Find("SettingsPanel(Clone)")), 5));
         }
 
         // The player closes the windows earlier tests left open over the main screen: a notice and a reward by their button, the others
@@ -170,9 +178,9 @@ namespace Tests
                 UIInform inform = UnityEngine.Object.FindObjectsOfType<UIInform>().FirstOrDefault(p => p.gameObject.activeInHierarchy);
                 GameObject reward = Find("UIDisplayReward(Clone)/Buttons/Close");
                 if (inform != null)
-                    Program.Click(inform.transform.Find("confirmButton").gameObject);
+                    Click(inform.transform.Find("confirmButton").gameObject);
                 else if (reward != null && reward.activeInHierarchy)
-                    Program.Click(reward);
+                    Click(reward);
                 else if (Open())
                     Program.Execute("back");
                 Run(1);

@@ -81,20 +81,46 @@ namespace Tests
             WaitFor("UI_Main/moneyDisplay");
         }
 
+        // His commands; a click is taken again while his start answers it "input off".
         public void Do(params string[] commands)
+        {
+            foreach (string command in commands)
+                if (command.StartsWith("click "))
+                    Click(command.Substring(6));
+                else
+                    Send(command);
+        }
+
+        private void Send(params string[] commands)
         {
             foreach (string command in commands)
                 _start.StandardInput.WriteLine(command);
             _start.StandardInput.Flush();
         }
 
-        // The lines of a `show` once the commands before it have run (a click on nothing marks its end).
+        // The lines of a `show` once the commands before it have run.
         public List<string> Show()
+        {
+            return Answer("show");
+        }
+
+        // His tap while his game holds input off reaches nothing (his start answers "input off"): he taps again a second later.
+        private void Click(string path)
+        {
+            for (int i = 0; Answer("click " + path).Any(l => l.StartsWith("input off ")); i++)
+            {
+                Assert.True(i < 30, "the second player's input stays off for " + path);
+                Send("wait 1");
+            }
+        }
+
+        // The lines the start printed for the command, once the commands before it have run (a click on nothing marks their end).
+        private List<string> Answer(string command)
         {
             string end = "no object end-of-show-" + ++_shows;
             int from;
             lock (_out) from = _out.Count;
-            Do("show", "click end-of-show-" + _shows);
+            Send(command, "click end-of-show-" + _shows);
             // The first player's game runs on meanwhile, at the pace of the real time the other device takes.
             var clock = Stopwatch.StartNew();
             Func<bool> shown = () => { lock (_out) return _out.Skip(from).Contains(end); };
@@ -280,7 +306,7 @@ namespace Tests
         public void TradeEnergyGifts()
         {
             OpenFriends();
-            Program.Click(Row().Find("Spin").gameObject);
+            _game.Click(Row().Find("Spin").gameObject);
             Do("click UI_FriendsEnter(Clone)/_btnEnter", "wait 2", "click UI_MyFriends(Clone)/Tabs/InGame", "wait 2");
             string row = FirstPlayersRow();
             long energy = Global.userData.Energy.Value;
@@ -292,7 +318,7 @@ namespace Tests
                     Do("click " + row + "/Spin", "wait 1");
                 _game.Run(1);
                 if (Row() != null)
-                    Program.Click(Row().Find("Spin").gameObject);
+                    _game.Click(Row().Find("Spin").gameObject);
             }
             Assert.Equal(energy + GameServer.Server.GiftEnergy, Global.userData.Energy.Value);
             string spins = null;

@@ -35,6 +35,15 @@ namespace GameServer
             Send(Encoding.UTF8.GetBytes(message.ToJsonString()), WebSocketMessageType.Text);
         }
 
+        // Waits (a second at most) until what was sent is out.
+        public void Flush()
+        {
+            Task sending;
+            lock (this)
+                sending = _sending;
+            try { sending.Wait(1000); } catch (AggregateException) { }
+        }
+
         public void Close(WebSocketCloseStatus status)
         {
             lock (this)
@@ -156,6 +165,9 @@ namespace GameServer
                 if (to == null || !_online.TryGetValue(to.Uid, out link))
                     return false;
                 link.Send(message);
+                // The push is out before the request that caused it is answered: the game takes it first (a defuse window follows the
+                // push's result on its bomb, which the reply's island then renews).
+                link.Flush();
                 return true;
             }
         }

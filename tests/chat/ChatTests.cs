@@ -150,7 +150,7 @@ namespace Tests.Chat
             UnityEngine.Transform row = null;
             Assert.True(_game.RunUntil(() => (row = _game.Find("UI_MyFriends(Clone)/InGame/List").transform.Cast<UnityEngine.Transform>()
                 .FirstOrDefault(r => r.name == "Friend(Clone)" && r.Find("_rectNick").GetComponent<Text>().text.StartsWith(friend.Name.ShortenNick(4) + "<"))) != null, 10));
-            Program.Click(row.Find("_headClick").gameObject);
+            _game.Click(row.Find("_headClick").gameObject);
             Assert.True(_game.RunUntil(() => _game.Find("HeadMoreOption(Clone)/Options/common") != null, 5));
             // A tap while the option grows leaves it on the back key's list: the player taps it once it is open.
             _game.Run(1);
@@ -168,7 +168,7 @@ namespace Tests.Chat
             UIFriendsEnterHead head = null;
             Assert.True(_game.RunUntil(() => (head = UnityEngine.Object.FindObjectsOfType<UIFriendsEnterHead>().FirstOrDefault(h => h.Uid == friend.Uid && h.transform.Find("_btnChat").gameObject.activeSelf)) != null, 10));
             Assert.Equal("on my wa..", head.transform.Find("_btnChat").GetComponentInChildren<Text>().text);
-            Program.Click(head.transform.Find("_btnChat").gameObject);
+            _game.Click(head.transform.Find("_btnChat").gameObject);
             Assert.True(_game.RunUntil(() => Listed(_game, Win, "Other(Clone)", "on my way") && Listed(_game, Win, "Mine(Clone)", "see you on my island"), 10));
             _game.Click(Win + "_btnClose");
             Assert.True(_game.RunUntil(() => !MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.PrivateChat), 5));

@@ -89,7 +89,7 @@ namespace Tests.Chat
             // The raids' news pops up as it comes; each is closed by its button.
             while (_game.RunUntil(() => UnityEngine.Object.FindObjectOfType<UIInform>() != null, 3))
             {
-                Program.Click(UnityEngine.Object.FindObjectOfType<UIInform>().confirmButton.gameObject);
+                _game.Click(UnityEngine.Object.FindObjectOfType<UIInform>().confirmButton.gameObject);
                 _game.Run(1);
             }
             _game.CloseWindows();

@@ -58,7 +58,7 @@ namespace Tests.Chat
                 && row.Find("_lastMsg").GetComponent<Text>().text == "come and see my island".ShortenNick(13), 30));
             Assert.StartsWith(bob.Name.ShortenNick(6) + "<", row.Find("_nick").GetComponent<Text>().text);
             Assert.True(row.Find("_notice").gameObject.activeSelf);
-            Program.Click(row.Find("Bg").gameObject);
+            _game.Click(row.Find("Bg").gameObject);
             Assert.True(_game.RunUntil(() => _game.Find(Chat + "_nick")?.GetComponent<Text>().text == bob.Name && ChatTests.Listed(_game, Chat, "Other(Clone)", "come and see my island"), 10));
             Assert.False(row.Find("_notice").gameObject.activeSelf);
             _game.Click(Chat + "_btnClose");

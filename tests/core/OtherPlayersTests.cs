@@ -123,7 +123,7 @@ namespace Tests.Core
                 b.AttackFromFriendsTab("Play", "AttackSelect/Building0");
                 Assert.True(_game.RunUntil(() => UnityEngine.Object.FindObjectOfType<UIInform>() != null, 30), "no news of the attack");
                 Assert.True(world.Me.Hp[0] < 1);
-                Program.Click(UnityEngine.Object.FindObjectOfType<UIInform>().confirmButton.gameObject);
+                _game.Click(UnityEngine.Object.FindObjectOfType<UIInform>().confirmButton.gameObject);
                 b.Tap("ConfirmPanel(Clone)/confirmButton");
                 // The news shows the damage on the island; its back button returns to the wheel.
                 _game.Run(3);

@@ -44,7 +44,7 @@ namespace Tests.Guide
                 && (tapped = path == null ? Finger.target.transform.gameObject : _game.Find(path)) != null && tapped.activeInHierarchy
                 && tapped.transform.IsChildOf(Finger.target.transform) && (path != null || tapped != _tapped), 60), "no finger on " + (path ?? "a target") + " at step " + Global.userData.Guide);
             _game.Run(0.5f);
-            Program.Click(_tapped = tapped);
+            _game.Click(_tapped = tapped);
             _game.Run(1);
         }
 

@@ -46,7 +46,7 @@ namespace Tests.Island
             Global.userData.GetUserPropertyData("pet4").Value = me.Get("pet4");
             OpenActivity("pet");
             Assert.True(_game.RunUntil(() => panel.Is1stActive && !panel.SwitchingLock && GameStateMgr.Instance.InputEnabled.Value, 30), IslandPlay.State());
-            Program.Click(UnityEngine.Object.FindObjectsOfType<UIPetCard>().First(c => c.Data != null && c.id == Server.FirstPet).gameObject);
+            _game.Click(UnityEngine.Object.FindObjectsOfType<UIPetCard>().First(c => c.Data != null && c.id == Server.FirstPet).gameObject);
             Assert.True(_game.RunUntil(() => panel.UI2ndShowingId == Server.FirstPet && !panel.SwitchingLock && GameStateMgr.Instance.InputEnabled.Value, 10), IslandPlay.State());
             _game.Click("UI_PetBG(Clone)/container/UI_Pet2nd(Clone)/btnLvUp");
             Assert.True(_game.RunUntil(() => pets.GetData(4).level == level + 1 && GameStateMgr.Instance.InputEnabled.Value, 10), IslandPlay.State());
@@ -85,7 +85,7 @@ namespace Tests.Island
             Assert.True(_game.RunUntil(() => panel.Is1stActive && !panel.SwitchingLock && GameStateMgr.Instance.InputEnabled.Value, 30), IslandPlay.State());
             _game.Click("UI_PetBG(Clone)/container/UI_Pet1st(Clone)/carryArea/_");
             Assert.True(panel.IsCarryMasking);
-            Program.Click(UnityEngine.Object.FindObjectsOfType<UIPetCard>().First(c => c.Data != null && c.id == Server.FirstPet).gameObject);
+            _game.Click(UnityEngine.Object.FindObjectsOfType<UIPetCard>().First(c => c.Data != null && c.id == Server.FirstPet).gameObject);
             Assert.True(_game.RunUntil(() => !panel.IsCarryMasking && GameStateMgr.Instance.InputEnabled.Value, 60), IslandPlay.State());
             Assert.Equal(Server.FirstPet, pets.GetData(PetStatus.carryFree).id);
             _game.Click("UI_PetBG(Clone)/_btnBack");
@@ -160,7 +160,7 @@ namespace Tests.Island
             Assert.True(_game.RunUntil(() => !pets.IsLoading && pets.GetData(4).mp == 0, 10));
             OpenActivity("pet");
             Assert.True(_game.RunUntil(() => panel.Is1stActive && !panel.SwitchingLock && GameStateMgr.Instance.InputEnabled.Value, 30), IslandPlay.State());
-            Program.Click(UnityEngine.Object.FindObjectsOfType<UIPetCard>().First(c => c.Data != null && c.id == Server.FirstPet).gameObject);
+            _game.Click(UnityEngine.Object.FindObjectsOfType<UIPetCard>().First(c => c.Data != null && c.id == Server.FirstPet).gameObject);
             Assert.True(_game.RunUntil(() => panel.UI2ndShowingId == Server.FirstPet && !panel.SwitchingLock && GameStateMgr.Instance.InputEnabled.Value, 10), IslandPlay.State());
             _game.Click(Pet2nd + "energy/btnFeed");
             Assert.True(_game.RunUntil(() => QuickBuyProp.Active && GameStateMgr.Instance.InputEnabled.Value && _game.Find("QuickBuyProp(Clone)/price").GetComponent<UnityEngine.UI.Text>().text == "5", 10), "no heart to buy");

@@ -37,7 +37,7 @@ namespace Tests.Island
             UnityEngine.Transform row = null;
             Assert.True(game.RunUntil(() => (row = Row(game, Panel + "PanelMask/Panel/InnerBg/ScrollRect", target.Name, "Nick")) != null, 10), "no row of " + target.Name);
             game.Run(1);
-            Program.Click(row.Find("AttackButton").gameObject);
+            game.Click(row.Find("AttackButton").gameObject);
             Assert.True(game.RunUntil(() => AttackController.Instance.currentIslandData?.uid == target.Uid, 10));
         }
 
@@ -96,7 +96,7 @@ namespace Tests.Island
         {
             for (float wait = 10; game.RunUntil(() => UnityEngine.Object.FindObjectOfType<UIInform>() != null, wait); wait = 3)
             {
-                Program.Click(UnityEngine.Object.FindObjectOfType<UIInform>().confirmButton.gameObject);
+                game.Click(UnityEngine.Object.FindObjectOfType<UIInform>().confirmButton.gameObject);
                 game.Run(1);
             }
         }
@@ -133,7 +133,7 @@ namespace Tests.Island
         // A tap on the island takes the camera from the wheel to it.
         public static void ToIsland(GameFixture game)
         {
-            Program.Click(Global.selfIsland.gameObject);
+            game.Click(Global.selfIsland.gameObject);
             Assert.True(game.RunUntil(() => Global.Camera.Status == CameraStatus.Island && !Global.Camera.AniMoving && GameStateMgr.Instance.InputEnabled.Value, 20), State());
         }
 

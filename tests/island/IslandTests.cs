@@ -198,7 +198,7 @@ namespace Tests.Island
                 Assert.True(_game.RunUntil(() => me.Hp[1] < 1, 30), "the guest's shot doesn't land");
                 IslandPlay.CloseNews(_game);
                 IslandPlay.Settle(_game);
-                Program.Click(Global.selfIsland.gameObject);
+                _game.Click(Global.selfIsland.gameObject);
                 Assert.True(_game.RunUntil(() => me.Hp[1] >= 1, 20), IslandPlay.State());
                 Assert.True(_game.RunUntil(() => Global.islandData.buildingHps[1] >= 1, 5));
                 lock (W)

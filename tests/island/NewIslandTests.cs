@@ -33,13 +33,22 @@ namespace Tests.Island
             // Sharing the find gives what the panel showed.
             Assert.Equal((shared.propertyKey, shared.Num), me.ShareReward[0]);
             Assert.True(_game.RunUntil(() => { _game.CloseStartPopups(); return _game.Find("UINewIsland(Clone)/Confirm") != null && _game.Find("UINewIsland(Clone)/Confirm").activeInHierarchy; }, 20), IslandPlay.State());
+            // Confirm tapped twice, 0.3 s apart: the second tap comes while the first holds input off, and reaches nothing.
+            long money = me.Money, found = me.Get("pet4");
             _game.Click("UINewIsland(Clone)/Confirm");
+            Program.Execute("wait 0.3");
+            Assert.True(Program.InputOff(_game.Find("UINewIsland(Clone)/Confirm")));
+            Program.Execute("click UINewIsland(Clone)/Confirm");
             Assert.True(_game.RunUntil(() => Global.islandData.islandId == island + 1, 60), IslandPlay.State());
             Assert.True(Global.islandData.buildings.All(lv => lv == 0));
             // The new island's curse begins at the next login, where the client learns it: till then both price it plain.
             Assert.Equal(Server.BuildPrice(me, 0, 0), Global.islandData.config.GetBuildingPrice(0, 0));
             Assert.Equal(me.Stars, Global.userData.stars);
             Assert.True(_game.RunUntil(() => { _game.CloseStartPopups(); return !Global.isFindingNewIsland; }, 30));
+            // One move, paid once: the server's island and rewards are the find's (a guest shares nothing), and the device shows them.
+            Assert.Equal(island + 1, me.Island);
+            Assert.Equal((money, found), (me.Money, me.Get("pet4")));
+            Assert.Equal(me.Money, Global.userData.Money.Value);
             Assert.Equal(me.Get("pet4"), Global.userData.GetUserPropertyData("pet4").Value);
         }
     }

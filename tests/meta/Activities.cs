@@ -14,7 +14,7 @@ namespace Tests.Meta
             Assert.True(game.RunUntil(() => MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UIActivityPanel), 5));
             game.Click("UIActivityPanel(Clone)/Tabs/" + tab + "/button");
             ActivityItem item = UnityEngine.Object.FindObjectsOfType<ActivityItem>().First(i => i.actData != null && i.actData.id == id);
-            Program.Click(item.transform.Find("Button").gameObject);
+            game.Click(item.transform.Find("Button").gameObject);
             game.Run(1);
         }
 
@@ -38,7 +38,7 @@ namespace Tests.Meta
             ActivityRecommendItem page = null;
             Assert.True(game.RunUntil(() => (page = game.Find("UIActivityPanel(Clone)/Recommend/Scroll/Viewport/Content").GetComponentsInChildren<ActivityRecommendItem>()
                 .FirstOrDefault(p => p.GetComponentInChildren<UICdnImage>(true).url == picture)) != null, 5), "no page " + picture);
-            Program.Click(page.transform.Find("_recommendActBtn").gameObject);
+            game.Click(page.transform.Find("_recommendActBtn").gameObject);
             game.Run(1);
         }
 

@@ -60,7 +60,7 @@ namespace Tests.Meta
                         .Select(f => _game.Find(Panel + "PanelMask/Panel/InnerBg/ScrollRect").transform.Cast<Transform>().FirstOrDefault(r => r.name == "Item(Clone)" && r.gameObject.activeSelf && r.Find("Nick").GetComponent<Text>().text.StartsWith((target = f).Name)))
                         .FirstOrDefault(r => r != null && r.Find("AttackButton").GetComponent<Button>().interactable)) != null, 10), "no friend to attack");
                     _game.Run(1);
-                    Program.Click(row.Find("AttackButton").gameObject);
+                    _game.Click(row.Find("AttackButton").gameObject);
                     Assert.True(_game.RunUntil(() => AttackController.Instance.currentIslandData?.uid == target.Uid, 10));
                     int b = Enumerable.Range(0, target.Buildings.Length).First(i => target.Buildings[i] > 0 && target.Hp[i] > 0);
                     Assert.True(_game.RunUntil(() => _game.Find("AttackSelect/Building" + b)?.GetComponent<Button>().interactable == true, 10));

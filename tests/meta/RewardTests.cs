@@ -120,7 +120,7 @@ namespace Tests.Meta
                 {
                     UnityEngine.GameObject reward = _game.Find("UIDisplayReward(Clone)/Buttons/Close");
                     if (reward != null && reward.activeInHierarchy)
-                        Program.Click(reward);
+                        _game.Click(reward);
                     else if (UnityEngine.Object.FindObjectsOfType<Popup>().Any(p => p.visible && p.name != "UI_Island(Clone)" && p.name != "UI_FriendsEnter(Clone)"))
                         Program.Execute("back");
                     _game.Run(1);

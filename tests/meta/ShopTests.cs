@@ -46,7 +46,7 @@ namespace Tests.Meta
             _game.Click("UI_Shop(Clone)/_tabGroup/item/button");
             UIShopListItem shield = Row(_game, "miniShield_1");
             long shields = me.Get("miniShield");
-            Program.Click(shield.transform.Find("buy").gameObject);
+            _game.Click(shield.transform.Find("buy").gameObject);
             Assert.True(_game.RunUntil(() => _game.Find("UI_ShopTrade(Clone)")?.activeInHierarchy == true, 5), "no trade window");
             Assert.Equal("15", _game.Find("UI_ShopTrade(Clone)/trade/price").GetComponent<UnityEngine.UI.Text>().text);
             _game.Click("UI_ShopTrade(Clone)/trade");
@@ -59,7 +59,7 @@ namespace Tests.Meta
             UIShopListItem diamonds = Row(_game, "diamond_1");
             Assert.Equal("$0.99", diamonds.transform.Find("buy/price").GetComponent<UnityEngine.UI.Text>().text);
             int orders = world.Orders.Count;
-            Program.Click(diamonds.transform.Find("buy").gameObject);
+            _game.Click(diamonds.transform.Find("buy").gameObject);
             Assert.True(_game.RunUntil(() => world.Orders.Count == orders + 1, 10));
             GameServer.Order order = world.Orders.Values.Last();
             Assert.Equal("diamond_1", order.Pid);

@@ -59,8 +59,8 @@ namespace Tests.Meta
             Assert.Equal(1, me.NewbieChoice[1]);
             Assert.True(_game.Find("UINewbieLogin(Clone)/_tomrrowRewardItem").activeSelf);
             Assert.Equal(choice.propertyKey, newbie.GetSelectDetailRewardByIndex(0).propertyKey);
+            // The window folded the inner list as it hid the activity center: the close leaves the outer list.
             _game.Click("UINewbieLogin(Clone)/_closeBtn");
-            _game.Click("UI_ActivityCenter/Switch/_actSwitchBtn");
             Assert.True(_game.RunUntil(() => !MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UINewbieLogin), 5));
         }
 

@@ -31,7 +31,7 @@ namespace Tests.Meta
             Assert.True(_game.RunUntil(() => me.TaskDone.GetValueOrDefault(DailyMissionNames.USE_BET) == bet.max, 10));
             long energy = me.Energy;
             UIDailyTaskItem[] items = _game.Find("UITaskCenter(Clone)/Container/Content/Task/DailyTask/Scroll").GetComponentsInChildren<UIDailyTaskItem>().Where(i => i.name != "Item").ToArray();
-            Program.Click(items[missions.dailyMissionList.IndexOf(bet)].transform.Find("btn").gameObject);
+            _game.Click(items[missions.dailyMissionList.IndexOf(bet)].transform.Find("btn").gameObject);
             Assert.True(_game.RunUntil(() => bet.hasReward, 10));
             _game.CloseReward();
             Assert.Equal(energy + bet.rewards.GetRewardByIndex(0).Num, me.Energy);

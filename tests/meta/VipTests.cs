@@ -39,7 +39,7 @@ namespace Tests.Meta
         {
             ShopTests.OpenShop(_game);
             _game.Click("UI_Shop(Clone)/_assets/diamond");
-            Program.Click(ShopTests.Row(_game, "vip_30").transform.Find("check").gameObject);
+            _game.Click(ShopTests.Row(_game, "vip_30").transform.Find("check").gameObject);
             Assert.True(_game.RunUntil(() => UIVIP.Visible, 10), "no VIP window");
             Assert.True(_game.RunUntil(() => _game.Find("UI_VIP(Clone)/_btnBuy").GetComponentInChildren<UnityEngine.UI.Text>().text.StartsWith("$9.99"), 10));
             int orders = _game.Server.World.Orders.Count;
@@ -97,7 +97,7 @@ namespace Tests.Meta
             _game.Click("UI_Shop(Clone)/_assets/diamond");
             UIShopListItem diamonds = ShopTests.Row(_game, "diamond_2");
             int orders = _game.Server.World.Orders.Count;
-            Program.Click(diamonds.transform.Find("buy").gameObject);
+            _game.Click(diamonds.transform.Find("buy").gameObject);
             PayInTheStore(_game, orders);
             Assert.Equal(before + diamonds.Prop.BuyNum, me.Diamonds);
             _game.Click("UI_Shop(Clone)/close");
@@ -111,10 +111,10 @@ namespace Tests.Meta
             var tiers = _game.Find("UI_PayCumulation(Clone)/Scroll").GetComponentsInChildren<UIPayCumulationItem>();
             Assert.Equal("x200K", tiers[0].transform.Find("Rewards/0/Num").GetComponent<UnityEngine.UI.Text>().text);
             // The second tier is not reached: its button is locked.
-            Program.Click(tiers[1].transform.Find("_btnGet").gameObject);
+            _game.Click(tiers[1].transform.Find("_btnGet").gameObject);
             _game.Run(2);
             Assert.Equal(0, me.RechargeTaken);
-            Program.Click(tiers[0].transform.Find("_btnGet").gameObject);
+            _game.Click(tiers[0].transform.Find("_btnGet").gameObject);
             _game.CloseReward();
             Assert.Equal(1, me.RechargeTaken);
             Assert.True(me.Money > money);

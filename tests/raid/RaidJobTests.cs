@@ -32,7 +32,7 @@ namespace Tests.Raid
                 Assert.True(t < 30, "the wheel stays busy");
                 UIInform news = UnityEngine.Object.FindObjectOfType<UIInform>();
                 if (news != null)
-                    Program.Click(news.confirmButton.gameObject);
+                    _game.Click(news.confirmButton.gameObject);
                 _game.Run(0.5f);
             }
             lock (_world)
@@ -83,7 +83,7 @@ namespace Tests.Raid
         {
             while (_game.RunUntil(() => UnityEngine.Object.FindObjectOfType<UIInform>() != null, 3))
             {
-                Program.Click(UnityEngine.Object.FindObjectOfType<UIInform>().confirmButton.gameObject);
+                _game.Click(UnityEngine.Object.FindObjectOfType<UIInform>().confirmButton.gameObject);
                 _game.Run(1);
             }
         }
@@ -148,7 +148,7 @@ namespace Tests.Raid
                 target.MercyUntil = World.Now + GameServer.Server.FunPropSeconds;
                 target.Hp[b] = 0.5f;
             }
-            Program.Click(row.Find("AttackButton").gameObject);
+            _game.Click(row.Find("AttackButton").gameObject);
             Assert.True(_game.RunUntil(() => AttackController.Instance.currentIslandData?.uid == target.Uid, 10));
             long before = Me.Money;
             Assert.True(_game.RunUntil(() => _game.Find("AttackSelect/Building" + b)?.GetComponent<Button>().interactable == true, 10));
@@ -375,7 +375,7 @@ namespace Tests.Raid
                 Assert.Equal("1", row.attack.text);
                 Assert.Equal("1", _game.Find(Win + "wantedCount").GetComponent<Text>().text);
                 // A guest's wanted button leads to account binding (Global.GuestOpenWanted is never set), closed again.
-                Program.Click(row.btn);
+                _game.Click(row.btn);
                 Assert.True(_game.RunUntil(() => _game.Find("UIIOSGuestAccountBinding(Clone)/_buttonClose") != null, 5));
                 _game.Click("UIIOSGuestAccountBinding(Clone)/_buttonClose");
                 Assert.True(_game.RunUntil(() => _game.Find("UIIOSGuestAccountBinding(Clone)/_buttonClose") == null, 5));
@@ -389,7 +389,7 @@ namespace Tests.Raid
                 try
                 {
                     OpenList();
-                    Program.Click(row.btn);
+                    _game.Click(row.btn);
                     Assert.True(_game.RunUntil(() => _game.Find("UI_Wanted_Use(Clone)/UseButton") != null, 5));
                     _game.Run(1);
                     _game.Click("UI_Wanted_Use(Clone)/UseButton");
@@ -423,7 +423,7 @@ namespace Tests.Raid
                     Transform target = null;
                     Assert.True(_game.RunUntil(() => (target = Row(Panel + "PanelMask/Panel/InnerBg/ScrollRect", guest.Name, "Nick")) != null && target.Find("AttackButton/WantedFlag").gameObject.activeSelf, 10), "the wanted guest is not on the friends tab");
                     _game.Run(1);
-                    Program.Click(target.Find("AttackButton").gameObject);
+                    _game.Click(target.Find("AttackButton").gameObject);
                     Assert.True(_game.RunUntil(() => AttackController.Instance.currentIslandData?.uid == uid, 10));
                     int n = Enumerable.Range(0, guest.Buildings.Length).First(i => guest.Buildings[i] > 0 && guest.Hp[i] > 0);
                     float hp = guest.Hp[n];
@@ -532,7 +532,7 @@ namespace Tests.Raid
             Global.userData.Diamond.Value = 10;
             Transform btn = FriendRow("Anna").Find("_btnSlingshot");
             Assert.True(btn.GetComponent<Button>().interactable);
-            Program.Click(btn.gameObject);
+            _game.Click(btn.gameObject);
             Assert.True(_game.RunUntil(() => _game.Find("AngryBirdView(Clone)/friendHead/_nick")?.GetComponent<Text>().text?.StartsWith("Anna") == true && AngryBirdContext.Instance.data.ShotBirdCount == 2, 15));
             Assert.Equal(anna.Uid, Me.SlingshotTarget);
             Assert.True(AngryBirdContext.Instance.data.windbellData.windbellGifts.All(g => g));
@@ -598,7 +598,7 @@ namespace Tests.Raid
                 System.Array.Fill(Me.Boxes, true);
             }
             Assert.Equal(0, (int)Post(_game, anna, "slingshot/shot/", ("target", Me.Uid), ("boxId", 1))["ret"]);
-            Program.Click(FriendRow("Anna").Find("_btnSlingshot").gameObject);
+            _game.Click(FriendRow("Anna").Find("_btnSlingshot").gameObject);
             Assert.True(_game.RunUntil(() => _game.Find(View + "friendHead/_nick")?.GetComponent<Text>().text?.StartsWith("Anna") == true, 15));
             _game.Run(1);
             _game.Click(View + "friend");
@@ -608,7 +608,7 @@ namespace Tests.Raid
             _game.Click(Panel + "msgBtn");
             Assert.True(_game.RunUntil(() => _game.Find("AngryBirdMessagePanel(Clone)/scroll/list/Item(Clone)/_giftContent")?.GetComponent<Text>().text == "Anna shot a gift from your windbells", 10), "no shot message");
             _game.Click("AngryBirdMessagePanel(Clone)/closeBtn");
-            Program.Click(bruno.Find("enterBtn").gameObject);
+            _game.Click(bruno.Find("enterBtn").gameObject);
             Assert.True(_game.RunUntil(() => _game.Find(View + "friendHead/_nick")?.GetComponent<Text>().text?.StartsWith("Brun") == true && _game.Find(View + "returnBtn").activeSelf, 15), "not in Bruno's windbell");
             _game.Click(View + "returnBtn");
             Assert.True(_game.RunUntil(() => _game.Find(View + "magicStick")?.activeSelf == true && !_game.Find(View + "friendHead").activeSelf, 15), "not back in the own windbell");
@@ -665,7 +665,7 @@ namespace Tests.Raid
             }
             Transform btn = FriendRow("Dita").Find("_btnDungeon");
             Assert.True(btn.GetComponent<Button>().interactable);
-            Program.Click(btn.gameObject);
+            _game.Click(btn.gameObject);
             // The rules shown on the first entry, with what a point of damage pays, are closed by their close button.
             Assert.True(_game.RunUntil(() => _game.Find("UI_DungeonRule(Clone)/_closeBtn") != null, 10));
             Assert.Contains(_game.Find("UI_DungeonRule(Clone)/_contentGo").GetComponentsInChildren<Text>(), t => t.text.Contains(" " + GameServer.Server.DungeonDamageCoins + " coins"));
@@ -724,7 +724,7 @@ namespace Tests.Raid
             _game.Click("UI_DungeonBattle(Clone)/inviteBtn");
             Assert.True(_game.RunUntil(() => _game.Find("UI_DungeonInvite(Clone)/_content/_itemPrefab(Clone)") != null, 10));
             foreach (Transform row in _game.Find("UI_DungeonInvite(Clone)/_content").transform.Cast<Transform>().Where(r => !string.IsNullOrEmpty(r.Find("_name").GetComponent<Text>().text)).ToList())
-                Program.Click(row.Find("_inviteBtn").gameObject);
+                _game.Click(row.Find("_inviteBtn").gameObject);
             _game.Click("UI_DungeonInvite(Clone)/_closeBtn");
             Assert.True(_game.RunUntil(() => _game.Find("UI_DungeonRewardGet(Clone)/Claim") != null, 300), "the friends do not finish the boss");
             Assert.Equal("0/" + boss.Hp, _game.Find("Dungeon(Clone)/bossCtrl/BossHp/Hp").GetComponent<Text>().text);

@@ -84,7 +84,7 @@ namespace Tests.Social
             Assert.Equal(Me.Friends.Select(u => W.Find(u).Stars.ToString()).OrderBy(s => s), stars.OrderBy(s => s));
             Assert.Equal(Language.GetText("UI.MyFriends.newFriends.recommend"), FriendRows("Title(Clone)").Single().Find("Text").GetComponent<UnityEngine.UI.Text>().text);
             UnityEngine.Transform recommended = FriendRows("Recommend(Clone)").Single(t => t.Find("_nick").GetComponent<UnityEngine.UI.Text>().text.StartsWith("Fay"));
-            Program.Click(recommended.Find("_btnAdd").gameObject);
+            _game.Click(recommended.Find("_btnAdd").gameObject);
             Assert.True(_game.RunUntil(() => { lock (W) return fay.Applies.Contains(Me.Uid); }, 10));
             _game.Type("UI_MyFriends(Clone)/InGame/_searchInput", fay.Uid.ToString());
             _game.Click("UI_MyFriends(Clone)/InGame/_searchButton");
@@ -212,7 +212,7 @@ namespace Tests.Social
         private void DeleteByClicks(Player friend)
         {
             UnityEngine.Transform row = FriendRows("Friend(Clone)").Single(t => t.Find("_rectNick").GetComponent<UnityEngine.UI.Text>().text.StartsWith(friend.Name.Substring(0, Math.Min(4, friend.Name.Length))));
-            Program.Click(row.Find("_headClick").gameObject);
+            _game.Click(row.Find("_headClick").gameObject);
             Assert.True(_game.RunUntil(() => UIMyFriendMoreOption.Visible, 5));
             _game.Run(1);
             _game.Click("HeadMoreOption(Clone)/Options/_delete");
@@ -264,11 +264,11 @@ namespace Tests.Social
             _game.Run(1);
             UIMyFriend item = UnityEngine.Object.FindObjectsOfType<UIMyFriend>().First(f => f.name == "Friend(Clone)" && f.gameObject.activeInHierarchy && f.transform.Find("_lv").GetComponent<UnityEngine.UI.Text>().text == friend.Stars.ToString());
             int before = Me.Energy, claims = energy.spinsHaveClaimed;
-            Program.Click(item.transform.Find("Spin").gameObject);
+            _game.Click(item.transform.Find("Spin").gameObject);
             Assert.True(_game.RunUntil(() => !energy.GetFriendByUid(friend.Uid).canClaim, 10));
             Assert.Equal(before + Server.GiftEnergy, Me.Energy);
             Assert.Equal(claims + 1 + "/" + energy.spinsClaimLimit, _game.Find("UI_MyFriends(Clone)/InGame/_spinNotice").GetComponent<UnityEngine.UI.Text>().text);
-            Program.Click(item.transform.Find("Spin").gameObject);
+            _game.Click(item.transform.Find("Spin").gameObject);
             Assert.True(_game.RunUntil(() => !energy.GetFriendByUid(friend.Uid).canSend, 10));
             Assert.True(friend.GiftFrom.ContainsKey(Me.Uid));
             _game.Click("UI_MyFriends(Clone)/Close");
@@ -670,7 +670,7 @@ namespace Tests.Social
                 Assert.Equal(back.Name, RecallRows("Reward(Clone)")[0].Find("Name").GetComponent<UnityEngine.UI.Text>().text);
                 Assert.Equal(returned + 1 + "/" + Server.RecallSteps.Last(), _game.Find(RecallPage + "/Top/Process/Value").GetComponent<UnityEngine.UI.Text>().text);
                 long money = Me.Money;
-                Program.Click(RecallRows("Reward(Clone)")[0].Find("Button").gameObject);
+                _game.Click(RecallRows("Reward(Clone)")[0].Find("Button").gameObject);
                 _game.CloseReward();
                 Assert.True(_game.RunUntil(() => RecallRows("Reward(Clone)").Count == 0, 10));
                 Assert.Equal(money + Server.RecallBackReward.Num, Me.Money);
@@ -810,13 +810,13 @@ namespace Tests.Social
         private void ChoosePiece(int index)
         {
             _game.Run(1);
-            Program.Click(_game.Find("UITradePanel(Clone)/Choose/Content").transform.GetChild(index).Find("Prop").gameObject);
+            _game.Click(_game.Find("UITradePanel(Clone)/Choose/Content").transform.GetChild(index).Find("Prop").gameObject);
         }
 
         // The friend's Send in the trade's friends list, then the panel's Send, which asks for the piece (the index-th), and Send again.
         private void SendPiece(Player friend, int index)
         {
-            Program.Click(TradeFriendRow(friend).Find("Send").gameObject);
+            _game.Click(TradeFriendRow(friend).Find("Send").gameObject);
             Assert.True(_game.RunUntil(() => _game.Find("UITradePanel(Clone)/Send") is var send && send != null && send.activeInHierarchy, 10), "the panel has no Send");
             _game.Click("UITradePanel(Clone)/Send");
             ChoosePiece(index);
@@ -861,7 +861,7 @@ namespace Tests.Social
                 {
                     OpenPuzzle();
                     _game.Click("UI_Puzzle(Clone)/msg");
-                    Program.Click(TradeFriendRow(friend).Find("Trade").gameObject);
+                    _game.Click(TradeFriendRow(friend).Find("Trade").gameObject);
                     Assert.True(_game.RunUntil(() => _game.Find("UITradePanel(Clone)/Friend/Name") is var name && name != null && name.GetComponent<UnityEngine.UI.Text>().text != "", 10));
                     OfferTrade(0, 1);
                     Assert.True(_game.RunUntil(() => { lock (W) return W.Trades.Any(t => t.From == Me.Uid && t.To == uid && t.Id == 1 && t.ExpId == 2); }, 10));
@@ -895,7 +895,7 @@ namespace Tests.Social
                     _game.Click("UI_Puzzle(Clone)/Container/Body/Frame/Share");
                     UnityEngine.Transform offer = null;
                     Assert.True(_game.RunUntil(() => _game.Find("UI_PuzzleMsg(Clone)/vlist") != null && (offer = Messages().FirstOrDefault(m => m.Find("_lookTradeBtn").gameObject.activeSelf)) != null, 10));
-                    Program.Click(offer.Find("_lookTradeBtn").gameObject);
+                    _game.Click(offer.Find("_lookTradeBtn").gameObject);
                     Assert.True(_game.RunUntil(() => _game.Find("UITradePanel(Clone)/Refuse") != null, 10));
                     _game.Click("UITradePanel(Clone)/Refuse");
                     Assert.True(_game.RunUntil(() => { lock (W) return W.Trades.Count == 0; }, 10));
@@ -963,7 +963,7 @@ namespace Tests.Social
                     Assert.Equal(new[] { 1, 1 }, new[] { Me.SlingshotPics[0], anna.SlingshotPics[0] });
 
                     _game.Click("UITradePanel(Clone)/Close");
-                    Program.Click(TradeFriendRow(anna).Find("Trade").gameObject);
+                    _game.Click(TradeFriendRow(anna).Find("Trade").gameObject);
                     Assert.True(_game.RunUntil(() => _game.Find("UITradePanel(Clone)/Trade") != null, 10));
                     OfferTrade(0, 3);
                     Assert.True(_game.RunUntil(() => { lock (W) return W.Trades.Any(t => t.Kind == "slingshot" && t.From == Me.Uid && t.To == anna.Uid && t.Id == 1 && t.ExpId == 4); }, 10), "the offer doesn't reach the server");

@@ -69,7 +69,7 @@ namespace Tests.Union
             {
                 Click(My + "MemberButton");
                 Assert.True(Wait(() => Row(Info + "Vlist", "nick", "Fay") != null));
-                Program.Click(Row(Info + "Vlist", "nick", "Fay").Find("SelfButton").gameObject);
+                _game.Click(Row(Info + "Vlist", "nick", "Fay").Find("SelfButton").gameObject);
                 Click(Member + button);
                 Click("UI_UnionMemberHandlePanel(Clone)/OkButton");
             }
@@ -86,7 +86,7 @@ namespace Tests.Union
             _game.Click("LeaderboardPanel(Clone)/UnionRank/Tabs/Power/button");
             UnityEngine.Transform row = null;
             Assert.True(Wait(() => (row = Row("LeaderboardPanel(Clone)/UnionRank/Power", "unionName", Utils.ShortenNick(open.Name, 6))) != null));
-            Program.Click(row.Find("unionInfoBtn").gameObject);
+            _game.Click(row.Find("unionInfoBtn").gameObject);
             Click(Info + "ApplyButton");
             Assert.True(Wait(() => _game.Find(My + "NameLabel")?.GetComponent<Text>().text == open.Name));
             Assert.Equal(4, open.Members[world.Me.Uid]);
@@ -100,7 +100,7 @@ namespace Tests.Union
             _game.Type(Panel + "NonUnion/_queryInput", asking.Name.Substring(0, 4));
             _game.Click(Panel + "NonUnion/_queryBtn");
             Assert.True(Wait(() => (row = Row(Panel + "NonUnion/List", "_nameLabel", asking.Name.Substring(0, 4))) != null && _game.Find(Panel + "NonUnion/List").transform.Cast<UnityEngine.Transform>().Count(r => r.gameObject.activeSelf) == 1));
-            Program.Click(row.Find("_applyBtn").gameObject);
+            _game.Click(row.Find("_applyBtn").gameObject);
             Assert.True(Wait(() => asking.Applies.Contains(world.Me.Uid) && row.Find("_finishImage").gameObject.activeSelf));
 
             Afford(_game);
@@ -122,7 +122,7 @@ namespace Tests.Union
             Assert.Equal(1, union.JoinOption);
             Click(Info + "MessageButton");
             Assert.True(Wait(() => (row = Row("UI_UnionMessagePanel(Clone)/Vlist", "NameLabel", "Fay")) != null));
-            Program.Click(row.Find("AgreeBtn").gameObject);
+            _game.Click(row.Find("AgreeBtn").gameObject);
             Assert.True(Wait(() => union.Members.ContainsKey(fay.Uid) && _game.Find(My + "MemberLabel").GetComponent<Text>().text.StartsWith("2/")));
             _game.Click("UI_UnionMessagePanel(Clone)/CloseBtn");
             _game.Click(Info + "CloseButton");
@@ -186,7 +186,7 @@ namespace Tests.Union
             _game.Click(Panel + "NonUnion/_queryBtn");
             UnityEngine.Transform row = null;
             Assert.True(_game.RunUntil(() => (row = Row(Panel + "NonUnion/List", "_nameLabel", asking.Name.Substring(0, 4))) != null, 10));
-            Program.Click(row.Find("_applyBtn").gameObject);
+            _game.Click(row.Find("_applyBtn").gameObject);
             Assert.True(_game.RunUntil(() => asking.Applies.Contains(world.Me.Uid), 10));
             _game.Click(Panel + "_CloseBtn");
             Assert.True(_game.RunUntil(() => !UnionManager.Instance.IsUnionPanel, 10));
@@ -250,7 +250,7 @@ namespace Tests.Union
             RewardItem_Bubble item = null;
             Assert.True(_game.RunUntil(() => (item = UnityEngine.Object.FindObjectsOfType<RewardItem_Bubble>().FirstOrDefault(b => b.PropertyKey == prop && b.gameObject.activeInHierarchy)) != null, 10), "no props to choose");
             _game.Run(2);
-            Program.Click(item.transform.Find("Root/Button").gameObject);
+            _game.Click(item.transform.Find("Root/Button").gameObject);
             _game.Click(UnityEngine.Object.FindObjectOfType<UIDisplayReward>().name + "/Buttons/Close");
         }
 

@@ -277,7 +277,7 @@ namespace Tests.Wheel
             UnityEngine.Transform row = null;
             Assert.True(_game.RunUntil(() => (row = _game.Find("UICarnival(Clone)/List")?.transform.Cast<UnityEngine.Transform>().Where(t => t.name == "Item(Clone)").ElementAtOrDefault(2))
                 ?.Find("_expendTxt").GetComponent<UnityEngine.UI.Text>().text == "6/6", 10), "no skin row");
-            Program.Click(row.Find("_exchangeBtn").gameObject);
+            _game.Click(row.Find("_exchangeBtn").gameObject);
             _game.CloseReward();
             Tests.Meta.Activities.Close(_game, WinID.UICarnival);
             Assert.Equal(0, W.Me.Get("carnivalPiece"));
