@@ -41,8 +41,12 @@ namespace Tests.Island
             long money = me.Money, found = me.Get("pet4");
             _game.Click("UINewIsland(Clone)/Confirm");
             Program.Execute("wait 0.3");
-            Assert.True(Program.InputOff(_game.Find("UINewIsland(Clone)/Confirm")));
+            var said = new System.IO.StringWriter();
+            System.IO.TextWriter output = System.Console.Out;
+            System.Console.SetOut(said);
             Program.Execute("click UINewIsland(Clone)/Confirm");
+            System.Console.SetOut(output);
+            Assert.Contains("input off UINewIsland(Clone)/Confirm" + System.Environment.NewLine, said.ToString());
             Assert.True(_game.RunUntil(() => Global.islandData.islandId == island + 1, 60), IslandPlay.State());
             Assert.True(Global.islandData.buildings.All(lv => lv == 0));
             // The new island's curse begins at the next login, where the client learns it: till then both price it plain.
