@@ -193,8 +193,13 @@ public static class Program
     private static bool Reaches(GameObject go)
     {
         if (go == null || !InputOff(go)) return go != null;
-        string path = go.name;
-        for (Transform t = go.transform.parent; t != null; t = t.parent) path = t.name + "/" + path;
+        string path = null;
+        for (Transform t = go.transform; t != null; t = t.parent)
+        {
+            var siblings = t.parent == null ? Roots().Select(root => root.transform) : t.parent.Cast<Transform>();
+            int same = siblings.TakeWhile(s => s != t).Count(s => s.name == t.name);
+            path = t.name + (same > 0 ? "#" + same : "") + (path == null ? "" : "/" + path);
+        }
         Console.WriteLine("input off " + path);
         return false;
     }
