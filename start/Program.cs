@@ -193,13 +193,8 @@ public static class Program
     private static bool Reaches(GameObject go)
     {
         if (go == null || !InputOff(go)) return go != null;
-        string path = null;
-        for (Transform t = go.transform; t != null; t = t.parent)
-        {
-            var siblings = t.parent == null ? Roots().Select(root => root.transform) : t.parent.Cast<Transform>();
-            int same = siblings.TakeWhile(s => s != t).Count(s => s.name == t.name);
-            path = t.name + (same > 0 ? "#" + same : "") + (path == null ? "" : "/" + path);
-        }
+        string path = Named(go.transform);
+        for (Transform t = go.transform.parent; t != null; t = t.parent) path = Named(t) + "/" + path;
         Console.WriteLine("input off " + path);
         return false;
     }
@@ -270,13 +265,17 @@ public static class Program
 
     private static IEnumerable<string> Show()
     {
-        List<GameObject> roots = Roots().ToList();
-        for (int i = 0; i < roots.Count; i++)
-        {
-            int same = roots.Take(i).Count(r => r.name == roots[i].name);
-            foreach (var line in Show(roots[i].transform, roots[i].name + (same > 0 ? "#" + same : "")))
+        foreach (GameObject root in Roots().ToList())
+            foreach (var line in Show(root.transform, Named(root.transform)))
                 yield return line;
-        }
+    }
+
+    // A child (or root) after others of its name is NAME#N, as click takes it.
+    private static string Named(Transform t)
+    {
+        var siblings = t.parent == null ? Roots().Select(root => root.transform) : t.parent.Cast<Transform>();
+        int same = siblings.TakeWhile(s => s != t).Count(s => s.name == t.name);
+        return same > 0 ? t.name + "#" + same : t.name;
     }
 
     private static IEnumerable<string> Show(Transform t, string path)
@@ -285,13 +284,8 @@ public static class Program
         var text = t.GetComponent<Text>();
         string shown = text != null && !string.IsNullOrEmpty(text.text) ? path + "  \"" + text.text.Replace("\n", " ") + "\"" : path;
         yield return t == Finger() ? shown + "  <- finger" : shown;
-        // A child after others of its name is shown as NAME#N, as click takes it.
         for (int i = 0; i < t.childCount; i++)
-        {
-            Transform child = t.GetChild(i);
-            int same = Enumerable.Range(0, i).Count(j => t.GetChild(j).name == child.name);
-            foreach (var line in Show(child, path + "/" + child.name + (same > 0 ? "#" + same : "")))
+            foreach (var line in Show(t.GetChild(i), path + "/" + Named(t.GetChild(i))))
                 yield return line;
-        }
     }
 }
