@@ -214,6 +214,11 @@ public class I18NLocal :IDisposable
         I18NBundleManager mgr = obj as I18NBundleManager;
         if (mgr != null)
         {
+            if (_dicBundleManager.ContainsKey(mgr.Name))
+            {
+                mgr.Dispose();
+                return;
+            }
             _listBundleManager.Add(mgr);
             _dicBundleManager.Add(mgr.Name, mgr);
         }
