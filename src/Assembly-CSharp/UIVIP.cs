@@ -50,11 +50,11 @@ public class UIVIP : UIWin
 		_btnBuy.onClick.AddListener(OnBtnBuyClick);
 		_btnClose.onClick.AddListener(delegate
 		{
-			Close(null);
+			Close();
 		});
 		_btnGetIt.onClick.AddListener(delegate
 		{
-			Close(null);
+			Close();
 		});
 		string unlockIconName = null;
 		string[] array = Language.GetArray("UI.VIP.newItem");
