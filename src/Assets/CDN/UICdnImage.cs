@@ -102,7 +102,7 @@ public class UICdnImage : MonoBehaviour {
         }
 
         // * Step3. 防止下载过程中对象已被销毁
-        if (!this)
+        if (!this || imageUrl != _urlPath)
             yield break;
         
         // * Step4. 设置图片
