@@ -192,6 +192,11 @@ public class TcpCommunicationChannel
     //连接成功回调
     private void OnConnected()
     {
+        if (_recvingPackageHeader != null)
+        {
+            _recvingPackageHeader.Dispose();
+            _recvingPackageHeader = null;
+        }
         _ptlBufferPointer = 0;
         _ptlSizePointer = 0;
         _lastOnlineRspDateTime = DateTime.Now;
@@ -230,7 +235,14 @@ public class TcpCommunicationChannel
 
         yield return Yielders.GetWaitForSeconds(3.0f);
 
-        Reconnect();
+        if (_currentlyOpen)
+        {
+            Reconnect();
+        }
+        else
+        {
+            ChangeReconnectState(false);
+        }
     }
 
     private void Reconnect()
@@ -240,6 +252,7 @@ public class TcpCommunicationChannel
         ChangeReconnectState(true);
 
         _connection.Disconnect();
+        _currentlyNeedReconnect = false;
 
         _connection.OnConnectedEvent -= OnReconnected;
         _connection.OnConnectedEvent += OnReconnected;
@@ -567,14 +580,16 @@ public class TcpCommunicationChannel
 
         if (true)
         {
+            List<PtlPackage> packages;
             lock (_recvPackageList)
             {
-                for (int i = 0; i < _recvPackageList.Count; i++)
-                {
-                    _recvPackageList[i].InvokeResponseEvent();
-                    _recvPackageList[i].Dispose();
-                }
+                packages = new List<PtlPackage>(_recvPackageList);
                 _recvPackageList.Clear();
+            }
+            for (int i = 0; i < packages.Count; i++)
+            {
+                packages[i].InvokeResponseEvent();
+                packages[i].Dispose();
             }
         }
 
@@ -647,7 +662,7 @@ public class TcpCommunicationChannel
             _currentlyNeedReconnect = false;
 
             StopReconnectCoroutine();
-            if (!_reconnecting)
+            if (!_reconnecting || !_connection.IsConnected())
             {
                 _reconnectCoroutine = CoroutineProxy.StartWithoutStop(DelayReconnect());
             }
@@ -670,7 +685,7 @@ public class TcpCommunicationChannel
         }
         else
         {
-            if ((DateTime.Now - _pauseAt).TotalSeconds > 15)
+            if (_currentlyOpen && (DateTime.Now - _pauseAt).TotalSeconds > 15)
             {
                 _currentlyNeedReconnect = false;
 
