@@ -32,6 +32,7 @@ public class AttachSpriteToSpine : MonoBehaviour
     [XLua.Hotfix]
     public void PlayAnimation(string animationName, bool isLoop = false)
     {
+         _spine.state.Complete -= OnAnimationComplete;
          _spine.state.SetAnimation(0, animationName, isLoop);
     }
 
@@ -44,6 +45,7 @@ public class AttachSpriteToSpine : MonoBehaviour
         _animationList = new List<string>(animations);
         _curAnimationIndex = 0;
         _isLoopAtEnd = isLoopAtEnd;
+       _spine.state.Complete -= OnAnimationComplete;
        _spine.state.Complete += OnAnimationComplete;
         Play();
     }
