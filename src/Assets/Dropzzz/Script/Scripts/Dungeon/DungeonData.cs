@@ -331,6 +331,7 @@ public class DungeonData
         }
 
         /// 填充玩家Info
+        bool assisted = false;
         for (int i = 0; i < damageList.Count && i < array.Length; i++)
         {
             
@@ -341,10 +342,14 @@ public class DungeonData
             }
             else
             {
-                MissionMgr.Instance.RecordDailyMission("assistDun", 1);
+                assisted = true;
             }
             damageList[i].name = JsonUtils.GetString(array[i], "name", string.Empty);
             damageList[i].damage = JsonUtils.GetInt(array[i], "damage", 0);
+        }
+        if (assisted)
+        {
+            MissionMgr.Instance.RecordDailyMission("assistDun", 1);
         }
         DungeonInviteGuideData.Instance.ParseGuide(json);
         MissionMgr.Instance.RecordMainMission("attackDun", 1L, FriendMgr.Instance.GetFriendTypeKey(uid));
