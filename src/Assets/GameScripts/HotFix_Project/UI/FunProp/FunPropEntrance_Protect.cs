@@ -8,11 +8,13 @@ public class FunPropEntrance_Protect : FunPropEntrance
 {
     private GameObject _sosGO;
     private Coroutine _sosCoroutine;
+    private Vector3 _sosScale;
 
     protected override void OnAwake()
     {
         base.OnAwake();
         _sosGO = _transform.Find("SOS").gameObject;
+        _sosScale = _sosGO.transform.localScale;
 
         Type = FunPropType.Protect;
     }
@@ -40,6 +42,7 @@ public class FunPropEntrance_Protect : FunPropEntrance
 
     IEnumerator ShowSOS()
     {
+        _sosGO.transform.localScale = _sosScale;
         _sosGO.SetActive(true);
         yield return new WaitForSeconds(3);
         _sosGO.transform.DOScale(0, 0.1f).SetEase(Ease.OutBack).OnComplete(HideSOS);
