@@ -14,6 +14,8 @@ public class ProtectPropEntrance_Friend : MonoBehaviour
 
     private GameObject _sosGO;
 
+    private Vector3 _sosScale;
+
     private GameObject _usingEffectGO;
 
     private IslandData _islandData;
@@ -31,6 +33,7 @@ public class ProtectPropEntrance_Friend : MonoBehaviour
         _transform.GetComponent<Button>().onClick.AddListener(OnClickProtect);
         _numText = _transform.Find("Num").GetComponent<Text>();
         _sosGO = _transform.Find("SOS").gameObject;
+        _sosScale = _sosGO.transform.localScale;
         _usingEffectGO = _transform.Find("UsingEffect").gameObject;
     }
 
@@ -95,7 +98,8 @@ public class ProtectPropEntrance_Friend : MonoBehaviour
 
     private void OnUseProtectPropSuccess(object args)
     {
-        _islandData.protectStatus = FriendProtectPropStatus.ProtectedByMe;
+        if (_islandData != null)
+            _islandData.protectStatus = FriendProtectPropStatus.ProtectedByMe;
 
         SetStatus();
     }
@@ -112,6 +116,7 @@ public class ProtectPropEntrance_Friend : MonoBehaviour
 
     private IEnumerator ShowSOS()
     {
+        _sosGO.transform.localScale = _sosScale;
         _sosGO.SetActive(true);
 
         yield return new WaitForSeconds(3f);
