@@ -126,7 +126,7 @@ public class I18NBundleManager : IDisposable
                 {
                     _resourceRetrieverList[i].Dispose();
                 }
-                _resourceRetrieverList = null;
+                _resourceRetrieverList.Clear();
             }
         }
         else
