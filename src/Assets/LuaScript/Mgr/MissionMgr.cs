@@ -54,6 +54,7 @@ public class MissionMgr : MonoSingleton<MissionMgr>
 		base.ClearDataAndStatus();
 		dailyMissionList.Clear();
 		mainMissionData = null;
+		IsDataBack = false;
 		return;
 	}
 
