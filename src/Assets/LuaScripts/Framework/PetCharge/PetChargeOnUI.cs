@@ -109,7 +109,7 @@ public class PetChargeOnUI : MonoBehaviour
         }
 
         _heart.position = endPos;
-        _hit.transform.position = endPos;
+        _hit.transform.position = Global.uiCamera.ScreenToWorldPoint(endPos);
         _hit.SetActive(true);
         yield return null;
 
