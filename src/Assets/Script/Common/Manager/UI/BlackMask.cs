@@ -112,6 +112,9 @@ public class BlackMask : MonoBehaviour
             return;
         }
         mVisible = active;
+        blackImg.DOKill();
+        ActiveBlackImg(active);
+        UIUtils.SetAlpha(blackImg, active ? _alpha : 0);
         gameObject.SetActive(active);
     }
 
