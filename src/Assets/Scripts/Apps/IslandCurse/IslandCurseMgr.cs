@@ -213,7 +213,7 @@ public class IslandCurseMgr : MonoSingleton<IslandCurseMgr>
             float leftSecond = _changeLevelTimestamp - now;
             for (int level = CurrentLevel - 1; level >= 1; level--)
             {
-                leftSecond += islandCurseConfigList[level].levelGapSecond;
+                leftSecond += islandCurseConfigList[level - 1].levelGapSecond;
             }
 
             return (int)leftSecond;
