@@ -47,7 +47,6 @@ public class PetGuideTexts: MonoBehaviour {
 		{
 			Dialog.Hide();
 			currentObj = null;
-			return;
 		}
 		
 		if (animation) {
