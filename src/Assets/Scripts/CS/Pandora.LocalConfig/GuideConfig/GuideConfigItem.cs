@@ -355,7 +355,7 @@ public class GuideStepData
 
     public bool IsTriggerWinName()
     {
-        return this.WinName.Equals(GuideMgr.Instance.CurrentWinName);
+        return (this.WinName ?? string.Empty).Equals(GuideMgr.Instance.CurrentWinName);
     }
     
 }
