@@ -314,6 +314,7 @@ public class AssetBundleManager
 	        }
         }
         sceneAssets.Clear();
+        mapAerialViewCategoryAssets.Clear();
         modules = null;
 	}
 
