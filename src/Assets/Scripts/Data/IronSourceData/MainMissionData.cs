@@ -19,8 +19,8 @@ public class MainMissionData
         id = JsonUtils.GetString(json, "id", string.Empty);
         type = JsonUtils.GetString(json, "type", string.Empty);
         key = JsonUtils.GetString(json, "condition", string.Empty);
-        current = JsonUtils.GetInt(json, "real", 0);
-        target = JsonUtils.GetInt(json, "target", 0);
+        current = JsonUtils.GetLong(json, "real", 0);
+        target = JsonUtils.GetLong(json, "target", 0);
         jumpType = (JumpType) JsonUtils.GetInt(json, "go", 0);
         reward = new RewardData(JsonUtils.GetJson(json, "reward"));
     }
