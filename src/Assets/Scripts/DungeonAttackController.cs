@@ -139,7 +139,7 @@ public class DungeonAttackController : MonoBehaviour
 
     IEnumerator Shoot()
     {
-        while (cannonAni.startingAnimation != "press")
+        while (cannonAni.startingAnimation != "press" && cannonAni.startingAnimation != "press_loop")
         {
             yield return new WaitForEndOfFrame();
         }
