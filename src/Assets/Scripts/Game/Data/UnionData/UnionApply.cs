@@ -159,7 +159,7 @@ public class UnionApply {
             if (unionList[i].ApproveType == UnionApproveType.AnyOne) {
                 useUnion = unionList[i];
             }
-            if (useUnion != null && unionList[topIndex].ApproveType != UnionApproveType.AnyOne) {
+            if (useUnion != null && (unionList[topIndex].ApproveType != UnionApproveType.AnyOne || topIndex == i)) {
                 unionList[i] = unionList[topIndex];
                 unionList[topIndex] = useUnion;
                 if (++topIndex >= checkCount) {
