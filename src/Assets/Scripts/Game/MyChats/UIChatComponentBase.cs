@@ -21,6 +21,7 @@ public abstract class UIChatComponentBase : MonoBehaviour
     private int _newMsgCount;
     private bool _keyboardVisible;
     private Coroutine _cMove;
+    private Coroutine _cResetBottom;
 
     protected UIChatComponentBase()
     {
@@ -79,8 +80,11 @@ public abstract class UIChatComponentBase : MonoBehaviour
         }
 
         _vlist.AddItems(1);
-        StopAllCoroutines();
-        StartCoroutine(ResetBottom());
+        if (_cResetBottom != null)
+        {
+            StopCoroutine(_cResetBottom);
+        }
+        _cResetBottom = StartCoroutine(ResetBottom());
     }
 
     IEnumerator ResetBottom()
