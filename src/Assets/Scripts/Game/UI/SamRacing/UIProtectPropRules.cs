@@ -80,6 +80,10 @@ public class UIProtectPropRules : UIWin
                 {
                     curTrans.Find("orderNum").gameObject.SetActive(false);
                 }
+                else
+                {
+                    curTrans.Find("orderNum").gameObject.SetActive(true);
+                }
                 string orderNum = (j + 1).ToString();
                 if (i == 0)
                 {
