@@ -130,6 +130,18 @@ public class LocalizationFloat : MonoBehaviour
                     break;
             }
         }
+        switch (type)
+        {
+            case Type.ScaleX:
+                value = transform.localScale.x;
+                break;
+            case Type.ScaleY:
+                value = transform.localScale.y;
+                break;
+            case Type.ScaleZ:
+                value = transform.localScale.z;
+                break;
+        }
         return value;
     }
 
