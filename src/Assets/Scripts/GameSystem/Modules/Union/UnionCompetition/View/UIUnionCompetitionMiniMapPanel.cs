@@ -62,6 +62,14 @@ public class UIUnionCompetitionMiniMapPanel : UIWin
     protected override void OnClose()
     {
         EventCenter.RemoveListener<object>(UnionCompetitionInnerEvents.PrepareToExit, OnPrepareToExit);
+        if (_teamModel != null)
+        {
+            _teamModel.RuntimeInfoModel.OnRunTimeInfoChangedEvent -= OnRunTimeInfoChanged;
+        }
+        if (_competitionModel != null)
+        {
+            _competitionModel.OnArenaInfoChangedEvent -= OnArenaInfoChanged;
+        }
     }
 
      private void OnPrepareToExit(object arg0)
