@@ -633,7 +633,7 @@ public class GuideLocalData : CSharpSingleton<GuideLocalData>
         result["ret"] = 0;
         planet["cur_planet"] = 1;
         long _cost=JsonUtils.GetLong(JsonUtils.GetJson(data, "d"), "money", 0);
-        data["money"] = Global.userData.Money.realValue + _cost;
+        result["money"] = _localData["money"] = Global.userData.Money.realValue + _cost;
         JsonData buildingArray = new JsonData();
         buildingArray.SetJsonType(JsonType.Array);
         for (int i = 0; i < 5; i++)
