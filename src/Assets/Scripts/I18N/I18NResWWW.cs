@@ -9,6 +9,9 @@ public class I18NResWWW : I18NResBase
         if (FilePath != null)
         {
             _www = CreateWWW();
+            while (!_www.isDone)
+            {
+            }
             _parsedObject = DoParseWWWContent(_www);
         }
 
