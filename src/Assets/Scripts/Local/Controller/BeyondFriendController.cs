@@ -120,7 +120,7 @@ public class BeyondFriendController: CSharpSingleton<BeyondFriendController> {
         } else {
             if (friendDatas.Count == 1 || minRank >= _currLeaderboardRank - 1) return;
             list.Add(SetOtherFriendData(friendDatas[minRank - 1], minRank));
-            list.Add(SetSelfFriendData(minRank + 1, minRank + 1));
+            list.Add(SetSelfFriendData(minRank + 1, _currLeaderboardRank));
             list.Add(SetOtherFriendData(friendDatas[minRank], minRank + 2));
         }
         _currLeaderboardRank = minRank + 1;
