@@ -73,7 +73,7 @@ public class LoadingProgress : MonoBehaviour
         while (true)
         {
             int index = UnityEngine.Random.Range(0, len);
-            if (index == lastIndex)
+            if (index == lastIndex && len > 1)
             {
                 continue;
             }
