@@ -189,7 +189,7 @@ public class UIPuzzleMsg : UIWin
 
         if (X.tradeType == Y.tradeType && X.msgType == Y.msgType)
         {
-            return X.time > Y.time ? 1 : -1;
+            return X.time > Y.time ? 1 : (X.time < Y.time ? -1 : 0);
         }
 
         bool XIsTrade = (X.tradeType == TradeType.TradeSend && X.msgType == PuzzleMsgType.Trade);
@@ -205,6 +205,6 @@ public class UIPuzzleMsg : UIWin
         {
             return XIsRecvTrade ? -1 : 1;
         }
-        return X.time > Y.time ? 1 : -1;
+        return X.time > Y.time ? 1 : (X.time < Y.time ? -1 : 0);
     }
 }
