@@ -223,6 +223,15 @@ public class UIManager : MonoSingleton<UIManager>
             _commonWinDict[id] = new CommonWinInfo();
         }
 
+        while (_commonWinDict[id].isLoadingAsset)
+        {
+            yield return null;
+        }
+        if (_commonWinDict[id].HasLoadedRequest)
+        {
+            yield break;
+        }
+
         GameAssetRequest request = null;
         try
         {
