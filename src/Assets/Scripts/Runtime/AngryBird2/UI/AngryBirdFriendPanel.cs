@@ -94,6 +94,7 @@ public class AngryBirdFriendPanel : UIWin
         }
         else
         {
+            noAngryBirdFriend = false;
             _friendItemDataList = new List<AngryBirdFriendItemData>();
             for (int i = 0; i < uidSet.Length; i++)
             {
@@ -108,7 +109,7 @@ public class AngryBirdFriendPanel : UIWin
                 if (a.uid == b.uid)
                     return 0;
                 if(a.isCanShot == b.isCanShot)
-                    return UnityEngine.Random.Range(-1, 2);
+                    return 0;
                 return a.isCanShot == false ? 1 : -1;
             });
 
