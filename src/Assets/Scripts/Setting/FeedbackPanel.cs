@@ -100,6 +100,7 @@ public class FeedbackPanel : UIWin
     {
         base.OnWinDisable();
         StopAllCoroutines();
+        requesting = false;
     }
 
     protected override void OnStart()
