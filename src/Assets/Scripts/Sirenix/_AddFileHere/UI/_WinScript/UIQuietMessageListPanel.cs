@@ -129,7 +129,7 @@ public class UIQuietMessageListPanel : UIWin
     public void RequestItem(VirtualListItem vitem)
     {
         UIQuietMessageListItem item = vitem.rectTransform.GetComponent<UIQuietMessageListItem>();
-        item.SetData(_friendList[vitem.Index], _selectAllToggle.isOn);
+        item.SetData(_friendList[vitem.Index], _selectUidList.Contains(_friendList[vitem.Index].uid));
         item.OnSelectClick = OnSelectItemClickCallBack;
     }
     /// <summary>
