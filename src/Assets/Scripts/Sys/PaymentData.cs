@@ -109,7 +109,7 @@ public class PaymentData
 		{
 			if (JsonUtils.GetRequestRet(json) != 0)
 			{
-				this.LoadList();
+				CoroutineProxy.Start(this.LoadListDelay());
 			}
 			else
 			{
@@ -130,6 +130,12 @@ public class PaymentData
 				}
 			}
 		}, false);
+	}
+
+	private IEnumerator LoadListDelay()
+	{
+		yield return new WaitForSeconds(5f);
+		this.LoadList();
 	}
 
 	private void LoadOfficial()
@@ -380,7 +386,7 @@ public class PaymentData
 		while (enumerator.MoveNext())
 		{
 			int i = 0;
-			int count = dic[enumerator.Current].Count;
+			int count = (dic[enumerator.Current] != null) ? dic[enumerator.Current].Count : 0;
 			while (i < count)
 			{
 				if (dic[enumerator.Current][i].pid.Equals(pid))
