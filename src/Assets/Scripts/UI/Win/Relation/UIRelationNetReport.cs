@@ -300,7 +300,7 @@ public class UIRelationNetReport : UIWin
 
     private void SwitchShareStateEnv(bool toShare)
     {
-        _buttonShare.gameObject.SetActive(!toShare);
+        _buttonShare.gameObject.SetActive(!toShare && Global.platform == Platform.Tencent);
         _buttonClose.gameObject.SetActive(!toShare);
         _objGameLogo.SetActive(toShare);
     }
