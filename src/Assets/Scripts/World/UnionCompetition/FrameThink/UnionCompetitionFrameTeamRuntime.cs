@@ -192,6 +192,8 @@ public class UnionCompetitionFrameTeamRuntime
         runtime._latestCaptainCommand = _latestCaptainCommand;
         runtime.collide = collide;
         runtime.reachFinishLine = reachFinishLine;
+        runtime._reachFinishLineSpeedDecrement = _reachFinishLineSpeedDecrement;
+        runtime.competitionFinished = competitionFinished;
         runtime.CalcRuntimeSpeed();
         return runtime;
     }
