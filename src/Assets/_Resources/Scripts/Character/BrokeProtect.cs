@@ -22,6 +22,8 @@ public class BrokeProtect : MonoBehaviour
 
     private bool _isEmpty;
 
+    private bool _waiting;
+
     #region static Initialize
 
     public static void Init(JsonData json)
@@ -77,11 +79,12 @@ public class BrokeProtect : MonoBehaviour
 
     private void OnCameraMove(object obj)
     {
-        if (Global.Camera.Status != CameraStatus.Island)
+        if (Global.Camera.Status != CameraStatus.Island || _waiting)
         {
             return;
         }
 
+        _waiting = true;
         CoroutineProxy.Start(Wait4Show());
     }
 
