@@ -387,7 +387,7 @@ public class MessageData_AttackDefense : MessageData_AttackCommon
 		: base(message)
 	{
 		iconKey = "defensed";
-		switch (_innerMsg.attackSrc)
+		switch (_innerMsg != null ? _innerMsg.attackSrc : 0)
 		{
 			case 3:
 				string postfix = GetIdentityPostfix(WantedAndAttackedBySelf, IsFriend, IsDegreeFriend);
@@ -415,7 +415,7 @@ public class MessageData_AttackDamage : MessageData_AttackCommon
 	{
 		iconKey = "damaged";
 
-		switch (_innerMsg.attackSrc)
+		switch (_innerMsg != null ? _innerMsg.attackSrc : 0)
 		{
 			case 3:
 				string postfix = GetIdentityPostfix(WantedAndAttackedBySelf, IsFriend, IsDegreeFriend);
@@ -442,7 +442,7 @@ public class MessageData_AttackDestroy : MessageData_AttackCommon
 		: base(message)
 	{
 		iconKey = "destroyed";
-		switch (_innerMsg.attackSrc)
+		switch (_innerMsg != null ? _innerMsg.attackSrc : 0)
 		{
 			case 3:
 				string postfix = GetIdentityPostfix(WantedAndAttackedBySelf, IsFriend, IsDegreeFriend);
