@@ -154,6 +154,7 @@ public class UIUnionDinnerRewardPanel : MonoBehaviour
         //是否可以点击
         isCanClickRewardBtn = true;
         if (!isCanClickRewardBtn) return;
+        if (_isRewardRequesting) return;
 
         if (!CanReward)
         {
