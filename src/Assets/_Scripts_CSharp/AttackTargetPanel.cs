@@ -410,8 +410,8 @@ public class AttackTargetPanel : MonoBehaviour
     {
         _sliderPanel = parent.GetComponent<SliderPanel>();
         _virtualList = parent.Find("InnerBg/ScrollRect").GetComponent<VirtualList>();
-        _virtualList.OnRequestItem = IInteract.OnRequestItem;
-        _virtualList.GetItemPrefabIndex = IInteract.GetItemPrefabIndex;
+        _virtualList.OnRequestItem = vItem => IInteract.OnRequestItem(vItem);
+        _virtualList.GetItemPrefabIndex = index => IInteract.GetItemPrefabIndex(index);
 
         _attackFriendActivityTransform = parent.Find("InnerBg/AttackFriendActivityNode");
         _attackFriendActivityTransform.gameObject.SetActive(false);
