@@ -172,6 +172,9 @@ public class PayCumulationMgr : CSharpSingleton<PayCumulationMgr>
 			_done = JsonUtils.GetInt( json, "bitDone" );
 			_received = JsonUtils.GetInt( json, "bitecv" );
 			IsDataBack = true;
+			if( callBack != null ) {
+				callBack();
+			}
 		} ) );
 	}
 
