@@ -108,7 +108,7 @@ public class FriendIsland : MonoBehaviour
 
         PlayCamera();
 
-        if (island.data != null && island.data.islandId == islandId)
+        if (island.data != null && island.data == selfIslandData && island.data.islandId == islandId)
         {
             return;
         }
@@ -239,7 +239,7 @@ public class FriendIsland : MonoBehaviour
 
     private IslandData GetSelfIslandData(int islandId)
     {
-        if (selfIslandData == null)
+        if (selfIslandData == null || selfIslandData.islandId != islandId)
         {
             selfIslandData = new IslandData();
             selfIslandData.config = Global.islandConfigs.GetIslandConfig(islandId);
