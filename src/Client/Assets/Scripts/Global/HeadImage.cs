@@ -14,6 +14,10 @@ public class HeadImage : MonoBehaviour
 
     private void OnDownload()
     {
+        if (image == null)
+        {
+            return;
+        }
         if (round)
         {
             image.material = null;
@@ -108,6 +112,8 @@ public class HeadImage : MonoBehaviour
         }
         else
         {
+            HeadImageDownload.UnRegisterLoadedCallback(this.url, ImageLoadFinished);
+
             url = Url;
             Sprite headSprite = null;
             bool isNotHeadAsset = false;
