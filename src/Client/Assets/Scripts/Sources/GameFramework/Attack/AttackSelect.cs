@@ -191,7 +191,8 @@ public class AttackSelect : MonoBehaviour
     {
         if (mInstance == null || !mInstance.mVisible)
             return;
-        CoroutineProxy.Start(mInstance.ShowCoroutine(AttackActionMgr.Instance.Cannon.loadShellTime));
+        if (mInstance.showRoutine != null) mInstance.StopCoroutine(mInstance.showRoutine);
+        mInstance.showRoutine = mInstance.StartCoroutine(mInstance.ShowCoroutine(AttackActionMgr.Instance.Cannon.loadShellTime));
     }
 
     public static IslandButton GetWantedGuideButton()
