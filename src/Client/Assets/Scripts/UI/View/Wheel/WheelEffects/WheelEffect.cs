@@ -45,6 +45,7 @@ public class WheelEffect : MonoBehaviour
             {
                 _mEnergyEffect = Instantiate(energyEffectPrefab);
             }
+            _mEnergyEffect.transform.position = energyEffectPrefab.transform.position;
             if (Wheel.OnSuperWheel)
                 _mEnergyEffect.transform.position += Vector3.up * 0.45f;
             return _mEnergyEffect;
