@@ -254,11 +254,15 @@ public class UIWeekPaper : UIWin
 
     public string GetKeywordFirstStr()
     {
+        if (_rsp.weeklyTitle == null)
+            return string.Empty;
         return Language.GetText(KeywordFirstInfoPref + _rsp.weeklyTitle.titleID);
     }
 
     string GetKeywordSecondStr()
     {
+        if (_rsp.weeklyTitle == null)
+            return string.Empty;
         return Language.GetText(KeywordSecondInfoPref + _rsp.weeklyTitle.titleID);
     }
 
@@ -317,6 +321,8 @@ public class UIWeekPaper : UIWin
             }
             return temp;
         }
+        if (_rsp.weeklyTitle == null)
+            return string.Empty;
         return Language.GetText(KeywordFirstInfoDefaultPref + _rsp.weeklyTitle.titleID);
     }
 
@@ -339,6 +345,8 @@ public class UIWeekPaper : UIWin
             }
             return temp;
         }
+        if (_rsp.weeklyTitle == null)
+            return string.Empty;
         return Language.GetText(KeywordSecondInfoDefaultPref + _rsp.weeklyTitle.titleID);
     }
 
