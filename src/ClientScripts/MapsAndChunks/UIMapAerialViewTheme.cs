@@ -106,8 +106,8 @@ public class UIMapAerialViewTouch
 
     private void SetupTargetToScreenRatio()
     {
-        Vector2 origin = _operateTarget.parent.InverseTransformPoint(Global.uiCamera.ScreenToWorldPoint(Vector3.zero));
-        Vector2 originPlus100 = _operateTarget.parent.InverseTransformPoint(Global.uiCamera.ScreenToWorldPoint(new Vector3(ScreenTestLength,ScreenTestLength,0)));
+        Vector2 origin = _operateTarget.parent.InverseTransformPoint(_uiCamera.ScreenToWorldPoint(Vector3.zero));
+        Vector2 originPlus100 = _operateTarget.parent.InverseTransformPoint(_uiCamera.ScreenToWorldPoint(new Vector3(ScreenTestLength,ScreenTestLength,0)));
         _targetToScreenRatio.x = (originPlus100 - origin).x / ScreenTestLength;
         _targetToScreenRatio.y = (originPlus100 - origin).y / ScreenTestLength;
     }
