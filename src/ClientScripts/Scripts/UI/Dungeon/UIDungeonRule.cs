@@ -77,7 +77,7 @@ public class UIDungeonRule : UIWin
             var curDetailArray = (string[])_rules[i];
             for (int j = 0, len2 = curDetailArray.Length; j < len2; j++)
             {
-                if (i == 2)
+                if (i == 2 && j == 0)
                 {
                     SetRewardContent();
                 }
