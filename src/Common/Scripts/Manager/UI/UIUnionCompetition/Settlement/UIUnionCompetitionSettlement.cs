@@ -108,7 +108,7 @@ public class UIUnionCompetitionSettlement : UIWin
         }
 
         ShowTeamList();
-        ShowRewardInfo(_settlement.rewardData.reward);
+        ShowRewardInfo(_settlement.rewardData != null ? _settlement.rewardData.reward : new List<CommonRewardItem>());
         _competitionModel.OnCompetitionResetEvent += OnCompetitionResetEvent;
         EventCenter.AddListener("UnionCompetitionSettlementTeamAdd",
             OnSettlementTeamAdd);
@@ -210,6 +210,7 @@ public class UIUnionCompetitionSettlement : UIWin
         }
         else
         {
+            if (_settlement == null) return;
             var timeLeft2 = _settlement.nextCompTime - (long)(_competitionModel.GetLastSettlementNotifyElapsedTime() / 1000UL);
             _nextCompetitionInfoText.text = string.Format(
                 Language.GetText("UnionCompetition.settlement.tips" + (int) roundType),
