@@ -58,6 +58,7 @@ public class UnionCompetitionModelMapPathFinding
         
         _listOpenGrids.Add(GetGridKey(row, column));
         _dicOpenGrids[GetGridKey(row, column)] = true;
+        _dicCostOfG[GetGridKey(row, column)] = 0;
         
         while (_listOpenGrids.Count > 0)
         {
@@ -65,7 +66,7 @@ public class UnionCompetitionModelMapPathFinding
             int index = 0;
 
             long currentCostOfF = long.MaxValue;
-            for (int i = 1, imax = _listOpenGrids.Count; i < imax; i++)
+            for (int i = 0, imax = _listOpenGrids.Count; i < imax; i++)
             {
                 long f;
                 if (_dicCostOfF.TryGetValue(_listOpenGrids[i], out f))
