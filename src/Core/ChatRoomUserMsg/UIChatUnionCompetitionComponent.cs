@@ -83,7 +83,7 @@ public class UIChatUnionCompetitionComponent : UIChatComponentBase
 	protected override void OnRequestItem(VirtualListItem vItem)
 	{
 		RoomChatMsg roomMsg = MyChatMgr.Instance.GetRoomMsg(MyChatMgr.RoomType.Dragon, vItem.Index);
-		vItem.gameObject.GetComponentInChildren<UIChatSimpleMsg>().SetMsg(roomMsg, (int)_myTeam.CaptainModel.GetCaptainUid());
+		vItem.gameObject.GetComponentInChildren<UIChatSimpleMsg>().SetMsg(roomMsg, (_myTeam != null) ? ((int)_myTeam.CaptainModel.GetCaptainUid()) : 0);
 	}
 
 	protected override float SetOffset()
