@@ -45,6 +45,8 @@ public class CommunityItem : MonoBehaviour
 	    _itemTextImg.SetSprite("Community_" + itemName);
 	    gameObject.transform.SetParent(parentTrans, false);
 
+		_itemBtn.onClick.RemoveListener(ItemClick);
+		_itemBottomBtn.onClick.RemoveListener(ItemClick);
 		_itemBtn.onClick.AddListener(ItemClick);
 		_itemBottomBtn.onClick.AddListener(ItemClick);
 
