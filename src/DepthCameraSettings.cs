@@ -33,6 +33,7 @@ public class DepthCameraSettings : MonoSingleton<DepthCameraSettings>
 
 	protected override void OnDestroy()
 	{
+		EventCenter.RemoveListener("GameStart", OnCameraStart);
 		CloseShadow();
 	}
 
@@ -90,7 +91,7 @@ public class DepthCameraSettings : MonoSingleton<DepthCameraSettings>
 			return;
 		}
 		_depthCamera.enabled = enable;
-		if (base.enabled)
+		if (enable)
 		{
 			OnPostRender();
 		}
