@@ -787,7 +787,7 @@ public class DungeonSceneManager : MonoSingleton<DungeonSceneManager> {
     {
         get
         {
-            return MonoSingleton<DungeonMgr>.Instance.Data.IsBossDeafeat || MonoSingleton<DungeonMgr>.Instance.IsInBattle();
+            return MonoSingleton<DungeonMgr>.Instance.Data.IsBossDeafeat && MonoSingleton<DungeonMgr>.Instance.IsInBattle();
         }
     }
 
