@@ -81,8 +81,9 @@ public class OntimeCallback : MonoBehaviour
 
         if (NewDays.LocalTimeStamp >= callbacks[_nextEvent])
         {
-            _nextEvent();
-            callbacks.Remove(_nextEvent);
+            UnityAction fired = _nextEvent;
+            callbacks.Remove(fired);
+            fired();
 
             CountNextEventStamp();
         }
