@@ -150,7 +150,7 @@ public class I18NResourceBundleZip : I18NResourceBundleBase
         {
             return _dicResEntries[resPath];
         }
-        if (_meteInfo != null)
+        if (_meteInfo != null && _dicResEntryPaths.ContainsKey(resPath))
         {
             var res = I18NResFactory.CreateRes(GetResourceTypeByPath(resPath)) as II18NRes;
             if (res != null)
@@ -219,10 +219,15 @@ public class I18NResourceBundleZip : I18NResourceBundleBase
 
     protected override void GetRawResource(string path, Action<bool, string, System.Object> onComplete)
     {
-        if (this.ContainsResource(path))
+        string filePath;
+        if (this._dicResEntryPaths.TryGetValue(path, out filePath))
         {
-            byte[] bytes = File.ReadAllBytes(_dicResEntryPaths[path]);
+            byte[] bytes = File.ReadAllBytes(filePath);
             onComplete(true, null, bytes);
+        }
+        else
+        {
+            onComplete(false, "can not load ", path);
         }
     }
 
