@@ -315,7 +315,7 @@ public class FunPropMgr : MonoSingleton<FunPropMgr>
         string errorMsgKey = string.Empty;
         if (resultCode == 121006)
         {
-            errorMsgKey = ErrorCodeHelper.GetErrorMessage(resultCode);
+            errorMsgKey = ErrorCodeHelper.GetErrorMessageKey(resultCode);
         }
         else if (resultCode == 121009)
         {
@@ -324,11 +324,11 @@ public class FunPropMgr : MonoSingleton<FunPropMgr>
         }
         else if (resultCode == 121010)
         {
-            errorMsgKey = ErrorCodeHelper.GetErrorMessage(resultCode);
+            errorMsgKey = ErrorCodeHelper.GetErrorMessageKey(resultCode);
         }
         else if (resultCode == 121011)
         {
-            errorMsgKey = ErrorCodeHelper.GetErrorMessage(resultCode);
+            errorMsgKey = ErrorCodeHelper.GetErrorMessageKey(resultCode);
         }
 
         if (!String.IsNullOrEmpty(errorMsgKey))
