@@ -163,7 +163,7 @@ public class UIHandbookScroll : UIWin
         anim.enabled = false;
         container.SetActive(false);
 
-        Close(null);
+        base.Close(null);
     }
 
     public void OnBtnPreviousClick()
