@@ -209,6 +209,7 @@ public class UIActivityPanelRecommend : MonoBehaviour {
     /// 关闭窗口时执行
     /// </summary>
     public void Close() {
+        StopAllCoroutines();
         for (int i = 0, count = _itemList.Count; i < count; i++) {
             Destroy(_itemList[i].gameObject);
         }
@@ -216,8 +217,12 @@ public class UIActivityPanelRecommend : MonoBehaviour {
         for (int i = 1, count = _itemPoints.Count; i < count; i++) {
             Destroy(_itemPoints[i].gameObject);
         }
+        for (int i = 1, count = _itemPages.Count; i < count; i++) {
+            Destroy(_itemPages[i].gameObject);
+        }
         _itemList.Clear();
         _itemPoints.Clear();
+        _itemPages.Clear();
         MonoSingleton<ActivityCenterMgr>.Instance.isShowRecommendActRedPoint = false;
     }
 }
