@@ -76,7 +76,7 @@ public class NewDays
 
     static void TimeCanRefresh(long serverStampNow)
     {
-        timeStampRefresh = (SecondPerDay - serverStampNow % SecondPerDay) - timeZone * SecondPerHour + LocalTimeStamp;
+        timeStampRefresh = (SecondPerDay - (serverStampNow + timeZone * SecondPerHour) % SecondPerDay) + LocalTimeStamp;
     }
 
     public static long UpdateRemainTime(long stamp = 0)
