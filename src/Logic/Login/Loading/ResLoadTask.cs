@@ -78,7 +78,7 @@ public class GameLoadingProgress
             return;
         }
 
-        _subProgressDict[subType] = Mathf.Clamp(_subProgressDict[subType] + progress, 0f, 1f);
+        _subProgressDict[subType] = Mathf.Clamp(progress, 0f, 1f);
         _isAnyUpdate = true;
     }
 }
