@@ -87,7 +87,7 @@ public class LanguageCacheFile
 
         string filePath = System.IO.Path.Combine(UnityEngine.Application.persistentDataPath
             , "Localization");
-        filePath = Path.Combine(filePath, languageType + "/Language");
+        filePath = Path.Combine(filePath, languageType + "/Language.txt");
         bool isFileExist = true;
         if (File.Exists(filePath))
         {
