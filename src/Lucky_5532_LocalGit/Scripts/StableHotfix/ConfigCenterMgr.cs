@@ -393,6 +393,10 @@ public class ConfigCenterMgr : MonoSingleton<ConfigCenterMgr>
                 {
                     Debug.Log("[ConfigCenterMgr] Download config file success, url = " + prefixUrl + " download byte count = " + downloadBytes.Length);
 					ProtobufDecode(configKey, downloadBytes);
+					if (!_configDict.ContainsKey(configKey))
+					{
+						return;
+					}
                     SaveConfigToFile(configKey, fileName, downloadBytes);
 					if (needSaveConfigInfoFile)
 					{
@@ -444,6 +448,7 @@ public class ConfigCenterMgr : MonoSingleton<ConfigCenterMgr>
         }
         catch(Exception e)
         {
+            _configDict.Remove(configKey);
             Debug.LogError("[ConfigCenterMgr] Change config stream to object fail with configKey = " + configKey + ", Exception = " + e);
         }
     }
