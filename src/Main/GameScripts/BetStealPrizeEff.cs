@@ -6,6 +6,8 @@ public class BetStealPrizeEff : MonoBehaviour
 {
     
     static BetStealPrizeEff instance;
+    static int _showId;
+    static GameAssetRequest _request;
 
     [SerializeField]
     Text _text;
@@ -18,7 +20,9 @@ public class BetStealPrizeEff : MonoBehaviour
             request = GameAssets.LoadAsync<GameObject>("BetEff/BetStealPrizeEff");
             yield return request;
             instance = (Instantiate(request.asset as GameObject) as GameObject).GetComponent<BetStealPrizeEff>();
+            _request = request;
         }
+        int id = ++_showId;
         instance.gameObject.SetActive(false);
         instance.gameObject.SetActive(true);
         if (multiple > 1)
@@ -26,10 +30,14 @@ public class BetStealPrizeEff : MonoBehaviour
             instance._text.text = "*" + multiple.ToString();
         }
         yield return Yielders.GetWaitForSeconds(5f);
-        Destroy(instance.gameObject);
-        if (request != null)
+        if (id == _showId)
         {
-            request.Unload();
+            Destroy(instance.gameObject);
+            if (_request != null)
+            {
+                _request.Unload();
+                _request = null;
+            }
         }
     }
     
