@@ -112,7 +112,7 @@ public class GuideNewBase : GuideBase
         {
             return;
         }
-        if (IsTrigger())
+        if (!IsTrigger())
         {
             Exit();
         }
@@ -167,6 +167,7 @@ public class GuideNewBase : GuideBase
                 break;
         }
 
+        GuideMgr.Instance.OnUpdateEvent -= WaitCheckExceptionCondition;
         GuideMgr.Instance.OnUpdateEvent += WaitCheckExceptionCondition;
     }
     private void HideForceGuide()
@@ -226,12 +227,13 @@ public class GuideNewBase : GuideBase
 
         _curButton = _fingerTarget.GetComponent<Button>();
 
-        if (_curButton)
+        if (!_curButton)
         {
             _curButton = _fingerTarget.GetComponentInChildren<Button>();
         }
         if(_curButton!=null)
         {
+            _curButton.onClick.RemoveListener(OnClickCurButtonCallBack);
             _curButton.onClick.AddListener(OnClickCurButtonCallBack);
         }
     }
@@ -296,7 +298,10 @@ public class GuideNewBase : GuideBase
 
     private void NextGuideStep()
     {
-        HideForceGuide();
+        if (_curStepData != null)
+        {
+            HideForceGuide();
+        }
 
         if (_currentStepIndex >= _guideStepDatas.Count)
         {
@@ -304,7 +309,7 @@ public class GuideNewBase : GuideBase
         }
         else
         {
-            _curStepData = _guideStepDatas[_currentStepIndex];
+            _curStepData = _guideStepDatas[_currentStepIndex++];
 
             WaitGuideTrigger();
 
@@ -325,6 +330,7 @@ public class GuideNewBase : GuideBase
 
     public override void Exit()
     {
+        GuideMgr.Instance.OnUpdateEvent -= WaitCheckExceptionCondition;
         RemoveListener();
     }
 
