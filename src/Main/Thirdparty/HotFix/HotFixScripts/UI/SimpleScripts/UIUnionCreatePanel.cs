@@ -123,6 +123,7 @@ public class UIUnionCreatePanel : UIWin
         if (_data != null)
         {
             _approveType = _data.ApproveType;
+            currentFlagIndex = _data.Flag;
             _currentNeedStarIndex = UnionManager.Instance.UUtils.GetUnionNeedStarIndex(_data.NeedStar);
             currentApproveType = GetApproveType(_approveType);
             //界面设置
