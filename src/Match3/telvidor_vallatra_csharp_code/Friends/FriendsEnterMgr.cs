@@ -289,7 +289,7 @@ public class FriendsEnterMgr : MonoSingleton<FriendsEnterMgr>
         {
             StartCoroutine(ReplaceNewUser(uid));
         }
-        else
+        else if (isLogin)
         {
             TryReplaceUser(new UserInfo(friend), UserType.Stranger);
         }
