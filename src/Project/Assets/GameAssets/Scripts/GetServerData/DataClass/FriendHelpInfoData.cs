@@ -50,16 +50,17 @@ public class FriendHelpInfoData : InteractInfoDataBase
             result -= 2;
 
         }
-        else
+        else if (a.helpMeType < b.helpMeType)
         {
             result += 2;
             
         }
 
         var af = MonoSingleton<FriendMgr>.Instance.GetFriendByUid(a.uid);
+        var bf = MonoSingleton<FriendMgr>.Instance.GetFriendByUid(b.uid);
         if (af.IsType(FriendType.FBandTencent))
             result--;
-        else
+        if (bf.IsType(FriendType.FBandTencent))
             result++;
      
         
