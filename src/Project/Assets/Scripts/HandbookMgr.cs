@@ -395,6 +395,8 @@ public class HandbookMgr : MonoBehaviour
             var ret = JsonUtils.GetRequestRet(json);
             if (ret == 0 || ret == 131203)
             {
+                if (!_unlockDatas.ContainsKey(islandIndex))
+                    _unlockDatas[islandIndex] = new HandbookData();
                 _unlockDatas[islandIndex].Light(json);
                 if (callBack != null)
                     callBack(true);
