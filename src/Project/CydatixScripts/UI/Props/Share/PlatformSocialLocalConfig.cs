@@ -109,11 +109,16 @@ public class QuietLocalConfigData : SocialLocalConfigBase
     /// <summary>
     /// 发送密语限制
     /// </summary>
-    Dictionary<string, int> QuietMessageLimit;
+    Dictionary<string, int> QuietMessageLimit = new Dictionary<string, int>();
     private string sighFileName = "time";
     public QuietLocalConfigData() : base("quietmessage.txt")
     {
         ReadConfigData();
+    }
+
+    private string GetQuietConfigPath()
+    {
+        return Path.Combine(Path.Combine(Application.persistentDataPath, "Tencent"), _fileName);
     }
 
     public List<string> GetCanSendQuietMessageList(string quietType, List<string> openidList)
@@ -143,7 +148,7 @@ public class QuietLocalConfigData : SocialLocalConfigBase
     }
     public bool CanSendQuietMessage(string quietType, string openId)
     {
-        JsonData jsonData = null;
+        JsonData jsonData = PlatformConfigUtils.ReadConfig(GetQuietConfigPath());
         if (jsonData == null)
         {
             jsonData = new JsonData();
@@ -158,7 +163,7 @@ public class QuietLocalConfigData : SocialLocalConfigBase
         }
         bool canSendMessage = false;
         JsonData typeData = null;
-        JsonData userData = null;
+        JsonData userData = JsonUtils.GetJson(jsonData, Global.userData.uid.ToString());
         //第二天清理
         string sign = JsonUtils.GetString(userData, sighFileName, string.Empty);
         string value = System.DateTime.Now.ToShortDateString() + Global.userData.uid;
@@ -187,7 +192,7 @@ public class QuietLocalConfigData : SocialLocalConfigBase
         int count = JsonUtils.GetInt(typeData, openId, 0);
         if (typeData != null)
         {
-            if (!QuietMessageLimit.ContainsKey(quietType))
+            if (QuietMessageLimit.ContainsKey(quietType))
             {
                 canSendMessage = (count < QuietMessageLimit[quietType]) ? true : false;
             }
@@ -209,7 +214,7 @@ public class QuietLocalConfigData : SocialLocalConfigBase
         }
         userData[quietType] = typeData;
         jsonData[Global.userData.uid.ToString()] = userData;
-        PlatformConfigUtils.CreateTextFile(string.Empty, PlatformConfigUtils.JsonDataToString(jsonData));
+        PlatformConfigUtils.CreateTextFile(GetQuietConfigPath(), PlatformConfigUtils.JsonDataToString(jsonData));
         return canSendMessage;
     }
 }
