@@ -63,5 +63,9 @@ public class FakeUpdateService : MonoBehaviour, UpdateServiceInterface
 
             yield return null;
         }
+
+        IsOnDownloading = false;
+        if (onFinish != null)
+            onFinish(true);
     }
 }
