@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using System;
+using System.Linq;
 
 public class FriendsList : MonoBehaviour
 {
@@ -126,11 +127,11 @@ public class FriendsList : MonoBehaviour
             this.clearBtn.gameObject.SetActive(true);
             var text = searchInput.text.ToLower();
             var list = MonoSingleton<FriendMgr>.Instance.GetFriendListByName(this._dataList, text);
-            if (this._siftList.Count > 0 && this._siftList.Count == list.Count)
+            list.Sort(new SortNick(text).Sort);
+            if (this._siftList.Count > 0 && this._siftList.Count == list.Count && this._siftList.SequenceEqual(list))
             {
                 return;
             }
-            list.Sort(new SortNick(text).Sort);
             this._siftList = list;
             virtualList.Rebuild(this._siftList.Count);
             virtualList.scrollRect.verticalNormalizedPosition = 1;
