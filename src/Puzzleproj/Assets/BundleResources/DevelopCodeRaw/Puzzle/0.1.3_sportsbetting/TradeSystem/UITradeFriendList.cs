@@ -97,6 +97,8 @@ public class UITradeFriendList : UIWin
         }
         else
         {
+            _friendListWrapper.gameObject.SetActive(true);
+            _noFriendTip.gameObject.SetActive(false);
             _friendListWrapper.SetData(_friendDataList, false);
         }
     }
