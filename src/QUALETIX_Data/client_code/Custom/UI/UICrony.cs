@@ -29,6 +29,7 @@ public class UICrony : UIWin
     void OnDisable()
     {
         StopAllCoroutines();
+        _isIniting = false;
     }
 
     protected override void OnAwake()
