@@ -143,7 +143,7 @@ public class UISavingPot : MonoBehaviour
 
 	private void OnEnable()
 	{
-		this.GoldCanClaim.text = SavingPotMgr.Data.Money.ToString("c").Substring(0, SavingPotMgr.Data.Money.ToString("c").IndexOf("."));
+		this.GoldCanClaim.text = Mathf.Floor(SavingPotMgr.Data.Money).ToString("c0");
 		this.SetScheduleLength();
 		GameState visibleState = GameStateMgr.Instance.UIExtraVisible;
 		visibleState.OnValueChanged = (Action<bool>)Delegate.Combine(visibleState.OnValueChanged, new Action<bool>(this.OnVisibleChanged));
@@ -403,7 +403,7 @@ public class UISavingPot : MonoBehaviour
 	{
 		if (this.onClaim)
 		{
-			this.GoldCanClaim.text = this._moneyValue.ToString("c").Substring(0, this._moneyValue.ToString("c").IndexOf("."));
+			this.GoldCanClaim.text = Mathf.Floor(this._moneyValue).ToString("c0");
 			return;
 		}
 		if (this._moneyValue == (float)SavingPotMgr.Data.Money)
@@ -412,7 +412,7 @@ public class UISavingPot : MonoBehaviour
 		}
 		this._moneyValue = (float)SavingPotMgr.Data.Money;
 		AudioPlayer.Play("Digging.mp3");
-		this.GoldCanClaim.text = this._moneyValue.ToString("c").Substring(0, this._moneyValue.ToString("c").IndexOf("."));
+		this.GoldCanClaim.text = Mathf.Floor(this._moneyValue).ToString("c0");
 	}
 
 	public void Exit()
