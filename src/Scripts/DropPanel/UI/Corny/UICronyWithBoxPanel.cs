@@ -29,6 +29,7 @@ public class UICronyWithBoxPanel : UIWin
     private void OnDisable()
     {
         StopAllCoroutines();
+        _isIniting = false;
     }
 
     protected override void OnAwake()
