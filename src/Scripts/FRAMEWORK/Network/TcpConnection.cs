@@ -71,7 +71,15 @@ public class TcpConnection
     {
         Socket serverSocket = ar.AsyncState as Socket;
         //must call end connect to get result of BeginConnect
-        serverSocket.EndConnect(ar);
+        try
+        {
+            serverSocket.EndConnect(ar);
+        }
+        catch (Exception e)
+        {
+            HandleException(e);
+            return;
+        }
         if (serverSocket.Connected)
         {
             Debug.Log("TcpConnection:", "Connected");
@@ -192,6 +200,7 @@ public class TcpConnection
                 }
                 else
                 {
+                    this._sendQueue.Enqueue(buffer);
                     DoSend(buffer);
                 }
             }
@@ -222,7 +231,9 @@ public class TcpConnection
             lock (this._sendQueue)
             {
                 if (this._sendQueue.Count > 0)
-                    nextBuffer = this._sendQueue.Dequeue();
+                    this._sendQueue.Dequeue();
+                if (this._sendQueue.Count > 0)
+                    nextBuffer = this._sendQueue.Peek();
             }
 
             if (null != nextBuffer)
