@@ -68,7 +68,7 @@ public class AttackFriendActivityMgr : CSharpSingleton<AttackFriendActivityMgr>
         }
         var length = _configData.Count;
         var bitArr = Convert.ToString(bit, 2).ToCharArray();
-        for (var i = 0; i < length - 1; i ++) {
+        for (var i = 0; i < length; i ++) {
             _configData[i].SetReachReward(Utils.GetBitValue(bitArr, i) == "1");
         }
     }
@@ -80,7 +80,7 @@ public class AttackFriendActivityMgr : CSharpSingleton<AttackFriendActivityMgr>
         }
         var length = _configData.Count;
         var bitArr = Convert.ToString(bit, 2).ToCharArray();
-        for (var i = 0; i < length - 1; i ++) {
+        for (var i = 0; i < length; i ++) {
             _configData[i].SetGainReward(Utils.GetBitValue(bitArr, i) == "1");
         }
     }
