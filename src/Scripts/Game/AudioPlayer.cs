@@ -209,7 +209,7 @@ public class AudioPlayer : MonoBehaviour {
             {
                 yield return LoadAudio(audio.name);
 
-                if (!clips.ContainsKey(parms.name)) { yield break; }
+                if (!clips.ContainsKey(parms.name)) { Stop(audio.id); yield break; }
 
                 clip = clips[parms.name];
 
@@ -237,6 +237,8 @@ public class AudioPlayer : MonoBehaviour {
         
         while(clip.loadState != AudioDataLoadState.Loaded)
         { yield return null; }
+
+        if (!audios.ContainsKey(audio.id)) { yield break; }
 
         var source = RetriveSource();
 
