@@ -884,6 +884,7 @@ public class UnionCompetitionModel
 			if(!succeed)
 			{
 				resultCallback(false);
+				yield break;
 			}
 			if(!TryInitRuntimeConfigByServer(rspData))
 			{
