@@ -80,7 +80,7 @@ public class FSyncManager
             frameNotify.maxFrameIndex < RESERVED_MAX_FRAME_INDEX &&
             frameNotify.maxImpFrameIndex < RESERVED_MAX_FRAME_INDEX)
         {
-            _maxFrameIndex = Math.Max(_maxFrameIndex, frameNotify.maxImpFrameIndex);
+            _maxFrameIndex = Math.Max(_maxFrameIndex, frameNotify.maxFrameIndex);
             if (frameNotify.maxImpFrameIndex == _maxImpFrameImpIndex)
             {
                 PopulateEmptyFrame(_maxImpFrameIndex + 1, frameNotify.maxFrameIndex);
@@ -375,8 +375,8 @@ public class FSyncManager
         _maxImpFrameIndex = 0;
         _maxFrameIndex = 0;
         _verifiedFrameIndex = 0;
-        _connectionCheckSet = false;
         StopResendCoroutineAndConnectChecking();
+        _connectionCheckSet = false;
         foreach (var dictPair in _frameDic)
         {
             dictPair.Value.Clear();
