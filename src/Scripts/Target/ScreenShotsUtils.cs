@@ -15,15 +15,20 @@ public class ScreenShotsUtils : MonoBehaviour {
         
         Rect rect = UISpaceToCamera(mCamera, imageRect);
         Texture2D text2d = new Texture2D((int)rect.width, (int)rect.height, TextureFormat.RGB24, false);
+        RenderTexture prevActive = RenderTexture.active;
         RenderTexture.active = tempTexture;
         text2d.ReadPixels(rect, 0, 0);
         text2d.Apply();
+        RenderTexture.active = prevActive;
         var ratio = text2d.width / (float)_shareImageSaveWidth;
-        text2d = ScaleTexture(text2d, _shareImageSaveWidth,
+        Texture2D scaled = ScaleTexture(text2d, _shareImageSaveWidth,
              (int)((float)text2d.height/ ratio));
+        Destroy(text2d);
         mCamera.targetTexture = null;
         RenderTexture.ReleaseTemporary(tempTexture);
-        return GetTextureBytes(text2d);
+        byte[] bytes = GetTextureBytes(scaled);
+        Destroy(scaled);
+        return bytes;
     }
 
     private static byte[] GetTextureBytes(Texture2D texture2d)
@@ -58,9 +63,12 @@ public class ScreenShotsUtils : MonoBehaviour {
         text2d.ReadPixels(rect, 0, 0);
         text2d.Apply();
         var ratio = text2d.width / (float)_shareImageSaveWidth;
-        text2d = ScaleTexture(text2d, _shareImageSaveWidth,
+        Texture2D scaled = ScaleTexture(text2d, _shareImageSaveWidth,
             (int)((float)text2d.height / ratio));
-        return GetTextureBytes(text2d);
+        Destroy(text2d);
+        byte[] bytes = GetTextureBytes(scaled);
+        Destroy(scaled);
+        return bytes;
     }
 
     public static byte[] Capture(RectTransform imageRect)
@@ -75,10 +83,13 @@ public class ScreenShotsUtils : MonoBehaviour {
         text2d.Apply();
         var resizeRatio = text2d.width / (float)_shareImageSaveWidth;
         Debug.Log(string.Format("_shareImageSaveWidth={0}, resizeRatio={1}", _shareImageSaveWidth, resizeRatio));
-        text2d = ScaleTexture(text2d, _shareImageSaveWidth,
+        Texture2D scaled = ScaleTexture(text2d, _shareImageSaveWidth,
             (int)((float)text2d.height / resizeRatio));        
   
-        return GetTextureBytes(text2d);
+        Destroy(text2d);
+        byte[] bytes = GetTextureBytes(scaled);
+        Destroy(scaled);
+        return bytes;
     }
 
     public static Rect UISpaceToCamera(Camera camera, RectTransform target)
