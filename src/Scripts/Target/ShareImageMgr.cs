@@ -66,6 +66,9 @@ public class ShareImageMgr : MonoSingleton<ShareImageMgr>
                 {
                     var file = type.Value[i];
 
+                    if (IsExistFile(file, temFiles))
+                        AddImagePathToLocalImageDic(type.Key, file);
+
                     if (!IsExistFile(file, temFiles))
                     {
                         string url = string.Format("{0}{1}/{2}/{3}", Global.CdnUrl, ShareCDNDirectoryName,
@@ -96,8 +99,8 @@ public class ShareImageMgr : MonoSingleton<ShareImageMgr>
 
         public bool IsSaveConfig(TencentShareType shareType)
         {
-            if (_shareImageConfigs.ContainsKey(shareType.ToString())
-                && _shareImageConfigs[shareType.ToString()].Count != 0)
+            if (_shareImageConfigs.ContainsKey(GetPicNameByShareType(shareType))
+                && _shareImageConfigs[GetPicNameByShareType(shareType)].Count != 0)
             {
                 return true;
             }
