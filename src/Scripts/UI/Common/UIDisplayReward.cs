@@ -224,6 +224,7 @@ public class UIDisplayReward : UIWin
 
     IEnumerator HandleRenewClick()
     {
+        OnDisplayComplete();
         yield return HideRewards();
         _fadeMask.FadeOut();
         Close(null);
