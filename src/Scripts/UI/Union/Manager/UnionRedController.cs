@@ -53,6 +53,8 @@ public class UnionRedController
         InitData();
         EventCenter.RemoveListener("FriendIslandDataBack", FindIsland);
         EventCenter.RemoveListener("NewDays", OnNewDaysUpdateData);
+        EventCenter.AddListener("FriendIslandDataBack", FindIsland);
+        EventCenter.AddListener("NewDays", OnNewDaysUpdateData);
 
         //重置发送消息 如隐藏
         foreach (var severItem in RedList)
@@ -88,6 +90,8 @@ public class UnionRedController
         if (RedList.ContainsKey(type) == false)
         {
             RedList.Add(type, isShow);
+            if (!isShow)
+                return;
         }
         else
         {
