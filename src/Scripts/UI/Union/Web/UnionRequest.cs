@@ -441,6 +441,11 @@ public class UnionRequest
         Request("family/reward", form,
             (json) =>
             {
+                if (json == null)
+                {
+                    requestResultCallback(json);
+                    return;
+                }
                 CSharpSingleton<UnionManager>.Instance.UnionBack.RewardDnLevel = JsonUtils.GetInt(json, "dnLevel", 0);
                 CSharpSingleton<UnionManager>.Instance.UnionBack.RewardLevel = JsonUtils.GetInt(json, "level", 0);
                 if(!(bool)isHistoryReward)
