@@ -8,6 +8,7 @@ public class UnionCompetitionModelRuntimeRanking
 {
 	private UnionCompetitionModelMap _modelMap;
 	private Thread _threadPathFinder;
+	private volatile bool _destroyed;
 
 	private Dictionary<uint, long> _dicPathCache;
 	private List<uint> _sortedList;
@@ -86,7 +87,7 @@ public class UnionCompetitionModelRuntimeRanking
 
 	private void DoRuntimeRanking()
 	{
-		while (true)
+		while (!_destroyed)
 		{
 			Thread.Sleep(1500);
 
@@ -143,6 +144,7 @@ public class UnionCompetitionModelRuntimeRanking
 		if (_threadPathFinder != null)
 		{
 			Enabled = false;
+			_destroyed = true;
 			_threadPathFinder = null;
 		}
 	}
