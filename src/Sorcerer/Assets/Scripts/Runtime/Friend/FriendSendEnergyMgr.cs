@@ -370,13 +370,11 @@ public class FriendSendEnergyMgr : MonoBehaviour
             var platformID = _friendsDict[_send1SpinUID].FriendData.platformId;
             if (string.IsNullOrEmpty(platformID))
             {
-                callBack(true);
                 return;
             }
             CSharpSingleton<QuietMgr>.Instance.SendHeart(platformID, delegate (FriendShareResult result)
             {
                 Debug.LogError("Send2PlatformBeforeRequest:" + result.IsSucc);
-                callBack(result.IsSucc);
             });
         }
     }
