@@ -207,7 +207,7 @@ public class LeaderboardMgr : MonoBehaviour
                         }
                     }
                     list[sortIndex] = itemData;
-                    _starDatas[i].SelfRank = sortIndex;
+                    _starDatas[i].SelfRank = sortIndex + 1;
                 }
             }
 
