@@ -83,6 +83,8 @@ public class LuckRewardMgr : MonoSingleton<LuckRewardMgr> {
     public int NextRewardNeedEngry {
         get { return _needEngryNum; }
         set {
+            if (_needEngryNum > 0 && value <= 0)
+                isDataBack = false;
             _needEngryNum = Mathf.Max(value, 0);
             if (_needEngryNum == 0 && MonoSingleton<ActivityCenterMgr>.Instance.IsActDataShow("olTime")) {
                 //体力变化大于等于需要值，重新拉取一下数据
