@@ -152,7 +152,7 @@ public class UnionPastRankInfo
             {
                 if (myCtb <= 10000 && myCtb > 300 || myStar <= 10000 && myStar > 300)
                 {
-                    if (myCtb < myStar)
+                    if (myCtb > myStar)
                     {
                         msg = string.Format(Language.GetText("UI.union.rank.topStar2"), myStar);
                     }
@@ -163,7 +163,7 @@ public class UnionPastRankInfo
                 }
                 else
                 {
-                    msg = string.Format(Language.GetText("UI.union.rank.top"));
+                    msg = string.Format(Language.GetText("UI.union.rank.top"), myStar, myCtb);
                 }
             }
             else
