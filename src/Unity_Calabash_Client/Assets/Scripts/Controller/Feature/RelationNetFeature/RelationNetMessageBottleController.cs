@@ -7,9 +7,12 @@ public class RelationNetMessageBottleController : CSharpSingleton<RelationNetMes
     private const string PrefKeyMessageBottleOpenDay = "NoticeNews.MsgBottle.PrefKeyMessageBottleOpenDay";
     private static GameObject s_bottleInstance;
     private static GameAssetRequest s_assetRequest;
+    private static bool s_isLoading;
+    private static int s_loadVersion;
 
     public static void Init()
     {
+        s_isLoading = false;
         EventCenter.AddListener("NewbieGuideFinish", OnNewbieGuideFinish);
         EventCenter.AddListener("ActivityDataReady", OnActivityDataReady);
         CheckMessageBottleShowState();
@@ -61,14 +64,17 @@ public class RelationNetMessageBottleController : CSharpSingleton<RelationNetMes
 
     private static void ShowMessageBottle()
     {
-        if (s_bottleInstance == null)
+        if (s_bottleInstance == null && !s_isLoading)
         {
+            s_isLoading = true;
             CoroutineProxy.Start(LoadMessageBottlePrefab());
         }
     }
 
     private static void DestroyMessageBottle()
     {
+        s_loadVersion++;
+        s_isLoading = false;
         if (s_bottleInstance != null)
         {
             UnityEngine.Object.Destroy(s_bottleInstance);
@@ -83,6 +89,7 @@ public class RelationNetMessageBottleController : CSharpSingleton<RelationNetMes
 
     private static IEnumerator LoadMessageBottlePrefab()
     {
+        int version = s_loadVersion;
         while (true)
         {
             // 比如看节目转切换视角时会卡
@@ -92,12 +99,16 @@ public class RelationNetMessageBottleController : CSharpSingleton<RelationNetMes
             }
             // 等个几秒钟，优化游戏内首屏加载速度
             yield return new WaitForSeconds(0.5f);
+            if (version != s_loadVersion) yield break;
         }
 
         yield return new WaitForSeconds(0.8f);
+        if (version != s_loadVersion) yield break;
 
         s_assetRequest = GameAssets.LoadAsync<GameObject>("RelationNetReport/RelationNetMessageBottle");
         yield return s_assetRequest;
+        if (version != s_loadVersion) yield break;
+        s_isLoading = false;
         s_bottleInstance = UnityEngine.Object.Instantiate(s_assetRequest.asset as GameObject);
         var bottleStub = s_bottleInstance.GetComponent<RelationNetMessageBottleRefStub>();
         if (bottleStub != null)
