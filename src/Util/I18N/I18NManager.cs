@@ -123,6 +123,9 @@ public class I18NManager : CSharpSingleton<I18NManager> , IDisposable
             this.InitializeError = initializeError;
 
             this.Initialized = true;
+
+            if (onDefaultLocalLoaded != null)
+                onDefaultLocalLoaded(false);
         }
         else
         {
@@ -341,7 +344,16 @@ public class I18NManager : CSharpSingleton<I18NManager> , IDisposable
         }
 
         DisposeCurrentLocal();
-        yield return LoadLocal(localName, onSwitchResult);
+        yield return LoadLocal(localName, (succ, reason, localObj) =>
+        {
+            I18NLocal loadedLocal = localObj as I18NLocal;
+            if (succ && loadedLocal != null)
+            {
+                _dicManagedLocal[localName] = loadedLocal;
+                _listManagedLocal.Add(loadedLocal);
+            }
+            onSwitchResult(succ, reason, localObj);
+        });
     }
 
     private void DisposeCurrentLocal()
