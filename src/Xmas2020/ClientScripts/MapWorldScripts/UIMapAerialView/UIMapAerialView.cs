@@ -165,7 +165,7 @@ public class UIMapAerialView : MonoBehaviour
 
                 _islandsGroupList.Add(islandsGroup);
 
-                lstThemeLoadFlags[(int)destSceneId2] = true;
+                lstThemeLoadFlags[(int)destSceneId2 - Math.Max(0, minThemeId) + 1] = true;
             }
             ,destSceneId));
             _assetBundleLoadTotal++;
@@ -1020,7 +1020,7 @@ public class UIMapAerialView : MonoBehaviour
 
                 _touchOperator.MoveToTargetDirectly(new Vector2(-estimatePos.x * estimateScale, -estimatePos.y * estimateScale));
 
-            }, 1f, 1.5f);
+            }, 1f, 1.5f).WaitForCompletion();
 
             yield return new WaitForSeconds(0.5f);
 
