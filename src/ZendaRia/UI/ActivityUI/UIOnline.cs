@@ -256,6 +256,12 @@ public class UIOnline : UIWin
                 _target = MonoSingleton<LuckRewardMgr>.Instance.targetRewardIndex;
             }
         });
+        if (_target == -1)
+        {
+            _isFocusMoving = false;
+            _backButtonType = BackButtonInteractiveType.Response;
+            yield break;
+        }
         StartCoroutine(FocusMove());
     }
 
