@@ -94,7 +94,7 @@ public class GuideServerNew : CSharpSingleton<GuideServerNew> {
         GameStateUtils.DisableInputUntil(() => !reporting);
         var form = new WWWForm();
 
-        form.AddField("step", guide);
+        form.AddField("step", step);
         form.AddField("subStep", subStep);
         form.AddField("finish", subStep != 0 ? 0 : 1);
 
