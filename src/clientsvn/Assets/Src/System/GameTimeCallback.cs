@@ -86,8 +86,9 @@ public class GameTimeCallback
             return;
         if (Time.time >= _gameCallbacks[_nextEvent])
         {
-            _nextEvent.Invoke();
-            _gameCallbacks.Remove(_nextEvent);
+            UnityAction callback = _nextEvent;
+            _gameCallbacks.Remove(callback);
+            callback.Invoke();
             CountNextEventTime();
         }
     }
