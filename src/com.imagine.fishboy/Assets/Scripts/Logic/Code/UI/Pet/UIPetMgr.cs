@@ -274,6 +274,7 @@ public class UIPetMgr :  CSharpSingleton<UIPetMgr>
         else
         {
             _switchBit |= 1;
+            Is1stActive = false;
             _ui1st.Hide(0.7f, () =>
             {
                 _switchBit &= ~1;
@@ -295,6 +296,8 @@ public class UIPetMgr :  CSharpSingleton<UIPetMgr>
         {
             _ui1st.Hide(0.7f);
         }
+        Is1stActive = false;
+        Is2ndActive = false;
         if (_uiPet != null)
         {
             GameStateUtils.DisableInputUntil(_uiPet.Hide());
