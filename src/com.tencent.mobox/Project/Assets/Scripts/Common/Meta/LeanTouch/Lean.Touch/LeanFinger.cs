@@ -126,10 +126,10 @@ namespace Lean.Touch
         {
             if (Age > 0.0f)
             {
-                var snapshotPosition = GetSnapshotScreenPosition(deltaTime);
+                var snapshotPosition = GetSnapshotScreenPosition(Age - deltaTime);
                 var delta            = SnapshotScreenDelta;
 
-                delta = (snapshotPosition - ScreenPosition) / Age * deltaTime;
+                delta = ScreenPosition - snapshotPosition;
 
                 return delta;
             }
