@@ -164,7 +164,9 @@ public class UIManager : SerializedMonoBehaviour
         rect.sizeDelta = Vector2.zero;
         rect.anchoredPosition = Vector2.zero;
 
-        prototypes.Add(name, (UIPage)uiWin);
+        var uiPage = uiWin as UIPage;
+        if (uiPage != null)
+            prototypes.Add(name, uiPage);
         return (UIWindow)uiWin;
     }
 
