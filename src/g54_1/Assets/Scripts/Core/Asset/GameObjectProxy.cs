@@ -35,23 +35,27 @@ public class GameObjectProxy {
     }
 
     IEnumerator LoadAsync() {
-        request = GameAssets.LoadAsync<GameObject>(path);
-        yield return request;
-        if (request.asset == null) {
+        GameAssetRequest req = GameAssets.LoadAsync<GameObject>(path);
+        request = req;
+        yield return req;
+        if (request != req) {
+            yield break;
+        }
+        if (req.asset == null) {
             Debug.LogError("Load assets failed. Path:" + path);
             yield break;
         }
         
-        mGameObject = UnityEngine.Object.Instantiate(request.asset as GameObject);
+        mGameObject = UnityEngine.Object.Instantiate(req.asset as GameObject);
         mGameObject.SetActive(active);
         if (mParent != null) {
             mGameObject.transform.SetParent(mParent, mWorldPositionStays);
-            if (mPosition != Unassigned) {
-                mGameObject.transform.position = mPosition;
-            }
-            if (mEulerAngles != Unassigned) {
-                mGameObject.transform.eulerAngles = mEulerAngles;
-            }
+        }
+        if (mPosition != Unassigned) {
+            mGameObject.transform.position = mPosition;
+        }
+        if (mEulerAngles != Unassigned) {
+            mGameObject.transform.eulerAngles = mEulerAngles;
         }
     }
 
