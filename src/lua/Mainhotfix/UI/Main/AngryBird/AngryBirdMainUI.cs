@@ -213,7 +213,7 @@ public class AngryBirdMainUI : MonoBehaviour {
         exchangeGiftTime.gameObject.SetActive(view.data.needShowRemainTime);
 
         if (clickMeLastShowTime < 0 || Time.time - clickMeLastShowTime > 60) { // 1分钟之内最多只弹一次
-            if (!view.data.IsExchangeOnline) {
+            if (view.data.IsExchangeOnline) {
                 clickMeLastShowTime = Time.time;
                 ShowClickMe();
             }
