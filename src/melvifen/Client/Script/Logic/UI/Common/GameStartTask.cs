@@ -7,6 +7,7 @@ public class GameStartTask
 {
     private GameTask _stealTask;
     private GameTask _attackTask;
+    private GameTask _helpTask;
     private GameTask _vipRequestTask;
     private GameTask _vipRewardTask;
     private GameTask _cannectFbRewardTask;
@@ -21,8 +22,8 @@ public class GameStartTask
         var isHelpData = data.Keys.Contains("helpData");
         if (isHelpData)
         {
-            _attackTask = new GameTask(() => CoroutineProxy.Start(Help()), 100);
-            _attackTask.Invoke();
+            _helpTask = new GameTask(() => CoroutineProxy.Start(Help()), 100);
+            _helpTask.Invoke();
         }
         var status = JsonUtils.GetString(data, "status", string.Empty);
         if (!string.IsNullOrEmpty(status))
@@ -177,8 +178,8 @@ public class GameStartTask
             {
                 yield return null;
             }
-            _attackTask.Complete();
         }
+        _helpTask.Complete();
     }
 #if HOTFIX_ENABLE
     [HotFix]
