@@ -124,14 +124,16 @@ public static class Program
                 Run(1);
                 break;
             case "type":
+                if (words.Length < 2) goto default;
                 Type(Find(words[1]), words.Length > 2 ? words[2] : string.Empty);
                 Run(1);
                 break;
             // drag PATH DX DY: the finger goes down on the object and moves DX, DY pixels, 5 a frame, then lifts; hold PATH SECONDS: it stays down SECONDS.
             case "drag":
             case "hold":
-                string[] args = line.Split(' ');
+                string[] args = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
                 int k = words[0] == "drag" ? 2 : 1;
+                if (args.Length < k + 2) goto default;
                 float[] n = args.Skip(args.Length - k).Select(a => float.Parse(a, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
                 Vector2 move = k == 2 ? new Vector2(n[0], n[1]) : Vector2.zero;
                 int frames = Math.Max(1, (int)Math.Ceiling(k == 2 ? move.magnitude / 5 : n[0] / PlayerLoop.FrameTime));
@@ -140,7 +142,8 @@ public static class Program
                 break;
             // A quick flick (touches only, over 3 frames) from the middle of the screen's lower fifth, by DX, DY pixels.
             case "swipe":
-                string[] by = line.Split(' ');
+                string[] by = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                if (by.Length < 3) goto default;
                 Vector2 flick = new Vector2(float.Parse(by[1], System.Globalization.CultureInfo.InvariantCulture), float.Parse(by[2], System.Globalization.CultureInfo.InvariantCulture));
                 Vector2 from = new Vector2(Screen.width / 2, Screen.height / 5);
                 for (int i = 0; i <= 3; i++)
