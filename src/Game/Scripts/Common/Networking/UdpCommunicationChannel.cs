@@ -327,13 +327,15 @@ public class UdpCommunicationChannel
 			_recvMsgList.Clear ();
 		}
 
+		List<PtlPackage> packages;
 		lock (_recvPackageList) {
-			for (int i = 0; i < _recvPackageList.Count; i++) {
-				_recvPackageList [i].InvokeResponseEvent ();
-				_recvPackageList [i].Dispose ();
-			}
+			packages = new List<PtlPackage> (_recvPackageList);
 
 			_recvPackageList.Clear ();
+		}
+		for (int i = 0; i < packages.Count; i++) {
+			packages [i].InvokeResponseEvent ();
+			packages [i].Dispose ();
 		}
 	}
 
@@ -426,7 +428,7 @@ public class UdpCommunicationChannel
 
 	void OnApplicationPause(bool pause)
 	{
-		if (!pause) {
+		if (!pause && _currentlyOpen) {
 			_lastOnlineRspDateTime = DateTime.Now;
 			_networkReachability = Application.internetReachability;
 
