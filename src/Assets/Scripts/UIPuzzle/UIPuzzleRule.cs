@@ -72,6 +72,10 @@ public class UIPuzzleRule : UIWin
                 {
                     ruletrans.Find("orderNum").gameObject.SetActive(false);
                 }
+                else
+                {
+                    ruletrans.Find("orderNum").gameObject.SetActive(true);
+                }
                 ruletrans.Find("detail").GetComponent<Text>().text = details[j];
             }
         }
