@@ -107,6 +107,10 @@ public class AngryBirdHelpPanel : UIWin
                         // 不需要标序号
                         transform.Find("orderNum").gameObject.SetActive(false);
                     }
+                    else
+                    {
+                        transform.Find("orderNum").gameObject.SetActive(true);
+                    }
                     if (i == 1 && j == 0)
                     {
                         // 动态判断时间格式
