@@ -92,6 +92,10 @@ public class UIDungeonRule : UIWin
                 {
                     tran2.Find("orderNum").gameObject.SetActive(false);
                 }
+                else
+                {
+                    tran2.Find("orderNum").gameObject.SetActive(true);
+                }
 
                 var detail = curDetailArray[j];
                 if (i == 0 && j == 0)
