@@ -161,7 +161,7 @@ public class AngryBirdMessagePanel : UIWin
         // 同类型时间小的在前
         if (X.tradeType == Y.tradeType && X.msgType == Y.msgType)
         {
-            return X.time > Y.time ? 1 : -1;
+            return X.time > Y.time ? 1 : (X.time < Y.time ? -1 : 0);
         }
 
         // 交易文案排最前
@@ -181,6 +181,6 @@ public class AngryBirdMessagePanel : UIWin
         }
 
         // 其他时间按大小排前后
-        return X.time > Y.time ? 1 : -1;
+        return X.time > Y.time ? 1 : (X.time < Y.time ? -1 : 0);
     }
 }
