@@ -48,6 +48,7 @@ public class RoundHeadAttacher : MonoBehaviour
     {
         if (headId > 0)
         {
+            HeadImageDownload.UnRegisterLoadedCallback(this.url, OnHeadLoaded);
             Attach(Global.GetHead(headId), false);
         }
         else
