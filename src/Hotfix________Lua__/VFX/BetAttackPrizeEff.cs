@@ -8,6 +8,8 @@ using DG.Tweening;
 public class BetAttackPrizeEff : MonoBehaviour
 {
     private static BetAttackPrizeEff instance;
+    private static int _showId;
+    private static GameAssetRequest _loader;
 
     private void Awake()
     {
@@ -23,7 +25,9 @@ public class BetAttackPrizeEff : MonoBehaviour
             loader = GameAssets.LoadAsync<GameObject>("BetEff/BetAttackPrizeEff");
             yield return loader;
             instance = Object.Instantiate<GameObject>(loader.asset as GameObject).GetComponent<BetAttackPrizeEff>();
+            _loader = loader;
         }
+        int id = ++_showId;
         instance.gameObject.SetActive(false);
         instance.gameObject.SetActive(true);
         if (multiple > 1)
@@ -31,9 +35,13 @@ public class BetAttackPrizeEff : MonoBehaviour
             instance._text.text = "*" + multiple.ToString();
         }
         yield return Yielders.GetWaitForSeconds(Mathf.Max(delay - (Time.time - timeBegin), 0));
-        Object.Destroy(instance.gameObject);
-        if (loader != null)
-            loader.Unload();
+        if (id == _showId)
+        {
+            Object.Destroy(instance.gameObject);
+            if (_loader != null)
+                _loader.Unload();
+            _loader = null;
+        }
     }
 
     [SerializeField] private Text _text;
