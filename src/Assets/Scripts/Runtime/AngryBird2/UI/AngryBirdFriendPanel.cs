@@ -115,6 +115,7 @@ public class AngryBirdFriendPanel : UIWin
 
             friendList.SetData(_friendItemDataList, true);
             friendList.gameObject.SetActive(true);
+            noFriendsGo.SetActive(false);
             shotMsgGo.SetActive(true);
         }
         loading.SetActive(false);
