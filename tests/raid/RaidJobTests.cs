@@ -676,14 +676,17 @@ namespace Tests.Raid
             _game.Click(Item + "btn");
             Assert.True(_game.RunUntil(() => MonoSingleton<DungeonMgr>.Instance.IsInBattle() && _game.Find("Dungeon(Clone)/cannon") != null, 15));
             Assert.Equal(dita.Dungeon.Id, MonoSingleton<DungeonMgr>.Instance.Data.joinId);
-            // The cannon is let go within the dial's swing, before its press ends (a longer hold never fires).
+            // The battle window counts down the time left of her boss.
+            Assert.True(_game.RunUntil(() => System.TimeSpan.TryParse(_game.Find("UI_DungeonBattle(Clone)/timeRemainText").GetComponent<Text>().text, out System.TimeSpan left) && left > System.TimeSpan.Zero, 10),
+                "the battle window shows no countdown");
+            // The first shot is held past the cannon's press (its loop plays), the second let go within the dial's swing, before the press ends.
             for (int shells = 1; shells >= 0; shells--)
             {
                 int hp = dita.Dungeon.RemainHp;
-                Program.Execute("hold Dungeon(Clone)/cannon 0.5");
+                Program.Execute("hold Dungeon(Clone)/cannon " + (shells == 1 ? "2" : "0.5"));
                 Assert.True(_game.RunUntil(() => dita.Dungeon.RemainHp < hp, 15), "the shot is not taken");
                 Assert.Equal(shells, Me.Get("dungeongun"));
-                Assert.True(_game.RunUntil(() => _game.Find("Dungeon(Clone)/bossCtrl/BossHp/Hp").GetComponent<Text>().text == dita.Dungeon.RemainHp + "/" + dita.Dungeon.Hp, 10));
+                Assert.True(_game.RunUntil(() => _game.Find("Dungeon(Clone)/bossCtrl/BossHp/Hp").GetComponent<Text>().text == dita.Dungeon.RemainHp + "/" + dita.Dungeon.Hp, 10), "the boss's HP does not follow the shot");
                 Assert.Equal(shells + "/5", _game.Find("UI_DungeonBattle(Clone)/shellNum").GetComponent<Text>().text);
                 _game.Run(3);
             }
