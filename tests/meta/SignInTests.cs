@@ -94,6 +94,16 @@ namespace Tests.Meta
             Assert.True(_game.RunUntil(() => UnityEngine.Object.FindObjectOfType<UIDisplayReward>() != null, 20), "no prize");
             _game.CloseReward();
             Assert.Equal("Draws left today: 2/3", _game.Find("UI_Online(Clone)/_leftCountArea/_leftCountText").GetComponent<UnityEngine.UI.Text>().text);
+            // Another device of the account has used the day's draws meanwhile: the server refuses this one's draw, and the wheel
+            // stops so the window closes.
+            GameServer.World world = _game.Server.World;
+            lock (world)
+                me.OnlineDraws = 3;
+            _game.Click("UI_Online(Clone)/_lotteryBtn");
+            _game.Run(10);
+            Assert.Equal(3, me.OnlineDraws);
+            lock (world)
+                me.OnlineDraws = 1;
             _game.Click("UI_Online(Clone)/_closeBtn");
             Assert.True(_game.RunUntil(() => !MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UIOnline), 5));
         }
