@@ -91,5 +91,71 @@ namespace Tests.Meta
                     }
             }
         }
+
+        // Job 54 at a new login: the last tier's attacks were made in an earlier session, its reward not yet taken; the way back to the
+        // wheel from the next attack collects its ten diamonds, in the HUD.
+        [Fact]
+        public void TheLastTierReachedBeforeALoginIsCollectedOnTheWayBack()
+        {
+            World world = _game.Server.World;
+            Player me = world.Me;
+            AttackFriendActivityMgr fight = CSharpSingleton<AttackFriendActivityMgr>.Instance;
+            var islands = world.Players.ToDictionary(p => p, p => ((int[])p.Buildings.Clone(), (float[])p.Hp.Clone(), p.Shields));
+            int count = me.FightCount, taken = me.FightTaken;
+            _game.CloseStartPopupsAsTheyCome();
+            _game.CloseWindows();
+            try
+            {
+                // As after the earlier session: the three tiers' ten attacks made, the first two tiers taken.
+                lock (world)
+                {
+                    me.FightCount = 10;
+                    me.FightTaken = 3;
+                }
+                Activities.Relogin(_game);
+                _game.CloseStartPopupsAsTheyCome();
+                _game.CloseWindows();
+                Assert.True(_game.RunUntil(() => fight.CumuFitCount == 10, 30), "the event's data doesn't come");
+                lock (world)
+                {
+                    me.NextSegment = 2;
+                    me.Energy = me.MaxEnergy;
+                }
+                Global.userData.Energy.realValue = me.MaxEnergy;
+                Assert.True(_game.RunUntil(() => !global::Wheel.Instance.IsPlaying && GameStateMgr.Instance.WheelButonEnabled.Value, 30), "the wheel stays busy");
+                _game.Click("Wheel/buttonContainer/WheelButton");
+                Assert.True(_game.RunUntil(() => AttackController.Instance.Status == AttackStatus.Ready && AttackTargetPanel.Instance != null && AttackTargetPanel.Instance.Visible, 30), "no attack");
+                Player target = me.Friends.Select(world.Find).First(f => !(f.MercyTimes > 0 && f.MercyUntil > World.Now) && !world.Players.Any(g => g.Protecting == f.Uid && g.ProtectUntil > World.Now) && f.Buildings.Where((l, i) => l > 0 && f.Hp[i] > 0).Any());
+                Tests.Island.IslandPlay.AimAt(_game, target, 1);
+                int b = Enumerable.Range(0, target.Buildings.Length).First(i => target.Buildings[i] > 0 && target.Hp[i] > 0);
+                Assert.True(_game.RunUntil(() => _game.Find("AttackSelect/Building" + b)?.GetComponent<Button>().interactable == true, 10));
+                _game.Click("AttackSelect/Building" + b);
+                Assert.True(_game.RunUntil(() => ConfirmPanel.Visible, 30), "no result");
+                int diamonds = me.Diamonds;
+                _game.Click("ConfirmPanel(Clone)/confirmButton");
+                Assert.True(_game.RunUntil(() => Global.Camera.Status == CameraStatus.Play && !ConfirmPanel.Visible, 30), "not back on the wheel");
+                Assert.True(_game.RunUntil(() => me.FightTaken == 7, 10), "the last tier, reached before the login, is not collected");
+                _game.CloseReward();
+                Assert.Equal(diamonds + 10, me.Diamonds);
+                Assert.True(_game.RunUntil(() => _game.Find("UI_Main/diamondDisplay").GetComponent<Text>().text == me.Diamonds.ToString(), 10), "the HUD's diamonds stay behind");
+            }
+            finally
+            {
+                lock (world)
+                {
+                    me.FightCount = count;
+                    me.FightTaken = taken;
+                    foreach (var island in islands)
+                    {
+                        island.Value.Item1.CopyTo(island.Key.Buildings, 0);
+                        island.Value.Item2.CopyTo(island.Key.Hp, 0);
+                        island.Key.Shields = island.Value.Item3;
+                    }
+                }
+                Activities.Relogin(_game);
+                _game.CloseStartPopupsAsTheyCome();
+                _game.CloseWindows();
+            }
+        }
     }
 }
