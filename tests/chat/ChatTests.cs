@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests.Chat
 {
-    // Job 40: chat over the chat socket, as the chat foot's send button calls MyChatMgr.
+    // Chat over the chat socket, as the chat foot's send button calls MyChatMgr.
     [Collection("game")]
     public class ChatTests
     {
@@ -25,7 +25,7 @@ namespace Tests.Chat
                 return W.ImRooms[MyChatMgr.Instance.GetRoomId(MyChatMgr.RoomType.Global)].History.Any(m => Encoding.UTF8.GetString(m.Content) == text);
         }
 
-        // Job 40 by clicks: the chat tip over the main screen (a Horn.Guide line or the last line said) opens the world chat; the horn
+        // By clicks: the chat tip over the main screen (a Horn.Guide line or the last line said) opens the world chat; the horn
         // tip (shown until the player confirms it) closed by its button, a typed line sent uses a horn, reaches the world room's
         // history, comes back into the list and then into the tip.
         [Fact]
@@ -62,7 +62,7 @@ namespace Tests.Chat
             return _game.Find("UI_ChatCenter(Clone)/Chat/List").GetComponentsInChildren<Text>().Any(t => t.text == text);
         }
 
-        // Job 40 by clicks, out of horns: the player says lines until his horns are spent; the next line opens the horn's quick-buy
+        // By clicks, out of horns: the player says lines until his horns are spent; the next line opens the horn's quick-buy
         // (its description, count and price in diamonds), whose buy button trades diamonds for horns; the line typed again is said.
         [Fact]
         public void AHornIsBoughtFromTheChat()
@@ -133,7 +133,7 @@ namespace Tests.Chat
             Global.userData.Speaker.Value = horns;
         }
 
-        // Job 40 by clicks: the friends list's in-game tab, a friend's head, its chat option; a typed line sent is kept for the friend
+        // By clicks: the friends list's in-game tab, a friend's head, its chat option; a typed line sent is kept for the friend
         // (away) and listed; the friend's answer comes as a push. A line to a player who is no friend is not sent.
         [Fact]
         public void PrivateChatWithAFriend()
@@ -180,7 +180,7 @@ namespace Tests.Chat
                 Assert.False(W.ImInbox.ContainsKey(stranger));
         }
 
-        // Job 40, union chat: the chat center's union tab (shown while the family function is open) lists the union room: a mate's
+        // Union chat: the chat center's union tab (shown while the family function is open) lists the union room: a mate's
         // line and his dungeon-help message come as pushes, the latter as its special item. A guest gets no chat foot there (UIChatCenter).
         [Fact]
         public void UnionChatListsAMatesLineAndHelpMessage()

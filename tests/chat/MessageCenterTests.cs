@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests.Chat
 {
-    // Job 41: the message center as the side menu's news button (MessageCenterMgr.ShowByClick) and its mail and message items use it.
+    // The message center as the side menu's news button (MessageCenterMgr.ShowByClick) and its mail and message items use it.
     [Collection("game")]
     public class MessageCenterTests
     {
@@ -41,7 +41,7 @@ namespace Tests.Chat
             return result.Value;
         }
 
-        // Job 41 by clicks: the side menu's news button, the mail tab, the Welcome mail's row opened and its gift taken.
+        // By clicks: the side menu's news button, the mail tab, the Welcome mail's row opened and its gift taken.
         [Fact]
         public void WelcomeMailIsListedAndItsGiftTaken()
         {
@@ -65,7 +65,7 @@ namespace Tests.Chat
             Assert.True(_game.RunUntil(() => !MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UIMessageCenter), 5));
         }
 
-        // Job 41 by clicks: a friend's client attacks the player's island and steals from him (posted as that client would); the news
+        // By clicks: a friend's client attacks the player's island and steals from him (posted as that client would); the news
         // button's message tab lists both, newest first, with what happened and the wanted button on each.
         [Fact]
         public void RaidsByAFriendAreListedInTheMessageTab()

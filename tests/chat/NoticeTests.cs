@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests.Chat
 {
-    // Jobs 42 and 43: notices while online, the notice board after login, quiet messages to friends.
+    // Notices while online, the notice board after login, quiet messages to friends.
     [Collection("game")]
     public class NoticeTests
     {
@@ -18,7 +18,7 @@ namespace Tests.Chat
             _game = game;
         }
 
-        // Job 42: a friend's client attacks the player's island while he is on the main screen (userweapon/attack/ as the friend): the
+        // A friend's client attacks the player's island while he is on the main screen (userweapon/attack/ as the friend): the
         // server's UserAttack push damages the building in the player's island data and pops the UIInform notice, which its button hides.
         [Fact]
         public void AttackedWhileOnlinePopsTheNotice()
@@ -59,7 +59,7 @@ namespace Tests.Chat
             done();
         }
 
-        // Job 43: a guest has no platform friends to tell: the quiet message after a steal (StealController) is refused at once
+        // A guest has no platform friends to tell: the quiet message after a steal (StealController) is refused at once
         // and nothing is reported.
         [Fact]
         public void GuestQuietMessageIsRefused()

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests.Chat
 {
-    // Job 40 with a second player: a new guest on another device says his lines to the player.
+    // With a second player: a new guest on another device says his lines to the player.
     [Collection("game")]
     public class TwoPlayerTests
     {
@@ -18,7 +18,7 @@ namespace Tests.Chat
             Assert.True(_game.RunUntil(() => MyChatMgr.Instance != null && MyChatMgr.Instance.IsJoinRoomSucc(MyChatMgr.RoomType.Global), 30));
         }
 
-        // Job 40: the second player's line in the world chat, typed into his chat center, is listed in the player's; made friends by
+        // The second player's line in the world chat, typed into his chat center, is listed in the player's; made friends by
         // their searches, his line typed into the private chat with the player is listed in the player's private chat with him,
         // opened from his row on the friends window's chat tab.
         [Fact]
@@ -66,7 +66,7 @@ namespace Tests.Chat
             Assert.True(_game.RunUntil(() => !MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.PrivateChat) && _game.Find(Friends + "Close") == null, 5));
         }
 
-        // Job 42 with a second player: friends, they trade energy gifts; the guest's spin lands on a steal and he taps the first player's
+        // With a second player: friends, they trade energy gifts; the guest's spin lands on a steal and he taps the first player's
         // island (the richest) in the steal select; the first player, online, sees the notice of the theft pop up, naming his friend and
         // the coins, and his coins go down by them; its button closes it.
         [Fact]

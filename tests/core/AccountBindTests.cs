@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Tests.Core
 {
-    // Job 2: the guest binds Facebook in the settings window: the server binds the account to the guest's player and the game
+    // The guest binds Facebook in the settings window: the server binds the account to the guest's player and the game
     // logs in again as Facebook; the settings window's logout and the login scene's guest button bring the guest back.
     [Collection("game")]
     public class AccountBindTests

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Tests.Core
 {
-    // Job 3: after the login the game downloads the server's I18N Language bundle; the side menu's names come from it.
+    // After the login the game downloads the server's I18N Language bundle; the side menu's names come from it.
     [Collection("game")]
     public class LanguageTests
     {

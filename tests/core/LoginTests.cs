@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Tests.Core
 {
-    // Job 1: from the first scene's objects, log in as a guest against the stand-in server (the fixture plays it); on a new
+    // From the first scene's objects, log in as a guest against the stand-in server (the fixture plays it); on a new
     // device a failed login (the guest confirm window's QQ, which this build has no platform for) shows its tip and brings
     // the login buttons back, and a guest login after it succeeds.
     [Collection("game")]

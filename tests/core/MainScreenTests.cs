@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests.Core
 {
-    // Job 4: after the login the start-up reaches GameStart and the main screen: the HUD shows the server's coins (again
+    // After the login the start-up reaches GameStart and the main screen: the HUD shows the server's coins (again
     // after the game comes back from the background), its buy, diamond and star buttons open the shop at its coins and
     // diamonds pages and the stars' help, the side menu opens its windows and the back key closes them, a swipe moves the
     // camera from the wheel to the island and back, and with no window open the back key asks to quit.

@@ -37,7 +37,7 @@ namespace Tests.Core
             }
         }
 
-        // Job 5 with chance set: a server started with SEED=N lands the same spins in every run.
+        // With chance set: a server started with SEED=N lands the same spins in every run.
         [Fact]
         public void ASeededServerRepeatsItsSpins()
         {
@@ -46,7 +46,7 @@ namespace Tests.Core
             Assert.NotEqual(first[0], first[4]);
         }
 
-        // Job 53 with time passing: in a start that runs its own server, `wait 610` moves the device's clock with the server's, so after
+        // With time passing: in a start that runs its own server, `wait 610` moves the device's clock with the server's, so after
         // the first online box the second comes due (its red point) and opens.
         [Fact]
         public void WaitingTenMinutesBringsTheSecondOnlineBox()
@@ -66,7 +66,7 @@ namespace Tests.Core
             }
         }
 
-        // Job 1: a server offering a newer version shows the upgrade window before the login, with both versions and the news;
+        // A server offering a newer version shows the upgrade window before the login, with both versions and the news;
         // "later" goes on to the login. A forced update offers no "later".
         [Fact]
         public void ANewerVersionOnTheServerShowsTheUpgradeWindow()
@@ -89,7 +89,7 @@ namespace Tests.Core
             }
         }
 
-        // Jobs 28, 29 and 42 with two players: the first player (this run) adds a new guest on another device by his id, who adds him back, so
+        // With two players: the first player (this run) adds a new guest on another device by his id, who adds him back, so
         // they are friends; each sends the other an energy gift from the friends list and takes the other's once the list shows
         // it; the guest's spin lands on attack and he hits the first player's island from the target panel, whose news pops up.
         [Fact]

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests.Core
 {
-    // Job 61: the settings window from the side menu; the music slider dragged to the left switches the game's music off and
+    // The settings window from the side menu; the music slider dragged to the left switches the game's music off and
     // dragged back on, the chat switch hides the chat tips and shows them again, and feedback typed in its feedback window
     // reaches the server and shows in the window's list; About shows the game's version and Help lists its questions.
     [Collection("game")]

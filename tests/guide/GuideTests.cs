@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Tests.Guide
 {
-    // Job 60: a finished feature guide is marked on the server through GuideMgr (the prize pool's, which no test plays: a mark
+    // A finished feature guide is marked on the server through GuideMgr (the prize pool's, which no test plays: a mark
     // on a guide that plays, like the bet guide, would keep it from starting later), and the marks read back as the login gives them.
     [Collection("game")]
     public class GuideTests

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests.Guide
 {
-    // Job 60 by clicks: a new Facebook player plays the forced novice guide from its first step to its last, tapping what the
+    // By clicks: a new Facebook player plays the forced novice guide from its first step to its last, tapping what the
     // guide points at and swiping where it hints a swipe to the wheel; the revenge row names the player who attacked him; the
     // server ends his guide and takes over the island and coins the guide played on the client; the main task guide follows.
     [Collection("game")]

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Tests.Island
 {
-    // Job 19: the side menu's build button opens the island upgrade panel; a click on a building there buys a level or repairs it.
+    // The side menu's build button opens the island upgrade panel; a click on a building there buys a level or repairs it.
     [Collection("game")]
     public class BuildTests
     {

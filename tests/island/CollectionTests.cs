@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Tests.Island
 {
-    // Jobs 25-27: pets and the puzzle from their buttons in the activity list; the handbook from its menu button.
+    // Pets and the puzzle from their buttons in the activity list; the handbook from its menu button.
     [Collection("game")]
     public class CollectionTests
     {

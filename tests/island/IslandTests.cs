@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Tests.Island
 {
-    // Jobs 21-24: the map, visiting a friend's island, the island curse and the bankruptcy rescue.
+    // The map, visiting a friend's island, the island curse and the bankruptcy rescue.
     [Collection("game")]
     public class IslandTests
     {
@@ -47,7 +47,7 @@ namespace Tests.Island
             IslandPlay.BackToWheel(_game);
         }
 
-        // Job 22: a friend's head in the friends panel offers his island; its check button shows his buildings; back returns.
+        // A friend's head in the friends panel offers his island; its check button shows his buildings; back returns.
         [Fact]
         public void FriendsHeadOpensHisIsland()
         {

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Tests.Island
 {
-    // Job 20: the last build of an island sends the player on to the next one.
+    // The last build of an island sends the player on to the next one.
     [Collection("game")]
     public class NewIslandTests
     {

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests.Island
 {
-    // Job 25 in raids: the pets the player carries are sent with his steals and attacks from the skill selector.
+    // In raids: the pets the player carries are sent with his steals and attacks from the skill selector.
     [Collection("game")]
     public class PetRaidTests
     {

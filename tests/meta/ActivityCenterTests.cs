@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Tests.Meta
 {
-    // Job 46: the main screen's Action button opens the activity center on the server's recommendations, its tabs list the
+    // The main screen's Action button opens the activity center on the server's recommendations, its tabs list the
     // server's activities, and a recommendation jumps to its activity.
     [Collection("game")]
     public class ActivityCenterTests

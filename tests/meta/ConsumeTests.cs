@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Tests.Meta
 {
-    // Job 54: the diamond lottery of the activity center's limited tab: ten draws spend their price in diamonds and count toward
+    // The diamond lottery of the activity center's limited tab: ten draws spend their price in diamonds and count toward
     // the lottery's cumulative rewards; its reward window opens the prizes and the player claims them; the rewards window's
     // row of the reached tier claims it.
     [Collection("game")]

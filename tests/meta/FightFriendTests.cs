@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests.Meta
 {
-    // Job 54, fight friends by clicks: the event on the activity center's limited tab jumps to the wheel; an attack spin's target
+    // Fight friends by clicks: the event on the activity center's limited tab jumps to the wheel; an attack spin's target
     // panel shows the event's progress on its friends tab, an attack on a friend chosen there adds to it on the result, and once
     // the first reward's attacks are made, the way back to the wheel collects that reward.
     [Collection("game")]
@@ -92,7 +92,7 @@ namespace Tests.Meta
             }
         }
 
-        // Job 54 at a new login: the last tier's attacks were made in an earlier session, its reward not yet taken; the way back to the
+        // At a new login: the last tier's attacks were made in an earlier session, its reward not yet taken; the way back to the
         // wheel from the next attack collects its ten diamonds, in the HUD.
         [Fact]
         public void TheLastTierReachedBeforeALoginIsCollectedOnTheWayBack()

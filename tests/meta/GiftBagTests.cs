@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Tests.Meta
 {
-    // Job 49 by clicks: the super gift bag of the activity center's limited tab sells once for diamonds, and the tab no
+    // By clicks: the super gift bag of the activity center's limited tab sells once for diamonds, and the tab no
     // longer lists it; short of diamonds, its button offers the diamonds the store sells, whose purchase stays unpaid.
     [Collection("game")]
     public class GiftBagTests

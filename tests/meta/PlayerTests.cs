@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests.Meta
 {
-    // Jobs 55-57 and 59: the leaderboard and the gold mine from the side menu, the weekly paper from the activity center, and
+    // The leaderboard and the gold mine from the side menu, the weekly paper from the activity center, and
     // the function unlock through its guide at login.
     [Collection("game")]
     public class PlayerTests
@@ -145,7 +145,7 @@ namespace Tests.Meta
             }
         }
 
-        // Job 59 by clicks, with two players: a new guest on another device leaves the novice guide a star short of the first
+        // By clicks, with two players: a new guest on another device leaves the novice guide a star short of the first
         // function (the bet), builds that star and quits; when he signs in again on his phone the forced unlock guide points at
         // the unlock button, whose window's button opens the function on the server; the button then shows the next function's stars.
         [Fact]

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Tests.Meta
 {
-    // Job 58: a player back after three days away gets the comeback reward at his login (the login reply's system_reward):
+    // A player back after three days away gets the comeback reward at his login (the login reply's system_reward):
     // its panel opens before the start's pop-ups, its button collects it (reward/action/) and closes it, and the reward pop-up
     // sets the player's data to the server's values.
     [Collection("game")]
@@ -48,7 +48,7 @@ namespace Tests.Meta
             _game.CloseWindows();
         }
 
-        // Job 58: the wheel's spins bring push rewards: every WheelCardEnergy spun a wheel card, a puzzle piece of the kind the
+        // The wheel's spins bring push rewards: every WheelCardEnergy spun a wheel card, a puzzle piece of the kind the
         // player has fewest of, and while the carnival runs every CarnivalPieceEnergy a carnival piece; each shows in the push
         // reward window once the wheel is still, and its button takes it.
         [Fact]
@@ -87,7 +87,7 @@ namespace Tests.Meta
             Assert.Equal(me.Pics, UIPuzzle.Data.totalPuzzleList);
         }
 
-        // Job 58: the island found next asks a player with the stars who has not rated the game to rate it (isMark); five stars and
+        // The island found next asks a player with the stars who has not rated the game to rate it (isMark); five stars and
         // the sure button pay the rating reward (markReward/reward/), shown once the player is back from the store's page. Fewer
         // stars bring the feedback window (E_MARK_REWARD_STAR_LESS), which its button closes, and no reward. The
         // panel's task holds the game's other tasks (the wheel's rewards) until the panel is closed. The player is then put back on

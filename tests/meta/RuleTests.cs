@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Tests.Meta
 {
-    // The rules the meta jobs rest on: which activities show and call for attention, which newbie reward a day gives,
+    // The rules the meta tests rest on: which activities show and call for attention, which newbie reward a day gives,
     // how daily tasks sort and main tasks count, and what the gold mine holds and costs.
     [Collection("game")]
     public class RuleTests

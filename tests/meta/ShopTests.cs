@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Tests.Meta
 {
-    // Job 47 by clicks: the shop from the side menu lists the server's rows at the store's prices; a mini shield bought for
+    // By clicks: the shop from the side menu lists the server's rows at the store's prices; a mini shield bought for
     // diamonds in its trade window is delivered; diamonds bought with money make an order and a store purchase that stay unpaid, so the pay
     // times out and nothing is delivered.
     [Collection("game")]

@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Tests.Meta
 {
-    // Jobs 51-53: the daily sign-in, the newbie login calendar and the online box, played by clicks from the main screen; the
+    // The daily sign-in, the newbie login calendar and the online box, played by clicks from the main screen; the
     // online box's recommendation page opens the online gift.
     [Collection("game")]
     public class SignInTests

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Tests.Meta
 {
-    // Job 50: the task center loads the daily tasks; a task the game reports done gives its reward from its item's button; a
+    // The task center loads the daily tasks; a task the game reports done gives its reward from its item's button; a
     // main task not yet done, claimed from its button, comes back with the server's real progress.
     [Collection("game")]
     public class TaskTests

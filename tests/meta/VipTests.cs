@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Tests.Meta
 {
-    // Jobs 48 and 54 by clicks: a noble card bought from the shop's VIP window (the test pays the purchase in the device's
+    // By clicks: a noble card bought from the shop's VIP window (the test pays the purchase in the device's
     // store) makes the player a VIP whose card piles up coins to collect from its activity, and a new card pays out the old
     // one's coins; diamonds bought in the shop count for the cumulative recharge, whose window gives the reached tier; the
     // seven-day star panel shows a box's rewards, and its first box opens with its stars.

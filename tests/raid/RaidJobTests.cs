@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Tests.Raid
 {
-    // The raid jobs (11-18) played through the game's own managers and panels against the stand-in server.
+    // The raids played through the game's own managers and panels against the stand-in server.
     [Collection("game")]
     public class RaidJobTests : System.IDisposable
     {
@@ -122,8 +122,8 @@ namespace Tests.Raid
             return JsonNode.Parse(body);
         }
 
-        // Job 11 by clicks: a spin lands on attack, a friend other than the spin's own target is chosen on the target panel's
-        // friend tab and his first standing building, damaged before, tapped; his mercy is in use, so he asks to be spared (job 15),
+        // By clicks: a spin lands on attack, a friend other than the spin's own target is chosen on the target panel's
+        // friend tab and his first standing building, damaged before, tapped; his mercy is in use, so he asks to be spared,
         // which the player refuses. The result, destroyed, is confirmed; the coins are in the HUD. The next attack on him no longer
         // offers the building.
         [Fact]
@@ -181,7 +181,7 @@ namespace Tests.Raid
             Confirm();
         }
 
-        // Job 13 by clicks: Dita attacks the player; revenge on her from the target panel's revenge tab; her shield stops the shell
+        // By clicks: Dita attacks the player; revenge on her from the target panel's revenge tab; her shield stops the shell
         // (it enters the shield's trigger): she loses the shield and keeps her building, the player gets half the reward.
         [Fact]
         public void RevengeOnAShieldedIslandIsBlocked()
@@ -211,7 +211,7 @@ namespace Tests.Raid
             Assert.Equal(Me.Money, Global.userData.Money.Value);
         }
 
-        // Job 12 by clicks: a spin lands on steal, the second island is dug and the result confirmed; its owner's police keeps half
+        // By clicks: a spin lands on steal, the second island is dug and the result confirmed; its owner's police keeps half
         // of the coins, and the thief is told.
         [Fact]
         public void StealDigsTheChosenIslandAndTakesItsCoins()
@@ -238,7 +238,7 @@ namespace Tests.Raid
             Assert.Equal(Me.Money, Global.userData.Money.Value);
         }
 
-        // Job 12, the victim's side: Bruno steals from the player; the game learns it from the UserSteal push.
+        // The victim's side: Bruno steals from the player; the game learns it from the UserSteal push.
         [Fact]
         public void StealTakesCoinsAndTellsTheVictim()
         {
@@ -260,7 +260,7 @@ namespace Tests.Raid
             CloseNews();
         }
 
-        // Job 13: a mini shield put on the second building from the build panel's mini-shield button, the building's icon and the OK button;
+        // A mini shield put on the second building from the build panel's mini-shield button, the building's icon and the OK button;
         // one more, refused, is closed by the window's close button. Chen's attack on the second building is then blocked by its mini shield.
         [Fact]
         public void MiniShieldProtectsABuildingFromOneAttack()
@@ -317,7 +317,7 @@ namespace Tests.Raid
             CloseNews();
         }
 
-        // Jobs 13 and 14 with two players: the player's spin lands on a shield; a new guest on another device, his friend, spins an attack,
+        // With two players: the player's spin lands on a shield; a new guest on another device, his friend, spins an attack,
         // chooses him on the target panel's friends tab and taps his building: the shield blocks the shell, the player keeps his building
         // and loses the shield. The player's bad guys list then shows the guest, the one who really attacked him. A guest's wanted button
         // leads to account binding; once a Facebook account is bound from the settings, the button puts his one wanted order on the guest,
@@ -454,7 +454,7 @@ namespace Tests.Raid
             }
         }
 
-        // Job 15 by clicks: the island's mercy button, then the use button of its panel; the server counts its times and the
+        // By clicks: the island's mercy button, then the use button of its panel; the server counts its times and the
         // button shows it in use.
         [Fact]
         public void MercyPropIsUsedFromTheIslandButton()
@@ -472,7 +472,7 @@ namespace Tests.Raid
             Assert.Null(_game.Find("UI_FunPropUse(Clone)"));
         }
 
-        // Job 15, buying: the buy button of the umbrella's friend list opens the umbrella's buy window, priced as the shop sells it;
+        // Buying: the buy button of the umbrella's friend list opens the umbrella's buy window, priced as the shop sells it;
         // its button buys one for diamonds.
         [Fact]
         public void UmbrellaIsBoughtFromItsFriendList()
@@ -511,7 +511,7 @@ namespace Tests.Raid
             return row;
         }
 
-        // Job 16 by clicks: Anna's slingshot button (her windbell has gifts, ssShot) opens her windbell, loaded from the server
+        // By clicks: Anna's slingshot button (her windbell has gifts, ssShot) opens her windbell, loaded from the server
         // with the player's snowballs; the sling pulled full down and let go hits her top gift: it is gone from her windbell, a
         // snowball is spent and the gift's coins are the player's. A miss spends its snowball too; out of snowballs, the sling opens
         // the quick-buy window, which buys them for diamonds. The exchange window's first row opens its set's reward window, whose
@@ -580,7 +580,7 @@ namespace Tests.Raid
             Global.userData.Diamond.Value = diamonds;
         }
 
-        // Job 16's buttons by clicks: in Anna's windbell, opened from her row, the friends button lists the windbells to visit and its
+        // The windbell's buttons by clicks: in Anna's windbell, opened from her row, the friends button lists the windbells to visit and its
         // messages button the shots at the player's own (Anna's, posted as her phone would); a visit to Bruno's shows the way back,
         // which leads to the player's own windbell, without the gift Anna shot. The messages, rules and snowball buttons open their
         // windows. Out of it, the activity center's slingshot button opens the own windbell again, where the magic stick, confirmed in
@@ -645,7 +645,7 @@ namespace Tests.Raid
             Assert.True(_game.RunUntil(() => _game.Find("AngryBirdView(Clone)") == null && Global.Camera.Status == CameraStatus.Play && !Global.Camera.Busy, 15));
         }
 
-        // Job 17 by clicks: Dita's dungeon button (she has a boss, dungeonExpire) leads to the dungeon's friend list, where her
+        // By clicks: Dita's dungeon button (she has a boss, dungeonExpire) leads to the dungeon's friend list, where her
         // boss is joined and shot twice with the cannon; the server takes a shell and the boss's HP falls each time. Out of shells,
         // the cannon opens the quick buy, which sells five for diamonds. Then the
         // player summons his own boss, shoots it and invites his friends, whose shells finish it; the ranking is shown and the
@@ -744,7 +744,7 @@ namespace Tests.Raid
             Assert.True(_game.RunUntil(() => Global.Camera.Status == CameraStatus.Play && !Global.Camera.Busy, 30));
         }
 
-        // Job 18 by clicks: the wheel's carnival entrance turns it into the carnival wheel, whose bomb lands on a friend's building;
+        // By clicks: the wheel's carnival entrance turns it into the carnival wheel, whose bomb lands on a friend's building;
         // Anna's bomb on the player's first building (boom push) is defused on the right line from its bubble, after a request to Anna,
         // online on her phone, to help; the carnival panel of the activity center exchanges the pieces for coins.
         [Fact]
@@ -866,7 +866,7 @@ namespace Tests.Raid
             _game.MainScreen(LoginType.Guest);
         }
 
-        // Job 18, collect coins, by clicks: with the carnival turned to collect coins, the carnival wheel's carnival segment opens the
+        // Collect coins, by clicks: with the carnival turned to collect coins, the carnival wheel's carnival segment opens the
         // game; the catcher, dragged through LeanTouch, catches falling items by their 2D triggers until a bomb or the clock ends it,
         // and carnival/gainCoinReward pays the coins the game counted. The carnival is a bomb one again at the end.
         [Fact]

@@ -6,7 +6,7 @@ using E = pb.CALVOTEC_ERR;
 
 namespace Tests.Raid
 {
-    // The rules and error paths the raid jobs rest on: the server's answers and how the game's own data reads them.
+    // The rules and error paths the raid tests rest on: the server's answers and how the game's own data reads them.
     [Collection("game")]
     public class RaidRuleTests : System.IDisposable
     {

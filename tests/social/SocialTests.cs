@@ -72,7 +72,7 @@ namespace Tests.Social
             return Enumerable.Range(0, list.childCount).Select(list.GetChild).Where(t => t.name == name && t.gameObject.activeSelf).ToList();
         }
 
-        // Job 28: the friends button lists the server's friends, then the recommended players under their caption, whose add
+        // The friends button lists the server's friends, then the recommended players under their caption, whose add
         // button sends the request; an id typed in the search finds the player, whose add button counts the request as sent.
         [Fact]
         public void FriendsPanelListsFriendsAndAddsATypedId()
@@ -98,7 +98,7 @@ namespace Tests.Social
             Assert.Null(_game.Find("UI_MyFriends(Clone)"));
         }
 
-        // Job 28 by clicks, with two players: Bruno's main task after his first (his stars are past it) is the friends task, whose
+        // By clicks, with two players: Bruno's main task after his first (his stars are past it) is the friends task, whose
         // button (go: JumpType.AddFriends) opens his new-friends window on his phone; a new guest asked him by id in the friends window,
         // and Emil (as his client asks) too. Bruno ignores Emil's request and accepts the guest's: the guest lists him, and Emil may ask
         // again. The guest then asks the player, whose add makes them friends at once; the friend's head in the player's friends list
@@ -249,7 +249,7 @@ namespace Tests.Social
             Assert.DoesNotContain(fay.Uid, Me.Friends);
         }
 
-        // Job 29: in the friends list the friends button opens, a friend's spin icon first claims
+        // In the friends list the friends button opens, a friend's spin icon first claims
         // his gift for one energy and counts it in the day's claims, then sends ours, which can't be sent twice a day.
         [Fact]
         public void SendAndClaimEnergy()
@@ -332,7 +332,7 @@ namespace Tests.Social
             Assert.Equal(0, (int)As(p, "zhuanpan/play/", ("multiple", 1))["ret"]);
         }
 
-        // Job 32: a friend's help card leaves a gift (frdHelp push); opening it pays its coins.
+        // A friend's help card leaves a gift (frdHelp push); opening it pays its coins.
         [Fact]
         public void FriendHelpGiftIsOpened()
         {
@@ -391,7 +391,7 @@ namespace Tests.Social
             return friend;
         }
 
-        // Job 32 by clicks: the wheel's help segment deals four cards; the one tapped (a repair) flies to the friend whose building
+        // By clicks: the wheel's help segment deals four cards; the one tapped (a repair) flies to the friend whose building
         // lies broken, where a swipe up plays it: the building is mended, the friend gets a repair gift and the player the help's coins.
         [Fact]
         public void HelpSegmentPlaysACardOnAFriendsIsland()
@@ -519,7 +519,7 @@ namespace Tests.Social
 
         private const string CronyPanel = "UI_CronyWhithBoxPanel(Clone)/";
 
-        // Job 33: crony opens only on the game's own two server hosts (CronyMgr's gate), so its entrances stay shut here. Behind the
+        // Crony opens only on the game's own two server hosts (CronyMgr's gate), so its entrances stay shut here. Behind the
         // gate, with the activity closeFriend/list gives: its window (the box panel the quick pay opens) lists as many friends as are
         // left to invite; select-all and the confirm window invite them (closeFriend/sendMsg pays for each), and the first box, now
         // reached, pays its coins (closeFriend/reward) and then shows what it held.
@@ -586,7 +586,7 @@ namespace Tests.Social
             }
         }
 
-        // Job 30 by clicks: the side menu's invite button opens the invite panel, whose Facebook button sends the app request; the
+        // By clicks: the side menu's invite button opens the invite panel, whose Facebook button sends the app request; the
         // friends it went to are counted on the server (userinvite/send) and the day's invite reward is paid; the invited account,
         // signing in on another device (a second player whose Facebook account the invite went to), is a friend, and the task
         // center's Invite tab (action/detail/ id invite) pays his step.
@@ -638,7 +638,7 @@ namespace Tests.Social
 
         private const string RecallPage = "UITaskCenter(Clone)/Container/Content/Recall";
 
-        // Job 31 by clicks, as a Facebook player: the task center's Recall tab (activity callBack) lists the friends away a week; its
+        // By clicks, as a Facebook player: the task center's Recall tab (activity callBack) lists the friends away a week; its
         // button calls them all back by a Facebook request (paying the day's call-all reward); a called friend who signs in on his
         // phone (a second player with his Facebook account) is listed (after the server's message) with his return reward, paid by his row's button, and the first stage's box pays;
         // the next stage's box shows what it holds.
@@ -731,7 +731,7 @@ namespace Tests.Social
             return done();
         }
 
-        // Job 38 with two players: a new guest on another device becomes a friend and quits his game, so he is shown away; when he
+        // With two players: a new guest on another device becomes a friend and quits his game, so he is shown away; when he
         // signs in again on his phone he is shown online, and when he quits, his head beside the friends button goes; when he signs
         // in once more his head comes, and a click on it opens the in-game friends list.
         [Fact]
@@ -835,7 +835,7 @@ namespace Tests.Social
             return line;
         }
 
-        // Job 36 by clicks on both sides, with two players: a new guest on another device becomes a friend and binds Facebook in his
+        // By clicks on both sides, with two players: a new guest on another device becomes a friend and binds Facebook in his
         // settings (a guest may not trade); the player, on Facebook too, picks him in the puzzle's friends list, a piece of his own and
         // one of the friend's, and offers the trade (his piece held back); the friend opens it from his puzzle's message window and
         // accepts (the pieces swap). The friend then offers the player a trade the same way, which the player refuses from his
@@ -932,7 +932,7 @@ namespace Tests.Social
             }
         }
 
-        // Jobs 16 and 36 by clicks, with Anna's phone: the player, on Facebook, opens his windbell by the activity center's slingshot
+        // By clicks, with Anna's phone: the player, on Facebook, opens his windbell by the activity center's slingshot
         // button; its exchange window's trade button lists his friends, whose Send gives Anna a piece while she looks at her exchange
         // window: his count goes down, hers up; a second send to her that day is refused (the piece comes back). He then offers her
         // his piece for one of hers, which she accepts from her windbell's messages: the pieces swap.
@@ -1018,7 +1018,7 @@ namespace Tests.Social
             _game.CloseWindows();
         }
 
-        // Job 39: a click on the HUD's head opens the profile window, which shows the player's uid, stars and his ranks among all
+        // A click on the HUD's head opens the profile window, which shows the player's uid, stars and his ranks among all
         // players and among his friends, as profile/get counts them from the world; its close button closes it.
         [Fact]
         public void ProfileShowsRanksFromTheWorld()
@@ -1036,7 +1036,7 @@ namespace Tests.Social
             Assert.True(_game.RunUntil(() => !profile || !profile.gameObject.activeInHierarchy, 10), "the profile stays open");
         }
 
-        // Jobs 34 and 37 by clicks: a friend found by id who had asked first becomes a friend at once (the list reloads); a gold mine
+        // By clicks: a friend found by id who had asked first becomes a friend at once (the list reloads); a gold mine
         // level-up that lifts the stars past a friend's shows the beyond-friend ranking; for a Facebook player its button posts the
         // share (on by default), which the server pays once a day, and closes it with the game's input back.
         [Fact]
@@ -1101,7 +1101,7 @@ namespace Tests.Social
             }
         }
 
-        // Job 35: the message bottle (activity userRelation with its report waiting) opens the relation net report, which shows
+        // The message bottle (activity userRelation with its report waiting) opens the relation net report, which shows
         // the friends as userRelation/get ranks them; opening it marks the day's report seen, and closing it reports the share closed.
         [Fact]
         public void MessageBottleOpensTheRelationNetReport()
@@ -1119,7 +1119,7 @@ namespace Tests.Social
             Assert.True(_game.RunUntil(() => { lock (W) return W.Reports.Any(r => r.Route.StartsWith("report/share") && r.Get("subType") == "RelationNetReport"); }, 5));
         }
 
-        // Job 37's share list (activity attackShare, position SocialShareList), as a Facebook player: the share an attack's result offers
+        // The share list (activity attackShare, position SocialShareList), as a Facebook player: the share an attack's result offers
         // when the island kept 3 shields (AttackController.ShowShare; the click path stops before it, at the mini shield's break effect)
         // opens the share window, whose button posts to Facebook; share/reward pays, and the attack's callback hears the success.
         [Fact]
@@ -1152,7 +1152,7 @@ namespace Tests.Social
             return _game.RunUntil(() => { lock (W) return W.Reports.Count > reports; }, 10);
         }
 
-        // Job 37: a share that went out is reported (report/share with the ShareReport table's type) and pays once a day;
+        // A share that went out is reported (report/share with the ShareReport table's type) and pays once a day;
         // the same share again, or a cancelled one, pays nothing.
         [Fact]
         public void ShareReportPaysOnceADay()

@@ -14,7 +14,7 @@ namespace Tests.Union
             _game = game;
         }
 
-        // Job 45: enter the boat race (queryServer, TCP enter, UDP login), click the captain's turn-left and the member's right oar
+        // Enter the boat race (queryServer, TCP enter, UDP login), click the captain's turn-left and the member's right oar
         // (the wrong side); the frames carry it all. The exit is the minimap exit's confirm (the confirm window is core's); closing the
         // union panel it returns to shows the main screen again.
         [Fact]

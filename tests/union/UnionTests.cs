@@ -53,7 +53,7 @@ namespace Tests.Union
             return _game.Find(list)?.transform.Cast<UnityEngine.Transform>().FirstOrDefault(r => r.gameObject.activeSelf && r.name == "Item(Clone)" && r.Find(label).GetComponent<Text>().text.StartsWith(text));
         }
 
-        // Job 44 by clicks, from the side menu's leaderboards: a union anyone may join joined from its info and quit; a union found by the
+        // By clicks, from the side menu's leaderboards: a union anyone may join joined from its info and quit; a union found by the
         // search box applied to; a union created (paid in diamonds), set to ask approval and its notice changed; the world's player without a
         // union applies, the chief approves, raises her to elder, lowers her again and kicks her; sign-in, the sign-in task's reward, the
         // union dinner; the union ranking. The race tab stays closed on this platform (UnionWarApplyInfoMgr.LockUnionWar).

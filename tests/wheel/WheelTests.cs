@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Tests.Wheel
 {
-    // Jobs 5, 6, 7, 9, 10: spins by taps on the wheel's button, the bet ring, the super wheel, destiny and skins.
+    // Spins by taps on the wheel's button, the bet ring, the super wheel, destiny and skins.
     [Collection("game")]
     public class WheelTests
     {
@@ -64,7 +64,7 @@ namespace Tests.Wheel
             Spin(0);
         }
 
-        // Job 6: the player drags the bet ring a quarter turn to bet 2: the spin spends and pays twice. A multiple the island has
+        // The player drags the bet ring a quarter turn to bet 2: the spin spends and pays twice. A multiple the island has
         // not opened is refused (130009): nothing is spent or paid, the game takes the server's energy and the bet goes back to 1.
         [Fact]
         public void BetMultipliesTheSpinAndALockedMultipleFallsBackToOne()
@@ -100,7 +100,7 @@ namespace Tests.Wheel
             }
         }
 
-        // Job 7: with its energy full, a tap on the super wheel opens it (magicWheel/trigger); its three spins spend no energy and
+        // With its energy full, a tap on the super wheel opens it (magicWheel/trigger); its three spins spend no energy and
         // pay what it lands on, and when they run out the island's wheel comes back.
         [Fact]
         public void SuperWheelOpensByATapAndSpinsUntilItsSpinsRunOut()
@@ -130,7 +130,7 @@ namespace Tests.Wheel
             Assert.Equal(0, Global.wheelData.superWheelData.remainSpinCount);
         }
 
-        // Job 8: from island 3 (DynamicConfig WheelAutoPlayUnlockIslandId) a finger held on the spin button turns auto-play on and
+        // From island 3 (DynamicConfig WheelAutoPlayUnlockIslandId) a finger held on the spin button turns auto-play on and
         // shows its tip; with the finger lifted the wheel goes on spinning (the energy on the wheel falls), through a steal the
         // player digs and help cards (the wheel waits while they are out; the one the countdown picks is played on a friend's
         // island by a swipe up, and pays), until a tap on the button stops it and hides the tip. Below that island a hold spins only while held.
@@ -242,7 +242,7 @@ namespace Tests.Wheel
             Assert.True(_game.RunUntil(() => { _game.CloseStartPopups(); return Global.islandData.islandId == island + 1 && !Global.isFindingNewIsland; }, 90), Tests.Island.IslandPlay.State());
         }
 
-        // Job 9: the destiny segment's god moves coins or energy on the server, and the game follows it.
+        // The destiny segment's god moves coins or energy on the server, and the game follows it.
         [Fact]
         public void DestinyChangesCoinsOrEnergyAsTheServerSays()
         {
@@ -259,7 +259,7 @@ namespace Tests.Wheel
             Assert.Equal(W.Me.Energy, Global.userData.Energy.realValue);
         }
 
-        // Job 10: a skin is won where the game gets one, the carnival's piece exchange (its skin row): the profile's skin button (HUD head,
+        // A skin is won where the game gets one, the carnival's piece exchange (its skin row): the profile's skin button (HUD head,
         // then profile) opens the skin window, which lists it unlocked beside the one every player owns, the other still locked;
         // choosing it puts it on the wheel and closes both windows.
         [Fact]
