@@ -17,7 +17,7 @@ namespace GameServer
         public bool BindRewardDue;
         // 0: the forced novice guide is done; GuideMark has a bit (id - 1) for each finished GuideID (Novice 11, NoviceMainTask 12, SuperWheel 16).
         public int Guide;
-        public long GuideMark = (1L << 10) | (1L << 11) | (1L << 15);
+        public long GuideMark = (1L << ((int)GuideID.Novice - 1)) | (1L << ((int)GuideID.NoviceMainTask - 1)) | (1L << ((int)GuideID.SuperWheel - 1));
         public int UnlockBits = (1 << Tables.Functions.Length) - 1;
         public float[] Hp = { 1, 1, 1, 1, 1 };
         public readonly Dictionary<string, long> Props = new Dictionary<string, long>();

@@ -62,7 +62,7 @@ namespace GameServer
         // Due once to a player a Facebook account (login type 1) signs in to.
         bool ConnectRewardDue(Player p)
         {
-            return !p.ConnectRewarded && World.Accounts.Any(a => a.Value == p.Uid && a.Key.StartsWith((int)LoginType.Facebook + ":"));
+            return !p.ConnectRewarded && World.Accounts.Any(a => a.Value == p.Uid && a.Key.StartsWith(LoginType.Facebook + ":"));
         }
 
         // guide/process/: the novice guide's step reports; the last step (19) hands the island and purse the guide played

@@ -20,7 +20,7 @@ namespace GameServer
         public int Level;
         public int Mp;
         // PetStatus: 0-2 carried in the free/vip/star socket, 3 resting, 4 not owned.
-        public int Status = 4;
+        public int Status = (int)PetStatus.notOwn;
         public long MpAt = World.Now;
     }
 
@@ -38,7 +38,7 @@ namespace GameServer
         // Island -> unix time its handbook page was lit.
         public readonly Dictionary<int, long> Handbook = new Dictionary<int, long>();
         public (string Type, long Num)[] ShareReward = new (string, long)[0];
-        public readonly Dictionary<int, Pet> Pets = Enumerable.Range(1, Server.PetCount).ToDictionary(id => id, id => id == Server.FirstPet ? new Pet { Level = 1, Mp = 4, Status = 0 } : new Pet());
+        public readonly Dictionary<int, Pet> Pets = Enumerable.Range(1, Server.PetCount).ToDictionary(id => id, id => id == Server.FirstPet ? new Pet { Level = 1, Mp = 4, Status = (int)PetStatus.carryFree } : new Pet());
         public int[] Pics = { 2, 1, 1, 1, 1, 1, 1, 1, 1 };
         public int[] PicsFromFriends = new int[Server.PicCount];
         public bool PicComplete, PicGuided;
@@ -55,7 +55,7 @@ namespace GameServer
         // Initiative pets and their skill (PetData's typeToUseScene): in attacks the eel's shot goes through a shield, the shark's
         // earns more, the manta breaks the shields; in steals the goldfish takes more, the octopus finds the cash king. The turtle
         // and the starfish are passive: carried, they guard their owner's island.
-        static readonly Dictionary<int, string> PetSkills = new Dictionary<int, string> { [1] = "steal", [2] = "shield", [4] = "cashKing", [6] = "fire", [7] = "decShield" };
+        static readonly Dictionary<int, string> PetSkills = new Dictionary<int, string> { [PetID.goldFish] = "steal", [PetID.electricEel] = "shield", [PetID.octopus] = "cashKing", [PetID.shark] = "fire", [PetID.manta] = "decShield" };
 
         partial void AddIslandRoutes()
         {
@@ -63,9 +63,9 @@ namespace GameServer
             LoginParts.Add(IslandLogin);
             // Dita carries the turtle and the starfish, which guard her island; her octopus rests.
             Player dita = World.Find(10005);
-            dita.Pets[PetID.turtle] = new Pet { Level = 1, Mp = PetMp(1), Status = 0 };
-            dita.Pets[PetID.starFish] = new Pet { Level = 1, Mp = PetMp(1), Status = 1 };
-            dita.Pets[FirstPet].Status = 3;
+            dita.Pets[PetID.turtle] = new Pet { Level = 1, Mp = PetMp(1), Status = (int)PetStatus.carryFree };
+            dita.Pets[PetID.starFish] = new Pet { Level = 1, Mp = PetMp(1), Status = (int)PetStatus.carryVip };
+            dita.Pets[FirstPet].Status = (int)PetStatus.rest;
             Route("userplanet/buy", r => Build(r, false));
             Route("userplanet/repair", r => Build(r, true));
             Route("userplanet/next", NextIsland);
@@ -393,7 +393,7 @@ namespace GameServer
         static bool SpendPet(Player p, int id, bool sent = false)
         {
             Pet pet;
-            if (!p.Pets.TryGetValue(id, out pet) || pet.Level == 0 || pet.Status > 2 && !sent)
+            if (!p.Pets.TryGetValue(id, out pet) || pet.Level == 0 || pet.Status > (int)PetStatus.carryStar && !sent)
                 return false;
             RecoverPet(pet);
            
@@ -510,7 +510,7 @@ namespace GameServer
             if (ids.Where(id => id > 0).Distinct().Count() != ids.Count(id => id > 0) || ids[2] > 0 && p.Stars < PetSocketStar)
                 return Fail((int)pb.CALVOTEC_ERR.E_PET_CHANGE_STATUS_OVER_MAX_TAKE, "socket not open");
             foreach (Pet pet in p.Pets.Values.Where(pet => pet.Level > 0))
-                pet.Status = 3;
+                pet.Status = (int)PetStatus.rest;
             for (int socket = 0; socket < ids.Length; socket++)
                 if (ids[socket] > 0)
                     p.Pets[ids[socket]].Status = socket;
@@ -558,8 +558,8 @@ namespace GameServer
             p.Add("pet" + id, -PetUpCost(pet.Level));
             pet.Level++;
             // Level 0 -> 1 unlocks the pet: it rests until carried.
-            if (pet.Status == 4)
-                pet.Status = 3;
+            if (pet.Status == (int)PetStatus.notOwn)
+                pet.Status = (int)PetStatus.rest;
             pet.Mp = PetMp(pet.Level);
             return Ok(PetInfo(p, id));
         }

@@ -83,7 +83,7 @@ namespace GameServer
         {
             string[] strangers = { "Emil", "Fay" };
             foreach (string name in strangers)
-                World.Players.Add(new Player { Uid = World.Players.Max(o => o.Uid) + 1, Name = name, Money = 20000, Energy = 50, Stars = 3, Island = 1 });
+                World.Players.Add(new Player { Uid = World.Players.Max(o => o.Uid) + 1, Name = name, Money = 20000, Energy = Tables.EnergyMax, Stars = 3, Island = 1 });
             World.Me.Applies.Add(World.Players[World.Players.Count - 2].Uid);
             World.Me.NewApplies = 1;
             // A friendship breaker (login props), which deleting a friend spends; the shop sells more.
@@ -93,7 +93,7 @@ namespace GameServer
             World.Me.GiftedBy[anna.Uid] = 1;
             // The first friends play on Facebook too (their siteuid is what recall and quiet messages are sent to).
             foreach (int uid in World.Me.Friends)
-                World.Accounts[(int)LoginType.Facebook + ":" + (200000000000000L + uid)] = uid;
+                World.Accounts[LoginType.Facebook + ":" + (200000000000000L + uid)] = uid;
 
             Route("relation/list", r => Ok(new JsonObject { ["list"] = new JsonArray(r.Player.Friends.Select(World.Find).Where(f => f != null).Select(f => (JsonNode)Friend(r.Player, f)).ToArray()) }));
             Route("relation/get", r =>
@@ -253,7 +253,7 @@ namespace GameServer
                 reply["inviteNum"] = InviteNum(p);
                 reply["nextShareReward"] = Items(FindReward(p.Island + 1));
                 // An invited Facebook account that signs in joins its inviter as a friend (frdSrc 11), reaching his next invite step.
-                foreach (var invite in World.Invites.Where(i => World.Accounts.TryGetValue((int)LoginType.Facebook + ":" + i.Key, out int uid) && uid == p.Uid).ToList())
+                foreach (var invite in World.Invites.Where(i => World.Accounts.TryGetValue(LoginType.Facebook + ":" + i.Key, out int uid) && uid == p.Uid).ToList())
                 {
                     World.Invites.Remove(invite.Key);
                     MakeFriends(World.Find(invite.Value), p, (int)FriendType.SocialInvite);
@@ -311,7 +311,7 @@ namespace GameServer
         // The player's Facebook id, where he plays on Facebook (what recall and quiet messages are sent to), else "".
         string SiteUid(Player p)
         {
-            return World.Accounts.Where(a => a.Value == p.Uid && a.Key.StartsWith((int)LoginType.Facebook + ":")).Select(a => a.Key.Substring(a.Key.IndexOf(':') + 1)).FirstOrDefault() ?? "";
+            return World.Accounts.Where(a => a.Value == p.Uid && a.Key.StartsWith(LoginType.Facebook + ":")).Select(a => a.Key.Substring(a.Key.IndexOf(':') + 1)).FirstOrDefault() ?? "";
         }
 
         JsonObject Friend(Player p, Player f)

@@ -11,12 +11,12 @@ namespace GameServer
         public string Name;
         public long Money;
         public int Energy;
-        public int MaxEnergy = 50;
+        public int MaxEnergy = Tables.EnergyMax;
         public int Stars;
         public int Shields;
         public int Diamonds;
         public int Island = 1;
-        public int[] Buildings = new int[5];
+        public int[] Buildings = new int[Tables.BuildingNum];
         public List<int> Friends = new List<int>();
         public string MtKey = Guid.NewGuid().ToString("N");
     }
@@ -29,11 +29,11 @@ namespace GameServer
 
         public World()
         {
-            Players.Add(new Player { Uid = 10001, Name = "Player", Money = 50000, Energy = 50, Diamonds = 20 });
+            Players.Add(new Player { Uid = 10001, Name = "Player", Money = 50000, Energy = Tables.EnergyMax, Diamonds = 20 });
             string[] names = { "Anna", "Bruno", "Chen", "Dita" };
             for (int i = 0; i < names.Length; i++)
             {
-                var other = new Player { Uid = 10002 + i, Name = names[i], Money = 200000 * (i + 1), Energy = 50, Stars = 10 * (i + 1), Shields = i % 2, Island = 1 + i };
+                var other = new Player { Uid = 10002 + i, Name = names[i], Money = 200000 * (i + 1), Energy = Tables.EnergyMax, Stars = 10 * (i + 1), Shields = i % 2, Island = 1 + i };
                 for (int b = 0; b < other.Buildings.Length; b++)
                     other.Buildings[b] = 1 + (i + b) % 3;
                 Players.Add(other);

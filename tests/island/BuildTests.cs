@@ -53,7 +53,7 @@ namespace Tests.Island
         {
             OpenPanel();
             Player me = W.Me;
-            int b = Enumerable.Range(0, 5).First(i => me.Buildings[i] < Tables.MaxLevel && me.Hp[i] >= 1);
+            int b = Enumerable.Range(0, Tables.BuildingNum).First(i => me.Buildings[i] < Tables.MaxLevel && me.Hp[i] >= 1);
             int level = me.Buildings[b], stars = me.Stars;
             long money = me.Money, price = Server.BuildPrice(me, b, level);
             Build(b);

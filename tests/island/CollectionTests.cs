@@ -49,10 +49,10 @@ namespace Tests.Island
             _game.Click(UnityEngine.Object.FindObjectsOfType<UIPetCard>().First(c => c.Data != null && c.id == Server.FirstPet).gameObject);
             Assert.True(_game.RunUntil(() => panel.UI2ndShowingId == Server.FirstPet && !panel.SwitchingLock && GameStateMgr.Instance.InputEnabled.Value, 10), IslandPlay.State());
             _game.Click("UI_PetBG(Clone)/container/UI_Pet2nd(Clone)/btnLvUp");
-            Assert.True(_game.RunUntil(() => pets.GetData(4).level == level + 1 && GameStateMgr.Instance.InputEnabled.Value, 10), IslandPlay.State());
+            Assert.True(_game.RunUntil(() => pets.GetData(Server.FirstPet).level == level + 1 && GameStateMgr.Instance.InputEnabled.Value, 10), IslandPlay.State());
             Assert.Equal(level + 1, pet.Level);
             Assert.Equal(0, me.Get("pet4"));
-            Assert.Equal(0, pets.GetData(4).PatchData.Value);
+            Assert.Equal(0, pets.GetData(Server.FirstPet).PatchData.Value);
             Assert.True(_game.RunUntil(() => _game.Find("UI_PetBG(Clone)/container/UI_Pet2nd(Clone)/title/Lv/_lvText").GetComponent<UnityEngine.UI.Text>().text == (level + 1).ToString(), 5));
             _game.Click("UI_PetBG(Clone)/_btnBack");
             Assert.True(_game.RunUntil(() => panel.Is1stActive && !panel.Is2ndActive && !panel.SwitchingLock, 10), IslandPlay.State());
@@ -78,7 +78,7 @@ namespace Tests.Island
             UIPetMgr panel = CSharpSingleton<UIPetMgr>.Instance;
             Pet pet = W.Me.Pets[Server.FirstPet];
             lock (W)
-                pet.Status = 3;
+                pet.Status = (int)PetStatus.rest;
             pets.LoadDatas();
             Assert.True(_game.RunUntil(() => !pets.IsLoading && !pets.IsCarried(Server.FirstPet), 10));
             OpenActivity("pet");
@@ -89,7 +89,7 @@ namespace Tests.Island
             Assert.True(_game.RunUntil(() => !panel.IsCarryMasking && GameStateMgr.Instance.InputEnabled.Value, 60), IslandPlay.State());
             Assert.Equal(Server.FirstPet, pets.GetData(PetStatus.carryFree).id);
             _game.Click("UI_PetBG(Clone)/_btnBack");
-            Assert.True(_game.RunUntil(() => pet.Status == 0 && GameStateMgr.Instance.UIMainVisible.Value && GameStateMgr.Instance.InputEnabled.Value, 20), IslandPlay.State());
+            Assert.True(_game.RunUntil(() => pet.Status == (int)PetStatus.carryFree && GameStateMgr.Instance.UIMainVisible.Value && GameStateMgr.Instance.InputEnabled.Value, 20), IslandPlay.State());
         }
 
         // A pet whose patches reach its unlock count becomes the player's own: once the window of a gift code's reward of the eel's
@@ -157,7 +157,7 @@ namespace Tests.Island
             Global.userData.Heart.Value = 0;
             Global.userData.GetUserPropertyData("pet4").Value = 0;
             pets.LoadDatas();
-            Assert.True(_game.RunUntil(() => !pets.IsLoading && pets.GetData(4).mp == 0, 10));
+            Assert.True(_game.RunUntil(() => !pets.IsLoading && pets.GetData(Server.FirstPet).mp == 0, 10));
             OpenActivity("pet");
             Assert.True(_game.RunUntil(() => panel.Is1stActive && !panel.SwitchingLock && GameStateMgr.Instance.InputEnabled.Value, 30), IslandPlay.State());
             _game.Click(UnityEngine.Object.FindObjectsOfType<UIPetCard>().First(c => c.Data != null && c.id == Server.FirstPet).gameObject);
@@ -170,7 +170,7 @@ namespace Tests.Island
             Assert.Equal(5, me.Get("heart"));
             Assert.True(_game.RunUntil(() => Global.userData.Heart.Value == 5, 10));
             _game.Click(Pet2nd + "energy/btnFeed");
-            Assert.True(_game.RunUntil(() => pets.GetData(4).mp == 1, 10));
+            Assert.True(_game.RunUntil(() => pets.GetData(Server.FirstPet).mp == 1, 10));
             Assert.Equal(4, me.Get("heart"));
             Assert.Equal(4, Global.userData.Heart.Value);
 
@@ -178,7 +178,7 @@ namespace Tests.Island
             _game.Click(Pet2nd + "btnLvUp");
             Assert.True(_game.RunUntil(() => _game.Find("UI_PetChipTip(Clone)/Content")?.GetComponent<UnityEngine.UI.Text>().text == Language.GetText("UI.Pet.chipTip4", true) && GameStateMgr.Instance.InputEnabled.Value, 10), "no patch tip");
             Assert.Equal(level, pet.Level);
-            Assert.Equal(level, pets.GetData(4).level);
+            Assert.Equal(level, pets.GetData(Server.FirstPet).level);
             Program.Execute("back");
             Assert.True(_game.RunUntil(() => !MonoSingleton<UIManager>.Instance.IsWinShowing(WinID.UIPetPatchTip) && GameStateMgr.Instance.InputEnabled.Value, 10), IslandPlay.State());
             _game.Click("UI_PetBG(Clone)/_btnBack");
@@ -187,13 +187,13 @@ namespace Tests.Island
             Assert.True(_game.RunUntil(() => !panel.SwitchingLock && GameStateMgr.Instance.UIMainVisible.Value && Global.Camera.Status == CameraStatus.Play && GameStateMgr.Instance.InputEnabled.Value, 20), IslandPlay.State());
 
             Assert.True(me.Stars < Server.PetSocketStar);
-            pets.SetCarryStatus(4, PetStatus.carryStar);
+            pets.SetCarryStatus(Server.FirstPet, PetStatus.carryStar);
             pets.RequestStatusChange(false);
             Assert.True(_game.RunUntil(() => !pets.IsCarring && !pets.IsLoading, 10));
             _game.Run(2);
-            Assert.Equal(4, pets.GetData(PetStatus.carryFree).id);
+            Assert.Equal(Server.FirstPet, pets.GetData(PetStatus.carryFree).id);
             Assert.Equal(0, pets.GetData(PetStatus.carryStar).id);
-            Assert.Equal(0, pet.Status);
+            Assert.Equal((int)PetStatus.carryFree, pet.Status);
         }
 
         // The handbook's page can't light while its island's handbook building is short of the top level, nor one of an island not

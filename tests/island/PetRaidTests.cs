@@ -139,9 +139,9 @@ namespace Tests.Island
                 {
                     pet.Level = 1;
                     pet.Mp = 4;
-                    pet.Status = 3;
+                    pet.Status = (int)PetStatus.rest;
                 }
-                pets[0].Status = 0;
+                pets[0].Status = (int)PetStatus.carryFree;
                 me.Shields = 1;
                 me.Buildings[b] = System.Math.Max(1, level);
                 me.Hp[b] = 1;
@@ -154,7 +154,7 @@ namespace Tests.Island
             Assert.Equal(3, (int)reply["pet"]["mp"]);
 
             lock (W)
-                pets[1].Status = 0;
+                pets[1].Status = (int)PetStatus.carryFree;
             reply = Attack(bruno, me, b, 0);
             Assert.Equal(2, (int)reply["shield"]);
             Assert.Equal(0.5f, me.Hp[b]);
@@ -162,8 +162,8 @@ namespace Tests.Island
 
             lock (W)
             {
-                pets[1].Status = 3;
-                pets[2].Status = 1;
+                pets[1].Status = (int)PetStatus.rest;
+                pets[2].Status = (int)PetStatus.carryVip;
             }
             reply = Attack(bruno, me, b, 0);
             Assert.Equal(0f, (float)reply["hp"]);
@@ -176,7 +176,7 @@ namespace Tests.Island
                 hp.CopyTo(me.Hp, 0);
                 me.Buildings[b] = level;
                 me.Shields = shields;
-                pets[0].Status = pets[1].Status = pets[2].Status = 4;
+                pets[0].Status = pets[1].Status = pets[2].Status = (int)PetStatus.notOwn;
                 pets[0].Level = pets[1].Level = pets[2].Level = 0;
             }
         }

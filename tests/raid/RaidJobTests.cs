@@ -734,7 +734,7 @@ namespace Tests.Raid
             Assert.True(boss.Damage.Count > 1);
             Assert.True(_game.RunUntil(() => _game.Find("UI_DungeonRewardGet(Clone)/detailList").transform.childCount == boss.Damage.Count, 10));
             Assert.Equal(boss.Damage.OrderByDescending(x => x.Value).Select(x => x.Value.ToString()), _game.Find("UI_DungeonRewardGet(Clone)/detailList").transform.Cast<Transform>().Select(i => i.Find("damage").GetComponent<Text>().text));
-            long reward = 1000L * boss.Damage[Me.Uid], money = Me.Money;
+            long reward = (long)GameServer.Server.DungeonDamageCoins * boss.Damage[Me.Uid], money = Me.Money;
             _game.Click("UI_DungeonRewardGet(Clone)/Claim");
             _game.CloseReward();
             Assert.Equal(money + reward, Me.Money);
@@ -769,7 +769,7 @@ namespace Tests.Raid
             Spin(1);
             Assert.True(_game.RunUntil(() => _game.Find("AttackSelect/Building0")?.activeInHierarchy == true, 30), "no building to bomb");
             Player friend = _world.Find(Me.FireTarget);
-            int b = Enumerable.Range(0, 5).First(i => friend.Buildings[i] > 0 && friend.Hp[i] > 0 && !friend.Bombs.ContainsKey(i + 1));
+            int b = Enumerable.Range(0, Tables.BuildingNum).First(i => friend.Buildings[i] > 0 && friend.Hp[i] > 0 && !friend.Bombs.ContainsKey(i + 1));
             Assert.True(_game.RunUntil(() => _game.Find("AttackSelect/Building" + b).GetComponent<Button>().interactable, 10), "the building can't be chosen");
             // The first bomb's guide masks the buildings until its finger points at one: the tap waits for it.
             Assert.True(_game.RunUntil(() => !GuideMgr.Instance.IsGuideingById(GuideID.CarnivalBombAttackGuide)

@@ -352,12 +352,12 @@ namespace Tests.Raid
             Assert.Equal(0, boss.RemainHp);
             var info = new DungeonRewardInfo(LitJson.JsonMapper.ToObject(kill["data"].ToJsonString()));
             Assert.True(info.IsBossDeafeat());
-            Assert.Equal(1000L * 50, JsonUtils.GetLong(info.rewardJson, "money", 0));
+            Assert.Equal(GameServer.Server.DungeonDamageCoins * 50L, JsonUtils.GetLong(info.rewardJson, "money", 0));
             Assert.Equal((int)E.E_DUNGEON_ATTACK_BOSS_DIE, Ret(Post(_anna, "dungeon/attack", ("dungeon_id", id), ("data", data), ("sign", sign))));
             Assert.True(RewardItem(id).CanReward());
             long money = _anna.Money;
             Assert.Equal(0, Ret(Post(_anna, "dungeon/reward", ("dungeon_id", id))));
-            Assert.Equal(money + 1000L * 50, _anna.Money);
+            Assert.Equal(money + GameServer.Server.DungeonDamageCoins * 50L, _anna.Money);
             Assert.Equal((int)E.E_DUNGEON_REWARD_HAD_REWARD, Ret(Post(_anna, "dungeon/reward", ("dungeon_id", id))));
             Assert.True(RewardItem(id).HasRewarded());
             Assert.Equal(1, new RewardData(RewardItem(id).rewardJson).RewardCount);
@@ -432,7 +432,7 @@ namespace Tests.Raid
             Assert.Equal("carnival", (string)Post(_bruno, "zhuanpan/play/", ("type", _world.Carnival.Id), ("multiple", 1))["data"]["rewardType"]);
             Assert.Equal("boom", _bruno.WheelStatus);
             Player aim = _world.Find(_bruno.FireTarget);
-            Assert.Contains(Enumerable.Range(0, 5), i => aim.Buildings[i] > 0 && aim.Hp[i] > 0);
+            Assert.Contains(Enumerable.Range(0, Tables.BuildingNum), i => aim.Buildings[i] > 0 && aim.Hp[i] > 0);
             _bruno.WheelStatus = "";
         }
 

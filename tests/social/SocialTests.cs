@@ -617,7 +617,7 @@ namespace Tests.Social
                     id = W.Invites.First(i => i.Value == Me.Uid).Key;
                 using (var b = new SecondPlayer(_game, null, id))
                     b.SignIn(true);
-                Assert.True(W.Accounts.TryGetValue((int)LoginType.Facebook + ":" + id, out int uid) && Me.Friends.Contains(uid) && !W.Invites.ContainsKey(id));
+                Assert.True(W.Accounts.TryGetValue(LoginType.Facebook + ":" + id, out int uid) && Me.Friends.Contains(uid) && !W.Invites.ContainsKey(id));
                 _game.Click("UI_ActivityCenter/Switch/Outer/task");
                 Assert.True(_game.RunUntil(() => _game.Find("UITaskCenter(Clone)/Container/Tab/Group/Invite") is var tab && tab != null && tab.activeSelf, 10));
                 _game.Click("UITaskCenter(Clone)/Container/Tab/Group/Invite");
@@ -853,7 +853,7 @@ namespace Tests.Social
                 b.Do("click UI_Menu/Switch", "wait 1");
                 b.Tap("UI_Menu/Normal/settings/Info");
                 b.Tap("SettingsPanel(Clone)/facebookButton");
-                Assert.True(WithinReal(() => W.Accounts.Any(a => a.Key.StartsWith((int)LoginType.Facebook + ":") && a.Value == uid), 30), "the friend's Facebook isn't bound");
+                Assert.True(WithinReal(() => W.Accounts.Any(a => a.Key.StartsWith(LoginType.Facebook + ":") && a.Value == uid), 30), "the friend's Facebook isn't bound");
                 // His game signs in again with Facebook: back on his main screen, it offers the connect reward (which he closes).
                 b.WaitFor("ConnectFBReward(Clone)");
                 lock (W)

@@ -285,13 +285,13 @@ public static class Utils
     public static string SecondToHMS(long seconds)
     {
         seconds = Math.Max(0, seconds);
-        return string.Format("{0:D2}:{1:D2}:{2:D2}", seconds / 3600, seconds / 60 % 60, seconds % 60);
+        return string.Format("{0:D2}:{1:D2}:{2:D2}", seconds / NewDays.SecondPerHour, seconds / 60 % 60, seconds % 60);
     }
 
     public static string GetCountdownString(long seconds)
     {
         seconds = Math.Max(0, seconds);
-        if (seconds >= 3600)
+        if (seconds >= NewDays.SecondPerHour)
         {
             return SecondToHMS(seconds);
         }
@@ -301,9 +301,9 @@ public static class Utils
     public static string GetCountDownLongString(long seconds)
     {
         seconds = Math.Max(0, seconds);
-        if (seconds >= 86400)
+        if (seconds >= NewDays.SecondPerDay)
         {
-            return string.Format("{0}d {1}", seconds / 86400, SecondToHMS(seconds % 86400));
+            return string.Format("{0}d {1}", seconds / NewDays.SecondPerDay, SecondToHMS(seconds % NewDays.SecondPerDay));
         }
         return SecondToHMS(seconds);
     }
@@ -311,13 +311,13 @@ public static class Utils
     public static string GetLeftTimeStringRoughly(long seconds)
     {
         seconds = Math.Max(0, seconds);
-        if (seconds >= 86400)
+        if (seconds >= NewDays.SecondPerDay)
         {
-            return seconds / 86400 + "d";
+            return seconds / NewDays.SecondPerDay + "d";
         }
-        if (seconds >= 3600)
+        if (seconds >= NewDays.SecondPerHour)
         {
-            return seconds / 3600 + "h";
+            return seconds / NewDays.SecondPerHour + "h";
         }
         if (seconds >= 60)
         {
@@ -328,7 +328,7 @@ public static class Utils
 
     public static string GetLast24Hour(int seconds)
     {
-        return GetLeftTimeStringRoughly(Math.Min(seconds, 86400));
+        return GetLeftTimeStringRoughly(Math.Min(seconds, NewDays.SecondPerDay));
     }
 
     public static string GetTimeStringBeforeNow(long seconds)

@@ -83,7 +83,7 @@ public class LoginPlatformFacebook : LoginPlatformBase
         HTTP.Submit("game/bind/", CreateLoginForm(userData), (json, protoData) =>
         {
             int ret = JsonUtils.GetRequestRet(json);
-            if (ret == 0 || ret == 127605)
+            if (ret == 0 || ret == (int)pb.CALVOTEC_ERR.E_GAME_BIND_HAD_BIND_USER)
             {
                 StoreUserData(userData);
                 TopTip.Show(Language.GetText("Common.connectFBSuccess", true), 2f, null);

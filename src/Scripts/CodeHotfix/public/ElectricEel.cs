@@ -9,7 +9,7 @@ public class ElectricEel : PetModel
     protected override void Awake()
     {
         base.Awake();
-        id = 2;
+        id = PetID.electricEel;
     }
 
     public override IEnumerator UseSkill(Hashtable ht = null)

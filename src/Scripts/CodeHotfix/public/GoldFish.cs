@@ -9,7 +9,7 @@ public class GoldFish : PetModel
     protected override void Awake()
     {
         base.Awake();
-        id = 1;
+        id = PetID.goldFish;
     }
 
     public override IEnumerator UseSkill(Hashtable ht = null)

@@ -14,7 +14,7 @@ public class IslandCurseConfig
             list.Add(new IslandCurseConfig
             {
                 rate = level.curseRate / 100f,
-                levelGapSecond = (int)level.day * 86400,
+                levelGapSecond = (int)level.day * NewDays.SecondPerDay,
             });
         }
         return list;

@@ -489,7 +489,7 @@ public class StealController : MonoBehaviour {
 	{
 		if (UISkillSelector.IsUsingPet(4))
 		{
-			PetMgr.Instance.GetData(4).UseSkill(JsonUtils.GetJson(json, "pet"));
+			PetMgr.Instance.GetData(PetID.octopus).UseSkill(JsonUtils.GetJson(json, "pet"));
 			MonoSingleton<MissionMgr>.Instance.RecordDailyMission("octopusSkill", 1);
 			MonoSingleton<MissionMgr>.Instance.RecordDailyMission("octpusAddMoney", (int)stealDatas[targetIslandIndex].money);
 		}

@@ -84,13 +84,13 @@ public class UIMyFriends : MonoBehaviour
         switch (ret)
         {
             case 0:
-            case 124010:
+            case (int)pb.CALVOTEC_ERR.E_RELATIONSHIP_ADD_SECOND:
                 key = "UI.MyFriends.addSended";
                 break;
-            case 124009:
+            case (int)pb.CALVOTEC_ERR.E_RELATIONSHIP_HAS_BEEN_FRIEND:
                 key = "UI.MyFriends.hasBeenFriend";
                 break;
-            case 124013:
+            case (int)pb.CALVOTEC_ERR.E_RELATIONSHIP_MINE_COUNT_LIMIT:
                 key = "UI.MyFriends.fullOfAdded";
                 break;
             default:

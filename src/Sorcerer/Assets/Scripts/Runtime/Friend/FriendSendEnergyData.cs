@@ -11,7 +11,7 @@ public class FriendSendEnergyData
 
     public FriendSendEnergyData(bool canClaimBoom)
     {
-        uid = 0;
+        uid = FriendData.NpcUid;
         FriendData = new FriendData(uid);
         canClaim = canClaimBoom;
     }
