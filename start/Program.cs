@@ -163,16 +163,16 @@ public static class Program
     // A path part NAME#N is the Nth (from 0) of the children so named. The walk makes no blank children under a placeholder.
     private static GameObject Find(string path)
     {
-        Transform go = null;
+        Transform found = null;
         foreach (string part in path.Split('/'))
         {
             int hash = part.LastIndexOf('#');
-            var siblings = go == null ? Roots().Select(root => root.transform) : go.Cast<Transform>();
-            go = siblings.Where(t => t.name == (hash < 0 ? part : part.Substring(0, hash))).Skip(hash < 0 ? 0 : int.Parse(part.Substring(hash + 1))).FirstOrDefault();
-            if (go == null) break;
+            var siblings = found == null ? Roots().Select(root => root.transform) : found.Cast<Transform>();
+            found = siblings.Where(t => t.name == (hash < 0 ? part : part.Substring(0, hash))).Skip(hash < 0 ? 0 : int.Parse(part.Substring(hash + 1))).FirstOrDefault();
+            if (found == null) break;
         }
-        if (go == null) Console.WriteLine("no object " + path);
-        return go == null ? null : go.gameObject;
+        if (found == null) Console.WriteLine("no object " + path);
+        return found == null ? null : found.gameObject;
     }
 
     // The object the guide's finger points at, while it shows (`show` marks it).

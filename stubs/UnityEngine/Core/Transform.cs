@@ -171,7 +171,7 @@ namespace UnityEngine
     // Quaternion and vector arithmetic the Transform needs, kept here so the hierarchy maths stands on its own.
     internal static class M
     {
-        const float D = (float)(Math.PI / 180);
+        const float Deg2Rad = (float)(Math.PI / 180);
         internal static Quaternion Mul(Quaternion a, Quaternion b) => new Quaternion(
             a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
             a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,
@@ -187,8 +187,8 @@ namespace UnityEngine
         {
             float l = (float)Math.Sqrt(a.x * a.x + a.y * a.y + a.z * a.z);
             if (l == 0) return new Quaternion(0, 0, 0, 1);
-            float s = (float)Math.Sin(deg * D / 2) / l;
-            return new Quaternion(a.x * s, a.y * s, a.z * s, (float)Math.Cos(deg * D / 2));
+            float s = (float)Math.Sin(deg * Deg2Rad / 2) / l;
+            return new Quaternion(a.x * s, a.y * s, a.z * s, (float)Math.Cos(deg * Deg2Rad / 2));
         }
         internal static Quaternion Euler(Vector3 e) =>
             Mul(Mul(Axis(new Vector3(0, 1, 0), e.y), Axis(new Vector3(1, 0, 0), e.x)), Axis(new Vector3(0, 0, 1), e.z));
@@ -209,7 +209,7 @@ namespace UnityEngine
             }
             return new Vector3(Deg(x), Deg(y), Deg(z));
         }
-        static float Deg(float r) { float d = r / D % 360; if (d < 0) d += 360; return Math.Abs(d) < 1e-4f || d > 359.9999f ? 0 : d; }
+        static float Deg(float r) { float d = r / Deg2Rad % 360; if (d < 0) d += 360; return Math.Abs(d) < 1e-4f || d > 359.9999f ? 0 : d; }
         internal static Quaternion Look(Vector3 f, Vector3 up)
         {
             float fl = (float)Math.Sqrt(f.x * f.x + f.y * f.y + f.z * f.z);
