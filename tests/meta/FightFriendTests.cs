@@ -19,6 +19,24 @@ namespace Tests.Meta
             _game = game;
         }
 
+        // A fire spin: the server lands the wheel on its attack segment, and the target panel comes up.
+        void AttackSpin(World world, Player me)
+        {
+            lock (world)
+            {
+                me.NextSegment = 2;
+                me.Energy = me.MaxEnergy;
+            }
+            Global.userData.Energy.realValue = me.MaxEnergy;
+            Assert.True(_game.RunUntil(() => !global::Wheel.Instance.IsPlaying && GameStateMgr.Instance.WheelButonEnabled.Value, 30), "the wheel stays busy");
+            _game.Click("Wheel/buttonContainer/WheelButton");
+            Assert.True(_game.RunUntil(() => me.NextSegment < 0, 30), "the spin button does not spin");
+            Assert.True(_game.RunUntil(() => AttackController.Instance.Status == AttackStatus.Ready && AttackTargetPanel.Instance != null && AttackTargetPanel.Instance.Visible, 30), "no attack");
+        }
+
+        // A friend without mercy or a protector, with a standing building to shoot.
+        static bool CanBeAttacked(World world, Player f) => !(f.MercyTimes > 0 && f.MercyUntil > World.Now) && !world.Players.Any(g => g.Protecting == f.Uid && g.ProtectUntil > World.Now) && f.Buildings.Where((l, i) => l > 0 && f.Hp[i] > 0).Any();
+
         [Fact]
         public void AttacksOnFriendsChosenOnTheFriendsTabCollectTheFightFriendsReward()
         {
@@ -41,22 +59,13 @@ namespace Tests.Meta
                 for (int attacks = 0; me.FightCount < need; attacks++)
                 {
                     Assert.True(attacks < need, "too many attacks");
-                    lock (world)
-                    {
-                        me.NextSegment = 2;
-                        me.Energy = me.MaxEnergy;
-                    }
-                    Global.userData.Energy.realValue = me.MaxEnergy;
-                    Assert.True(_game.RunUntil(() => !global::Wheel.Instance.IsPlaying && GameStateMgr.Instance.WheelButonEnabled.Value, 30), "the wheel stays busy");
-                    _game.Click("Wheel/buttonContainer/WheelButton");
-                    Assert.True(_game.RunUntil(() => me.NextSegment < 0, 30), "the spin button does not spin");
-                    Assert.True(_game.RunUntil(() => AttackController.Instance.Status == AttackStatus.Ready && AttackTargetPanel.Instance != null && AttackTargetPanel.Instance.Visible, 30), "no attack");
+                    AttackSpin(world, me);
                     _game.Click(Panel + "Head/Tab/TabGroup/TabButton_1");
                     string progress = Panel + "PanelMask/Panel/InnerBg/AttackFriendActivityNode/AttackFriendActivity(Clone)/_cumuSlidervalueText";
                     Assert.True(_game.RunUntil(() => _game.Find(progress)?.GetComponent<Text>().text == me.FightCount + "/" + need, 10), "the friends tab shows no progress");
                     Player target = null;
                     Transform row = null;
-                    Assert.True(_game.RunUntil(() => (row = me.Friends.Select(world.Find).Where(f => !(f.MercyTimes > 0 && f.MercyUntil > World.Now) && !world.Players.Any(g => g.Protecting == f.Uid && g.ProtectUntil > World.Now) && f.Buildings.Where((l, i) => l > 0 && f.Hp[i] > 0).Any())
+                    Assert.True(_game.RunUntil(() => (row = me.Friends.Select(world.Find).Where(f => CanBeAttacked(world, f))
                         .Select(f => _game.Find(Panel + "PanelMask/Panel/InnerBg/ScrollRect").transform.Cast<Transform>().FirstOrDefault(r => r.name == "Item(Clone)" && r.gameObject.activeSelf && r.Find("Nick").GetComponent<Text>().text.StartsWith((target = f).Name)))
                         .FirstOrDefault(r => r != null && r.Find("AttackButton").GetComponent<Button>().interactable)) != null, 10), "no friend to attack");
                     _game.Run(1);
@@ -116,16 +125,8 @@ namespace Tests.Meta
                 _game.CloseStartPopupsAsTheyCome();
                 _game.CloseWindows();
                 Assert.True(_game.RunUntil(() => fight.CumuFitCount == 10, 30), "the event's data doesn't come");
-                lock (world)
-                {
-                    me.NextSegment = 2;
-                    me.Energy = me.MaxEnergy;
-                }
-                Global.userData.Energy.realValue = me.MaxEnergy;
-                Assert.True(_game.RunUntil(() => !global::Wheel.Instance.IsPlaying && GameStateMgr.Instance.WheelButonEnabled.Value, 30), "the wheel stays busy");
-                _game.Click("Wheel/buttonContainer/WheelButton");
-                Assert.True(_game.RunUntil(() => AttackController.Instance.Status == AttackStatus.Ready && AttackTargetPanel.Instance != null && AttackTargetPanel.Instance.Visible, 30), "no attack");
-                Player target = me.Friends.Select(world.Find).First(f => !(f.MercyTimes > 0 && f.MercyUntil > World.Now) && !world.Players.Any(g => g.Protecting == f.Uid && g.ProtectUntil > World.Now) && f.Buildings.Where((l, i) => l > 0 && f.Hp[i] > 0).Any());
+                AttackSpin(world, me);
+                Player target = me.Friends.Select(world.Find).First(f => CanBeAttacked(world, f));
                 Tests.Island.IslandPlay.AimAt(_game, target, 1);
                 int b = Enumerable.Range(0, target.Buildings.Length).First(i => target.Buildings[i] > 0 && target.Hp[i] > 0);
                 Assert.True(_game.RunUntil(() => _game.Find("AttackSelect/Building" + b)?.GetComponent<Button>().interactable == true, 10));
