@@ -963,8 +963,6 @@ public class UnionCompetitionModel
 	{
 		_doSymCrypt = Global.IsEnableSymCrypt;
 		_symCryptKey = Global.userData.cryptKey;
-        _doSymCrypt = false;
-        _symCryptKey = null;
     }
 
 	private void OnTcpChannelReconnected()
