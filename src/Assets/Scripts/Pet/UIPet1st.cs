@@ -92,10 +92,10 @@ public class UIPet1st : MonoBehaviour
 
     private IEnumerator ReplaceCarry(UIPetCard card)
     {
-        PetMgr.Instance.SetCarryStatus(card.id, replaceCache._socketType);
-
         if (replaceCache != null)
         {
+            PetMgr.Instance.SetCarryStatus(card.id, replaceCache._socketType);
+
             var pos = replaceCache.transform.position;
             var pos2 = card.transform.position;
 
