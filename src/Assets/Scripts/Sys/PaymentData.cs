@@ -631,7 +631,7 @@ public class PaymentData
 				List<string> texts = new List<string>();
 				item.reward.ShowReward(delegate(int index, RewardDetailData reward)
 				{
-					texts.Add(string.Format(Global.userData.GetUserPropertyData(reward.propertyKey).NameForShop, reward.propertyKey));
+					texts.Add(string.Format(Global.userData.GetUserPropertyData(reward.propertyKey).NameForShop, reward.Num));
 				});
 				result = string.Join("\n", texts.ToArray());
 			}
