@@ -311,7 +311,7 @@ public class GuideNewBase : GuideBase
         {
             _curStepData = _guideStepDatas[_currentStepIndex++];
 
-            WaitGuideTrigger();
+            CoroutineProxy.Start(WaitGuideTrigger());
 
             DisplayGuide();
         }
