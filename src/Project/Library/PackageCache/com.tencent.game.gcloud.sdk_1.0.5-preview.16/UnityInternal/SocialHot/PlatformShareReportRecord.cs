@@ -124,11 +124,11 @@ public class PlatformShareReportRecord : CSharpSingleton<PlatformShareReportReco
                 {
                     RewardMgr.Instance.ShowRewardDirectly(data);
                 }
-                if (_reportShareDataCallBack != null)
-                {
-                    _reportShareDataCallBack();
-                    _reportShareDataCallBack = null;
-                }
+            }
+            if (_reportShareDataCallBack != null)
+            {
+                _reportShareDataCallBack();
+                _reportShareDataCallBack = null;
             }
         });
 
