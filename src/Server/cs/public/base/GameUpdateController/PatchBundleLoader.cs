@@ -25,4 +25,13 @@ public class PatchBundleLoader
         }
         return null;
     }
+
+    public void Unload()
+    {
+        foreach (AssetBundle bundle in _bundles)
+        {
+            bundle.Unload(false);
+        }
+        _bundles.Clear();
+    }
 }

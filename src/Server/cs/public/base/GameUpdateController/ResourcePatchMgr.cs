@@ -58,6 +58,10 @@ public class ResourcePatchMgr : MonoSingleton<ResourcePatchMgr>
             }
             _downloadedCount++;
         }
+        if (_loader != null)
+        {
+            _loader.Unload();
+        }
         _loader = null;
         onComplete();
     }
